@@ -1,0 +1,13 @@
+using Prism.Events;
+using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+
+namespace PrilaDex.Handel.ApplicationLayer.Events
+{
+
+     /// <summary>
+     /// Publishes not-null event mentioning incorrect amount of <see cref="Reservation"/> when quantityInGroup becomes not equal to 0 otherwise publishes null
+     /// </summary>
+     public class IncorrectAmountOfReservationEvent : PubSubEvent<IncorrectAmountOfReservation>
+     {
+     }    
+}

@@ -1,0 +1,12 @@
+using PrilaDex.Handel.Interfaces.Metadata.DTO;
+
+namespace PrilaDex.Handel.ApplicationLayer.Interfaces.Validators
+{
+    public interface IInventoryValidatorService
+    {
+        /// <summary>
+        /// Returns nothing, so the outcome has to come through the document or side effects.
+        /// </summary>
+        void Validate(InventoryDocument doc);
+    }
+}

@@ -1,0 +1,8 @@
+namespace PrilaDex.Handel.ApplicationLayer.ViewModels
+{
+    public enum FilterCondition
+    {
+        StartsWith,
+        Contains
+    }
+}

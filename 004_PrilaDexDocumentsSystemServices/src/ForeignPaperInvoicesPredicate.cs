@@ -1,0 +1,29 @@
+using PrilaDex.Documents;
+using PrilaDex.Documents.Services;
+
+namespace PrilaDex.DocumentsSystem.Services
+{
+    /// <summary>
+    /// Implementacja predicate, tj. metody wskazującej, zwracającej true-false.
+    /// </summary>
+    public class ForeignPaperInvoicesPredicate
+    {
+        /// <summary>
+        /// Callback.
+        /// </summary>
+        public bool Predicate(IDocument document)
+        {
+            IDocumentsType type;
+            FDocumentsTypes.GetDocumentsType(document.TypeId, out type);
+
+            if (type == null)
+                return false;
+
+            /// Konwertacja specjalizowanego Puchatka na właściwy typ.
+            IDocument partialDoc = type.DocumentProvider.CreateDocument(document);
+            // A purchase document that is not electronic counts as a paper received invoice; other
+            // kinds give false.
+            return (partialDoc != null && partialDoc is IPurchaseDocument) ? !(partialDoc as IPurchaseDocument).IsElectronic : false;
+        }
+    }
+}

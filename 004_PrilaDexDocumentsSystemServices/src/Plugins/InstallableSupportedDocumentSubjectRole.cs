@@ -1,0 +1,62 @@
+using System;
+
+using PrilaDex.DocumentsSystem;
+using PrilaDex.Documents;
+
+namespace PrilaDex.DocumentsSystem.Services.Plugins
+{
+
+	/// <summary>
+	/// Informacje o roli podmiotu jako elementu dokumentowym definiowanym
+	/// przez rozszerzenie.
+	/// </summary>
+	public class InstallableSupportedDocumentSubjectRole
+	{
+		/// <exception cref="ArgumentException">Gdy
+		///  <paramref name="uniqueId" />  jest Guid.Empty.
+		/// </exception>
+		public InstallableSupportedDocumentSubjectRole(Guid uniqueId, bool onlyOne)
+		{
+			// Only uniqueId is checked; by default onlyOne is false.
+			if (uniqueId == Guid.Empty)
+				throw new ArgumentException(PluginExceptions.NullOrEmptyArgument, "uniqueId");
+
+			this.uniqueId = uniqueId;
+			this.onlyOne = onlyOne;
+		}
+
+		/// <exception cref="ArgumentException">Gdy
+		///  <paramref name="uniqueId" />  jest Guid.Empty.
+		/// </exception>
+		public InstallableSupportedDocumentSubjectRole(Guid uniqueId)
+			: this(uniqueId, false)
+		{ }
+
+		/// <summary>
+		/// Unikalny id roli.
+		/// </summary>
+		public Guid UniqueId
+		{
+			get { return uniqueId; }
+		}
+		/// <summary>
+		/// Czy w danym dokumencie mo¿e byæ wiêcej ni¿ jeden podmiot okreœlony tak¹ rol¹.
+		/// </summary>
+		public bool OnlyOne
+		{
+			get { return onlyOne; }
+		}
+
+		// Privates
+		private readonly Guid uniqueId;
+		private readonly bool onlyOne;
+
+		/// <summary>
+		/// Returns the Guid text, because this class carries no name.
+		/// </summary>
+		public override string ToString()
+		{
+			return uniqueId.ToString();
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using PrilaDex.JpkReports.ApplicationLayer.Services.ConversionReports;
+using PrilaDex.JpkReports.Common.Defs;
+using PrilaDex.JpkReports.Documents.BO;
+using PrilaDex.JpkReports.Documents.Services.Properties;
+using PrilaDex.UI;
+using Lorvomex.Common.Defs;
+using Lorvomex.Common.DefsUI;
+using Lorvomex.Common.Users;
+
+namespace PrilaDex.JpkReports.Documents.Services
+{
+    public static class JpkReportWizardService
+    {
+        public static IResult ConversionJpkReportWizard()
+        {
+            var result = new CResult("JpkReportWizardService.ConversionJpkReportWizard");
+
+            try
+            {
+                // Exceptions thrown while the conversion wizard is shown are collected into the
+                // result and are not rethrown, so callers must check the returned IResult.
+                WizardService.Show(new ConversionJpkReportWizard());
+            }
+            catch (Exception e)
+            {
+                result.Add(e);
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PrilaDex.Manufacturing.Core.Enums
+{
+	/// <summary>
+	/// Lifecycle state of an edited object; values are implicit.
+	/// </summary>
+	public enum ObjectState
+	{
+		Normal,
+		Editing,
+		Created,
+	}
+}

@@ -1,0 +1,33 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Optional functionalities that navigation and link elements can be tied to.
+    /// </summary>
+    public enum ApplicationFuncionality
+    {
+        /// <summary>
+        /// Repozytorium dokumentów i zmiany dostępu przez WWW.
+        /// </summary>
+        DocumentsRepository,
+        /// <summary>
+        /// Elektroniczna Wymiana Danych (EDI).
+        /// </summary>
+        ElectronicDocuments,
+        /// <summary>
+        /// Deklaracje podatkowe.
+        /// </summary>
+        ElectronicTaxDeclarations,
+        /// <summary>
+        /// Przelewy.
+        /// </summary>
+        ElectronicTransfers,
+        /// <summary>
+        /// Produkcja.
+        /// </summary>
+        Manufacturing,
+        /// <summary>
+        /// Harmonogramowanie produkcji.
+        /// </summary>
+        ManufacturingScheduling
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Callback that tells whether something is enabled.
+    /// </summary>
+    public delegate EnableState EnabledHandler();
+}

@@ -1,0 +1,10 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Reloads an element for a given type.
+    /// </summary>
+    public interface IListedDetailedRefreshable
+    {
+        IListedDetailedElement RefreshElement(IListedDetailedElementType documentType);
+    }
+}

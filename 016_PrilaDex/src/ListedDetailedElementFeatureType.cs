@@ -1,0 +1,25 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Data kinds of list features. They drive display and filtering.
+    /// </summary>
+    public enum ListedDetailedElementFeatureType
+    {
+        text,
+        link,
+        listSingle,
+        listMulti,
+        date,
+        integer,
+        money,
+        number,
+        yesNo,
+        trueFalse,
+        dictionarySingle,
+        enumSingle,
+        listWithTitle,
+        listWithShortcut,
+        listWithTitleLike,
+        listWithShortcutLike
+    }
+}

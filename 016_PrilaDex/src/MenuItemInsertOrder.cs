@@ -1,0 +1,12 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Where an added menu item goes among its siblings.
+    /// </summary>
+    public enum MenuItemInsertOrder
+    {
+        First,
+        Last,
+        Default
+    }
+}

@@ -1,0 +1,29 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Messenger dialog answers, button sets and icons.
+    /// </summary>
+    public enum MessengerResult
+    {
+        OK,
+        Yes,
+        No,
+        Cancel
+    }
+
+    public enum MessengerButtons
+    {
+        OK,
+        OKCancel,
+        YesNo,
+        YesNoCancel
+    }
+
+    public enum MessengerIcon
+    {
+        Info,
+        Warning,
+        Error,
+        Question
+    }
+}

@@ -1,0 +1,12 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// Horizontal placement choices.
+    /// </summary>
+    public enum Position
+    {
+        Right,
+        Left,
+        Center
+    }
+}

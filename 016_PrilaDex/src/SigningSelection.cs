@@ -1,0 +1,13 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// What the user chose to sign.
+    /// </summary>
+    public enum SigningSelection
+    {
+        Data,
+        Visualisation,
+        VisualisationOrData,
+        NotChoosed
+    }
+}

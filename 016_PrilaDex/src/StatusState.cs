@@ -1,0 +1,13 @@
+namespace PrilaDex
+{
+    /// <summary>
+    /// States for the status bar.
+    /// </summary>
+    public enum StatusState
+    {
+        None,
+        Work,
+        Error,
+        Info
+    }
+}

@@ -1,0 +1,17 @@
+using PrilaDex.Handel.Dal.Entities;
+using PrilaDex.HandelBusinessLayer.Entities;
+using System.Data.Entity.ModelConfiguration;
+
+namespace PrilaDex.Handel.Dal.Mappings
+{
+    public class ContractorLiabilitiesAndReceivablesMap : EntityTypeConfiguration<ContractorLiabilitiesAndReceivables>
+    {
+        public ContractorLiabilitiesAndReceivablesMap()
+        {
+            ToTable("ContractorLiabilitiesAndReceivables", "HM");
+            // ContractorId is the key, so one row exists per contractor.
+            HasKey<int>(c => c.ContractorId);
+
+        }
+    }
+}

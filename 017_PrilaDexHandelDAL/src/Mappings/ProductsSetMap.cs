@@ -1,0 +1,17 @@
+using System.Data.Entity.ModelConfiguration;
+using PrilaDex.HandelBusinessLayer.Entities.Products;
+
+namespace PrilaDex.Handel.Dal.Mappings
+{
+    public class ProductsSetMap : EntityTypeConfiguration<ProductSet>
+    {
+        public ProductsSetMap()
+        {
+            ToTable("Products", "HM");
+
+            // Every element must belong to a set, so an element cannot be saved without its
+            // ProductSet.
+            HasMany(c => c.Elements).WithRequired(c => c.ProductSet);
+        }
+    }
+}

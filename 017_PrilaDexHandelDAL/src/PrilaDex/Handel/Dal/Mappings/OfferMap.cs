@@ -1,0 +1,16 @@
+using PrilaDex.HandelBusinessLayer.Entities;
+using System.Data.Entity.ModelConfiguration;
+
+namespace PrilaDex.Handel.Dal.Mappings
+{
+	public class OfferMap : EntityTypeConfiguration<Offer>
+	{
+		public OfferMap()
+		{
+			ToTable("Offer", "HM");
+
+			// DocumentIdentity is not stored as a column in HM.Offer.
+			Ignore(s => s.DocumentIdentity);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using PrilaDex.HandelBusinessLayer.Entities;
+
+namespace PrilaDex.Handel.Core.Interfaces.Repositories.Contractors
+{
+    /// <summary>
+    /// Read access to cash registers, filtered per user where needed.
+    /// </summary>
+    public interface ICashRegistryRepository
+    {
+        List<CashRegistry> GetAll();
+
+        CashRegistry GetRegisterById(int id);
+
+        IList<CashRegistry> GetAllForUser(int userId);
+
+        /// <summary>
+        /// Returns null when the user has no default register.
+        /// </summary>
+        int? GetDefaultRegistry(int userId);
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using PrilaDex.HandelBusinessLayer.Entities;
+
+namespace PrilaDex.Handel.Core.Interfaces.Repositories.Contractors
+{
+    /// <summary>
+    /// Contractor catalogs and the default one.
+    /// </summary>
+    public interface IContractorCatalogsRepository
+    {
+        List<ContractorCatalog> GetAll();
+
+        /// <summary>
+        /// Returns null when no default catalog is set.
+        /// </summary>
+        int? GetDefaultCatalogId();
+    }
+}

@@ -1,0 +1,13 @@
+using PrilaDex.HandelBusinessLayer.Entities;
+
+
+namespace PrilaDex.Handel.Core.Interfaces.Services.Contractors
+{
+    public interface IContractorsReconciliationService
+    {
+        /// <summary>
+        /// automaticOnly restricts reconciliation to matches that need no user input.
+        /// </summary>
+        Contractor ReconcileContractor(Contractor contractor, bool automaticOnly);
+    }
+}

@@ -1,0 +1,13 @@
+using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.HandelBusinessLayer.Enums;
+
+namespace PrilaDex.Handel.Core.Interfaces.Services.Products
+{
+    public interface IUnitOfMeasureService
+    {
+        /// <summary>
+        /// Adds a unit of measure from a shortcut alone.
+        /// </summary>
+        void AddNewUnitOfMeassure(string shortcut);
+    }
+}

@@ -1,0 +1,15 @@
+using PrilaDex.App.Interfaces.DynamicDataAccess;
+using System.Linq;
+
+namespace PrilaDex.Handel.Core.Interfaces.Sources.Contractors
+{
+    public interface IContractorsListQueryableSource
+    {
+        /// <summary>
+        /// Non-generic query paired with column descriptions for dynamic grids.
+        /// </summary>
+        IQueryable Query { get; }
+
+        IColumnDynamicPropertyData[] ColumnDescriptions { get; }
+    }
+}

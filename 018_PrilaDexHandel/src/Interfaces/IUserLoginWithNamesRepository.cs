@@ -1,0 +1,15 @@
+using PrilaDex.HandelBusinessLayer.Entities;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.Interfaces
+{
+    public interface IUserLoginWithNamesRepository
+    {
+        /// <summary>
+        /// Users are looked up by id or by login.
+        /// </summary>
+        UserLoginWithName GetById(int id);
+        UserLoginWithName GetByLogin(string login);
+        List<UserLoginWithName> GetAll();
+    }
+}

@@ -1,0 +1,12 @@
+using PrilaDex.HandelBusinessLayer.Entities;
+
+namespace PrilaDex.Handel.Interfaces
+{
+    public interface IUserTeleContactWithNamesRepository
+    {
+        /// <summary>
+        /// Read-only: only a lookup by id.
+        /// </summary>
+        UserTeleContactWithNamesView GetById(int id);
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.KindOwner;
+using PrilaDex.Handel.Interfaces.Repositories.Base;
+
+namespace PrilaDex.Handel.Interfaces.Repositories
+{
+  /// <summary>
+  /// Repozytorium rodzaju dokumetów typu sprzedaży
+  /// </summary>
+  public interface IKindSaleRepository : IReadRepository<Kind>
+  {
+    /// <summary>
+    /// Pobranie rodzajów dokumetów typu sprzedaży dla wskazanej klasyfikacji
+    /// </summary>
+    /// <param name="ownerName">Nazwa klasyfikacji</param>
+    /// <returns>Listy rodzajów dokumentów </returns>
+    IEnumerable<Kind> GetByOwner(KindOwner.OwnerName ownerName);
+  }
+}

@@ -1,0 +1,18 @@
+namespace PrilaDex.Handel.Interfaces.Services.Contractors
+{
+    /// <summary>
+    /// Serwis obsługujący kontrahentów [DEKO-1632]
+    /// </summary>
+    public interface IContractorCacheService
+    {
+        /// <summary>
+        /// Looks a contractor up by id.
+        /// </summary>
+        PrilaDex.HandelBusinessLayer.Entities.Contractor GetContractor(int id);
+
+        /// <summary>
+        /// Looks a contractor up by shortcut.
+        /// </summary>
+        PrilaDex.HandelBusinessLayer.Entities.Contractor GetContractorByShortcut(string shortcut);
+    }
+}

@@ -1,0 +1,12 @@
+namespace PrilaDex.Handel.Interfaces.Services.Documents
+{
+    using PrilaDex.Handel.Interfaces.Metadata.DTO;
+
+    /// <summary>
+    /// Puts a document into edit mode. On failure errorMessage says why.
+    /// </summary>
+    public interface IEditDocumentServiceWithGui
+    {
+        (bool result, string errorMessage) EditDocument(BaseDocument doc);
+    }
+}

@@ -1,0 +1,34 @@
+using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
+using PrilaDex.Handel.Interfaces.Metadata.DTO;
+
+namespace PrilaDex.Handel.Interfaces.Services.Documents
+{
+    /// <summary>
+    /// Fills a warehouse position from a product; there is one overload for the full position and
+    /// one for the light position.
+    /// </summary>
+    public interface IInventoryPositionUpdateService
+    {
+        /// <summary>
+        /// Aktualizuje pozycję produktem i jego danymi. 
+        /// </summary>
+        /// <param name="position">Przykład pozycji</param>
+        /// <param name="document">Dokument</param>
+        /// <param name="product">Towar</param>
+        /// <param name="parentProduct">Towar nadrzędny</param>
+        /// <returns>Zaktualizowana pozycja</returns>
+        InventoryPosition UpdateInventoryPosition(InventoryPosition position, InventoryDocument document,
+            Product product, Product parentProduct = null);
+
+        /// <summary>
+        /// Aktualizuje pozycję produktem i jego danymi. 
+        /// </summary>
+        /// <param name="position">Przykład pozycji</param>
+        /// <param name="document">Dokument</param>
+        /// <param name="product">Towar</param>
+        /// <param name="parentProduct">Towar nadrzędny</param>
+        /// <returns>Zaktualizowana pozycja</returns>
+        InventoryPositionLight UpdateInventoryPosition(InventoryPositionLight position, InventoryDocument document,
+            Product product, Product parentProduct = null);
+    }
+}

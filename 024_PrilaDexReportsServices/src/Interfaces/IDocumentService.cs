@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity.Infrastructure;
+using System.Linq.Expressions;
+using PrilaDex.Reports.Model;
+using PrilaDex.Reports.Model.Documentation;
+using PrilaDex.Reports.Model.Documentation.Operations;
+using PrilaDex.Reports.Model.Utils;
+
+namespace PrilaDex.Reports.Services.Interfaces
+{
+    public interface IDocumentService
+    {
+        /// <summary>
+        /// A null identifier is allowed by the signature.
+        /// </summary>
+        ICollection<DocumentBase> GetReceiptDocuments(int? receiptId);
+        ICollection<DocumentBase> GetOrderDocuments(int? orderId);
+        /// <summary>
+        /// The operation, order-operation and receipt-operation queries take a predicate, so the
+        /// caller chooses which rows are returned.
+        /// </summary>
+        ICollection<DocumentBase> GetOperationDocuments(Expression<Func<OperationDocument, bool>> predicate);
+        ICollection<DocumentBase> GetOrderOperationDocuments(Expression<Func<OrderOperationDocument, bool>> predicate);
+        ICollection<DocumentBase> GetReceiptOperationDocuments(Expression<Func<ReceiptOperationDocument, bool>> predicate);
+        /// <summary>
+        /// Tells which kind of owner the documentation is being fetched for.
+        /// </summary>
+        GetDocumentationFor GetDocumentationFor { get; set; }
+        bool DoesDocumentExists();
+        /// <summary>
+        /// Returns a raw SQL query; it runs only when enumerated.
+        /// </summary>
+        DbRawSqlQuery<int> GetReceiptOperationId();
+        List<RepxItem> GetRepxDocuments();
+        void SetRepxDocuments(List<RepxItem> repxItems);
+    }
+}

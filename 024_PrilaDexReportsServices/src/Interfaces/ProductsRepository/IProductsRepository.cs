@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using PrilaDex.Reports.Model.Operations;
+
+namespace PrilaDex.Reports.Services.Interfaces.ProductsRepository
+{
+    public interface IProductsRepository
+    {
+        /// <summary>
+        /// The predicate is applied when the query runs.
+        /// </summary>
+        ICollection<ProductsView> GetProductsQueryable(Expression<Func<ProductsView, bool>> predicate);
+        ProductsView GetProduct(int id);
+    }
+}

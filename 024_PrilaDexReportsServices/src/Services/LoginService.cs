@@ -1,0 +1,119 @@
+using Lorvomex.MF.Reports.Common;
+using Lorvomex.MF.Reports.Common.Language.MainManager;
+using Lorvomex.MF.Reports.Entities;
+using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
+using Lorvomex.MF.Reports.Interface.IServices;
+using Lorvomex.MF.Reports.Models.Mappers;
+using Lorvomex.MF.Reports.Models.User;
+using Lorvomex.MF.Reports.Models.Utils;
+using System;
+namespace PrilaDex.Reports.Services.Services;
+
+/// <summary>
+/// Service for login operations
+/// </summary>
+public class LoginService : Lorvomex.MF.Reports.Interface.IServices.ILoginService
+{
+    /// <summary>
+    /// DatabaseRepository field
+    /// </summary>
+    private readonly Lorvomex.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository _databaseRepository;
+
+    /// <summary>
+    /// UserRepository field
+    /// </summary>
+    private readonly Lorvomex.MF.Reports.Interface.IObsoleteRepository.IUserRepository _userRepository;
+    private readonly Lorvomex.MF.Reports.Interface.IServices.ICleanerService _cleanerService;
+    private readonly Lorvomex.MF.Reports.Interface.IServices.ISettingsService _settingsService;
+    private readonly Lorvomex.MF.Reports.Common.Language.MainManager.ILanguageManager _languageManager;
+
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    /// <param name="databaseRepository">DatabaseRepository</param>
+    /// <param name="userRepository">UserRepository</param>
+    public LoginService(Lorvomex.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository databaseRepository, Lorvomex.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository, Lorvomex.MF.Reports.Interface.IServices.ICleanerService cleanerService, Lorvomex.MF.Reports.Interface.IServices.ISettingsService settingsService, Lorvomex.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager)
+    {
+        _databaseRepository = databaseRepository;
+        _userRepository = userRepository;
+        _cleanerService = cleanerService;
+        _settingsService = settingsService;
+        _languageManager = languageManager;
+    }
+
+    /// <inheritdoc/>
+    public MethodExecutor<LoginServiceMethod> Executor { get; } = new();
+
+    /// <inheritdoc/>
+    public FeedbackMessage TryLogin(User user, string password, bool checkPassword = true) => Executor.ExecuteMethod(() =>
+    {
+        if (_databaseRepository.SelectedDatabase == null)
+            return new FeedbackMessage(false, _languageManager.CommonManager.DatabaseNotSelected);
+        if (_userRepository.SelectedUser == null)
+            return new FeedbackMessage(false);
+        if (_userRepository.IsDisabled(_userRepository.SelectedUser.ERPUserID.GetValueOrDefault()))
+            return new FeedbackMessage(false, _languageManager.CommonManager.UserDisabled);
+
+        return Login(_userRepository.SelectedUser, password, checkPassword);
+    }, LoginServiceMethod.TryLogin, user, "Password", checkPassword);
+
+    /// <inheritdoc/>
+    public FeedbackMessage Login(User user, string password, bool checkPassword = true) => Executor.ExecuteMethod(() =>
+    {
+        if (user == null)
+            return new FeedbackMessage(false, _languageManager.CommonManager.NoSelectedUser);
+        if (!checkPassword || user.ReportPassword.ToLower() == password.ToLower())
+        {
+            SaveSelectedDatabase();
+
+            _cleanerService.CleanAll();
+
+            ProductionWorkerPermissions erpWorkerPermissions = _userRepository.GetWorkerPermissions(_userRepository.SelectedUser.ID);
+            _userRepository.SelectedUser.WorkerPermissions = UserMapper.ToWorkerPermissions(erpWorkerPermissions);
+
+            if (_settingsService.GetSettingAllowMultiSession() == false)
+            {
+                if (_userRepository.IsLocked(_userRepository.SelectedUser.ID))
+                    return new FeedbackMessage(false, _languageManager.CommonManager.DataLockedByUserOnDifferentSession);
+
+                _userRepository.AddLock(_userRepository.SelectedUser.ID);
+            }
+
+            FeedbackMessage erpCompanyStartResult = Lorvomex.MF.Reports.Core.ConnectorERP.StartNewWorkInCompany(_databaseRepository.SelectedDatabase);
+
+            if (erpCompanyStartResult.IsSuccess == false && !Defs.LicenseTempFixParam)
+            {
+                _userRepository.DeleteLock(_userRepository.SelectedUser?.ID ?? -1);
+                Logout();
+                return new FeedbackMessage(false, erpCompanyStartResult.MessageToUser);
+            }
+            return new FeedbackMessage(true);
+        }
+        else
+            return new FeedbackMessage(false, _languageManager.CommonManager.IncorrectPassword);
+    }, LoginServiceMethod.Login, user, "Password", checkPassword);
+
+    /// <inheritdoc/>
+    public void Logout() => Executor.ExecuteMethod(() =>
+    {
+        _cleanerService.CleanAll();
+        _userRepository.SelectedUser = null;
+
+        Lorvomex.MF.Reports.Core.ConnectorERP.EndCurrentWorkInCompany();
+    }, LoginServiceMethod.Logout);
+
+    /// <inheritdoc/>
+    public void SaveSelectedDatabase() => Executor.ExecuteMethod(() =>
+    {
+        try
+        {
+            string catalogPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "PanelSelectedDatabase";
+            catalogPath.XMLSerialize(_databaseRepository.SelectedDatabase.InitialCatalog);
+        }
+        catch
+        {
+        }
+    }, LoginServiceMethod.SaveSelectedDatabase);
+
+
+}
