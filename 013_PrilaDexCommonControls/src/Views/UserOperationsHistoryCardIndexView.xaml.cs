@@ -28,7 +28,7 @@ namespace PrilaDex.Common.Controls.Views
             CardIndexControl.Initialize(viewModel, layoutManagerViewModel, settingsService, identifiersRepository, layoutSettingsService, shellNavigator,
                 new ResourceDictionary()
                 {
-                    Source = new Uri("pack://application:,,,/PrilaDex.Common.Controls;component/DataTemplates/SideBarsDataTemplates.xaml")
+                    Source = new Uri("pack://application:,,,/PrilaDex;component/DataTemplates/SideBarsDataTemplates.xaml")
                 },
                 showMessageService, previewFocusAction: null, postViewTableFilters: null, searchColumnFilter);
             this.Loaded += OnLoaded;
