@@ -1,0 +1,63 @@
+// Stand-in for DevExpress.Xpo.DB: the connection provider (it only carries the connection string that
+// names the in-memory store and the SQL server for raw SQL), sorting, and the results of raw SQL queries.
+using System;
+using System.Collections.Generic;
+using DevExpress.Data.Filtering;
+
+namespace DevExpress.Xpo.DB
+{
+    public enum AutoCreateOption { DatabaseAndSchema, SchemaOnly, None, SchemaAlreadyExists }
+    public enum SortingDirection { Ascending, Descending }
+
+    public interface IDataStore
+    {
+        AutoCreateOption AutoCreateOption { get; }
+    }
+
+    public class DataStoreConnection : IDataStore
+    {
+        public DataStoreConnection(string connectionString, AutoCreateOption autoCreateOption)
+        { ConnectionString = connectionString ?? ""; AutoCreateOption = autoCreateOption; }
+        public string ConnectionString { get; }
+        public AutoCreateOption AutoCreateOption { get; }
+    }
+
+    public class SelectStatementResultRow
+    {
+        public SelectStatementResultRow(object[] values) { Values = values; }
+        public object[] Values;
+    }
+
+    public class SelectStatementResult
+    {
+        public SelectStatementResult(params SelectStatementResultRow[] rows) { Rows = rows; }
+        public SelectStatementResultRow[] Rows;
+    }
+
+    public class SelectedData
+    {
+        public SelectedData(params SelectStatementResult[] resultSet) { ResultSet = resultSet; }
+        public SelectStatementResult[] ResultSet;
+    }
+
+    public class QueryParameterCollection : List<OperandValue>
+    {
+        public QueryParameterCollection() { }
+        public QueryParameterCollection(params OperandValue[] parameters) : base(parameters) { }
+    }
+}
+
+namespace DevExpress.Xpo.DB.Exceptions
+{
+    public class SqlExecutionErrorException : Exception
+    {
+        public SqlExecutionErrorException(string sql, string parameters, Exception innerException) : base(innerException?.Message, innerException) { Sql = sql; Parameters = parameters; }
+        public string Sql { get; }
+        public string Parameters { get; }
+    }
+    public class ConstraintViolationException : SqlExecutionErrorException
+    {
+        public ConstraintViolationException(string sql, string parameters, Exception innerException) : base(sql, parameters, innerException) { }
+    }
+    public class LockingException : Exception { }
+}
