@@ -90,8 +90,11 @@ namespace DevExpress.Data.Filtering
         internal override object Eval(CriteriaEvaluator e) => e.GetProperty(PropertyName);
         internal override string Text() => "[" + PropertyName + "]";
 
-        public static BinaryOperator operator ==(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.Equal);
-        public static BinaryOperator operator !=(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.NotEqual);
+        // Both build a criteria; used as a bool (as in "prop != null") they compare the two references.
+        public static BinaryOperator operator ==(OperandProperty left, CriteriaOperator right) =>
+            new BinaryOperator(left, right, BinaryOperatorType.Equal) { asBool = ReferenceEquals(left, right) };
+        public static BinaryOperator operator !=(OperandProperty left, CriteriaOperator right) =>
+            new BinaryOperator(left, right, BinaryOperatorType.NotEqual) { asBool = !ReferenceEquals(left, right) };
         public static BinaryOperator operator >(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.Greater);
         public static BinaryOperator operator <(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.Less);
         public static BinaryOperator operator >=(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.GreaterOrEqual);
@@ -111,6 +114,8 @@ namespace DevExpress.Data.Filtering
         public CriteriaOperator LeftOperand { get; set; }
         public CriteriaOperator RightOperand { get; set; }
         public BinaryOperatorType OperatorType { get; set; }
+        internal bool? asBool;
+        public static implicit operator bool(BinaryOperator op) => op.asBool ?? throw new InvalidOperationException("A criteria is not a bool: " + op);
         internal override object Eval(CriteriaEvaluator e) => CriteriaEvaluator.Binary(OperatorType, LeftOperand?.Eval(e), RightOperand?.Eval(e));
         static readonly string[] signs = { "=", "<>", ">", "<", "<=", ">=", "Like", "&", "|", "^", "/", "%", "*", "+", "-" };
         internal override string Text() => "(" + LeftOperand?.Text() + " " + signs[(int)OperatorType] + " " + RightOperand?.Text() + ")";
@@ -219,6 +224,8 @@ namespace DevExpress.Data.Filtering
         public CriteriaOperator TestExpression { get; set; }
         public CriteriaOperator BeginExpression { get; set; }
         public CriteriaOperator EndExpression { get; set; }
+        public CriteriaOperator LeftOperand => BeginExpression;
+        public CriteriaOperator RightOperand => EndExpression;
         internal override object Eval(CriteriaEvaluator e)
         {
             var v = TestExpression.Eval(e);

@@ -9,6 +9,17 @@ namespace DevExpress.Xpo.DB
     public enum AutoCreateOption { DatabaseAndSchema, SchemaOnly, None, SchemaAlreadyExists }
     public enum SortingDirection { Ascending, Descending }
 
+    public enum DBColumnType { Unknown, Boolean, Byte, SByte, Char, Decimal, Double, Single, Int32, UInt32, Int16, UInt16, Int64, UInt64, String, DateTime, Guid, TimeSpan, DateOnly, TimeOnly, ByteArray }
+
+    public static class DBColumn
+    {
+        public static Type GetType(DBColumnType type) =>
+            type == DBColumnType.ByteArray ? typeof(byte[]) : type == DBColumnType.Unknown ? typeof(object)
+            : type == DBColumnType.DateOnly ? typeof(DateTime) : type == DBColumnType.TimeOnly ? typeof(TimeSpan) : Type.GetType("System." + type);
+        public static DBColumnType GetColumnType(Type type) =>
+            type == typeof(byte[]) ? DBColumnType.ByteArray : Enum.TryParse(type.Name, out DBColumnType t) ? t : DBColumnType.Unknown;
+    }
+
     public interface IDataStore
     {
         AutoCreateOption AutoCreateOption { get; }

@@ -138,6 +138,8 @@ namespace DevExpress.Xpo
             AfterCommitTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
 
+        public virtual void CommitChanges() => CommitTransaction();
+
         public virtual void RollbackTransaction()
         {
             var changed = toSave.Concat(toDelete).Distinct().ToList();
@@ -457,7 +459,7 @@ namespace DevExpress.Xpo
                 do
                 {
                     if (withMetadata)
-                        sets.Add(new SelectStatementResult(Enumerable.Range(0, r.FieldCount).Select(i => new SelectStatementResultRow(new object[] { r.GetName(i), r.GetDataTypeName(i), r.GetFieldType(i).Name })).ToArray()));
+                        sets.Add(new SelectStatementResult(Enumerable.Range(0, r.FieldCount).Select(i => new SelectStatementResultRow(new object[] { r.GetName(i), r.GetDataTypeName(i), DBColumn.GetColumnType(r.GetFieldType(i)).ToString() })).ToArray()));
                     var rows = new List<SelectStatementResultRow>();
                     while (r.Read())
                     {
@@ -481,7 +483,6 @@ namespace DevExpress.Xpo
         public UnitOfWork() { }
         public UnitOfWork(IDataLayer layer, params IDisposable[] disposeOnDisconnect) : base(layer, disposeOnDisconnect) { }
         public override bool InTransaction => true;
-        public virtual void CommitChanges() => CommitTransaction();
         public override void BeginTransaction() { }
     }
 

@@ -9,8 +9,10 @@ using DevExpress.Xpo.Metadata;
 
 namespace DevExpress.Xpo
 {
+    public interface IXPObject { }
+
     [NonPersistent]
-    public abstract class XPBaseObject : INotifyPropertyChanged
+    public abstract class XPBaseObject : IXPObject, INotifyPropertyChanged
     {
         Session session;
         internal bool loading, isNew, isDeleted;

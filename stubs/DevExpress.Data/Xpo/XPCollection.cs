@@ -82,6 +82,7 @@ namespace DevExpress.Xpo
         public bool DeleteObjectOnRemove { get; set; }
         public bool IsLoaded => items != null;
         public bool SelectDeleted { get; set; }
+        public string DisplayableProperties { get; set; }
         public event XPCollectionChangedEventHandler CollectionChanged;
         public event ListChangedEventHandler ListChanged;
 
@@ -154,16 +155,22 @@ namespace DevExpress.Xpo
 
     public class XPCollection : XPBaseCollection
     {
-        public XPCollection() : this(XpoDefault.Session, (XPClassInfo)null, null) { }
-        public XPCollection(Session session, Type objType) : this(session, objType, null) { }
+        public XPCollection() : this(XpoDefault.Session, (XPClassInfo)null, (CriteriaOperator)null) { }
+        public XPCollection(Session session, Type objType) : this(session, objType, (CriteriaOperator)null) { }
         public XPCollection(Session session, Type objType, CriteriaOperator theCriteria, params SortProperty[] sortProperties)
             : base(session, (session ?? XpoDefault.Session).GetClassInfo(objType), theCriteria, sortProperties) { }
-        public XPCollection(Session session, XPClassInfo objectClassInfo) : this(session, objectClassInfo, null) { }
+        public XPCollection(Session session, XPClassInfo objectClassInfo) : this(session, objectClassInfo, (CriteriaOperator)null) { }
         public XPCollection(Session session, XPClassInfo objectClassInfo, CriteriaOperator theCriteria, params SortProperty[] sortProperties)
             : base(session, objectClassInfo, theCriteria, sortProperties) { }
         public XPCollection(Session session, Type objType, bool loadingEnabled) : this(session, objType) { LoadingEnabled = loadingEnabled; }
         public XPCollection(Type objType) : this(XpoDefault.Session, objType) { }
         internal XPCollection(Session session, XPBaseObject owner, XPMemberInfo member) : base(session, owner, member) { }
+        /// <summary>A collection holding the given objects (no loading of its own).</summary>
+        public XPCollection(Session session, XPClassInfo objectClassInfo, IEnumerable originalCollection) : base(session, objectClassInfo, null, null)
+        { LoadingEnabled = false; foreach (var o in originalCollection) BaseAdd(o); }
+        /// <summary>A collection holding the objects of the original that fit the filter.</summary>
+        public XPCollection(XPBaseCollection originalCollection, CriteriaOperator copyFilter)
+            : this(originalCollection.Session, originalCollection.ObjectClassInfo, originalCollection.Cast<object>().Where(o => CriteriaEvaluator.Fit(copyFilter, o)).ToList()) { }
 
         public object this[int index] => BaseIndexer(index);
         public int Add(object newObject) => BaseAdd(newObject);
@@ -187,7 +194,10 @@ namespace DevExpress.Xpo
         public XPCollection(Session session, IEnumerable<T> originalCollection, CriteriaOperator copyFilter = null)
             : this(session, false) { foreach (var o in originalCollection) if (CriteriaEvaluator.Fit(copyFilter, o)) BaseAdd(o); }
         internal XPCollection(Session session, XPBaseObject owner, XPMemberInfo member) : base(session, owner, member) { }
+        public XPCollection(XPBaseCollection originalCollection, CriteriaOperator copyFilter)
+            : this(originalCollection.Session, originalCollection.Cast<T>(), copyFilter) { }
 
+        public T GetObject(int index) => this[index];
         public T this[int index] { get => (T)BaseIndexer(index); set => throw new NotSupportedException(); }
         public void Add(T newObject) => BaseAdd(newObject);
         public void AddRange(IEnumerable<T> objects) { foreach (var o in objects.ToList()) BaseAdd(o); }
