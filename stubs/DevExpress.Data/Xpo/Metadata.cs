@@ -173,7 +173,13 @@ namespace DevExpress.Xpo.Metadata
                 if (p.GetSetMethod(true) != null) p.SetValue(obj, value, null);
                 else if (value is XPBaseObject || value == null || !IsReference) (obj as XPBaseObject)?.SetDelayed(Name, value);
             }
-            else ((FieldInfo)member).SetValue(obj, value);
+            else
+            {
+                var f = (FieldInfo)member;
+                var old = f.GetValue(obj);
+                f.SetValue(obj, value);
+                if (obj is XPBaseObject xo && !xo.IsLoading && !Equals(old, value)) xo.FieldChanged(Name, old, value);
+            }
         }
 
         public Attribute FindAttributeInfo(Type attributeType) => member?.GetCustomAttributes(attributeType, true).OfType<Attribute>().FirstOrDefault();

@@ -80,6 +80,11 @@ namespace DevExpress.Xpo
             OnChanged(propertyName, old, newValue);
             return true;
         }
+        internal void FieldChanged(string name, object oldValue, object newValue)
+        {
+            Session.LinkAssociation(this, name, oldValue, newValue);
+            OnChanged(name, oldValue, newValue);
+        }
         protected object GetPropertyValue(string propertyName) => GetDelayed(propertyName);
         protected T GetPropertyValue<T>(string propertyName) => GetDelayed(propertyName) is T t ? t : default(T);
         protected T GetDelayedPropertyValue<T>(string propertyName) => GetPropertyValue<T>(propertyName);
