@@ -62,7 +62,8 @@ namespace DevExpress.Xpo.DB.Exceptions
 {
     public class SqlExecutionErrorException : Exception
     {
-        public SqlExecutionErrorException(string sql, string parameters, Exception innerException) : base(innerException?.Message, innerException) { Sql = sql; Parameters = parameters; }
+        public SqlExecutionErrorException(string sql, string parameters, Exception innerException)
+            : base(innerException?.Message ?? "Executing " + sql + " failed", innerException) { Sql = sql; Parameters = parameters; }
         public string Sql { get; }
         public string Parameters { get; }
     }
@@ -70,5 +71,4 @@ namespace DevExpress.Xpo.DB.Exceptions
     {
         public ConstraintViolationException(string sql, string parameters, Exception innerException) : base(sql, parameters, innerException) { }
     }
-    public class LockingException : Exception { }
 }

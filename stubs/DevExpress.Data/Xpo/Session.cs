@@ -33,6 +33,7 @@ namespace DevExpress.Xpo
             }
         }
         public Table Get(string name) { if (!tables.TryGetValue(name, out var t)) tables[name] = t = new Table(); return t; }
+        public IEnumerable<KeyValuePair<string, Table>> Tables => tables;
 
         /// <summary>Keys compare as SQL Server does: numbers by value, text without case.</summary>
         public static object NormKey(object key)
@@ -200,6 +201,7 @@ namespace DevExpress.Xpo
             lock (Store.Sync)
             {
                 foreach (var o in all) AssignKey(o);
+                CheckReferences(deletes, all);
                 foreach (var o in all) Write(o);
                 foreach (var d in deletes) Remove(d);
             }
@@ -222,6 +224,37 @@ namespace DevExpress.Xpo
                 try { key.SetValue(o, v); } finally { o.loading = false; }
             }
             if (!(v is Guid) && !(v is string) && v != null) table.LastId = Math.Max(table.LastId, Convert.ToInt64(v));
+            if (o.isNew && table.Rows.ContainsKey(MemoryStore.NormKey(v)))
+                throw new DB.Exceptions.ConstraintViolationException("INSERT " + o.ClassInfo.TableName, Convert.ToString(v),
+                    new InvalidOperationException("A " + o.ClassInfo.FullName + " with the key " + v + " is already kept."));
+        }
+
+        /// <summary>A deleted object that a kept (or now written) object still refers to fails as a foreign key would.</summary>
+        void CheckReferences(List<XPBaseObject> deletes, List<XPBaseObject> writes)
+        {
+            if (deletes.Count == 0) return;
+            var gone = new HashSet<(string, object)>(deletes.Where(d => d.storedKey != null).Select(d => (d.ClassInfo.TableName.ToUpperInvariant(), d.storedKey)));
+            var written = writes.ToDictionary(w => (w.ClassInfo.TableName.ToUpperInvariant(), MemoryStore.NormKey(GetKeyValue(w))));
+            void Check(XPClassInfo ci, object key, Func<XPMemberInfo, object> value)
+            {
+                foreach (var m in ci.PersistentProperties.Where(m => m.IsReference))
+                {
+                    var v = value(m);
+                    if (v is XPBaseObject r) v = GetKeyValue(r);
+                    if (v != null && gone.Contains((m.ReferenceType.TableName.ToUpperInvariant(), MemoryStore.NormKey(v))))
+                        throw new DB.Exceptions.ConstraintViolationException("DELETE " + m.ReferenceType.TableName, Convert.ToString(v),
+                            new InvalidOperationException("The object " + m.ReferenceType.FullName + " (" + v + ") is still referenced by " + ci.FullName + " (" + key + ")." + m.Name));
+                }
+            }
+            foreach (var t in Store.Tables)
+                foreach (var r in t.Value.Rows)
+                {
+                    var tk = (t.Key.ToUpperInvariant(), r.Key);
+                    if (gone.Contains(tk)) continue;
+                    if (written.TryGetValue(tk, out var w)) Check(w.ClassInfo, r.Key, m => m.GetValue(w));
+                    else Check(r.Value.Class, r.Key, m => r.Value.Values.TryGetValue(m.MappingField, out var v) ? v : null);
+                }
+            foreach (var w in writes.Where(w => w.isNew)) Check(w.ClassInfo, GetKeyValue(w), m => m.GetValue(w));
         }
 
         void Write(XPBaseObject o)

@@ -75,7 +75,7 @@ namespace DevExpress.Xpo
         public PersistentCriteriaEvaluationBehavior CriteriaEvaluationBehavior { get; set; } = PersistentCriteriaEvaluationBehavior.InTransaction;
         public CriteriaOperator Criteria { get => criteria; set { criteria = value; Reload(); } }
         public CriteriaOperator Filter { get; set; }
-        public SortingCollection Sorting { get => sorting; set { sorting = value ?? new SortingCollection(); if (items != null) items = sorting.Apply(items).ToList(); } }
+        public SortingCollection Sorting { get => sorting; set => sorting = value ?? new SortingCollection(); }
         public int TopReturnedObjects { get; set; }
         public int SkipReturnedObjects { get; set; }
         public bool LoadingEnabled { get; set; } = true;
@@ -95,14 +95,14 @@ namespace DevExpress.Xpo
                 {
                     if (version != Session.Version || items == null)
                     {
-                        var list = Session.Objects(classInfo).Where(o => ReferenceEquals(back.GetValue(o), owner) && CriteriaEvaluator.Fit(criteria, o));
-                        items = sorting.Apply(list).ToList();
+                        items = Session.Objects(classInfo).Where(o => ReferenceEquals(back.GetValue(o), owner) && CriteriaEvaluator.Fit(criteria, o)).ToList();
                         version = Session.Version;
                     }
                 }
                 else if (items == null)
                     items = LoadingEnabled && classInfo != null ? Session.Select(classInfo, criteria, sorting, SkipReturnedObjects, TopReturnedObjects, CriteriaEvaluationBehavior).ToList() : new List<object>();
-                return ReferenceEquals(Filter, null) ? items : items.Where(o => CriteriaEvaluator.Fit(Filter, o)).ToList();
+                if (ReferenceEquals(Filter, null) && sorting.Count == 0) return items;
+                return sorting.Apply(items.Where(o => CriteriaEvaluator.Fit(Filter, o))).ToList();
             }
         }
 
