@@ -215,6 +215,9 @@ namespace DevExpress.Data.Filtering
                     if (string.Equals(t.Text, "null", StringComparison.OrdinalIgnoreCase)) return new OperandValue(null);
                     if (string.Equals(t.Text, "true", StringComparison.OrdinalIgnoreCase)) return new OperandValue(true);
                     if (string.Equals(t.Text, "false", StringComparison.OrdinalIgnoreCase)) return new OperandValue(false);
+                    int dot = t.Text.LastIndexOf('.');
+                    if (Peek.Kind == K.Open && dot > 0 && Enum.TryParse(t.Text.Substring(dot + 1), true, out Aggregate ag))
+                        return AggregateTail(t.Text.Substring(0, dot), null, ag);
                     if (Peek.Kind == K.Open)
                     {
                         pos++;
