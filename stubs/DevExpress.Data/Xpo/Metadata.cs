@@ -197,6 +197,20 @@ namespace DevExpress.Xpo.Metadata
         public override string ToString() => Name;
     }
 
+    internal sealed class XPMemberDescriptor : System.ComponentModel.PropertyDescriptor
+    {
+        readonly XPMemberInfo member;
+        public XPMemberDescriptor(XPMemberInfo member) : base(member.Name, null) { this.member = member; }
+        public override Type ComponentType => member.Owner.ClassType;
+        public override bool IsReadOnly => member.IsReadOnly;
+        public override Type PropertyType => member.MemberType;
+        public override object GetValue(object component) => member.GetValue(component);
+        public override void SetValue(object component, object value) => member.SetValue(component, value);
+        public override bool CanResetValue(object component) => false;
+        public override void ResetValue(object component) { }
+        public override bool ShouldSerializeValue(object component) => false;
+    }
+
     /// <summary>An object of a class built at run time; its values are kept by member name.</summary>
     public class XPDataTableObject : XPBaseObject, IMemberValueSource
     {

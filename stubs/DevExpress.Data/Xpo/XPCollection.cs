@@ -43,7 +43,7 @@ namespace DevExpress.Xpo
         }
     }
 
-    public abstract class XPBaseCollection : IList, IDisposable
+    public abstract class XPBaseCollection : IList, ITypedList, IDisposable
     {
         readonly XPBaseObject owner;
         readonly XPMemberInfo back;
@@ -149,6 +149,13 @@ namespace DevExpress.Xpo
         void ICollection.CopyTo(Array array, int index) => ((ICollection)View).CopyTo(array, index);
         object ICollection.SyncRoot => this;
         bool ICollection.IsSynchronized => false;
+
+        /// <summary>The columns a grid shows: a class built at run time lists its members, a CLR class its properties.</summary>
+        public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) =>
+            classInfo == null ? new PropertyDescriptorCollection(null)
+            : classInfo.IsDynamic ? new PropertyDescriptorCollection(classInfo.Members.Select(m => (PropertyDescriptor)new XPMemberDescriptor(m)).ToArray())
+            : TypeDescriptor.GetProperties(classInfo.ClassType);
+        public string GetListName(PropertyDescriptor[] listAccessors) => classInfo?.FullName ?? "";
 
         public virtual void Dispose() { items = null; }
     }
