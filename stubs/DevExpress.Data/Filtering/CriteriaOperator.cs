@@ -66,6 +66,12 @@ namespace DevExpress.Data.Filtering
         public virtual object Value { get; set; }
         internal override object Eval(CriteriaEvaluator e) => Value;
         internal override string Text() => Quote(Value);
+
+        // Declared here, not on OperandProperty, so that "property != null" stays a reference comparison.
+        public static BinaryOperator operator ==(CriteriaOperator left, OperandValue right) => new BinaryOperator(left, right, BinaryOperatorType.Equal);
+        public static BinaryOperator operator !=(CriteriaOperator left, OperandValue right) => new BinaryOperator(left, right, BinaryOperatorType.NotEqual);
+        public override bool Equals(object obj) => ReferenceEquals(this, obj);
+        public override int GetHashCode() => base.GetHashCode();
     }
 
     public class ConstantValue : OperandValue
@@ -90,15 +96,6 @@ namespace DevExpress.Data.Filtering
         internal override object Eval(CriteriaEvaluator e) => e.GetProperty(PropertyName);
         internal override string Text() => "[" + PropertyName + "]";
 
-        // Both build a criteria; used as a bool (as in "prop != null") they compare the two references.
-        public static BinaryOperator operator ==(OperandProperty left, CriteriaOperator right) =>
-            new BinaryOperator(left, right, BinaryOperatorType.Equal) { asBool = ReferenceEquals(left, right) };
-        public static BinaryOperator operator !=(OperandProperty left, CriteriaOperator right) =>
-            new BinaryOperator(left, right, BinaryOperatorType.NotEqual) { asBool = !ReferenceEquals(left, right) };
-        public static BinaryOperator operator >(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.Greater);
-        public static BinaryOperator operator <(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.Less);
-        public static BinaryOperator operator >=(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.GreaterOrEqual);
-        public static BinaryOperator operator <=(OperandProperty left, CriteriaOperator right) => new BinaryOperator(left, right, BinaryOperatorType.LessOrEqual);
         public override bool Equals(object obj) => obj is OperandProperty p && p.PropertyName == PropertyName;
         public override int GetHashCode() => PropertyName?.GetHashCode() ?? 0;
     }
@@ -114,8 +111,6 @@ namespace DevExpress.Data.Filtering
         public CriteriaOperator LeftOperand { get; set; }
         public CriteriaOperator RightOperand { get; set; }
         public BinaryOperatorType OperatorType { get; set; }
-        internal bool? asBool;
-        public static implicit operator bool(BinaryOperator op) => op.asBool ?? throw new InvalidOperationException("A criteria is not a bool: " + op);
         internal override object Eval(CriteriaEvaluator e) => CriteriaEvaluator.Binary(OperatorType, LeftOperand?.Eval(e), RightOperand?.Eval(e));
         static readonly string[] signs = { "=", "<>", ">", "<", "<=", ">=", "Like", "&", "|", "^", "/", "%", "*", "+", "-" };
         internal override string Text() => "(" + LeftOperand?.Text() + " " + signs[(int)OperatorType] + " " + RightOperand?.Text() + ")";
