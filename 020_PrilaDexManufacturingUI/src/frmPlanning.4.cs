@@ -37,6 +37,7 @@ using DevExpress.XtraReports.UI;
 using OpenFileDialog = DevExpress.XtraEditors.XtraOpenFileDialog;
 using System.Xml.Serialization;
 using DevExpress.Xpo;
+using DevExpress.Xpo.Metadata;
 using PrilaDex.Manufacturing.Core.Scheduler;
 using KS.Gantt;
 using System.Drawing;
