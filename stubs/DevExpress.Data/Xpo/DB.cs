@@ -33,6 +33,15 @@ namespace DevExpress.Xpo.DB
         public AutoCreateOption AutoCreateOption { get; }
     }
 
+    /// <summary>A provider on an SQL Server connection: its connection string names the in-memory store.</summary>
+    public class MSSqlConnectionProvider : DataStoreConnection
+    {
+        public MSSqlConnectionProvider(System.Data.IDbConnection connection, AutoCreateOption autoCreateOption)
+            : base(connection?.ConnectionString, autoCreateOption) { Connection = connection; }
+        public System.Data.IDbConnection Connection { get; }
+        public string ObjectsOwner { get; set; }
+    }
+
     public class SelectStatementResultRow
     {
         public SelectStatementResultRow(object[] values) { Values = values; }

@@ -24,11 +24,14 @@ namespace DevExpress.Xpo
         readonly Dictionary<string, Table> tables = new Dictionary<string, Table>(StringComparer.OrdinalIgnoreCase);
         public readonly object Sync = new object();
 
+        /// <summary>One store per database: connection strings naming the same server and database share it.</summary>
         public static MemoryStore For(string connectionString)
         {
+            string key = connectionString ?? "";
+            try { var b = new SqlConnectionStringBuilder(key); key = (b.DataSource + "|" + b.InitialCatalog).ToUpperInvariant(); } catch (ArgumentException) { }
             lock (stores)
             {
-                if (!stores.TryGetValue(connectionString ?? "", out var s)) stores[connectionString ?? ""] = s = new MemoryStore();
+                if (!stores.TryGetValue(key, out var s)) stores[key] = s = new MemoryStore();
                 return s;
             }
         }
