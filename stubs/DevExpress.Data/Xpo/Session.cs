@@ -60,6 +60,7 @@ namespace DevExpress.Xpo
         readonly Dictionary<(XPClassInfo, object), XPBaseObject> identity = new Dictionary<(XPClassInfo, object), XPBaseObject>();
         readonly List<XPBaseObject> toSave = new List<XPBaseObject>();
         readonly List<XPBaseObject> toDelete = new List<XPBaseObject>();
+        readonly List<XPBaseObject> created = new List<XPBaseObject>();
         int materializing;
         bool explicitTransaction;
         SqlConnection connection;
@@ -109,6 +110,7 @@ namespace DevExpress.Xpo
         internal void RegisterNew(XPBaseObject obj)
         {
             Version++;
+            created.Add(obj);
             if (InTransaction && !toSave.Contains(obj)) toSave.Add(obj);
         }
 
@@ -152,9 +154,10 @@ namespace DevExpress.Xpo
             foreach (var o in changed)
             {
                 o.isDeleted = false;
-                if (o.isNew) { o.isDeleted = true; continue; }
-                Reload(o);
+                if (!o.isNew) Reload(o);
             }
+            foreach (var o in created) o.isDeleted = true;
+            created.Clear();
             Version++;
             AfterRollbackTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
@@ -183,7 +186,7 @@ namespace DevExpress.Xpo
             o.isDeleted = true;
             Version++;
             toSave.Remove(o);
-            if (o.isNew) { o.FireDeleted(); return; }
+            if (o.isNew) { created.Remove(o); o.FireDeleted(); return; }
             if (InTransaction) toDelete.Add(o);
             else { Remove(o); o.FireDeleted(); }
         }
@@ -277,6 +280,7 @@ namespace DevExpress.Xpo
             identity[(ci, nkey)] = o;
             o.storedKey = nkey;
             o.isNew = false;
+            created.Remove(o);
         }
 
         void Remove(XPBaseObject o)
@@ -329,7 +333,7 @@ namespace DevExpress.Xpo
             ci.IsDynamic || ci.ClassType.IsAssignableFrom(row.Type) || !row.Type.IsAssignableFrom(ci.ClassType);
 
         /// <summary>The live objects of a class: the kept ones and (in transaction) the new ones, less the deleted.</summary>
-        internal List<object> Objects(XPClassInfo ci, PersistentCriteriaEvaluationBehavior behavior = PersistentCriteriaEvaluationBehavior.InTransaction)
+        internal List<object> Objects(XPClassInfo ci, PersistentCriteriaEvaluationBehavior behavior = PersistentCriteriaEvaluationBehavior.InTransaction, bool allNew = false)
         {
             List<KeyValuePair<object, MemoryStore.Row>> rows;
             lock (Store.Sync) rows = Store.Get(ci.TableName).Rows.Where(r => Compatible(ci, r.Value)).ToList();
@@ -341,7 +345,7 @@ namespace DevExpress.Xpo
                 if (!o.isDeleted || behavior == PersistentCriteriaEvaluationBehavior.BeforeTransaction) result.Add(o);
             }
             if (behavior == PersistentCriteriaEvaluationBehavior.InTransaction)
-                foreach (var o in toSave.Where(o => o.isNew && !o.isDeleted && (ci.IsDynamic ? o.ClassInfo == ci : ci.ClassType.IsInstanceOfType(o))).ToList())
+                foreach (var o in (allNew ? created : toSave).Where(o => o.isNew && !o.isDeleted && (ci.IsDynamic ? o.ClassInfo == ci : ci.ClassType.IsInstanceOfType(o))).ToList())
                     result.Add(o);
             return result;
         }

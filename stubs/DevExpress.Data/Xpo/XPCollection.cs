@@ -95,7 +95,7 @@ namespace DevExpress.Xpo
                 {
                     if (version != Session.Version || items == null)
                     {
-                        items = Session.Objects(classInfo).Where(o => ReferenceEquals(back.GetValue(o), owner) && CriteriaEvaluator.Fit(criteria, o)).ToList();
+                        items = Session.Objects(classInfo, PersistentCriteriaEvaluationBehavior.InTransaction, true).Where(o => ReferenceEquals(back.GetValue(o), owner) && CriteriaEvaluator.Fit(criteria, o)).ToList();
                         version = Session.Version;
                     }
                 }
