@@ -36,6 +36,7 @@ using Symfonia.Common.Defs;
 using PrilaDex.Manufacturing.Api;
 using PrilaDex.Manufacturing.Integration;
 using PrilaDex.Modules.Forte.Manufacturing;
+using Session = PrilaDex.Modules.Forte.Manufacturing.Session;
 
 namespace PrilaDex.Manufacturing.UI
 {

@@ -12,6 +12,7 @@ using PrilaDex.Manufacturing.Module;
 using PrilaDex.Manufacturing.Resources;
 using PrilaDex.Manufacturing.UI.MessageDialogs;
 using PrilaDex.Modules.Forte.Manufacturing;
+using Session = PrilaDex.Modules.Forte.Manufacturing.Session;
 using Action = PrilaDex.Manufacturing.Api.Action;
 using ProductionOrderItem = PrilaDex.Manufacturing.Core.Business.ProductionOrderItem;
 using PrilaDex.Manufacturing.UI.Application;
