@@ -55,7 +55,7 @@ namespace DevExpress.Xpo.Metadata
                         if (p.GetGetMethod() != null || p.IsDefined(typeof(PersistentAttribute)))
                             members.Add(new XPMemberInfo(this, p));
                 foreach (var fi in t.GetFields(f))
-                    if (fi.IsDefined(typeof(PersistentAttribute)) || fi.IsDefined(typeof(KeyAttribute)))
+                    if ((fi.IsPublic && !fi.IsInitOnly) || fi.IsDefined(typeof(PersistentAttribute)) || fi.IsDefined(typeof(KeyAttribute)))
                         members.Add(new XPMemberInfo(this, fi));
             }
             if (typeof(XPObject).IsAssignableFrom(type))
@@ -129,8 +129,9 @@ namespace DevExpress.Xpo.Metadata
             if (IsAssociationList)
                 CollectionElementType = MemberType.IsGenericType ? MemberType.GetGenericArguments()[0] : member.GetCustomAttribute<AssociationAttribute>()?.ElementType;
             bool writable = member is FieldInfo || ((PropertyInfo)member).GetSetMethod(true) != null;
+            IsComposite = IsCompositeType(MemberType);
             IsPersistent = !IsAssociationList && AliasExpression == null && !member.IsDefined(typeof(NonPersistentAttribute))
-                && (member.IsDefined(typeof(PersistentAttribute)) || member.IsDefined(typeof(KeyAttribute)) || (writable && IsPublic && ((PropertyInfo)member).GetSetMethod() != null) || IsDelayed);
+                && (member.IsDefined(typeof(PersistentAttribute)) || member.IsDefined(typeof(KeyAttribute)) || member is FieldInfo || (writable && IsPublic && ((PropertyInfo)member).GetSetMethod() != null) || IsDelayed);
         }
 
         internal XPMemberInfo(XPClassInfo owner, string name, Type type, bool isKey)
@@ -138,6 +139,20 @@ namespace DevExpress.Xpo.Metadata
             Owner = owner; Name = MappingField = name; MemberType = type; IsKey = isKey; IsPersistent = true; IsPublic = true;
         }
 
+        /// <summary>A struct kept as its fields (a composite key such as one of two columns).</summary>
+        internal static bool IsCompositeType(Type t) =>
+            t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Namespace != "System" && Nullable.GetUnderlyingType(t) == null;
+
+        /// <summary>A field inside a struct member, read and written through that member.</summary>
+        internal XPMemberInfo(XPMemberInfo composite, FieldInfo field)
+        {
+            Owner = composite.Owner; Name = composite.Name + "." + field.Name; MappingField = field.Name; MemberType = field.FieldType;
+            AssociationName = field.GetCustomAttribute<AssociationAttribute>()?.Name;
+            this.composite = composite; member = field;
+        }
+        readonly XPMemberInfo composite;
+
+        public bool IsComposite { get; }
         public XPClassInfo Owner { get; }
         public string Name { get; }
         public string MappingField { get; }
@@ -162,12 +177,20 @@ namespace DevExpress.Xpo.Metadata
         public object GetValue(object obj)
         {
             if (member == null) return ((XPDataTableObject)obj).GetMemberValue(Name);
+            if (composite != null) return ((FieldInfo)member).GetValue(composite.GetValue(obj));
             return member is PropertyInfo p ? p.GetValue(obj, null) : ((FieldInfo)member).GetValue(obj);
         }
 
         public void SetValue(object obj, object value)
         {
             if (member == null) { ((XPDataTableObject)obj).SetMemberValue(Name, value); return; }
+            if (composite != null)
+            {
+                var box = composite.GetValue(obj);
+                ((FieldInfo)member).SetValue(box, value);
+                composite.SetValue(obj, box);
+                return;
+            }
             if (member is PropertyInfo p)
             {
                 if (p.GetSetMethod(true) != null) p.SetValue(obj, value, null);
@@ -191,7 +214,12 @@ namespace DevExpress.Xpo.Metadata
         {
             if (AssociationName == null) return null;
             var other = IsAssociationList ? Owner.Dictionary.GetClassInfo(CollectionElementType) : ReferenceType;
-            return other?.Members.FirstOrDefault(m => m.AssociationName == AssociationName && m != this && (IsAssociationList ? !m.IsAssociationList : m.IsAssociationList));
+            var found = other?.Members.FirstOrDefault(m => m.AssociationName == AssociationName && m != this && (IsAssociationList ? !m.IsAssociationList : m.IsAssociationList));
+            if (found != null || !IsAssociationList || other == null) return found;
+            foreach (var c in other.Members.Where(m => m.IsComposite))
+                foreach (var f in c.MemberType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.GetCustomAttribute<AssociationAttribute>()?.Name == AssociationName) return new XPMemberInfo(c, f);
+            return null;
         }
 
         public override string ToString() => Name;

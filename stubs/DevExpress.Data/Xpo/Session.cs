@@ -25,6 +25,18 @@ namespace DevExpress.Xpo
         public readonly object Sync = new object();
 
         /// <summary>One store per database: connection strings naming the same server and database share it.</summary>
+        /// <summary>The fields of a struct member (a composite key), references given as their keys.</summary>
+        public static Dictionary<string, object> Flatten(object composite)
+        {
+            var d = new Dictionary<string, object>();
+            foreach (var f in composite.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                var v = f.GetValue(composite);
+                d[f.Name] = v is XPBaseObject r ? r.Session.GetKeyValue(r) : v;
+            }
+            return d;
+        }
+
         public static MemoryStore For(string connectionString)
         {
             string key = connectionString ?? "";
@@ -45,10 +57,12 @@ namespace DevExpress.Xpo
             {
                 case null: return null;
                 case string s: return s.TrimEnd().ToUpperInvariant();
+                case XPBaseObject o: return NormKey(o.Session.GetKeyValue(o));
                 case Enum e: return Convert.ToInt64(e);
                 case Guid g: return g;
                 case IConvertible c when c.GetTypeCode() >= TypeCode.SByte && c.GetTypeCode() <= TypeCode.Decimal: return Convert.ToInt64(key);
-                default: return key;
+                case Dictionary<string, object> parts: return string.Join("\u0001", parts.OrderBy(p => p.Key).Select(p => Convert.ToString(NormKey(p.Value), CultureInfo.InvariantCulture)));
+                default: return XPMemberInfo.IsCompositeType(key.GetType()) ? NormKey(Flatten(key)) : key;
             }
         }
     }
@@ -222,14 +236,14 @@ namespace DevExpress.Xpo
             var key = o.ClassInfo.KeyProperty ?? throw new InvalidOperationException(o.ClassInfo.FullName + " has no key member");
             var v = key.GetValue(o);
             var table = Store.Get(o.ClassInfo.TableName);
-            if (key.IsAutoGenerate && (v == null || (v is Guid g && g == Guid.Empty) || (!(v is Guid) && !(v is string) && Convert.ToInt64(v) <= 0)))
+            if (key.IsAutoGenerate && (v == null || (v is Guid g && g == Guid.Empty) || (v is IConvertible && !(v is string) && Convert.ToInt64(v) <= 0)))
             {
                 if (key.MemberType == typeof(Guid)) v = Guid.NewGuid();
                 else v = Convert.ChangeType(++table.LastId, Nullable.GetUnderlyingType(key.MemberType) ?? key.MemberType);
                 o.loading = true;
                 try { key.SetValue(o, v); } finally { o.loading = false; }
             }
-            if (!(v is Guid) && !(v is string) && v != null) table.LastId = Math.Max(table.LastId, Convert.ToInt64(v));
+            if (v is IConvertible c && c.GetTypeCode() >= TypeCode.SByte && c.GetTypeCode() <= TypeCode.UInt64) table.LastId = Math.Max(table.LastId, Convert.ToInt64(v));
             if (o.isNew && table.Rows.ContainsKey(MemoryStore.NormKey(v)))
                 throw new DB.Exceptions.ConstraintViolationException("INSERT " + o.ClassInfo.TableName, Convert.ToString(v),
                     new InvalidOperationException("A " + o.ClassInfo.FullName + " with the key " + v + " is already kept."));
@@ -273,7 +287,7 @@ namespace DevExpress.Xpo
             foreach (var m in ci.PersistentProperties)
             {
                 var v = m.GetValue(o);
-                values[m.MappingField] = v is XPBaseObject r ? GetKeyValue(r) : v;
+                values[m.MappingField] = v is XPBaseObject r ? GetKeyValue(r) : m.IsComposite && v != null ? MemoryStore.Flatten(v) : v;
             }
             table.Rows[nkey] = new MemoryStore.Row { Type = o.GetType(), Class = ci, Values = values };
             if (o.storedKey != null) identity.Remove((ci, o.storedKey));
@@ -314,9 +328,20 @@ namespace DevExpress.Xpo
             {
                 foreach (var m in o.ClassInfo.PersistentProperties)
                     if (row.Values.TryGetValue(m.MappingField, out var raw))
-                        m.SetValue(o, m.IsReference ? (raw == null ? null : GetObjectByKey(GetClassInfo(m.MemberType), raw, true)) : ConvertValue(raw, m.MemberType));
+                        m.SetValue(o, raw is Dictionary<string, object> parts ? Compose(m.MemberType, parts) : m.IsReference ? Resolve(m.MemberType, raw) : ConvertValue(raw, m.MemberType));
             }
             finally { o.loading = false; }
+        }
+
+        object Resolve(Type type, object key) => key == null ? null : GetObjectByKey(GetClassInfo(type), key, true);
+
+        object Compose(Type type, Dictionary<string, object> parts)
+        {
+            var c = Activator.CreateInstance(type);
+            foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (parts.TryGetValue(f.Name, out var v))
+                    f.SetValue(c, typeof(XPBaseObject).IsAssignableFrom(f.FieldType) ? Resolve(f.FieldType, v) : ConvertValue(v, f.FieldType));
+            return c;
         }
 
         internal object ConvertValue(object v, Type type)
