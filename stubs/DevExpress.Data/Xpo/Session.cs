@@ -333,7 +333,7 @@ namespace DevExpress.Xpo
             finally { o.loading = false; }
         }
 
-        object Resolve(Type type, object key) => key == null ? null : GetObjectByKey(GetClassInfo(type), key, true);
+        object Resolve(Type type, object key) => Fetch(GetClassInfo(type), key, false);
 
         object Compose(Type type, Dictionary<string, object> parts)
         {
@@ -387,20 +387,27 @@ namespace DevExpress.Xpo
 
         public object GetObjectByKey(XPClassInfo classInfo, object id) => GetObjectByKey(classInfo, id, false);
 
-        /// <summary>With alwaysGetFromDb the object is given even when it is marked deleted in this session.</summary>
+        /// <summary>With alwaysGetFromDb the kept row is read again (a row gone from the store gives null).</summary>
         public object GetObjectByKey(XPClassInfo classInfo, object id, bool alwaysGetFromDb)
         {
+            var o = Fetch(classInfo, id, alwaysGetFromDb);
+            return o == null || o.isDeleted ? null : o;
+        }
+
+        XPBaseObject Fetch(XPClassInfo classInfo, object id, bool fromStore)
+        {
             if (id == null || id is DBNull) return null;
-            if (id is XPBaseObject xo) id = GetKeyValue(xo);
             var nkey = MemoryStore.NormKey(id);
-            if (identity.TryGetValue((classInfo, nkey), out var o)) return o.isDeleted && !alwaysGetFromDb ? null : o;
-            var fresh = toSave.FirstOrDefault(n => n.isNew && !n.isDeleted && classInfo.ClassType.IsInstanceOfType(n) && Equals(MemoryStore.NormKey(GetKeyValue(n)), nkey));
+            if (!fromStore && identity.TryGetValue((classInfo, nkey), out var o)) return o;
+            var fresh = created.FirstOrDefault(n => n.isNew && !n.isDeleted && classInfo.ClassType.IsInstanceOfType(n) && Equals(MemoryStore.NormKey(GetKeyValue(n)), nkey));
             if (fresh != null) return fresh;
             MemoryStore.Row row;
             lock (Store.Sync) Store.Get(classInfo.TableName).Rows.TryGetValue(nkey, out row);
-            if (row == null || !Compatible(classInfo, row)) return null;
+            if (row == null || !Compatible(classInfo, row)) return fromStore || !identity.TryGetValue((classInfo, nkey), out o) ? null : o;
+            bool known = identity.TryGetValue((classInfo, nkey), out o);
             o = Materialize(classInfo, nkey, row);
-            return o.isDeleted && !alwaysGetFromDb ? null : o;
+            if (known && fromStore && !toSave.Contains(o)) Fill(o, row);
+            return o;
         }
         public object GetObjectByKey(Type type, object id) => GetObjectByKey(GetClassInfo(type), id);
         public object GetObjectByKey(Type type, object id, bool alwaysGetFromDb) => GetObjectByKey(type, id);
