@@ -1,7 +1,9 @@
 // Stand-in for DevExpress.Persistent.Base.Cloner: copies a persistent object within its session, with its
-// aggregated (owned) collections copied too; references to other objects are shared.
+// aggregated (owned) collections copied too; references to objects copied along point at the copies,
+// other references are shared.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Xpo;
 
@@ -11,18 +13,27 @@ namespace DevExpress.Persistent.Base
     {
         public virtual object CloneTo(object source, Type targetType)
         {
-            var src = (XPBaseObject)source;
+            var copies = new Dictionary<object, XPBaseObject>();
+            var copy = Clone((XPBaseObject)source, targetType, copies);
+            foreach (var c in copies.Values)
+                foreach (var m in c.ClassInfo.PersistentProperties.Where(m => m.IsReference && !m.IsReadOnly))
+                    if (m.GetValue(c) is XPBaseObject r && copies.TryGetValue(r, out var rc) && !ReferenceEquals(rc, r)) m.SetValue(c, rc);
+            return copy;
+        }
+
+        XPBaseObject Clone(XPBaseObject src, Type targetType, Dictionary<object, XPBaseObject> copies)
+        {
             var session = src.Session;
-            var ci = session.GetClassInfo(source);
+            var ci = src.ClassInfo;
             var copy = (XPBaseObject)session.GetClassInfo(targetType).CreateNewObject(session);
+            copies[src] = copy;
             foreach (var m in ci.PersistentProperties.Where(m => !m.IsKey && !m.IsReadOnly))
-                m.SetValue(copy, m.GetValue(source));
+                m.SetValue(copy, m.GetValue(src));
             foreach (var m in ci.CollectionProperties.Where(m => m.IsAggregated))
             {
-                var back = copy.ClassInfo.GetMember(m.Name);
-                var target = (IList)back.GetValue(copy);
-                foreach (var child in ((IEnumerable)m.GetValue(source)).Cast<object>().ToList())
-                    target.Add(CloneTo(child, child.GetType()));
+                var target = (IList)copy.ClassInfo.GetMember(m.Name).GetValue(copy);
+                foreach (var child in ((IEnumerable)m.GetValue(src)).Cast<XPBaseObject>().ToList())
+                    target.Add(Clone(child, child.GetType(), copies));
             }
             return copy;
         }
