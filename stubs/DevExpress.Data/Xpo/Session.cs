@@ -201,8 +201,10 @@ namespace DevExpress.Xpo
             Version++;
             toSave.Remove(o);
             if (o.isNew) { created.Remove(o); o.FireDeleted(); return; }
-            if (InTransaction) toDelete.Add(o);
-            else { Remove(o); o.FireDeleted(); }
+            toDelete.Add(o);
+            if (InTransaction) return;
+            try { Flush(new List<XPBaseObject>()); }
+            catch { toDelete.Remove(o); o.isDeleted = false; throw; }
         }
         public void Delete(ICollection objects) { foreach (var o in objects.Cast<object>().ToList()) Delete(o); }
         public void PurgeDeletedObjects() { }
