@@ -51,9 +51,11 @@ namespace DevExpress.Data.Filtering
             lock (members)
             {
                 if (members.TryGetValue((type, name), out var m)) return m;
-                const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase;
-                for (var t = type; t != null && m == null; t = t.BaseType)
-                    m = (MemberInfo)t.GetProperty(name, f | BindingFlags.DeclaredOnly) ?? t.GetField(name, f | BindingFlags.DeclaredOnly);
+                const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                foreach (var cs in new[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase })
+                    for (var t = type; t != null && m == null; t = t.BaseType)
+                        m = (MemberInfo)t.GetProperties(f).FirstOrDefault(p => string.Equals(p.Name, name, cs) && p.GetIndexParameters().Length == 0)
+                            ?? t.GetFields(f).FirstOrDefault(x => string.Equals(x.Name, name, cs));
                 return members[(type, name)] = m;
             }
         }
