@@ -43,7 +43,7 @@ namespace DevExpress.Xpo
         }
     }
 
-    public abstract class XPBaseCollection : IList, ITypedList, IDisposable
+    public abstract class XPBaseCollection : IBindingList, ITypedList, IDisposable
     {
         readonly XPBaseObject owner;
         readonly XPMemberInfo back;
@@ -149,6 +149,28 @@ namespace DevExpress.Xpo
         void ICollection.CopyTo(Array array, int index) => ((ICollection)View).CopyTo(array, index);
         object ICollection.SyncRoot => this;
         bool ICollection.IsSynchronized => false;
+
+        /// <summary>A grid's new row: a new object of the collection's class in its session (linked to the owner of an association).</summary>
+        public object AddNew()
+        {
+            var o = classInfo.CreateNewObject(Session);
+            BaseAdd(o);
+            return o;
+        }
+        public bool AllowNew => classInfo != null;
+        bool IBindingList.AllowEdit => true;
+        bool IBindingList.AllowRemove => true;
+        bool IBindingList.SupportsChangeNotification => true;
+        bool IBindingList.SupportsSearching => false;
+        bool IBindingList.SupportsSorting => false;
+        bool IBindingList.IsSorted => false;
+        PropertyDescriptor IBindingList.SortProperty => null;
+        ListSortDirection IBindingList.SortDirection => ListSortDirection.Ascending;
+        void IBindingList.AddIndex(PropertyDescriptor property) { }
+        void IBindingList.RemoveIndex(PropertyDescriptor property) { }
+        void IBindingList.ApplySort(PropertyDescriptor property, ListSortDirection direction) => throw new NotSupportedException();
+        void IBindingList.RemoveSort() => throw new NotSupportedException();
+        int IBindingList.Find(PropertyDescriptor property, object key) => View.FindIndex(o => Equals(property.GetValue(o), key));
 
         /// <summary>The columns a grid shows: a class built at run time lists its members, a CLR class its properties.</summary>
         public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) =>
