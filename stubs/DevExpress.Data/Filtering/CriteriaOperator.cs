@@ -74,20 +74,6 @@ namespace DevExpress.Data.Filtering
         public override int GetHashCode() => base.GetHashCode();
     }
 
-    public class ConstantValue : OperandValue
-    {
-        public ConstantValue() { }
-        public ConstantValue(object value) : base(value) { }
-    }
-
-    public class OperandParameter : OperandValue
-    {
-        public OperandParameter() { }
-        public OperandParameter(string name) { ParameterName = name; }
-        public OperandParameter(string name, object value) : base(value) { ParameterName = name; }
-        public string ParameterName { get; set; }
-    }
-
     public class OperandProperty : CriteriaOperator
     {
         public OperandProperty() { }
@@ -186,12 +172,6 @@ namespace DevExpress.Data.Filtering
         public NullOperator(CriteriaOperator operand) : base(UnaryOperatorType.IsNull, operand) { }
     }
 
-    public class NotOperator : UnaryOperator
-    {
-        public NotOperator() : base(UnaryOperatorType.Not, (CriteriaOperator)null) { }
-        public NotOperator(CriteriaOperator operand) : base(UnaryOperatorType.Not, operand) { }
-    }
-
     public class InOperator : CriteriaOperator
     {
         public InOperator() { }
@@ -235,7 +215,7 @@ namespace DevExpress.Data.Filtering
         public FunctionOperator(FunctionOperatorType type, params CriteriaOperator[] operands) : this(type, (IEnumerable<CriteriaOperator>)operands) { }
         public FunctionOperator(FunctionOperatorType type, IEnumerable<CriteriaOperator> operands) { OperatorType = type; Operands.AddRange(operands); }
         public FunctionOperator(string customFunctionName, params CriteriaOperator[] operands)
-        { OperatorType = FunctionOperatorType.Custom; Operands.Add(new ConstantValue(customFunctionName)); Operands.AddRange(operands); }
+        { OperatorType = FunctionOperatorType.Custom; Operands.Add(new OperandValue(customFunctionName)); Operands.AddRange(operands); }
         public FunctionOperatorType OperatorType { get; set; }
         public CriteriaOperatorCollection Operands { get; } = new CriteriaOperatorCollection();
         internal override object Eval(CriteriaEvaluator e) => e.Function(this);

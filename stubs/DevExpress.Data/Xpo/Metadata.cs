@@ -83,7 +83,6 @@ namespace DevExpress.Xpo.Metadata
         public IEnumerable<XPMemberInfo> Members => members;
         public IEnumerable<XPMemberInfo> PersistentProperties => members.Where(m => m.IsPersistent);
         public IEnumerable<XPMemberInfo> CollectionProperties => members.Where(m => m.IsAssociationList);
-        public IEnumerable<XPMemberInfo> AssociationListProperties => CollectionProperties;
         public ICollection DisplayableProperties => members.Where(m => m.IsPublic && !m.IsAssociationList).ToList();
 
         public XPMemberInfo FindMember(string name) => members.FirstOrDefault(m => m.Name == name) ?? members.FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
@@ -97,12 +96,9 @@ namespace DevExpress.Xpo.Metadata
             return m;
         }
 
-        public bool IsAssignableTo(XPClassInfo other) => other.ClassType.IsAssignableFrom(ClassType) && (!IsDynamic || this == other);
-
         public object CreateNewObject(Session session) =>
             IsDynamic ? new XPDataTableObject(session, this) : Activator.CreateInstance(ClassType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { session }, null);
 
-        public object GetId(object obj) => KeyProperty?.GetValue(obj);
         public override string ToString() => FullName;
     }
 
@@ -207,7 +203,6 @@ namespace DevExpress.Xpo.Metadata
 
         public Attribute FindAttributeInfo(Type attributeType) => member?.GetCustomAttributes(attributeType, true).OfType<Attribute>().FirstOrDefault();
         public Attribute GetAttributeInfo(Type attributeType) => FindAttributeInfo(attributeType) ?? throw new InvalidOperationException("The member " + Name + " has no " + attributeType.Name);
-        public bool HasAttribute(Type attributeType) => FindAttributeInfo(attributeType) != null;
 
         /// <summary>The member on the other side of a one-to-many association.</summary>
         internal XPMemberInfo GetAssociatedMember()

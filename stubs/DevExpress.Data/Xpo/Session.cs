@@ -88,9 +88,6 @@ namespace DevExpress.Xpo
         public string ConnectionString { get => DataLayer.ConnectionString; set { } }
         public bool IsConnected => true;
         public AutoCreateOption AutoCreateOption { get; set; }
-        public LockingOption LockingOption { get; set; }
-        public OptimisticLockingReadBehavior OptimisticLockingReadBehavior { get; set; }
-        public bool TrackPropertiesModifications { get; set; }
         public object UserId { get; set; }
         MemoryStore store;
         MemoryStore Store => store ?? (store = MemoryStore.For(DataLayer.ConnectionString));
@@ -98,7 +95,6 @@ namespace DevExpress.Xpo
 
         public virtual bool InTransaction => explicitTransaction;
         public event SessionManipulationEventHandler AfterCommitTransaction;
-        public event SessionManipulationEventHandler AfterRollbackTransaction;
 
         /// <summary>An open SqlConnection on the data layer's connection string (raw SQL only; objects stay in memory).</summary>
         public IDbConnection Connection
@@ -140,11 +136,8 @@ namespace DevExpress.Xpo
 
         public bool IsNewObject(object obj) => obj is XPBaseObject o && o.isNew;
         public bool IsObjectToSave(object obj) => obj is XPBaseObject o && toSave.Contains(o);
-        public bool IsObjectToDelete(object obj) => obj is XPBaseObject o && toDelete.Contains(o);
-        public bool IsObjectMarkedDeleted(object obj) => obj is XPBaseObject o && o.isDeleted;
         public ICollection GetObjectsToSave() => toSave.ToList();
         public ICollection GetObjectsToSave(bool includeParent) => GetObjectsToSave();
-        public ICollection GetObjectsToDelete() => toDelete.ToList();
         public void RemoveFromSaveList(object obj) { if (obj is XPBaseObject o) toSave.Remove(o); }
 
         // ---- transactions ----
@@ -173,7 +166,6 @@ namespace DevExpress.Xpo
             foreach (var o in created) o.isDeleted = true;
             created.Clear();
             Version++;
-            AfterRollbackTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
 
         public void DropChanges() => RollbackTransaction();
@@ -207,7 +199,6 @@ namespace DevExpress.Xpo
             catch { toDelete.Remove(o); o.isDeleted = false; throw; }
         }
         public void Delete(ICollection objects) { foreach (var o in objects.Cast<object>().ToList()) Delete(o); }
-        public void PurgeDeletedObjects() { }
 
         /// <summary>Writes the objects (and new objects they refer to) to the store, calling OnSaving/OnSaved.</summary>
         internal void Flush(List<XPBaseObject> objects)
@@ -431,7 +422,6 @@ namespace DevExpress.Xpo
             => Select(classInfo, criteria, sorting, 0, topSelectedRecords).ToList();
         public ICollection GetObjects(XPClassInfo classInfo, CriteriaOperator criteria, SortingCollection sorting, int skipSelectedRecords, int topSelectedRecords, bool selectDeleted, bool force)
             => Select(classInfo, criteria, sorting, skipSelectedRecords, topSelectedRecords).ToList();
-        public ICollection<T> GetObjects<T>(CriteriaOperator criteria) => Select(GetClassInfo(typeof(T)), criteria, null, 0, 0).Cast<T>().ToList();
 
         /// <summary>Evaluates an expression over the objects that fit the criteria; aggregate names (Count, Sum, Max ...) run over the set.</summary>
         public object Evaluate(XPClassInfo classInfo, CriteriaOperator expression, CriteriaOperator criteria)
@@ -449,7 +439,6 @@ namespace DevExpress.Xpo
             return set.Count == 0 ? null : CriteriaEvaluator.Evaluate(expression, set[0]);
         }
         public object Evaluate(Type type, CriteriaOperator expression, CriteriaOperator criteria) => Evaluate(GetClassInfo(type), expression, criteria);
-        public object Evaluate<T>(CriteriaOperator expression, CriteriaOperator criteria) => Evaluate(typeof(T), expression, criteria);
 
         sealed class AggregateHolder { public AggregateHolder(List<object> items) { Items = items; } public List<object> Items { get; } }
 
@@ -566,12 +555,6 @@ namespace DevExpress.Xpo
         public ExplicitUnitOfWork(IDataLayer layer, params IDisposable[] disposeOnDisconnect) : base(layer, disposeOnDisconnect) { }
     }
 
-    public class NestedUnitOfWork : UnitOfWork
-    {
-        public NestedUnitOfWork(Session parent) : base(parent.DataLayer) { Parent = parent; }
-        public Session Parent { get; }
-    }
-
     public delegate void SessionManipulationEventHandler(object sender, SessionManipulationEventArgs e);
 
     public class SessionManipulationEventArgs : EventArgs
@@ -579,9 +562,6 @@ namespace DevExpress.Xpo
         public SessionManipulationEventArgs(Session session) { Session = session; }
         public Session Session { get; }
     }
-
-    public enum LockingOption { None, Optimistic }
-    public enum OptimisticLockingReadBehavior { Default, Ignore, ReloadObject, Mixed, ThrowException, MergeCollisionIgnore, MergeCollisionThrowException, MergeCollisionReload }
 
     public interface IDataLayer : IDisposable
     {

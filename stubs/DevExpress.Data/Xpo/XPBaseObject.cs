@@ -31,7 +31,6 @@ namespace DevExpress.Xpo
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event ObjectChangeEventHandler Changed;
 
         [NonPersistent, Browsable(false)] public Session Session => session;
         [NonPersistent, Browsable(false)] public virtual XPClassInfo ClassInfo => session.Dictionary.GetClassInfo(GetType());
@@ -56,7 +55,6 @@ namespace DevExpress.Xpo
         {
             if (IsLoading) return;
             session.MarkChanged(this);
-            Changed?.Invoke(this, new ObjectChangeEventArgs(propertyName, oldValue, newValue));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
         protected void OnChanged(string propertyName) => OnChanged(propertyName, null, null);
@@ -125,7 +123,6 @@ namespace DevExpress.Xpo
         }
         public object Evaluate(CriteriaOperator expression) => CriteriaEvaluator.Evaluate(expression, this);
         public object Evaluate(string expression) => Evaluate(CriteriaOperator.Parse(expression));
-        public bool Fit(CriteriaOperator criteria) => CriteriaEvaluator.Fit(criteria, this);
 
         public virtual void Save() => Session.Save(this);
         public virtual void Delete() => Session.Delete(this);
@@ -154,15 +151,5 @@ namespace DevExpress.Xpo
         protected XPObject(Session session) : base(session) { }
         [Key(true), Persistent("OID")]
         public int Oid { get => oid; set => SetPropertyValue(nameof(Oid), ref oid, value); }
-    }
-
-    public delegate void ObjectChangeEventHandler(object sender, ObjectChangeEventArgs e);
-
-    public class ObjectChangeEventArgs : EventArgs
-    {
-        public ObjectChangeEventArgs(string propertyName, object oldValue, object newValue) { PropertyName = propertyName; OldValue = oldValue; NewValue = newValue; }
-        public string PropertyName { get; }
-        public object OldValue { get; }
-        public object NewValue { get; }
     }
 }

@@ -76,12 +76,9 @@ namespace DevExpress.Xpo
         public CriteriaOperator Criteria { get => criteria; set { criteria = value; Reload(); } }
         public CriteriaOperator Filter { get; set; }
         public SortingCollection Sorting { get => sorting; set => sorting = value ?? new SortingCollection(); }
-        public int TopReturnedObjects { get; set; }
-        public int SkipReturnedObjects { get; set; }
-        public bool LoadingEnabled { get; set; } = true;
+        internal bool LoadingEnabled { get; set; } = true;
         public bool DeleteObjectOnRemove { get; set; }
         public bool IsLoaded => items != null;
-        public bool SelectDeleted { get; set; }
         public string DisplayableProperties { get; set; }
         public event XPCollectionChangedEventHandler CollectionChanged;
         public event ListChangedEventHandler ListChanged;
@@ -100,7 +97,7 @@ namespace DevExpress.Xpo
                     }
                 }
                 else if (items == null)
-                    items = LoadingEnabled && classInfo != null ? Session.Select(classInfo, criteria, sorting, SkipReturnedObjects, TopReturnedObjects, CriteriaEvaluationBehavior).ToList() : new List<object>();
+                    items = LoadingEnabled && classInfo != null ? Session.Select(classInfo, criteria, sorting, 0, 0, CriteriaEvaluationBehavior).ToList() : new List<object>();
                 if (ReferenceEquals(Filter, null) && sorting.Count == 0) return items;
                 return sorting.Apply(items.Where(o => CriteriaEvaluator.Fit(Filter, o))).ToList();
             }
@@ -191,7 +188,6 @@ namespace DevExpress.Xpo
         public XPCollection(Session session, XPClassInfo objectClassInfo) : this(session, objectClassInfo, (CriteriaOperator)null) { }
         public XPCollection(Session session, XPClassInfo objectClassInfo, CriteriaOperator theCriteria, params SortProperty[] sortProperties)
             : base(session, objectClassInfo, theCriteria, sortProperties) { }
-        public XPCollection(Session session, Type objType, bool loadingEnabled) : this(session, objType) { LoadingEnabled = loadingEnabled; }
         public XPCollection(Type objType) : this(XpoDefault.Session, objType) { }
         internal XPCollection(Session session, XPBaseObject owner, XPMemberInfo member) : base(session, owner, member) { }
         /// <summary>A collection holding the given objects (no loading of its own).</summary>
@@ -215,13 +211,10 @@ namespace DevExpress.Xpo
         public XPCollection(Session session) : this(session, (CriteriaOperator)null) { }
         public XPCollection(Session session, CriteriaOperator theCriteria, params SortProperty[] sortProperties)
             : base(session, (session ?? XpoDefault.Session).GetClassInfo(typeof(T)), theCriteria, sortProperties) { }
-        public XPCollection(Session session, bool loadingEnabled) : this(session) { LoadingEnabled = loadingEnabled; }
         public XPCollection(PersistentCriteriaEvaluationBehavior criteriaEvaluationBehavior, Session session, CriteriaOperator condition)
             : this(session, condition) { CriteriaEvaluationBehavior = criteriaEvaluationBehavior; }
-        public XPCollection(PersistentCriteriaEvaluationBehavior criteriaEvaluationBehavior, Session session, CriteriaOperator condition, bool selectDeleted)
-            : this(criteriaEvaluationBehavior, session, condition) { SelectDeleted = selectDeleted; }
         public XPCollection(Session session, IEnumerable<T> originalCollection, CriteriaOperator copyFilter = null)
-            : this(session, false) { foreach (var o in originalCollection) if (CriteriaEvaluator.Fit(copyFilter, o)) BaseAdd(o); }
+            : this(session) { LoadingEnabled = false; foreach (var o in originalCollection) if (CriteriaEvaluator.Fit(copyFilter, o)) BaseAdd(o); }
         internal XPCollection(Session session, XPBaseObject owner, XPMemberInfo member) : base(session, owner, member) { }
         public XPCollection(XPBaseCollection originalCollection, CriteriaOperator copyFilter)
             : this(originalCollection.Session, originalCollection.Cast<T>(), copyFilter) { }

@@ -92,6 +92,5 @@ namespace DevExpress.Xpo
     public static class XPQueryExtensions
     {
         public static XPQuery<T> Query<T>(this Session session) => new XPQuery<T>(session);
-        public static XPQuery<T> QueryInTransaction<T>(this Session session) => new XPQuery<T>(session, true);
     }
 }
