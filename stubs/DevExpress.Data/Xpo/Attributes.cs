@@ -19,7 +19,6 @@ namespace DevExpress.Xpo
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public sealed class SizeAttribute : Attribute
     {
-        public const int DefaultStringMappingFieldSize = 100;
         public const int Unlimited = -1;
         public SizeAttribute(int size) { Size = size; }
         public int Size { get; }
@@ -104,9 +103,7 @@ namespace DevExpress.Xpo
     {
         public DelayedAttribute() { }
         public DelayedAttribute(bool updateModifiedOnly) { UpdateModifiedOnly = updateModifiedOnly; }
-        public DelayedAttribute(string fieldName) { FieldName = fieldName; }
         public bool UpdateModifiedOnly { get; }
-        public string FieldName { get; }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]

@@ -3,8 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using DevExpress.Data.Filtering;
@@ -247,22 +245,9 @@ namespace DevExpress.Xpo.Metadata
         bool IMemberValueSource.TryGetMemberValue(string name, out object value) => values.TryGetValue(name, out value);
     }
 
-    public abstract class ValueConverter
-    {
-        public abstract Type StorageType { get; }
-        public abstract object ConvertToStorageType(object value);
-        public abstract object ConvertFromStorageType(object value);
-    }
+    /// <summary>Named by ValueConverter attributes only: the in-memory store keeps values as they are.</summary>
+    public abstract class ValueConverter { }
 
-    /// <summary>Keeps an Image as PNG bytes.</summary>
-    public class ImageValueConverter : ValueConverter
-    {
-        public override Type StorageType => typeof(byte[]);
-        public override object ConvertToStorageType(object value)
-        {
-            if (!(value is Image img)) return null;
-            using (var ms = new MemoryStream()) { img.Save(ms, System.Drawing.Imaging.ImageFormat.Png); return ms.ToArray(); }
-        }
-        public override object ConvertFromStorageType(object value) => value is byte[] b && b.Length > 0 ? Image.FromStream(new MemoryStream(b)) : null;
-    }
+    /// <summary>Named by ValueConverter attributes on image members; the store keeps the Image itself.</summary>
+    public class ImageValueConverter : ValueConverter { }
 }
