@@ -210,7 +210,7 @@ namespace DevExpress.Xpo
             for (int i = 0; i < all.Count; i++)
                 foreach (var m in all[i].ClassInfo.PersistentProperties.Where(m => m.IsReference))
                     if (m.GetValue(all[i]) is XPBaseObject r && r.isNew && !r.isDeleted && !all.Contains(r)) all.Add(r);
-            var deletes = toDelete.Where(d => objects.Count != 1 || InTransaction).ToList();
+            var deletes = toDelete.ToList();
             lock (Store.Sync)
             {
                 foreach (var o in all) AssignKey(o);
