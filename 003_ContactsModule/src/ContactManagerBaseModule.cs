@@ -38,27 +38,27 @@ namespace Contacts.Module
 
       // The view cache path is set per instance, so the handler is attached only once a session is
       // opened, not during module initialization.
-      Lorvomex.Common.Defs.FCommonServer.SessionOpened += FCommonServerSessionOpened;
+      Symfonia.Common.Defs.FCommonServer.SessionOpened += FCommonServerSessionOpened;
 
       _shellNavigator.AddMenuItem("MenuFile", new MenuItem { Header = "-" });
 
       MoveOfferTemplateToConfigPath();
     }
 
-    private void FCommonServerSessionOpened(object sender, Lorvomex.Common.Defs.SessionArgs e)
+    private void FCommonServerSessionOpened(object sender, Symfonia.Common.Defs.SessionArgs e)
     {
-      Lorvomex.Common.Application.FApplication.EnteredInstance +=
+      Symfonia.Common.Application.FApplication.EnteredInstance +=
         FApplicationEnteredInstance;
     }
 
-    private Lorvomex.Common.Defs.IResult FApplicationEnteredInstance(object sender,
+    private Symfonia.Common.Defs.IResult FApplicationEnteredInstance(object sender,
       EventArgs e)
     {
       var result =
-        new Lorvomex.Common.Defs.CResult("ContactManagerBaseModule.FApplicationEnteredInstance");
+        new Symfonia.Common.Defs.CResult("ContactManagerBaseModule.FApplicationEnteredInstance");
 
       var appPath =
-        Lorvomex.Common.Defs.FEnvironment.Paths.AllUsersAppDataPathWithCommons;
+        Symfonia.Common.Defs.FEnvironment.Paths.AllUsersAppDataPathWithCommons;
       // If the shared folder is not writable, ViewsCacheFilePath is left as it was, so the cache
       // stays wherever it was configured before.
       if (CheckWritePermissionForDirectory(appPath))

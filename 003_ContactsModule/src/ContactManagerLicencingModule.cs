@@ -3,7 +3,7 @@ namespace Contacts.Module
   using System.Windows;
   using Microsoft.Practices.Prism.Modularity;
   using Microsoft.Practices.Unity;
-  using Lorvomex.Common.Application;
+  using Symfonia.Common.Application;
 
   using Licencing;
   using PrilaDex.Common.Interfaces;

@@ -4,13 +4,13 @@ namespace Contacts.Module
   using System.Reflection;
   using Microsoft.Practices.Prism.Modularity;
   using Microsoft.Practices.Unity;
-  using Lorvomex.Common.Application;
-  using Lorvomex.Common.Defs;
+  using Symfonia.Common.Application;
+  using Symfonia.Common.Defs;
 
   using PrilaDex.Common.Interfaces;
   using PrilaDex.OnlineLicencing.Interfaces;
 
-  using Lorvomex.Common.DAL;
+  using Symfonia.Common.DAL;
   using ForteVersions = Forte.ForteVersions;
 
   /// <summary>

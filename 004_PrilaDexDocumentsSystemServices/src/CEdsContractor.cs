@@ -1,12 +1,12 @@
 using System;
 using System.Data.Common;
 using System.Linq;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.StructTree.Struct;
-using Lorvomex.Common.Subjects;
-using Lorvomex.Common.Subjects.BankingInfos;
-using Lorvomex.Common.Subjects.Contacts;
-using Lorvomex.Common.Subjects.Contractors;
+using Symfonia.Common.Defs;
+using Symfonia.Common.StructTree.Struct;
+using Symfonia.Common.Subjects;
+using Symfonia.Common.Subjects.BankingInfos;
+using Symfonia.Common.Subjects.Contacts;
+using Symfonia.Common.Subjects.Contractors;
 using System.Collections.Generic;
 
 namespace PrilaDex.DocumentsSystem.Services

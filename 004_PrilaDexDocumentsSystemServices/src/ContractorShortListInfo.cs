@@ -6,7 +6,7 @@ namespace PrilaDex.DocumentsSystem.Services
   public class ContractorShortListInfo : IContractorShortListInfo, IAnonymizableContractor
   {
     #region Data
-    private Lorvomex.Common.Defs.IIdentifier _id;
+    private Symfonia.Common.Defs.IIdentifier _id;
     private string _shortcut;
     private string _name;
     private string _NIP;
@@ -29,14 +29,14 @@ namespace PrilaDex.DocumentsSystem.Services
     /// Overload for callers without anonymization data. It passes null, so Anonymized is unknown
     /// rather than false.
     /// </summary>
-    public ContractorShortListInfo(Lorvomex.Common.Defs.IIdentifier id, string shortcut, string name, string nip, string nipue, string regon, string pesel, bool active, bool? hasAgreementToSend, bool? hasAgreementToReceive)
+    public ContractorShortListInfo(Symfonia.Common.Defs.IIdentifier id, string shortcut, string name, string nip, string nipue, string regon, string pesel, bool active, bool? hasAgreementToSend, bool? hasAgreementToReceive)
       : this(id, shortcut, name, nip, nipue, regon, pesel, active, hasAgreementToSend, hasAgreementToReceive, null)
     {
 
 
     }
 
-    public ContractorShortListInfo(Lorvomex.Common.Defs.IIdentifier id, string shortcut, string name, string nip, string nipue, string regon, string pesel, bool active, bool? hasAgreementToSend, bool? hasAgreementToReceive, bool? anonymized)
+    public ContractorShortListInfo(Symfonia.Common.Defs.IIdentifier id, string shortcut, string name, string nip, string nipue, string regon, string pesel, bool active, bool? hasAgreementToSend, bool? hasAgreementToReceive, bool? anonymized)
     {
       _id = id;
       _shortcut = shortcut;
@@ -54,7 +54,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
     #endregion
     #region IContractorShortListInfo Members
-    public Lorvomex.Common.Defs.IIdentifier Id
+    public Symfonia.Common.Defs.IIdentifier Id
     {
       get { return _id; }
     }

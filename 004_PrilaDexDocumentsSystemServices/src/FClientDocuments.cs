@@ -13,8 +13,8 @@ using PrilaDex.Puchatek.ServiceLayer.Manager.DataReaders;
 using PrilaDex.Security;
 using PrilaDex.Security.Signatures;
 using PrilaDex.Tools;
-using Lorvomex.Common.DAL;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.DAL;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.Services
 {

@@ -15,10 +15,10 @@ using DevExpress.Compression;
 using DevExpress.Pdf;
 using Newtonsoft.Json;
 
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Users;
-using Lorvomex.Common.Subjects.Persons;
-using Lorvomex.Common.Application;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Users;
+using Symfonia.Common.Subjects.Persons;
+using Symfonia.Common.Application;
 
 using PrilaDex;
 using PrilaDex.Tools;
@@ -45,7 +45,7 @@ using PrilaDex.SMFSecureTools;
 
 using static PrilaDex.Documents.FDocumentsHistory;
 using PrilaDex.DocumentsSystem.Services.OAuth.Facade;
-using Lorvomex.Common.Licencing;
+using Symfonia.Common.Licencing;
 
 namespace PrilaDex.DocumentsSystem.Services
 {
@@ -3062,7 +3062,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 {
                     if (result.Check(SecurityManager.CheckCurrentUserOperationRight(operationRightToCheck)).Error) return result;
                 }
-                if (!Lorvomex.Common.Defs.FCommonServer.CurrentSessionOpened)
+                if (!Symfonia.Common.Defs.FCommonServer.CurrentSessionOpened)
                     throw new Exception("Brak otwartej sesji!");
 
                 if (!sendWorker.AvailaibleSendingRecipients.Contains(sendingRecipient))
@@ -3285,7 +3285,7 @@ namespace PrilaDex.DocumentsSystem.Services
             IDocumentsType docType = null;
 
             CResult.Verify(
-            FDocuments.GetDocument(new Lorvomex.Common.Defs.CIdentifier(documentGuid), out docBeforeSpec));
+            FDocuments.GetDocument(new Symfonia.Common.Defs.CIdentifier(documentGuid), out docBeforeSpec));
             if (docBeforeSpec == null)
                 throw new Exception("Nie istnieje dokument o podanym identyfikatorze!");
 
@@ -3313,7 +3313,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 }
             }
 
-            return _CreatePackageStreamForTaxOffice(docAfterSpec, Lorvomex.Common.Defs.SCTDateTime.Now, attachmentsToSend, true, fileName, packageVersion);
+            return _CreatePackageStreamForTaxOffice(docAfterSpec, Symfonia.Common.Defs.SCTDateTime.Now, attachmentsToSend, true, fileName, packageVersion);
         }
 
         public static IResult SendDocumentToContractor(Guid docId, bool onlyXmlData, bool asynchronous)

@@ -1,17 +1,17 @@
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using PrilaDex.Tools;
 using PrilaDex.Resources;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Data;
-using Lorvomex.Common.Subjects;
-using Lorvomex.Common.Subjects.Persons;
-using Lorvomex.Common.DAL;
-using Lorvomex.Common.StructTree;
-using Lorvomex.Common.StructTree.Struct;
+using Symfonia.Common.Subjects;
+using Symfonia.Common.Subjects.Persons;
+using Symfonia.Common.DAL;
+using Symfonia.Common.StructTree;
+using Symfonia.Common.StructTree.Struct;
 using PrilaDex.Tools.FundPrograms;
-using Lorvomex.Common.Exceptions;
+using Symfonia.Common.Exceptions;
 
 namespace PrilaDex.DocumentsSystem.Services;
 

@@ -6,12 +6,12 @@ using System.Xml;
 using System.Collections.Generic;
 using System.Text;
 
-using Lorvomex.Common;
-using Lorvomex.Common.DAL;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.StructTree;
-using Lorvomex.Common.Subjects;
-using Lorvomex.Common.Subjects.Contractors;
+using Symfonia.Common;
+using Symfonia.Common.DAL;
+using Symfonia.Common.Defs;
+using Symfonia.Common.StructTree;
+using Symfonia.Common.Subjects;
+using Symfonia.Common.Subjects.Contractors;
 
 
 
@@ -27,12 +27,12 @@ using PrilaDex.Security.Signatures;
 using PrilaDex.SMFSecureTools;
 using PrilaDex.PdfSigningDllTools;
 using PrilaDex.Tools;
-using Lorvomex.Common.Licencing.API;
+using Symfonia.Common.Licencing.API;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Pkcs;
 using PrilaDex.Security.Signatures.Tools;
 using System.Security.Cryptography.Xml;
-using Lorvomex.Common.Licencing;
+using Symfonia.Common.Licencing;
 using PrilaDex.OnlineLicencing.Services.Features;
 using System.Security.Cryptography;
 using PrilaDex.AppLayer.Services.BackgroundImages;

@@ -7,7 +7,7 @@ using PrilaDex.Documents.Services;
 using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.Tools;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.Services
 {

@@ -6,7 +6,7 @@ using PrilaDex.Documents.Services;
 using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.JPK.ApplicationLayer.Upload;
 using PrilaDex.Tools;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 // ReSharper disable PossibleInvalidOperationException
 
 namespace PrilaDex.DocumentsSystem.Services

@@ -5,7 +5,7 @@ using PrilaDex.Automation.Service;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
 using PrilaDex.JPK.ApplicationLayer.Domain;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.Services
 {

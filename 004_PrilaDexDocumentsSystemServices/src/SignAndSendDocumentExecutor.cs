@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using PrilaDex.Documents;
 using PrilaDex.Automation;
 using PrilaDex.Automation.Service;
@@ -70,7 +70,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// <param name="selection">Wybór podpisu</param>
         ///<param name="additionalAttachmentsToSend">Dodatkowe załączniki do wysłania</param>
         /// <returns>Rezultat rejestracji</returns>
-        public static IResult RegisterTask(Lorvomex.Common.Defs.IIdentifier id, ISender sender, ISign sign, SigningSelection selection, IEnumerable<IAttachment> additionalAttachmentsToSend)
+        public static IResult RegisterTask(Symfonia.Common.Defs.IIdentifier id, ISender sender, ISign sign, SigningSelection selection, IEnumerable<IAttachment> additionalAttachmentsToSend)
         {
             CResult result = new CResult("SignAndSendDocumentExecutor.RegisterTask");
             try

@@ -6,7 +6,7 @@ using PrilaDex.Automation.Service;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem.Services.Resources;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.Services
 {
@@ -166,7 +166,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// </summary>
         /// <param name="id">Idnetyfikator</param>
         /// <returns>Rezultat zamiast podpisu ;-)</returns>
-        public static IResult RegisterTask(Lorvomex.Common.Defs.IIdentifier id)
+        public static IResult RegisterTask(Symfonia.Common.Defs.IIdentifier id)
         {
             return RegisterTask(id, null, SigningSelection.SignUseIntegratedBroker);
         }
@@ -177,7 +177,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// <param name="id">Identyfikator</param>
         /// <param name="selection">Wybór systemu podpisu</param>
         /// <returns>Rezultat zamiast podpisu ;-)</returns>
-        public static IResult RegisterTask(Lorvomex.Common.Defs.IIdentifier id, PrilaDex.SigningSelection selection)
+        public static IResult RegisterTask(Symfonia.Common.Defs.IIdentifier id, PrilaDex.SigningSelection selection)
         {
             return RegisterTask(id, null, selection);
         }
@@ -188,7 +188,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// <param name="id">Identyfikator</param>
         /// <param name="sign">Deklaracja podpisu</param>
         /// <returns>Rezultat zamiast podpisu ;-)</returns>
-        public static IResult RegisterTask(Lorvomex.Common.Defs.IIdentifier id, ISign sign)
+        public static IResult RegisterTask(Symfonia.Common.Defs.IIdentifier id, ISign sign)
         {
             return RegisterTask(id, sign, SigningSelection.SignUseIntegratedBroker);
         }
@@ -200,7 +200,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// <param name="sign">Deklaracja podpisu</param>
         /// <param name="selection">Rodzaj pracy systemu podpisu</param>
         /// <returns>Rezultat zamiast podpisu ;-)</returns>
-        public static IResult RegisterTask(Lorvomex.Common.Defs.IIdentifier id, ISign sign, SigningSelection selection)
+        public static IResult RegisterTask(Symfonia.Common.Defs.IIdentifier id, ISign sign, SigningSelection selection)
         {
             CResult result = new CResult("SignDocumentExecutor.RegisterTask");
             try

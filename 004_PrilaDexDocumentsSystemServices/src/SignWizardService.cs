@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.Services
 {

@@ -1,11 +1,11 @@
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using PrilaDex.Tools;
 using PrilaDex.Resources;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Lorvomex.Common.Subjects.Persons;
-using Lorvomex.Common.Application;
+using Symfonia.Common.Subjects.Persons;
+using Symfonia.Common.Application;
 
 namespace PrilaDex.DocumentsSystem.Services;
 

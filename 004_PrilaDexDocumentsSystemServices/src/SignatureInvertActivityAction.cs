@@ -1,9 +1,9 @@
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using PrilaDex.Tools;
 using PrilaDex.Resources;
 using System.Collections.Generic;
 using System.Drawing;
-using Lorvomex.Common.Application;
+using Symfonia.Common.Application;
 
 namespace PrilaDex.DocumentsSystem.Services;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using PrilaDex.Tools;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Users;
 
 namespace PrilaDex.DocumentsSystem.Services
 {

@@ -8,24 +8,24 @@ using System.IO;
 using PrilaDex.DocumentsRepository.Definitions;
 using PrilaDex.DocumentsSystem.Definitions;
 using PrilaDex.PointsOfViews;
-using SD = Lorvomex.Common.Subjects.DSSubjects;
+using SD = Symfonia.Common.Subjects.DSSubjects;
 using PrilaDex.Tools;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Subjects.Contractors;
-using Lorvomex.Common.Subjects.Contacts;
-using Lorvomex.Common.Subjects.BankingInfos;
-using Lorvomex.Common.Subjects.Company;
-using ScCmp = Lorvomex.Common.Subjects.Company;
-using Lorvomex.Common.DAL;
-using Lorvomex.Common.StructTree.Struct;
-using Lorvomex.Common.Subjects.Employees;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Subjects.Contractors;
+using Symfonia.Common.Subjects.Contacts;
+using Symfonia.Common.Subjects.BankingInfos;
+using Symfonia.Common.Subjects.Company;
+using ScCmp = Symfonia.Common.Subjects.Company;
+using Symfonia.Common.DAL;
+using Symfonia.Common.StructTree.Struct;
+using Symfonia.Common.Subjects.Employees;
 using PrilaDex.DocumentsRepository.Services;
 using PrilaDex.DocumentsSystem.BO;
 using PrilaDex.Automation.Service;
 using PrilaDex.Automation.Defs;
-using Lorvomex.Common.Subjects;
+using Symfonia.Common.Subjects;
 using PrilaDex.Security.Signatures;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Users;
 using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.ElectronicTaxDeclarations.Service;
 using PrilaDex.DocumentsSystem.Services.Resources;
@@ -1421,7 +1421,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
                 // Read once, before any search. It decides whether the add-contractor wizard may
                 // open and which of the two messages is shown.
-                bool canEditContractor = SecurityManager.GetCurrentUserOperationRight(new Lorvomex.Common.Defs.CIdentifier(Lorvomex.Common.Subjects.Contractors.FContractors.OperationsGuids.Edit));                
+                bool canEditContractor = SecurityManager.GetCurrentUserOperationRight(new Symfonia.Common.Defs.CIdentifier(Symfonia.Common.Subjects.Contractors.FContractors.OperationsGuids.Edit));                
 
                 List<object> filter = new List<object> ();
 

@@ -5,10 +5,10 @@ using PrilaDex.Administration.Interfaces;
 using PrilaDex.Administration.Interfaces.Models;
 using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.Common.Tools;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Defs.Interfaces;
-using Lorvomex.Common.DAL;
-using Lorvomex.Common.Subjects.Company;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Defs.Interfaces;
+using Symfonia.Common.DAL;
+using Symfonia.Common.Subjects.Company;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -161,7 +161,7 @@ namespace PrilaDex.Administration.ApplicationLayer
         public static DALPluginParameterHolderList SetMSSQLServerDALPluginParameters(string server, string database, bool createDatabase, bool saUserIntegrated,
             string saUserName, string saUserPassword, bool userIntegrated, string userName, string userPassword)
         {
-            DALPluginParameterHolderList parameters = DALPluginUtilities.GetCurrentParameters(new Lorvomex.Modules.DALPlugin.MSSQL.MSSQLServerDALPluginDefault());
+            DALPluginParameterHolderList parameters = DALPluginUtilities.GetCurrentParameters(new Symfonia.Modules.DALPlugin.MSSQL.MSSQLServerDALPluginDefault());
             parameters.HoldOnStringValue("SQLServer", server);
             parameters.HoldOnStringValue("Database", database);
             parameters.HoldOnBoolValue("CreateMisingDB", createDatabase);
@@ -175,7 +175,7 @@ namespace PrilaDex.Administration.ApplicationLayer
             return parameters;
         }
 
-        public static Lorvomex.Common.Defs.CResult JoinCompany(string serverName, string databaseName, string login, string password, bool windowsAuthentication, string dbAdminName,
+        public static Symfonia.Common.Defs.CResult JoinCompany(string serverName, string databaseName, string login, string password, bool windowsAuthentication, string dbAdminName,
             string dbAdminPassword, string dbUserName, string dbUserPassword)
         {
             CResult res = new CResult("Dołączanie firmy");
@@ -203,16 +203,16 @@ namespace PrilaDex.Administration.ApplicationLayer
             return CResult.New("EncryptString");
         }
 
-        public Lorvomex.Common.Defs.CResult ReJoinCompany(string companyName, string login, string password, bool windowsAuthentication)
+        public Symfonia.Common.Defs.CResult ReJoinCompany(string companyName, string login, string password, bool windowsAuthentication)
         {
             CResult res = new CResult("Dołączanie firmy");
 
             DALPluginParameterHolderList parameters;
             // Reads the saved plugin parameters for this server, database and company name, so the
             // stored admin and user credentials can be reused on rejoin.
-            IResult result = Lorvomex.Common.DAL.FDALPluginForteAppsDRUT.GetMainPluginParameters(
-                new Lorvomex.Common.DAL.CConfiguredDatabaseInfo(this.serverName, this.dBName, companyName),
-                out parameters, new Lorvomex.Common.DAL.FDALPluginForteAppsDRUT.EncryptStringDelegate(this.EncryptString));
+            IResult result = Symfonia.Common.DAL.FDALPluginForteAppsDRUT.GetMainPluginParameters(
+                new Symfonia.Common.DAL.CConfiguredDatabaseInfo(this.serverName, this.dBName, companyName),
+                out parameters, new Symfonia.Common.DAL.FDALPluginForteAppsDRUT.EncryptStringDelegate(this.EncryptString));
             // The join is skipped when no parameters were read or reading failed, and an empty
             // result is returned in that case.
             if (parameters != null && !result.Error)
@@ -226,7 +226,7 @@ namespace PrilaDex.Administration.ApplicationLayer
             return res;
         }
 
-        public static Lorvomex.Common.Defs.CResult ValidateDatabase(string serverName, string login, string password, bool windowsAuthentication, string databaseName)
+        public static Symfonia.Common.Defs.CResult ValidateDatabase(string serverName, string login, string password, bool windowsAuthentication, string databaseName)
         {
             CResult res = new CResult("Sprawdzenie poprawności bazy danych");
 
@@ -370,7 +370,7 @@ namespace PrilaDex.Administration.ApplicationLayer
             }
             else
             {
-                CResult.Verify(Lorvomex.Common.DAL.FDatabase.GetServerDatabasesForApplication(out databases));
+                CResult.Verify(Symfonia.Common.DAL.FDatabase.GetServerDatabasesForApplication(out databases));
             }
 
             return databases;

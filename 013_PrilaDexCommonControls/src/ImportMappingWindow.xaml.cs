@@ -1,8 +1,8 @@
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Entities;
 using PrilaDex.Common.SQL.DAL.Repositories;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Users;
 using System;
 using System.Collections.Generic;
 using System.Linq;

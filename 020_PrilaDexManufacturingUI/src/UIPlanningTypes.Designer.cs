@@ -17,7 +17,7 @@ using PrilaDex.Manufacturing.Core.Dictionaries;
 using PrilaDex.Manufacturing.Core.DataTypes;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Core.Services.Scripting.Builders;
-using Sage.Common.Defs;
+using Symfonia.Common.Defs;
 using PrilaDex.Common.Platform.Scripting.Base.Interfaces;
 using PrilaDex.Manufacturing.UI.UI;
 using PrilaDex.Manufacturing.Core.Exceptions;

@@ -7,7 +7,7 @@ using PrilaDex.Manufacturing.UI.UITemplates;
 using DevExpress.XtraEditors;
 using System;
 using DevExpress.XtraGrid.Views.Grid;
-using Lorvomex.Common.Reports;
+using Symfonia.Common.Reports;
 using PrilaDex.Manufacturing.Core;
 using System.ComponentModel;
 using System.Linq;
@@ -21,7 +21,7 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraNavBar;
 using DevExpress.XtraReports.UI;
 using PrilaDex.Manufacturing.UI.Reports.Inventory;
-using Lorvomex.Common.Reports.Base;
+using Symfonia.Common.Reports.Base;
 
 namespace PrilaDex.Manufacturing.UI
 {

@@ -16,9 +16,9 @@ using PrilaDex.Manufacturing.Core.Data.Interface;
 using PrilaDex.Manufacturing.Resources;
 using PrilaDex.Manufacturing.UI.Common;
 using PrilaDex.Manufacturing.UI.DevExpress;
-using Sage.Sfera.Businesslogic.BaseData;
-using Sage.Sfera.Datalogic.BaseData;
-using Lorvomex.Common.DevExpress.LookUpEdit;
+using Symfonia.Sfera.Businesslogic.BaseData;
+using Symfonia.Sfera.Datalogic.BaseData;
+using Symfonia.Common.DevExpress.LookUpEdit;
 using PrilaDex.Manufacturing.UI.Helpers;
 using System.Drawing;
 namespace PrilaDex.Manufacturing.UI

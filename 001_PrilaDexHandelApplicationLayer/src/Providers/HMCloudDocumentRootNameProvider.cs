@@ -1,5 +1,5 @@
-using Lorvomex.Business.Cloud.Interfaces.Consts;
-using Lorvomex.Business.Cloud.Interfaces.Providers;
+using Symfonia.Business.Cloud.Interfaces.Consts;
+using Symfonia.Business.Cloud.Interfaces.Providers;
 
 namespace PrilaDex.Handel.ApplicationLayer.Providers
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using PrilaDex.Common.Metadata.API.Events;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Consts;
-using Lorvomex.Common.StructTree.Struct;
+using Symfonia.Common.StructTree.Struct;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services
 {

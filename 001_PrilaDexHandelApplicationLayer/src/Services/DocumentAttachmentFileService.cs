@@ -10,8 +10,8 @@ using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.Orders;
 using PrilaDex.Users.Interfaces.Services;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Dictionaries;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Dictionaries;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services
 {

@@ -1,6 +1,6 @@
 using PrilaDex.Handel.Interfaces.Services;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.DTO;
 using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services

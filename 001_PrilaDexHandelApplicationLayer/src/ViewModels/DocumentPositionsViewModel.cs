@@ -32,7 +32,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Input;
-using Lorvomex.Common.Clasifications;
+using Symfonia.Common.Clasifications;
 using Unity;
 using PrilaDex.Handel.Interfaces.Repositories.Core.Inventories;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;

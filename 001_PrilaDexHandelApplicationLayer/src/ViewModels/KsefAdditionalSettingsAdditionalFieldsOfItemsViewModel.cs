@@ -11,7 +11,7 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.App.DTO.Consts;
 using PrilaDex.Handel.BusinessLayer.Extensions.Entities;
-using Lorvomex.Common.Dictionaries;
+using Symfonia.Common.Dictionaries;
 using PrilaDex.Common.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels

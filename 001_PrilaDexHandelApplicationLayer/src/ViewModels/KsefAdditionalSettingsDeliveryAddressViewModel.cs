@@ -3,7 +3,7 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
-using Lorvomex.PL.Common.eArchive.DTO.Enums;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels

@@ -7,14 +7,14 @@ using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Lorvomex.Common.Application;
-using Lorvomex.Common.DAL;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Defs.Tracing;
-using Lorvomex.Common.Licencing;
-using Lorvomex.Common.Subjects.Contractors;
-using Lorvomex.Common.Subjects.Company;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Application;
+using Symfonia.Common.DAL;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Defs.Tracing;
+using Symfonia.Common.Licencing;
+using Symfonia.Common.Subjects.Contractors;
+using Symfonia.Common.Subjects.Company;
+using Symfonia.Common.Users;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem;
@@ -3357,21 +3357,21 @@ namespace PrilaDex.DocumentsSystem.Services.Facades
                 SCTUtility.Verify(PrilaDex.Tools.ParametersService.RefreshDatabaseConfig(true));
 
 				bool exists;
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.EntityExists(lastSyncStartDateIdentifier.ToString(), Lorvomex.Common.Defs.ConfigEntryScope.User, out exists));
-				if (!exists) SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.DefineEntity(lastSyncStartDateIdentifier.ToString(), DateTime.MinValue, Lorvomex.Common.Defs.ConfigEntryScope.User));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.EntityExists(lastSyncStartDateIdentifier.ToString(), Symfonia.Common.Defs.ConfigEntryScope.User, out exists));
+				if (!exists) SCTUtility.Verify(Symfonia.Common.Defs.FConfig.DefineEntity(lastSyncStartDateIdentifier.ToString(), DateTime.MinValue, Symfonia.Common.Defs.ConfigEntryScope.User));
 
 				DateTime date;
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.GetEntityValue(lastSyncStartDateIdentifier.ToString(), Lorvomex.Common.Defs.ConfigEntryScope.User, out date));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.GetEntityValue(lastSyncStartDateIdentifier.ToString(), Symfonia.Common.Defs.ConfigEntryScope.User, out date));
 
 				return date;
 			}
 			set
 			{
 				bool exists;
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.EntityExists(lastSyncStartDateIdentifier.ToString(), Lorvomex.Common.Defs.ConfigEntryScope.User, out exists));
-				if (!exists) SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.DefineEntity(lastSyncStartDateIdentifier.ToString(), DateTime.MinValue, Lorvomex.Common.Defs.ConfigEntryScope.User));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.EntityExists(lastSyncStartDateIdentifier.ToString(), Symfonia.Common.Defs.ConfigEntryScope.User, out exists));
+				if (!exists) SCTUtility.Verify(Symfonia.Common.Defs.FConfig.DefineEntity(lastSyncStartDateIdentifier.ToString(), DateTime.MinValue, Symfonia.Common.Defs.ConfigEntryScope.User));
 
-				SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.SetEntityValue(lastSyncStartDateIdentifier.ToString(), value, Lorvomex.Common.Defs.ConfigEntryScope.User));
+				SCTUtility.Verify(Symfonia.Common.Defs.FConfig.SetEntityValue(lastSyncStartDateIdentifier.ToString(), value, Symfonia.Common.Defs.ConfigEntryScope.User));
 				SCTUtility.Verify(DALFInitialization.SaveDatabaseConfig());
 			}
 		}
@@ -3386,11 +3386,11 @@ namespace PrilaDex.DocumentsSystem.Services.Facades
                 SCTUtility.Verify(PrilaDex.Tools.ParametersService.RefreshDatabaseConfig(true));
 
 				bool exists;
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.EntityExists(lastSyncResponseDateIdentifier.ToString(), Lorvomex.Common.Defs.ConfigEntryScope.User, out exists));
-                if (!exists) SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.DefineEntity(lastSyncResponseDateIdentifier.ToString(), DateTime.MinValue, Lorvomex.Common.Defs.ConfigEntryScope.User));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.EntityExists(lastSyncResponseDateIdentifier.ToString(), Symfonia.Common.Defs.ConfigEntryScope.User, out exists));
+                if (!exists) SCTUtility.Verify(Symfonia.Common.Defs.FConfig.DefineEntity(lastSyncResponseDateIdentifier.ToString(), DateTime.MinValue, Symfonia.Common.Defs.ConfigEntryScope.User));
 				
 				DateTime date;
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.GetEntityValue(lastSyncResponseDateIdentifier.ToString(), Lorvomex.Common.Defs.ConfigEntryScope.User, out date));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.GetEntityValue(lastSyncResponseDateIdentifier.ToString(), Symfonia.Common.Defs.ConfigEntryScope.User, out date));
 
 				return date;
 			}
@@ -3399,9 +3399,9 @@ namespace PrilaDex.DocumentsSystem.Services.Facades
 				DateTime dt = value;
 				if(LastSynchronizeStartDate.Date < value) dt = LastSynchronizeStartDate;
                 bool exists;
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.EntityExists(lastSyncResponseDateIdentifier.ToString(), Lorvomex.Common.Defs.ConfigEntryScope.User, out exists));
-                if (!exists) SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.DefineEntity(lastSyncResponseDateIdentifier.ToString(), DateTime.MinValue, Lorvomex.Common.Defs.ConfigEntryScope.User));
-                SCTUtility.Verify(Lorvomex.Common.Defs.FConfig.SetEntityValue(lastSyncResponseDateIdentifier.ToString(), dt, Lorvomex.Common.Defs.ConfigEntryScope.User));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.EntityExists(lastSyncResponseDateIdentifier.ToString(), Symfonia.Common.Defs.ConfigEntryScope.User, out exists));
+                if (!exists) SCTUtility.Verify(Symfonia.Common.Defs.FConfig.DefineEntity(lastSyncResponseDateIdentifier.ToString(), DateTime.MinValue, Symfonia.Common.Defs.ConfigEntryScope.User));
+                SCTUtility.Verify(Symfonia.Common.Defs.FConfig.SetEntityValue(lastSyncResponseDateIdentifier.ToString(), dt, Symfonia.Common.Defs.ConfigEntryScope.User));
                 SCTUtility.Verify(DALFInitialization.SaveDatabaseConfig());
 			}
 		}

@@ -1,18 +1,18 @@
 using System;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using PrilaDex.DocumentsSystem.Interfaces;
 using PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUser;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Users;
 using PrilaDex.DocumentsSystem.Services.Resources;
-using Lorvomex.Common.Subjects.Company;
+using Symfonia.Common.Subjects.Company;
 using System.Collections.Generic;
 using PrilaDex.Security.Signatures;
-using Lorvomex.Common.StructTree.StructDef;
+using Symfonia.Common.StructTree.StructDef;
 using PrilaDex.DocumentsRepository.Definitions;
 using PrilaDex.PdfSigningDllTools.Resources;
-using Lorvomex.Common.Subjects.Contractors;
+using Symfonia.Common.Subjects.Contractors;
 using PrilaDex.ElectronicTaxDeclarations.Definitions;
-using Lorvomex.Common.StructTree.Struct;
+using Symfonia.Common.StructTree.Struct;
 using Licencing = PrilaDex.OnlineLicencing.Interfaces;
 
 namespace PrilaDex.DocumentsSystem.Services.Facades

@@ -1,8 +1,8 @@
 #region
 
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.StructTree.Struct;
-using Lorvomex.Common.Users.TreeExt;
+using Symfonia.Common.Defs;
+using Symfonia.Common.StructTree.Struct;
+using Symfonia.Common.Users.TreeExt;
 
 #endregion
 

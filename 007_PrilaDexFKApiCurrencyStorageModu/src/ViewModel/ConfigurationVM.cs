@@ -19,9 +19,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.StructTree.Struct;
-using static Lorvomex.Common.StructTree.Struct.FDicts;
+using Symfonia.Common.Defs;
+using Symfonia.Common.StructTree.Struct;
+using static Symfonia.Common.StructTree.Struct.FDicts;
 
 namespace PrilaDex.FK.Api.CurrencyStorageModule.ViewModel
 {

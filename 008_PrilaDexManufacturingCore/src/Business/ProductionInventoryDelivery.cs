@@ -5,8 +5,8 @@ using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using Lorvomex.Common.Business;
-using Lorvomex.Common.Subjects;
+using Symfonia.Common.Business;
+using Symfonia.Common.Subjects;
 using PrilaDex.Manufacturing.Common.Enums;
 using PrilaDex.Manufacturing.Core.Business;
 

@@ -7,7 +7,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Microsoft.CSharp;
 
-using Lorvomex.Equinox.Common;
+using Symfonia.Equinox.Common;
 using PrilaDex.Manufacturing.Core.Helpers;
 
 using DevExpress.Xpo;

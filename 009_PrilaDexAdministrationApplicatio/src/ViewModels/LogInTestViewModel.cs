@@ -13,7 +13,7 @@ using PrilaDex.App.Interfaces;
 using PrilaDex.Common.Tools;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Users;
 
 namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 {
@@ -132,7 +132,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 {
                     co.Open();
 
-                    var result = FUsers.TryUser(co, UserName, new Lorvomex.Common.Users.CUserPassword(Password), IntegratedLogin);
+                    var result = FUsers.TryUser(co, UserName, new Symfonia.Common.Users.CUserPassword(Password), IntegratedLogin);
                     if (result.Success)
                     {
                         RememberLogin();
@@ -173,7 +173,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 {
                     co.Open();
 
-                    var logInResult = FUsers.TryUser(co, UserName, new Lorvomex.Common.Users.CUserPassword(Password), IntegratedLogin);
+                    var logInResult = FUsers.TryUser(co, UserName, new Symfonia.Common.Users.CUserPassword(Password), IntegratedLogin);
                     if (logInResult.Success)
                     {
                         result = true;

@@ -4,7 +4,7 @@ using PrilaDex.App.Interfaces;
 using PrilaDex.App.Interfaces.Commands;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.Common.Controls.Views;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.Common.Controls.Commands
 {

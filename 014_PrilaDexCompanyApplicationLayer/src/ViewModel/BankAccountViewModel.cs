@@ -17,16 +17,16 @@ using PrilaDex.Common.Classes;
 using PrilaDex.Company.Interfaces.Services;
 using PrilaDex.Database.Interfaces;
 using PrilaDex.Database.Interfaces.Exceptions;
-using Lorvomex.Common.DAL;
+using Symfonia.Common.DAL;
 using PrilaDex.Company.Interfaces.DTO;
 using System.ComponentModel.DataAnnotations;
 using PrilaDex.Company.ApplicationLayer.Validation;
 using DevExpress.Mvvm.POCO;
-using Lorvomex.Common.DAL.Daos;
+using Symfonia.Common.DAL.Daos;
 using PrilaDex.Company.Interfaces.Repositories;
-using Lorvomex.Common;
+using Symfonia.Common;
 using PrilaDex.Company.Interfaces;
-using Lorvomex.Common.Subjects.BankingInfos;
+using Symfonia.Common.Subjects.BankingInfos;
 
 namespace PrilaDex.Company.ApplicationLayer.ViewModel
 {

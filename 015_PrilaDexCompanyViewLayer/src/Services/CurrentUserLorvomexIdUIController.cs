@@ -4,8 +4,8 @@ using PrilaDex.Common.Controls.DynamicDialogs.Extensions;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.DynamicDialogs;
 using PrilaDex.Company.Interfaces.Services;
-using Lorvomex.Authorization.Application.Interfaces;
-using Lorvomex.Common.UI.OGS;
+using Symfonia.Authorization.Application.Interfaces;
+using Symfonia.Common.UI.OGS;
 using System;
 using System.Threading.Tasks;
 

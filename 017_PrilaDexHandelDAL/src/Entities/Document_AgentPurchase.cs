@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Lorvomex.Business.Cloud.Interfaces.DTO;
+using Symfonia.Business.Cloud.Interfaces.DTO;
 
 // Ignore Spelling: Kraj
 

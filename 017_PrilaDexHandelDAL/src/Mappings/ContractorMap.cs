@@ -1,12 +1,12 @@
 namespace PrilaDex.Handel.Dal.Mappings
 {
     using System;
-    using Lorvomex.Common.Subjects.Contractors;
+    using Symfonia.Common.Subjects.Contractors;
     using PrilaDex.HandelBusinessLayer.Entities;
-    using Lorvomex.Common.Subjects.Contacts;
-    using Lorvomex.Common.Subjects.Persons;
-    using Lorvomex.Common.Subjects.BankingInfos;
-    using Lorvomex.Common.StructTree.Struct;
+    using Symfonia.Common.Subjects.Contacts;
+    using Symfonia.Common.Subjects.Persons;
+    using Symfonia.Common.Subjects.BankingInfos;
+    using Symfonia.Common.StructTree.Struct;
 
     /// <summary>
     /// Kontrahenci
@@ -211,7 +211,7 @@ namespace PrilaDex.Handel.Dal.Mappings
                 if (cmnContractor.Contact == null)
                 {
                     IContact c;
-                    Lorvomex.Common.Subjects.Contacts.FContacts.NewContact(out c);
+                    Symfonia.Common.Subjects.Contacts.FContacts.NewContact(out c);
                     cmnContractor.Contact = c;
                 }
 
@@ -286,7 +286,7 @@ namespace PrilaDex.Handel.Dal.Mappings
                 if ((contractor.FirstName != null && contractor.FirstName.Length > 0) ||
                     (contractor.LastName != null && contractor.LastName.Length > 0))
                 {
-                    Lorvomex.Common.Subjects.Persons.FPersons.NewPerson(out pers);
+                    Symfonia.Common.Subjects.Persons.FPersons.NewPerson(out pers);
                     pers.Firstname = contractor.FirstName;
                     pers.Surname = contractor.LastName;
                     pers.Pesel = string.Empty;
@@ -299,7 +299,7 @@ namespace PrilaDex.Handel.Dal.Mappings
             {
                 // The lookup uses only the integer id, with an empty Guid. If no contractor is
                 // found, the output stays null, and the setters below still receive that null.
-                FContractors.GetContractor(new Lorvomex.Common.Defs.CIdentifier(contractor.Id, Guid.Empty), out cmnContractor);
+                FContractors.GetContractor(new Symfonia.Common.Defs.CIdentifier(contractor.Id, Guid.Empty), out cmnContractor);
                 if (cmnContractor != null)
                 {
                     cmnContractor.Shortcut = contractor.Shortcut;
@@ -350,7 +350,7 @@ namespace PrilaDex.Handel.Dal.Mappings
                     if (cmnContractor.Contact == null)
                     {
                         IContact c;
-                        Lorvomex.Common.Subjects.Contacts.FContacts.NewContact(out c);
+                        Symfonia.Common.Subjects.Contacts.FContacts.NewContact(out c);
                         cmnContractor.Contact = c;
                     }
 
@@ -474,7 +474,7 @@ namespace PrilaDex.Handel.Dal.Mappings
                         if (cmnPerson != null)
                         {
                             FContractors.RemovePersonFromContractor(cmnPerson.PersonId, cmnContractor.Id);
-                            Lorvomex.Common.Subjects.Persons.FPersons.RemovePerson(cmnPerson.PersonId);
+                            Symfonia.Common.Subjects.Persons.FPersons.RemovePerson(cmnPerson.PersonId);
                             cmnPerson = null;
                         }
                     }
@@ -484,7 +484,7 @@ namespace PrilaDex.Handel.Dal.Mappings
                         {
                             // A new person gets empty PESEL, NIP and unique code, and only the
                             // names come from the contractor.
-                            Lorvomex.Common.Subjects.Persons.FPersons.NewPerson(out cmnPerson);
+                            Symfonia.Common.Subjects.Persons.FPersons.NewPerson(out cmnPerson);
                             cmnPerson.Pesel = string.Empty;
                             cmnPerson.Nip = string.Empty;
                             cmnPerson.UniqueCode = string.Empty;

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Lorvomex.Common.StructTree.Struct;
+using Symfonia.Common.StructTree.Struct;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Core.Interfaces.DTO.Products;
 using PrilaDex.Handel.Interfaces.Consts;
-using Lorvomex.Common.StructTree;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.StructTree;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {
@@ -34,7 +34,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             
             DREnumerable<CElement> elements;
             
-            Lorvomex.Common.StructTree.Struct.FElements.GetElements(new CIdentifier(ElementKinds.CnCodesDictionaryGuid), out elements);
+            Symfonia.Common.StructTree.Struct.FElements.GetElements(new CIdentifier(ElementKinds.CnCodesDictionaryGuid), out elements);
 
             foreach (CElement element in elements)
             {

@@ -7,9 +7,9 @@ using PrilaDex.Handel.Interfaces.DTO.Contractors;
 using PrilaDex.HandelBusinessLayer.Entities;
 using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Subjects.Contractors;
-using Lorvomex.Common.Subjects.DSSubjects;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Subjects.Contractors;
+using Symfonia.Common.Subjects.DSSubjects;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -18,8 +18,8 @@ using PrilaDex.App.Interfaces.Lists;
 using PrilaDex.Common.Application;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.CardIndex;
-using Lorvomex.Common.DAL;
-using static Lorvomex.Common.Subjects.Contractors.FContractors;
+using Symfonia.Common.DAL;
+using static Symfonia.Common.Subjects.Contractors.FContractors;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {
@@ -45,7 +45,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 
         public void Save(Contractor contractor)
         {
-            Lorvomex.Common.Subjects.Contractors.IContractor cmnContractor;
+            Symfonia.Common.Subjects.Contractors.IContractor cmnContractor;
             var isNewContractor = false;
             // Id -1 marks an unsaved contractor; it must be checked before SaveContractor, which
             // assigns the real id to cmnContractor.

@@ -2,7 +2,7 @@ using PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Entity;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
-using Lorvomex.Common.Utils;
+using Symfonia.Common.Utils;
 using System;
 using System.Data.Common;
 using System.Data.SqlClient;

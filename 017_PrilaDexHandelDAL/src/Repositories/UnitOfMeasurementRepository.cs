@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.HandelBusinessLayer.Entities;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.StructTree.Struct;
+using Symfonia.Common.Defs;
+using Symfonia.Common.StructTree.Struct;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.HandelBusinessLayer.Enums;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.Dal.Strategies
 {

@@ -1,5 +1,5 @@
 using NLog;
-using Sage.Hmf.Common.Constants;
+using Symfonia.Hmf.Common.Constants;
 using PrilaDex.Manufacturing.Integration.GeneralService;
 using PrilaDex.Manufacturing.Integration.GeneralService.Repository;
 using PrilaDex.Manufacturing.Integration.Model;

@@ -6,10 +6,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Sage.ApplicationModules.BusinessServices.WdbBase;
-using Sage.CDN.Apix;
-using Sage.CDN.Apix.Dispatch;
-using Sage.CDN.Apix.Interfaces;
+using Symfonia.ApplicationModules.BusinessServices.WdbBase;
+using Symfonia.CDN.Apix;
+using Symfonia.CDN.Apix.Dispatch;
+using Symfonia.CDN.Apix.Interfaces;
 using PrilaDex.ManufacturingOrder;
 
 namespace PrilaDex.Manufacturing.Integration.Services

@@ -1,6 +1,6 @@
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IServices;
 
 namespace PrilaDex.Reports.Services.Services;
 

@@ -1,22 +1,22 @@
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Interface.IDialogBox;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Models;
-using Lorvomex.MF.Reports.Models.Machine;
-using Lorvomex.MF.Reports.Models.Mappers;
-using Lorvomex.MF.Reports.Models.Operation;
-using Lorvomex.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Interface.IDialogBox;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Machine;
+using Symfonia.MF.Reports.Models.Mappers;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Order;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.Entity.Migrations;
 using System.Data.SqlClient;
 using System;
 using System.Linq;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Models.Utils;
 
 namespace PrilaDex.Reports.Services.Services
 {

@@ -1,38 +1,38 @@
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Models.Mappers;
-using Lorvomex.MF.Reports.Models.User;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Models.Mappers;
+using Symfonia.MF.Reports.Models.User;
+using Symfonia.MF.Reports.Models.Utils;
 using System;
 namespace PrilaDex.Reports.Services.Services;
 
 /// <summary>
 /// Service for login operations
 /// </summary>
-public class LoginService : Lorvomex.MF.Reports.Interface.IServices.ILoginService
+public class LoginService : Symfonia.MF.Reports.Interface.IServices.ILoginService
 {
     /// <summary>
     /// DatabaseRepository field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository _databaseRepository;
+    private readonly Symfonia.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository _databaseRepository;
 
     /// <summary>
     /// UserRepository field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.IObsoleteRepository.IUserRepository _userRepository;
-    private readonly Lorvomex.MF.Reports.Interface.IServices.ICleanerService _cleanerService;
-    private readonly Lorvomex.MF.Reports.Interface.IServices.ISettingsService _settingsService;
-    private readonly Lorvomex.MF.Reports.Common.Language.MainManager.ILanguageManager _languageManager;
+    private readonly Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository _userRepository;
+    private readonly Symfonia.MF.Reports.Interface.IServices.ICleanerService _cleanerService;
+    private readonly Symfonia.MF.Reports.Interface.IServices.ISettingsService _settingsService;
+    private readonly Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager _languageManager;
 
     /// <summary>
     /// Constructor
     /// </summary>
     /// <param name="databaseRepository">DatabaseRepository</param>
     /// <param name="userRepository">UserRepository</param>
-    public LoginService(Lorvomex.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository databaseRepository, Lorvomex.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository, Lorvomex.MF.Reports.Interface.IServices.ICleanerService cleanerService, Lorvomex.MF.Reports.Interface.IServices.ISettingsService settingsService, Lorvomex.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager)
+    public LoginService(Symfonia.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository databaseRepository, Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository, Symfonia.MF.Reports.Interface.IServices.ICleanerService cleanerService, Symfonia.MF.Reports.Interface.IServices.ISettingsService settingsService, Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager)
     {
         _databaseRepository = databaseRepository;
         _userRepository = userRepository;
@@ -79,7 +79,7 @@ public class LoginService : Lorvomex.MF.Reports.Interface.IServices.ILoginServic
                 _userRepository.AddLock(_userRepository.SelectedUser.ID);
             }
 
-            FeedbackMessage erpCompanyStartResult = Lorvomex.MF.Reports.Core.ConnectorERP.StartNewWorkInCompany(_databaseRepository.SelectedDatabase);
+            FeedbackMessage erpCompanyStartResult = Symfonia.MF.Reports.Core.ConnectorERP.StartNewWorkInCompany(_databaseRepository.SelectedDatabase);
 
             if (erpCompanyStartResult.IsSuccess == false && !Defs.LicenseTempFixParam)
             {
@@ -99,7 +99,7 @@ public class LoginService : Lorvomex.MF.Reports.Interface.IServices.ILoginServic
         _cleanerService.CleanAll();
         _userRepository.SelectedUser = null;
 
-        Lorvomex.MF.Reports.Core.ConnectorERP.EndCurrentWorkInCompany();
+        Symfonia.MF.Reports.Core.ConnectorERP.EndCurrentWorkInCompany();
     }, LoginServiceMethod.Logout);
 
     /// <inheritdoc/>

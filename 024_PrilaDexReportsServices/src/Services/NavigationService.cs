@@ -2,16 +2,16 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Input;
 using PrilaDex.Reports.Keyboard.Interfaces;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Common.Navigation;
-using Lorvomex.MF.Reports.Interface.ILocator;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Interface.IViewModel;
-using Lorvomex.MF.Reports.Models;
-using Lorvomex.MF.Reports.Models.DialogBox;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Interface.ILocator;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Interface.IViewModel;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.DialogBox;
+using Symfonia.MF.Reports.Models.Utils;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -20,23 +20,23 @@ namespace PrilaDex.Reports.Services.Services;
 /// <summary>
 /// View set and go back service
 /// </summary>
-public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface.ILocator.INavigationService
+public class NavigationService : ObservableObject, Symfonia.MF.Reports.Interface.ILocator.INavigationService
 {
     /// <summary>
     /// DialogService field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.IDialogBox.IDialogService _dialogService;
+    private readonly Symfonia.MF.Reports.Interface.IDialogBox.IDialogService _dialogService;
 
     /// <summary>
     /// DocumentService field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.IServices.IDocumentService _documentService;
+    private readonly Symfonia.MF.Reports.Interface.IServices.IDocumentService _documentService;
 
     /// <summary>
     /// LanguageManager field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Common.Language.MainManager.ILanguageManager _languageManager;
-    private readonly Lorvomex.MF.Reports.Interface.IServices.ISettingsService _settingsService;
+    private readonly Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager _languageManager;
+    private readonly Symfonia.MF.Reports.Interface.IServices.ISettingsService _settingsService;
 
     /// <summary>
     /// NumericKeyboards field
@@ -46,17 +46,17 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     /// <summary>
     /// OrderRepository field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.IObsoleteRepository.IOrderRepository _orderRepository;
+    private readonly Symfonia.MF.Reports.Interface.IObsoleteRepository.IOrderRepository _orderRepository;
 
     /// <summary>
     /// UserRepository field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.IObsoleteRepository.IUserRepository _userRepository;
+    private readonly Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository _userRepository;
 
     /// <summary>
     /// Views field
     /// </summary>
-    private readonly Lorvomex.MF.Reports.Interface.ILocator.IViewsLocator _views;
+    private readonly Symfonia.MF.Reports.Interface.ILocator.IViewsLocator _views;
 
     /// <summary>
     /// Home command field
@@ -71,7 +71,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     /// <summary>
     /// Selected view field
     /// </summary>
-    private Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate _selectedView;
+    private Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate _selectedView;
 
     /// <summary>
     /// Set view command field
@@ -89,7 +89,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     /// <param name="languageManager">LanguageManager</param>
     /// <param name="settingsService">SettingsService</param>
     /// <param name="cleanerService">CleanerService</param>
-    public NavigationService(Lorvomex.MF.Reports.Interface.ILocator.IViewsLocator views, PrilaDex.Reports.Keyboard.Interfaces.INumericKeyboardServices numericKeyboardServices, Lorvomex.MF.Reports.Interface.IServices.IDocumentService documentService, Lorvomex.MF.Reports.Interface.IDialogBox.IDialogService dialogService, Lorvomex.MF.Reports.Interface.IObsoleteRepository.IOrderRepository orderRepository, Lorvomex.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager, Lorvomex.MF.Reports.Interface.IServices.ISettingsService settingsService, Lorvomex.MF.Reports.Interface.IServices.ICleanerService cleanerService, Lorvomex.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository)
+    public NavigationService(Symfonia.MF.Reports.Interface.ILocator.IViewsLocator views, PrilaDex.Reports.Keyboard.Interfaces.INumericKeyboardServices numericKeyboardServices, Symfonia.MF.Reports.Interface.IServices.IDocumentService documentService, Symfonia.MF.Reports.Interface.IDialogBox.IDialogService dialogService, Symfonia.MF.Reports.Interface.IObsoleteRepository.IOrderRepository orderRepository, Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager, Symfonia.MF.Reports.Interface.IServices.ISettingsService settingsService, Symfonia.MF.Reports.Interface.IServices.ICleanerService cleanerService, Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository)
     {
         _views = views;
         _numericKeyboardServices = numericKeyboardServices;
@@ -114,13 +114,13 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
 
         _views.Main.BackFunction = x =>
         {
-            if (_dialogService.ShowDialog(new Lorvomex.MF.Reports.Models.DialogBox.DialogParams()
+            if (_dialogService.ShowDialog(new Symfonia.MF.Reports.Models.DialogBox.DialogParams()
             {
-                DialogButtons = Lorvomex.MF.Reports.Models.DialogBox.DialogButtons.OkCancel,
+                DialogButtons = Symfonia.MF.Reports.Models.DialogBox.DialogButtons.OkCancel,
                 Text = _languageManager.CommonManager.WantLogout,
                 YesButtonText = _languageManager.CommonManager.Yes,
                 NoButtonText = _languageManager.CommonManager.No
-            }) == Lorvomex.MF.Reports.Models.DialogBox.DialogResult.Yes)
+            }) == Symfonia.MF.Reports.Models.DialogBox.DialogResult.Yes)
             { return _views.Login; }
 
             return _views.Main;
@@ -141,7 +141,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
         };
         _views.Documentation.BackFunction = x =>
         {
-            if (_documentService.GetDocumentationForValue() == Lorvomex.MF.Reports.Models.GetDocumentationFor.Inventory)
+            if (_documentService.GetDocumentationForValue() == Symfonia.MF.Reports.Models.GetDocumentationFor.Inventory)
                 return _views.InventoryIncome;
 
             if (FromWorkCard == true)
@@ -195,7 +195,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     }
 
     /// <inheritdoc/>
-    public Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate SelectedView
+    public Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate SelectedView
     {
         get => _selectedView;
         set
@@ -223,7 +223,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     }
 
     /// <inheritdoc/>
-    public Lorvomex.MF.Reports.Common.MethodExecutor<NavigationServiceMethod> Executor { get; } = new();
+    public Symfonia.MF.Reports.Common.MethodExecutor<NavigationServiceMethod> Executor { get; } = new();
 
     public bool FromWorkCard { get; set; } = false;
 
@@ -241,7 +241,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     }, NavigationServiceMethod.BackToWorkCard);
 
     /// <inheritdoc/>
-    public Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate BomReturn() => Executor.ExecuteMethod(() =>
+    public Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate BomReturn() => Executor.ExecuteMethod(() =>
     {
         if (FromWorkCard == true)
         {
@@ -307,17 +307,17 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
         switch (param)
         {
             case string dataTemplateKey:
-                Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate navigationDataTemplate = _views.GetByKey(dataTemplateKey);
+                Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate navigationDataTemplate = _views.GetByKey(dataTemplateKey);
                 await SetView(navigationDataTemplate).ConfigureAwait(true);
                 break;
-            case Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate template:
+            case Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate template:
                 await SetView(template).ConfigureAwait(true);
                 break;
         }
     }, NavigationServiceMethod.SetView, param);
 
     /// <inheritdoc/>
-    public Task SetView(Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate dataTemplate) => Executor.ExecuteMethod(() =>
+    public Task SetView(Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate dataTemplate) => Executor.ExecuteMethod(() =>
     {
         SelectedView = dataTemplate;
         _numericKeyboardServices.CloseNumericKeyboardCommand.Execute(SelectedView);
@@ -325,22 +325,22 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     }, NavigationServiceMethod.SetView, dataTemplate);
 
     /// <inheritdoc/>
-    public async Task<T> ShowSelectionView<T>(Lorvomex.MF.Reports.Models.Utils.SelectionParam selectionParam, bool waitForResult = true, bool calculateColumnsRowsFromResolution = true, Lorvomex.MF.Reports.Models.DialogBox.DialogParams onLoadMessage = null) where T : class => await Executor.ExecuteMethodAsync(async () =>
+    public async Task<T> ShowSelectionView<T>(Symfonia.MF.Reports.Models.Utils.SelectionParam selectionParam, bool waitForResult = true, bool calculateColumnsRowsFromResolution = true, Symfonia.MF.Reports.Models.DialogBox.DialogParams onLoadMessage = null) where T : class => await Executor.ExecuteMethodAsync(async () =>
     {
         if (calculateColumnsRowsFromResolution)
             switch (_settingsService.GetSettingResolution())
             {
-                case Lorvomex.MF.Reports.Models.Resolution._1024x600:
+                case Symfonia.MF.Reports.Models.Resolution._1024x600:
                     selectionParam.Rows = 4;
                     selectionParam.Columns = 6;
                     break;
-                case Lorvomex.MF.Reports.Models.Resolution._800x480:
+                case Symfonia.MF.Reports.Models.Resolution._800x480:
                     selectionParam.Rows = 4;
                     break;
             }
         _views.SelectionView.BackFunction = selectionParam.ReturnFunc;
 
-        ISelectionViewModel selectionViewModel = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetRequiredService<Lorvomex.MF.Reports.Interface.IViewModel.ISelectionViewModel>();
+        ISelectionViewModel selectionViewModel = CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.GetRequiredService<Symfonia.MF.Reports.Interface.IViewModel.ISelectionViewModel>();
 
         selectionViewModel.ButtonTemplate = selectionParam.SelectionButtonTemplate;
         selectionViewModel.Columns = selectionParam.Columns;
@@ -408,7 +408,7 @@ public class NavigationService : ObservableObject, Lorvomex.MF.Reports.Interface
     }, NavigationServiceMethod.ReturnMethod);
 
     /// <inheritdoc/>
-    public void ShowView(Lorvomex.MF.Reports.Common.Navigation.NavigationDataTemplate navigationDataTemplate) => Executor.ExecuteMethod(() =>
+    public void ShowView(Symfonia.MF.Reports.Common.Navigation.NavigationDataTemplate navigationDataTemplate) => Executor.ExecuteMethod(() =>
     {
         if (navigationDataTemplate != null)
         {

@@ -35,7 +35,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Views;
 using PrilaDex.Subjects.Interfaces.DTO;
 using PrilaDex.Subjects.Interfaces.Repositories.Subjects;
-using Lorvomex.Common.Clasifications;
+using Symfonia.Common.Clasifications;
 using System.Collections.Generic;
 using System.Windows;
 using PrilaDex.Common.Interfaces;
@@ -46,7 +46,7 @@ using PrilaDex.Interactions.Interfaces.Constants;
 using PrilaDex.Interactions.Interfaces.Services.Projects;
 using PrilaDex.Notifications.Interfaces.Services;
 using PrilaDex.App.Interfaces.BasUpdate;
-using Lorvomex.PL.KSeF.Client.Streams.Exporter.Interfaces;
+using Symfonia.PL.KSeF.Client.Streams.Exporter.Interfaces;
 using Unity;
 
 

@@ -22,8 +22,8 @@ using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.Reservations;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Vindication.ApplicationLayer.Interfaces;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Unity;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

@@ -20,8 +20,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
     using PrilaDex.Handel.Core.Interfaces.Repositories.Documents;
     using PrilaDex.Handel.Dal.Repositories;
-    using Lorvomex.PL.Common.eArchive.API.Interfaces;
-    using Lorvomex.PL.Vindication.ApplicationLayer.Interfaces;
+    using Symfonia.PL.Common.eArchive.API.Interfaces;
+    using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 
     /// <summary>
     /// Excluded from coverage because the class only stores what it receives and has no branches or

@@ -78,20 +78,20 @@ using PrilaDex.Handel.Metadata.ApplicationLayer.Services.Advances;
 using PrilaDex.HandelBusinessLayer.Entities;
 using PrilaDex.HandelBusinessLayer.Enums;
 using PrilaDex.HandelBusinessLayer.Services.Transactions;
-using Lorvomex.Common.Clasifications.API;
-using Lorvomex.Common.Clasifications.API.DTO;
-using Lorvomex.Common.Dictionaries.API.DTO;
-using Lorvomex.Common.Dictionaries.API.Encapsulation;
-using Lorvomex.Common.Dictionaries.API.Services;
-using Lorvomex.PL.Common.eArchive.API;
-using Lorvomex.PL.Common.eArchive.API.FileHub.Model;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Enums;
-using Lorvomex.PL.Vindication.ApplicationLayer.DTO;
-using Lorvomex.PL.Vindication.ApplicationLayer.Interfaces;
-using Lorvomex.PL.Vindication.ApplicationLayer.Models.Census;
-using Lorvomex.PL.Vindication.ApplicationLayer.Services;
+using Symfonia.Common.Clasifications.API;
+using Symfonia.Common.Clasifications.API.DTO;
+using Symfonia.Common.Dictionaries.API.DTO;
+using Symfonia.Common.Dictionaries.API.Encapsulation;
+using Symfonia.Common.Dictionaries.API.Services;
+using Symfonia.PL.Common.eArchive.API;
+using Symfonia.PL.Common.eArchive.API.FileHub.Model;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
+using Symfonia.PL.Vindication.ApplicationLayer.DTO;
+using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
+using Symfonia.PL.Vindication.ApplicationLayer.Models.Census;
+using Symfonia.PL.Vindication.ApplicationLayer.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

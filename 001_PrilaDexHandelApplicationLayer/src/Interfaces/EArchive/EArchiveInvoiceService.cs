@@ -1,4 +1,4 @@
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive
 {
@@ -25,6 +25,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive
         /// <summary>
         /// Fills the invoice that CreateInvoice produced, using the id and the bound type given.
         /// </summary>
-        void FillInvoice(IFakturaDTO invoice, int id, Lorvomex.PL.Common.eArchive.DTO.InvoiceBoundEnumType invoiceBoundType);
+        void FillInvoice(IFakturaDTO invoice, int id, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType invoiceBoundType);
     }
 }

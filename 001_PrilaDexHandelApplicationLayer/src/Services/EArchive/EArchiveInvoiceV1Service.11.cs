@@ -1,8 +1,8 @@
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using Lorvomex.PL.Common.eArchive.API.Tools;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Platnosc;
+using Symfonia.PL.Common.eArchive.API.Tools;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Platnosc;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.API;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;

@@ -13,13 +13,13 @@ using PrilaDex.HandelBusinessLayer.Enums;
 using PrilaDex.HandelBusinessLayer.Extensions.Entities;
 using PrilaDex.HandelBusinessLayer.Services;
 using PrilaDex.HandelModel.ApplicationLayer.Models.Common;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Platnosc;
-using Lorvomex.PL.Common.eArchive.DTO.Sprzedawca;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Platnosc;
+using Symfonia.PL.Common.eArchive.DTO.Sprzedawca;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Wiersz = Lorvomex.PL.Common.eArchive.DTO.Wiersz;
+using Wiersz = Symfonia.PL.Common.eArchive.DTO.Wiersz;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -10,24 +10,24 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.Localization;
 using PrilaDex.Handel.Interfaces.Tools;
 using PrilaDex.Scripting;
-using Lorvomex.PL.Common.eArchive.API;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API;
+using Symfonia.PL.Common.eArchive.DTO;
 using System.Collections.Generic;
-using Lorvomex.PL.Common.eArchive.DTO.Platnosc;
+using Symfonia.PL.Common.eArchive.DTO.Platnosc;
 using System;
 using System.Linq;
 using PrilaDex.Handel.ApplicationLayer.Extension;
 using PrilaDex.Handel.Interfaces.TradeDocuments;
 using PrilaDex.Handel.ApplicationLayer.Services.KSeF;
 using PrilaDex.Handel.ApplicationLayer.Services.JPK_VAT;
-using Lorvomex.PL.Common.eArchive.DI.DTO;
+using Symfonia.PL.Common.eArchive.DI.DTO;
 using PrilaDex.Common.eArchive.API.Services;
 using PrilaDex.Common.Client.CommonDocuments.API;
-using etv = Lorvomex.PL.Common.eArchive.DTO.Inklamat.EDomWE;
+using etv = Symfonia.PL.Common.eArchive.DTO.Inklamat.EDomWE;
 using PrilaDex.Handel.BusinessLayer.Factories.ConfigFactories;
 
 using PrilaDex.Handel.ApplicationLayer.Services.Common.Define;
-using Lorvomex.Common.Dictionaries;
+using Symfonia.Common.Dictionaries;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

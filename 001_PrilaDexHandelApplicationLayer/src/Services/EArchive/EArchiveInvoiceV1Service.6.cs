@@ -43,8 +43,8 @@ using PrilaDex.Handel.Interfaces.Services.InventoryLevel;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.Products;
 using PrilaDex.Handel.Interfaces.ST2.Objects;
-using Lorvomex.PL.Common.eArchive.Base;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.Base;
+using Symfonia.PL.Common.eArchive.DTO;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

@@ -4,7 +4,7 @@ using PrilaDex.Company.Interfaces.Services;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using System;
 using System.Collections.Generic;
 

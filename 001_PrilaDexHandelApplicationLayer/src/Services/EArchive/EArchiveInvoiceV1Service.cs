@@ -27,7 +27,7 @@ using PrilaDex.Handel.Interfaces.Services.Orders;
 using PrilaDex.HandelBusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -3,9 +3,9 @@ using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.PL.Common.eArchive.API.Tools;
-using Lorvomex.PL.Common.eArchive.DTO;
-using static Lorvomex.PL.Common.eArchive.DTO.PlatnoscV2;
+using Symfonia.PL.Common.eArchive.API.Tools;
+using Symfonia.PL.Common.eArchive.DTO;
+using static Symfonia.PL.Common.eArchive.DTO.PlatnoscV2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -294,9 +294,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                     // A stored type that is not a defined FormaPlatnosci value is treated as no
                     // payment form. In GetPayment this sets the "other payment" flag on sale
                     // documents.
-                    if (Enum.IsDefined(typeof(Lorvomex.PL.Common.eArchive.DTO.FormaPlatnosci), paymentForm.Typplksef))
+                    if (Enum.IsDefined(typeof(Symfonia.PL.Common.eArchive.DTO.FormaPlatnosci), paymentForm.Typplksef))
                     {
-                        ksefPaymentform = (Lorvomex.PL.Common.eArchive.DTO.FormaPlatnosci)(int)paymentForm.Typplksef.Value;
+                        ksefPaymentform = (Symfonia.PL.Common.eArchive.DTO.FormaPlatnosci)(int)paymentForm.Typplksef.Value;
                     }
                 }
             }

@@ -1,11 +1,11 @@
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Enums;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using KsefContractFormater = Lorvomex.PL.Common.eArchive.API.Tools.KsefContractFormater;
+using KsefContractFormater = Symfonia.PL.Common.eArchive.API.Tools.KsefContractFormater;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -14,16 +14,16 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
     /// </summary>
     public partial class EArchiveInvoiceV2Service : IEArchiveInvoiceService
     {
-        private void SetTransport(Lorvomex.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private void SetTransport(Symfonia.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
             if (invoice.WarunkiTransakcji == null)
             {
-                invoice.WarunkiTransakcji = new Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2();
+                invoice.WarunkiTransakcji = new Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2();
             }
 
             if (invoice.WarunkiTransakcji.Transport == null)
             {
-                invoice.WarunkiTransakcji.Transport = new List<Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.TransportV2>();
+                invoice.WarunkiTransakcji.Transport = new List<Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.TransportV2>();
             }
 
             var ksefAdditionalInfo = _ksefAdditionalInfoRepository.GetAdditionalInfoByDocumentId(tradeBaseDocument.Id.Value);
@@ -36,7 +36,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                 {
                     foreach (var tOrder in transportOrder)
                     {
-                        var transport = new Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.TransportV2();
+                        var transport = new Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.TransportV2();
 
                         // Transport type 9 is handled as "other transport": only the free-text
                         // description is sent, cut to 50 characters, and no transport kind is set.
@@ -148,11 +148,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                 : orderNumber;
         }
 
-        private void SetContractAndOrder(Lorvomex.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private void SetContractAndOrder(Symfonia.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
             if (invoice.WarunkiTransakcji == null)
             {
-                invoice.WarunkiTransakcji = new Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2();
+                invoice.WarunkiTransakcji = new Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2();
             }
 
             var ksefAdditionalInfo = _ksefAdditionalInfoRepository.GetAdditionalInfoByDocumentId(tradeBaseDocument.Id.Value);
@@ -172,9 +172,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                         // invoice without orders keeps Zamowienia null instead of an empty list.
                         if (invoice.WarunkiTransakcji.Zamowienia == null)
                         {
-                            invoice.WarunkiTransakcji.Zamowienia = new List<Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.ZamowieniaV2>();
+                            invoice.WarunkiTransakcji.Zamowienia = new List<Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.ZamowieniaV2>();
                         }
-                        invoice.WarunkiTransakcji.Zamowienia.Add(new Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.ZamowieniaV2
+                        invoice.WarunkiTransakcji.Zamowienia.Add(new Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.ZamowieniaV2
                         {
                             DataZamowienia = order.ReferenceDate,
                             NrZamowienia = GetTrimmedNumber(order.ReferenceNumber)
@@ -190,9 +190,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                     {
                         if (invoice.WarunkiTransakcji.Umowy == null)
                         {
-                            invoice.WarunkiTransakcji.Umowy = new List<Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.UmowyV2>();
+                            invoice.WarunkiTransakcji.Umowy = new List<Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.UmowyV2>();
                         }
-                        invoice.WarunkiTransakcji.Umowy.Add(new Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.UmowyV2
+                        invoice.WarunkiTransakcji.Umowy.Add(new Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2.UmowyV2
                         {
                             DataUmowy = contract.ReferenceDate,
                             NrUmowy = GetTrimmedNumber(contract.ReferenceNumber)
@@ -202,11 +202,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             }
         }
 
-        private void SetProductBatches(Lorvomex.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private void SetProductBatches(Symfonia.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
             if (invoice.WarunkiTransakcji == null)
             {
-                invoice.WarunkiTransakcji = new Lorvomex.PL.Common.eArchive.DTO.WarunkiTransakcjiV2();
+                invoice.WarunkiTransakcji = new Symfonia.PL.Common.eArchive.DTO.WarunkiTransakcjiV2();
             }
 
             var ksefAdditionalInfo = _ksefAdditionalInfoRepository.GetAdditionalInfoByDocumentId(tradeBaseDocument.Id.Value);
@@ -238,7 +238,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             }
         }
 
-        private void SetTransactionConditions(Lorvomex.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private void SetTransactionConditions(Symfonia.PL.Common.eArchive.DTO.FakturaV2 invoice, PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
             if (tradeBaseDocument == null)
             {
@@ -269,13 +269,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// </summary>
         /// <param name="tradeBaseDocument">Dokument do obsługi.</param>
         /// <returns>rozliczenie.</returns>
-        private Lorvomex.PL.Common.eArchive.DTO.Rozliczenie GetSettlement(PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private Symfonia.PL.Common.eArchive.DTO.Rozliczenie GetSettlement(PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
             // Both lists are always created, so callers get empty lists rather than null when the
             // document has no additional info or no charges or deductions.
-            Lorvomex.PL.Common.eArchive.DTO.Rozliczenie rozliczenie = new Lorvomex.PL.Common.eArchive.DTO.Rozliczenie();
-            rozliczenie.Obciazenia = new List<Lorvomex.PL.Common.eArchive.DTO.Rozliczenie.Obciazenie>();
-            rozliczenie.Odliczenia = new List<Lorvomex.PL.Common.eArchive.DTO.Rozliczenie.Odliczenie>();
+            Symfonia.PL.Common.eArchive.DTO.Rozliczenie rozliczenie = new Symfonia.PL.Common.eArchive.DTO.Rozliczenie();
+            rozliczenie.Obciazenia = new List<Symfonia.PL.Common.eArchive.DTO.Rozliczenie.Obciazenie>();
+            rozliczenie.Odliczenia = new List<Symfonia.PL.Common.eArchive.DTO.Rozliczenie.Odliczenie>();
 
             var ksefAdditionalInfo = _ksefAdditionalInfoRepository.GetAdditionalInfoByDocumentId(tradeBaseDocument.Id.Value);
             if (ksefAdditionalInfo == null)
@@ -288,7 +288,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             {
                 foreach (var charge in charges)
                 {
-                    Lorvomex.PL.Common.eArchive.DTO.Rozliczenie.Obciazenie obciazenieItem = new Lorvomex.PL.Common.eArchive.DTO.Rozliczenie.Obciazenie();
+                    Symfonia.PL.Common.eArchive.DTO.Rozliczenie.Obciazenie obciazenieItem = new Symfonia.PL.Common.eArchive.DTO.Rozliczenie.Obciazenie();
 
                     // Amounts and reasons are copied as stored, with no sign check, rounding or
                     // length limit.
@@ -303,7 +303,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             {
                 foreach (var deduction in deductions)
                 {
-                    Lorvomex.PL.Common.eArchive.DTO.Rozliczenie.Odliczenie odliczenie = new Lorvomex.PL.Common.eArchive.DTO.Rozliczenie.Odliczenie();
+                    Symfonia.PL.Common.eArchive.DTO.Rozliczenie.Odliczenie odliczenie = new Symfonia.PL.Common.eArchive.DTO.Rozliczenie.Odliczenie();
 
                     odliczenie.KwotaOdliczenia = deduction.Amount;
                     odliczenie.PowodOdliczenia = deduction.Reason;
@@ -319,9 +319,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// </summary>
         /// <param name="tradeBaseDocument">Dokument do obsługi.</param>
         /// <returns>Lista stron pośrednich.</returns>
-        private List<Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2> GetThirdParty(PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private List<Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2> GetThirdParty(PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
-            var thirdParties = new List<Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2>();
+            var thirdParties = new List<Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2>();
 
             if (tradeBaseDocument is PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument)
             {
@@ -363,10 +363,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             return thirdParties;
         }
 
-        private Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2 CreateReceiverThirdParty(PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
+        private Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2 CreateReceiverThirdParty(PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument tradeBaseDocument)
         {
-            var receiverThirdParty = new Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2();
-            receiverThirdParty.DaneIdentyfikacyjne = new Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2.TDaneIdentyfikacyjneTrzeciPodmiotV2();
+            var receiverThirdParty = new Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2();
+            receiverThirdParty.DaneIdentyfikacyjne = new Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2.TDaneIdentyfikacyjneTrzeciPodmiotV2();
             var contractorNip = tradeBaseDocument.ContractorData.NIP.Value ?? string.Empty;
             var receiverNip = tradeBaseDocument.ReceiverData.NIP.Value ?? string.Empty;
 
@@ -408,7 +408,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
             if (tradeBaseDocument.ReceiverData.Address != null)
             {
-                receiverThirdParty.Adres = new Lorvomex.PL.Common.eArchive.DTO.AdresV2()
+                receiverThirdParty.Adres = new Symfonia.PL.Common.eArchive.DTO.AdresV2()
                 {
                     KodKraju = tradeBaseDocument.ReceiverData.Address?.Country.Value,
                     AdresL1 = tradeBaseDocument.ReceiverData.Address?.GetFullAddress()
@@ -428,14 +428,14 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             return receiverThirdParty;
         }
 
-        private List<Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2> MapToTrzeciPodmiotV2(List<PrilaDex.Handel.Interfaces.DTO.KsefOtherPartyDto> source)
+        private List<Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2> MapToTrzeciPodmiotV2(List<PrilaDex.Handel.Interfaces.DTO.KsefOtherPartyDto> source)
         {
             if (source == null || source.Count == 0)
-                return new List<Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2>();
+                return new List<Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2>();
 
             return source
                 .Where(x => x.Role != PrilaDex.Handel.BusinessLayer.Enums.KsefOtherPartyRole.Recipient)
-                .Select(party => new Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2()
+                .Select(party => new Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2()
                 {
                     Rola = MapRoleToRolaPodmiotu3(party.Role),
                     ProcentowyUdzial = party.Role == KsefOtherPartyRole.AdditionalBuyer ? party.SharePercentage : null,
@@ -449,9 +449,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                         AdresL1 = party.Address,
                         GLN = party.Gln
                     },
-                    DaneKontaktowe = new List<Lorvomex.PL.Common.eArchive.DTO.PodmiotV2Base.TDaneKontaktoweV2>()
+                    DaneKontaktowe = new List<Symfonia.PL.Common.eArchive.DTO.PodmiotV2Base.TDaneKontaktoweV2>()
                     {
-                        new Lorvomex.PL.Common.eArchive.DTO.PodmiotV2Base.TDaneKontaktoweV2()
+                        new Symfonia.PL.Common.eArchive.DTO.PodmiotV2Base.TDaneKontaktoweV2()
                         {
                             Email = party.Email,
                             Telefon = party.Phone
@@ -461,9 +461,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                 .ToList();
         }
 
-        private Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2.TDaneIdentyfikacyjneTrzeciPodmiotV2 CreateDaneIdentyfikacyjne(PrilaDex.Handel.Interfaces.DTO.KsefOtherPartyDto party)
+        private Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2.TDaneIdentyfikacyjneTrzeciPodmiotV2 CreateDaneIdentyfikacyjne(PrilaDex.Handel.Interfaces.DTO.KsefOtherPartyDto party)
         {
-            var daneId = new Lorvomex.PL.Common.eArchive.DTO.TrzeciPodmiotV2.TDaneIdentyfikacyjneTrzeciPodmiotV2()
+            var daneId = new Symfonia.PL.Common.eArchive.DTO.TrzeciPodmiotV2.TDaneIdentyfikacyjneTrzeciPodmiotV2()
             {
                 PelnaNazwa = party.Name,
                 KodKraju = party.CountryCode,

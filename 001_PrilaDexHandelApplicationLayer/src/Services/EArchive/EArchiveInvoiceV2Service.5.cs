@@ -5,9 +5,9 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.HandelBusinessLayer.Entities;
 using PrilaDex.HandelBusinessLayer.Enums;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Faktury;
-using Lorvomex.PL.Common.eArchive.DTO.Struktury;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Faktury;
+using Symfonia.PL.Common.eArchive.DTO.Struktury;
 using System;
 using System.Linq;
 

@@ -27,8 +27,8 @@ using PrilaDex.Handel.Interfaces.Services.Products;
 using PrilaDex.Handel.Interfaces.Services.Reports;
 using PrilaDex.HandelBusinessLayer.Entities;
 using PrilaDex.HandelBusinessLayer.Services;
-using Lorvomex.PL.Common.eArchive.DTO;
-using FakturaWiersz = Lorvomex.PL.Common.eArchive.DTO.FakturaWiersz;
+using Symfonia.PL.Common.eArchive.DTO;
+using FakturaWiersz = Symfonia.PL.Common.eArchive.DTO.FakturaWiersz;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

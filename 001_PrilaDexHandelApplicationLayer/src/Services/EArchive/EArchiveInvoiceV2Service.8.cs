@@ -3,7 +3,7 @@ using System.Linq;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

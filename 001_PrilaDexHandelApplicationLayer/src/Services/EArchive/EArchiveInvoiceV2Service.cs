@@ -22,15 +22,15 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.HandelBusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Interfejs;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Interfejs;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using DokumentBeryfikujacySieIlosciowo_ = Lorvomex.PL.Common.eArchive.DTO.DokumentBeryfikujacySieIlosciowo_;
-using RozliczenieTyp_ = Lorvomex.PL.Common.eArchive.DTO.RozliczenieTyp_;
+using DokumentBeryfikujacySieIlosciowo_ = Symfonia.PL.Common.eArchive.DTO.DokumentBeryfikujacySieIlosciowo_;
+using RozliczenieTyp_ = Symfonia.PL.Common.eArchive.DTO.RozliczenieTyp_;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -132,11 +132,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// Tworzy nowy obiekt faktury / paragonu
         /// </summary>
         /// <returns></returns>
-        public Lorvomex.PL.Common.eArchive.DTO.IFakturaDTO CreateInvoice()
+        public Symfonia.PL.Common.eArchive.DTO.IFakturaDTO CreateInvoice()
         {
             // FillInvoice casts its argument to FakturaV2, so invoices meant for it should come
             // from this method.
-            return new Lorvomex.PL.Common.eArchive.DTO.FakturaV2();
+            return new Symfonia.PL.Common.eArchive.DTO.FakturaV2();
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// <param name="invoice"></param>
         /// <param name="id">id dokumentu</param>
         /// <param name="invoiceBoundType">typ dokumentu</param>
-        public void FillInvoice(Lorvomex.PL.Common.eArchive.DTO.IFakturaDTO invoice, int id, InvoiceBoundEnumType invoiceBoundType)
+        public void FillInvoice(Symfonia.PL.Common.eArchive.DTO.IFakturaDTO invoice, int id, InvoiceBoundEnumType invoiceBoundType)
         {
             try
             {

@@ -13,11 +13,11 @@ using PrilaDex.Handel.Interfaces.Services.Khd;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.KSeF.HMeArchiveRepositories;
 using PrilaDex.Forte.Dictionaries.Interfaces.Services;
-using Lorvomex.PL.Common.eArchive.API.Services;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
-using Lorvomex.PL.Common.eArchive.Enums.FA3;
-using Lorvomex.PL.Common.eArchive.DTO.FA2;
+using Symfonia.PL.Common.eArchive.API.Services;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.Enums.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA2;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

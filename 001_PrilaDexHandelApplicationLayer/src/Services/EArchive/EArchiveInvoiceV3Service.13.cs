@@ -15,11 +15,11 @@ using PrilaDex.Handel.BusinessLayer.Services.References.OrdinalNumbers;
 using PrilaDex.Handel.Interfaces.DependencyObjects.Validations;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.OnlineLicencing.Interfaces.Utils;
-using Lorvomex.PL.Common.eArchive.API.References;
-using Lorvomex.PL.Common.eArchive.API.Services;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
-using Lorvomex.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
+using Symfonia.PL.Common.eArchive.API.References;
+using Symfonia.PL.Common.eArchive.API.Services;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive

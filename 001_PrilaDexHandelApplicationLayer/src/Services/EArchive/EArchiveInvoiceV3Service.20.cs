@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
@@ -12,8 +12,8 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Text.RegularExpressions;
 using PrilaDex.Handel.BusinessLayer.Helpers;
 using System.Linq;
-using Lorvomex.PL.Common.eArchive.API.Tools;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API.Tools;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

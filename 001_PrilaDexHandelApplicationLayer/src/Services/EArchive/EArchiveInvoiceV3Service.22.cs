@@ -1,5 +1,5 @@
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

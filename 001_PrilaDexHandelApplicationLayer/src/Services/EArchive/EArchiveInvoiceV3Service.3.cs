@@ -5,18 +5,18 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using PrilaDex.HandelBusinessLayer.Enums;
-using Lorvomex.PL.Common.eArchive.API.Tools;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.API.Tools;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using TStatusPodatnikaV3 = Lorvomex.PL.Common.eArchive.DTO.FA3.PodmiotToV3.TStatusPodatnikaV3;
-using TDaneIdentyfikacyjneV3 = Lorvomex.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneIdentyfikacyjneV3;
-using TDaneKontaktoweV3 = Lorvomex.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneKontaktoweV3;
+using TStatusPodatnikaV3 = Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotToV3.TStatusPodatnikaV3;
+using TDaneIdentyfikacyjneV3 = Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneIdentyfikacyjneV3;
+using TDaneKontaktoweV3 = Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneKontaktoweV3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

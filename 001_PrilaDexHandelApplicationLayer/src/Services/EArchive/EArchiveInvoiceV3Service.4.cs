@@ -7,13 +7,13 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
-using Lorvomex.PL.Common.eArchive.API.Tools;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.API.Tools;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FA3 = Lorvomex.PL.Common.eArchive.DTO.FA3;
+using FA3 = Symfonia.PL.Common.eArchive.DTO.FA3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -5,12 +5,12 @@ using System.Threading.Tasks;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using Lorvomex.PL.Common.eArchive.API.Const;
-using Lorvomex.PL.Common.eArchive.API.DTO;
-using Lorvomex.PL.Common.eArchive.API.FileHub.Model;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Enums;
+using Symfonia.PL.Common.eArchive.API.Const;
+using Symfonia.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.API.FileHub.Model;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

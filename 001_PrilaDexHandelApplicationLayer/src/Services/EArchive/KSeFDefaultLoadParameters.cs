@@ -1,6 +1,6 @@
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
-using Lorvomex.Business.Cloud.Interfaces.Services;
+using Symfonia.Business.Cloud.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

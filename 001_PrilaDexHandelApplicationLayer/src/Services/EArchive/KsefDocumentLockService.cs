@@ -8,8 +8,8 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.PL.Common.eArchive.API.DTO;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using PrilaDex.Handel.Interfaces.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive;

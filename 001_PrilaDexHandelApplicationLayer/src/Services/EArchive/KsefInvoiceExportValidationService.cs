@@ -3,7 +3,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using System;
 using System.Linq;
 using PrilaDex.HandelBusinessLayer.Enums;

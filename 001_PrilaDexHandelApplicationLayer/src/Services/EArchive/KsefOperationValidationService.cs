@@ -3,7 +3,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -41,7 +41,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             // this branch; all other documents fall through to the general checks.
             if (doc is PurchaseDocument purDoc
                 && doc.IsIssued.Value
-                && _ksefStatusVerification.IsDocumentIsSend((Lorvomex.PL.Common.eArchive.DTO.KSeFInvoiceState)doc.StatusKsef.Value.Value)
+                && _ksefStatusVerification.IsDocumentIsSend((Symfonia.PL.Common.eArchive.DTO.KSeFInvoiceState)doc.StatusKsef.Value.Value)
                 && doc.IsGuidEarchFilled.Value)
             {
                 // A document issued by the buyer is always refused here, before the cancel check
@@ -91,7 +91,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             {
                 // The exported-document check runs first, so a status that fails it never reaches
                 // the sent-document check below.
-                if (!_ksefStatusVerification.IsAllowedToEditExportedDocument((Lorvomex.PL.Common.eArchive.DTO.KSeFInvoiceState)doc.StatusKsef.Value.Value))
+                if (!_ksefStatusVerification.IsAllowedToEditExportedDocument((Symfonia.PL.Common.eArchive.DTO.KSeFInvoiceState)doc.StatusKsef.Value.Value))
                 {
 
 
@@ -114,7 +114,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                     }
                 }
 
-                if (!_ksefStatusVerification.IsAllowedToEditDocument((Lorvomex.PL.Common.eArchive.DTO.KSeFInvoiceState)doc.StatusKsef.Value.Value))
+                if (!_ksefStatusVerification.IsAllowedToEditDocument((Symfonia.PL.Common.eArchive.DTO.KSeFInvoiceState)doc.StatusKsef.Value.Value))
                 {
 
                     // Without an eArchive GUID and with the switch not set to 1, the user may

@@ -7,7 +7,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Documents;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -69,7 +69,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         }
 
         public void SetPositionsUniqueNumberBySetting(
-            Lorvomex.PL.Common.eArchive.DTO.FA3.FakturaV3 invoice,
+            Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3 invoice,
             Func<TradeBaseDocument, IEnumerable<TradeBasePositionLight>> getOrderedPositionsFromDocument,
             TradeBaseDocument tradeBaseDocument)
         {

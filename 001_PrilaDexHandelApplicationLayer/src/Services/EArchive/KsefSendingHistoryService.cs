@@ -3,7 +3,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
     using PrilaDex.Handel.Interfaces.DTO.Sale;
     using PrilaDex.Handel.Interfaces.Repositories.Sales;
     using System;
-    using Lorvomex.PL.Common.eArchive.API.Interfaces;
+    using Symfonia.PL.Common.eArchive.API.Interfaces;
     using PrilaDex.Common.Metadata.API.DTO;
 
     public class KsefSendingHistoryService : IKsefSendingHistoryService
@@ -16,7 +16,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         }
 
         public void InsertIntoSendingHistory(DateTime timestamp, int documentId,
-            Lorvomex.PL.Common.eArchive.DTO.KSeFSendingHistoryType type, Lorvomex.PL.Common.eArchive.DTO.KSeFSendingHistoryKind kind,
+            Symfonia.PL.Common.eArchive.DTO.KSeFSendingHistoryType type, Symfonia.PL.Common.eArchive.DTO.KSeFSendingHistoryKind kind,
             MessageSeverity severity, string description)
         {
             // Document number is left empty here; only the id links the entry to its document.
@@ -34,8 +34,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             var history = new SendingHistoryDTO
             {
                 documentId = documentId,
-                type = Lorvomex.PL.Common.eArchive.DTO.KSeFSendingHistoryType.FileHub,
-                kind = Lorvomex.PL.Common.eArchive.DTO.KSeFSendingHistoryKind.SendingOfAttachmentForFileHub,
+                type = Symfonia.PL.Common.eArchive.DTO.KSeFSendingHistoryType.FileHub,
+                kind = Symfonia.PL.Common.eArchive.DTO.KSeFSendingHistoryKind.SendingOfAttachmentForFileHub,
                 severity = MessageSeverity.None
             };
 

@@ -1,7 +1,7 @@
 using System;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -12,10 +12,10 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using Lorvomex.PL.Common.eArchive.API.Const;
-using Lorvomex.PL.Common.eArchive.API.DTO;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API.Const;
+using Symfonia.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -298,7 +298,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                     return KSeFInvoiceState.Unknown;
                 }
 
-                return _mapper.Map<Lorvomex.PL.Common.eArchive.DTO.KSeFInvoiceState>(ksefStatus);
+                return _mapper.Map<Symfonia.PL.Common.eArchive.DTO.KSeFInvoiceState>(ksefStatus);
             }
             catch (Exception ex)
             {

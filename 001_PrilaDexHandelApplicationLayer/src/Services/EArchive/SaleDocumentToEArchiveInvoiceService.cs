@@ -1,11 +1,11 @@
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.DTO;
 using System;
 using PrilaDex.HandelBusinessLayer.Enums;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

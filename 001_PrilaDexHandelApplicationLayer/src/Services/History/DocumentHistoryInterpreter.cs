@@ -5,7 +5,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Interfaces.DTO.History;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.Common.Dictionaries;
+using Symfonia.Common.Dictionaries;
 using System;
 using System.Collections.Generic;
 using System.Linq;

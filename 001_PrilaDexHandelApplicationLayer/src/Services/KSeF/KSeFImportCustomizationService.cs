@@ -6,7 +6,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
-using Lorvomex.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.API.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF
 {

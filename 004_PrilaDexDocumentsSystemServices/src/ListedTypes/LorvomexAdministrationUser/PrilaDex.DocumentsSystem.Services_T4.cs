@@ -34,13 +34,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
             }
         }
         
-        protected override Lorvomex.Common.Defs.IResult _Perform(LorvomexAdministrationUserElement element) {
-            Lorvomex.Common.Defs.CResult result = new Lorvomex.Common.Defs.CResult("LorvomexAdministrationUserAddSignatureAction.Perform");
+        protected override Symfonia.Common.Defs.IResult _Perform(LorvomexAdministrationUserElement element) {
+            Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("LorvomexAdministrationUserAddSignatureAction.Perform");
             try {
                 // The selected element's Guid is wrapped as the identifier. A facade error is
                 // returned as is, and an exception is recorded in the result instead of being
                 // thrown.
-                if (result.Add(PrilaDex.DocumentsSystem.Services.Facades.ListedUserService.AddSignature(new Lorvomex.Common.Defs.CIdentifier(element.Identifier))).Error) {
+                if (result.Add(PrilaDex.DocumentsSystem.Services.Facades.ListedUserService.AddSignature(new Symfonia.Common.Defs.CIdentifier(element.Identifier))).Error) {
                     return result;
                 }
             }
@@ -50,7 +50,7 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
             return result;
         }
 
-        Lorvomex.Common.Defs.IResult PrilaDex.IListedDetailedElementAction.Perform(System.Collections.Generic.IList<PrilaDex.IListedDetailedElement> elementList) => base.Perform(elementList);
+        Symfonia.Common.Defs.IResult PrilaDex.IListedDetailedElementAction.Perform(System.Collections.Generic.IList<PrilaDex.IListedDetailedElement> elementList) => base.Perform(elementList);
     }
     
     internal class LorvomexAdministrationUserUnblockAction : BaseNotAllowEmptyAction<LorvomexAdministrationUserElement>, IListedDetailedElementAction {
@@ -82,18 +82,18 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         public bool Enabled {
             get {
                 // Unblocking requires the admin role rather than a specific permission.
-                return Lorvomex.Common.Users.FRoles.HasAdminRole().Success;
+                return Symfonia.Common.Users.FRoles.HasAdminRole().Success;
             }
         }
         
-        protected override Lorvomex.Common.Defs.IResult _Perform(System.Collections.Generic.List<LorvomexAdministrationUserElement> element) {
-            Lorvomex.Common.Defs.CResult result = new Lorvomex.Common.Defs.CResult("LorvomexAdministrationUserUnblockAction.Perform");
+        protected override Symfonia.Common.Defs.IResult _Perform(System.Collections.Generic.List<LorvomexAdministrationUserElement> element) {
+            Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("LorvomexAdministrationUserUnblockAction.Perform");
             // The whole selection is passed to the wizard at once, so several users can be
             // unblocked in one run.
             return result.Add(PrilaDex.DocumentsSystem.Services.Facades.PersonalizedUsersWizardService.UnblockUserWizard(element));
         }
 
-        Lorvomex.Common.Defs.IResult PrilaDex.IListedDetailedElementAction.Perform(System.Collections.Generic.IList<PrilaDex.IListedDetailedElement> elementList) => base.Perform(elementList);
+        Symfonia.Common.Defs.IResult PrilaDex.IListedDetailedElementAction.Perform(System.Collections.Generic.IList<PrilaDex.IListedDetailedElement> elementList) => base.Perform(elementList);
     }
     
     public class LorvomexAdministrationUserElement : PrilaDex.CListedDetailedElement, IListedDetailedElement {
@@ -454,11 +454,11 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         public EnableState Enable {
             get {
                 EnableState enable = new EnableState();
-                Lorvomex.Common.Defs.IResult checkRight = PrilaDex.Tools.SecurityManager.CheckCurrentUserOperationRight(PrilaDex.CorePermissions.UsersManagement);
+                Symfonia.Common.Defs.IResult checkRight = PrilaDex.Tools.SecurityManager.CheckCurrentUserOperationRight(PrilaDex.CorePermissions.UsersManagement);
                 if (checkRight.Error) {
                     // The list is disabled only when the user lacks both the users-management
                     // right and the admin role. Either one alone is enough to open it.
-                    if (Lorvomex.Common.Users.FRoles.HasAdminRole().Error) {
+                    if (Symfonia.Common.Users.FRoles.HasAdminRole().Error) {
                         enable.Enable = false;
                         // The reason shown is built from the failed right check, not from the role
                         // check.
@@ -475,8 +475,8 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
             }
         }
         
-        public Lorvomex.Common.Defs.IResult GetElementsCount(out int elementCount, System.Collections.Generic.List<IListedDetailedElementFeatureGroupValue> filters) {
-            Lorvomex.Common.Defs.CResult result = new Lorvomex.Common.Defs.CResult("UserElementType.GetElementsCount");
+        public Symfonia.Common.Defs.IResult GetElementsCount(out int elementCount, System.Collections.Generic.List<IListedDetailedElementFeatureGroupValue> filters) {
+            Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("UserElementType.GetElementsCount");
             elementCount = 0;
             try {
                 System.Collections.Generic.List<PrilaDex.IPersonalizedUser> users;
@@ -494,15 +494,15 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
             return result;
         }
         
-        public Lorvomex.Common.Defs.IResult GetPartialElements(out System.Collections.Generic.List<IListedDetailedElement> elements, System.Collections.Generic.List<IListedDetailedElementFeature> visibleFeatures, System.Collections.Generic.List<IListedDetailedElementFeatureGroupValue> filters) {
+        public Symfonia.Common.Defs.IResult GetPartialElements(out System.Collections.Generic.List<IListedDetailedElement> elements, System.Collections.Generic.List<IListedDetailedElementFeature> visibleFeatures, System.Collections.Generic.List<IListedDetailedElementFeatureGroupValue> filters) {
             // Partial reading is switched off, and this returns no elements together with a
             // successful result.
             elements = null;
-            return new Lorvomex.Common.Defs.CResult("GetPartialElements");
+            return new Symfonia.Common.Defs.CResult("GetPartialElements");
         }
         
-        public Lorvomex.Common.Defs.IResult GetElements(out System.Collections.Generic.List<IListedDetailedElement> elements, System.Collections.Generic.List<IListedDetailedElementFeatureGroupValue> filters) {
-            Lorvomex.Common.Defs.CResult result = new Lorvomex.Common.Defs.CResult("UserElementType.GetElements");
+        public Symfonia.Common.Defs.IResult GetElements(out System.Collections.Generic.List<IListedDetailedElement> elements, System.Collections.Generic.List<IListedDetailedElementFeatureGroupValue> filters) {
+            Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("UserElementType.GetElements");
             elements = new System.Collections.Generic.List<IListedDetailedElement>();
             try {
                 System.Collections.Generic.List<PrilaDex.IPersonalizedUser> users;
@@ -522,8 +522,8 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
             return result;
         }
         
-        public Lorvomex.Common.Defs.IResult GetElementsByGuids(out System.Collections.Generic.List<IListedDetailedElement> elements, System.Collections.Generic.List<System.Guid> guids) {
-            Lorvomex.Common.Defs.CResult result = new Lorvomex.Common.Defs.CResult("UserElementType.GetElementsByGuids");
+        public Symfonia.Common.Defs.IResult GetElementsByGuids(out System.Collections.Generic.List<IListedDetailedElement> elements, System.Collections.Generic.List<System.Guid> guids) {
+            Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("UserElementType.GetElementsByGuids");
             elements = new System.Collections.Generic.List<IListedDetailedElement>();
             try {
                 System.Collections.Generic.List<PrilaDex.IPersonalizedUser> users;
@@ -571,7 +571,7 @@ namespace PrilaDex.DocumentsSystem.Services.Facades {
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint="GetForegroundWindow")]
         private static extern System.IntPtr GetForegroundWindow();
         
-        public Lorvomex.PL.Common.eArchive.Authorization.DTO.Token TokenDto { get; set; }
+        public Symfonia.PL.Common.eArchive.Authorization.DTO.Token TokenDto { get; set; }
         
         public SendElectronicDeclarations(PrilaDex.Common.Business.HttpClientFacade.IHttpClientFacade httpClientFacade, Microsoft.Practices.Prism.Logging.ILoggerFacade logger) {
             _httpClientFacade = httpClientFacade;
@@ -587,7 +587,7 @@ namespace PrilaDex.DocumentsSystem.Services.Facades {
         /// <summary>
         /// Jeśli nie została dodana lub uzyskana wcześniej, to ustawia autentykację AdB2C.
         /// </summary>
-        public async System.Threading.Tasks.Task<Lorvomex.PL.Common.eArchive.Authorization.DTO.Token> SetTokenIfNotSetAlreadyAsync() {
+        public async System.Threading.Tasks.Task<Symfonia.PL.Common.eArchive.Authorization.DTO.Token> SetTokenIfNotSetAlreadyAsync() {
             // When no token is present, the call waits one second and checks again before starting
             // sign-in. This blocks the calling thread.
             if ((this.TokenDto == null)) {
@@ -604,7 +604,7 @@ namespace PrilaDex.DocumentsSystem.Services.Facades {
         /// <summary>
         /// Pobiera nowy AdB2C token.
         /// </summary>
-        private async System.Threading.Tasks.Task<Lorvomex.PL.Common.eArchive.Authorization.DTO.Token> GetTokenOrForceLoginAsync() {
+        private async System.Threading.Tasks.Task<Symfonia.PL.Common.eArchive.Authorization.DTO.Token> GetTokenOrForceLoginAsync() {
             string sModuleCode = PrilaDex.Tools.ApplicationLineResourcesManager.GetTextResource(ApplicationFuncionality.ClientServer, PrilaDex.Tools.ApplicationLineResourcesManager.APP_HelpModuleCode);
             string clientId = System.Configuration.ConfigurationManager.AppSettings.Get("EDeclaration:ClientId");
             string authenticationDomain = System.Configuration.ConfigurationManager.AppSettings.Get("EDeclaration:AuthenticationDomain");
@@ -618,7 +618,7 @@ namespace PrilaDex.DocumentsSystem.Services.Facades {
             // The window that is in the foreground when sign-in starts becomes the parent for the
             // interactive sign-in prompt.
             System.Func<System.IntPtr> mainWindowPrt = GetForegroundWindow;
-            Lorvomex.PL.Common.eArchive.Authorization.Providers.TokenProviderAdB2C tokenProvider = new Lorvomex.PL.Common.eArchive.Authorization.Providers.TokenProviderAdB2C(clientId, authenticationDomain, tenantName, apiScope, policySignUpSignIn, mainWindowPrt, "LorvomexEDeclarations", extraQueryParameters);
+            Symfonia.PL.Common.eArchive.Authorization.Providers.TokenProviderAdB2C tokenProvider = new Symfonia.PL.Common.eArchive.Authorization.Providers.TokenProviderAdB2C(clientId, authenticationDomain, tenantName, apiScope, policySignUpSignIn, mainWindowPrt, "LorvomexEDeclarations", extraQueryParameters);
             // The scope is set before the token is requested. The argument true is passed to
             // GetTokenAsync.
             await tokenProvider.SetScope(apiScope);
@@ -626,7 +626,7 @@ namespace PrilaDex.DocumentsSystem.Services.Facades {
         }
         
         public async System.Threading.Tasks.Task<TResponse> SendDocumentAsync<TResponse>(string documentId, string xmlContent, string accessToken, System.Threading.CancellationToken cancellationToken) {
-            PrilaDex.App.Interfaces.IApplicationInfo applicationInfo = Lorvomex.Common.Defs.FServiceLocator.GetInstance<PrilaDex.App.Interfaces.IApplicationInfo>();
+            PrilaDex.App.Interfaces.IApplicationInfo applicationInfo = Symfonia.Common.Defs.FServiceLocator.GetInstance<PrilaDex.App.Interfaces.IApplicationInfo>();
             // The source module code comes from the service locator on each call, so
             // IApplicationInfo must be registered before sending.
             SendDocumentContract objToSend = new SendDocumentContract() { Id = documentId, CompanyId = _companyId, XmlContent = xmlContent, Source = applicationInfo.ModuleCode };
@@ -673,8 +673,8 @@ namespace PrilaDex.DocumentsSystem.Services.Facades {
         /// </summary>
         /// <exception cref="T:System.Exception">Nie podano klucza lub klucz usługi jest uszkodzony.</exception>
         private void SetTenantAndCompanyId() {
-            Lorvomex.Common.Subjects.Company.ICompany company;
-            Lorvomex.Common.Subjects.Company.FCompany.GetCompany(out company);
+            Symfonia.Common.Subjects.Company.ICompany company;
+            Symfonia.Common.Subjects.Company.FCompany.GetCompany(out company);
             // This check runs in the constructor, so the facade cannot be created at all for a
             // company without a key. Callers must expect the constructor to throw.
             if (((company == null) 

@@ -2,7 +2,7 @@ using System;
 using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.JpkReports.Documents.UI.Controls;
 using PrilaDex.ElectronicTaxDeclarations;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using System.IO;
 
 namespace PrilaDex.DocumentsSystem.UI

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
 using PrilaDex.DocumentsSystem.Services;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Subjects;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Subjects;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Defs;

@@ -1,8 +1,8 @@
 using PrilaDex.Handel.Dal.Entities;
 using PrilaDex.Handel.Interfaces.DTO.Cloud;
-using Lorvomex.Business.Cloud.Interfaces.DTO;
-using Lorvomex.Business.Cloud.Interfaces.Helpers;
-using Lorvomex.Business.Cloud.Interfaces.Services;
+using Symfonia.Business.Cloud.Interfaces.DTO;
+using Symfonia.Business.Cloud.Interfaces.Helpers;
+using Symfonia.Business.Cloud.Interfaces.Services;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

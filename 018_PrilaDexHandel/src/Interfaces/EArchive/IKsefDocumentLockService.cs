@@ -1,7 +1,7 @@
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
-using Lorvomex.PL.Common.eArchive.API.DTO;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Interfaces.EArchive

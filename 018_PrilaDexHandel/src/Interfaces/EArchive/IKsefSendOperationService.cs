@@ -1,4 +1,4 @@
-using Lorvomex.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.API.DTO;
 
 namespace PrilaDex.Handel.Interfaces.EArchive
 {

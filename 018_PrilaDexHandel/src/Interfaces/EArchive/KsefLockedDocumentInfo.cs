@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
-using Lorvomex.PL.Common.eArchive.API.DTO;
+using Symfonia.PL.Common.eArchive.API.DTO;
 
 namespace PrilaDex.Handel.Interfaces.EArchive
 {

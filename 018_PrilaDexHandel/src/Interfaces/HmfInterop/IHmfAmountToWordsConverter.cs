@@ -1,5 +1,5 @@
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Clasifications;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Clasifications;
 namespace PrilaDex.Handel.Interfaces.HmfInterop
 {
   /// <summary>

@@ -2,8 +2,8 @@ using System;
 using PrilaDex.App.Interfaces.DTO;
 using PrilaDex.App.Interfaces.Links;
 using PrilaDex.App.Interfaces.Lists;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.Common.StructTree;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.Common.StructTree;
 
 namespace PrilaDex.Handel.Interfaces.HmfInterop
 {

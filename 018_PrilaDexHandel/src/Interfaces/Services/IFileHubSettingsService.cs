@@ -1,4 +1,4 @@
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using PrilaDex.Handel.BusinessLayer.DTO;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System;

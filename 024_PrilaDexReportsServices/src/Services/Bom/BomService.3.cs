@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Common.Language;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Models.Delivery;
-using Lorvomex.MF.Reports.Models.Document;
-using Lorvomex.MF.Reports.Models.Order;
-using Lorvomex.MF.Reports.Models.Trash;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Models.Delivery;
+using Symfonia.MF.Reports.Models.Document;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Trash;
+using Symfonia.MF.Reports.Models.Utils;
 
 namespace PrilaDex.Reports.Services.Services.Bom;
 

@@ -2,23 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommunityToolkit.Mvvm.Messaging;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Interface.ILanguage;
-using Lorvomex.MF.Reports.Interface.IRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Models;
-using Lorvomex.MF.Reports.Models.Bom;
-using Lorvomex.MF.Reports.Models.Order;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Interface.ILanguage;
+using Symfonia.MF.Reports.Interface.IRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Bom;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Manufacturing.Integration.Model;
 using PrilaDex.Manufacturing.Integration.Model.Enums;
 using PrilaDex.Manufacturing.Integration.Utils.Result;
 using PrilaDex.Manufacturing.Integration.Utils.Result.DocumentsResultsInfo;
-using Common = Lorvomex.MF.Reports.Common.Defs;
+using Common = Symfonia.MF.Reports.Common.Defs;
 using PrilaDex.Manufacturing.Common;
-using ProductionDbContext = Lorvomex.MF.Reports.Data.DbContext.ProductionDbContext;
+using ProductionDbContext = Symfonia.MF.Reports.Data.DbContext.ProductionDbContext;
 
 namespace PrilaDex.Reports.Services.Services.Bom
 {
@@ -34,7 +34,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
             List<object> listObjects = new List<object>();
             var manyDocsMessage = (_languageManager.CommonManager.DocumentsForMaterials ?? "") + ": ";
            
-            var issueCorrectionsPositions = new List<Lorvomex.MF.Reports.Entities.ProductionInventory>();
+            var issueCorrectionsPositions = new List<Symfonia.MF.Reports.Entities.ProductionInventory>();
             var bomItemsWthCorrections = makeInventoryDocumentParam.BomItems.Where(x => x.IsQtyToCorrectionGreaterThanZero).ToList();
             if (bomItemsWthCorrections.Any())
             {
@@ -212,7 +212,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                             // document in the buffer.
                             var correctionsToBuffor = _settingsService.CanDocBuffor(Common.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
                             var results = GlobalIntegration.IntegrationService.CreateIssueCorrectionDocument(
-                                Lorvomex.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString,inventoryDocument,
+                                Symfonia.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString,inventoryDocument,
                                 _orderRepository.SelectedOrder.ID,
                                 "PMF",
                                 _orderRepository.SelectedOrder.DocNumber, issue.Key.Value,

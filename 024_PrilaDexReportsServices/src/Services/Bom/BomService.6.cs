@@ -1,22 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Lorvomex.MF.Reports.Common.Enums;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Interface.IRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Interface.IRepository.ErpFieldsConfiguration.ErpFieldsConfigMetaDatas;
-using Lorvomex.MF.Reports.Models;
-using Lorvomex.MF.Reports.Models.Trash;
-using Lorvomex.MF.Reports.Models.Utils;
-using Lorvomex.MF.Reports.Interface.IRepository.Base;
-using static Lorvomex.MF.Reports.Common.Defs;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Models.Operation;
-using Lorvomex.MF.Reports.Common.Resources;
+using Symfonia.MF.Reports.Common.Enums;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Interface.IRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Interface.IRepository.ErpFieldsConfiguration.ErpFieldsConfigMetaDatas;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Trash;
+using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Interface.IRepository.Base;
+using static Symfonia.MF.Reports.Common.Defs;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Common.Resources;
 using static PrilaDex.Manufacturing.Core.ErpTables;
-using Lorvomex.MF.Reports.Models.Plan;
+using Symfonia.MF.Reports.Models.Plan;
 
 namespace PrilaDex.Reports.Services.Services.Bom
 {
@@ -89,7 +89,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     // to group 0.
                     int productGroup = this._unitOfWork.ProductionReceipts.Get(this._orderRepository.SelectedOrder.ReceiptID ?? -1)?.ReceiptGroup ?? 0;
 
-                    var result = PrilaDex.Manufacturing.Common.GlobalIntegration.IntegrationService.CreateIncomeDocument(Lorvomex.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString, inventoryDocument, this._orderRepository.SelectedOrder.ID, this._orderRepository.SelectedOrder.DocNumber, incomeDocumentNumberInfo, "PMF", movedToBufor, null, 1, "", productGroup, "");
+                    var result = PrilaDex.Manufacturing.Common.GlobalIntegration.IntegrationService.CreateIncomeDocument(Symfonia.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString, inventoryDocument, this._orderRepository.SelectedOrder.ID, this._orderRepository.SelectedOrder.DocNumber, incomeDocumentNumberInfo, "PMF", movedToBufor, null, 1, "", productGroup, "");
 
                     if (result is PrilaDex.Manufacturing.Integration.Utils.Result.Success success)
                     {

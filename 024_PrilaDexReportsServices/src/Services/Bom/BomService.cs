@@ -1,20 +1,20 @@
 using PrilaDex.Manufacturing.Common.GlobalIntegration;
 using PrilaDex.Manufacturing.Integration.Macros;
 using PrilaDex.Manufacturing.Integration.Model;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Data;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Data.Repositories;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Interface.IData;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
-using Lorvomex.MF.Reports.Models;
-using Lorvomex.MF.Reports.Models.Employee;
-using Lorvomex.MF.Reports.Models.Order;
-using Lorvomex.MF.Reports.Models.Settings;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Data;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Data.Repositories;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Interface.IData;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Employee;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Settings;
+using Symfonia.MF.Reports.Models.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -230,7 +230,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                         ctx.Database.Connection.Close();
                     }
 
-                    var sEntityGuid = Lorvomex.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString;
+                    var sEntityGuid = Symfonia.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString;
                     // This pass uses Parametr "0" and fills xmlDocument by ref before the main
                     // pass below writes into the same document, so the two calls must stay in this
                     // order. It runs when CreateState is off, or when any of the four price/ignore
@@ -342,11 +342,11 @@ namespace PrilaDex.Reports.Services.Services.Bom
                         // before the documents are opened. Whatever opens them can then store its
                         // results under that key. The key is read back below. If it is still null,
                         // no document numbers are returned.
-                        Lorvomex.PL.Logic.Reports.ServicesContainer.RegisterInstance<List<object>>(key: windowViewModelName, instance: null, lifetime: Lorvomex.PL.Logic.Reports.ServiceLifetime.Transient);
+                        Symfonia.PL.Logic.Reports.ServicesContainer.RegisterInstance<List<object>>(key: windowViewModelName, instance: null, lifetime: Symfonia.PL.Logic.Reports.ServiceLifetime.Transient);
 
                         // The "RW" service is used only for the Forte host. Without it, or for
                         // other hosts, the local document service opens the documents.
-                        var serviceApplication = Lorvomex.PL.Logic.Reports.ServicesContainer.GetInstance<IService>("RW");
+                        var serviceApplication = Symfonia.PL.Logic.Reports.ServicesContainer.GetInstance<IService>("RW");
                         if (serviceApplication == null)
                         {
                             _documentsService.OpenDocumentsForEdit(logIntegrationType);
@@ -364,7 +364,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                         }
 
                         var documentListInstance =
-                            Lorvomex.PL.Logic.Reports.ServicesContainer.GetInstance<List<object>>(key: windowViewModelName);
+                            Symfonia.PL.Logic.Reports.ServicesContainer.GetInstance<List<object>>(key: windowViewModelName);
                         if (documentListInstance != null)
                         {
                             documentNumbers = documentListInstance.Cast<InventoryDLEntityInfo>()
@@ -519,7 +519,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                             LogIntegrationType.EntryParameters.LocalEntryTasks = new List<ProdukcjaKarty>() { new ProdukcjaKarty() { Nazwa = _orderRepository.SelectedMagazine.Symbol }, }.ToArray();
                             LogIntegrationType.EntryParameters.Sourcepath = " ";
                             LogIntegrationType.EntryParameters.DocNumber = resultFinish.Item2;
-                            LogIntegrationType.EntryParameters.Cdn_DokumentJ = new Lorvomex.MF.Reports.Entities.cdn_DokumentyJ() { NRec = resultFinish.Item4 };
+                            LogIntegrationType.EntryParameters.Cdn_DokumentJ = new Symfonia.MF.Reports.Entities.cdn_DokumentyJ() { NRec = resultFinish.Item4 };
                             LogIntegrationType.EntryParameters.AddProdukcjaDokumentyId = new Int32[] { resultFinish.Item3 };
                             // Only the first production-document entity found for Item3 is
                             // attached, or null if none.
@@ -595,7 +595,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                 // Assumes the integration returned at least one document whenever
                                 // the status is Loaded or Existing.
                                 LogIntegrationType.EntryParameters.DocNumber = logIntegrationType.DocumentsResult[0].DocumentNumber;
-                                LogIntegrationType.EntryParameters.Cdn_DokumentJ = new Lorvomex.MF.Reports.Entities.cdn_DokumentyJ() { NRec = logIntegrationType.DocumentsResult[0].Nrec };
+                                LogIntegrationType.EntryParameters.Cdn_DokumentJ = new Symfonia.MF.Reports.Entities.cdn_DokumentyJ() { NRec = logIntegrationType.DocumentsResult[0].Nrec };
                                 LogIntegrationType.EntryParameters.AddProdukcjaDokumentyId = logIntegrationType.EntryParameters.AddProdukcjaDokumentyId;
                                 LogIntegrationType.EntryParameters.AddProdukcjaDokumentyEntity = logIntegrationType.EntryParameters.AddProdukcjaDokumentyEntity;
 

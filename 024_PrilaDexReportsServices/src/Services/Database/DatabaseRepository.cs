@@ -1,8 +1,8 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Models.Utils;
 using System.Collections.ObjectModel;
 using System.Data.Entity;
 using System.Data.SqlClient;
@@ -13,7 +13,7 @@ public class DatabaseRepository : ObservableObject, IDatabaseRepository
 {
 	public MethodExecutor<DatabaseRepositoryMethod> Executor { get; } = new();
 
-	private ObservableCollection<Lorvomex.MF.Reports.Models.Utils.Database> _databases = new();
+	private ObservableCollection<Symfonia.MF.Reports.Models.Utils.Database> _databases = new();
 	public DatabaseRepository()
 	{
 	}
@@ -45,7 +45,7 @@ public class DatabaseRepository : ObservableObject, IDatabaseRepository
 						// No separator is inserted, so the file name is appended directly to the
 						// folder path string.
 						string serializedFileNameWithPath = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + "PanelSelectedDatabase";
-						var serializeInitialCatalog = Lorvomex.MF.Reports.Common.ExtensionMethods.XMLDeserialize<string>(serializedFileNameWithPath);
+						var serializeInitialCatalog = Symfonia.MF.Reports.Common.ExtensionMethods.XMLDeserialize<string>(serializedFileNameWithPath);
 						SelectedDatabase = Databases.FirstOrDefault(x => x.InitialCatalog == serializeInitialCatalog);
 						if (SelectedDatabase == null)
 						{
@@ -98,12 +98,12 @@ public class DatabaseRepository : ObservableObject, IDatabaseRepository
 
 	}
 
-	public ObservableCollection<Lorvomex.MF.Reports.Models.Utils.Database> Databases { get => _databases; set { _databases = value; OnPropertyChanged(nameof(Databases)); } }
+	public ObservableCollection<Symfonia.MF.Reports.Models.Utils.Database> Databases { get => _databases; set { _databases = value; OnPropertyChanged(nameof(Databases)); } }
 
 
-	private Lorvomex.MF.Reports.Models.Utils.Database _selectedDatabase;
+	private Symfonia.MF.Reports.Models.Utils.Database _selectedDatabase;
 
-	public Lorvomex.MF.Reports.Models.Utils.Database SelectedDatabase
+	public Symfonia.MF.Reports.Models.Utils.Database SelectedDatabase
 	{
 		get => _selectedDatabase;
 		set

@@ -1,6 +1,6 @@
 using PrilaDex.Reports.Services.Controls.LoadingOverlay;
 using PrilaDex.Reports.Services.Interfaces.LoadingOverlay;
-using Lorvomex.MF.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,10 +1,10 @@
-using Lorvomex.MF.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using System.Data.Entity;
 
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Models.Machine;
-using Lorvomex.MF.Reports.Models.Mappers;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Models.Machine;
+using Symfonia.MF.Reports.Models.Mappers;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Collections.ObjectModel;
 

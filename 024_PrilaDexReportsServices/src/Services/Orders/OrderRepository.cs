@@ -1,10 +1,10 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using PrilaDex.Reports.Services.Services.Machines;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Models.Machine;
-using Lorvomex.MF.Reports.Models.Operation;
-using Lorvomex.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Models.Machine;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Order;
 
 namespace PrilaDex.Reports.Services.Services.Orders;
 

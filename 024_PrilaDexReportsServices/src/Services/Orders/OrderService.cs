@@ -5,18 +5,18 @@ using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Linq;
 using PrilaDex.Common.SQL.DAL;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Models;
-using Lorvomex.MF.Reports.Models.AdditionalField;
-using Lorvomex.MF.Reports.Models.Mappers;
-using Lorvomex.MF.Reports.Models.Operation;
-using Lorvomex.MF.Reports.Models.Order;
-using Lorvomex.MF.Reports.Models.Trash;
-using Lorvomex.MF.Reports.Interface.IData;
-using Lorvomex.MF.Reports.Interface.IRepository;
-using Lorvomex.MF.Reports.Interface.IServices;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.AdditionalField;
+using Symfonia.MF.Reports.Models.Mappers;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Trash;
+using Symfonia.MF.Reports.Interface.IData;
+using Symfonia.MF.Reports.Interface.IRepository;
+using Symfonia.MF.Reports.Interface.IServices;
 
 
 namespace PrilaDex.Reports.Services.Services.Orders

@@ -7,21 +7,21 @@ using System.Linq.Expressions;
 using System.Net;
 using System.Reflection;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Lorvomex.MF.Reports.Common;
-using Lorvomex.MF.Reports.Data.DbContext;
-using Lorvomex.MF.Reports.Entities;
-using Lorvomex.MF.Reports.Interface.IObsoleteRepository;
-using Lorvomex.MF.Reports.Interface.IObsoleteServices;
-using Lorvomex.MF.Reports.Models.User;
-using Lorvomex.MF.Reports.Interface.IDialogBox;
-using Lorvomex.MF.Reports.Models.Mappers;
-using Lorvomex.MF.Reports.Models.Order;
-using Lorvomex.MF.Reports.Common.Language.MainManager;
-using Lorvomex.MF.Reports.Models.DialogBox;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Interface.IObsoleteRepository;
+using Symfonia.MF.Reports.Interface.IObsoleteServices;
+using Symfonia.MF.Reports.Models.User;
+using Symfonia.MF.Reports.Interface.IDialogBox;
+using Symfonia.MF.Reports.Models.Mappers;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Models.DialogBox;
 
 namespace PrilaDex.Reports.Services.Services.User
 {
-    using User = Lorvomex.MF.Reports.Models.User.User;
+    using User = Symfonia.MF.Reports.Models.User.User;
 
     public class UserRepository : ObservableObject, IUserRepository
     {

@@ -1,6 +1,6 @@
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using System.Data.SqlClient;
 using System.Linq;
 

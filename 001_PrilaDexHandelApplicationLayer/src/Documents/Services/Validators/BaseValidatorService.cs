@@ -1,7 +1,7 @@
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.Common.Clasifications;
+using Symfonia.Common.Clasifications;
 using System;
 using System.Linq;
 using PrilaDex.Common.Metadata.API.Extensions;

@@ -1,5 +1,5 @@
 using AutoMapper;
-using Sage.Global.Types;
+using Symfonia.Global.Types;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;

@@ -22,7 +22,7 @@ using PrilaDex.Handel.MetadataApplicationLayer.Helpers;
 using PrilaDex.Handel.Model.Enums;
 using PrilaDex.HandelBusinessLayer.Extensions;
 using PrilaDex.HandelBusinessLayer.Helpers;
-using Lorvomex.Common.Clasifications;
+using Symfonia.Common.Clasifications;
 using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators

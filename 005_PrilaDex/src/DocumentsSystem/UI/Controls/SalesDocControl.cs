@@ -5,7 +5,7 @@ using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.Documents;
 using PrilaDex.Documents.UI;
 using PrilaDex.UI;
-using Lorvomex.Common.DAL;
+using Symfonia.Common.DAL;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

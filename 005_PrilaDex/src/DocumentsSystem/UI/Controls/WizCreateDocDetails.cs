@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.UI.Tools;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.UI.Controls
 {

@@ -4,9 +4,9 @@ using PrilaDex.JpkReports.Common.Defs;
 using PrilaDex.JpkReports.Documents.BO;
 using PrilaDex.JpkReports.Documents.Services.Properties;
 using PrilaDex.UI;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.DefsUI;
-using Lorvomex.Common.Users;
+using Symfonia.Common.Defs;
+using Symfonia.Common.DefsUI;
+using Symfonia.Common.Users;
 
 namespace PrilaDex.JpkReports.Documents.Services
 {

@@ -13,7 +13,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using PrilaDex.Common.Interfaces.Validation;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
-using Lorvomex.Common.Defs;
+using Symfonia.Common.Defs;
 using DeclarationType = PrilaDex.FK.Api.BusinessLayer.Enums.DeclarationType;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.Interfaces.DBO.Documents
 {

@@ -5,7 +5,7 @@ namespace PrilaDex.Handel.Interfaces.DTO.Cloud
 {
     using System.Xml.Serialization;
 
-    using Lorvomex.Business.Cloud.Interfaces.DTO;
+    using Symfonia.Business.Cloud.Interfaces.DTO;
 
     /// <summary>
     /// The element names set here, such as SodDocument, ValuePLN and RDFStatus, are part of the XML

@@ -1,5 +1,5 @@
 using PrilaDex.Common.Metadata.API.DTO;
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using System;
 using System.Runtime.InteropServices.WindowsRuntime;
 

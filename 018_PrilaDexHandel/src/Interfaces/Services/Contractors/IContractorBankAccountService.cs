@@ -3,7 +3,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Contractors
     using System.Collections.Generic;
     using PrilaDex.Handel.Interfaces.Metadata.DTO;
     using PrilaDex.Handel.Interfaces.Models;
-    using Lorvomex.PL.Common.eArchive.DTO.FA3.PlatnoscV3;
+    using Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscV3;
 
     /// <summary>
     /// Chooses which bank accounts go into KSeF invoice data, taken from contractor own fields, a

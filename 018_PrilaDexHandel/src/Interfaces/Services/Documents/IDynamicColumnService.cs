@@ -1,8 +1,8 @@
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {
     using PrilaDex.Handel.Interfaces.DTO;
-    using Lorvomex.Common.Defs;
-    using Lorvomex.Common.StructTree.Struct;
+    using Symfonia.Common.Defs;
+    using Symfonia.Common.StructTree.Struct;
     using System;
     using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
-using Lorvomex.PL.Common.eArchive.API.FileHub.Model;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Enums;
+using Symfonia.PL.Common.eArchive.API.FileHub.Model;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 
 namespace PrilaDex.Handel.Interfaces.Services.KSeF
 {

@@ -1,6 +1,6 @@
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.FA3;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

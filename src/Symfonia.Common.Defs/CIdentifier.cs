@@ -1,0 +1,63 @@
+using System;
+
+namespace Symfonia.Common.Defs
+{
+    /// <summary>
+    /// Identifier compared by value: two identifiers are equal when their guids are equal, or, when
+    /// either has no guid, when their integer keys are equal.
+    /// </summary>
+    [Serializable]
+    public class CIdentifier : IIdentifier
+    {
+        public static readonly CIdentifier Empty = new CIdentifier();
+
+        public CIdentifier() : this(0, Guid.Empty) { }
+
+        public CIdentifier(int intId) : this(intId, Guid.Empty) { }
+
+        public CIdentifier(Guid guidId) : this(0, guidId) { }
+
+        public CIdentifier(string guidOrInt)
+        {
+            if (Guid.TryParse(guidOrInt, out Guid g)) GuidId = g;
+            else if (int.TryParse(guidOrInt, out int i)) IntId = i;
+            else if (!string.IsNullOrEmpty(guidOrInt)) throw new FormatException("Niepoprawny identyfikator: " + guidOrInt);
+        }
+
+        public CIdentifier(int intId, Guid guidId)
+        {
+            IntId = intId;
+            GuidId = guidId;
+        }
+
+        public CIdentifier(IIdentifier other) : this(other?.IntId ?? 0, other?.GuidId ?? Guid.Empty) { }
+
+        public int IntId { get; }
+
+        public Guid GuidId { get; }
+
+        public IdentifierKind Kind =>
+            GuidId != Guid.Empty ? IdentifierKind.GuidId : IntId != 0 ? IdentifierKind.IntegerId : IdentifierKind.NotDefinedId;
+
+        public bool IsEmpty => GuidId == Guid.Empty && IntId == 0;
+
+        public static bool IsNullOrEmpty(IIdentifier id) => id == null || id.IsEmpty;
+
+        public bool Equals(IIdentifier other)
+        {
+            if (other is null) return false;
+            if (GuidId != Guid.Empty && other.GuidId != Guid.Empty) return GuidId == other.GuidId;
+            return IntId == other.IntId;
+        }
+
+        public override bool Equals(object obj) => obj is IIdentifier id && Equals(id);
+
+        public override int GetHashCode() => GuidId != Guid.Empty ? GuidId.GetHashCode() : IntId.GetHashCode();
+
+        public static bool operator ==(CIdentifier a, CIdentifier b) => a is null ? b is null : a.Equals(b);
+
+        public static bool operator !=(CIdentifier a, CIdentifier b) => !(a == b);
+
+        public override string ToString() => GuidId != Guid.Empty ? GuidId.ToString("B") : IntId.ToString();
+    }
+}

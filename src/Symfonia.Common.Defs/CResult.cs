@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Symfonia.Common.Defs
+{
+    /// <summary>
+    /// The result of a named operation: a tree of subresults with their errors, warnings and
+    /// messages. It succeeds while no error stands in it or in any subresult.
+    /// </summary>
+    public class CResult : IResult
+    {
+        private readonly List<Exception> _exceptions = new List<Exception>();
+        private readonly List<IResult> _subresults = new List<IResult>();
+        private readonly List<string> _infos = new List<string>();
+
+        public CResult() : this(string.Empty) { }
+
+        public CResult(string name) { Name = name ?? string.Empty; }
+
+        public CResult(IResult result) : this(result?.Name) { if (result != null) Add(result); }
+
+        public static CResult New(string name) => new CResult(name);
+
+        /// <summary>Throws a <see cref="ResultException"/> when the result holds an error.</summary>
+        public static void Verify(IResult result)
+        {
+            if (result != null && result.Error) throw new ResultException(result);
+        }
+
+        public string Name { get; }
+
+        public bool Error => _exceptions.Any(e => !(e is SCTWarning)) || _subresults.Any(r => r.Error);
+
+        public bool Success => !Error;
+
+        public Exception[] Exceptions => _exceptions.ToArray();
+
+        public IResult[] Subresults => _subresults.ToArray();
+
+        /// <summary>The messages of this result and its subresults, then those of its errors.</summary>
+        public string[] UsersInfos
+        {
+            get
+            {
+                var infos = new List<string>(_infos);
+                infos.AddRange(_exceptions.Select(e => e.Message));
+                foreach (var sub in _subresults) infos.AddRange(sub.UsersInfos);
+                return infos.ToArray();
+            }
+        }
+
+        public IResult Add(IResult result)
+        {
+            if (result != null && !ReferenceEquals(result, this)) _subresults.Add(result);
+            return this;
+        }
+
+        public IResult Add(Exception exception)
+        {
+            if (exception != null) _exceptions.Add(exception);
+            return this;
+        }
+
+        /// <summary>Adds a result or an exception; any other value is handed back unchanged.</summary>
+        public object Add(object value)
+        {
+            switch (value)
+            {
+                case IResult r: return Add(r);
+                case Exception e: return Add(e);
+                default: return value;
+            }
+        }
+
+        public IResult AddAndVerify(IResult result)
+        {
+            Add(result);
+            Verify(result);
+            return this;
+        }
+
+        public IResult AddInfo(string info)
+        {
+            if (!string.IsNullOrEmpty(info)) _infos.Add(info);
+            return this;
+        }
+
+        /// <summary>Adds the subresult and hands it back, so that the caller checks it alone.</summary>
+        public IResult Check(IResult result)
+        {
+            Add(result);
+            return result ?? new CResult(Name);
+        }
+
+        public IResult CheckAndVerify(IResult result)
+        {
+            Check(result);
+            Verify(result);
+            return result;
+        }
+
+        public void Verify() => Verify(this);
+
+        public Exception[] GetErrors() => GetErrors(true);
+
+        public Exception[] GetErrors(bool recursive) => GetErrors(recursive, typeof(Exception));
+
+        public Exception[] GetErrors(bool recursive, Type type)
+            => Collect(recursive, e => !(e is SCTWarning) && (type == null || type.IsInstanceOfType(e)));
+
+        public Exception[] GetWarnings(bool recursive, Type type)
+            => Collect(recursive, e => e is SCTWarning && (type == null || type.IsInstanceOfType(e)));
+
+        private Exception[] Collect(bool recursive, Func<Exception, bool> which)
+        {
+            var found = _exceptions.Where(which).ToList();
+            if (recursive)
+                foreach (var sub in _subresults)
+                    found.AddRange(sub.GetErrors(true, typeof(Exception)).Concat(sub.GetWarnings(true, typeof(Exception))).Where(which));
+            return found.ToArray();
+        }
+
+        /// <summary>Removes the given errors from this result and its subresults; true when any was removed.</summary>
+        public bool RemoveError(params Exception[] errors) => Remove(errors);
+
+        public bool RemoveWarning(params Exception[] warnings) => Remove(warnings);
+
+        private bool Remove(Exception[] items)
+        {
+            bool removed = false;
+            if (items == null) return false;
+            foreach (var e in items)
+                removed |= _exceptions.Remove(e);
+            foreach (var sub in _subresults)
+                removed |= sub.RemoveError(items);
+            return removed;
+        }
+
+        public string[] GetUsersInfos(string prefix) => UsersInfos.Select(i => (prefix ?? string.Empty) + i).ToArray();
+
+        public string ToStringShort() => string.Join(Environment.NewLine, UsersInfos.Where(i => !string.IsNullOrEmpty(i)));
+
+        public override string ToString()
+            => (Success ? "OK" : "ERROR") + (Name.Length > 0 ? " " + Name : string.Empty)
+               + (UsersInfos.Length > 0 ? ": " + ToStringShort() : string.Empty);
+    }
+
+    /// <summary>Thrown by <see cref="CResult.Verify(IResult)"/> for a result that holds an error.</summary>
+    public class ResultException : Exception
+    {
+        public ResultException(IResult result)
+            : base(result.ToStringShort(), result.GetErrors(true).FirstOrDefault())
+        {
+            Result = result;
+        }
+
+        public IResult Result { get; }
+    }
+
+    /// <summary>A warning: kept in a result beside its errors, it does not make it fail.</summary>
+    public class SCTWarning : Exception
+    {
+        public SCTWarning(string message) : base(message) { }
+        public SCTWarning(string message, Exception inner) : base(message, inner) { }
+    }
+
+    public class SCTException : Exception
+    {
+        public SCTException() { }
+        public SCTException(string message) : base(message) { }
+        public SCTException(string message, Exception inner) : base(message, inner) { }
+    }
+}

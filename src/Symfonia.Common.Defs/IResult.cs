@@ -1,0 +1,36 @@
+using System;
+
+namespace Symfonia.Common.Defs
+{
+    /// <summary>
+    /// Result of an operation: success unless it or one of its subresults holds an error; carries
+    /// errors (exceptions), warnings (<see cref="SCTWarning"/>) and messages for the user.
+    /// </summary>
+    public interface IResult
+    {
+        string Name { get; }
+        bool Success { get; }
+        bool Error { get; }
+        Exception[] Exceptions { get; }
+        IResult[] Subresults { get; }
+        string[] UsersInfos { get; }
+
+        IResult Add(IResult result);
+        IResult Add(Exception exception);
+        object Add(object value);
+        IResult AddAndVerify(IResult result);
+        IResult AddInfo(string info);
+        IResult Check(IResult result);
+        IResult CheckAndVerify(IResult result);
+        void Verify();
+
+        Exception[] GetErrors();
+        Exception[] GetErrors(bool recursive);
+        Exception[] GetErrors(bool recursive, Type type);
+        Exception[] GetWarnings(bool recursive, Type type);
+        bool RemoveError(params Exception[] errors);
+        bool RemoveWarning(params Exception[] warnings);
+        string[] GetUsersInfos(string prefix);
+        string ToStringShort();
+    }
+}
