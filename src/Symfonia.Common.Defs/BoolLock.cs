@@ -8,5 +8,7 @@ namespace Symfonia.Common.Defs
         public BoolLock(bool state) { _state = state; }
 
         public bool State { get => _state; set => _state = value; }
+
+        public static implicit operator bool(BoolLock value) => value != null && value.State;
     }
 }

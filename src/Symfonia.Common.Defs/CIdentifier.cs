@@ -9,7 +9,7 @@ namespace Symfonia.Common.Defs
     [Serializable]
     public class CIdentifier : IIdentifier
     {
-        public static readonly CIdentifier Empty = new CIdentifier();
+        public static CIdentifier Empty => new CIdentifier();
 
         public CIdentifier() : this(0, Guid.Empty) { }
 
@@ -19,6 +19,7 @@ namespace Symfonia.Common.Defs
 
         public CIdentifier(string guidOrInt)
         {
+            guidOrInt = guidOrInt?.Trim();
             if (Guid.TryParse(guidOrInt, out Guid g)) GuidId = g;
             else if (int.TryParse(guidOrInt, out int i)) IntId = i;
             else if (!string.IsNullOrEmpty(guidOrInt)) throw new FormatException("Niepoprawny identyfikator: " + guidOrInt);
@@ -32,12 +33,12 @@ namespace Symfonia.Common.Defs
 
         public CIdentifier(IIdentifier other) : this(other?.IntId ?? 0, other?.GuidId ?? Guid.Empty) { }
 
-        public int IntId { get; }
+        public int IntId { get; set; }
 
-        public Guid GuidId { get; }
+        public Guid GuidId { get; set; }
 
         public IdentifierKind Kind =>
-            GuidId != Guid.Empty ? IdentifierKind.GuidId : IntId != 0 ? IdentifierKind.IntegerId : IdentifierKind.NotDefinedId;
+            (IntId != 0 ? IdentifierKind.Int : IdentifierKind.Undefined) | (GuidId != Guid.Empty ? IdentifierKind.Guid : IdentifierKind.Undefined);
 
         public bool IsEmpty => GuidId == Guid.Empty && IntId == 0;
 

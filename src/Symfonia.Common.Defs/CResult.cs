@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 
 namespace Symfonia.Common.Defs
 {
@@ -29,6 +30,10 @@ namespace Symfonia.Common.Defs
         }
 
         public string Name { get; }
+
+        /// <summary>The name of the operation with how it ended, for logs.</summary>
+        public string FinishedOperationDescription
+            => Name + (Success ? " - zakończono" : " - błąd: " + ToStringShort());
 
         public bool Error => _exceptions.Any(e => !(e is SCTWarning)) || _subresults.Any(r => r.Error);
 
@@ -159,16 +164,23 @@ namespace Symfonia.Common.Defs
     }
 
     /// <summary>A warning: kept in a result beside its errors, it does not make it fail.</summary>
+    [Serializable]
     public class SCTWarning : Exception
     {
         public SCTWarning(string message) : base(message) { }
+        public SCTWarning(string message, params object[] parameters) : base(SCTUtility.FormatString(message, parameters)) { }
         public SCTWarning(string message, Exception inner) : base(message, inner) { }
+        protected SCTWarning(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 
+    [Serializable]
     public class SCTException : Exception
     {
         public SCTException() { }
         public SCTException(string message) : base(message) { }
+        public SCTException(string message, params object[] parameters) : base(SCTUtility.FormatString(message, parameters)) { }
         public SCTException(string message, Exception inner) : base(message, inner) { }
+        public SCTException(Exception inner, string message) : base(message, inner) { }
+        protected SCTException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

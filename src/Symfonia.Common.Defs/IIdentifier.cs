@@ -2,21 +2,22 @@ using System;
 
 namespace Symfonia.Common.Defs
 {
-    /// <summary>How an identifier names its object.</summary>
+    /// <summary>Which parts of an identifier are set (a flag set).</summary>
+    [Flags]
     public enum IdentifierKind
     {
-        NotDefinedId,
-        IntegerId,
-        GuidId,
-        AssignedGuid,
-        Virtual
+        Undefined = 0, NotDefinedId = Undefined,
+        Int = 1, IntegerId = Int,
+        Guid = 2, GuidId = Guid,
+        AssignedGuid = 4,
+        Virtual = 8
     }
 
     /// <summary>The identifier of a stored object: its integer key, its guid, or both.</summary>
     public interface IIdentifier : IEquatable<IIdentifier>
     {
-        int IntId { get; }
-        Guid GuidId { get; }
+        int IntId { get; set; }
+        Guid GuidId { get; set; }
         IdentifierKind Kind { get; }
         bool IsEmpty { get; }
     }

@@ -9,6 +9,7 @@ namespace Symfonia.Common.Defs
     public interface IResult
     {
         string Name { get; }
+        string FinishedOperationDescription { get; }
         bool Success { get; }
         bool Error { get; }
         Exception[] Exceptions { get; }

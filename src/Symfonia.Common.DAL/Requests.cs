@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using Symfonia.Common.Defs;
+
+namespace Symfonia.Common.DAL
+{
+    /// <summary>A parameter of a stored-procedure request; an output value is read back into <see cref="Value"/>.</summary>
+    public class DALParameter
+    {
+        public DALParameter(string name, DbType type, object value, ParameterDirection direction)
+        {
+            Name = name;
+            Type = type;
+            Value = value;
+            Direction = direction;
+        }
+
+        public string Name { get; }
+        public DbType Type { get; }
+        public object Value { get; set; }
+        public ParameterDirection Direction { get; }
+    }
+
+    public interface IDALRequest
+    {
+        /// <summary>"SCTReservedCommandRead", "SCTReservedCommandSave", another reserved command or a stored procedure.</summary>
+        string Command { get; }
+        DataTable Table { get; }
+    }
+
+    public class CDALRequest : IDALRequest
+    {
+        public const string ReadCommand = "SCTReservedCommandRead";
+        public const string SaveCommand = "SCTReservedCommandSave";
+
+        public CDALRequest(string command, DataTable table, params DALParameter[] parameters)
+        {
+            Command = command;
+            Table = table;
+            Parameters = parameters?.ToList() ?? new List<DALParameter>();
+        }
+
+        public CDALRequest(DataTable table, params ICondition[] conditions) : this(ReadCommand, table)
+        {
+            Conditions = conditions?.ToList() ?? new List<ICondition>();
+        }
+
+        public string Command { get; }
+        public DataTable Table { get; }
+        public List<DALParameter> Parameters { get; }
+        public List<ICondition> Conditions { get; set; } = new List<ICondition>();
+        public List<CResultColumn> ResultColumns { get; set; }
+        public List<CJoinCriteria> Joins { get; set; }
+        public List<IOrderedCol> OrderBy { get; set; }
+        public int MaxRows { get; set; } = -1;
+
+        /// <summary>When true, a stored procedure also gets one parameter per column of the table's first row.</summary>
+        public bool CreateParametersForColumns { get; set; } = true;
+    }
+
+    /// <summary>A request that updates the given columns of the rows that meet the conditions.</summary>
+    public class CDALUpdateRequest : CDALRequest
+    {
+        public CDALUpdateRequest(DataTable table, IDictionary<DataColumn, object> values, params ICondition[] conditions)
+            : base("SCTReservedCommandUpdate", table)
+        {
+            Values = values;
+            Conditions = conditions?.ToList() ?? new List<ICondition>();
+        }
+
+        public IDictionary<DataColumn, object> Values { get; }
+    }
+
+    public interface IDALResult : IResult
+    {
+        /// <summary>The rows read: the request's own table, or a "LastJoinRead" table for a join.</summary>
+        DataSet ResultDataSet { get; }
+
+        /// <summary>Named answers of reserved commands and output parameters.</summary>
+        object ResultData { get; }
+
+        int RowsAffected { get; }
+    }
+
+    public class CDALResult : CResult, IDALResult
+    {
+        public CDALResult(string name) : base(name) { }
+
+        public DataSet ResultDataSet { get; set; }
+        public object ResultData { get; set; }
+        public int RowsAffected { get; set; }
+    }
+
+    /// <summary>Builds requests and the SQL text for them.</summary>
+    public static class DALMaker
+    {
+        public const string JoinResultTable = "LastJoinRead";
+
+        public static CDALRequest MakeRequest(string command, DataTable table) => new CDALRequest(command, table);
+
+        public static CDALRequest MakeReadRequest(DataTable table, params ICondition[] conditions) => new CDALRequest(table, conditions);
+
+        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, CJoinCriteria[] joins, ICondition[] conditions)
+            => MakeJoinReadRequest(table, columns, joins, conditions, null, null);
+
+        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, CJoinCriteria[] joins, ICondition[] conditions,
+            IOrderedCol[] orderBy, int? maxRows)
+            => new CDALRequest(table, conditions)
+            {
+                ResultColumns = columns?.ToList() ?? new List<CResultColumn>(),
+                Joins = joins?.ToList() ?? new List<CJoinCriteria>(),
+                OrderBy = orderBy?.ToList(),
+                MaxRows = maxRows ?? -1
+            };
+
+        /// <summary>A condition on the guid column when the identifier has a guid, else on the integer key.</summary>
+        public static ICondition MakeIdentifierCondition(IIdentifier id, DataColumn idColumn, DataColumn guidColumn)
+            => id != null && id.GuidId != Guid.Empty && guidColumn != null
+                ? new CCondition(guidColumn, id.GuidId)
+                : new CCondition(idColumn, id?.IntId ?? 0);
+
+        /// <summary>The database name of a table: its "DbName" extended property, or schema-qualified name.</summary>
+        public static string TableName(DataTable table)
+        {
+            string name = table.ExtendedProperties["DbName"] as string;
+            if (string.IsNullOrEmpty(name))
+                name = string.IsNullOrEmpty(table.Namespace) ? table.TableName : table.Namespace + "." + table.TableName;
+            return string.Join(".", name.Split('.').Select(p => "[" + p.Trim('[', ']') + "]"));
+        }
+
+        public static string ColumnName(DataColumn column)
+            => (column.Table != null ? TableName(column.Table) + "." : string.Empty) + "[" + column.ColumnName + "]";
+
+        internal static string AddParameter(SqlCommand command, object value)
+        {
+            string name = "@p" + command.Parameters.Count;
+            command.Parameters.AddWithValue(name, value ?? DBNull.Value);
+            return name;
+        }
+
+        /// <summary>Main conditions joined by AND; alternatives, when any, joined to them by OR.</summary>
+        internal static string JoinConditions(IEnumerable<ICondition> conditions, SqlCommand command)
+        {
+            var list = conditions.Where(c => c != null).ToList();
+            var main = list.Where(c => c.Logic == SSLogic.Main).Select(c => "(" + c.ToSql(command) + ")").ToList();
+            var alt = list.Where(c => c.Logic == SSLogic.Alternative).Select(c => "(" + c.ToSql(command) + ")").ToList();
+            string sql = string.Join(" AND ", main);
+            if (alt.Count > 0) sql = (sql.Length > 0 ? "(" + sql + ") OR " : string.Empty) + string.Join(" OR ", alt);
+            return sql.Length == 0 ? "1=1" : sql;
+        }
+
+        internal static SqlCommand BuildRead(CDALRequest request, SqlConnection connection)
+        {
+            var cmd = connection.CreateCommand();
+            var table = request.Table;
+            string top = request.MaxRows > 0 ? "TOP " + request.MaxRows + " " : string.Empty;
+            string columns;
+            string from = TableName(table);
+            if (request.ResultColumns != null && request.ResultColumns.Count > 0)
+                columns = string.Join(", ", request.ResultColumns.Select(c => ColumnName(c.Column) + " AS [" + c.Alias + "]"));
+            else if (table.Columns.Count > 0)
+                columns = string.Join(", ", table.Columns.Cast<DataColumn>().Select(ColumnName));
+            else
+                columns = "*";
+            if (request.Joins != null)
+                foreach (var j in request.Joins)
+                    from += " " + j.JoinType.ToString().ToUpperInvariant() + " JOIN " + TableName(j.Right.Table)
+                            + " ON " + ColumnName(j.Left) + " = " + ColumnName(j.Right);
+            cmd.CommandText = "SELECT " + top + columns + " FROM " + from + " WHERE " + JoinConditions(request.Conditions, cmd);
+            if (request.OrderBy != null && request.OrderBy.Count > 0)
+                cmd.CommandText += " ORDER BY " + string.Join(", ", request.OrderBy.Select(o => ColumnName(o.Column) + (o.Descending ? " DESC" : "")));
+            return cmd;
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+
+namespace Symfonia.Common.Defs
+{
+    /// <summary>
+    /// Traces of the core, written to <see cref="System.Diagnostics.Trace"/> as
+    /// "[source] level caller: message". A caller's assembly may register its own source name.
+    /// </summary>
+    public static class FTrace
+    {
+        private static readonly Dictionary<Assembly, string> _sources = new Dictionary<Assembly, string>();
+
+        public static void RegisterTraceSourceForCaller(string source)
+        {
+            lock (_sources) _sources[Assembly.GetCallingAssembly()] = source;
+        }
+
+        private static void Write(string level, string format, string caller, object[] args, Assembly assembly)
+        {
+            string source;
+            lock (_sources) _sources.TryGetValue(assembly, out source);
+            Trace.WriteLine($"[{source ?? "CORE"}] {level} {caller}: {SCTUtility.FormatString(format, args)}");
+        }
+
+        public static void TraceDebug(string format, string caller, params object[] args) => Write("DEBUG", format, caller, args, Assembly.GetCallingAssembly());
+        public static void TraceInfo(string format, string caller, params object[] args) => Write("INFO", format, caller, args, Assembly.GetCallingAssembly());
+        public static void TraceWarning(string format, string caller, params object[] args) => Write("WARNING", format, caller, args, Assembly.GetCallingAssembly());
+        public static void TraceError(string format, string caller, params object[] args) => Write("ERROR", format, caller, args, Assembly.GetCallingAssembly());
+    }
+
+    /// <summary>A named parameter of a method, checked by <see cref="SCTParamsValidator"/>.</summary>
+    public class CParamValidator
+    {
+        public CParamValidator(string name, object value) : this(name, value, true) { }
+
+        public CParamValidator(string name, object value, bool required)
+        {
+            Name = name;
+            Value = value;
+            Required = required;
+        }
+
+        public string Name { get; }
+        public object Value { get; }
+        public bool Required { get; }
+    }
+
+    public static class SCTParamsValidator
+    {
+        /// <summary>A result named after the operation, with an error for each required parameter that is null.</summary>
+        public static CResult Validate(string operation, params CParamValidator[] parameters)
+        {
+            var result = new CResult(operation);
+            foreach (var p in parameters ?? new CParamValidator[0])
+                if (p.Required && (p.Value == null || p.Value is DBNull))
+                    result.Add(new ArgumentNullException(p.Name, SCTUtility.FormatString("Parametr '{0}' operacji '{1}' nie może być pusty.", p.Name, operation)));
+            return result;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Symfonia.Common.Defs
+{
+    /// <summary>The comparison of a data condition. Synonyms share one value.</summary>
+    public enum SSOperationType
+    {
+        Undefined = 0,
+        Equal = 1, EQ = Equal, SSEqual = Equal, SSOperationTypeEquals = Equal, EqualTo = Equal, Is = Equal,
+        NotEqual = 2, No = NotEqual, Different = NotEqual, DiffEqual = NotEqual,
+        Less = 3, LessThan = Less, Smaller = Less,
+        LessOrEqual = 4, LE = LessOrEqual, SSLessOrEqual = LessOrEqual, LessEqual = LessOrEqual, SmallerOrEqual = LessOrEqual,
+        Greater = 5, Grater = Greater,
+        GreaterOrEqual = 6, GE = GreaterOrEqual, SSGreaterOrEqual = GreaterOrEqual, GreaterEqual = GreaterOrEqual, GraterOrEqual = GreaterOrEqual,
+        In = 7, IN = In, SSIn = In, InList = In, IsInValuesList = In, SSOperationTypeEqualAnyOf = In,
+        NotInList = 8,
+        IsNull = 9, SSIsNull = IsNull,
+        IsNotNull = 10,
+        Like = 11,
+        NotLike = 12,
+        Starting = 13, ginnis = Starting
+    }
+
+    /// <summary>How a condition joins the others: the main (AND) group, or alternatives (OR).</summary>
+    public enum SSLogic
+    {
+        Main = 0, And = Main, AND = Main,
+        Alternative = 1, Or = Alternative, OR = Alternative
+    }
+}

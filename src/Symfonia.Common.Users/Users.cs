@@ -1,0 +1,111 @@
+using System;
+using System.Data;
+using Symfonia.Common.Defs;
+
+namespace Symfonia.Common.Users
+{
+    public enum UserAuthentication { Password, Windows }
+
+    /// <summary>A user of the application (a row of SSCommon.STUsers).</summary>
+    public interface IUser : IIdentifiable
+    {
+        new IIdentifier Id { get; set; }
+        string LoginName { get; set; }
+        string Login { get; }
+        string Name { get; set; }
+        string Description { get; set; }
+        bool Disabled { get; set; }
+        bool Hidden { get; set; }
+        UserAuthentication Authentication { get; set; }
+    }
+
+    public class CUser : IUser
+    {
+        public IIdentifier Id { get; set; } = CIdentifier.Empty;
+        public string LoginName { get; set; }
+        public string Login => LoginName;
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public bool Disabled { get; set; }
+        public bool Hidden { get; set; }
+        public UserAuthentication Authentication { get; set; }
+
+        internal static CUser Read(IDataRecord r) => new CUser
+        {
+            Id = new CIdentifier(Convert.ToInt32(r["Id"])),
+            LoginName = r["LoginName"] as string,
+            Name = r["LoginName"] as string,
+            Description = r["Description"] as string,
+            Disabled = IsSet(r["Disabled"]),
+            Hidden = IsSet(r["Hidden"]),
+            Authentication = r["UserType"] is DBNull || Convert.ToInt32(r["UserType"]) == 0 ? UserAuthentication.Password : UserAuthentication.Windows
+        };
+
+        private static bool IsSet(object v) => v != null && !(v is DBNull) && (v is bool b ? b : v.ToString() == "1" || v.ToString().Equals("true", StringComparison.OrdinalIgnoreCase));
+    }
+
+    /// <summary>A password as the user typed it; only its salted hash is ever stored.</summary>
+    public class CUserPassword
+    {
+        public CUserPassword(string password) { Password = password ?? string.Empty; }
+
+        public string Password { get; }
+
+        internal byte[] Hash(byte[] salt)
+        {
+            using (var kdf = new System.Security.Cryptography.Rfc2898DeriveBytes(Password, salt, 10000))
+                return kdf.GetBytes(32);
+        }
+    }
+
+    /// <summary>The rules a new password must meet.</summary>
+    public class CPasswordPolicy
+    {
+        public int MinLength { get; set; }
+        public bool RequireDigit { get; set; }
+
+        public bool IsMet(string password)
+            => (password ?? string.Empty).Length >= MinLength && (!RequireDigit || (password ?? string.Empty).IndexOfAny("0123456789".ToCharArray()) >= 0);
+    }
+
+    /// <summary>An operation that may be permitted to users; it belongs to an element kind.</summary>
+    public interface IOperation : IIdentifiable
+    {
+        string Shortcut { get; }
+        string Name { get; }
+        string Description { get; }
+        IIdentifier ElementKindId { get; }
+    }
+
+    public class COperation : IOperation
+    {
+        public COperation() { }
+
+        public COperation(string shortcut, string name, string description)
+        {
+            Shortcut = shortcut;
+            Name = name;
+            Description = description;
+        }
+
+        public COperation(Guid identifier, string shortcut, string name) : this(shortcut, name, null)
+        {
+            Id = new CIdentifier(identifier);
+        }
+
+        public IIdentifier Id { get; set; } = CIdentifier.Empty;
+        public string Shortcut { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public IIdentifier ElementKindId { get; set; } = CIdentifier.Empty;
+
+        internal static COperation Read(IDataRecord r) => new COperation
+        {
+            Id = new CIdentifier(Convert.ToInt32(r["Id"]), r["Guid"] is Guid g ? g : Guid.Empty),
+            Shortcut = r["Shortcut"] as string,
+            Name = r["Name"] as string,
+            Description = r["Description"] as string,
+            ElementKindId = new CIdentifier(r["ElementKindId"] is DBNull ? 0 : Convert.ToInt32(r["ElementKindId"]))
+        };
+    }
+}
