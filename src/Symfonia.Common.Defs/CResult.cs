@@ -41,6 +41,9 @@ namespace Symfonia.Common.Defs
 
         public Exception[] Exceptions => _exceptions.ToArray();
 
+        /// <summary>The warnings of this result and of its subresults.</summary>
+        public Exception[] Warnings => GetWarnings(true, typeof(SCTWarning));
+
         public IResult[] Subresults => _subresults.ToArray();
 
         /// <summary>The messages of this result and its subresults, then those of its errors.</summary>

@@ -13,6 +13,7 @@ namespace Symfonia.Common.Defs
         bool Success { get; }
         bool Error { get; }
         Exception[] Exceptions { get; }
+        Exception[] Warnings { get; }
         IResult[] Subresults { get; }
         string[] UsersInfos { get; }
 

@@ -26,3 +26,39 @@ namespace Symfonia.Common.Defs
         Alternative = 1, Or = Alternative, OR = Alternative
     }
 }
+
+namespace Symfonia.Common.Defs
+{
+    /// <summary>The kind of a change of stored data. Synonyms share one value.</summary>
+    public enum DataChangeType
+    {
+        Insert = 1, Add = Insert, Added = Insert, Create = Insert,
+        Update = 2, Updated = Update, DC_Modify = Update, AddOrUpdate = 3,
+        Delete = 4, Deleted = Delete, Remove = Delete, DC_Remove = Delete, DeleteByUser = 5, RemoveWillRollback = 6,
+        Reset = 7, Recalculate = 8
+    }
+
+    /// <summary>Arguments of an event raised before data changes; a handler may cancel the change, giving a reason.</summary>
+    public class SCTCancelDataChangingEventArgs : System.EventArgs
+    {
+        public SCTCancelDataChangingEventArgs(DataChangeType changeType, bool testOnly)
+        {
+            ChangeType = changeType;
+            TestOnly = testOnly;
+        }
+
+        public DataChangeType ChangeType { get; }
+
+        /// <summary>True when the change is only being tested, not made.</summary>
+        public bool TestOnly { get; }
+
+        public bool Cancel { get; private set; }
+        public string CancelReason { get; private set; }
+
+        public void CancelChange(string reason)
+        {
+            Cancel = true;
+            CancelReason = reason;
+        }
+    }
+}
