@@ -259,32 +259,32 @@ namespace PrilaDex.DocumentsSystem.Services
                 PrilaDex.Documents.DataSetDocuments doc=new PrilaDex.Documents.DataSetDocuments();
                 // The classification table's element id holds the document GUID. The join below
                 // ties each classification row to its document.
-                DataTable classificationDataTable = Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
-                DataColumn classficationIdCol = classificationDataTable.Columns[Struct.FClasifications.ClasificationElementIdColumnName];
+                DataTable classificationDataTable = Symfonia.Common.StructTree.Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
+                DataColumn classficationIdCol = classificationDataTable.Columns[Symfonia.Common.StructTree.Struct.FClasifications.ClasificationElementIdColumnName];
                 // Trzeba powiązać cały wiersz ze słownika z DocumentId
                 joinCriterias.Add(new CJoinCriteria(doc.Documents.GuidColumn, classficationIdCol));
                 joinCriterias.Add(new CJoinCriteria(doc.Documents.IdColumn, doc.DocumentsSubjects.DocumentIdColumn));
                 joinCriterias.Add(new CJoinCriteria(doc.Documents.TypeIdColumn, doc.DocumentsTypes.IdColumn));
                 cond.Add(new CCondition(doc.DocumentsTypes.GuidColumn, SSOperationType.SSEqual, DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid));
                 cond.Add(new CCondition(doc.DocumentsSubjects.ContractorIdColumn, SSOperationType.SSEqual, contractorId.IntId));
-                if (result.Check(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsActive.Symbol, out string col0)).Error)
+                if (result.Check(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsActive.Symbol, out string col0)).Error)
                     return result;// "IsActive"
                 DataColumn colActive = classificationDataTable.Columns[col0];
                 cond.Add(new CCondition(colActive, SSOperationType.SSEqual, true));
-                if (result.Check(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsConfirmed.Symbol, out string col1)).Error)
+                if (result.Check(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsConfirmed.Symbol, out string col1)).Error)
                     return result; //"IsConfirmed"
                 DataColumn colConfirmed = classificationDataTable.Columns[col1];
                 cond.Add(new CCondition(colConfirmed, SSOperationType.SSEqual, true));
 
                 // Verify is used here instead of Check, so a missing dimension column throws and
                 // is caught below, rather than returning early.
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol, out string col2));
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol, out string col2));
                 DataColumn colObjection = classificationDataTable.Columns[col2];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol, out string col3));
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol, out string col3));
                 DataColumn colFrom = classificationDataTable.Columns[col3];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol, out string col4));
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol, out string col4));
                 DataColumn colTo = classificationDataTable.Columns[col4];
 
                 // Agreements valid on the date are those with ValidFrom on or before it and
@@ -296,7 +296,7 @@ namespace PrilaDex.DocumentsSystem.Services
                         new CCondition(SSLogic.Or, colTo, SSOperationType.SSGreaterOrEqual,date)
                     }));
                 }
-                if (result.Check(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol, out string col5)).Error) 
+                if (result.Check(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol, out string col5)).Error) 
                     return result;
 
                 DataColumn colAgreementSource = classificationDataTable.Columns[col5];
@@ -304,7 +304,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 // empty IN.
                 if (agreementSourceGuids is not null) cond.Add(new CCondition(colAgreementSource, SSOperationType.SSIn, agreementSourceGuids));
 
-                if(result.Check(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol, out string col6)).Error)
+                if(result.Check(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol, out string col6)).Error)
                     return result;
                 DataColumn colAgreementDirection = classificationDataTable.Columns[col6];
                 if (agreementDirectionGuids is not null) cond.Add(new CCondition(colAgreementDirection, SSOperationType.SSIn, agreementDirectionGuids));
@@ -404,15 +404,15 @@ namespace PrilaDex.DocumentsSystem.Services
                 using (TransScope tr = new TransScope())
                 {
                     DataSetDocuments dataSet = new DataSetDocuments();
-                    DataTable classificationTable = Struct.FClasifications.GetClasificationTable(
+                    DataTable classificationTable = Symfonia.Common.StructTree.Struct.FClasifications.GetClasificationTable(
                         new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid)
                     );
-                    DataColumn docGuidColumn = classificationTable.Columns[Struct.FClasifications.ClasificationElementIdColumnName]; //Identyfikator dokumentu
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
+                    DataColumn docGuidColumn = classificationTable.Columns[Symfonia.Common.StructTree.Struct.FClasifications.ClasificationElementIdColumnName]; //Identyfikator dokumentu
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
                         out string col0));
                     DataColumn validToColumn = classificationTable.Columns[col0];
 
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
                         out string col1));
                     DataColumn agreementSourceColumn = classificationTable.Columns[col1];
 
@@ -467,28 +467,28 @@ namespace PrilaDex.DocumentsSystem.Services
                 List<ICondition> cond = new List<ICondition>();
 
                 DataSetDocuments dataSetDocuments = new PrilaDex.Documents.DataSetDocuments();
-                DataTable classificationDataTable = Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
-                DataColumn classficationIdCol = classificationDataTable.Columns[Struct.FClasifications.ClasificationElementIdColumnName];
+                DataTable classificationDataTable = Symfonia.Common.StructTree.Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
+                DataColumn classficationIdCol = classificationDataTable.Columns[Symfonia.Common.StructTree.Struct.FClasifications.ClasificationElementIdColumnName];
 
                 joinCriterias.Add(new CJoinCriteria(dataSetDocuments.DocumentsSubjectsDetails.DocumentIdColumn, dataSetDocuments.Documents.IdColumn));
                 joinCriterias.Add(new CJoinCriteria(dataSetDocuments.Documents.GuidColumn, classficationIdCol));
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
                     out string col1));
                 DataColumn colAgreementSource = classificationDataTable.Columns[col1];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol,
                     out string col2));
                 DataColumn colAgreementDirection = classificationDataTable.Columns[col2];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol,
                     out string col0));
                 DataColumn colObjection = classificationDataTable.Columns[col0];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol,
                     out string col3));
                 DataColumn colFrom = classificationDataTable.Columns[col3];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
                     out string col4));
                 DataColumn colTo = classificationDataTable.Columns[col4];
 
@@ -554,29 +554,29 @@ namespace PrilaDex.DocumentsSystem.Services
                 List<ICondition> cond = new List<ICondition>();
 
                 DataSetDocuments dataSetDocuments = new PrilaDex.Documents.DataSetDocuments();
-                DataTable classificationDataTable = Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
-                DataColumn classficationIdCol = classificationDataTable.Columns[Struct.FClasifications.ClasificationElementIdColumnName];
+                DataTable classificationDataTable = Symfonia.Common.StructTree.Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
+                DataColumn classficationIdCol = classificationDataTable.Columns[Symfonia.Common.StructTree.Struct.FClasifications.ClasificationElementIdColumnName];
 
                 joinCriterias.Add(new CJoinCriteria(dataSetDocuments.DocumentsSubjectsDetails.DocumentIdColumn, dataSetDocuments.Documents.IdColumn));
                 joinCriterias.Add(new CJoinCriteria(dataSetDocuments.Documents.GuidColumn, classficationIdCol));
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
                    out string col1));
                 DataColumn colAgreementSource = classificationDataTable.Columns[col1];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol,
                      out string col2));
                 DataColumn colAgreementDirection = classificationDataTable.Columns[col2];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol,
                     out string col0));
                 DataColumn colObjection = classificationDataTable.Columns[col0];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol,
                     out string col3));
                 DataColumn colFrom = classificationDataTable.Columns[col3];
 
-                CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
+                CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
                     out string col4));
                 DataColumn colTo = classificationDataTable.Columns[col4];
 
@@ -648,22 +648,22 @@ namespace PrilaDex.DocumentsSystem.Services
                     List<ICondition> cond = new List<ICondition>();
 
                     DataSetDocuments dataSetDocuments = new PrilaDex.Documents.DataSetDocuments();
-                    DataTable classificationDataTable = Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
-                    DataColumn classficationIdCol = classificationDataTable.Columns[Struct.FClasifications.ClasificationElementIdColumnName];
+                    DataTable classificationDataTable = Symfonia.Common.StructTree.Struct.FClasifications.GetClasificationTable(new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
+                    DataColumn classficationIdCol = classificationDataTable.Columns[Symfonia.Common.StructTree.Struct.FClasifications.ClasificationElementIdColumnName];
 
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsSources.Symbol,
                         out string col1));
                     DataColumn colAgreementSource = classificationDataTable.Columns[col1];
 
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol,
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.AgreementsDirection.Symbol,
                         out string col2));
                     DataColumn colAgreementDirection = classificationDataTable.Columns[col2];
 
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol,
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidFromDate.Symbol,
                         out string col3));
                     DataColumn colFrom = classificationDataTable.Columns[col3];
 
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.ValidToDate.Symbol,
                         out string col4));
                     DataColumn colTo = classificationDataTable.Columns[col4];
                     cond.Add(new CCondition(colAgreementSource, SSOperationType.SSIn,
@@ -727,10 +727,10 @@ namespace PrilaDex.DocumentsSystem.Services
                     List<ICondition> cond = new List<ICondition>();
 
                     DataSetDocuments dataSetDocuments = new PrilaDex.Documents.DataSetDocuments();
-                    DataTable classificationDataTable = Struct.FClasifications.GetClasificationTable(
+                    DataTable classificationDataTable = Symfonia.Common.StructTree.Struct.FClasifications.GetClasificationTable(
                         new CIdentifier(DocumentsHierarchy.Classifications.SendingInvoicesAgreements.Guid));
 
-                    CResult.Verify(Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol,
+                    CResult.Verify(Symfonia.Common.StructTree.Struct.FClasifications.GetDimColumnName(DocumentsHierarchy.Dimensions.IsObjection.Symbol,
                         out string col0));
                     DataColumn colObjection = classificationDataTable.Columns[col0];
 

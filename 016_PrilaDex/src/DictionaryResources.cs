@@ -56,7 +56,7 @@ namespace PrilaDex
 				bool exist;
 				// Installing is idempotent: when a dictionary with this GUID already exists, it is
 				// left unchanged, including its name, owner and EditableInUI flag.
-				SCTUtility.Verify(Struct.FDicts.DictionaryExists(guid, out exist));
+				SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FDicts.DictionaryExists(guid, out exist));
 				if (exist)
 					return retval;
 
@@ -64,7 +64,7 @@ namespace PrilaDex
 				// The EditableInUI flag is set only when the dictionary is first created. Later
 				// calls with a different flag do not change it.
 				cdict.EditableInUI = editableInUI;
-				SCTUtility.Verify(Struct.FDicts.SaveDict(cdict));
+				SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FDicts.SaveDict(cdict));
 			}
 			catch (Exception ex)
 			{
@@ -81,14 +81,14 @@ namespace PrilaDex
 			try
 			{
 				IDict dict;
-				SCTUtility.Verify(SCT.Struct.FDicts.GetDictByGuid(dictGuid, out dict));
+				SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FDicts.GetDictByGuid(dictGuid, out dict));
 				// A missing dictionary is reported through the result as an error, not by throwing
 				// to the caller.
 				if (dict == null)
 					throw new Exception(string.Format("Nie odnaleziono słownika {0}", DictNameGenitive));
 
 				int count = -1;
-				SCTUtility.Verify(Struct.FElements.GetElementsCount(dict.Id, out count));
+				SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FElements.GetElementsCount(dict.Id, out count));
 				// The list is filled only when the dictionary is completely empty. If the
 				// dictionary already has even one element, nothing from the template is added.
 				if (count > 0)
@@ -97,7 +97,7 @@ namespace PrilaDex
 				foreach(var e in elemx)
 					{
 						IElement el = CreateNewElement(e, dict.Id);
-						SCTUtility.Verify(Struct.FElements.SaveElement(el));
+						SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FElements.SaveElement(el));
 					}
 			}
 			catch (Exception ex)
@@ -1741,7 +1741,7 @@ namespace PrilaDex
 				var sKodyWyznaczonych = new string[] { "RS", "ME", "XI" };
 				IIdentifier iSlownikKrajow = new CIdentifier(DictionaryResources.dictCountries);
 
-				var elTable = new SCT.Struct.DataSetStruct.ElementsDataTable();
+				var elTable = new Symfonia.Common.StructTree.Struct.DataSetStruct.ElementsDataTable();
 				DREnumerable<CElement> rElements;
 				// The filter selects elements whose shortcut is in the designated list, so only
 				// those rows are read.
@@ -1831,7 +1831,7 @@ namespace PrilaDex
 			try
 			{
 				IDict dict;
-				SCTUtility.Verify(SCT.Struct.FDicts.GetDictByGuid(dictGuid, out dict));
+				SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FDicts.GetDictByGuid(dictGuid, out dict));
 				if (dict == null)
 					throw new Exception(string.Format("Nie odnaleziono słownika {0}", DictNameGenitive));
 
@@ -1841,10 +1841,10 @@ namespace PrilaDex
 					// The lookup by shortcut also covers inactive elements, going by the true flag
 					// passed here. A country that already exists is updated rather than created a
 					// second time with the same GUID.
-					SCTUtility.Verify(Struct.FElements.GetElementByShortcut(c.shortcut, dict.Id, true, out el));
+					SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FElements.GetElementByShortcut(c.shortcut, dict.Id, true, out el));
 					if (el == null)
 					{
-						SCTUtility.Verify(Struct.FElements.NewElement(dict.Id, out el));
+						SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FElements.NewElement(dict.Id, out el));
 						// A new element gets the fixed GUID from the template, so the same country
 						// has the same identifier in every database this installs into.
 						el.Id = new CIdentifier(new Guid(c.sguid));
@@ -1918,7 +1918,7 @@ namespace PrilaDex
 						}					
 					}
 
-					SCTUtility.Verify(SCT.Struct.FElements.SaveElement(el));
+					SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FElements.SaveElement(el));
 				}
 			}
 			catch (Exception ex)
@@ -2022,7 +2022,7 @@ namespace PrilaDex
 			IElement el;
 			// This overload of NewElement takes no dictionary, so the element kind is set
 			// explicitly on the next lines.
-			SCTUtility.Verify(SCT.Struct.FElements.NewElement(out el));
+			SCTUtility.Verify(Symfonia.Common.StructTree.Struct.FElements.NewElement(out el));
 			// The template GUID string must parse, or the Guid constructor throws. Inside the
 			// installers that exception is caught and ends up in the result.
 			el.Id = new CIdentifier(new Guid(elx.sguid));

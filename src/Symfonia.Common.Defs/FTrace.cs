@@ -35,18 +35,33 @@ namespace Symfonia.Common.Defs
     /// <summary>A named parameter of a method, checked by <see cref="SCTParamsValidator"/>.</summary>
     public class CParamValidator
     {
-        public CParamValidator(string name, object value) : this(name, value, true) { }
-
-        public CParamValidator(string name, object value, bool required)
+        /// <summary>The parameter must not be null.</summary>
+        public CParamValidator(string name, object value)
         {
             Name = name;
             Value = value;
-            Required = required;
+            IsValid = value != null && !(value is DBNull);
+        }
+
+        /// <summary>The parameter is valid when <paramref name="isValid"/> holds.</summary>
+        public CParamValidator(string name, object value, bool isValid)
+        {
+            Name = name;
+            Value = value;
+            IsValid = isValid;
+        }
+
+        /// <summary>The parameter must equal none of the forbidden values (null included when listed).</summary>
+        public CParamValidator(string name, object value, params object[] forbidden)
+        {
+            Name = name;
+            Value = value;
+            IsValid = !(forbidden ?? new object[] { null }).Any(f => f == null ? value == null : f.Equals(value));
         }
 
         public string Name { get; }
         public object Value { get; }
-        public bool Required { get; }
+        public bool IsValid { get; }
     }
 
     public static class SCTParamsValidator
@@ -56,8 +71,8 @@ namespace Symfonia.Common.Defs
         {
             var result = new CResult(operation);
             foreach (var p in parameters ?? new CParamValidator[0])
-                if (p.Required && (p.Value == null || p.Value is DBNull))
-                    result.Add(new ArgumentNullException(p.Name, SCTUtility.FormatString("Parametr '{0}' operacji '{1}' nie może być pusty.", p.Name, operation)));
+                if (!p.IsValid)
+                    result.Add(new ArgumentException(SCTUtility.FormatString("Niepoprawna wartość parametru '{0}' operacji '{1}'.", p.Name, operation), p.Name));
             return result;
         }
     }

@@ -26,8 +26,8 @@ namespace Symfonia.Common.StructTree.Struct
             {
                 found = DALSql.Query(Select + where, Store.ReadKind<CDict>, arg).FirstOrDefault();
                 if (found == null) return;
-                foreach (var a in Store.ReadAttributes('K', found.Id.IntId)) found.ExtendedAttributes.Add(a);
-                foreach (var a in Store.ReadAttributes('D', found.Id.IntId)) found.ElementAttributes.Add(a);
+                found.ExtendedAttributes = Store.ReadAttributeArray('K', found.Id.IntId);
+                found.ElementAttributes = Store.ReadAttributeArray('D', found.Id.IntId);
             });
             if (result.Success && found == null) result.Add(new ElementKindNotFoundWarning(arg?.ToString()));
             dict = found;
@@ -39,6 +39,17 @@ namespace Symfonia.Common.StructTree.Struct
             => id != null && id.GuidId != Guid.Empty
                 ? Get(nameof(GetDict), "WHERE Guid = @p0", id.GuidId, out dict)
                 : Get(nameof(GetDict), "WHERE ElementKindId = @p0", id?.IntId ?? 0, out dict);
+
+        public static IResult GetDictByGuid(Guid guid, out IDict dict) => Get(nameof(GetDictByGuid), "WHERE Guid = @p0", guid, out dict);
+
+        public static IResult DictionaryExists(Guid guid, out bool exists)
+        {
+            bool found = false;
+            var result = Store.Do("FDicts.DictionaryExists", () =>
+                found = Convert.ToInt32(DALSql.Scalar("SELECT COUNT(*) FROM SSCommon.STElementKinds WHERE Guid = @p0", guid)) > 0);
+            exists = found;
+            return result;
+        }
 
         /// <summary>The dictionary; when there is none, null with a warning.</summary>
         public static IResult GetDictByShortcut(string shortcut, out IDict dict) => Get(nameof(GetDictByShortcut), "WHERE Shortcut = @p0", shortcut, out dict);
@@ -104,7 +115,7 @@ namespace Symfonia.Common.StructTree.Struct
             CResult.Verify(FElementKind.GetElementKind(e.DictionaryId, out IElementKind kind));
             e.ElementKindObj = kind;
             if (kind != null) e.DictionaryId = kind.Id;
-            e.ExtendedAttributes.AddRange(Store.ReadAttributes('E', e.ElementId));
+            e.ExtendedAttributes = Store.ReadAttributeArray('E', e.ElementId);
             return e;
         }
 
@@ -169,8 +180,58 @@ namespace Symfonia.Common.StructTree.Struct
             element = null;
             if (result.Error || dict == null) return result;
             var e = new CElement { DictionaryId = dict.Id, ElementKindObj = dict };
-            foreach (var a in dict.ElementAttributes) e.ExtendedAttributes.Add(new CExAttribute(a.Name, a.Description, a.Value, a.Required));
+            e.ExtendedAttributes = dict.ElementAttributes.Select(a => (IExAttribute)new CExAttribute(a.Name, a.Title, a.Value, a.AccessFlag)).ToArray();
             element = e;
+            return result;
+        }
+
+        /// <summary>A new element of no dictionary yet; set its <see cref="IElement.ElementKind"/> before saving.</summary>
+        public static IResult NewElement(out IElement element)
+        {
+            element = new CElement();
+            return new CResult("FElements.NewElement");
+        }
+
+        public static IResult GetElementByGuid(Guid guid, out IElement element) => GetElement(new CIdentifier(guid), out element);
+
+        public static IResult GetElementsCount(IIdentifier kind, out int count)
+        {
+            int n = 0;
+            var result = Store.Do("FElements.GetElementsCount", () =>
+                n = Convert.ToInt32(DALSql.Scalar("SELECT COUNT(*) FROM SSCommon.STElements WHERE ElementKindId = @p0", KindId(kind))));
+            count = n;
+            return result;
+        }
+
+        /// <summary>
+        /// The elements of the kind that meet the conditions (on columns of
+        /// <see cref="DataSetStruct.ElementsDataTable"/>), at most <paramref name="maxCount"/> when it is not negative.
+        /// </summary>
+        public static IResult GetElements(out DREnumerable<CElement> elements, IIdentifier kind, IOrderedCol[] orderBy, CResultColumn[] columns,
+            ICondition[] conditions, int maxCount, bool withAttributes, bool withInactive)
+        {
+            var list = new List<CElement>();
+            var result = Store.Do("FElements.GetElements", () =>
+            {
+                using (var connection = DALFInitialization.OpenConnection())
+                using (var cmd = connection.CreateCommand())
+                {
+                    string top = maxCount >= 0 ? "TOP " + maxCount + " " : string.Empty;
+                    cmd.CommandText = "SELECT " + top + Store.ElementColumns + " FROM SSCommon.STElements WHERE ElementKindId = @kind" +
+                                      (withInactive ? string.Empty : " AND Active = 1") + " AND (" + DALMaker.JoinConditions(conditions ?? new ICondition[0], cmd) + ")" +
+                                      " ORDER BY Position, ElementId";
+                    cmd.Parameters.AddWithValue("@kind", KindId(kind));
+                    using (var r = cmd.ExecuteReader())
+                        while (r.Read()) list.Add(Store.ReadElement(r));
+                }
+                foreach (var e in list)
+                {
+                    CResult.Verify(FElementKind.GetElementKind(e.ElementKind, out IElementKind k));
+                    e.ElementKindObj = k;
+                    if (withAttributes) e.ExtendedAttributes = Store.ReadAttributeArray('E', e.ElementId);
+                }
+            });
+            elements = new DREnumerable<CElement>(list);
             return result;
         }
 
@@ -198,7 +259,7 @@ namespace Symfonia.Common.StructTree.Struct
             if (result.Check(Changing(element, isNew ? DataChangeType.Insert : DataChangeType.Update)).Error) return result;
             if (result.Check(Store.Do("FElements.SaveElement", () =>
             {
-                int kind = KindId(element.DictionaryId);
+                int kind = KindId(element.ElementKind);
                 if (isNew)
                 {
                     Guid guid = element.Id != null && element.Id.GuidId != Guid.Empty ? element.Id.GuidId : Guid.NewGuid();

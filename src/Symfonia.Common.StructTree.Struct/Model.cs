@@ -19,25 +19,41 @@ namespace Symfonia.Common.StructTree.Struct
     public interface IExAttribute
     {
         string Name { get; }
+        string Title { get; }
         string Description { get; }
         object Value { get; set; }
-        bool Required { get; }
+
+        /// <summary>True when the user may change the value.</summary>
+        bool AccessFlag { get; }
     }
 
     public class CExAttribute : IExAttribute
     {
-        public CExAttribute(string name, string description, object value, bool required)
+        public CExAttribute(string name, string title, object value, bool accessFlag)
         {
             Name = name;
-            Description = description;
+            Title = title;
             Value = value;
-            Required = required;
+            AccessFlag = accessFlag;
         }
 
         public string Name { get; }
-        public string Description { get; }
+        public string Title { get; }
+        public string Description => Title;
         public object Value { get; set; }
-        public bool Required { get; }
+        public bool AccessFlag { get; }
+    }
+
+    internal static class ExAttributes
+    {
+        /// <summary>Appends the attribute unless one of that name is there; false when it was.</summary>
+        internal static bool Add(ref IExAttribute[] attributes, string name, string title, object value, bool accessFlag)
+        {
+            attributes = attributes ?? new IExAttribute[0];
+            if (attributes.Any(a => a.Name == name)) return false;
+            attributes = attributes.Concat(new[] { new CExAttribute(name, string.IsNullOrEmpty(title) ? name : title, value, accessFlag) }).ToArray();
+            return true;
+        }
     }
 
     /// <summary>A kind of elements (a row of SSCommon.STElementKinds): a dictionary or a kind of secured objects.</summary>
@@ -66,18 +82,24 @@ namespace Symfonia.Common.StructTree.Struct
     /// <summary>A dictionary: a kind of elements with attributes of its own and attributes its elements carry.</summary>
     public interface IDict : IElementKind
     {
-        List<IExAttribute> ExtendedAttributes { get; }
+        IExAttribute[] ExtendedAttributes { get; set; }
 
         /// <summary>Names and default values of the attributes every element of the dictionary carries.</summary>
-        List<IExAttribute> ElementAttributes { get; }
+        IExAttribute[] ElementAttributes { get; set; }
 
-        bool AddExtendedAttribute(string group, string name, object defaultValue, bool required, bool forElements);
+        /// <summary>Whether the user may edit the dictionary in the application.</summary>
+        bool EditableInUI { get; set; }
+
+        bool AddExtendedAttribute(string title, string name, object defaultValue, bool accessFlag, bool forElements);
 
         IResult Save();
     }
 
     public class CDict : CElementKind, IDict
     {
+        private IExAttribute[] _attributes = new IExAttribute[0];
+        private IExAttribute[] _elementAttributes = new IExAttribute[0];
+
         public CDict() { ElementType = ElementKindType.DICTELEMENT; }
 
         public CDict(string shortcut, string name, string owner) : this()
@@ -87,17 +109,20 @@ namespace Symfonia.Common.StructTree.Struct
             Owner = owner;
         }
 
-        public List<IExAttribute> ExtendedAttributes { get; } = new List<IExAttribute>();
-        public List<IExAttribute> ElementAttributes { get; } = new List<IExAttribute>();
-
-        /// <summary>Adds the attribute unless one of that name exists; false when it existed.</summary>
-        public bool AddExtendedAttribute(string group, string name, object defaultValue, bool required, bool forElements)
+        /// <summary>A new dictionary that will be stored under the given guid.</summary>
+        public CDict(Guid guid, string shortcut, string name, string owner) : this(shortcut, name, owner)
         {
-            var list = forElements ? ElementAttributes : ExtendedAttributes;
-            if (list.Any(a => a.Name == name)) return false;
-            list.Add(new CExAttribute(name, string.IsNullOrEmpty(group) ? name : group, defaultValue, required));
-            return true;
+            Id = new CIdentifier(guid);
         }
+
+        public IExAttribute[] ExtendedAttributes { get => _attributes; set => _attributes = value ?? new IExAttribute[0]; }
+        public IExAttribute[] ElementAttributes { get => _elementAttributes; set => _elementAttributes = value ?? new IExAttribute[0]; }
+        public bool EditableInUI { get; set; } = true;
+
+        /// <summary>Adds the attribute (to the dictionary, or to those of its elements) unless one of that name exists.</summary>
+        public bool AddExtendedAttribute(string title, string name, object defaultValue, bool accessFlag, bool forElements)
+            => forElements ? ExAttributes.Add(ref _elementAttributes, name, title, defaultValue, accessFlag)
+                           : ExAttributes.Add(ref _attributes, name, title, defaultValue, accessFlag);
 
         public IResult Save() => FDicts.SaveDict(this);
     }
@@ -115,9 +140,12 @@ namespace Symfonia.Common.StructTree.Struct
         string AccountNo { get; set; }
         bool Active { get; set; }
         int Position { get; set; }
+        /// <summary>The dictionary (element kind) of the element.</summary>
+        IIdentifier ElementKind { get; set; }
         IIdentifier DictionaryId { get; set; }
         IElementKind ElementKindObj { get; set; }
-        List<IExAttribute> ExtendedAttributes { get; }
+        IExAttribute[] ExtendedAttributes { get; set; }
+        bool AddExtendedAttribute(string name, string title, object value, bool accessFlag);
         IResult Save();
         IResult Remove();
     }
@@ -134,9 +162,15 @@ namespace Symfonia.Common.StructTree.Struct
         public string AccountNo { get; set; }
         public bool Active { get; set; } = true;
         public int Position { get; set; }
-        public IIdentifier DictionaryId { get; set; } = CIdentifier.Empty;
+        public IIdentifier ElementKind { get; set; } = CIdentifier.Empty;
+        public IIdentifier DictionaryId { get => ElementKind; set => ElementKind = value; }
         public IElementKind ElementKindObj { get; set; }
-        public List<IExAttribute> ExtendedAttributes { get; } = new List<IExAttribute>();
+
+        private IExAttribute[] _attributes = new IExAttribute[0];
+        public IExAttribute[] ExtendedAttributes { get => _attributes; set => _attributes = value ?? new IExAttribute[0]; }
+
+        public bool AddExtendedAttribute(string name, string title, object value, bool accessFlag)
+            => ExAttributes.Add(ref _attributes, name, title, value, accessFlag);
 
         public IResult Save() => FElements.SaveElement(this);
 

@@ -10,7 +10,7 @@ namespace Symfonia.Common.StructTree.Struct
     /// <summary>The tables of element kinds, elements and their extended attributes, created when missing.</summary>
     internal static class Store
     {
-        internal const string KindColumns = "ElementKindId, Guid, Name, Owner, Shortcut, ElementType";
+        internal const string KindColumns = "ElementKindId, Guid, Name, Owner, Shortcut, ElementType, EditableInUI";
         internal const string ElementColumns = "ElementId, Guid, Title, Active, AccountNo, Description, ElementKindId, Shortcut, Position";
 
         internal static void Ensure() => DALSql.Ensure("Symfonia.Common.StructTree",
@@ -18,6 +18,7 @@ namespace Symfonia.Common.StructTree.Struct
             "IF OBJECT_ID('SSCommon.STElementKinds') IS NULL CREATE TABLE SSCommon.STElementKinds (ElementKindId int IDENTITY PRIMARY KEY," +
             " Guid uniqueidentifier NOT NULL, Name nvarchar(400) NULL, Owner nvarchar(100) NULL, Shortcut nvarchar(200) NULL);" +
             "IF COL_LENGTH('SSCommon.STElementKinds', 'ElementType') IS NULL ALTER TABLE SSCommon.STElementKinds ADD ElementType int NOT NULL DEFAULT 0;" +
+            "IF COL_LENGTH('SSCommon.STElementKinds', 'EditableInUI') IS NULL ALTER TABLE SSCommon.STElementKinds ADD EditableInUI bit NOT NULL DEFAULT 1;" +
             "IF OBJECT_ID('SSCommon.STElements') IS NULL CREATE TABLE SSCommon.STElements (ElementId int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL," +
             " Title nvarchar(400) NULL, Active bit NOT NULL DEFAULT 1, AccountNo nvarchar(100) NULL, Description nvarchar(1000) NULL, ElementKindId int NOT NULL," +
             " Shortcut nvarchar(200) NULL, Position int NOT NULL DEFAULT 0, ObjVer int NOT NULL DEFAULT 1, st_last_modified datetime NULL);" +
@@ -34,6 +35,7 @@ namespace Symfonia.Common.StructTree.Struct
                 Shortcut = r["Shortcut"] as string,
                 ElementType = (ElementKindType)Convert.ToInt32(r["ElementType"])
             };
+            if (kind is CDict d) d.EditableInUI = Convert.ToBoolean(r["EditableInUI"]);
             return kind;
         }
 
@@ -53,12 +55,14 @@ namespace Symfonia.Common.StructTree.Struct
             => DALSql.Query("SELECT Name, Description, Value, Required FROM SSCommon.STExAttributes WHERE OwnerType = @p0 AND OwnerId = @p1",
                 r => (IExAttribute)new CExAttribute((string)r[0], r[1] as string, r[2] as string, Convert.ToBoolean(r[3])), ownerType.ToString(), ownerId);
 
+        internal static IExAttribute[] ReadAttributeArray(char ownerType, int ownerId) => ReadAttributes(ownerType, ownerId).ToArray();
+
         internal static void WriteAttributes(char ownerType, int ownerId, IEnumerable<IExAttribute> attributes)
         {
             DALSql.Execute("DELETE FROM SSCommon.STExAttributes WHERE OwnerType = @p0 AND OwnerId = @p1", ownerType.ToString(), ownerId);
             foreach (var a in attributes)
                 DALSql.Execute("INSERT INTO SSCommon.STExAttributes (OwnerType, OwnerId, Name, Description, Value, Required) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
-                    ownerType.ToString(), ownerId, a.Name, a.Description, a.Value == null ? null : Convert.ToString(a.Value, CultureInfo.InvariantCulture), a.Required);
+                    ownerType.ToString(), ownerId, a.Name, a.Title, a.Value == null ? null : Convert.ToString(a.Value, CultureInfo.InvariantCulture), a.AccessFlag);
         }
 
         internal static IResult Do(string name, Action action)
@@ -103,13 +107,13 @@ namespace Symfonia.Common.StructTree.Struct
                 if (kind.Id == null || kind.Id.IntId == 0)
                 {
                     Guid guid = kind.Id != null && kind.Id.GuidId != Guid.Empty ? kind.Id.GuidId : Guid.NewGuid();
-                    object id = DALSql.Scalar("INSERT INTO SSCommon.STElementKinds (Guid, Name, Owner, Shortcut, ElementType) VALUES (@p0, @p1, @p2, @p3, @p4); SELECT CAST(SCOPE_IDENTITY() AS int)",
-                        guid, kind.Name, kind.Owner, kind.Shortcut, (int)kind.ElementType);
+                    object id = DALSql.Scalar("INSERT INTO SSCommon.STElementKinds (Guid, Name, Owner, Shortcut, ElementType, EditableInUI) VALUES (@p0, @p1, @p2, @p3, @p4, @p5); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                        guid, kind.Name, kind.Owner, kind.Shortcut, (int)kind.ElementType, !(kind is IDict d) || d.EditableInUI);
                     kind.Id = new CIdentifier(Convert.ToInt32(id), guid);
                 }
                 else
-                    DALSql.Execute("UPDATE SSCommon.STElementKinds SET Name = @p1, Owner = @p2, Shortcut = @p3, ElementType = @p4 WHERE ElementKindId = @p0",
-                        kind.Id.IntId, kind.Name, kind.Owner, kind.Shortcut, (int)kind.ElementType);
+                    DALSql.Execute("UPDATE SSCommon.STElementKinds SET Name = @p1, Owner = @p2, Shortcut = @p3, ElementType = @p4, EditableInUI = @p5 WHERE ElementKindId = @p0",
+                        kind.Id.IntId, kind.Name, kind.Owner, kind.Shortcut, (int)kind.ElementType, !(kind is IDict d) || d.EditableInUI);
             });
     }
 }

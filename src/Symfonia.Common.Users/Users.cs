@@ -71,10 +71,11 @@ namespace Symfonia.Common.Users
     /// <summary>An operation that may be permitted to users; it belongs to an element kind.</summary>
     public interface IOperation : IIdentifiable
     {
-        string Shortcut { get; }
-        string Name { get; }
-        string Description { get; }
-        IIdentifier ElementKindId { get; }
+        new IIdentifier Id { get; set; }
+        string Shortcut { get; set; }
+        string Name { get; set; }
+        string Description { get; set; }
+        IIdentifier ElementKindId { get; set; }
     }
 
     public class COperation : IOperation

@@ -163,10 +163,10 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                 // case Content is left as it was.
                 Attachment.Name = Path.GetFileName(textBoxFile.Text);
                 AttachmentContentType acntt = null;
-                Struct.IElement elem;
+                Symfonia.Common.StructTree.Struct.IElement elem;
                 // If the content type lookup fails the dialog stays open with nothing shown; a
                 // null element leaves ContentType null.
-                if (Struct.FElements.GetElementByGuid(DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.SendingInvoicesAgreement.Guid, out elem).Error)
+                if (Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.SendingInvoicesAgreement.Guid, out elem).Error)
                     return;
                 if (elem != null)
                     acntt = new AttachmentContentType(elem);

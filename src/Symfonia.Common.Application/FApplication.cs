@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.Reflection;
+using Symfonia.Common.Defs;
+
+namespace Symfonia.Common.Application
+{
+    /// <summary>The stages of the application's life, in order.</summary>
+    public enum ApplicationState
+    {
+        Stopped = 0,
+        Started = 1,
+        ACCEPT_MODULES = 2,
+        AppRunning = 3,
+        Runned = 4,
+        FirmLoggedIn = 5
+    }
+
+    /// <summary>What the application is: its main module and version.</summary>
+    public class CApplicationInfo
+    {
+        /// <summary>The code of the main module ("MainModuleCode" setting).</summary>
+        public string MainModuleCode { get; set; } = ConfigurationManager.AppSettings["MainModuleCode"] ?? string.Empty;
+
+        public Version ApplicationVersion { get; set; } =
+            (Assembly.GetEntryAssembly() ?? typeof(CApplicationInfo).Assembly).GetName().Version;
+    }
+
+    /// <summary>The application instance: its state, and the firm (company) it works in.</summary>
+    public static class FApplication
+    {
+        private static ApplicationState _state = ApplicationState.Stopped;
+
+        public static CApplicationInfo Info { get; } = new CApplicationInfo();
+
+        public static ApplicationState State => _state;
+
+        /// <summary>The product line's name ("ProductBusinessLine" setting).</summary>
+        public static string ProductBusinessLine => ConfigurationManager.AppSettings["ProductBusinessLine"] ?? string.Empty;
+
+        public static string ConfigBusinessLine => FConfig.ConfigBusinessLine;
+
+        /// <summary>Raised when the instance has entered its working state (modules accepted).</summary>
+        public static event ResultEventHandler<EventArgs> EnteredInstance;
+        public static event ResultEventHandler<EventArgs> FirmLoggedOn;
+        public static event ResultEventHandler<EventArgs> FirmLoggedOff;
+        public static event ResultEventHandler<EventArgs> ExitingInstance;
+
+        public static IResult EnterInstance()
+        {
+            var result = new CResult("FApplication.EnterInstance");
+            _state = ApplicationState.ACCEPT_MODULES;
+            result.Add(ResultEvents.Raise(EnteredInstance, null, EventArgs.Empty, "FApplication.EnteredInstance"));
+            if (result.Success) _state = ApplicationState.Runned;
+            return result;
+        }
+
+        public static IResult FirmLogOn()
+        {
+            var result = new CResult("FApplication.FirmLogOn");
+            if (_state < ApplicationState.Runned) return result.Add(new InvalidOperationException("Aplikacja nie została uruchomiona."));
+            _state = ApplicationState.FirmLoggedIn;
+            result.Add(ResultEvents.Raise(FirmLoggedOn, null, EventArgs.Empty, "FApplication.FirmLoggedOn"));
+            return result;
+        }
+
+        public static IResult FirmLogOff()
+        {
+            var result = new CResult("FApplication.FirmLogOff");
+            if (_state != ApplicationState.FirmLoggedIn) return result;
+            _state = ApplicationState.Runned;
+            result.Add(ResultEvents.Raise(FirmLoggedOff, null, EventArgs.Empty, "FApplication.FirmLoggedOff"));
+            return result;
+        }
+
+        public static IResult ExitInstance()
+        {
+            var result = new CResult("FApplication.ExitInstance");
+            result.Add(FirmLogOff());
+            result.Add(ResultEvents.Raise(ExitingInstance, null, EventArgs.Empty, "FApplication.ExitingInstance"));
+            _state = ApplicationState.Stopped;
+            return result;
+        }
+    }
+
+    /// <summary>A module the application loads: an assembly, and whether it must load.</summary>
+    public interface IModuleToLoad
+    {
+        AssemblyName AssemblyName { get; }
+        bool Required { get; }
+    }
+
+    public class CModuleToLoad : IModuleToLoad
+    {
+        public CModuleToLoad(AssemblyName assemblyName, bool required)
+        {
+            AssemblyName = assemblyName;
+            Required = required;
+        }
+
+        public AssemblyName AssemblyName { get; }
+        public bool Required { get; }
+    }
+
+    public interface IPostInitializableModule
+    {
+        IResult PostInitialize();
+    }
+
+    public interface IDeinitializableModule
+    {
+        IResult Deinitialize();
+    }
+
+    /// <summary>The modules of the application: those it loads and those loaded.</summary>
+    public static class FModules
+    {
+        private static readonly List<IModule> _loaded = new List<IModule>();
+
+        /// <summary>The core modules, listed in the "CoreModules" setting (assembly names separated by ';').</summary>
+        public static IResult GetCoreCMNModulesToLoad(out IList<IModuleToLoad> modules)
+        {
+            var result = new CResult("FModules.GetCoreCMNModulesToLoad");
+            modules = (ConfigurationManager.AppSettings["CoreModules"] ?? string.Empty)
+                .Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(n => (IModuleToLoad)new CModuleToLoad(new AssemblyName(n.Trim()), true)).ToList();
+            return result;
+        }
+
+        /// <summary>Loads the modules' assemblies and creates the <see cref="IModule"/> types they hold.</summary>
+        public static IResult LoadModules(IEnumerable<IModuleToLoad> modules)
+        {
+            var result = new CResult("FModules.LoadModules");
+            foreach (var m in modules)
+            {
+                try
+                {
+                    var assembly = System.Reflection.Assembly.Load(m.AssemblyName);
+                    foreach (var t in assembly.GetTypes().Where(t => typeof(IModule).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+                        lock (_loaded) _loaded.Add((IModule)Activator.CreateInstance(t));
+                }
+                catch (Exception e)
+                {
+                    if (m.Required) result.Add(e);
+                    else result.Add(new SCTWarning(e.Message, e));
+                }
+            }
+            return result;
+        }
+
+        public static IResult GetModules(out IModule[] modules)
+        {
+            lock (_loaded) modules = _loaded.ToArray();
+            return new CResult("FModules.GetModules");
+        }
+    }
+
+    /// <summary>The settings of online licensing.</summary>
+    public class OnlineLicencingSettings
+    {
+        /// <summary>Whether licences are checked online ("OnlineLicencing" setting); off unless set.</summary>
+        public bool Online => bool.TryParse(ConfigurationManager.AppSettings["OnlineLicencing"], out bool on) && on;
+    }
+
+    public static class FTemporaryOnlineLicencing
+    {
+        public static OnlineLicencingSettings Settings { get; } = new OnlineLicencingSettings();
+    }
+}
