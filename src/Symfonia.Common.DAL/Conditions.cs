@@ -120,9 +120,13 @@ namespace Symfonia.Common.DAL
         bool Descending { get; }
     }
 
+    public enum SSOrder { SSOrderAscending = 0, ssoAscending = 0, SSOrderDescending = 1, ssoDescending = 1 }
+
     public class COrderedCol : IOrderedCol
     {
         public COrderedCol(DataColumn column) : this(column, false) { }
+
+        public COrderedCol(DataTable table, DataColumn column, SSOrder order) : this(column, order == SSOrder.SSOrderDescending) { }
 
         public COrderedCol(DataColumn column, bool descending)
         {

@@ -117,3 +117,11 @@ namespace Symfonia.Common.StructTree.Struct
             });
     }
 }
+
+namespace Symfonia.Common.StructTree.Struct
+{
+    public class ElementKindNotFoundException : SCTException
+    {
+        public ElementKindNotFoundException(IIdentifier id) : base("Nie znaleziono rodzaju elementów {0}.", id) { }
+    }
+}
