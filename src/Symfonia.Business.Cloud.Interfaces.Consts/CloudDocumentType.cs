@@ -1,0 +1,8 @@
+namespace Symfonia.Business.Cloud.Interfaces.Consts
+{
+    public enum CloudDocumentType
+    {
+        SoDDocument,
+        KSeFDocument
+    }
+}
