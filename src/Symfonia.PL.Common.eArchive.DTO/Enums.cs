@@ -1,0 +1,31 @@
+namespace Symfonia.PL.Common.eArchive.DTO
+{
+    /// <summary>The side of an invoice sent to KSeF. Synonyms share one value.</summary>
+    public enum InvoiceBoundEnumType
+    {
+        Sale = 0, Sell = Sale, SaleInvoice = Sale, SellInvoice = Sale, SprzedażA = Sale,
+        Purchase = 1, PurchaseInvoice = Purchase, ZakupA = Purchase, Buyer = Purchase
+    }
+
+    /// <summary>What an entry of the KSeF sending history is about.</summary>
+    public enum KSeFSendingHistoryType
+    {
+        Document,
+        Send,
+        Authorization,
+        FileHub,
+        FileHubAttachments,
+        FileHubNotification
+    }
+
+    /// <summary>The kind of an entry of the KSeF sending history.</summary>
+    public enum KSeFSendingHistoryKind
+    {
+        Warning,
+        Error,
+        Customization,
+        OwnXMLSchema,
+        FileHub,
+        SendingOfAttachmentForFileHub
+    }
+}
