@@ -50,7 +50,7 @@ namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
                 RelatedDataName = "Dictionary",
                 IdsList = e.IdsList,
                 ChangeType = e.ChangeType,
-                RelatedData = new PL.Common.Metadata.API.DTO.Dictionary
+                RelatedData = new PrilaDex.Common.Metadata.API.DTO.Dictionary
                 {
                     Shortcut = e.DictionaryShortcut
                 }

@@ -7,15 +7,15 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 	using DevExpress.Mvvm.DataAnnotations;
 	using DevExpress.Mvvm.POCO;
 	using DevExpress.Xpf.Core.ServerMode;
-	using PL.Administration.ApplicationLayer.Properties;
-	using PL.Administration.BusinessLayer.Models;
-	using PL.Administration.BusinessLayer.Services;
-	using PL.Administration.Interfaces;
-	using PL.Administration.Interfaces.Models;
-	using PL.App.Interfaces;
-	using PL.Common.Styles.Generic.Services;
-	using PL.Common.Styles.Generic.Validations;
-	using PL.Common.Styles.Generic.ViewModels;
+	using PrilaDex.Administration.ApplicationLayer.Properties;
+	using PrilaDex.Administration.BusinessLayer.Models;
+	using PrilaDex.Administration.BusinessLayer.Services;
+	using PrilaDex.Administration.Interfaces;
+	using PrilaDex.Administration.Interfaces.Models;
+	using PrilaDex.App.Interfaces;
+	using PrilaDex.Common.Styles.Generic.Services;
+	using PrilaDex.Common.Styles.Generic.Validations;
+	using PrilaDex.Common.Styles.Generic.ViewModels;
 
 	using Symfonia.Common.BLL;
 	using Symfonia.Common.Defs;

@@ -8,15 +8,15 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 	using DevExpress.Mvvm.DataAnnotations;
 	using DevExpress.Mvvm.POCO;
 
-	using PL.Administration.ApplicationLayer.Properties;
-	using PL.Administration.Interfaces;
-	using PL.Administration.Interfaces.Models;
-	using PL.Common.Styles.Generic.Services;
-	using PL.Common.Styles.Generic.Validations;
-	using PL.Common.Styles.Generic.ViewModels;
+	using PrilaDex.Administration.ApplicationLayer.Properties;
+	using PrilaDex.Administration.Interfaces;
+	using PrilaDex.Administration.Interfaces.Models;
+	using PrilaDex.Common.Styles.Generic.Services;
+	using PrilaDex.Common.Styles.Generic.Validations;
+	using PrilaDex.Common.Styles.Generic.ViewModels;
 
-	using PL.OnlineLicencing.Interfaces.Entities;
-	using PL.OnlineLicencing.SQL.ApplicationLayer.ViewModels;
+	using PrilaDex.OnlineLicencing.Interfaces.Entities;
+	using PrilaDex.OnlineLicencing.SQL.ApplicationLayer.ViewModels;
 
 	using Symfonia.Common.BLL;
 	using Symfonia.Common.Defs;
@@ -127,8 +127,8 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 				if (this.Model.DCompanySummaryModel.IsOK)
 				{
 					// The company list is refreshed only after a successful creation.
-					var send = new PL.Administration.Interfaces.Messages.RefreshCompanyList(this.Model);
-					DevExpress.Mvvm.Messenger.Default.Send<PL.Administration.Interfaces.Messages.RefreshCompanyList>(send);
+					var send = new PrilaDex.Administration.Interfaces.Messages.RefreshCompanyList(this.Model);
+					DevExpress.Mvvm.Messenger.Default.Send<PrilaDex.Administration.Interfaces.Messages.RefreshCompanyList>(send);
 				}
 
 				// The handler is detached and the cancel and close states restored only when

@@ -12,8 +12,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using PL.Integration.HmfImportExportContract.Model;
-using PL.Manufacturing.Integration.Utils;
+using PrilaDex.Integration.HmfImportExportContract.Model;
+using PrilaDex.Manufacturing.Integration.Utils;
 using PrilaDex.Manufacturing.Integration.Extensions;
 
 

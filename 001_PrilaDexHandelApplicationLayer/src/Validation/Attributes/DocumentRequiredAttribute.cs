@@ -8,7 +8,7 @@ using PrilaDex.Handel.ApplicationLayer.Providers;
 namespace PrilaDex.Handel.ApplicationLayer.Validation.Attributes
 {
     [AttributeUsage(AttributeTargets.Property)]
-    public class DocumentRequiredAttribute : PL.Common.Wpf.Validation.Attributes.ValidationAttribute, IValidationByReflectionAttribute
+    public class DocumentRequiredAttribute : PrilaDex.Common.Wpf.Validation.Attributes.ValidationAttribute, IValidationByReflectionAttribute
     {
         public override bool IsValid(object propertyValue)
         {
@@ -47,7 +47,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Validation.Attributes
         #region Properties
         public PropertyInfo PropertyToCheck { get; set; }
 
-        public PL.Common.Wpf.ViewModel.ViewModelBase ViewModel { get; set; }
+        public PrilaDex.Common.Wpf.ViewModel.ViewModelBase ViewModel { get; set; }
         #endregion
     }
 }

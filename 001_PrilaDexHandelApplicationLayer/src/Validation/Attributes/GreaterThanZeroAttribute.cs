@@ -5,7 +5,7 @@ using System;
 namespace PrilaDex.Handel.ApplicationLayer.Validation.Attributes
 {
     [AttributeUsage(AttributeTargets.Property)]
-    public class GreaterThanZeroAttribute : PL.Common.Wpf.Validation.Attributes.ValidationAttribute
+    public class GreaterThanZeroAttribute : PrilaDex.Common.Wpf.Validation.Attributes.ValidationAttribute
     {
         public override bool IsValid(object propertyValue)
         {

@@ -181,13 +181,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         
         public string FeatureName {
             get {
-                return PL.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserLogin;
+                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserLogin;
             }
         }
         
         public string Text {
             get {
-                return PL.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserLogin;
+                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserLogin;
             }
         }
         
@@ -222,13 +222,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         
         public string FeatureName {
             get {
-                return PL.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserFirstname;
+                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserFirstname;
             }
         }
         
         public string Text {
             get {
-                return PL.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserFirstname;
+                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserFirstname;
             }
         }
         
@@ -263,13 +263,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         
         public string FeatureName {
             get {
-                return PL.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserSurname;
+                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserSurname;
             }
         }
         
         public string Text {
             get {
-                return PL.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserSurname;
+                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserSurname;
             }
         }
         

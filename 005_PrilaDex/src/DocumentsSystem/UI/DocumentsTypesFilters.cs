@@ -41,7 +41,7 @@ namespace PrilaDex.DocumentsSystem.UI
                 {
                     // The element type is built from the type's Guid so that the validated values
                     // refer to the same features the list displays.
-                    if (result.Check(PL.Tools.ListedDetailedXmlFilterService.ValidateXmlFilter(Tools.ListedDetailedDocumentElementTypeFactory.GetListedDetailedDocumentElementType(documentsType.Id.GuidId),
+                    if (result.Check(PrilaDex.Tools.ListedDetailedXmlFilterService.ValidateXmlFilter(Tools.ListedDetailedDocumentElementTypeFactory.GetListedDetailedDocumentElementType(documentsType.Id.GuidId),
                         xmlFilterSchemaProvider.XmlFilterSchema,
                         xmlFilter,
                         out filters)).Error)
@@ -137,7 +137,7 @@ namespace PrilaDex.DocumentsSystem.UI
 
             // The tree events must be wired before Perform and RegisterUserFilterGroup, because
             // those fill the filter tree.
-            nav = new PL.UI.Controls.DocumentsWithFilters();
+            nav = new PrilaDex.UI.Controls.DocumentsWithFilters();
             docNav = nav.ListedDetailedElementTree;
             docNav.Selected += _nav_TypeSelected;
             docNav.Selecting += _nav_TypeSelecting;
@@ -150,8 +150,8 @@ namespace PrilaDex.DocumentsSystem.UI
             filterNav = nav.FiltersNavigation;
             filterNav.FilterSelected += _nav_FilterSelected;
 
-            PL.Tools.UserFilterService.UserFiltersChanged += UserFilterService_UserFiltersChanged;
-            PL.Tools.UserFilterService.UserFiltersAdded += UserFilterService_UserFiltersAdded;
+            PrilaDex.Tools.UserFilterService.UserFiltersChanged += UserFilterService_UserFiltersChanged;
+            PrilaDex.Tools.UserFilterService.UserFiltersAdded += UserFilterService_UserFiltersAdded;
 
             selectedControl = SelectedControlType.None;
 
@@ -263,7 +263,7 @@ namespace PrilaDex.DocumentsSystem.UI
         /// Elements that are not INavigationSimpleElement are ignored. Dictionary.Add throws if the
         /// same ChildIdentifier is added twice.
         /// </summary>
-        public void AddElement(PL.INavigationElement element)
+        public void AddElement(PrilaDex.INavigationElement element)
         {
             if (element is Interfaces.INavigationSimpleElement navigationElement)
             {
@@ -536,7 +536,7 @@ namespace PrilaDex.DocumentsSystem.UI
                 return false;
             }
 
-            var defaultFilter = PL.Tools.UserFilterService.GetDefaultFilterIdentifier(docNav.Current.Identifier);
+            var defaultFilter = PrilaDex.Tools.UserFilterService.GetDefaultFilterIdentifier(docNav.Current.Identifier);
 
             // Guid.Empty means no default is stored for this type.
             if (defaultFilter != Guid.Empty)
@@ -560,7 +560,7 @@ namespace PrilaDex.DocumentsSystem.UI
         {
             try
             {
-                PL.Tools.UserFilterService.GetFiltersDyListedDetailedElementType(docNav.Current.Identifier, out List<string[]> buff).Verify();
+                PrilaDex.Tools.UserFilterService.GetFiltersDyListedDetailedElementType(docNav.Current.Identifier, out List<string[]> buff).Verify();
                 var filters = new List<IListedDetailedElementFeatureFilterSet>();
 
                 List<IListedDetailedElementFeatureGroupValue> defFilters = null;
@@ -575,7 +575,7 @@ namespace PrilaDex.DocumentsSystem.UI
                     DocumentsTypesFilters.GetListedDetailedFilter(new CIdentifier(docNav.Current.Identifier), item[1], out defFilters).Verify();
 
                     IListedDetailedElementFeatureFilterSet outSet = null;
-                    PL.Tools.UserFilterService.GetFeatureFilterSet(item[0], docNav.Current, defFilters, out outSet);
+                    PrilaDex.Tools.UserFilterService.GetFeatureFilterSet(item[0], docNav.Current, defFilters, out outSet);
                     filters.Add(outSet);
                 }
 
@@ -679,7 +679,7 @@ namespace PrilaDex.DocumentsSystem.UI
         private string title, helpKey;
         private System.Drawing.Image normal, small;
 
-        private PL.UI.Controls.DocumentsWithFilters nav;
+        private PrilaDex.UI.Controls.DocumentsWithFilters nav;
         private Dictionary<Guid, Interfaces.INavigationSimpleElement> docTypes;
         private Dictionary<Guid, Interfaces.INavigationSimpleElement> docFixed;
         private Dictionary<Guid, Interfaces.INavigationSimpleElement> docChangeable;
@@ -689,8 +689,8 @@ namespace PrilaDex.DocumentsSystem.UI
         private Dictionary<Guid, GetDetailedControlHandler> filterRefresh;
         private List<FilterNavigationElement> filterFixed;
 
-        private PL.UI.Controls.ListedDetailedSimpleElementTypeTree docNav;
-        private PL.UI.Controls.FilterNavigation filterNav;
+        private PrilaDex.UI.Controls.ListedDetailedSimpleElementTypeTree docNav;
+        private PrilaDex.UI.Controls.FilterNavigation filterNav;
 
         private enum SelectedControlType
         {

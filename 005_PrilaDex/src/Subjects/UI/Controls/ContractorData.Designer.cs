@@ -119,7 +119,7 @@ namespace PrilaDex.Subjects.UI.Controls
             this.ctrlSignatures.Name = "ctrlSignatures";
             this.ctrlSignatures.Size = new System.Drawing.Size(644, 528);
             this.ctrlSignatures.TabIndex = 0;
-            this.ctrlSignatures.DoubleClickSelection += new NotifyEventHandler<PL.UI.ListedEventArgs>(this.ctrlSignatures_DoubleClickSelection);
+            this.ctrlSignatures.DoubleClickSelection += new NotifyEventHandler<PrilaDex.UI.ListedEventArgs>(this.ctrlSignatures_DoubleClickSelection);
             // 
             // tpAgreements
             // 
@@ -140,7 +140,7 @@ namespace PrilaDex.Subjects.UI.Controls
             this.ctrlAgreements.Name = "ctrlAgreements";
             this.ctrlAgreements.Size = new System.Drawing.Size(644, 528);
             this.ctrlAgreements.TabIndex = 0;
-            this.ctrlAgreements.DoubleClickSelection += new NotifyEventHandler<PL.UI.ListedEventArgs>(this.ctrlAgreements_DoubleClickSelection);
+            this.ctrlAgreements.DoubleClickSelection += new NotifyEventHandler<PrilaDex.UI.ListedEventArgs>(this.ctrlAgreements_DoubleClickSelection);
             // 
             // tpDocuments
             // 
@@ -161,7 +161,7 @@ namespace PrilaDex.Subjects.UI.Controls
             this.ctrlDocuments.Name = "ctrlDocuments";
             this.ctrlDocuments.Size = new System.Drawing.Size(644, 528);
             this.ctrlDocuments.TabIndex = 0;
-            this.ctrlDocuments.DoubleClickSelection += new NotifyEventHandler<PL.UI.ListedEventArgs>(this.ctrlDocuments_DoubleClickSelection);
+            this.ctrlDocuments.DoubleClickSelection += new NotifyEventHandler<PrilaDex.UI.ListedEventArgs>(this.ctrlDocuments_DoubleClickSelection);
             // 
             // tpTransfers
             // 
@@ -182,7 +182,7 @@ namespace PrilaDex.Subjects.UI.Controls
             this.ctrlTransfers.Name = "ctrlTransfers";
             this.ctrlTransfers.Size = new System.Drawing.Size(646, 478);
             this.ctrlTransfers.TabIndex = 0;
-            this.ctrlTransfers.DoubleClickSelection += new NotifyEventHandler<PL.UI.ListedEventArgs>(this.ctrlTransfers_DoubleClickSelection);
+            this.ctrlTransfers.DoubleClickSelection += new NotifyEventHandler<PrilaDex.UI.ListedEventArgs>(this.ctrlTransfers_DoubleClickSelection);
             // 
             // ContractorData
             // 
