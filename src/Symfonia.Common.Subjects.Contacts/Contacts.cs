@@ -1,8 +1,12 @@
+using System.Collections.Generic;
+
 namespace Symfonia.Common.Subjects.Contacts
 {
     /// <summary>A postal address.</summary>
     public interface IPostOfficeAddress
     {
+        /// <summary>The name the subject's addresses are told apart by ("adres domyślny", "adres korespondencyjny" ...).</summary>
+        string AddressName { get; set; }
         string Street { get; set; }
         string HouseNo { get; set; }
         string ApartmentNo { get; set; }
@@ -17,6 +21,7 @@ namespace Symfonia.Common.Subjects.Contacts
 
     public class CPostOfficeAddress : IPostOfficeAddress
     {
+        public string AddressName { get; set; }
         public string Street { get; set; }
         public string HouseNo { get; set; }
         public string ApartmentNo { get; set; }
@@ -54,16 +59,49 @@ namespace Symfonia.Common.Subjects.Contacts
         public string WWW { get; set; }
     }
 
-    /// <summary>The contact data of a subject: its main address and main tele/IT contact.</summary>
+    /// <summary>The contact data of a subject: its named addresses and tele/IT contacts, and the main ones.</summary>
     public interface IContact
     {
         IPostOfficeAddress MainPostOfficeAddress { get; set; }
         ITeleITContact MainTeleITContact { get; set; }
+        Dictionary<string, IPostOfficeAddress> PostOfficeAddresses { get; }
+        Dictionary<string, ITeleITContact> TeleITContacts { get; }
+
+        /// <summary>Adds the address under its name; false when one of that name is there.</summary>
+        bool AddPostOfficeAddress(IPostOfficeAddress address);
     }
 
     public class CContact : IContact
     {
-        public IPostOfficeAddress MainPostOfficeAddress { get; set; } = new CPostOfficeAddress();
-        public ITeleITContact MainTeleITContact { get; set; } = new CTeleITContact();
+        public const string MainAddressName = "adres domyślny";
+
+        public CContact()
+        {
+            PostOfficeAddresses[MainAddressName] = new CPostOfficeAddress { AddressName = MainAddressName };
+            TeleITContacts[string.Empty] = new CTeleITContact();
+        }
+
+        public IPostOfficeAddress MainPostOfficeAddress
+        {
+            get => PostOfficeAddresses[MainAddressName];
+            set { value.AddressName = MainAddressName; PostOfficeAddresses[MainAddressName] = value; }
+        }
+
+        public ITeleITContact MainTeleITContact
+        {
+            get => TeleITContacts[string.Empty];
+            set => TeleITContacts[string.Empty] = value;
+        }
+
+        public Dictionary<string, IPostOfficeAddress> PostOfficeAddresses { get; } = new Dictionary<string, IPostOfficeAddress>();
+        public Dictionary<string, ITeleITContact> TeleITContacts { get; } = new Dictionary<string, ITeleITContact>();
+
+        public bool AddPostOfficeAddress(IPostOfficeAddress address)
+        {
+            string name = address?.AddressName ?? string.Empty;
+            if (address == null || PostOfficeAddresses.ContainsKey(name)) return false;
+            PostOfficeAddresses[name] = address;
+            return true;
+        }
     }
 }
