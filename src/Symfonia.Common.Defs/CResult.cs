@@ -23,10 +23,10 @@ namespace Symfonia.Common.Defs
 
         public static CResult New(string name) => new CResult(name);
 
-        /// <summary>Throws a <see cref="ResultException"/> when the result holds an error.</summary>
+        /// <summary>Throws a <see cref="BadResultException"/> when the result holds an error.</summary>
         public static void Verify(IResult result)
         {
-            if (result != null && result.Error) throw new ResultException(result);
+            if (result != null && result.Error) throw new BadResultException(result);
         }
 
         public string Name { get; }
@@ -155,9 +155,9 @@ namespace Symfonia.Common.Defs
     }
 
     /// <summary>Thrown by <see cref="CResult.Verify(IResult)"/> for a result that holds an error.</summary>
-    public class ResultException : Exception
+    public class BadResultException : Exception
     {
-        public ResultException(IResult result)
+        public BadResultException(IResult result)
             : base(result.ToStringShort(), result.GetErrors(true).FirstOrDefault())
         {
             Result = result;

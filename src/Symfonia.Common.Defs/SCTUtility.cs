@@ -7,7 +7,7 @@ namespace Symfonia.Common.Defs
     /// <summary>Small helpers of the core: result checks, formatting and versions.</summary>
     public static class SCTUtility
     {
-        /// <summary>Throws a <see cref="ResultException"/> when the result holds an error.</summary>
+        /// <summary>Throws a <see cref="BadResultException"/> when the result holds an error.</summary>
         public static void Verify(IResult result) => CResult.Verify(result);
 
         /// <summary>string.Format that never throws on a bad pattern: the arguments are appended instead.</summary>

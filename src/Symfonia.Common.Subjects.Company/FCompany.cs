@@ -19,6 +19,7 @@ namespace Symfonia.Common.Subjects.Company
         string CompanyName { get; }
         string ShortName { get; set; }
         string NIP { get; set; }
+        string NIP_UE { get; set; }
         string REGON { get; set; }
         string VIES { get; set; }
         string ArchCompanyId { get; set; }
@@ -33,6 +34,7 @@ namespace Symfonia.Common.Subjects.Company
         public string CompanyName => Name;
         public string ShortName { get; set; }
         public string NIP { get; set; }
+        public string NIP_UE { get; set; }
         public string REGON { get; set; }
         public string VIES { get; set; }
         public string ArchCompanyId { get; set; }
@@ -54,7 +56,7 @@ namespace Symfonia.Common.Subjects.Company
         /// <summary>The right to change the company's data.</summary>
         public static readonly Guid DataChangeOperationGuid = new Guid("{5A1D7E10-0000-4000-8000-00000000C001}");
 
-        private const string Columns = "Id, Guid, BeginDate, Name, ShortName, NIP, REGON, VIES, ArchCompanyId, Street, HouseNo, ApartmentNo, PostCode, Place, " +
+        private const string Columns = "Id, Guid, BeginDate, Name, ShortName, NIP, NIP_UE, REGON, VIES, ArchCompanyId, Street, HouseNo, ApartmentNo, PostCode, Place, " +
                                        "PostOffice, PostOfficeBox, Province, District, Country, Telephone1, Telephone2, Fax, Fax2, Email1, WWW";
 
         public static event ResultEventHandler<CompanyChangedEventArgs> CompanyChanged;
@@ -62,7 +64,7 @@ namespace Symfonia.Common.Subjects.Company
         private static void Ensure() => DALSql.Ensure("Symfonia.Common.Subjects.Company",
             "IF SCHEMA_ID('SSCommon') IS NULL EXEC('CREATE SCHEMA SSCommon');" +
             "IF OBJECT_ID('SSCommon.STCompanyData') IS NULL CREATE TABLE SSCommon.STCompanyData (Id int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL," +
-            " BeginDate datetime NOT NULL, Name nvarchar(400) NULL, ShortName nvarchar(100) NULL, NIP nvarchar(30) NULL, REGON nvarchar(30) NULL, VIES nvarchar(30) NULL," +
+            " BeginDate datetime NOT NULL, Name nvarchar(400) NULL, ShortName nvarchar(100) NULL, NIP nvarchar(30) NULL, NIP_UE nvarchar(30) NULL, REGON nvarchar(30) NULL, VIES nvarchar(30) NULL," +
             " ArchCompanyId nvarchar(100) NULL, Street nvarchar(200) NULL, HouseNo nvarchar(20) NULL, ApartmentNo nvarchar(20) NULL, PostCode nvarchar(20) NULL," +
             " Place nvarchar(100) NULL, PostOffice nvarchar(100) NULL, PostOfficeBox nvarchar(20) NULL, Province nvarchar(100) NULL, District nvarchar(100) NULL," +
             " Country nvarchar(100) NULL, Telephone1 nvarchar(50) NULL, Telephone2 nvarchar(50) NULL, Fax nvarchar(50) NULL, Fax2 nvarchar(50) NULL," +
@@ -75,7 +77,7 @@ namespace Symfonia.Common.Subjects.Company
             {
                 Id = new CIdentifier(Convert.ToInt32(r["Id"]), (Guid)r["Guid"]),
                 BeginDate = (DateTime)r["BeginDate"],
-                Name = S("Name"), ShortName = S("ShortName"), NIP = S("NIP"), REGON = S("REGON"), VIES = S("VIES"), ArchCompanyId = S("ArchCompanyId"),
+                Name = S("Name"), ShortName = S("ShortName"), NIP = S("NIP"), NIP_UE = S("NIP_UE"), REGON = S("REGON"), VIES = S("VIES"), ArchCompanyId = S("ArchCompanyId"),
                 Contact = new CContact
                 {
                     MainPostOfficeAddress = new CPostOfficeAddress

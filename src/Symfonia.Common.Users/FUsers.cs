@@ -75,6 +75,11 @@ namespace Symfonia.Common.Users
                 else
                     DALSql.Execute("UPDATE SSCommon.STUsers SET LoginName = @p1, Description = @p2, Disabled = @p3, Hidden = @p4, UserType = @p5 WHERE Id = @p0",
                         user.Id.IntId, user.LoginName, user.Description, user.Disabled, user.Hidden, type);
+                if (user.Password != null)
+                {
+                    StorePassword(user.Id.IntId, new CUserPassword(user.Password));
+                    user.Password = null;
+                }
             });
 
         public static IResult RemoveUser(IIdentifier userId)

@@ -17,6 +17,9 @@ namespace Symfonia.Common.Users
         bool Disabled { get; set; }
         bool Hidden { get; set; }
         UserAuthentication Authentication { get; set; }
+
+        /// <summary>A new password to store when the user is saved; null keeps the stored one.</summary>
+        string Password { get; set; }
     }
 
     public class CUser : IUser
@@ -29,6 +32,7 @@ namespace Symfonia.Common.Users
         public bool Disabled { get; set; }
         public bool Hidden { get; set; }
         public UserAuthentication Authentication { get; set; }
+        public string Password { get; set; }
 
         internal static CUser Read(IDataRecord r) => new CUser
         {
