@@ -104,6 +104,12 @@ namespace Symfonia.Common.Application
         public bool Required { get; }
     }
 
+    /// <summary>Tells a module whether it runs in the administration application (which has no licences to check).</summary>
+    public interface ILicencesAdminApp
+    {
+        bool IsAdministrationApp { get; }
+    }
+
     public interface IPostInitializableModule
     {
         IResult PostInitialize();
