@@ -105,3 +105,15 @@ namespace Symfonia.Common.Subjects.Contacts
         }
     }
 }
+
+namespace Symfonia.Common.Subjects.Contacts
+{
+    public static class FContacts
+    {
+        public static Symfonia.Common.Defs.IResult NewContact(out IContact contact)
+        {
+            contact = new CContact();
+            return new Symfonia.Common.Defs.CResult("FContacts.NewContact");
+        }
+    }
+}
