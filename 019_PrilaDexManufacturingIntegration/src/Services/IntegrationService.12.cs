@@ -1,5 +1,5 @@
 using NLog;
-using Sage.Hmf.Common.Constants;
+using Symfonia.Hmf.Common.Constants;
 using PrilaDex.Manufacturing.Integration.GeneralService;
 using PrilaDex.Manufacturing.Integration.GeneralService.Repository;
 using PrilaDex.Manufacturing.Integration.Model;
@@ -12,8 +12,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using PL.Integration.HmfImportExportContract.Model;
-using PL.Manufacturing.Integration.Utils;
+using PrilaDex.Integration.HmfImportExportContract.Model;
+using PrilaDex.Manufacturing.Integration.Utils;
 using PrilaDex.Manufacturing.Integration.Extensions;
 
 
