@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>An operation that a data-operation service declares for a data path, with its categories.</summary>
+    public class DataOperation
+    {
+        public DataOperation()
+        {
+            Categories = new List<string>();
+        }
+
+        public DataOperation(string dataXPath, string name, params string[] categories)
+        {
+            DataXPath = dataXPath;
+            Name = name;
+            Categories = (categories ?? new string[0]).ToList();
+        }
+
+        public string DataXPath { get; set; }
+
+        public string Name { get; set; }
+
+        public List<string> Categories { get; set; }
+
+        public bool HasCategory(string category)
+        {
+            return Categories != null && Categories.Contains(category);
+        }
+
+        public override string ToString()
+        {
+            return DataXPath + ":" + Name;
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>
+    /// The request handed to a data-operation service: which operation, on which data path, with which
+    /// data (usually the form's XML document) and which named parameters.
+    /// </summary>
+    public class ExecuteOperationArgs
+    {
+        public ExecuteOperationArgs()
+        {
+            OperationParams = new Dictionary<string, object>();
+        }
+
+        public ExecuteOperationArgs(string dataXPath, string operationName, object data = null, IDictionary<string, object> operationParams = null)
+        {
+            DataXPath = dataXPath;
+            OperationName = operationName;
+            Data = data;
+            OperationParams = operationParams != null ? new Dictionary<string, object>(operationParams) : new Dictionary<string, object>();
+        }
+
+        public string DataXPath { get; set; }
+
+        public string OperationName { get; set; }
+
+        public object Data { get; set; }
+
+        public Dictionary<string, object> OperationParams { get; set; }
+
+        public bool TryGetParam<T>(string name, out T value)
+        {
+            if (name != null && OperationParams != null && OperationParams.TryGetValue(name, out var raw))
+            {
+                if (raw is T typed)
+                {
+                    value = typed;
+                    return true;
+                }
+                if (raw != null && raw is IConvertible)
+                {
+                    try
+                    {
+                        var target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+                        value = (T)Convert.ChangeType(raw, target);
+                        return true;
+                    }
+                    catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException)
+                    {
+                    }
+                }
+            }
+            value = default(T);
+            return false;
+        }
+
+        public T GetParam<T>(string name)
+        {
+            return GetParam(name, default(T));
+        }
+
+        public T GetParam<T>(string name, T defaultValue)
+        {
+            return TryGetParam(name, out T value) ? value : defaultValue;
+        }
+
+        /// <summary>Reads a flag parameter; a missing one gives the default.</summary>
+        public bool TestParam(string name, bool defaultValue = false)
+        {
+            return GetParam(name, defaultValue);
+        }
+
+        public void AddParam(string name, object value)
+        {
+            if (OperationParams == null)
+                OperationParams = new Dictionary<string, object>();
+            OperationParams[name] = value;
+        }
+
+        public virtual ExecuteOperationArgs Clone()
+        {
+            var clone = (ExecuteOperationArgs)MemberwiseClone();
+            clone.OperationParams = OperationParams != null ? new Dictionary<string, object>(OperationParams) : new Dictionary<string, object>();
+            return clone;
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+
+namespace PrilaDex.Common.Metadata.API.Extensions
+{
+    /// <summary>Builds and takes apart the data paths of the metadata engine ("/Contractor/BankAccounts[2]/AccountNo").</summary>
+    public static class XPathExtensions
+    {
+        public const string Separator = "/";
+
+        public const string Root = "/";
+
+        /// <summary>Joins the parts (arrays are flattened) with "/", keeping a leading "/" of the first part.</summary>
+        public static string Join(params object[] parts)
+        {
+            var flat = Flatten(parts).ToList();
+            var rooted = flat.Count > 0 && flat[0].StartsWith(Separator);
+            var joined = string.Join(Separator, flat.Select(p => p.Trim('/')).Where(p => p.Length > 0));
+            return rooted ? Separator + joined : joined;
+        }
+
+        public static string JoinWithRoot(params object[] parts)
+        {
+            return Join(new object[] { Root }.Concat(Flatten(parts)).ToArray());
+        }
+
+        public static string JoinWithRoot(this string first, params object[] rest)
+        {
+            return JoinWithRoot(new object[] { first }.Concat(rest ?? new object[0]).ToArray());
+        }
+
+        public static string JoinWithRoot(this IEnumerable<string> parts)
+        {
+            return JoinWithRoot(parts.Cast<object>().ToArray());
+        }
+
+        /// <summary>The name of the first element of the path: "/Contractor/MainAddress" gives "Contractor".</summary>
+        public static string GetFirstElement(this string xPath)
+        {
+            return Elements(xPath).FirstOrDefault();
+        }
+
+        /// <summary>The last element of the path, with its index if it has one.</summary>
+        public static string GetLastElement(this string xPath)
+        {
+            return Elements(xPath).LastOrDefault();
+        }
+
+        /// <summary>The name of the last element of the path, without its index.</summary>
+        public static string Name(string xPath)
+        {
+            var last = GetLastElement(xPath);
+            return last == null ? null : RemoveIndex(last);
+        }
+
+        /// <summary>The 1-based index of the last element ("Item[3]" gives 3); 1 when it has none, 0 for no path.</summary>
+        public static int GetElementIndex(this string xPath)
+        {
+            var last = GetLastElement(xPath);
+            if (last == null)
+                return 0;
+            var match = Regex.Match(last, @"\[(\d+)\]$");
+            return match.Success ? int.Parse(match.Groups[1].Value) : 1;
+        }
+
+        /// <summary>The 1-based index of the named element in the path; 0 when the path does not hold it.</summary>
+        public static int GetElementIndex(this string xPath, string elementName)
+        {
+            foreach (var element in Elements(xPath))
+            {
+                if (RemoveIndex(element) == elementName)
+                    return GetElementIndex(element);
+            }
+            return 0;
+        }
+
+        /// <summary>The absolute path of an element in its document, with the index of repeated siblings.</summary>
+        public static string GetXPath(this XElement element)
+        {
+            var parts = new List<string>();
+            for (var current = element; current != null; current = current.Parent)
+            {
+                var name = current.Name.LocalName;
+                if (current.Parent != null && current.Parent.Elements(current.Name).Skip(1).Any())
+                    name += "[" + (current.ElementsBeforeSelf(current.Name).Count() + 1) + "]";
+                parts.Insert(0, name);
+            }
+            return Root + string.Join(Separator, parts);
+        }
+
+        private static IEnumerable<string> Elements(string xPath)
+        {
+            return (xPath ?? string.Empty).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        private static string RemoveIndex(string element)
+        {
+            var bracket = element.IndexOf('[');
+            return bracket < 0 ? element : element.Substring(0, bracket);
+        }
+
+        private static IEnumerable<string> Flatten(IEnumerable parts)
+        {
+            if (parts == null)
+                yield break;
+            foreach (var part in parts)
+            {
+                if (part == null)
+                    continue;
+                if (part is IEnumerable nested && !(part is string))
+                {
+                    foreach (var inner in Flatten(nested))
+                        yield return inner;
+                }
+                else
+                {
+                    yield return part.ToString();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
+
+namespace PrilaDex.Common.Metadata.API.Services
+{
+    /// <summary>Creates form DTOs over the form data and turns them back into operation results.</summary>
+    public interface IMetadataDTOFactory
+    {
+        /// <summary>A DTO over the data of the arguments; with addNewProperties fields missing from the data are written too.</summary>
+        T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new();
+
+        /// <summary>A new DTO with no data, under the given element name.</summary>
+        T Create<T>(string elementName, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new();
+
+        T CreateFromData<T>(object data, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new();
+
+        T Empty<T>() where T : class, IComplexTypeWrapper, new();
+
+        IComplexTypeWrapper Empty(string elementName, Type type);
+
+        T Clone<T>(T source) where T : class, IComplexTypeWrapper, new();
+
+        OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs);
+
+        OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams);
+
+        UIOperationResult GetResult(IComplexTypeWrapper dto, ExecuteUIOperationArgs operationArgs);
+
+        OperationResult GetFullDataResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams = null);
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Reflection;
+
+namespace PrilaDex.Common.Metadata.API.Services
+{
+    /// <summary>
+    /// The flat (row) shape of a metadata DTO: plain properties named like the DTO's fields, used for
+    /// lists and grids.
+    /// </summary>
+    public abstract class LightDataRow
+    {
+        public object GetValue(string propertyName)
+        {
+            var property = GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
+            return property?.GetValue(this, null);
+        }
+
+        public bool SetValue(string propertyName, object value)
+        {
+            var property = GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
+            if (property == null || !property.CanWrite)
+                return false;
+            property.SetValue(this, ConvertValue(value, property.PropertyType), null);
+            return true;
+        }
+
+        internal static object ConvertValue(object value, Type type)
+        {
+            if (value == null || type.IsInstanceOfType(value))
+                return value;
+            var target = Nullable.GetUnderlyingType(type) ?? type;
+            if (target.IsEnum)
+                return value is string s ? Enum.Parse(target, s) : Enum.ToObject(target, value);
+            if (target == typeof(Guid))
+                return Guid.Parse(value.ToString());
+            return Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}
