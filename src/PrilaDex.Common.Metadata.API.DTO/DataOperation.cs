@@ -24,6 +24,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public List<string> Categories { get; set; }
 
+        /// <summary>Order among the services that run the same operation: higher runs first.</summary>
+        public int ExecutionPriority { get; set; }
+
+        /// <summary>Save the record before the operation runs.</summary>
+        public bool UpdateRecordBeforeExecution { get; set; }
+
         public bool HasCategory(string category)
         {
             return Categories != null && Categories.Contains(category);

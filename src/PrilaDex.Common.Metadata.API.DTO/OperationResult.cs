@@ -81,6 +81,11 @@ namespace PrilaDex.Common.Metadata.API.DTO
             get { return !HasErrors; }
         }
 
+        public bool IsError
+        {
+            get { return HasErrors; }
+        }
+
         public bool HasErrors
         {
             get { return Messages != null && Messages.Any(m => IsErrorSeverity(m.Severity)); }

@@ -1,0 +1,28 @@
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>
+    /// A declared parameter of a repository procedure: where its value comes from (FieldName, in the
+    /// operation parameters when FromOperationParams, else in the form data) and how it is passed.
+    /// </summary>
+    public class OperationParam
+    {
+        public OperationParam(string tag, int position, string paramName, string fieldName, bool fromOperationParams)
+        {
+            Tag = tag;
+            Position = position;
+            ParamName = paramName;
+            FieldName = fieldName;
+            FromOperationParams = fromOperationParams;
+        }
+
+        public string Tag { get; }
+
+        public int Position { get; }
+
+        public string ParamName { get; }
+
+        public string FieldName { get; }
+
+        public bool FromOperationParams { get; }
+    }
+}

@@ -1,0 +1,83 @@
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>Names of the operations the engine and the forms know.</summary>
+    public static class Operations
+    {
+        public const string AddItemToList = "AddItemToList";
+        public const string DeleteFromBuffer = "DeleteFromBuffer";
+        public const string DisplayPackage = "DisplayPackage";
+        public const string GetPropertyValue = "GetPropertyValue";
+        public const string HideAutoFilterRow = "HideAutoFilterRow";
+        public const string Issue = "Issue";
+        public const string Lock = "Lock";
+        public const string PositionUpdate = "PositionUpdate";
+        public const string QueryBasUpdate = "QueryBasUpdate";
+        public const string QueryLock = "QueryLock";
+        public const string ReadExt = "ReadExt";
+        public const string SendAttachmentsToFileHub = "SendAttachmentsToFileHub";
+        public const string ShowAutoFilterRow = "ShowAutoFilterRow";
+        public const string Unlock = "Unlock";
+        public const string Update = "Update";
+        public const string UpdateWithoutValidation = "UpdateWithoutValidation";
+        public const string Validation = "Validation";
+        public const string ValueChanged = "ValueChanged";
+        public const string VatUpdate = "VatUpdate";
+    }
+
+    /// <summary>The built-in operations of a record form.</summary>
+    public static class CRUDOperations
+    {
+        public const string BuildIn = "BuildIn";
+        public const string WithUI = "WithUI";
+
+        public const string New = "New";
+        public const string Create = "Create";
+        public const string Read = "Read";
+        public const string Update = "Update";
+        public const string Delete = "Delete";
+        public const string Edit = "Edit";
+        public const string Validation = "Validation";
+        public const string ValueChanged = "ValueChanged";
+        public const string Close = "Close";
+        public const string DummyClose = "DummyClose";
+        public const string Use = "Use";
+        public const string AddItemToList = "AddItemToList";
+        public const string RemoveItemsFromList = "RemoveItemsFromList";
+
+        /// <summary>True for the record operations New, Create, Read, Update and Delete.</summary>
+        public static bool IsCRUD(string operationName)
+        {
+            switch (operationName)
+            {
+                case New:
+                case Create:
+                case Read:
+                case Update:
+                case Delete:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+    }
+
+    public static class BuildInOperationNames
+    {
+        public const string New = CRUDOperations.New;
+        public const string Create = CRUDOperations.Create;
+        public const string Read = CRUDOperations.Read;
+        public const string Update = CRUDOperations.Update;
+        public const string Delete = CRUDOperations.Delete;
+    }
+
+    public static class BuildInOperationCategoryNames
+    {
+        public const string BuildIn = CRUDOperations.BuildIn;
+        public const string Crud = "Crud";
+    }
+
+    public static class CommonOperationCategoryNames
+    {
+        public const string Dictionary = "Dictionary";
+    }
+}

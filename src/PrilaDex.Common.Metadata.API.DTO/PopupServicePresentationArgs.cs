@@ -1,0 +1,16 @@
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>How a metadata popup window is presented.</summary>
+    public class PopupServicePresentationArgs
+    {
+        public string Title { get; set; }
+
+        public double Width { get; set; }
+
+        public double Height { get; set; }
+
+        public bool IsSingleInstanceWindow { get; set; }
+
+        public bool Topmost { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PrilaDex.Common.Metadata.API.Repositories
+{
+    /// <summary>The settings of the integration with the accounting (FK) module.</summary>
+    public interface IFkIntegrationSettingsRepository
+    {
+        FkIntegrationType GetIntegrationType();
+
+        bool IsAutoSynchronization();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
+
+namespace PrilaDex.Common.Metadata.API.Services
+{
+    /// <summary>Answers, for each permission id asked for, whether the current user has it.</summary>
+    public interface IOperationsPermissionsService
+    {
+        IList<PermissionData> GetPermissionsData(IEnumerable<string> permissionIds);
+    }
+}
