@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
@@ -50,6 +51,15 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public virtual bool Validate()
         {
             return props.Values.OfType<IComplexTypeWrapper>().All(p => p.Validate());
+        }
+
+        /// <summary>The result of validating the data: an error message when Validate fails.</summary>
+        public DataValidationResult GetDataValidationResult()
+        {
+            var result = new DataValidationResult();
+            if (!Validate())
+                result.Messages.Add(new DataFieldMessage("Dane '" + ElementName + "' są niepoprawne.", XPath, MessageSeverity.ValidationError));
+            return result;
         }
 
         protected T GetProp<T>(Func<T> factory, [CallerMemberName] string name = null) where T : class, ITypeWrapper

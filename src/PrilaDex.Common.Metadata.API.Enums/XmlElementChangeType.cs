@@ -1,0 +1,17 @@
+namespace PrilaDex.Common.Metadata.API.Enums
+{
+    /// <summary>How an element differs between two versions of form data.</summary>
+    public enum XmlElementChangeType
+    {
+        New,
+        Added,
+        Addition,
+        Changed,
+        Modification,
+        Updated,
+        Delete,
+        Deleted,
+        Removed,
+        Missing
+    }
+}

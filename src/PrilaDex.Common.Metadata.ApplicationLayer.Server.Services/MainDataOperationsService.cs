@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Services;
+
+namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Services
+{
+    /// <summary>
+    /// The engine's dispatcher. Each registered data-operation service serves the data paths it
+    /// declares (its static DataXPaths); an operation on a path runs through every service that
+    /// declares that operation for the path, highest ExecutionPriority first, each one seeing the data
+    /// the previous one gave back, until one breaks the sequence or reports an error.
+    /// </summary>
+    public class MainDataOperationsService : IMainDataOperationsService
+    {
+        public const string AbortOperationName = "Abort";
+        public const string AbortedOperationParam = "AbortedOperation";
+
+        private readonly List<KeyValuePair<string, IDataOperationsService>> services = new List<KeyValuePair<string, IDataOperationsService>>();
+
+        public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices)
+        {
+            foreach (var service in dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>())
+                foreach (var path in DeclaredDataXPaths(service))
+                    services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
+        }
+
+        public OperationResult CanExecuteOperation(ExecuteOperationArgs operationArgs)
+        {
+            var handlers = Handlers(operationArgs.DataXPath, operationArgs.OperationName).ToList();
+            if (handlers.Count == 0)
+                return new OperationResult(operationArgs, false);
+            var results = handlers.Select(h => h.Value.CanExecuteOperation(operationArgs)).ToList();
+            return Result.Merge(operationArgs, results.Where(r => r != null).ToArray()).WithData(results.All(r => r == null || r.CanExecute));
+        }
+
+        public OperationResult ExecuteOperation(ExecuteOperationArgs operationArgs)
+        {
+            var handlers = Handlers(operationArgs.DataXPath, operationArgs.OperationName).ToList();
+            if (handlers.Count == 0)
+            {
+                return new OperationResult(operationArgs, "Operacja '" + operationArgs.OperationName + "' dla danych '"
+                    + operationArgs.DataXPath + "' nie jest zaimplementowana", MessageSeverity.Error);
+            }
+
+            var messages = new List<DataFieldMessage>();
+            OperationResult last = null;
+            foreach (var handler in handlers)
+            {
+                last = handler.Value.ExecuteOperation(operationArgs) ?? new OperationResult(operationArgs);
+                messages.AddRange(last.Messages);
+                if (last.ResultData is XDocument || last.ResultData is XElement)
+                    operationArgs.Data = last.ResultData;
+                if (last.BreakOperationsSequence || last.HasErrors)
+                    break;
+            }
+            last.Messages = messages;
+            return last;
+        }
+
+        /// <summary>Asks every service that ran the operation to undo it, through its "Abort" operation.</summary>
+        public void AbortOperation(ExecuteOperationArgs operationArgs, OperationResult operationResult)
+        {
+            var abortArgs = operationArgs.Clone();
+            abortArgs.OperationName = AbortOperationName;
+            abortArgs.AddParam(AbortedOperationParam, operationArgs.OperationName);
+            if (operationResult?.ResultData != null)
+                abortArgs.Data = operationResult.ResultData;
+            foreach (var handler in Handlers(operationArgs.DataXPath, operationArgs.OperationName).Reverse())
+            {
+                if (handler.Value.GetOperation(operationArgs.DataXPath, AbortOperationName) != null)
+                    handler.Value.ExecuteOperation(abortArgs);
+            }
+        }
+
+        public DataOperation GetOperation(string dataXPath, string operationName)
+        {
+            return Handlers(dataXPath, operationName).Select(h => h.Value.GetOperation(dataXPath, operationName)).FirstOrDefault();
+        }
+
+        public IList<DataOperation> GetOperations(string dataXPath)
+        {
+            var path = Normalize(dataXPath);
+            return services.Where(s => s.Key == path)
+                .SelectMany(s => s.Value.GetOperations(dataXPath) ?? new List<DataOperation>())
+                .GroupBy(o => o.Name)
+                .Select(g => g.OrderByDescending(o => o.ExecutionPriority).First())
+                .ToList();
+        }
+
+        private IEnumerable<KeyValuePair<string, IDataOperationsService>> Handlers(string dataXPath, string operationName)
+        {
+            var path = Normalize(dataXPath);
+            return services
+                .Where(s => s.Key == path)
+                .Select(s => new { Service = s, Operation = s.Value.GetOperation(dataXPath, operationName) })
+                .Where(x => x.Operation != null)
+                .OrderByDescending(x => x.Operation.ExecutionPriority)
+                .Select(x => x.Service)
+                .ToList();
+        }
+
+        /// <summary>The paths a service declares through a static DataXPaths property or field.</summary>
+        private static IEnumerable<string> DeclaredDataXPaths(IDataOperationsService service)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+            var type = service.GetType();
+            object value = type.GetProperty("DataXPaths", flags)?.GetValue(null, null) ?? type.GetField("DataXPaths", flags)?.GetValue(null);
+            return value is IEnumerable paths && !(value is string) ? paths.OfType<string>().ToList() : new List<string>();
+        }
+
+        private static string Normalize(string dataXPath)
+        {
+            return Regex.Replace(dataXPath ?? string.Empty, @"\[\d+\]", string.Empty).TrimEnd('/');
+        }
+    }
+
+    internal static class OperationResultExtensions
+    {
+        public static OperationResult WithData(this OperationResult result, object data)
+        {
+            result.ResultData = data;
+            return result;
+        }
+    }
+}
