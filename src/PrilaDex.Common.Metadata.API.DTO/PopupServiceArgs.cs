@@ -19,5 +19,9 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public int? ObjectId { get; set; }
 
         public Dictionary<string, object> ValuesDict { get; set; }
+
+        public bool DisableUIMetadataCache { get; set; }
+
+        public bool IsExternalPrimaryMetadataStructureSource { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using PrilaDex.Common.Metadata.API.Enums;
+
 namespace PrilaDex.Common.Metadata.API.DTO
 {
     /// <summary>How a metadata popup window is presented.</summary>
@@ -8,6 +10,8 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public double Width { get; set; }
 
         public double Height { get; set; }
+
+        public WindowType WindowType { get; set; }
 
         public bool IsSingleInstanceWindow { get; set; }
 

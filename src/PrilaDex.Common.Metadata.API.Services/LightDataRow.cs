@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 
 namespace PrilaDex.Common.Metadata.API.Services
@@ -9,6 +10,16 @@ namespace PrilaDex.Common.Metadata.API.Services
     /// </summary>
     public abstract class LightDataRow
     {
+        /// <summary>The field names of a derived row: its own, then those of its base row, each once.</summary>
+        public static string[] MergeProps(string[] localProps, string[] baseProps)
+        {
+            var merged = new System.Collections.Generic.List<string>();
+            foreach (var name in (localProps ?? new string[0]).Concat(baseProps ?? new string[0]))
+                if (!merged.Contains(name))
+                    merged.Add(name);
+            return merged.ToArray();
+        }
+
         public object GetValue(string propertyName)
         {
             var property = GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);

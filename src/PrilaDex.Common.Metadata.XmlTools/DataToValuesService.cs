@@ -7,7 +7,7 @@ using System.Xml.XPath;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 
-namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Services
+namespace PrilaDex.Common.Metadata.XmlTools
 {
     /// <summary>Reads and writes single values of form data (an XML document) by XPath.</summary>
     public class DataToValuesService : IDataToValuesService

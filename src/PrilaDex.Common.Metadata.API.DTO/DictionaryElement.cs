@@ -1,0 +1,64 @@
+using System;
+
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>An element of a dictionary served to the forms (shortcut, title, activity).</summary>
+    public class DictionaryElement
+    {
+        public int Id { get; set; }
+
+        public Guid Guid { get; set; }
+
+        public string Shortcut { get; set; }
+
+        public string Title { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public int Position { get; set; }
+    }
+
+    /// <summary>An element of a trade dictionary, with the attributes of the trade lists.</summary>
+    public class TradeDictionaryElement : DictionaryElement
+    {
+        public int DictionaryId { get; set; }
+
+        public int DocumentTypeId { get; set; }
+
+        public string DocumentTypeShortcut { get; set; }
+
+        public int ProductId { get; set; }
+
+        public int ContractorId { get; set; }
+
+        public int RegistryType { get; set; }
+
+        public DateTime Date { get; set; }
+
+        public DateTime DateFrom { get; set; }
+
+        public DateTime DateTo { get; set; }
+
+        public int CurrencyId { get; set; }
+
+        public DateTime CurrencyDate { get; set; }
+
+        public double CurrencyValue { get; set; }
+
+        public decimal CurrencyValue2 { get; set; }
+
+        public bool IsNp { get; set; }
+
+        public bool IsRR { get; set; }
+
+        public bool IsZero { get; set; }
+
+        public bool IsDefault { get; set; }
+
+        public string City { get; set; }
+
+        public string UserOrdinalNumber { get; set; }
+    }
+}
