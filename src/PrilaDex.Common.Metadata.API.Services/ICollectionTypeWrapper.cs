@@ -1,11 +1,13 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace PrilaDex.Common.Metadata.API.Services
 {
-    /// <summary>A field holding a list of complex items, each written as an element named ItemName.</summary>
-    public interface ICollectionTypeWrapper : ITypeWrapper, IEnumerable
+    /// <summary>
+    /// A list field: items are elements named ItemName, read either as DTOs of ItemType (Get, AddNew)
+    /// or as flat rows (GetItems, SetItem, AddItem) whose _Index is their 0-based position.
+    /// </summary>
+    public interface ICollectionTypeWrapper : IMetadataDTOWrapper
     {
         string ItemName { get; set; }
 
@@ -13,19 +15,38 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         int Count { get; }
 
-        T Get<T>(int index) where T : class, IComplexTypeWrapper;
+        T Get<T>(int index) where T : class, IComplexTypeWrapper, new();
 
-        IEnumerable<T> GetAll<T>() where T : class, IComplexTypeWrapper;
+        T AddNew<T>(object initialData = null) where T : class, IComplexTypeWrapper, new();
 
         void Add(IComplexTypeWrapper item);
+
+        void Insert(int index, IComplexTypeWrapper item);
 
         bool Remove(IComplexTypeWrapper item);
 
         void RemoveAt(int index);
 
-        void Clear();
+        void Delete(int index);
 
-        /// <summary>Flat copies of the items, filling only the named properties (all when none are named).</summary>
+        void DeleteAll();
+
+        void Move(int fromIndex, int toIndex);
+
         IList<T> GetItems<T>(params string[] props) where T : LightDataRow, new();
+
+        T GetItem<T>(int index, params string[] targetProps) where T : LightDataRow, new();
+
+        void SetItem(LightDataRow row, params string[] props);
+
+        void SetItems(IEnumerable<LightDataRow> rows, params string[] props);
+
+        void AddItem(LightDataRow row, params string[] props);
+
+        void AddItems(IEnumerable<LightDataRow> rows, params string[] props);
+
+        T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
+
+        int GetRowIndexByPath(string fieldPath);
     }
 }

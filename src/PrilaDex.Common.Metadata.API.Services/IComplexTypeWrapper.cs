@@ -1,17 +1,22 @@
-using System.Xml.Linq;
+using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
 
 namespace PrilaDex.Common.Metadata.API.Services
 {
     /// <summary>A form DTO or a part of one: a set of named fields.</summary>
-    public interface IComplexTypeWrapper : ITypeWrapper
+    public interface IComplexTypeWrapper : IMetadataDTOWrapper
     {
         IMetadataDTOFactory MetadataDTOFactory { get; set; }
 
-        /// <summary>The whole form data this DTO belongs to.</summary>
-        XDocument Xml { get; }
-
-        ITypeWrapper GetField(string name);
+        IMetadataDTOWrapper GetField(string name);
 
         bool Validate();
+
+        bool IsValid();
+
+        /// <summary>Reads the record of the given id through the Read operation of the form.</summary>
+        OperationResult Read(int id, Dictionary<string, object> operationParams = null);
+
+        OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs);
     }
 }

@@ -1,13 +1,14 @@
+using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
+
 namespace PrilaDex.Common.Metadata.API.Services
 {
     /// <summary>A field holding one value of type T.</summary>
-    public interface ISimpleTypeWrapper<T> : ITypeWrapper
+    public interface ISimpleTypeWrapper<T> : IMetadataDTOWrapper
     {
         T Value { get; set; }
 
-        /// <summary>The value as read from the data, before any change.</summary>
-        T OriginalValue { get; }
-
-        object ObjectValue { get; set; }
+        /// <summary>Sets the value and runs the ValueChanged operation of the form for the field, as a user's change would.</summary>
+        OperationResult SetValueWithValueChanged(T value, ExecuteOperationArgs operationArgs, Dictionary<string, object> additionalParams = null);
     }
 }

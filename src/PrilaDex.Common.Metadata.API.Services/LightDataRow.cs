@@ -10,6 +10,9 @@ namespace PrilaDex.Common.Metadata.API.Services
     /// </summary>
     public abstract class LightDataRow
     {
+        /// <summary>The 0-based position of the row in its collection.</summary>
+        public int _Index { get; set; }
+
         /// <summary>The field names of a derived row: its own, then those of its base row, each once.</summary>
         public static string[] MergeProps(string[] localProps, string[] baseProps)
         {

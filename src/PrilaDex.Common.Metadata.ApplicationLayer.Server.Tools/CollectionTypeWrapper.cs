@@ -1,154 +1,221 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
-    /// <summary>A list field: each item is a DTO of ItemType written as an element named ItemName.</summary>
+    /// <summary>
+    /// A list field: its element holds one element named ItemName per item. Items are read as DTOs
+    /// of ItemType (views on the item element) or as flat rows whose properties are the item's fields.
+    /// </summary>
     public class CollectionTypeWrapper : TypeWrapper, ICollectionTypeWrapper
     {
-        private readonly List<IComplexTypeWrapper> items = new List<IComplexTypeWrapper>();
-        private bool hasElement;
-        private bool listChanged;
-
         public string ItemName { get; set; }
 
         public Type ItemType { get; set; }
 
         public int Count
         {
-            get { return items.Count; }
+            get { return ItemElements().Count; }
         }
 
-        public override bool IsChanged
+        public T Get<T>(int index) where T : class, IComplexTypeWrapper, new()
         {
-            get { return listChanged || items.Any(i => i.IsChanged); }
+            if (index < 0 || index >= Count)
+                throw new ArgumentOutOfRangeException(nameof(index));
+            return Bind(new T(), index);
         }
 
-        public T Get<T>(int index) where T : class, IComplexTypeWrapper
+        public T AddNew<T>(object initialData = null) where T : class, IComplexTypeWrapper, new()
         {
-            return (T)items[index];
-        }
-
-        public IEnumerable<T> GetAll<T>() where T : class, IComplexTypeWrapper
-        {
-            return items.OfType<T>();
+            var element = new XElement(ItemName);
+            var initial = initialData.GetXDocumentRoot();
+            if (initial != null)
+                element.Add(initial.Nodes());
+            GetElement(true).Add(element);
+            return Bind(new T(), Count - 1);
         }
 
         public void Add(IComplexTypeWrapper item)
         {
-            Attach(item);
-            items.Add(item);
-            Renumber();
-            listChanged = true;
+            GetElement(true).Add(ItemElementOf(item));
+        }
+
+        public void Insert(int index, IComplexTypeWrapper item)
+        {
+            var items = ItemElements();
+            if (index >= items.Count)
+                GetElement(true).Add(ItemElementOf(item));
+            else
+                items[index].AddBeforeSelf(ItemElementOf(item));
         }
 
         public bool Remove(IComplexTypeWrapper item)
         {
-            var removed = items.Remove(item);
-            if (removed)
-            {
-                Renumber();
-                listChanged = true;
-            }
-            return removed;
+            var index = (item as TypeWrapper)?.Index ?? 0;
+            if (item == null || item.Parent != this || index < 1 || index > Count)
+                return false;
+            RemoveAt(index - 1);
+            return true;
         }
 
         public void RemoveAt(int index)
         {
-            items.RemoveAt(index);
-            Renumber();
-            listChanged = true;
+            ItemElements()[index].Remove();
         }
 
-        public void Clear()
+        public void Delete(int index)
         {
-            listChanged |= items.Count > 0;
-            items.Clear();
+            RemoveAt(index);
+        }
+
+        public void DeleteAll()
+        {
+            foreach (var element in ItemElements())
+                element.Remove();
+        }
+
+        public void Move(int fromIndex, int toIndex)
+        {
+            var items = ItemElements();
+            var moved = items[fromIndex];
+            moved.Remove();
+            items.RemoveAt(fromIndex);
+            if (toIndex >= items.Count)
+                GetElement(true).Add(moved);
+            else
+                items[toIndex].AddBeforeSelf(moved);
         }
 
         public IList<T> GetItems<T>(params string[] props) where T : LightDataRow, new()
         {
-            var rows = new List<T>();
-            foreach (var item in items)
-            {
-                var row = new T();
-                var names = props != null && props.Length > 0
-                    ? props
-                    : typeof(T).GetProperties().Where(p => p.CanWrite).Select(p => p.Name).ToArray();
-                foreach (var name in names)
-                {
-                    var field = item.GetField(name);
-                    var valueProperty = field?.GetType().GetProperty("ObjectValue");
-                    if (valueProperty != null)
-                        row.SetValue(name, valueProperty.GetValue(field, null));
-                }
-                rows.Add(row);
-            }
+            var items = ItemElements();
+            var rows = new List<T>(items.Count);
+            for (int i = 0; i < items.Count; i++)
+                rows.Add(ReadRow<T>(items[i], i, props));
             return rows;
         }
 
-        public override void ReadXml(XElement element)
+        public T GetItem<T>(int index, params string[] targetProps) where T : LightDataRow, new()
         {
-            hasElement = element != null;
-            listChanged = false;
-            ReadUIFlags(element);
-            items.Clear();
-            if (element == null || ItemType == null)
-                return;
-            foreach (var child in element.Elements(ItemName ?? ItemType.Name))
-            {
-                var item = (IComplexTypeWrapper)Activator.CreateInstance(ItemType);
-                Attach(item);
-                item.ReadXml(child);
-                items.Add(item);
-            }
-            Renumber();
+            return ReadRow<T>(ItemElements()[index], index, targetProps);
         }
 
-        public override XElement WriteXml(bool addNewProperties)
+        /// <summary>Writes the row's values into the item at the row's _Index.</summary>
+        public void SetItem(LightDataRow row, params string[] props)
         {
-            if (!hasElement && !addNewProperties && !IsChanged)
-                return null;
-            var element = new XElement(ElementName);
-            foreach (var item in items)
-            {
-                var written = item.WriteXml(true);
-                if (written != null)
-                    element.Add(written);
-            }
-            WriteUIFlags(element);
+            WriteRow(ItemElements()[row._Index], row, props);
+        }
+
+        public void SetItems(IEnumerable<LightDataRow> rows, params string[] props)
+        {
+            foreach (var row in rows)
+                SetItem(row, props);
+        }
+
+        /// <summary>Appends an item with the row's values; the row gets the item's index.</summary>
+        public void AddItem(LightDataRow row, params string[] props)
+        {
+            var element = new XElement(ItemName);
+            GetElement(true).Add(element);
+            row._Index = Count - 1;
+            WriteRow(element, row, props);
+        }
+
+        public void AddItems(IEnumerable<LightDataRow> rows, params string[] props)
+        {
+            foreach (var row in rows)
+                AddItem(row, props);
+        }
+
+        /// <summary>The item holding the field at fieldPath (e.g. ".../DocumentPositions/DocumentPosition[3]/Quantity").</summary>
+        public T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new()
+        {
+            var index = GetRowIndexByPath(fieldPath);
+            return index < 0 ? null : Get<T>(index);
+        }
+
+        /// <summary>The 0-based index of the item holding the field at fieldPath, or -1.</summary>
+        public int GetRowIndexByPath(string fieldPath)
+        {
+            var own = DataAndUIMetadataWrapper.Normalize(XPath) + "/" + ItemName;
+            var path = fieldPath ?? string.Empty;
+            var start = path.IndexOf(own, StringComparison.Ordinal);
+            if (start < 0)
+                return -1;
+            var rest = path.Substring(start + own.Length);
+            if (!rest.StartsWith("["))
+                return Count > 0 ? 0 : -1;
+            var end = rest.IndexOf(']');
+            return int.TryParse(rest.Substring(1, end - 1), out var position) && position <= Count ? position - 1 : -1;
+        }
+
+        private List<XElement> ItemElements()
+        {
+            var element = GetElement(false);
+            return element == null ? new List<XElement>() : element.Elements(ItemName).ToList();
+        }
+
+        private T Bind<T>(T item, int index) where T : class, IComplexTypeWrapper
+        {
+            item.ElementName = ItemName;
+            item.Parent = this;
+            if (item is TypeWrapper wrapper)
+                wrapper.Index = index + 1;
+            return item;
+        }
+
+        private XElement ItemElementOf(IComplexTypeWrapper item)
+        {
+            var source = (item as TypeWrapper)?.GetElement(false);
+            var element = new XElement(ItemName);
+            if (source != null)
+                element.Add(source.Nodes());
             return element;
         }
 
-        public override void AcceptChanges()
+        private static T ReadRow<T>(XElement item, int index, string[] props) where T : LightDataRow, new()
         {
-            listChanged = false;
-            foreach (var item in items)
-                item.AcceptChanges();
+            var row = new T { _Index = index };
+            foreach (var property in RowProperties(typeof(T), props))
+            {
+                var element = item.Element(property.Name);
+                if (element != null)
+                    property.SetValue(row, XmlValue.Parse(element.Value, property.PropertyType), null);
+            }
+            return row;
         }
 
-        public IEnumerator GetEnumerator()
+        private static void WriteRow(XElement item, LightDataRow row, string[] props)
         {
-            return items.GetEnumerator();
+            foreach (var property in RowProperties(row.GetType(), props))
+            {
+                var text = XmlValue.Format(property.GetValue(row, null)) ?? string.Empty;
+                var element = item.Element(property.Name);
+                if (element == null)
+                    item.Add(new XElement(property.Name, text));
+                else
+                    element.Value = text;
+            }
         }
 
-        private void Attach(IComplexTypeWrapper item)
+        private static IEnumerable<PropertyInfo> RowProperties(Type rowType, string[] props)
         {
-            item.ElementName = ItemName ?? item.ElementName;
-            item.Parent = this;
-            if (item is ComplexTypeWrapper complex && Parent is ComplexTypeWrapper owner)
-                complex.MetadataDTOFactory = owner.MetadataDTOFactory;
+            var all = rowType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.Name != nameof(LightDataRow._Index));
+            return props == null || props.Length == 0 ? all : all.Where(p => props.Contains(p.Name));
         }
+    }
 
-        private void Renumber()
+    internal static class InitialDataExtensions
+    {
+        public static XElement GetXDocumentRoot(this object data)
         {
-            for (int i = 0; i < items.Count; i++)
-                if (items[i] is TypeWrapper wrapper)
-                    wrapper.Index = i + 1;
+            return data is XElement element ? element : API.Extensions.DataExtensions.GetXDocument(data)?.Root;
         }
     }
 }

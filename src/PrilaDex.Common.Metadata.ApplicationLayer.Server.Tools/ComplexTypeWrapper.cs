@@ -5,26 +5,32 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
     /// <summary>
-    /// Base of the form DTOs. Each field is created on first read through GetProp under its name,
-    /// read from the element of that name in the data, and written back by WriteXml.
+    /// Base of the form DTOs. Each field is created on first read through GetProp under its element
+    /// name and reads and writes the element of that name below this DTO's element in the form data.
+    /// Operations on the DTO (Read, Update, ExecuteOperation) run through the engine of the form.
     /// </summary>
     public class ComplexTypeWrapper : MetadataDTOWrapper, IComplexTypeWrapper
     {
-        private readonly Dictionary<string, ITypeWrapper> props = new Dictionary<string, ITypeWrapper>();
-        private readonly List<string> order = new List<string>();
-        private XElement source;
+        private readonly Dictionary<string, IMetadataDTOWrapper> props = new Dictionary<string, IMetadataDTOWrapper>();
+        private IMetadataDTOFactory metadataDTOFactory;
+        private bool readFailed;
 
         public ComplexTypeWrapper()
         {
             ElementName = DefaultElementName(GetType());
         }
 
-        public IMetadataDTOFactory MetadataDTOFactory { get; set; }
+        public IMetadataDTOFactory MetadataDTOFactory
+        {
+            get { return metadataDTOFactory ?? (Parent as IComplexTypeWrapper)?.MetadataDTOFactory ?? (Parent?.Parent as IComplexTypeWrapper)?.MetadataDTOFactory; }
+            set { metadataDTOFactory = value; }
+        }
 
         /// <summary>The data name used in change notifications of this record kind.</summary>
         public virtual string NotificationDataName
@@ -42,37 +48,84 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             get { return null; }
         }
 
-        public override bool IsChanged
-        {
-            get { return props.Values.Any(p => p.IsChanged); }
-        }
-
-        /// <summary>True when every complex part validates.</summary>
+        /// <summary>True when no error message was raised on this DTO or its fields.</summary>
         public virtual bool Validate()
         {
-            return props.Values.OfType<IComplexTypeWrapper>().All(p => p.Validate());
+            var path = DataAndUIMetadataWrapper.Normalize(XPath);
+            return !MetadataService.Messages.Any(m => OperationResult.IsErrorSeverity(m.Severity)
+                && DataAndUIMetadataWrapper.Normalize(m.XPath).StartsWith(path));
         }
 
-        /// <summary>The result of validating the data: an error message when Validate fails.</summary>
+        /// <summary>True when the DTO has data (its element exists).</summary>
+        public bool IsValid()
+        {
+            return !readFailed && GetElement(false) != null;
+        }
+
         public DataValidationResult GetDataValidationResult()
         {
             var result = new DataValidationResult();
-            if (!Validate())
-                result.Messages.Add(new DataFieldMessage("Dane '" + ElementName + "' są niepoprawne.", XPath, MessageSeverity.ValidationError));
+            var path = DataAndUIMetadataWrapper.Normalize(XPath);
+            result.Messages.AddRange(MetadataService.Messages.Where(m => DataAndUIMetadataWrapper.Normalize(m.XPath).StartsWith(path)));
             return result;
         }
 
-        protected T GetProp<T>(Func<T> factory, [CallerMemberName] string name = null) where T : class, ITypeWrapper
+        public OperationResult Read(int id, Dictionary<string, object> operationParams = null)
+        {
+            var args = new ExecuteOperationArgs(XPath, CRUDOperations.Read, null, operationParams);
+            args.AddParam("Id", id);
+            var result = Run(args);
+            readFailed = result == null || result.HasErrors;
+            return result;
+        }
+
+        public OperationResult Update(Dictionary<string, object> operationParams = null)
+        {
+            return Run(new ExecuteOperationArgs(XPath, CRUDOperations.Update, MetadataService.GetXmlData(), operationParams));
+        }
+
+        public OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs)
+        {
+            var args = operationArgs ?? new ExecuteOperationArgs();
+            args.OperationName = operationName;
+            if (string.IsNullOrEmpty(args.DataXPath))
+                args.DataXPath = XPath;
+            args.Data = MetadataService.GetXmlData();
+            return Run(args);
+        }
+
+        public ExecuteOperationArgs CreateExecuteOperationArgs(string dataXPath, string operationName, ExecuteOperationArgs operationArgs, Dictionary<string, object> operationParams)
+        {
+            var args = new ExecuteOperationArgs(dataXPath, operationName, MetadataService.GetXmlData(), operationArgs?.OperationParams);
+            if (operationParams != null)
+                foreach (var param in operationParams)
+                    args.AddParam(param.Key, param.Value);
+            return args;
+        }
+
+        /// <summary>Copies the data of another DTO of the same kind into this one.</summary>
+        public void CopyFrom(ComplexTypeWrapper source)
+        {
+            if (source == null)
+                return;
+            var from = source.GetElement(false);
+            var to = GetElement(true);
+            to.RemoveNodes();
+            if (from != null)
+                to.Add(from.Nodes());
+        }
+
+        protected T GetProp<T>(Func<T> factory, [CallerMemberName] string name = null) where T : class, IMetadataDTOWrapper
         {
             return GetProp(name, factory);
         }
 
-        protected T GetProp<T>(string name, Func<T> factory) where T : class, ITypeWrapper
+        protected T GetProp<T>(string name, Func<T> factory) where T : class, IMetadataDTOWrapper
         {
             return GetProp(name, null, null, factory);
         }
 
-        protected T GetProp<T>(string name, string itemName, Type itemType, Func<T> factory) where T : class, ITypeWrapper
+        protected T GetProp<T>(string name, string itemName, Type itemType, Func<T> factory) where T : class, IMetadataDTOWrapper
         {
             if (props.TryGetValue(name, out var existing))
                 return (T)existing;
@@ -81,88 +134,33 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             prop.Parent = this;
             if (prop is ICollectionTypeWrapper collection)
             {
-                collection.ItemName = itemName ?? collection.ItemName;
+                collection.ItemName = itemName ?? collection.ItemName ?? itemType?.Name;
                 collection.ItemType = itemType ?? collection.ItemType;
             }
-            if (prop is ComplexTypeWrapper complex)
-            {
-                complex.MetadataDTOFactory = MetadataDTOFactory;
-                complex.AddNewProperties = AddNewProperties;
-            }
-            prop.ReadXml(source?.Element(name));
             props[name] = prop;
-            order.Add(name);
             return prop;
         }
 
         /// <summary>The field of the given name: a property of the DTO, created when first asked for.</summary>
-        public ITypeWrapper GetField(string name)
+        public IMetadataDTOWrapper GetField(string name)
         {
             if (props.TryGetValue(name, out var existing))
                 return existing;
             var property = GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-            if (property != null && typeof(ITypeWrapper).IsAssignableFrom(property.PropertyType) && property.GetIndexParameters().Length == 0)
-                return (ITypeWrapper)property.GetValue(this, null);
+            if (property != null && typeof(IMetadataDTOWrapper).IsAssignableFrom(property.PropertyType) && property.GetIndexParameters().Length == 0)
+                return (IMetadataDTOWrapper)property.GetValue(this, null);
             return null;
         }
 
-        /// <summary>All fields the DTO declares, created if not yet read.</summary>
-        public IEnumerable<ITypeWrapper> GetFields()
+        private OperationResult Run(ExecuteOperationArgs args)
         {
-            foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (typeof(ITypeWrapper).IsAssignableFrom(property.PropertyType) && property.GetIndexParameters().Length == 0
-                    && property.DeclaringType != typeof(TypeWrapper))
-                {
-                    if (property.GetValue(this, null) is ITypeWrapper field && field.Parent == this)
-                        yield return field;
-                }
-            }
-        }
-
-        public override void ReadXml(XElement element)
-        {
-            source = element;
-            ReadUIFlags(element);
-            foreach (var name in order)
-                props[name].ReadXml(element?.Element(name));
-        }
-
-        public override XElement WriteXml(bool addNewProperties)
-        {
-            if (source == null && !addNewProperties && !IsChanged)
-                return null;
-            var element = source != null ? new XElement(source) : new XElement(ElementName);
-            element.Name = ElementName;
-            if (addNewProperties)
-                GetFields().ToList();
-            foreach (var name in order)
-            {
-                var written = props[name].WriteXml(addNewProperties);
-                var current = element.Element(name);
-                if (written == null)
-                    continue;
-                if (current != null)
-                    current.ReplaceWith(written);
-                else
-                    element.Add(written);
-            }
-            WriteUIFlags(element);
-            return element;
-        }
-
-        public override void AcceptChanges()
-        {
-            foreach (var prop in props.Values)
-                prop.AcceptChanges();
-        }
-
-        /// <summary>Copies the values of the fields that both DTOs have from another DTO.</summary>
-        public void CopyFrom(ComplexTypeWrapper other)
-        {
-            if (other == null)
-                return;
-            ReadXml(other.WriteXml(true));
+            var engine = MetadataService.DataOperationsService;
+            if (engine == null)
+                return new OperationResult(args, "Brak usługi wykonującej operację '" + args.OperationName + "'.", MessageSeverity.Error);
+            var result = engine.ExecuteOperation(args);
+            if (result != null && !result.HasErrors && (result.ResultData is XDocument || result.ResultData is XElement || result.ResultData is string))
+                MetadataService.SetXmlData(result.ResultData);
+            return result;
         }
 
         internal static string DefaultElementName(Type type)

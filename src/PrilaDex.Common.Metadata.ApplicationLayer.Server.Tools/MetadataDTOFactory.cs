@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
@@ -8,11 +11,19 @@ using PrilaDex.Common.Metadata.API.Services;
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
     /// <summary>
-    /// Creates form DTOs over the XML data of an operation and writes them back into results. The data
-    /// of a form is one XML document whose root element is the form's DTO.
+    /// Creates form DTOs over form data and turns them back into operation results. Each DTO it
+    /// creates gets its own DataAndUIMetadataWrapper holding the data, bound to the engine.
     /// </summary>
     public class MetadataDTOFactory : IMetadataDTOFactory
     {
+        private static readonly ConcurrentDictionary<string, Type> dtoTypes = new ConcurrentDictionary<string, Type>();
+        private readonly Lazy<IMainDataOperationsService> dataOperationsService;
+
+        public MetadataDTOFactory(Lazy<IMainDataOperationsService> dataOperationsService)
+        {
+            this.dataOperationsService = dataOperationsService;
+        }
+
         public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new()
         {
             return CreateFromData<T>(operationArgs?.Data, addNewProperties);
@@ -20,46 +31,47 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 
         public T Create<T>(string elementName, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new()
         {
-            var dto = Init(new T(), addNewProperties);
+            var dto = new T();
             if (!string.IsNullOrEmpty(elementName))
                 dto.ElementName = elementName;
-            dto.ReadXml(new XElement(dto.ElementName));
-            return dto;
+            return Bind(dto, new XDocument(new XElement(dto.ElementName)));
         }
 
+        /// <summary>A DTO over the data (an XML document, element or text); its element name is the data's root name.</summary>
         public T CreateFromData<T>(object data, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new()
         {
-            var dto = Init(new T(), addNewProperties);
-            var root = data.GetXDocument()?.Root;
-            if (root != null)
-                dto.ElementName = root.Name.LocalName;
-            dto.ReadXml(root);
-            return dto;
+            var dto = new T();
+            var document = data.GetXDocument();
+            if (document?.Root != null)
+                dto.ElementName = document.Root.Name.LocalName;
+            return Bind(dto, document ?? new XDocument(new XElement(dto.ElementName)));
         }
 
         public T Empty<T>() where T : class, IComplexTypeWrapper, new()
         {
-            return Create<T>((string)null, true);
+            return Create<T>((string)null);
         }
 
+        /// <summary>An empty DTO of the given type, or, with no type, of the DTO class named like the element.</summary>
         public IComplexTypeWrapper Empty(string elementName, Type type)
         {
+            type = type ?? FindDtoType(elementName);
+            if (type == null)
+                return null;
             var dto = (IComplexTypeWrapper)Activator.CreateInstance(type);
-            Init(dto, true);
             if (!string.IsNullOrEmpty(elementName))
                 dto.ElementName = elementName;
-            dto.ReadXml(new XElement(dto.ElementName));
-            return dto;
+            return Bind(dto, new XDocument(new XElement(dto.ElementName)));
         }
 
+        /// <summary>A DTO over a copy of the source's data.</summary>
         public T Clone<T>(T source) where T : class, IComplexTypeWrapper, new()
         {
             if (source == null)
                 return null;
-            var clone = Init(new T(), (source as MetadataDTOWrapper)?.AddNewProperties ?? false);
-            clone.ElementName = source.ElementName;
-            clone.ReadXml(source.WriteXml(true));
-            return clone;
+            var element = (source as TypeWrapper)?.GetElement(false);
+            var dto = new T { ElementName = source.ElementName };
+            return Bind(dto, new XDocument(element != null ? new XElement(element) : new XElement(source.ElementName)));
         }
 
         public OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs)
@@ -67,60 +79,68 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return GetResult(dto, operationArgs, (Dictionary<string, object>)null);
         }
 
+        /// <summary>The DTO's form data as the result, with the messages raised on its fields.</summary>
         public OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams)
         {
-            return new OperationResult(operationArgs, dto?.Xml, resultParams);
+            var service = dto?.MetadataService;
+            var result = new OperationResult(operationArgs, service?.GetXmlData(), resultParams);
+            if (service != null)
+                result.Messages.AddRange(service.Messages);
+            return result;
         }
 
+        /// <summary>The UI metadata of the request with the UI state set on the DTO's fields.</summary>
         public UIOperationResult GetResult(IComplexTypeWrapper dto, ExecuteUIOperationArgs operationArgs)
         {
-            var uiMetadata = operationArgs.UIMetadata != null ? XDocument.Parse(operationArgs.UIMetadata) : new XDocument(new XElement("UIMetadata"));
+            var uiMetadata = string.IsNullOrEmpty(operationArgs.UIMetadata) ? new XDocument(new XElement("UIMetadata")) : XDocument.Parse(operationArgs.UIMetadata);
+            dto?.MetadataService.ApplyTo(uiMetadata);
+            var result = new UIOperationResult(operationArgs, uiMetadata.ToString());
             if (dto != null)
-                ApplyUIFlags(dto, uiMetadata);
-            return new UIOperationResult(operationArgs, uiMetadata.ToString());
+                result.Messages.AddRange(dto.MetadataService.Messages);
+            return result;
         }
 
+        /// <summary>As GetResult, with a copy of the data, so later changes of the DTO do not reach the result.</summary>
         public OperationResult GetFullDataResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams = null)
         {
-            var data = dto == null ? null : new XDocument(dto.WriteXml(true));
-            return new OperationResult(operationArgs, data, resultParams);
+            var result = GetResult(dto, operationArgs, resultParams);
+            if (result.ResultData is XDocument document)
+                result.ResultData = new XDocument(document);
+            return result;
         }
 
-        private T Init<T>(T dto, bool addNewProperties) where T : IComplexTypeWrapper
+        private T Bind<T>(T dto, XDocument data) where T : IComplexTypeWrapper
         {
             dto.MetadataDTOFactory = this;
-            if (dto is MetadataDTOWrapper wrapper)
-                wrapper.AddNewProperties = addNewProperties;
+            if (dto is TypeWrapper wrapper)
+            {
+                wrapper.MetadataService = new DataAndUIMetadataWrapper(data)
+                {
+                    DataOperationsService = dataOperationsService?.Value
+                };
+            }
             return dto;
         }
 
-        /// <summary>
-        /// Writes the visibility and read-only state of every field read so far onto the UI metadata
-        /// nodes bound to it (attribute DataXPath), adding a Field node where there is none.
-        /// </summary>
-        private static void ApplyUIFlags(IComplexTypeWrapper dto, XDocument uiMetadata)
+        private static Type FindDtoType(string elementName)
         {
-            var written = dto.WriteXml(false);
-            if (written == null)
-                return;
-            foreach (var element in written.DescendantsAndSelf())
+            if (string.IsNullOrEmpty(elementName))
+                return null;
+            return dtoTypes.GetOrAdd(elementName, name => AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(LoadableTypes)
+                .FirstOrDefault(t => typeof(ComplexTypeWrapper).IsAssignableFrom(t) && !t.IsAbstract
+                    && t.GetConstructor(Type.EmptyTypes) != null && ComplexTypeWrapper.DefaultElementName(t) == name));
+        }
+
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try
             {
-                var visible = element.Attribute("IsVisible");
-                var readOnly = element.Attribute("IsReadOnly");
-                if (visible == null && readOnly == null)
-                    continue;
-                var path = element.GetXPath();
-                XElement node = null;
-                foreach (var candidate in uiMetadata.Root.Descendants())
-                    if ((string)candidate.Attribute("DataXPath") == path)
-                        node = candidate;
-                if (node == null)
-                {
-                    node = new XElement("Field", new XAttribute("DataXPath", path));
-                    uiMetadata.Root.Add(node);
-                }
-                node.SetAttributeValue("IsVisible", visible != null ? visible.Value : "true");
-                node.SetAttributeValue("IsReadOnly", readOnly != null ? readOnly.Value : "false");
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(t => t != null);
             }
         }
     }

@@ -1,71 +1,178 @@
+using System.Linq;
 using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
-    /// <summary>The common part of the field wrappers: name, place in the data, UI flags.</summary>
-    public abstract class TypeWrapper : ITypeWrapper
+    /// <summary>
+    /// The common part of the field wrappers: a field is a view on the element at its XPath in the
+    /// form data of its DataAndUIMetadataWrapper; a wrapper with no parent holds its own form data.
+    /// </summary>
+    public abstract class TypeWrapper : IMetadataDTOWrapper
     {
-        protected TypeWrapper()
-        {
-            IsVisible = true;
-        }
+        private DataAndUIMetadataWrapper ownService;
 
         public string ElementName { get; set; }
 
-        public ITypeWrapper Parent { get; set; }
+        public IMetadataDTOWrapper Parent { get; set; }
 
-        /// <summary>Position of an item in its collection (1-based), or 0.</summary>
+        /// <summary>Position of an item in its collection (1-based), or 0 for a plain field.</summary>
         public int Index { get; set; }
+
+        public DataAndUIMetadataWrapper MetadataService
+        {
+            get
+            {
+                if (Parent != null)
+                    return Parent.MetadataService;
+                return ownService ?? (ownService = new DataAndUIMetadataWrapper(new XDocument(new XElement(ElementName))));
+            }
+            internal set
+            {
+                ownService = value;
+            }
+        }
 
         public virtual string XPath
         {
             get
             {
-                var parentPath = Parent?.XPath ?? string.Empty;
                 var own = Index > 0 ? ElementName + "[" + Index + "]" : ElementName;
-                return string.IsNullOrEmpty(own) ? parentPath : parentPath + "/" + own;
+                return (Parent?.XPath ?? string.Empty) + "/" + own;
             }
         }
 
-        public bool IsVisible { get; set; }
+        public string Xml
+        {
+            get
+            {
+                return GetElement(false)?.ToString();
+            }
+            set
+            {
+                var element = GetElement(true);
+                if (string.IsNullOrEmpty(value))
+                {
+                    element.RemoveNodes();
+                    return;
+                }
+                var source = XElement.Parse(value);
+                element.RemoveNodes();
+                element.Add(source.Nodes());
+            }
+        }
 
-        public bool IsReadOnly { get; set; }
+        public bool IsVisible
+        {
+            get { return GetUIState("IsVisible") as bool? ?? true; }
+            set { SetUIState("IsVisible", value); }
+        }
 
-        public abstract bool IsChanged { get; }
+        public bool IsReadOnly
+        {
+            get { return GetUIState("IsReadOnly") as bool? ?? false; }
+            set { SetUIState("IsReadOnly", value); }
+        }
 
         public bool IsField(string fieldPath)
         {
-            if (string.IsNullOrEmpty(fieldPath))
-                return false;
-            return Normalize(fieldPath) == Normalize(XPath);
+            return !string.IsNullOrEmpty(fieldPath)
+                && DataAndUIMetadataWrapper.Normalize(fieldPath) == DataAndUIMetadataWrapper.Normalize(XPath);
         }
 
-        private static string Normalize(string path)
+        public void SetAttribute(string name, object value)
         {
-            return path.Replace("[1]", string.Empty).TrimEnd('/');
+            SetUIState(name, value);
         }
 
-        public abstract void ReadXml(XElement element);
-
-        public abstract XElement WriteXml(bool addNewProperties);
-
-        public abstract void AcceptChanges();
-
-        protected void ReadUIFlags(XElement element)
+        protected virtual object GetUIState(string name)
         {
-            var visible = element?.Attribute("IsVisible");
-            if (visible != null)
-                IsVisible = (bool)visible;
-            var readOnly = element?.Attribute("IsReadOnly");
-            if (readOnly != null)
-                IsReadOnly = (bool)readOnly;
+            return MetadataService.GetUIAttribute(XPath, name);
         }
 
-        protected void WriteUIFlags(XElement element)
+        protected virtual void SetUIState(string name, object value)
         {
-            element.SetAttributeValue("IsVisible", IsVisible ? null : (object)false);
-            element.SetAttributeValue("IsReadOnly", IsReadOnly ? (object)true : null);
+            MetadataService.SetUIAttribute(XPath, name, value);
+        }
+
+        public void SetModified()
+        {
+            MetadataService.MarkModified(XPath);
+        }
+
+        public void AddError(string message, string details = null)
+        {
+            AddMessage(string.IsNullOrEmpty(details) ? message : message + " " + details, MessageSeverity.Error);
+        }
+
+        public void AddWarning(string message, string details = null)
+        {
+            AddMessage(string.IsNullOrEmpty(details) ? message : message + " " + details, MessageSeverity.Warning);
+        }
+
+        public void AddMessage(string message, MessageSeverity severity)
+        {
+            MetadataService.Messages.Add(new DataFieldMessage(message, XPath, severity));
+        }
+
+        public IMetadataDTOWrapper GetUIParentByType(UIMetadataNodes nodeType)
+        {
+            return new UIParentWrapper(this, nodeType);
+        }
+
+        /// <summary>The element of the field in the form data; with create, the missing elements on its path are added.</summary>
+        public XElement GetElement(bool create)
+        {
+            if (Parent == null)
+            {
+                var document = MetadataService.XmlData;
+                if (document.Root == null && create)
+                    document.Add(new XElement(ElementName));
+                return document.Root;
+            }
+            var parentElement = (Parent as TypeWrapper)?.GetElement(create);
+            if (parentElement == null)
+                return null;
+            var position = Index > 0 ? Index : 1;
+            var siblings = parentElement.Elements(ElementName).ToList();
+            if (siblings.Count >= position)
+                return siblings[position - 1];
+            if (!create)
+                return null;
+            XElement created = null;
+            for (int i = siblings.Count; i < position; i++)
+            {
+                created = new XElement(ElementName);
+                parentElement.Add(created);
+            }
+            return created;
+        }
+    }
+
+    /// <summary>The tab, group or other UI node that holds a field; its state goes onto that node of the UI metadata.</summary>
+    public class UIParentWrapper : TypeWrapper
+    {
+        private readonly TypeWrapper field;
+        private readonly UIMetadataNodes nodeType;
+
+        public UIParentWrapper(TypeWrapper field, UIMetadataNodes nodeType)
+        {
+            this.field = field;
+            this.nodeType = nodeType;
+            ElementName = nodeType.ToString();
+            Parent = field;
+        }
+
+        protected override object GetUIState(string name)
+        {
+            return field.MetadataService.GetUIParentAttribute(field.XPath, nodeType, name);
+        }
+
+        protected override void SetUIState(string name, object value)
+        {
+            field.MetadataService.SetUIParentAttribute(field.XPath, nodeType, name, value);
         }
     }
 }
