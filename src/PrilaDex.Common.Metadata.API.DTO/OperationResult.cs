@@ -13,7 +13,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
         {
             OperationArgs = operationArgs;
             Messages = new List<DataFieldMessage>();
-            ResultParams = new Dictionary<string, object>();
+            ResultValues = new Dictionary<string, object>();
         }
 
         public OperationResult(ExecuteOperationArgs operationArgs, object resultData)
@@ -27,21 +27,21 @@ namespace PrilaDex.Common.Metadata.API.DTO
         {
         }
 
-        public OperationResult(ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams)
+        public OperationResult(ExecuteOperationArgs operationArgs, Dictionary<string, object> resultValues)
             : this(operationArgs)
         {
-            if (resultParams != null)
-                ResultParams = resultParams;
+            if (resultValues != null)
+                ResultValues = resultValues;
         }
 
-        public OperationResult(ExecuteOperationArgs operationArgs, object resultData, Dictionary<string, object> resultParams)
-            : this(operationArgs, resultParams)
+        public OperationResult(ExecuteOperationArgs operationArgs, object resultData, Dictionary<string, object> resultValues)
+            : this(operationArgs, resultValues)
         {
             ResultData = resultData;
         }
 
-        public OperationResult(ExecuteOperationArgs operationArgs, bool result, Dictionary<string, object> resultParams)
-            : this(operationArgs, (object)result, resultParams)
+        public OperationResult(ExecuteOperationArgs operationArgs, bool result, Dictionary<string, object> resultValues)
+            : this(operationArgs, (object)result, resultValues)
         {
         }
 
@@ -68,7 +68,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public object ResultData { get; set; }
 
-        public Dictionary<string, object> ResultParams { get; set; }
+        public Dictionary<string, object> ResultValues { get; set; }
 
         public List<DataFieldMessage> Messages { get; set; }
 
@@ -127,7 +127,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
         {
         }
 
-        public T Data
+        public T Value
         {
             get { return ResultData is T t ? t : default(T); }
             set { ResultData = value; }

@@ -86,7 +86,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
         {
             if (result == null || result.HasErrors || result.BreakOperationsSequence)
                 return result;
-            return Merged(next(result.Data), new OperationResult[] { result });
+            return Merged(next(result.Value), new OperationResult[] { result });
         }
 
         private static TResult Merged<TResult>(TResult target, OperationResult[] previous) where TResult : OperationResult
@@ -98,9 +98,9 @@ namespace PrilaDex.Common.Metadata.API.DTO
             {
                 earlier.AddRange(result.Messages ?? new List<DataFieldMessage>());
                 target.BreakOperationsSequence |= result.BreakOperationsSequence;
-                foreach (var param in result.ResultParams ?? new Dictionary<string, object>())
-                    if (!target.ResultParams.ContainsKey(param.Key))
-                        target.ResultParams[param.Key] = param.Value;
+                foreach (var param in result.ResultValues ?? new Dictionary<string, object>())
+                    if (!target.ResultValues.ContainsKey(param.Key))
+                        target.ResultValues[param.Key] = param.Value;
             }
             target.Messages.InsertRange(0, earlier);
             return target;

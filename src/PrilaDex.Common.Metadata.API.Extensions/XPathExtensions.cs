@@ -78,6 +78,30 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return 0;
         }
 
+        /// <summary>The path without the indexes of its elements: "/Doc/Positions/Position[2]/Id" gives "/Doc/Positions/Position/Id".</summary>
+        public static string RemoveElementIndexes(this string xPath)
+        {
+            return xPath == null ? null : Regex.Replace(xPath, @"\[\d+\]", string.Empty);
+        }
+
+        /// <summary>The element at the path (indexes are 1-based; an element without one is the first of its name), or null.</summary>
+        public static XElement GetElement(this XDocument document, string xPath)
+        {
+            var names = Elements(xPath).ToList();
+            if (document?.Root == null || names.Count == 0 || RemoveIndex(names[0]) != document.Root.Name.LocalName)
+                return null;
+            XElement current = document.Root;
+            foreach (var part in names.Skip(1))
+            {
+                var match = Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
+                var position = match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 1;
+                current = current.Elements(match.Groups[1].Value).Skip(position - 1).FirstOrDefault();
+                if (current == null)
+                    return null;
+            }
+            return current;
+        }
+
         /// <summary>The absolute path of an element in its document, with the index of repeated siblings.</summary>
         public static string GetXPath(this XElement element)
         {

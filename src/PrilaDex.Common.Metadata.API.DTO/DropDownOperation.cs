@@ -1,0 +1,19 @@
+using System;
+
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>An operation offered in a drop-down list of a field, run by the delegate it carries.</summary>
+    public class DropDownOperation : DataOperation
+    {
+        public DropDownOperation(string name, string caption, Func<ExecuteOperationArgs, OperationResult> execute, string[] categories)
+            : base(null, name, categories)
+        {
+            Caption = caption;
+            Execute = execute;
+        }
+
+        public string Caption { get; set; }
+
+        public Func<ExecuteOperationArgs, OperationResult> Execute { get; }
+    }
+}

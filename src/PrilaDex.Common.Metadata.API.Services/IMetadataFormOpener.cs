@@ -1,0 +1,7 @@
+namespace PrilaDex.Common.Metadata.API.Services
+{
+    /// <summary>Opens metadata forms from card indexes (provided by the shell).</summary>
+    public interface IMetadataFormOpener
+    {
+    }
+}
