@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Metadata.API.Tools;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
@@ -185,7 +186,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             {
                 var element = item.Element(property.Name);
                 if (element != null)
-                    property.SetValue(row, XmlValue.Parse(element.Value, property.PropertyType), null);
+                    property.SetValue(row, XmlConverter.ToType(element.Value, property.PropertyType), null);
             }
             return row;
         }
@@ -194,7 +195,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             foreach (var property in RowProperties(row.GetType(), props))
             {
-                var text = XmlValue.Format(property.GetValue(row, null)) ?? string.Empty;
+                var text = XmlConverter.Format(property.GetValue(row, null)) ?? string.Empty;
                 var element = item.Element(property.Name);
                 if (element == null)
                     item.Add(new XElement(property.Name, text));

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Metadata.API.Tools;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
@@ -18,11 +19,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             get
             {
                 var element = GetElement(false);
-                return element == null ? default(T) : (T)XmlValue.Parse(element.Value, typeof(T));
+                return element == null ? default(T) : (T)XmlConverter.ToType(element.Value, typeof(T));
             }
             set
             {
-                GetElement(true).Value = XmlValue.Format(value) ?? string.Empty;
+                GetElement(true).Value = XmlConverter.Format(value) ?? string.Empty;
             }
         }
 
@@ -60,7 +61,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 
         public override string ToString()
         {
-            return XmlValue.Format(Value);
+            return XmlConverter.Format(Value);
         }
     }
 }

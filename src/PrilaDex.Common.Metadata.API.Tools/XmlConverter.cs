@@ -2,12 +2,13 @@ using System;
 using System.Globalization;
 using System.Xml;
 
-namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
+namespace PrilaDex.Common.Metadata.API.Tools
 {
     /// <summary>Converts field values to and from the text of form data elements (XML formats, invariant culture).</summary>
-    public static class XmlValue
+    public static class XmlConverter
     {
-        public static object Parse(string text, Type type)
+        /// <summary>The text as a value of the type; empty text gives the type's default.</summary>
+        public static object ToType(string text, Type type)
         {
             var target = Nullable.GetUnderlyingType(type) ?? type;
             if (target == typeof(string) || target == typeof(object))
@@ -50,7 +51,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             if (value == null || type.IsInstanceOfType(value))
                 return value ?? (type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : null);
-            return Parse(Format(value), type);
+            return ToType(Format(value), type);
         }
     }
 }
