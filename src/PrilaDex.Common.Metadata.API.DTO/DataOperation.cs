@@ -14,13 +14,13 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public DataOperation(string dataXPath, string name, params string[] categories)
         {
             DataXPath = dataXPath;
-            Name = name;
+            OperationName = name;
             Categories = (categories ?? new string[0]).ToList();
         }
 
         public string DataXPath { get; set; }
 
-        public string Name { get; set; }
+        public string OperationName { get; set; }
 
         public List<string> Categories { get; set; }
 
@@ -30,14 +30,22 @@ namespace PrilaDex.Common.Metadata.API.DTO
         /// <summary>Save the record before the operation runs.</summary>
         public bool UpdateRecordBeforeExecution { get; set; }
 
-        public bool HasCategory(string category)
+        /// <summary>Takes into this operation the categories of another declaration of the same operation.</summary>
+        public virtual void Merge(DataOperation other)
         {
-            return Categories != null && Categories.Contains(category);
+            if (other == null)
+                return;
+            if (Categories == null)
+                Categories = new List<string>();
+            foreach (var category in other.Categories ?? new List<string>())
+                if (!Categories.Contains(category))
+                    Categories.Add(category);
+            UpdateRecordBeforeExecution |= other.UpdateRecordBeforeExecution;
         }
 
         public override string ToString()
         {
-            return DataXPath + ":" + Name;
+            return DataXPath + ":" + OperationName;
         }
     }
 }

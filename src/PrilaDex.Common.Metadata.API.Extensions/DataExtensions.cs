@@ -24,7 +24,7 @@ namespace PrilaDex.Common.Metadata.API.Extensions
 
         public static DataOperation GetOperationByName(this IEnumerable<DataOperation> operations, string operationName)
         {
-            return operations?.FirstOrDefault(o => o.Name == operationName);
+            return operations?.FirstOrDefault(o => o.OperationName == operationName);
         }
     }
 }

@@ -50,6 +50,29 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return Elements(xPath).LastOrDefault();
         }
 
+        /// <summary>The path without its last element: "/Doc/Items/Item[3]/Value" gives "/Doc/Items/Item[3]".</summary>
+        public static string Parent(this string xPath)
+        {
+            var last = (xPath ?? string.Empty).TrimEnd('/').LastIndexOf('/');
+            return last <= 0 ? Root : xPath.Substring(0, last);
+        }
+
+        /// <summary>
+        /// Follows the path of attribute values down the descendants: the first descendant whose
+        /// attribute has the first value, then below it the one with the next value, and so on.
+        /// </summary>
+        public static XElement GetElementByPartialAttributePath(this XElement element, IEnumerable<string> path, string attributeName)
+        {
+            var current = element;
+            foreach (var value in path ?? Enumerable.Empty<string>())
+            {
+                current = current?.Descendants().FirstOrDefault(d => (string)d.Attribute(attributeName) == value);
+                if (current == null)
+                    return null;
+            }
+            return current;
+        }
+
         /// <summary>The name of the last element of the path, without its index.</summary>
         public static string Name(string xPath)
         {

@@ -33,9 +33,10 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         void Move(int fromIndex, int toIndex);
 
-        IList<T> GetItems<T>(params string[] props) where T : LightDataRow, new();
+        /// <summary>The items as rows (a LightDataRow type, filling the named properties) or as DTOs (an IComplexTypeWrapper type).</summary>
+        IList<T> GetItems<T>(params string[] props) where T : class, new();
 
-        T GetItem<T>(int index, params string[] targetProps) where T : LightDataRow, new();
+        T GetItem<T>(int index, params string[] targetProps) where T : class, new();
 
         void SetItem(LightDataRow row, params string[] props);
 

@@ -47,12 +47,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Services
 
         private DropDownOperation Find(string dataXPath, string operationName)
         {
-            return DataXPaths.Contains(dataXPath) ? Operations.FirstOrDefault(o => o.Name == operationName) : null;
+            return DataXPaths.Contains(dataXPath) ? Operations.FirstOrDefault(o => o.OperationName == operationName) : null;
         }
 
         private static DataOperation Describe(DropDownOperation operation, string dataXPath)
         {
-            return new DropDownOperation(operation.Name, operation.Caption, operation.Execute, operation.Categories.ToArray())
+            return new DropDownOperation(operation.OperationName, operation.Caption, operation.Execute, operation.Categories.ToArray())
             {
                 DataXPath = dataXPath,
                 ExecutionPriority = operation.ExecutionPriority

@@ -92,18 +92,18 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 items[toIndex].AddBeforeSelf(moved);
         }
 
-        public IList<T> GetItems<T>(params string[] props) where T : LightDataRow, new()
+        public IList<T> GetItems<T>(params string[] props) where T : class, new()
         {
             var items = ItemElements();
             var rows = new List<T>(items.Count);
             for (int i = 0; i < items.Count; i++)
-                rows.Add(ReadRow<T>(items[i], i, props));
+                rows.Add(ReadItem<T>(items[i], i, props));
             return rows;
         }
 
-        public T GetItem<T>(int index, params string[] targetProps) where T : LightDataRow, new()
+        public T GetItem<T>(int index, params string[] targetProps) where T : class, new()
         {
-            return ReadRow<T>(ItemElements()[index], index, targetProps);
+            return ReadItem<T>(ItemElements()[index], index, targetProps);
         }
 
         /// <summary>Writes the row's values into the item at the row's _Index.</summary>
@@ -179,16 +179,29 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return element;
         }
 
-        private static T ReadRow<T>(XElement item, int index, string[] props) where T : LightDataRow, new()
+        /// <summary>A DTO bound to the item, or a row filled from the item's elements.</summary>
+        private T ReadItem<T>(XElement item, int index, string[] props) where T : class, new()
         {
-            var row = new T { _Index = index };
-            foreach (var property in RowProperties(typeof(T), props))
+            var value = new T();
+            if (value is IComplexTypeWrapper dto)
+            {
+                Bind(dto, index);
+                return value;
+            }
+            if (value is LightDataRow row)
+                FillRow(row, item, index, props);
+            return value;
+        }
+
+        private static void FillRow(LightDataRow row, XElement item, int index, string[] props)
+        {
+            row._Index = index;
+            foreach (var property in RowProperties(row.GetType(), props))
             {
                 var element = item.Element(property.Name);
                 if (element != null)
                     property.SetValue(row, XmlConverter.ToType(element.Value, property.PropertyType), null);
             }
-            return row;
         }
 
         private static void WriteRow(XElement item, LightDataRow row, string[] props)

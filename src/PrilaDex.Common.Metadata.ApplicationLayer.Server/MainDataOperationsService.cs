@@ -88,7 +88,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server
             var path = Normalize(dataXPath);
             return services.Where(s => s.Key == path)
                 .SelectMany(s => s.Value.GetOperations(dataXPath) ?? new List<DataOperation>())
-                .GroupBy(o => o.Name)
+                .GroupBy(o => o.OperationName)
                 .Select(g => g.OrderByDescending(o => o.ExecutionPriority).First())
                 .ToList();
         }
