@@ -1,7 +1,7 @@
 namespace PrilaDex.Common.Metadata.API.DTO
 {
     /// <summary>An operation offered on the form as a button: caption, icon, where it is placed and how it looks.</summary>
-    public class UIDataOperationExt : DataOperation
+    public class UIDataOperationExt : UIDataOperation
     {
         public UIDataOperationExt(string dataXPath, string name, string caption, string icon, string destinationXPath, params string[] theme)
             : this(dataXPath, name, caption, icon, destinationXPath, theme, null)
