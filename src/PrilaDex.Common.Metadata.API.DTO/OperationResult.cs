@@ -70,6 +70,18 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public Dictionary<string, object> ResultValues { get; set; }
 
+        /// <summary>A value handed on with the result (e.g. "BlockUpdateOnValueChanged"); a missing one reads as null.</summary>
+        public object this[string name]
+        {
+            get { return ResultValues != null && ResultValues.TryGetValue(name, out var value) ? value : null; }
+            set
+            {
+                if (ResultValues == null)
+                    ResultValues = new Dictionary<string, object>();
+                ResultValues[name] = value;
+            }
+        }
+
         public List<DataFieldMessage> Messages { get; set; }
 
         /// <summary>Set by a service to stop the engine from running the next services of the operation.</summary>

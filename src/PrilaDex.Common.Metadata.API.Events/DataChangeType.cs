@@ -3,10 +3,12 @@ namespace PrilaDex.Common.Metadata.API.Events
     /// <summary>How the data named in a change notification changed.</summary>
     public enum DataChangeType
     {
+        Create,
         Added,
-        Updated,
-        Deleted,
         Update,
+        Updated,
+        Delete,
+        Deleted,
         AddOrUpdate,
         Remove,
         Reset,

@@ -7,6 +7,9 @@ namespace PrilaDex.Common.Metadata.API.Events
 
         public string RelatedDataName { get; set; }
 
+        /// <summary>The database table whose change this is, when the change comes from the database.</summary>
+        public string TableName { get; set; }
+
         public object RelatedData { get; set; }
     }
 

@@ -49,5 +49,8 @@ namespace PrilaDex.Common.Metadata.API.Services
         T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
 
         int GetRowIndexByPath(string fieldPath);
+
+        /// <summary>The Id fields of the items.</summary>
+        IList<int> GetIdentifiers();
     }
 }

@@ -155,6 +155,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return int.TryParse(rest.Substring(1, end - 1), out var position) && position <= Count ? position - 1 : -1;
         }
 
+        public IList<int> GetIdentifiers()
+        {
+            return ItemElements()
+                .Select(item => int.TryParse((string)item.Element("Id"), out var id) ? id : 0)
+                .ToList();
+        }
+
         private List<XElement> ItemElements()
         {
             var element = GetElement(false);
