@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.API.DTO
 {
@@ -84,6 +85,15 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public List<DataFieldMessage> Messages { get; set; }
 
+        /// <summary>The fields the operation changed in the data: path to new value.</summary>
+        public Dictionary<string, object> ChangedData { get; set; }
+
+        /// <summary>The user cancelled the operation.</summary>
+        public bool Cancelled { get; set; }
+
+        /// <summary>The operation was broken off and its effects undone.</summary>
+        public bool Aborted { get; set; }
+
         /// <summary>Set by a service to stop the engine from running the next services of the operation.</summary>
         public bool BreakOperationsSequence { get; set; }
 
@@ -112,6 +122,57 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public void AddMessage(string message, MessageSeverity severity, string xPath = null)
         {
             Messages.Add(new DataFieldMessage(message, xPath, severity));
+        }
+
+        public void AddMessages(IEnumerable<string> messages, MessageSeverity severity, string xPath)
+        {
+            foreach (var message in messages ?? Enumerable.Empty<string>())
+                AddMessage(message, severity, xPath);
+        }
+
+        public void SetResultValue(string name, object value)
+        {
+            this[name] = value;
+        }
+
+        public void RemoveRedundantValues(params string[] names)
+        {
+            foreach (var name in names ?? new string[0])
+                ResultValues?.Remove(name);
+        }
+
+        /// <summary>
+        /// Takes the messages, values and flags of another result; its changed fields are also
+        /// written into this result's data.
+        /// </summary>
+        public void Merge(OperationResult other, IDataToValuesService dataToValuesService)
+        {
+            MergePartialResults(other);
+            if (other?.ChangedData == null || ResultData == null || dataToValuesService == null)
+                return;
+            foreach (var change in other.ChangedData)
+                dataToValuesService.SetValueByXPath(ResultData, change.Key, change.Value);
+        }
+
+        /// <summary>Takes the messages, values, changed fields and flags of a partial result; null is ignored.</summary>
+        public void MergePartialResults(OperationResult partial)
+        {
+            if (partial == null)
+                return;
+            Messages.AddRange(partial.Messages ?? new List<DataFieldMessage>());
+            foreach (var value in partial.ResultValues ?? new Dictionary<string, object>())
+                if (!ResultValues.ContainsKey(value.Key))
+                    ResultValues[value.Key] = value.Value;
+            if (partial.ChangedData != null)
+            {
+                if (ChangedData == null)
+                    ChangedData = new Dictionary<string, object>();
+                foreach (var change in partial.ChangedData)
+                    ChangedData[change.Key] = change.Value;
+            }
+            BreakOperationsSequence |= partial.BreakOperationsSequence;
+            Cancelled |= partial.Cancelled;
+            Aborted |= partial.Aborted;
         }
 
         public static bool IsErrorSeverity(MessageSeverity severity)

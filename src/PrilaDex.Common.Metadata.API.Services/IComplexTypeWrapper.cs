@@ -18,5 +18,8 @@ namespace PrilaDex.Common.Metadata.API.Services
         OperationResult Read(int id, Dictionary<string, object> operationParams = null);
 
         OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs);
+
+        /// <summary>Runs the operation on this DTO's data, takes the data it gives back and reports the changed fields in ChangedData.</summary>
+        OperationResult ExecuteOperationAndApplyData(ExecuteOperationArgs operationArgs);
     }
 }

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
+using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
@@ -92,6 +93,30 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 args.DataXPath = XPath;
             args.Data = MetadataService.GetXmlData();
             return Run(args);
+        }
+
+        public OperationResult ExecuteOperationAndApplyData(ExecuteOperationArgs operationArgs)
+        {
+            var before = LeafValues(MetadataService.GetXmlData());
+            var result = ExecuteOperation(operationArgs.OperationName, operationArgs);
+            if (result == null)
+                return null;
+            var after = LeafValues(MetadataService.GetXmlData());
+            var changed = after.Where(a => !before.TryGetValue(a.Key, out var old) || old != a.Value)
+                .ToDictionary(a => a.Key, a => (object)a.Value);
+            foreach (var removed in before.Keys.Where(k => !after.ContainsKey(k)))
+                changed[removed] = null;
+            if (changed.Count > 0)
+                result.ChangedData = changed;
+            return result;
+        }
+
+        private static Dictionary<string, string> LeafValues(XDocument data)
+        {
+            var values = new Dictionary<string, string>();
+            foreach (var element in data?.Descendants().Where(e => !e.HasElements) ?? Enumerable.Empty<XElement>())
+                values[element.GetXPath()] = element.Value;
+            return values;
         }
 
         public ExecuteOperationArgs CreateExecuteOperationArgs(string dataXPath, string operationName, ExecuteOperationArgs operationArgs, Dictionary<string, object> operationParams)

@@ -66,6 +66,8 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server
         /// <summary>Asks every service that ran the operation to undo it, through its "Abort" operation.</summary>
         public void AbortOperation(ExecuteOperationArgs operationArgs, OperationResult operationResult)
         {
+            if (operationResult != null)
+                operationResult.Aborted = true;
             var abortArgs = operationArgs.Clone();
             abortArgs.OperationName = AbortOperationName;
             abortArgs.AddParam(AbortedOperationParam, operationArgs.OperationName);
