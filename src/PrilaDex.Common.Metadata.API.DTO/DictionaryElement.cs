@@ -60,5 +60,14 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public string City { get; set; }
 
         public string UserOrdinalNumber { get; set; }
+
+        /// <summary>Payment term in days (payment forms).</summary>
+        public int Days { get; set; }
+
+        /// <summary>The payment form of a payment registry.</summary>
+        public int? PaymentFormId { get; set; }
+
+        /// <summary>The sale kind of a selling price type.</summary>
+        public int SaleKindId { get; set; }
     }
 }

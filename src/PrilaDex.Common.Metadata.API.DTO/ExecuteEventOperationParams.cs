@@ -13,6 +13,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public object NewValue { get; set; }
 
+        /// <summary>True when the field was cleared (no new value, or empty text).</summary>
+        public bool IsNewValueEmpty
+        {
+            get { return NewValue == null || NewValue is string text && text.Length == 0; }
+        }
+
         /// <summary>The same change with typed values; with convertNulls a missing value becomes the default of T.</summary>
         public ExecuteEventOperationParams<T> CreateTyped<T>(bool convertNulls)
         {
