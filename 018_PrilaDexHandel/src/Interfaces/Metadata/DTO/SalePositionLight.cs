@@ -6,7 +6,7 @@ using PrilaDex.Common.Metadata.API.Securing;
 using PrilaDex.Dimensioning.Services.Model;
 using PrilaDex.Common.Metadata.API.Model;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.API.Services.LightDataRow;
+using static PrilaDex.Common.Metadata.API.Services.LightDataRow;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.BusinessLayer.BackEnds;
 using PrilaDex.Handel.BusinessLayer.Bo.Backend;

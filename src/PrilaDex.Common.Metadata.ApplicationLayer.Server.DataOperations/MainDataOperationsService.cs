@@ -8,7 +8,7 @@ using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 
-namespace PrilaDex.Common.Metadata.ApplicationLayer.Server
+namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
 {
     /// <summary>
     /// The engine's dispatcher. Each registered data-operation service serves the data paths it

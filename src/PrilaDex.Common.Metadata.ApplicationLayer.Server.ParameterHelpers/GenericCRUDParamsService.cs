@@ -5,7 +5,7 @@ using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Repositories;
 using PrilaDex.Common.Metadata.API.Services.Repositories;
 
-namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Services
+namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.ParameterHelpers
 {
     /// <summary>Takes each declared parameter's value from the operation parameters or from the root of the form data.</summary>
     public class GenericCRUDParamsService : IGenericCRUDParamsService
