@@ -5,7 +5,7 @@ namespace PrilaDex.Common.Metadata.API.Services
 {
     /// <summary>
     /// A list field: items are elements named ItemName, read either as DTOs of ItemType (Get, AddNew)
-    /// or as flat rows (GetItems, SetItem, AddItem) whose _Index is their 0-based position.
+    /// or as flat rows (GetItems, SetItem, AddItem) whose _Index is their 0-based position (SetItems writes the rows marked _Modified).
     /// </summary>
     public interface ICollectionTypeWrapper : IMetadataDTOWrapper
     {

@@ -13,6 +13,9 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>The 0-based position of the row in its collection.</summary>
         public int _Index { get; set; }
 
+        /// <summary>Set by the code that changed the row; SetItems writes back only the rows marked so.</summary>
+        public bool _Modified { get; set; }
+
         /// <summary>The field names of a derived row: its own, then those of its base row, each once.</summary>
         public static string[] MergeProps(string[] localProps, string[] baseProps)
         {

@@ -110,11 +110,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public void SetItem(LightDataRow row, params string[] props)
         {
             WriteRow(ItemElements()[row._Index], row, props);
+            MetadataService.MarkModified(XPath + "/" + ItemName + "[" + (row._Index + 1) + "]");
         }
 
+        /// <summary>Writes back the rows marked _Modified.</summary>
         public void SetItems(IEnumerable<LightDataRow> rows, params string[] props)
         {
-            foreach (var row in rows)
+            foreach (var row in rows.Where(r => r._Modified))
                 SetItem(row, props);
         }
 

@@ -72,7 +72,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 var modifiedPositions = newPositions.Select(p => (PurchasePositionLight)p).ToList();
                 // The result of GetItems is thrown away. The call is kept only for its effect on
                 // the collection.
-                document.VatRates.GetItems(VatRateLight.Props);
+                document.VatRates.GetItems<VatRateLight>(VatRateLight.Props);
 
                 _purchasePositionCalculationService.RecalculatePositions(document, modifiedPositions);
                 return document;
@@ -152,10 +152,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         /// <returns> Dane, czyli lista zmodyfikowanych zmodyfikowanych pozycji dokumentu, które mają ponownie zostać przeliczone.</returns>
         public IList<PurchasePositionLight> ModifyPositionsForSummativeMethod(PurchaseDocument doc, Handel.Interfaces.Metadata.DTO.ModifiedPositionVatValues dlg)
         {
-            IList<ModifiedPositionVatValueLight> vatModifiedPositions = dlg.Positions.GetItems(ModifiedPositionVatValueLight.Props); //pozycje ze stawkami VAT (ewentualnie zmodyfikowanymi) do aktualizacji
+            IList<ModifiedPositionVatValueLight> vatModifiedPositions = dlg.Positions.GetItems<ModifiedPositionVatValueLight>(ModifiedPositionVatValueLight.Props); //pozycje ze stawkami VAT (ewentualnie zmodyfikowanymi) do aktualizacji
 
-            IList<PurchasePositionLight> documentPositions = doc.DocumentPositions.GetItems(PurchasePositionLight.Props);
-            IList<VatRateLight> vatRates = doc.VatRates.GetItems(VatRateLight.Props);
+            IList<PurchasePositionLight> documentPositions = doc.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props);
+            IList<VatRateLight> vatRates = doc.VatRates.GetItems<VatRateLight>(VatRateLight.Props);
 
             List<PurchasePositionLight> positionsToRecalculate = new List<PurchasePositionLight>(); //tym zajmie się RecalculatePositions()
 
@@ -236,9 +236,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             defaultValues.IsGrossPrice.Value=((ISimpleTypeWrapper<int>)doc.PriceKind).Value==1;
             defaultValues.IsCurrency.Value=doc.IsCurrencyDocument();
 
-            IList<PurchasePositionLight> documentPositions = doc.DocumentPositions.GetItems(PurchasePositionLight.Props);
+            IList<PurchasePositionLight> documentPositions = doc.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props);
             // Rates without a code are left out, so their positions show an empty rate name.
-            IEnumerable<VatRateLight> vatRates = doc.VatRates.GetItems(VatRateLight.Props).Where(vr => vr.Code!=null);
+            IEnumerable<VatRateLight> vatRates = doc.VatRates.GetItems<VatRateLight>(VatRateLight.Props).Where(vr => vr.Code!=null);
             Dictionary<int, string> vatRateCodes = vatRates.ToDictionary(vr => vr.Id, vr => vr.Code);
 
             // Odtwarzamy dokument bez ręcznej modyfikacji VAT.
@@ -246,7 +246,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             List<ModifiedPositionVatValueLight> documentModifiedPositions = new List<ModifiedPositionVatValueLight>();
 
-            var modifiedDocumentPositions = docWithoutModification.DocumentPositions.GetItems(PurchasePositionLight.Props);
+            var modifiedDocumentPositions = docWithoutModification.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props);
 
             foreach(PurchasePositionLight position in documentPositions)
             {
@@ -422,8 +422,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 // The clone is changed so the caller's document keeps its manual values.
                 PurchaseDocument docWithoutModification = metadataDTOFactory.Clone<PurchaseDocument>(baseDoc);
-                var positions = docWithoutModification.DocumentPositions.GetItems(PurchasePositionLight.Props);
-                var vatRates = docWithoutModification.VatRates.GetItems(VatRateLight.Props);
+                var positions = docWithoutModification.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props);
+                var vatRates = docWithoutModification.VatRates.GetItems<VatRateLight>(VatRateLight.Props);
 
                 foreach(PurchasePositionLight position in positions)
                 {
@@ -563,7 +563,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         /// <returns> Dane, czyli lista zmodyfikowanych zmodyfikowanych pozycji dokumentu, które mają ponownie zostać przeliczone.</returns>
         public IList<PurchasePositionLight> ModifyPositionsForMultiplicationMethod(PurchaseDocument doc, Handel.Interfaces.Metadata.DTO.ModifiedVatRates dlg)
         {
-            IList<Handel.Interfaces.Metadata.DTO.VatRateLight> modifiedvatrates = dlg.VatRates.GetItems(VatRateLight.Props); // stawki z wprowadzonymi wartościami z dialogu
+            IList<Handel.Interfaces.Metadata.DTO.VatRateLight> modifiedvatrates = dlg.VatRates.GetItems<VatRateLight>(VatRateLight.Props); // stawki z wprowadzonymi wartościami z dialogu
 
             if(!modifiedvatrates.Any())
             {
@@ -581,7 +581,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             vatRates.ForEach(vr => vr._Modified=true);
 
             // Stawki oznaczone na dokumencie jako modyfikowane ręcznie, dla których w oknie zdjęto modyfikację.
-            var vatRatesDocVat2 = doc.VatRates.GetItems(VatRateLight.Props).Where(vr =>
+            var vatRatesDocVat2 = doc.VatRates.GetItems<VatRateLight>(VatRateLight.Props).Where(vr =>
                 vr.IsVatModifiedManually &&
                 vatRatesNotModifiedInDialog.Exists(dvr => dvr.Id==vr.Id)
             ).ToList();
@@ -590,7 +590,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 List<PurchasePositionLight> modifiedPositions = new List<PurchasePositionLight>();
 
-                IList<PurchasePositionLight> documentPositions = doc.DocumentPositions.GetItems(PurchasePositionLight.Props);
+                IList<PurchasePositionLight> documentPositions = doc.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props);
 
                 var vatRateDictionaryIdIsVatManuallyModified = vatRates.ToDictionary(vr => vr.Id, vr => vr.IsVatModifiedManually);
                 if(vatRatesDocVat2.Any())

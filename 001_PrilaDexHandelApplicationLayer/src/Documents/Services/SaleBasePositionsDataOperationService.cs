@@ -376,7 +376,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 // The discount is recalculated on the light row and pushed back through SetItem.
                 // First throws if the position's node is not among the rows.
-                var first = document.DocumentPositions.GetItems(SaleBasePositionLightPropertyHelper.GetPricesProperties).First((SaleBasePositionLight r) => r.NodeId == position.NodeId.Value);
+                var first = document.DocumentPositions.GetItems<SaleBasePositionLight>(SaleBasePositionLightPropertyHelper.GetPricesProperties).First((SaleBasePositionLight r) => r.NodeId == position.NodeId.Value);
                 first.Discount = discountCalculationService.Calculate(document, first);
                 first._Modified = true;
                 document.DocumentPositions.SetItem(first, SaleBasePositionLightPropertyHelper.GetPricesProperties);
@@ -503,7 +503,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         {
             var positionVatRate = vatRatesRepository.GetById(position.VatRateId.Value);
             bool isGrossDoc = document.PriceKind.Value == 1;
-            var positionLight = document.DocumentPositions.GetItems(SaleBasePositionLightPropertyHelper.GetPricesProperties).First((SaleBasePositionLight r) => r.NodeId == position.NodeId.Value);
+            var positionLight = document.DocumentPositions.GetItems<SaleBasePositionLight>(SaleBasePositionLightPropertyHelper.GetPricesProperties).First((SaleBasePositionLight r) => r.NodeId == position.NodeId.Value);
             // Clearing the price type marks the list price as entered by hand, so later
             // recalculation will not overwrite it from a price list.
             positionLight.PriceTypeId = 0;

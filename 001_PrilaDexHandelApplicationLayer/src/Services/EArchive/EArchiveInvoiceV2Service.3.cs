@@ -98,7 +98,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             // on.
             if ((ksefAdditionalSetting?.SettingSelector ?? 0) != 1)
                 return inventoryDocuments;
-            var relatedDocuments = tradeBaseDocument.RelatedDocuments?.GetItems(RelatedDocumentLight.Props);
+            var relatedDocuments = tradeBaseDocument.RelatedDocuments?.GetItems<RelatedDocumentLight>(RelatedDocumentLight.Props);
             if (relatedDocuments != null && relatedDocuments.Any())
             {
                 // Distinct works on the whole Id/Number/Date triple, so a document linked more

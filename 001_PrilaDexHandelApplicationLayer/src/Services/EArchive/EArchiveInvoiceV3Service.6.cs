@@ -94,7 +94,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         {
             List<string> result = new List<string>();
 
-            var relatedDocuments = tradeBaseDocument.RelatedDocuments.GetItems(RelatedDocumentLight.Props);
+            var relatedDocuments = tradeBaseDocument.RelatedDocuments.GetItems<RelatedDocumentLight>(RelatedDocumentLight.Props);
             if(relatedDocuments?.Any() ?? false)
             {
                 // The warehouse document list is built by the shared service with the same limit
@@ -125,7 +125,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         {
             List<string> result = new List<string>();
 
-            var relatedDocuments = tradeBaseDocument.RelatedDocuments.GetItems(RelatedDocumentLight.Props);
+            var relatedDocuments = tradeBaseDocument.RelatedDocuments.GetItems<RelatedDocumentLight>(RelatedDocumentLight.Props);
             if (relatedDocuments != null && relatedDocuments.Any())
             {
                 var formattedExternalReleases = _ksefRelatedDocumentsOwnFieldsService

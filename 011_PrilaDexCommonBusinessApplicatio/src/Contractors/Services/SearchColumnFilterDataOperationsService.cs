@@ -47,7 +47,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
         {
             var dto = this.metadataDTOFactory.Create<SearchFilterForm>(args, true);
             // An empty filter list also fails this check and gets the warning.
-            if (!dto.SearchFilters.GetItems(SearchFilterLight.Props).Any(p => p.IsActive))
+            if (!dto.SearchFilters.GetItems<SearchFilterLight>(SearchFilterLight.Props).Any(p => p.IsActive))
             {
                 // The warning goes back through the DTO result, not Result.Ok, so the form can
                 // show it next to the filters.

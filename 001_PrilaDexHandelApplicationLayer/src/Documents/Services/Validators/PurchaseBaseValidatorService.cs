@@ -216,7 +216,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 
         private void ValidatePositions(PurchaseBaseDocument doc)
         {
-            List<PurchasePositionLight> positions = doc?.DocumentPositions.GetItems(PurchasePositionLight.Props) as List<PurchasePositionLight>;
+            List<PurchasePositionLight> positions = doc?.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props) as List<PurchasePositionLight>;
 
             var differentVatRatePositions = new List<PurchasePositionLight>();
             var vatRates = _vatRatesRepository.GetAll(positions.Select(dp => dp.VatRateId).ToArray());
