@@ -1,0 +1,17 @@
+namespace PrilaDex.Common.Metadata.API.Events
+{
+    /// <summary>How the data named in a change notification changed.</summary>
+    public enum DataChangeType
+    {
+        Create,
+        Added,
+        Update,
+        Updated,
+        Delete,
+        Deleted,
+        AddOrUpdate,
+        Remove,
+        Reset,
+        Recalculate
+    }
+}

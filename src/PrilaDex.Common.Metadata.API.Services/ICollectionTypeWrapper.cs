@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Common.Metadata.API.Services
+{
+    /// <summary>
+    /// A list field: items are elements named ItemName, read either as DTOs of ItemType (Get, AddNew)
+    /// or as flat rows (GetItems, SetItem, AddItem) whose _Index is their 0-based position (SetItems writes the rows marked _Modified).
+    /// </summary>
+    public interface ICollectionTypeWrapper : IMetadataDTOWrapper
+    {
+        string ItemName { get; set; }
+
+        Type ItemType { get; set; }
+
+        int Count { get; }
+
+        T Get<T>(int index) where T : class, IComplexTypeWrapper, new();
+
+        T AddNew<T>(object initialData = null) where T : class, IComplexTypeWrapper, new();
+
+        void Add(IComplexTypeWrapper item);
+
+        void Insert(int index, IComplexTypeWrapper item);
+
+        bool Remove(IComplexTypeWrapper item);
+
+        void RemoveAt(int index);
+
+        void Delete(int index);
+
+        void DeleteAll();
+
+        void Move(int fromIndex, int toIndex);
+
+        /// <summary>The items as rows (a LightDataRow type, filling the named properties) or as DTOs (an IComplexTypeWrapper type).</summary>
+        IList<T> GetItems<T>(params string[] props) where T : class, new();
+
+        T GetItem<T>(int index, params string[] targetProps) where T : class, new();
+
+        void SetItem(LightDataRow row, params string[] props);
+
+        void SetItems(IEnumerable<LightDataRow> rows, params string[] props);
+
+        void AddItem(LightDataRow row, params string[] props);
+
+        void AddItems(IEnumerable<LightDataRow> rows, params string[] props);
+
+        T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
+
+        int GetRowIndexByPath(string fieldPath);
+
+        /// <summary>The Id fields of the items.</summary>
+        IList<int> GetIdentifiers();
+    }
+}
