@@ -66,29 +66,29 @@ namespace PrilaDex.Common.Controls
 
         public MessageResult ShowMessage(string message, string title, object owner = null )
         {
-            return ShowMessage(message, title, PossibleResults.Ok, MessageType.Information, MessageResult.Ok, owner);
+            return ShowMessage(message, title, PossibleResults.OK, MessageType.Information, MessageResult.OK, owner);
         }
 
         public MessageResult ShowError(string message, string title, object owner = null)
         {
-            return ShowMessage(message, title, PossibleResults.Ok, MessageType.Error, MessageResult.Ok, owner);
+            return ShowMessage(message, title, PossibleResults.OK, MessageType.Error, MessageResult.OK, owner);
         }
 
         public MessageResult ShowWarning(string message, string title, object owner = null)
         {
-            return ShowMessage(message, title, PossibleResults.Ok, MessageType.Warning, MessageResult.Ok, owner);
+            return ShowMessage(message, title, PossibleResults.OK, MessageType.Warning, MessageResult.OK, owner);
         }
 
         public MessageResult ShowQuestion(string message, string title, object owner = null)
         {
             // Questions offer Yes/No while the default result stays Ok.
-            return ShowMessage(message, title, PossibleResults.YesNo, MessageType.Question, MessageResult.Ok, owner);
+            return ShowMessage(message, title, PossibleResults.YesNo, MessageType.Question, MessageResult.OK, owner);
         }
 
         public MessageResult ShowMessage(string message, string title,
-            PossibleResults possibleResults = PossibleResults.Ok,
+            PossibleResults possibleResults = PossibleResults.OK,
             MessageType messageType = MessageType.Information,
-            MessageResult defaultResult = MessageResult.Ok, 
+            MessageResult defaultResult = MessageResult.OK, 
             object owner = null)
         {
             // Without a GUI, MessageResult.None is returned, so callers must not treat it as a
@@ -175,7 +175,7 @@ namespace PrilaDex.Common.Controls
 
         public MessageResult ShowValidationResultInfo(string generalMessage, ValidationResult validationResult,
             string title = null, string actionOK = "", string actionCancel = "",
-            MessageType messageType = MessageType.Information, MessageResult defaultResult = MessageResult.Ok)
+            MessageType messageType = MessageType.Information, MessageResult defaultResult = MessageResult.OK)
         {
             ValidationResultsBoxViewModel vm =
                 container.Resolve<ValidationResultsBoxViewModel>();
@@ -204,7 +204,7 @@ namespace PrilaDex.Common.Controls
             // A blank or whitespace title falls back to the default caption.
             bool? dialogResult = this.shellNavigator.ShowDialog(view, string.IsNullOrWhiteSpace(title) ? "Informacje" : title, WindowLayoutType.Customer);
             // Throws if the dialog closes with no result; a false result maps to Cancel.
-            return dialogResult.Value ? MessageResult.Ok : MessageResult.Cancel;
+            return dialogResult.Value ? MessageResult.OK : MessageResult.Cancel;
         }
     }
 }

@@ -175,7 +175,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
         {
             if (!IsAdditionalInformationEnabled())
             {
-                _popupUIService.ShowMessage(KsefRelatedPartiesMessages.SettingAdditionalInformationIsNotSetToOpenWindow, PossibleResults.Ok, MessageType.Warning);
+                _popupUIService.ShowMessage(KsefRelatedPartiesMessages.SettingAdditionalInformationIsNotSetToOpenWindow, PossibleResults.OK, MessageType.Warning);
                 return new OperationResult(operationArgs, false);
             }
 
@@ -1683,7 +1683,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
             return new PopupServiceArgs
             {
                 ObjectId = objectId,
-                PossibleButtons = (isReadOnly ? PossibleResults.Ok : PossibleResults.OkCancel),
+                PossibleButtons = (isReadOnly ? PossibleResults.OK : PossibleResults.OKCancel),
                 DataMetadata = dataMetadataXml,
                 UiMetadata = _uIMetadataRepository.GetUIMetadata(name),
                 ValuesDict = values,

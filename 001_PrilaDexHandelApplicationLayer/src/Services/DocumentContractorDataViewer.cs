@@ -69,7 +69,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
 
             var popupArgs = new PopupServiceArgs
             {
-                PossibleButtons = isReadOnly ? PossibleResults.Cancel : PossibleResults.OkCancel,
+                PossibleButtons = isReadOnly ? PossibleResults.Cancel : PossibleResults.OKCancel,
                 DataMetadata = dataMetadataService.GetDataMetadataXml(elementName),
                 UiMetadata = uIMetadataRepository.GetUIMetadata(elementName),
                 InitialData = initialData,

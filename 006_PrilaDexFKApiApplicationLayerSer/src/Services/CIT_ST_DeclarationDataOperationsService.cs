@@ -209,7 +209,7 @@ namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
                 var result = showMessage.ShowMessage(string.Format(CIT_ST_ImportQuestion, currentDeclaration.IsCorrection ? CIT_ST_CorrectionSubstring : string.Empty), "Import danych",
                     PossibleResults.YesNo,
                     MessageType.Question,
-                    MessageResult.Ok,
+                    MessageResult.OK,
                     null);
 
                 // Any answer other than Yes returns without touching the data.

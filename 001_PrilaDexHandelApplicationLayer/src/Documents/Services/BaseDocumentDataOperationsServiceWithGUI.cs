@@ -323,7 +323,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 (
                     $"{doc.HistoryEntryDocumentName} nie zawiera wpisów w historii zmian.",
                     PossibleResults.OK,
-                    MessageType.Inform
+                    MessageType.Information
                 );
             }
             return _metadataDTOFactory.GetResult(doc, operationArgs);

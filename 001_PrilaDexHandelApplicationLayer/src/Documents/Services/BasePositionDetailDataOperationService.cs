@@ -152,7 +152,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         {
             this.popupService.ShowMessage(
                 "Data operacji dokumentu jest wcześniejsza niż data operacji w dostawie.",
-                PrilaDex.Common.Interfaces.PossibleResults.Ok,
+                PrilaDex.Common.Interfaces.PossibleResults.OK,
                 PrilaDex.Common.Interfaces.MessageType.Warning);
 
             return Result.Ok(operationArgs);

@@ -65,7 +65,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 DataMetadata = dataMetadataService.GetDataMetadataXml("ChooseCorrectedDocument"),
                 UiMetadata = uIMetadataRepository.GetUIMetadata("ChooseCorrectedDocument"),
                 InitialData = editorDoc.Xml,
-                PossibleButtons = PossibleResults.OkCancel,
+                PossibleButtons = PossibleResults.OKCancel,
                 DataOperationsService = null
             };
             var presentationArgs = new PopupServicePresentationArgs()
@@ -78,7 +78,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             };
 
             var serviceResult = popupUIService.Show(v, presentationArgs);
-            if (serviceResult.OperationResult == MessageResult.Ok)
+            if (serviceResult.OperationResult == MessageResult.OK)
             {
                 // The edited XML is put back so the selection the user made in the dialog can be
                 // read.

@@ -255,7 +255,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 						}
 					}
 				}
-				else if (showMessage.ShowMessage("Czy na pewno wystawić zamówienie obce " + doc.DocumentNumber.Value + "?", "Pytanie", PossibleResults.YesNo, MessageType.QuestionMark, MessageResult.Cancel, this) != MessageResult.Yes)
+				else if (showMessage.ShowMessage("Czy na pewno wystawić zamówienie obce " + doc.DocumentNumber.Value + "?", "Pytanie", PossibleResults.YesNo, MessageType.Question, MessageResult.Cancel, this) != MessageResult.Yes)
 				{
 					return Result.Error(operationArgs, BaseDocumentMessages.OperationWasInterrupted("Wystaw"));
 				}

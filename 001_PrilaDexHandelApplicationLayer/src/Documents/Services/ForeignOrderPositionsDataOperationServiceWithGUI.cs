@@ -432,7 +432,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 DataMetadata = dataMetadataService.GetDataMetadataXml("ForeignOrderPositionDivision"),
                 UiMetadata = uIMetadataRepository.GetUIMetadata("ForeignOrderPositionDivision"),
                 InitialData = foreignOrderPositionDivision.Xml,
-                PossibleButtons = PossibleResults.OKCancelCancel,
+                PossibleButtons = PossibleResults.OKCancel,
                 DataOperationsService = dataService
             };
             var title = BuildWindowTitle(doc.DocumentNumber.Value, doc.OperationDate.Value, doc.ContractorData.Name.Value);

@@ -268,7 +268,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // told, so the price below is recalculated from that cost.
             position.Value.Value = position.PurchaseCost.Value.Value;
 
-            popupUIService.ShowMessage(InventoryDocumentMessages.PositionValueGreaterThanCost(position.UserOrdinalNumber.Value, position.PurchaseCost.Value.Value), PossibleResults.Ok, MessageType.Error);
+            popupUIService.ShowMessage(InventoryDocumentMessages.PositionValueGreaterThanCost(position.UserOrdinalNumber.Value, position.PurchaseCost.Value.Value), PossibleResults.OK, MessageType.Error);
         }
 
         private bool CheckPositionUnitOfMeasurment(InventoryDocument doc, InventoryPosition position, string oldValue, ExecuteOperationArgs operationArgs)
@@ -335,7 +335,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             var message = QuantityChangeMessages.MaxQuantityPositionRelatedToTrade(maxAllowedQuantity, position.EvidenceUnitOfMeasurement.Value,
                 maxQuantityInNewUnit, newUnit, unitOfMeasurementChanged);
 
-            popupUIService.ShowMessage(message, PossibleResults.Ok, MessageType.Error);
+            popupUIService.ShowMessage(message, PossibleResults.OK, MessageType.Error);
         }
 
         private void SetDeliveryName(InventoryPosition position)

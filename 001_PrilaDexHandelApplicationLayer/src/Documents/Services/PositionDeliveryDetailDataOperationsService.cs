@@ -498,7 +498,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 DataMetadata = _dataMetadataService.GetDataMetadataXml(nameof(SplitDelivery)),
                 UiMetadata = _uIMetadataRepository.GetUIMetadata(nameof(SplitDelivery)),
-                PossibleButtons = PossibleResults.OkCancel,
+                PossibleButtons = PossibleResults.OKCancel,
                 InitialData = deliverySplit.Xml,
                 DataOperationsService = dataOperationsService,
                 ValuesDict = valuesDict

@@ -103,7 +103,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 DataMetadata = dataMetadataService.GetDataMetadataXml(nameof(ModifiedPositionVatValues)),
                 UiMetadata = uIMetadataRepository.GetUIMetadata(nameof(ModifiedPositionVatValues)),
                 InitialData = initialData.Xml,
-                PossibleButtons = PossibleResults.OkCancel,
+                PossibleButtons = PossibleResults.OKCancel,
                 DataOperationsService = new DelegatesToDataOperationsService(
                     new Dictionary<DataOperation, Func<ExecuteOperationArgs, OperationResult>>
                     {
@@ -520,7 +520,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 DataMetadata = dataMetadataService.GetDataMetadataXml(nameof(ModifiedVatRates)),
                 UiMetadata = uIMetadataRepository.GetUIMetadata(nameof(ModifiedVatRates)),
                 InitialData = initialData.Xml,
-                PossibleButtons = PossibleResults.OkCancel,
+                PossibleButtons = PossibleResults.OKCancel,
                 DataOperationsService = new DelegatesToDataOperationsService(new Dictionary<DataOperation, Func<ExecuteOperationArgs, OperationResult>>
                 {
                     { new DataOperation(vatRatesXPath, nameof(IDataOperationsService.ValueChanged)), (ExecuteOperationArgs args) => VatValueChanged(args, doc)}

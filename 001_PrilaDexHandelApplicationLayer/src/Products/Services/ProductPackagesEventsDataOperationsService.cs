@@ -168,7 +168,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
             if(newValueIsIncluded && !isActive)
             {
                 const string message = "Dołączane opakowanie jest nieaktywne.";
-                _popupUIService.ShowMessage(message, PossibleResults.Ok, MessageType.Warning);
+                _popupUIService.ShowMessage(message, PossibleResults.OK, MessageType.Warning);
             }
         }
         private OperationResult ExecuteAddItemsFromCardIndex(ExecuteOperationArgs operationArgs)
@@ -294,7 +294,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
                 string operationResultMessage = string.Join(", ", messageParts);
                 string wholeMessage = ProductMessages.MergedAddingProductPackaging(operationResultMessage);
 
-                _popupUIService.ShowMessage(wholeMessage, PossibleResults.Ok, MessageType.Information);
+                _popupUIService.ShowMessage(wholeMessage, PossibleResults.OK, MessageType.Information);
             }
         }
         private void CreateNewPackages(Product product, IList<int> productIdList2add, Action setProgress, out int countOther, out int countInActive, out int countDuplicated)

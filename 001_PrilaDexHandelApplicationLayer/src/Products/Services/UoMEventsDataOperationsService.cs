@@ -93,7 +93,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
                             // walidacja na obu zdarzeniach konkretnie dla Ewidencyjnej
                             if (uomCurrent.Id.Value != 0 && productTradeDataRepository.IsProductUomReferencedInDocuments(product.Id.Value, currentUnit))
                             {
-                                popupUIService.ShowMessage("Towar w tej jednostce został już użyty na dokumentach. Zmiana jednostki lub przelicznika jest niemożliwa.", PossibleResults.Yes, MessageType.OK);
+                                popupUIService.ShowMessage("Towar w tej jednostce został już użyty na dokumentach. Zmiana jednostki lub przelicznika jest niemożliwa.", PossibleResults.Yes, MessageType.Information);
                                 if (uomCurrent.Unit.IsField(fieldPath, false))
                                 {
                                     // Restores the previous unit; the old multiplier is restored

@@ -97,7 +97,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
                 // Permission errors are shown as a warning, any other failure as an error popup;
                 // nothing is rethrown to the caller.
                 if (exc is PermissionDeniedException)
-                    _popupUIService.Value.ShowMessage(exc.Message, PossibleResults.Ok, MessageType.Warning);
+                    _popupUIService.Value.ShowMessage(exc.Message, PossibleResults.OK, MessageType.Warning);
                 else
                     _popupUIService.Value.ShowError(exc.Message);
             }
@@ -230,7 +230,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
                 DataMetadata = _dataMetadataService.Value.GetDataMetadataXml("ChangeHistory"),
                 UiMetadata = _uiMetadataRepository.Value.GetUIMetadata("ChangeHistory"),
                 InitialData = CreateHistoryDto(history, historyId).Xml,
-                PossibleButtons = PossibleResults.Ok,
+                PossibleButtons = PossibleResults.OK,
                 DataOperationsService = new DelegatesToDataOperationsService(new Dictionary<DataOperation, Func<ExecuteOperationArgs, OperationResult>>
                 {
                     { showDetailsOperation, showDetailsBtnOperation }

@@ -121,7 +121,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 UiMetadata = uIMetadataRepository.GetUIMetadata(
                     nameof(AdvanceInvoiceCorrectionParameters)),
                 InitialData = advanceInvoiceCorrectionParameters.Xml,
-                PossibleButtons = PossibleResults.OkOnly,
+                PossibleButtons = PossibleResults.OK,
                 DataOperationsService = dataService
             };
 

@@ -135,7 +135,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 				{
 					_popupUIService.ShowMessage(
 						BaseDocumentMessages.CorrectionTypeNotSet(originalDoc.DocumentTypeShortcut),
-						PossibleResults.Ok,
+						PossibleResults.OK,
 						MessageType.Error);
 
 					return new PopupServiceResult { OperationResult = MessageResult.Cancel };
@@ -150,7 +150,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 			{
 				_popupUIService.ShowMessage(
 					BonusCorrectionMessages.NoDocumentTypePermission(correctionTypeCode),
-					PossibleResults.Ok,
+					PossibleResults.OK,
 					MessageType.Warning);
 				return new PopupServiceResult { OperationResult = MessageResult.Cancel };
 			}
@@ -164,7 +164,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 			{
 				DataMetadata = _dataMetadataService.GetDataMetadataXml("BonusCorrectionParams"),
 				UiMetadata = _uiMetadataRepository.GetUIMetadata("BonusCorrectionParams"),
-				PossibleButtons = PossibleResults.OkCancel,
+				PossibleButtons = PossibleResults.OKCancel,
 				DataOperationsService = dataOperationsService
 			};
 

@@ -66,7 +66,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         {
             var popupData = ShowPopup(pos);
 
-            if (popupData.OperationResult == Common.Interfaces.MessageResult.Ok)
+            if (popupData.OperationResult == Common.Interfaces.MessageResult.OK)
             {
                 var replace = dtoFactory.CreateFromData<ReplaceDocumentPosition>(popupData.ResultData);
 
@@ -119,7 +119,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 DataMetadata = dataMetadataService.GetDataMetadataXml(nameof(ReplaceDocumentPosition)),
                 UiMetadata = uIMetadataRepository.GetUIMetadata(nameof(ReplaceDocumentPosition)),
                 InitialData = replacePosition.Xml,
-                PossibleButtons = Common.Interfaces.PossibleResults.OkCancel,
+                PossibleButtons = Common.Interfaces.PossibleResults.OKCancel,
                 DataOperationsService = replacePositionDataOperationService
             };
         }

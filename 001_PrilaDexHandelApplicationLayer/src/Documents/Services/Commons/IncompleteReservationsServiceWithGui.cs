@@ -31,7 +31,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         public void ShowIncompleteReservationsMessage(IEnumerable<BasePositionLight> allPositions, BasePositionLight currentPosition)
         {
             var product = productRepository.GetProduct(currentPosition.ProductId);
-            popupUIService.ShowMessage(GetIncompleteReservationsMessage(allPositions, currentPosition, product?.Shortcut), PossibleResults.Ok, MessageType.Warning);
+            popupUIService.ShowMessage(GetIncompleteReservationsMessage(allPositions, currentPosition, product?.Shortcut), PossibleResults.OK, MessageType.Warning);
         }
 
         public string GetIncompleteReservationsMessage(IEnumerable<BasePositionLight> allPositions, BasePositionLight currentPosition, string currentProductName)

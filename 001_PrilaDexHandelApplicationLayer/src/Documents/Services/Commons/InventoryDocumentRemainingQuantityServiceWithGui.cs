@@ -151,12 +151,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             };
 
             var popupData = popupUIService.Show(nameof(PositionsRemainingQuantity),
-                Common.Interfaces.PossibleResults.OkCancel,
+                Common.Interfaces.PossibleResults.OKCancel,
                 presentationArgs,
                 initialData.Xml,
                 positionsRemainingQuantityDataOperations);
 
-            if (popupData.OperationResult == Common.Interfaces.MessageResult.Ok)
+            if (popupData.OperationResult == Common.Interfaces.MessageResult.OK)
             {
                 
                 // The dialog returns edited XML; it is loaded back into the same DTO so selection

@@ -55,7 +55,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // so it should be a stable collection.
             var popupResult = ShowPopup(selectedIds.Count());
 
-            if (popupResult.OperationResult == CommonInterfaces.MessageResult.Ok)
+            if (popupResult.OperationResult == CommonInterfaces.MessageResult.OK)
             {
                 var result = _dtoFactory.CreateFromData<MarkerSelection>(popupResult.ResultData);
 
@@ -116,7 +116,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 DataMetadata = _dataMetadataService.GetDataMetadataXml("MarkerSelection"),
                 UiMetadata = _uIMetadataRepository.GetUIMetadata("MarkerSelection"),
                 InitialData = selectFactor.Xml,
-                PossibleButtons = CommonInterfaces.PossibleResults.OkButton
+                PossibleButtons = CommonInterfaces.PossibleResults.OK
             };
             return serviceArgs;
         }

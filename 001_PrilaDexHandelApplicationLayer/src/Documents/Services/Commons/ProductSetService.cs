@@ -1021,7 +1021,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 DataMetadata = dataMetadataService.GetDataMetadataXml("ProductCount"),
                 UiMetadata = uIMetadataRepository.GetUIMetadata("ProductCount"),
                 InitialData = ((MetadataDTOWrapper)productCount).Xml,
-                PossibleButtons = Common.Interfaces.PossibleResults.OkCancel,
+                PossibleButtons = Common.Interfaces.PossibleResults.OKCancel,
                 DataOperationsService = dataOperationsService
             };
 

@@ -239,7 +239,7 @@ namespace PrilaDex.Common.Wpf
                 case MessageType.Error: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Error; break; }
                 case MessageType.Warning: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Warning; break; }
                 case MessageType.Question:
-                case MessageType.Information: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Info; break; }
+                case MessageType.Information: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Information; break; }
             }
 
             vm.GeneralValidationMessage = generalMessage;

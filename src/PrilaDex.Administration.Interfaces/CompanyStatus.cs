@@ -1,0 +1,8 @@
+namespace PrilaDex.Administration.Interfaces
+{
+    public enum CompanyStatus
+    {
+        Blocked,
+        RemovingCompany,
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.BindableProperties
+{
+    public interface IBindableProperiesSet
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Commands
+{
+    public class CommandWrapperPlugin<T>
+    {
+    }
+}

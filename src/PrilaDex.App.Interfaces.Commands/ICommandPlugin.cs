@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Commands
+{
+    public interface ICommandPlugin<T>
+    {
+    }
+}

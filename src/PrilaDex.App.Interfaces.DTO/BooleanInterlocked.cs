@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.DTO
+{
+    public class BooleanInterlocked
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrilaDex.App.Interfaces.DTO
+{
+    public enum CardIndexViewModel
+    {
+        ActiveFilterString,
+    }
+}

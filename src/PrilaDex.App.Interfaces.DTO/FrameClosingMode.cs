@@ -1,0 +1,9 @@
+namespace PrilaDex.App.Interfaces.DTO
+{
+    public enum FrameClosingMode
+    {
+        Bury,
+        Close,
+        Minimize,
+    }
+}

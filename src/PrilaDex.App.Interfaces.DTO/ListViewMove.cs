@@ -1,0 +1,10 @@
+namespace PrilaDex.App.Interfaces.DTO
+{
+    public enum ListViewMove
+    {
+        First,
+        Last,
+        Next,
+        Previous,
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Enums
+{
+    public interface IShowMessageToConfirm
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace PrilaDex.App.Interfaces.Events
+{
+    public enum CompanyStateChange
+    {
+        BeforeFreeingMemory,
+        CompanyClosed,
+        CompanyOpened,
+        PostOpenCompany,
+        PreClose,
+    }
+}

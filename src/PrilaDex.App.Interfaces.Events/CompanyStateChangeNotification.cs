@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Events
+{
+    public class CompanyStateChangeNotification
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Links
+{
+    public interface ILinkClient
+    {
+    }
+}

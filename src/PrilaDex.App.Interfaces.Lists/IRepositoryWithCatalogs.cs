@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Lists
+{
+    public interface IRepositoryWithCatalogs<T>
+    {
+    }
+}

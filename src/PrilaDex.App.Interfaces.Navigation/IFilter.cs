@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Navigation
+{
+    public interface IFilter
+    {
+    }
+}

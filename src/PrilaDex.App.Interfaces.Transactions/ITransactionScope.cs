@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Transactions
+{
+    public interface ITransactionScope
+    {
+    }
+}

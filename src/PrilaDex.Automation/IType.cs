@@ -1,0 +1,6 @@
+namespace PrilaDex.Automation
+{
+    public interface IType
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace PrilaDex.Common.Application.ViewModels.CardIndex
+{
+    public enum CardIndexPosition
+    {
+        Down,
+        FirstNotFirstRowLast,
+        FirstNotFirstRowNotLast,
+        FirstRow,
+        OnlyFirstAndLast,
+        Undefined,
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Application.ViewModels.CardIndex
+{
+    public interface IListNavigationClient
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Application
+{
+    public class WorkingContext
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.ApplicationLayer.Interfaces
+{
+    public interface IMessagesListQueryableSource
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Infrastructure.DAL.Repositories
+{
+    public class CommonTagsRepositoryBase<T>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.Attachments.DTO
+{
+    public class AttachmentUpdate
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.ChargingInterest.Entity
+{
+    public class StatutoryInterestRateEntity
+    {
+    }
+}

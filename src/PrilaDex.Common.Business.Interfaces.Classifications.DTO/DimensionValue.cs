@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.Classifications.DTO
+{
+    public class DimensionValue
+    {
+    }
+}

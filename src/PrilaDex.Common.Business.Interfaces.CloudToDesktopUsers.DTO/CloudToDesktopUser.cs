@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.CloudToDesktopUsers.DTO
+{
+    public class CloudToDesktopUser
+    {
+    }
+}

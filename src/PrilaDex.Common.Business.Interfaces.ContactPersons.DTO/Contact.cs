@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.ContactPersons.DTO
+{
+    public class Contact
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.CurrencyRate.DTO
+{
+    public class CurrencyRateDTO
+    {
+    }
+}

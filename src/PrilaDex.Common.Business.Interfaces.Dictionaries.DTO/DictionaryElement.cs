@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.Dictionaries.DTO
+{
+    public class DictionaryElement
+    {
+    }
+}

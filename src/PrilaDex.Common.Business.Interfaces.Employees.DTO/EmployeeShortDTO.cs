@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.Employees.DTO
+{
+    public class EmployeeShortDTO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.KsefCertificates.DTO
+{
+    public class KsefCertificatesUsersUpdate
+    {
+    }
+}

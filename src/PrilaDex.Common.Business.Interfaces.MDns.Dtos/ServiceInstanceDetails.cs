@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.MDns.Dtos
+{
+    public class ServiceInstanceDetails
+    {
+    }
+}

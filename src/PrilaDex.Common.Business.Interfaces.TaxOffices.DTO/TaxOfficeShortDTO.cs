@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.TaxOffices.DTO
+{
+    public class TaxOfficeShortDTO
+    {
+    }
+}

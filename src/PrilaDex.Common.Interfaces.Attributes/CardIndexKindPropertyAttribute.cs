@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Interfaces.Attributes
+{
+    public class CardIndexKindPropertyAttribute : Attribute
+    {
+    }
+}

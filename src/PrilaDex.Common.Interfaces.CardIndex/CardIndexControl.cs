@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.CardIndex
+{
+    public static class CardIndexControl
+    {
+    }
+}

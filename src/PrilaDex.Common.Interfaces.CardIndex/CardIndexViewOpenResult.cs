@@ -1,0 +1,8 @@
+namespace PrilaDex.Common.Interfaces.CardIndex
+{
+    public enum CardIndexViewOpenResult
+    {
+        Handled,
+        NotHandled,
+    }
+}

@@ -1,0 +1,9 @@
+namespace PrilaDex.Common.Interfaces.CardIndex
+{
+    public enum CardIndexViewVisibility
+    {
+        SingleView,
+        SwitchableView,
+        TabularView,
+    }
+}

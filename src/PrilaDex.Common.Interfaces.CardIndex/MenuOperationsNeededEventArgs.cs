@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Interfaces.CardIndex
+{
+    public class MenuOperationsNeededEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.Cryptography
+{
+    public interface ISymmetricCryptographyService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.DynamicDialogs.Definitions
+{
+    public interface IMessageElementDefinition
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Interfaces.DynamicDialogs.Definitions
+{
+    public class ProgressChangeRequestedEventArgs : EventArgs
+    {
+    }
+}

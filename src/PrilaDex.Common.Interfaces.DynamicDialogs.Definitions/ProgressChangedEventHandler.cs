@@ -1,0 +1,4 @@
+namespace PrilaDex.Common.Interfaces.DynamicDialogs.Definitions
+{
+    public delegate void ProgressChangedEventHandler(object sender, ProgressChangedEventArgs e);
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.DynamicDialogs
+{
+    public interface IDynamicDialog<T>
+    {
+    }
+}

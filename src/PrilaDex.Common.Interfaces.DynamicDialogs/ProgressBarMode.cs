@@ -1,0 +1,10 @@
+namespace PrilaDex.Common.Interfaces.DynamicDialogs
+{
+    public enum ProgressBarMode
+    {
+        Automatic,
+        IndeterminateAutomatic,
+        IndeterminateManual,
+        Manual,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Interfaces.DynamicDialogs
+{
+    public class ProgressChangedEventArgs : EventArgs
+    {
+    }
+}

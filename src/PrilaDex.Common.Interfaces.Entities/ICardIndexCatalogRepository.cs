@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.Entities
+{
+    public interface ICardIndexCatalogRepository<T>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Entity
+{
+    public interface IDatabaseWrapper
+    {
+    }
+}

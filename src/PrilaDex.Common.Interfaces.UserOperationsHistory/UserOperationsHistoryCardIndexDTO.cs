@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.UserOperationsHistory
+{
+    public class UserOperationsHistoryCardIndexDTO
+    {
+    }
+}

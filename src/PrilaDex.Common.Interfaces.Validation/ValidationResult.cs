@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.Validation
+{
+    public class ValidationResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.ViewModels
+{
+    public interface ICardIndexDetailsViewModel
+    {
+    }
+}

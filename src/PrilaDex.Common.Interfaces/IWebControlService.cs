@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces
+{
+    public interface IWebControlService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Platform.Scripting.Base.Interfaces.CodeChecker
+{
+    public interface IListItem
+    {
+    }
+}

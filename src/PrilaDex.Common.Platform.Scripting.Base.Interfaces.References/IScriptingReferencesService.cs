@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Platform.Scripting.Base.Interfaces.References
+{
+    public interface IScriptingReferencesService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.SQL.DAL.DynamicDataAccess
+{
+    public interface IDynamicQueryGenerator
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Wpf.Attributes
+{
+    public class DirtyCheckAttribute : Attribute
+    {
+    }
+}

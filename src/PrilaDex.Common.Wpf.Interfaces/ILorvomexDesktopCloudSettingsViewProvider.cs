@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Wpf.Interfaces
+{
+    public interface ILorvomexDesktopCloudSettingsViewProvider
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Wpf.Validation.Attributes
+{
+    public class IValidationByReflectionAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Wpf.ViewModel
+{
+    public class ViewModelBase
+    {
+    }
+}

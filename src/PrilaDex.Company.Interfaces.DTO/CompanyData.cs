@@ -1,0 +1,6 @@
+namespace PrilaDex.Company.Interfaces.DTO
+{
+    public class CompanyData
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Company.Interfaces.Repositories
+{
+    public class CompanyDataChangedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Company.Interfaces.Repositories
+{
+    public interface ICompanyDataRepository
+    {
+    }
+}

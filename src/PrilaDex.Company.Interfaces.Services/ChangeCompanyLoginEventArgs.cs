@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Company.Interfaces.Services
+{
+    public class ChangeCompanyLoginEventArgs : EventArgs
+    {
+    }
+}

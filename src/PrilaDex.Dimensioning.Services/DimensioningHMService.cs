@@ -1,0 +1,6 @@
+namespace PrilaDex.Dimensioning.Services
+{
+    public class DimensioningHMService
+    {
+    }
+}

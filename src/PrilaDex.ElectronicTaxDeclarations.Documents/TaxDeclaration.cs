@@ -1,0 +1,6 @@
+namespace PrilaDex.ElectronicTaxDeclarations.Documents
+{
+    public class TaxDeclaration
+    {
+    }
+}

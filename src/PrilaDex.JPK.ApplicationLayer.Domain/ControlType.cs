@@ -1,0 +1,8 @@
+namespace PrilaDex.JPK.ApplicationLayer.Domain
+{
+    public enum ControlType
+    {
+        EfectiveOpen,
+        WebClient,
+    }
+}

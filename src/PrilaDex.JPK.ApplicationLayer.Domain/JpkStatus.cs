@@ -1,0 +1,7 @@
+namespace PrilaDex.JPK.ApplicationLayer.Domain
+{
+    public enum JpkStatus
+    {
+        SentPreviously,
+    }
+}

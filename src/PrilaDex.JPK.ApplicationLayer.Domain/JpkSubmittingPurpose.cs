@@ -1,0 +1,6 @@
+namespace PrilaDex.JPK.ApplicationLayer.Domain
+{
+    public class JpkSubmittingPurpose
+    {
+    }
+}

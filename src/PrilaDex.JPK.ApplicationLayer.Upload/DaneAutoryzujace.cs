@@ -1,0 +1,6 @@
+namespace PrilaDex.JPK.ApplicationLayer.Upload
+{
+    public class DaneAutoryzujace
+    {
+    }
+}

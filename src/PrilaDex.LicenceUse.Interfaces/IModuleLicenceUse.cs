@@ -1,0 +1,6 @@
+namespace PrilaDex.LicenceUse.Interfaces
+{
+    public interface IModuleLicenceUse
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.LockService.Interfaces
+{
+    public interface ILockService
+    {
+    }
+}

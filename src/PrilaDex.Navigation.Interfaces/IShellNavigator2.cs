@@ -1,0 +1,6 @@
+namespace PrilaDex.Navigation.Interfaces
+{
+    public interface IShellNavigator2
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.OnlineLicencing.Interfaces
+{
+    public interface IPostInitializableModule
+    {
+    }
+}

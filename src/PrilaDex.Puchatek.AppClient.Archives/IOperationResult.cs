@@ -1,0 +1,6 @@
+namespace PrilaDex.Puchatek.AppClient.Archives
+{
+    public interface IOperationResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Puchatek.AppClient
+{
+    public class DocumentMetadata
+    {
+    }
+}

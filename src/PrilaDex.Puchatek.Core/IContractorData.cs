@@ -1,0 +1,6 @@
+namespace PrilaDex.Puchatek.Core
+{
+    public interface IContractorData
+    {
+    }
+}

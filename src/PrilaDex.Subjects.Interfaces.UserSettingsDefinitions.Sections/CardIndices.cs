@@ -1,0 +1,6 @@
+namespace PrilaDex.Subjects.Interfaces.UserSettingsDefinitions.Sections
+{
+    public class CardIndices
+    {
+    }
+}

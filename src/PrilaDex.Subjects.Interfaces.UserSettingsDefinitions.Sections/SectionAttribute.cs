@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Subjects.Interfaces.UserSettingsDefinitions.Sections
+{
+    public class SectionAttribute : Attribute
+    {
+    }
+}

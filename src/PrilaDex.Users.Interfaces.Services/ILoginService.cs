@@ -1,0 +1,6 @@
+namespace PrilaDex.Users.Interfaces.Services
+{
+    public interface ILoginService
+    {
+    }
+}
