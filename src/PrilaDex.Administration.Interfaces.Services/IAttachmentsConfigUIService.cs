@@ -1,6 +1,10 @@
 namespace PrilaDex.Administration.Interfaces.Services
 {
+    /// <summary>
+    /// Opens the configuration of the attachments.
+    /// </summary>
     public interface IAttachmentsConfigUIService
     {
+        void OpenConfigWindow();
     }
 }

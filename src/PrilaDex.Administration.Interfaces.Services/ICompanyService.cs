@@ -1,6 +1,15 @@
+using System.Collections.Generic;
+
 namespace PrilaDex.Administration.Interfaces.Services
 {
+    /// <summary>
+    /// Lists the companies (implemented by CompanyListService).
+    /// </summary>
     public interface ICompanyService
     {
+        ICollection<ICompanyInfo> GetCompanyInfoCollection();
+
+        /// <summary>The companies; read again from the servers when update is true.</summary>
+        ICollection<ICompanyInfo> GetCompanyInfoCollection(bool update);
     }
 }

@@ -1,6 +1,11 @@
+using PrilaDex.App.Interfaces;
+
 namespace PrilaDex.Navigation.Interfaces
 {
-    public interface IShellNavigator2
+    /// <summary>
+    /// The shell navigator that also opens views in the main frame.
+    /// </summary>
+    public interface IShellNavigator2 : IShellNavigator, IAppNavigator
     {
     }
 }

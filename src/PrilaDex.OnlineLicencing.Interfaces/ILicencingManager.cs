@@ -1,6 +1,15 @@
+using PrilaDex.OnlineLicencing.Interfaces.Entities;
+using PrilaDex.OnlineLicencing.Interfaces.Enums;
+
 namespace PrilaDex.OnlineLicencing.Interfaces
 {
+    /// <summary>
+    /// Gives the licences of the program.
+    /// </summary>
     public interface ILicencingManager
     {
+        LicenceData GetLicenceData(LicenceSource source);
+
+        Licence GetModuleLicence(string moduleLicenceCode);
     }
 }

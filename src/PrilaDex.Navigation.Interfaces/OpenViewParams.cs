@@ -1,0 +1,37 @@
+using System.Windows;
+
+namespace PrilaDex.Navigation.Interfaces
+{
+    /// <summary>
+    /// How a view is opened in the main frame: its title and kind, whether a second instance opens,
+    /// its size and the progress shown while it loads.
+    /// </summary>
+    public class OpenViewParams
+    {
+        public string Title { get; set; }
+
+        /// <summary>The kind of the view; an open view of the same kind is reused unless OpenNewIfExists.</summary>
+        public string ViewType { get; set; }
+
+        /// <summary>What the view shows (an id ...), telling two views of one kind apart.</summary>
+        public object ContentId { get; set; }
+
+        public bool OpenNewIfExists { get; set; }
+
+        public bool OpenFullScreen { get; set; }
+
+        public bool OpenUsingLastFrameParams { get; set; }
+
+        public Size Size { get; set; }
+
+        public bool ShowProgressControl { get; set; }
+
+        /// <summary>Milliseconds before the progress shows.</summary>
+        public int ProgressDelay { get; set; }
+
+        /// <summary>The SQL filter of the card index that the view opens with.</summary>
+        public string CardIndexFilter { get; set; }
+
+        public App.Interfaces.Enums.WindowLayoutType WindowLayoutType { get; set; }
+    }
+}

@@ -1,6 +1,0 @@
-namespace PrilaDex.OnlineLicencing.Interfaces
-{
-    public interface IModuleLicenceCodeProvider
-    {
-    }
-}
