@@ -9,6 +9,7 @@ using PrilaDex.Common.Controls.Properties;
 using PrilaDex.Common.Controls.Views;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Validation;
+using ValidationResult = PrilaDex.Common.Interfaces.Validation.ValidationResult;
 using PrilaDex.Common.Tools;
 using PrilaDex.App.Interfaces;
 using PrilaDex.App.Interfaces.Commands;

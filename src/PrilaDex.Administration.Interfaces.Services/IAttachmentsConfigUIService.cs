@@ -5,6 +5,6 @@ namespace PrilaDex.Administration.Interfaces.Services
     /// </summary>
     public interface IAttachmentsConfigUIService
     {
-        void OpenConfigWindow();
+        bool? OpenConfigWindow();
     }
 }

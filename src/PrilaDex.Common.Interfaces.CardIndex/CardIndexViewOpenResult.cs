@@ -1,8 +1,19 @@
 namespace PrilaDex.Common.Interfaces.CardIndex
 {
-    public enum CardIndexViewOpenResult
+    /// <summary>
+    /// Whether a handler opened the form that a card index asked for.
+    /// </summary>
+    public class CardIndexViewOpenResult
     {
-        Handled,
-        NotHandled,
+        public static readonly CardIndexViewOpenResult Handled = new CardIndexViewOpenResult(true);
+
+        public static readonly CardIndexViewOpenResult NotHandled = new CardIndexViewOpenResult(false);
+
+        public CardIndexViewOpenResult(bool isHandled)
+        {
+            IsHandled = isHandled;
+        }
+
+        public bool IsHandled { get; }
     }
 }

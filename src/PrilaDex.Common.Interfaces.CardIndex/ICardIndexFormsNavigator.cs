@@ -1,6 +1,15 @@
+using System;
+
 namespace PrilaDex.Common.Interfaces.CardIndex
 {
+    /// <summary>
+    /// Opens the forms of card index items: the handlers that modules register are asked in order of
+    /// priority until one handles the request.
+    /// </summary>
     public interface ICardIndexFormsNavigator
     {
+        CardIndexViewOpenResult OpenForm(OpenEditFormArgs args);
+
+        void RegisterHandler(Func<OpenEditFormArgs, CardIndexViewOpenResult> handler, int priority);
     }
 }

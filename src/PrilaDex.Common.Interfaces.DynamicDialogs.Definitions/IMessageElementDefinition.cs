@@ -1,6 +1,9 @@
 namespace PrilaDex.Common.Interfaces.DynamicDialogs.Definitions
 {
-    public interface IMessageElementDefinition
+    /// <summary>
+    /// The message element of a dynamic dialog.
+    /// </summary>
+    public interface IMessageElementDefinition : IDialogElementDefinition
     {
     }
 }

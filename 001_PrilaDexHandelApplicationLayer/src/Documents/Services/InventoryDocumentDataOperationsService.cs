@@ -656,7 +656,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     Id = 0,
                     TableName = GetQueryBasUpdateTableName(p.DocumentTypeId.Value),
                     RecordId = p.Id.Value,
-                    Operation = OperationType.Upddate,
+                    Operation = OperationType.Update,
                     TerminalId = 0,
                     isLocalChange = true
                 }).Where((p, i) => !string.IsNullOrEmpty(p.TableName) && p.RecordId != 0).ToList();

@@ -8,6 +8,7 @@ using PrilaDex.Common.Controls.DynamicDialogs.Definitions.Progress;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.DynamicDialogs;
 using PrilaDex.Common.Interfaces.DynamicDialogs.Definitions;
+using ProgressChangedEventHandler = PrilaDex.Common.Interfaces.DynamicDialogs.ProgressChangedEventHandler;
 
 namespace PrilaDex.Common.Controls.DynamicDialogs.ViewModels
 {

@@ -9,6 +9,7 @@ namespace PrilaDex.Common.Wpf
     using PrilaDex.Common.Controls.Views;
     using PrilaDex.Common.Interfaces;
     using PrilaDex.Common.Interfaces.Validation;
+    using ValidationResult = PrilaDex.Common.Interfaces.Validation.ValidationResult;
     using PrilaDex.Common.Tools;
     using System;
     using System.Windows;

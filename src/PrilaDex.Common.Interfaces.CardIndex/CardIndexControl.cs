@@ -1,6 +1,0 @@
-namespace PrilaDex.Common.Interfaces.CardIndex
-{
-    public static class CardIndexControl
-    {
-    }
-}

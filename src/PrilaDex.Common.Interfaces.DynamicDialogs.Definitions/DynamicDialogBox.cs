@@ -1,6 +1,0 @@
-namespace PrilaDex.Common.Interfaces.DynamicDialogs.Definitions
-{
-    public class DynamicDialogBox
-    {
-    }
-}

@@ -1,8 +1,0 @@
-using System;
-
-namespace PrilaDex.Common.Interfaces.DynamicDialogs.Definitions
-{
-    public class StateChangedEventArgs : EventArgs
-    {
-    }
-}
