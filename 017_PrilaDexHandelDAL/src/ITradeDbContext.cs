@@ -14,15 +14,15 @@ using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.DTO.Reports;
 using PrilaDex.Handel.Interfaces.DTO.Telemetry;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 using System;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using PrilaDex.Handel.Interfaces.DTO.Transactions;
-using Contractor = PrilaDex.HandelBusinessLayer.Entities.ContractorBasic;
+using Contractor = PrilaDex.Handel.BusinessLayer.Entities.ContractorBasic;
 
 namespace PrilaDex.Handel.Dal
 {

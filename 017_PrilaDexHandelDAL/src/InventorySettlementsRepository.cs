@@ -4,7 +4,7 @@ using System.Data.Entity;
 using System.Linq;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Repositories.Inventories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using Unity;
 
 namespace PrilaDex.Handel.Dal

@@ -1,5 +1,5 @@
 using Prism.Events;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 
 namespace PrilaDex.Handel.ApplicationLayer.Events
 {

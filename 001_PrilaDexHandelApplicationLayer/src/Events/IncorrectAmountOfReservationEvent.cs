@@ -1,5 +1,5 @@
 using Prism.Events;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 
 namespace PrilaDex.Handel.ApplicationLayer.Events
 {

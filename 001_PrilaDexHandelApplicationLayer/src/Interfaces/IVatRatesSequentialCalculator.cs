@@ -1,5 +1,5 @@
 using PrilaDex.Handel.Interfaces.DTO.VAT;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.Interfaces

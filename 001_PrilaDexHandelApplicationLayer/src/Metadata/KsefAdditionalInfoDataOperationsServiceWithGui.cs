@@ -23,7 +23,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using Lorvomex.Common.Defs;
 using Lorvomex.Common.Subjects.BankingInfos;
 using Lorvomex.PL.Common.eArchive.API.Interfaces;

@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
     using PrilaDex.Handel.Interfaces.Repositories;
     using PrilaDex.Handel.Interfaces.Services;
     using PrilaDex.Handel.Interfaces.Services.KSeF;
-    using PrilaDex.HandelBusinessLayer.Enums;
+    using PrilaDex.Handel.BusinessLayer.Enums;
     using PrilaDex.Users.Interfaces.Services;
 
     public class KsefPrintService : IKsefPrintService

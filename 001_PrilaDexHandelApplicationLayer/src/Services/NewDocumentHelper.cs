@@ -8,8 +8,8 @@ using PrilaDex.Common.Controls;
 using System.Windows.Controls;
 using PrilaDex.Handel.ApplicationLayer.Com;
 using System.Windows;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 

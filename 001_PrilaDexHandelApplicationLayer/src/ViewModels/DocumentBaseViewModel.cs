@@ -25,8 +25,8 @@ using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.ViewModels.Documents;
 using PrilaDex.Handel.Interfaces.Views;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 using System;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Interfaces.ViewModels.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Users.Interfaces.Services;
 
 #endregion

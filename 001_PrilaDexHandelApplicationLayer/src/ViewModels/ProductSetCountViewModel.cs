@@ -1,6 +1,6 @@
 using PrilaDex.Common.Wpf.ViewModel;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.ComponentModel.DataAnnotations;
 
 namespace PrilaDex.Handel.Dal.Entities

@@ -1,7 +1,7 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 
 namespace PrilaDex.Handel.Dal.Mappings
 {
@@ -13,7 +13,7 @@ namespace PrilaDex.Handel.Dal.Mappings
             {
                 // Articles share HM.Products with other product types; only rows whose Subtype
                 // equals the Article value load as Article, and inserts write that value.
-                m.Requires("Subtype").HasValue((int)PrilaDex.HandelBusinessLayer.Entities.Products.Parameters.ProductType.Article);
+                m.Requires("Subtype").HasValue((int)PrilaDex.Handel.BusinessLayer.Entities.Products.Parameters.ProductType.Article);
                 m.ToTable("Products", "HM");
             });
 

@@ -1,5 +1,5 @@
 using PrilaDex.Handel.Dal.Entities;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Data.Entity.ModelConfiguration;
 
 namespace PrilaDex.Handel.Dal.Mappings

@@ -2,7 +2,7 @@ namespace PrilaDex.Handel.Dal.Mappings
 {
     using System;
     using Lorvomex.Common.Subjects.Contractors;
-    using PrilaDex.HandelBusinessLayer.Entities;
+    using PrilaDex.Handel.BusinessLayer.Entities;
     using Lorvomex.Common.Subjects.Contacts;
     using Lorvomex.Common.Subjects.Persons;
     using Lorvomex.Common.Subjects.BankingInfos;

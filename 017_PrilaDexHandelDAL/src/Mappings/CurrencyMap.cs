@@ -1,7 +1,7 @@
 namespace PrilaDex.Handel.Dal.Mappings
 {
     using System.Data.Entity.ModelConfiguration;
-    using PrilaDex.HandelBusinessLayer.Entities;
+    using PrilaDex.Handel.BusinessLayer.Entities;
 
     /// <summary>
     /// Waluty

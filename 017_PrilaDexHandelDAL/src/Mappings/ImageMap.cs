@@ -1,8 +1,8 @@
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity.Infrastructure.Annotations;
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Dal.Mappings
 {

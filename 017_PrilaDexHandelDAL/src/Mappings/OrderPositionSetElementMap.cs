@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Data.Entity.ModelConfiguration;
 
 namespace PrilaDex.Handel.Dal.Mappings

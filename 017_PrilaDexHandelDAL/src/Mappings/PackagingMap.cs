@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using System.Data.Entity.ModelConfiguration;
 
 namespace PrilaDex.Handel.Dal.Mappings

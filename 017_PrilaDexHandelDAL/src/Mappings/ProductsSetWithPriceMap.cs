@@ -1,8 +1,8 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
-using PrilaDex.HandelBusinessLayer.Entities.Catalogs;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Catalogs;
 using System.Linq.Expressions;
 
 namespace PrilaDex.Handel.Dal.Mappings

@@ -1,5 +1,5 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Mappings
 {

@@ -1,5 +1,5 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 
 namespace PrilaDex.Handel.Dal.Mappings
 {

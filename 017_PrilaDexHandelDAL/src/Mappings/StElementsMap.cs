@@ -1,6 +1,6 @@
 using System;
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Mappings
 {
@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.Dal.Mappings
 	/// Maps dictionary elements onto the shared STElements table in the SSCommon schema rather than
 	/// the HM schema used by most other maps here.
 	/// </summary>
-	public class StElementsMap : EntityTypeConfiguration<PrilaDex.HandelBusinessLayer.Entities.StElements>
+	public class StElementsMap : EntityTypeConfiguration<PrilaDex.Handel.BusinessLayer.Entities.StElements>
 	{
 		public StElementsMap()
 		{

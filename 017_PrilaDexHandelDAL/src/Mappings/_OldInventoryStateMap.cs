@@ -1,9 +1,9 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 
 namespace PrilaDex.Handel.Dal.Mappings
 {
-	public class _OldInventoryStateMap : EntityTypeConfiguration<PrilaDex.HandelBusinessLayer.Entities.Inventories.InventoryState>
+	public class _OldInventoryStateMap : EntityTypeConfiguration<PrilaDex.Handel.BusinessLayer.Entities.Inventories.InventoryState>
 	{
 		public _OldInventoryStateMap()
 		{

@@ -1,5 +1,5 @@
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Dal.Providers

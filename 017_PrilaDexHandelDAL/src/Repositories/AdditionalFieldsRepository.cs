@@ -1,7 +1,7 @@
 using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Forte.Dictionaries.Interfaces.Repositories;
 using PrilaDex.Users.Interfaces.Services;
 using Symfonia.Common.Defs;

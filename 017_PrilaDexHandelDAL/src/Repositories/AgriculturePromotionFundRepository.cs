@@ -3,7 +3,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Forte.Dictionaries.Interfaces.Repositories;
 using PrilaDex.Users.Interfaces.Services;
 using Symfonia.Common.Defs;

@@ -4,7 +4,7 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.HmfInterop;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 
 namespace PrilaDex.Handel.Dal.Repositories

@@ -3,7 +3,7 @@ using System.Data.Entity;
 using System.Linq;
 using PrilaDex.Common.Application;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

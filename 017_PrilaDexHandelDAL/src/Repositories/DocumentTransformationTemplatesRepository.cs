@@ -2,7 +2,7 @@ using PrilaDex.Common.Interfaces.StaticDependenciesWrappers;
 using PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Entity;
 using PrilaDex.Discounts.BusinessLayer;
 using PrilaDex.Common.BusinessLayer;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;

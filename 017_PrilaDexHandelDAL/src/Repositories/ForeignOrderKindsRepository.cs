@@ -8,7 +8,7 @@ using PrilaDex.App.Interfaces.Lists;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using PrilaDex.Handel.Dal;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -8,7 +8,7 @@ using PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;
 using PrilaDex.Handel.Interfaces.Repositories.Orders;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,7 +2,7 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.App.Interfaces.Lists;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

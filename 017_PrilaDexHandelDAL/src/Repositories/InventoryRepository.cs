@@ -9,7 +9,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Dal.Metadata;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.Dal.Repositories

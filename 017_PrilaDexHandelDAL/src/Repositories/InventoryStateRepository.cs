@@ -1,8 +1,8 @@
 using PrilaDex.Forte.Common.DAL;
 using PrilaDex.Handel.Core.Interfaces.DTO.Inventories;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 using PrilaDex.Infrastructure.BusinessLayer.DAL;
 using PrilaDex.Interfaces.DataAccess;
 using PrilaDex.Users.Interfaces.Services;

@@ -1,7 +1,7 @@
 using System.Linq;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Dal.Repositories;
 

@@ -6,7 +6,7 @@ using PrilaDex.Handel.Dal;
 using System;
 using System.Data.SqlClient;
 using System.Linq;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

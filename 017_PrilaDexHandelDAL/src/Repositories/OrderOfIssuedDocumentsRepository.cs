@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Dal;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -2,8 +2,8 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Dal.EFExtensions;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Transactions;
 using PrilaDex.Common.Application;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -7,10 +7,10 @@ using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Dal.Entities;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
-using PrilaDex.HandelBusinessLayer.Enums;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
@@ -226,7 +226,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 
                 if (amountReservationState == null)
                 {
-                    amountReservationState = new PrilaDex.HandelBusinessLayer.Entities.Inventories.AmountReservationsSummary
+                    amountReservationState = new PrilaDex.Handel.BusinessLayer.Entities.Inventories.AmountReservationsSummary
                     {
                         InventoryId = inventoryState.InventoryId,
                         ProductId = inventoryState.ProductId

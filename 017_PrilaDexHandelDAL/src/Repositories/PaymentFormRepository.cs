@@ -3,7 +3,7 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Dal.Entities;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Users.Interfaces.Services;
 using System;
 using System.Collections.Generic;

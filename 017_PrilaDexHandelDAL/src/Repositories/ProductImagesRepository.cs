@@ -4,12 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Data.Entity;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Drawing;
 using System.Drawing.Imaging;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using System.Linq.Expressions;
-using Image = PrilaDex.HandelBusinessLayer.Entities.Image;
+using Image = PrilaDex.Handel.BusinessLayer.Entities.Image;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -16,13 +16,13 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.ObjectMapping;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
-using PrilaDex.HandelBusinessLayer.Enums;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using Unity;
-using ProductElement = PrilaDex.HandelBusinessLayer.Entities.Products.ProductElement;
+using ProductElement = PrilaDex.Handel.BusinessLayer.Entities.Products.ProductElement;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -2,7 +2,7 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Forte.Handel.Statement.Interfaces.Contractors;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using System.Linq;

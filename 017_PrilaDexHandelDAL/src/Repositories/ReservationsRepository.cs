@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.HandelBusinessLayer.Entities.Documents;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;
 
 namespace PrilaDex.Handel.Dal.Repositories

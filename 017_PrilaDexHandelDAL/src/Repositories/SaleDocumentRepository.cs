@@ -15,8 +15,8 @@ using PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

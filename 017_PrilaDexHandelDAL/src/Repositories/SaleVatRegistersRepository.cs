@@ -1,6 +1,6 @@
 using PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters;
 using PrilaDex.Handel.Dal;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
-using PrilaDex.HandelBusinessLayer.Enums;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

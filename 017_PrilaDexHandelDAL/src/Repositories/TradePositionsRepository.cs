@@ -6,7 +6,7 @@ using System.Data;
 using PrilaDex.Handel.Interfaces.DBO.Positions;
 using PrilaDex.Common.Interfaces.UnityProxy;
 using PrilaDex.Common.Metadata.API;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Linq;
 using System.Data.SqlClient;
 using PrilaDex.Common.Controls.Helpers;

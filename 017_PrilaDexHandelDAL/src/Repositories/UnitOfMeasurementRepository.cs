@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using Lorvomex.Common.Defs;
 using Lorvomex.Common.StructTree.Struct;
 

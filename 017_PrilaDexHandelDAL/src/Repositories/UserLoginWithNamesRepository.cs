@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

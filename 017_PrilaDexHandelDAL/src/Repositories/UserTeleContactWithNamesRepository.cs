@@ -1,7 +1,7 @@
 using System.Linq;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

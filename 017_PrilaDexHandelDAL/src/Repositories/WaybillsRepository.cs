@@ -1,6 +1,6 @@
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Linq;
 
 namespace PrilaDex.Handel.Dal.Repositories

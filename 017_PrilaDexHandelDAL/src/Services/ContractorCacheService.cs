@@ -1,7 +1,7 @@
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Users.Interfaces.Services;

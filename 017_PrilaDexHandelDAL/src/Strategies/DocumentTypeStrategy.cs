@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using Lorvomex.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.Dal.Strategies

@@ -6,7 +6,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -12,7 +12,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.InternalHost;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Subjects.Interfaces.Persons.DTO;

@@ -15,7 +15,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -566,7 +566,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         private void FillReservationInfo(BasePositionDetail position, int inventoryId)
         {
             IList<Reservation> reservations = position.Reservations.GetItems<Reservation>();
-            List<PrilaDex.HandelBusinessLayer.Entities.Inventory> departmentInventories = inventoryRepository.GetAllDepartmentInventories(position.DocumentDepartmentId.Value);
+            List<PrilaDex.Handel.BusinessLayer.Entities.Inventory> departmentInventories = inventoryRepository.GetAllDepartmentInventories(position.DocumentDepartmentId.Value);
             var inventoryStates = this.GetProductDeliveryStocksForReservations(position, inventoryId);
 
             IEnumerable<DictionaryElement> allInventories = tradeDictionaryElementsService.GetElements("Inventories")

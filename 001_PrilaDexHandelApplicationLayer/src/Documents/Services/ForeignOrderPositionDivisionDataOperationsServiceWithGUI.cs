@@ -14,7 +14,7 @@ using PrilaDex.Common.Business.Interfaces.Common;
 using PrilaDex.Common.Interfaces;
 using System.Windows;
 using System.Windows.Input;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -15,7 +15,7 @@ using PrilaDex.Handel.Core.Interfaces.Services.Inventories;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Services.InventoryDocuments;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using System;
 using System.Collections.Generic;
 using System.Linq;

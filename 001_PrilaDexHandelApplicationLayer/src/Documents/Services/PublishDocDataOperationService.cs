@@ -159,10 +159,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             return documentAllocator.Create<BaseDocument>(operationArgs);
         }
 
-        private PrilaDex.HandelBusinessLayer.Entities.InventoryDocument GetDeliveryDoc(int docId)
+        private PrilaDex.Handel.BusinessLayer.Entities.InventoryDocument GetDeliveryDoc(int docId)
         {
             var docsList = relatedDocumentsRepository.GetRelatedDocumentsForDocument(docId, Tables.PlHan_DokHan);
-            PrilaDex.HandelBusinessLayer.Entities.InventoryDocument delivery;
+            PrilaDex.Handel.BusinessLayer.Entities.InventoryDocument delivery;
             // Only the first related delivery document is used, and it is loaded in a short-lived
             // context. The result may still be null if that id has no inventory document.
             if (docsList.Any(a => a.DocumentTypeId == (int)PrilaDex.Handel.Interfaces.DTO.BaseDocumentTypes.DeliveryDoc))

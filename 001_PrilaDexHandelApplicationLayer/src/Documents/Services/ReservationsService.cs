@@ -12,7 +12,7 @@ using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
 

@@ -20,7 +20,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Handel.Interfaces.Repositories.Pricing;
     using PrilaDex.Handel.Interfaces.Services.Contractors;
     using PrilaDex.Handel.Interfaces.Services.Documents;
-    using PrilaDex.HandelBusinessLayer.Enums;
+    using PrilaDex.Handel.BusinessLayer.Enums;
     using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 
     /// <summary>

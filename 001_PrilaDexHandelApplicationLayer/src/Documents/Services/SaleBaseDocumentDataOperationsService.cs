@@ -5,7 +5,7 @@ using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Verifications;
@@ -27,13 +27,13 @@ using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Core.PValue.Services;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
-using PrilaDex.HandelBusinessLayer.Helpers;
+using PrilaDex.Handel.BusinessLayer.Helpers;
 using PrilaDex.Subjects.Interfaces.Contractors.Enum;
 using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Verifications;
 using PrilaDex.Handel.Interfaces.Helpers.SetOfItems;
 using PrilaDex.Handel.Interfaces.DBO.Warehouses;
-using DocumentType = PrilaDex.HandelBusinessLayer.Entities.DocumentType;
+using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -7,7 +7,7 @@ using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Collections.Generic;
 using System.Linq;
 

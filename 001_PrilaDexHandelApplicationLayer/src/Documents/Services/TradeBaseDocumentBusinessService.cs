@@ -6,7 +6,7 @@ using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

@@ -9,7 +9,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Tools.Documents.Services;
 using PrilaDex.Handel.Interfaces.DTO;

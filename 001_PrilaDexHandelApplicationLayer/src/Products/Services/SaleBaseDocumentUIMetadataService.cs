@@ -5,7 +5,7 @@ using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Products.Services
 {
@@ -51,7 +51,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
             // Focus is decided only for these three operation names. Any other operation returns
             // the metadata with focus attributes unchanged.
             var isNewUiOperation = args.OperationName == "New" || args.OperationName == "Read" || args.OperationName == "Edit";
-            PrilaDex.HandelBusinessLayer.Entities.DocumentType documentType = null;
+            PrilaDex.Handel.BusinessLayer.Entities.DocumentType documentType = null;
             if (isNewUiOperation)
             {
                 // Always true here because documentType was just set to null. The lookup runs once

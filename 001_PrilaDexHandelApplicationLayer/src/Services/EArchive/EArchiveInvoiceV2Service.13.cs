@@ -2,7 +2,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Helpers;
 using Lorvomex.PL.Common.eArchive.DTO;
 using Lorvomex.PL.Common.eArchive.DTO.Enums;

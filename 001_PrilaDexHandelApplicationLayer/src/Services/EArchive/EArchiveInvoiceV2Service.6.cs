@@ -25,8 +25,8 @@ using PrilaDex.Handel.Interfaces.Services.eArchive;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.Products;
 using PrilaDex.Handel.Interfaces.Services.Reports;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Services;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Services;
 using Lorvomex.PL.Common.eArchive.DTO;
 using FakturaWiersz = Lorvomex.PL.Common.eArchive.DTO.FakturaWiersz;
 

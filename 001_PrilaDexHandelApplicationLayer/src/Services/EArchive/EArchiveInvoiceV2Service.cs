@@ -20,7 +20,7 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using Lorvomex.PL.Common.eArchive.DTO;
 using Lorvomex.PL.Common.eArchive.DTO.Interfejs;

@@ -9,7 +9,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using Lorvomex.PL.Common.eArchive.API.Tools;
 using Lorvomex.PL.Common.eArchive.DTO;
 using Lorvomex.PL.Common.eArchive.DTO.FA3.PlatnoscToV3;

@@ -32,7 +32,7 @@ using PrilaDex.Handel.Interfaces.Services.Attachments;
 using PrilaDex.Handel.Interfaces.Services.eArchive;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.KSeF.V3.KSEF;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.Subjects.Interfaces.DTOs;
 using Lorvomex.Business.Cloud.Tools.Logging.API;

@@ -45,7 +45,7 @@ using PrilaDex.Handel.Interfaces.Services.ClientDocuments;
 using PrilaDex.Handel.Interfaces.Services.Company;
 using PrilaDex.Handel.Interfaces.Services.EBilling;
 using PrilaDex.Handel.Interfaces.Services.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Platform.Extensions.StringExtensions;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.DTO;

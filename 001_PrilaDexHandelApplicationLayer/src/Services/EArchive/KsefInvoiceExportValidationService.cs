@@ -6,7 +6,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using Lorvomex.PL.Common.eArchive.DTO;
 using System;
 using System.Linq;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

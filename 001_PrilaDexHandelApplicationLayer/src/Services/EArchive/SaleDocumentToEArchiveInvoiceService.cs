@@ -4,7 +4,7 @@ using PrilaDex.Handel.Interfaces.Services;
 using Lorvomex.PL.Common.eArchive.API.Interfaces;
 using Lorvomex.PL.Common.eArchive.DTO;
 using System;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using Lorvomex.PL.Common.eArchive.DTO.FA3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive

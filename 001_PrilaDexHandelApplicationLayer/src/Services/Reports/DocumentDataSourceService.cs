@@ -11,7 +11,7 @@ using PrilaDex.Handel.Interfaces.Repositories.Documents;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.HandelObjectInterfaces;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Company.Interfaces.Services;
 using System;
 using System.Collections.Generic;
@@ -260,7 +260,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.Reports
                             string productCode = positionExtended.ProductCode;
                             // This matches on Shortcut only. If no product matches, product is
                             // null and the lines below throw.
-                            PrilaDex.HandelBusinessLayer.Entities.Product product = ctx.Products.FirstOrDefault(x => x.Shortcut == productCode);
+                            PrilaDex.Handel.BusinessLayer.Entities.Product product = ctx.Products.FirstOrDefault(x => x.Shortcut == productCode);
 
                             if (positionExtended.PCN == null)
                             {

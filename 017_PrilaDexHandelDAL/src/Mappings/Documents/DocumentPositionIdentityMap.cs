@@ -1,5 +1,5 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Documents;
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 
 namespace PrilaDex.Handel.Dal.Mappings.Documents
 {

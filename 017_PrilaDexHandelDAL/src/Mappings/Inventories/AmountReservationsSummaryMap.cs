@@ -1,7 +1,7 @@
 namespace PrilaDex.Handel.Dal.Mappings.Inventories {
 
 	using System.Data.Entity.ModelConfiguration;
-	using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+	using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 
 	public class AmountReservationsSummaryMap : EntityTypeConfiguration<AmountReservationsSummary> {
 

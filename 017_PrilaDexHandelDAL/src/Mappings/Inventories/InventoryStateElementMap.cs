@@ -1,5 +1,5 @@
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 using System.Data.Entity.ModelConfiguration;
 
 namespace PrilaDex.Handel.Dal.Mappings.Inventories

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 using System.Data.Entity.ModelConfiguration;
 
 namespace PrilaDex.Handel.Dal.Mappings.Inventories

@@ -1,5 +1,5 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 
 namespace PrilaDex.Handel.Dal.Mappings.Prices
 {

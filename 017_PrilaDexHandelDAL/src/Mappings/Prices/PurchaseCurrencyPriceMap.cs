@@ -1,7 +1,7 @@
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration;
 
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 
 
 namespace PrilaDex.Handel.Dal.Mappings.Prices

@@ -1,8 +1,8 @@
 using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Commerces;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Data.Entity;
 
 namespace PrilaDex.Handel.Dal.Mappings.Prices

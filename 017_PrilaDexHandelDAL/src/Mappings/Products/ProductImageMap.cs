@@ -1,5 +1,5 @@
 using PrilaDex.Handel.BusinessLayer;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration;
 

@@ -1,5 +1,5 @@
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Commerces;
 using System.Data.Entity;
 

@@ -1,6 +1,6 @@
 using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity.ModelConfiguration;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 using System.Data.Entity;
 
 namespace PrilaDex.Handel.Dal.Mappings.Reservations

@@ -1,7 +1,7 @@
 using System.Data.Entity.ModelConfiguration;
 
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 
 namespace PrilaDex.Handel.Dal.Mappings.Reservations
 {

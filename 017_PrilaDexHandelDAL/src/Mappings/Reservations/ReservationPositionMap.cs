@@ -1,6 +1,6 @@
 using System.Data.Entity.ModelConfiguration;
 
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 
 namespace PrilaDex.Handel.Dal.Mappings.Reservations
 {

@@ -1,5 +1,5 @@
 using PrilaDex.Handel.Interfaces.DTO;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Interfaces.Repositories

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Interfaces.Repositories

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.DTO.Positions;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Interfaces.Repositories
 {

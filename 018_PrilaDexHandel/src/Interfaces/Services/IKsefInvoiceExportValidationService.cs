@@ -1,5 +1,5 @@
 using PrilaDex.Common.Metadata.API.DTO;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Interfaces.Services
 {

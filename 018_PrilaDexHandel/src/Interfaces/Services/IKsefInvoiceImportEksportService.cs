@@ -1,6 +1,6 @@
 namespace PrilaDex.Handel.Interfaces.Services
 {
-    using PrilaDex.HandelBusinessLayer.Enums;
+    using PrilaDex.Handel.BusinessLayer.Enums;
 
     /// <summary>
     /// Interfejs wrapper-a do servisu Lorvomex.PL.Common.eArchiveBusinessLayer.Ksef.Services.KsefInvoiceImportEksportService
@@ -11,12 +11,12 @@ namespace PrilaDex.Handel.Interfaces.Services
         /// Sends the given documents to KSeF; documentBaseType applies to every id in the
         /// collection, so ids of different base types need separate calls.
         /// </summary>
-        void ExportInvoices(System.Collections.Generic.IEnumerable<int> documentIds, PrilaDex.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType);
+        void ExportInvoices(System.Collections.Generic.IEnumerable<int> documentIds, PrilaDex.Handel.BusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType);
 
         /// <summary>
         /// Wysyłanie faktur v3 (FA(3)) do KSeF
         /// </summary>
-        void ExportInvoicesV3(System.Collections.Generic.IEnumerable<int> documentIds, PrilaDex.HandelBusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType);
+        void ExportInvoicesV3(System.Collections.Generic.IEnumerable<int> documentIds, PrilaDex.Handel.BusinessLayer.Enums.DocumentBaseTypeEnum documentBaseType);
 
         /// <summary>
         /// Takes no arguments, so what is imported is decided inside the service rather than by the

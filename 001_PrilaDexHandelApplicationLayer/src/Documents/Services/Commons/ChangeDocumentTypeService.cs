@@ -8,7 +8,7 @@ using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Linq;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Linq;
 

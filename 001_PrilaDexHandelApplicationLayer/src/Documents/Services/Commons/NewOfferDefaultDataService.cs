@@ -8,7 +8,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.Documents.Positions.Defaults;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Linq;
 

@@ -2,7 +2,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using System.Linq;
 

@@ -20,7 +20,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using System.IO;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Reflection;
 

@@ -42,7 +42,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         public bool ShouldBeSplitPayment(TradeBaseDocument doc)
         {
             // Sprawdzamy czy dokument spełnia wymagania, aby dokument mógł mieć ustawioną podzielną płatność
-            if (doc.BaseType.Value == (int)PrilaDex.HandelBusinessLayer.Enums.DocumentTypeEnum.PrzychodWnpWg7
+            if (doc.BaseType.Value == (int)PrilaDex.Handel.BusinessLayer.Enums.DocumentTypeEnum.PrzychodWnpWg7
                 || doc.IssueDate.Value < splitPaymentBeginning
                 || doc.DocumentPositions.Count == 0)
             {

@@ -7,7 +7,7 @@ using System.Linq;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

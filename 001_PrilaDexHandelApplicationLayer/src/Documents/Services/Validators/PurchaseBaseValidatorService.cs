@@ -13,7 +13,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents.Validation;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.PriceRounding;

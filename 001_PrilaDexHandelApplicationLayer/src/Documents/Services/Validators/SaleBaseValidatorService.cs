@@ -20,8 +20,8 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.MetadataApplicationLayer.Helpers;
 using PrilaDex.Handel.Model.Enums;
-using PrilaDex.HandelBusinessLayer.Extensions;
-using PrilaDex.HandelBusinessLayer.Helpers;
+using PrilaDex.Handel.BusinessLayer.Extensions;
+using PrilaDex.Handel.BusinessLayer.Helpers;
 using Lorvomex.Common.Clasifications;
 using System;
 

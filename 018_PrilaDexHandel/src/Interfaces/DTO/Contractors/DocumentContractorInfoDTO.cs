@@ -1,6 +1,6 @@
 using System;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Interfaces.DTO.Contractors
 {

@@ -1,5 +1,5 @@
 using System;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Interfaces.DTO.Reservations
 {

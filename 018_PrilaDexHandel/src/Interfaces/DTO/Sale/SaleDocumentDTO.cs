@@ -6,7 +6,7 @@ using PrilaDex.Handel.Interfaces.DTO.Attachments;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Interfaces.DTO.Positions;
 using PrilaDex.Handel.Interfaces.DTO.Notices;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 using System.Collections.Generic;
 using PrilaDex.Common.Interfaces.Serializable;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Interfaces.DTO.Sale
 {

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.CommonBusinessLayer.ExtensionMethodHelpers;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;

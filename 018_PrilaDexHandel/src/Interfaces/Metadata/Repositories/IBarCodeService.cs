@@ -1,5 +1,5 @@
 using PrilaDex.Common.Metadata.API.DTO;
-using PrilaDex.HandelBusinessLayer;
+using PrilaDex.Handel.BusinessLayer;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Repositories

@@ -1,7 +1,7 @@
 using System;
 using PrilaDex.Common.Metadata.API.DTO;
-using PrilaDex.HandelBusinessLayer;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Repositories

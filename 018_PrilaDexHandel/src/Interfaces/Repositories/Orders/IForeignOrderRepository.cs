@@ -5,7 +5,7 @@ using DbLocks = PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using System.Linq;
 using System;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Interfaces.Repositories.Orders
 {

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 using System.Collections.Generic;
 using PrilaDex.Common.Application;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Application;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using DbLocks = PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.BusinessLayer.DTO;
 

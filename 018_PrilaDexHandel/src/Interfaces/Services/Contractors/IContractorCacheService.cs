@@ -8,11 +8,11 @@ namespace PrilaDex.Handel.Interfaces.Services.Contractors
         /// <summary>
         /// Looks a contractor up by id.
         /// </summary>
-        PrilaDex.HandelBusinessLayer.Entities.Contractor GetContractor(int id);
+        PrilaDex.Handel.BusinessLayer.Entities.Contractor GetContractor(int id);
 
         /// <summary>
         /// Looks a contractor up by shortcut.
         /// </summary>
-        PrilaDex.HandelBusinessLayer.Entities.Contractor GetContractorByShortcut(string shortcut);
+        PrilaDex.Handel.BusinessLayer.Entities.Contractor GetContractorByShortcut(string shortcut);
     }
 }

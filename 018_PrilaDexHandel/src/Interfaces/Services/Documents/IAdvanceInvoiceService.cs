@@ -3,8 +3,8 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
     using PrilaDex.Common.Interfaces.CardIndex;
     using PrilaDex.Common.Metadata.API.DTO;
     using PrilaDex.Handel.Interfaces.Metadata.DTO;
-    using PrilaDex.HandelBusinessLayer.Entities;
-    using PrilaDex.HandelBusinessLayer.Enums;
+    using PrilaDex.Handel.BusinessLayer.Entities;
+    using PrilaDex.Handel.BusinessLayer.Enums;
 
     /// <summary>
     /// Creates and opens advance invoices.

@@ -1,6 +1,6 @@
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {
-    using PrilaDex.HandelBusinessLayer.Enums;
+    using PrilaDex.Handel.BusinessLayer.Enums;
     using System;
 
     /// <summary>

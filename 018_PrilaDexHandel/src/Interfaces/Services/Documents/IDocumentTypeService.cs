@@ -1,6 +1,6 @@
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {
-    using PrilaDex.HandelBusinessLayer.Enums;
+    using PrilaDex.Handel.BusinessLayer.Enums;
 
     /// <summary>
     /// Serwis do obsługi typów dokumentów

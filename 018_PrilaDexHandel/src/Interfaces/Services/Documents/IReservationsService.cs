@@ -2,7 +2,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents

@@ -3,7 +3,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {

@@ -1,5 +1,5 @@
 using PrilaDex.Handel.Interfaces.DTO.InventoryDocuments;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using PrilaDex.Handel.Interfaces.DTO.Orders;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
 
 namespace PrilaDex.Handel.Interfaces.Services.Orders

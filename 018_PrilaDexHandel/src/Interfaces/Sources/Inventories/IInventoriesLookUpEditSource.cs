@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Interfaces.Sources.Inventories

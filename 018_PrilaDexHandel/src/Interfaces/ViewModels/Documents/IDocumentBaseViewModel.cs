@@ -1,8 +1,8 @@
 using System.Windows.Input;
 using PrilaDex.Common.Interfaces.Validation;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.DTO;
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.Services.Documents;

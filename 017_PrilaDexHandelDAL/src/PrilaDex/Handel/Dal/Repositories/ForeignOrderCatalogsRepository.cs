@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows;
 
 using PrilaDex.App.Interfaces.Lists;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 
 using PrilaDex.Handel.Interfaces.DTO.Orders;

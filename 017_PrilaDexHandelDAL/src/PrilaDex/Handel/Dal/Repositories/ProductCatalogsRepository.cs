@@ -10,7 +10,7 @@ using System.Linq;
 
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Forte.Handel.Products.Interfaces.DTO;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {
@@ -31,7 +31,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             this.tradeDbContextFactory = tradeDbContextFactory;
         }
 
-        public List<PrilaDex.HandelBusinessLayer.Entities.ProductCatalog> GetAll()
+        public List<PrilaDex.Handel.BusinessLayer.Entities.ProductCatalog> GetAll()
         {
             using (var db = tradeDbContextFactory.Create())
             {
@@ -40,7 +40,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             }
         }
 
-        public void Save(PrilaDex.HandelBusinessLayer.Entities.ProductCatalog catalog)
+        public void Save(PrilaDex.Handel.BusinessLayer.Entities.ProductCatalog catalog)
         {
             // The cast keeps the call from resolving to this same overload again, so it does not
             // recurse.
@@ -62,7 +62,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             OperationType operation = OperationType.Append;
             using (var db = tradeDbContextFactory.Create())
             {
-                PrilaDex.HandelBusinessLayer.Entities.ProductCatalog entity = null;
+                PrilaDex.Handel.BusinessLayer.Entities.ProductCatalog entity = null;
                 // A non-positive or unknown id results in a new folder.
                 if (catalog.Id > 0)
                 {
@@ -76,7 +76,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                 }
                 else
                 {
-                    entity = new PrilaDex.HandelBusinessLayer.Entities.ProductCatalog
+                    entity = new PrilaDex.Handel.BusinessLayer.Entities.ProductCatalog
                     {
                         Name = catalog.Name,
                         ParentId = catalog.ParentId
@@ -110,7 +110,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             Publish(id, OperationType.Delete);
         }
 
-        public System.Linq.IQueryable<PrilaDex.HandelBusinessLayer.Entities.ProductCatalog> GetQueryable(WorkingContext ctx)
+        public System.Linq.IQueryable<PrilaDex.Handel.BusinessLayer.Entities.ProductCatalog> GetQueryable(WorkingContext ctx)
         {
             // The context comes from the working context and is not disposed here; no tracking
             // keeps the results read only.

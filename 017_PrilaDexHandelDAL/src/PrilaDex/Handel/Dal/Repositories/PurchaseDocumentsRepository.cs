@@ -1,7 +1,7 @@
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.App.Interfaces.Lists;
 using PrilaDex.Common.Interfaces;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;

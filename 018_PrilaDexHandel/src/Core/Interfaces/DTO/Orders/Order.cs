@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Core.Interfaces.DTO.Orders
 {

@@ -1,5 +1,5 @@
 using System;
-using PrilaDex.HandelBusinessLayer.Entities.Documents;
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 
 namespace PrilaDex.Handel.Core.Interfaces.DTO.Orders
 {

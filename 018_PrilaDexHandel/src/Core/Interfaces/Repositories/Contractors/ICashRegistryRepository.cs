@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Contractors
 {

@@ -1,7 +1,7 @@
 using System.Linq;
 using PrilaDex.Handel.Core.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Permissions.Contractors;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using PrilaDex.Users.Interfaces.Interceptors;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Interfaces.DBO.Documents;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Inventories
 {

@@ -1,7 +1,7 @@
 using PrilaDex.Common.Application;
 using PrilaDex.Handel.Interfaces.DTO.Products;
 using PrilaDex.Handel.Core.Interfaces.DTO.Inventories;
-using PrilaDex.HandelBusinessLayer.Entities.Inventories;
+using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 using System;
 using System.Collections.Generic;
 using System.Linq;

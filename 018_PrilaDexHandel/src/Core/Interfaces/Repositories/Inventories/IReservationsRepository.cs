@@ -1,5 +1,5 @@
-using PrilaDex.HandelBusinessLayer.Entities.Documents;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Inventories

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Orders
 {

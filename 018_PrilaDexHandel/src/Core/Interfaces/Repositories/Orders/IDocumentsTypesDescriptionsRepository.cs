@@ -1,6 +1,6 @@
 using PrilaDex.Common.Application;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Collections.Generic;
 using System.Linq;
 

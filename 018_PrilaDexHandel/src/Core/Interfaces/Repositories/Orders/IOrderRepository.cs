@@ -2,11 +2,11 @@ using System.Linq;
 using PrilaDex.Common.Application;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Repositories;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Repositories;
 using System.Collections.Generic;
-using PrilaDex.HandelBusinessLayer.Entities.Classifications;
-using PrilaDex.HandelBusinessLayer.Repositories.Classifications;
+using PrilaDex.Handel.BusinessLayer.Entities.Classifications;
+using PrilaDex.Handel.BusinessLayer.Repositories.Classifications;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Orders

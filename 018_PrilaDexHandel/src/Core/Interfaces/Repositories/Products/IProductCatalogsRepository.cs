@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Application;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Products
 {

@@ -1,5 +1,5 @@
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,6 @@
 using PrilaDex.Common.Application;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using System.Linq;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Products

@@ -1,6 +1,6 @@
 using PrilaDex.Handel.Core.Interfaces.DTO.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using PrilaDex.Users.Interfaces.Interceptors;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,7 @@ namespace PrilaDex.Handel.Core.Interfaces.Repositories.Products
         /// <summary>
         /// setMultiplier scales the element quantities; with 2, an element of 3 per set gives 6.
         /// </summary>
-        IEnumerable<PrilaDex.HandelBusinessLayer.Entities.Products.ProductElement> GetProductSetElements(int productSetId, bool decomposeProductSetWithPrice, double setMultiplier);
+        IEnumerable<PrilaDex.Handel.BusinessLayer.Entities.Products.ProductElement> GetProductSetElements(int productSetId, bool decomposeProductSetWithPrice, double setMultiplier);
         /// <summary>
         /// Maps each product id to its unit of measure text.
         /// </summary>

@@ -1,5 +1,5 @@
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Products

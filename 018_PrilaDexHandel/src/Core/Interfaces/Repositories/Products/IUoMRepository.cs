@@ -1,5 +1,5 @@
 using PrilaDex.Common.Application;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Products

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.DTO.InventoryDocuments;
 using PrilaDex.Handel.Interfaces.DTO.Sale;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.Core.Interfaces.Services.Inventories
 {

@@ -1,4 +1,4 @@
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.Core.Interfaces.Services.Inventories
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Entities.Documents;
-using PrilaDex.HandelBusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
+using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
 
 namespace PrilaDex.Handel.Core.Interfaces.Services.Inventories
 {

@@ -1,5 +1,5 @@
-using PrilaDex.HandelBusinessLayer.Entities.Prices;
-using PrilaDex.HandelBusinessLayer.Entities.Products;
+using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Products;
 
 namespace PrilaDex.Handel.Core.Interfaces.Services.Products
 {

@@ -1,5 +1,5 @@
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.DTO.Sale;
 
 namespace PrilaDex.Handel.Core.Interfaces.Services.Sale

@@ -1,0 +1,19 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities.InvoiceTemplate
+{
+    public class InvoiceTemplateEntity
+    {
+        public int Id { get; set; }
+        public string IdDK { get; set; }
+        public DateTime? StartDate { get; set; }
+        public DateTime? ExpiredDate { get; set; }
+        public int Interval { get; set; }
+        public int SaleDateType { get; set; }
+        public DateTime? OtherSaleDate { get; set; }
+    }
+}

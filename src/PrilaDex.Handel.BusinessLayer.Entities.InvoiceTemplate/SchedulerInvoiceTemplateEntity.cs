@@ -1,0 +1,18 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities.InvoiceTemplate
+{
+    public class SchedulerInvoiceTemplateEntity
+    {
+        public int Id { get; set; }
+        public int? DocId { get; set; }
+        public DateTime? CreateDate { get; set; }
+        public DateTime? SaleDate { get; set; }
+        public string NewIdDk { get; set; }
+        public string StateDoc { get; set; }
+    }
+}

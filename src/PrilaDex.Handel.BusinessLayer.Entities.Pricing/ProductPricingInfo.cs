@@ -1,0 +1,15 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
+{
+    public class ProductPricingInfo
+    {
+        public int ProductId { get; set; }
+        public virtual ICollection<SellingPrice> SellingPrices { get; set; } = new List<SellingPrice>();
+        public virtual BasePrice BasePrice { get; set; }
+    }
+}

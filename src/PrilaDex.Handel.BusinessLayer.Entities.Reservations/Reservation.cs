@@ -1,0 +1,22 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities.Reservations
+{
+    public class Reservation
+    {
+        public bool IsManual { get; set; }
+        public bool IsLifo { get; set; }
+        public short Type { get; set; }
+        public int? ContractorId { get; set; }
+        public DateTime? ReservationDate { get; set; }
+        public DateTime? ExpirationDate { get; set; }
+        public decimal Amount { get; set; }
+        public decimal RepossessedAmount { get; set; }
+        public decimal Value { get; set; }
+        public virtual ICollection<ReservationPosition> Positions { get; set; } = new List<ReservationPosition>();
+    }
+}

@@ -1,0 +1,18 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities
+{
+    public class AccountingScheme
+    {
+        public int Id { get; set; }
+        public string Shortcut { get; set; }
+        public string Name { get; set; }
+        public string DocumentType { get; set; }
+        public int DocumentTypeId { get; set; }
+        public bool IsActive { get; set; }
+    }
+}

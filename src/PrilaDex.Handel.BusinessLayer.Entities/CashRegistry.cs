@@ -1,0 +1,21 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities
+{
+    public class CashRegistry
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Code { get; set; }
+        public bool Active { get; set; }
+        public int RegistryType { get; set; }
+        public string IdPaymentForm { get; set; }
+        public int? VatRegister { get; set; }
+        public string CurrencyShortcut { get; set; }
+        public string SingleCurrency { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities
+{
+    public class City
+    {
+        public int Id { get; set; }
+        public Guid Guid { get; set; }
+        public string Title { get; set; }
+        public bool IsActive { get; set; }
+        public string Shortcut { get; set; }
+        public string Position { get; set; }
+    }
+}

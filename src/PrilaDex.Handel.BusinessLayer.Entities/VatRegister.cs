@@ -1,0 +1,17 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities
+{
+    public class VatRegister
+    {
+        public int Id { get; set; }
+        public short Flag { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public short Type { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Inventory
+{
+    public class InventoryState
+    {
+        public int Id { get; set; }
+        public int ProductId { get; set; }
+        public int InventoryId { get; set; }
+        public double AmountInStore { get; set; }
+        public double AmountToSale { get; set; }
+        public decimal Value { get; set; }
+    }
+}
