@@ -8,5 +8,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Documents
 {
     public class DocumentPositionIdentity
     {
+        public int PositionBaseId { get; set; }
+        public int PositionId { get; set; }
+        public int DocumentId { get; set; }
+        public int DocumentBaseId { get; set; }
     }
 }

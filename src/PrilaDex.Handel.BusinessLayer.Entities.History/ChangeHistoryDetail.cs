@@ -11,5 +11,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.History
         public int Id { get; set; }
         public int DetailType { get; set; }
         public string DetailData { get; set; }
+        public int? ChangeHistoryId { get; set; }
+        public virtual ChangeHistory ChangeHistory { get; set; }
     }
 }

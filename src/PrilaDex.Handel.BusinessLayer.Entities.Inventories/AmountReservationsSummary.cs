@@ -8,5 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
 {
     public class AmountReservationsSummary
     {
+        public int Id { get; set; }
+        public string AmountReservationsState { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
 
-using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +15,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Prices
         public DateTime? DateFrom { get; set; }
         public DateTime? DateTo { get; set; }
         public int? CreatedBy { get; set; }
-        public virtual Product Product { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Product Product { get; set; }
     }
 }

@@ -2,6 +2,7 @@
 // written from its callers and from the Handel DAL mappings.
 
 using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Pricing;
 using System;
 using System.Collections.Generic;
 
@@ -11,5 +12,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Prices
     {
         public int ParameterKind { get; set; }
         public string Parameter { get; set; }
+        public double Margin { get; set; }
+        public string Markup { get; set; }
+        public bool IsActive { get; set; }
+        public string Name { get; set; }
+        public virtual SellingPriceType SellingPriceType { get; set; }
     }
 }

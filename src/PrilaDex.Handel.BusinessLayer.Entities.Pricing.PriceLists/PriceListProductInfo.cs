@@ -10,6 +10,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
     {
         public int? PriceListId { get; set; }
         public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public string ProductShortcut { get; set; }
         public virtual ICollection<PriceListProductPrice> Prices { get; set; } = new List<PriceListProductPrice>();
     }
 }

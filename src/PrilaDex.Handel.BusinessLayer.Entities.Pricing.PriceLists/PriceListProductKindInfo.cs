@@ -8,5 +8,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
 {
     public class PriceListProductKindInfo
     {
+        public int? PriceListId { get; set; }
+        public int ProductKindId { get; set; }
+        public virtual ICollection<PriceListProductKindPrice> Prices { get; set; } = new List<PriceListProductKindPrice>();
     }
 }

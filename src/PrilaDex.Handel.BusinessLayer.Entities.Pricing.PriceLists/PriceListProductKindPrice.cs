@@ -8,5 +8,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
 {
     public class PriceListProductKindPrice
     {
+        public int Id { get; set; }
+        public decimal Value { get; set; }
+        public decimal? OmnibusPrice { get; set; }
+        public short Type { get; set; }
     }
 }

@@ -8,5 +8,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
 {
     public class PriceListProductPrice
     {
+        public int Id { get; set; }
+        public decimal Value { get; set; }
+        public short Type { get; set; }
+        public int? PriceListId { get; set; }
+        public int ProductId { get; set; }
     }
 }

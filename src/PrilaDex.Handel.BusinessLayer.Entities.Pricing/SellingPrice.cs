@@ -10,5 +10,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
     public class SellingPrice : Price
     {
         public virtual SellingPriceType Type { get; set; }
+        public virtual ProductPricingInfo ProductPricingInfo { get; set; }
     }
 }

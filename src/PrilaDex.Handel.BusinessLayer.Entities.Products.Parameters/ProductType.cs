@@ -6,12 +6,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products.Parameters
 {
-    public enum ProductType
+    public class ProductType
     {
-        Article = 0,
-        Service = 1,
-        ProductSetWithoutPrice = 2,
-        ProductSetWithPrice = 3,
-        Packaging = 5
     }
 }

@@ -8,5 +8,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class AdditionalUoM
     {
+        public string Name { get; set; }
+        public string Symbol { get; set; }
+        public decimal ConversionFactor { get; set; }
     }
 }

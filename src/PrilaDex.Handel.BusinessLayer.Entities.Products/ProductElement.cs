@@ -1,7 +1,6 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
 
-using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +13,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public int? ElementId { get; set; }
         public string ProductSetShortcut { get; set; }
         public string ElmentShortcut { get; set; }
+        public string UnitOfMeasurment { get; set; }
         public virtual ProductSet ProductSet { get; set; }
-        public virtual Product Element { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Product Element { get; set; }
     }
 }

@@ -1,13 +1,12 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
 
-using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
-    public class ProductSet : Product
+    public class ProductSet : global::PrilaDex.Handel.BusinessLayer.Entities.Product
     {
         public virtual ICollection<ProductElement> Elements { get; set; } = new List<ProductElement>();
     }

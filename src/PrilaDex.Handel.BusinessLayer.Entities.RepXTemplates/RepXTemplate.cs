@@ -15,5 +15,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.RepXTemplates
         public Guid Catalog { get; set; }
         public string ReportTemplateFile { get; set; }
         public short Type { get; set; }
+        public string SubTypes { get; set; }
+        public int ReportKind { get; set; }
+        public int ReportTemplateDocumentType { get; set; }
     }
 }

@@ -9,5 +9,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Reservations
     public class AmountReservationPosition : ReservationPosition
     {
         public int? AmountReservationsSumaryId { get; set; }
+        public string AmountReservationsSumary { get; set; }
     }
 }

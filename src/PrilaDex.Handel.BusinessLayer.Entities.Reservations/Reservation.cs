@@ -1,6 +1,8 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
 
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
@@ -18,5 +20,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Reservations
         public decimal RepossessedAmount { get; set; }
         public decimal Value { get; set; }
         public virtual ICollection<ReservationPosition> Positions { get; set; } = new List<ReservationPosition>();
+        public virtual DocumentPositionIdentity OwnerPositionIdentity { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Product Product { get; set; }
+        public virtual Inventory Inventory { get; set; }
+        public virtual Contractor Contractor { get; set; }
     }
 }

@@ -14,5 +14,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Reservations
         public decimal RepossessedAmount { get; set; }
         public decimal Value { get; set; }
         public DateTime? ReservationDate { get; set; }
+        public virtual Reservation Reservation { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class ContractorCatalog
     {
+        public int Id { get; set; }
     }
 }

@@ -30,5 +30,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Fax { get; set; }
         public string Email { get; set; }
         public string WWW { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsSubDepartment { get; set; }
+        public bool UseInDocumentReportsAsReceiver { get; set; }
     }
 }

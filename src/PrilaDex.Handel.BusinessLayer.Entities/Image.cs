@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Image
     {
+        public string TemporaryFilePath { get; set; }
     }
 }

@@ -8,6 +8,5 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class JstSellerEntity
     {
-        public int Id { get; set; }
     }
 }

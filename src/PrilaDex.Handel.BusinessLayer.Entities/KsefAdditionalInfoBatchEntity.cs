@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoBatchEntity
     {
+        public int? KsefAdditionalInfoId { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoContractOrderEntity
     {
+        public int? KsefAdditionalInfoId { get; set; }
     }
 }

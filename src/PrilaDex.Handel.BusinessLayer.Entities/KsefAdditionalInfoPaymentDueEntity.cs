@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoPaymentDueEntity
     {
+        public int? KsefAdditionalInfoId { get; set; }
     }
 }

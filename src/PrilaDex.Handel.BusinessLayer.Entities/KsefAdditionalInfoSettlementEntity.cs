@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoSettlementEntity
     {
+        public int? KsefAdditionalInfoId { get; set; }
     }
 }

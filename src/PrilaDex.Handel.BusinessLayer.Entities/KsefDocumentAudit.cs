@@ -8,5 +8,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefDocumentAudit
     {
+        public int Id { get; set; }
+        public string CreatedAt { get; set; }
+        public int? CreatedBy { get; set; }
+        public int DocumentId { get; set; }
+        public string Description { get; set; }
     }
 }

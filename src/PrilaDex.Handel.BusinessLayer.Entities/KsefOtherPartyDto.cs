@@ -8,6 +8,5 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefOtherPartyDto
     {
-        public int Id { get; set; }
     }
 }

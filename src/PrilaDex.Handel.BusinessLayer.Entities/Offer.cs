@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Offer
     {
+        public string DocumentIdentity { get; set; }
     }
 }

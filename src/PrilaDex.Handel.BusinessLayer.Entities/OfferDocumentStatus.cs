@@ -10,5 +10,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public int? StatusKindId { get; set; }
+        public int OfferStatusKind { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
 
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
@@ -47,7 +48,11 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string DocumentCode { get; set; }
         public short DocumentStatus { get; set; }
         public string DocumentStatusDescription { get; set; }
+        public string State { get; set; }
+        public int InventoryId { get; set; }
         public virtual Address BuyerAddress { get; set; }
         public virtual Address DeliveryAddress { get; set; }
+        public virtual Note Note { get; set; }
+        public virtual RtfNote RtfNote { get; set; }
     }
 }

@@ -34,7 +34,11 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public decimal ProductBasePrice { get; set; }
         public string UnitOfMeasurement { get; set; }
         public int? PriceTypeId { get; set; }
+        public string DocumentIdentity { get; set; }
+        public int InventoryId { get; set; }
+        public bool MakeReservation { get; set; }
         public virtual Product Product { get; set; }
         public virtual VatRate VatRate { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Reservations.Reservation Reservation { get; set; }
     }
 }

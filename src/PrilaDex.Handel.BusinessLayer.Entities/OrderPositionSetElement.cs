@@ -29,6 +29,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string GrossInCurrency { get; set; }
         public decimal BasePrice { get; set; }
         public bool ReverseCharge { get; set; }
+        public string DocumentIdentity { get; set; }
         public virtual OrderPositionSet OwnerSet { get; set; }
         public virtual Product Product { get; set; }
         public virtual VatRate VatRate { get; set; }

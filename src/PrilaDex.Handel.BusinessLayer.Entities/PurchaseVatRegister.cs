@@ -13,5 +13,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Code { get; set; }
         public string Name { get; set; }
         public short Type { get; set; }
+        public bool IsActive { get; set; }
     }
 }

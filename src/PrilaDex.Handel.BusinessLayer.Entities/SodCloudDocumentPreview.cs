@@ -12,5 +12,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string SodDocumentPreviewString { get; set; }
         public DateTime? DocumentFetchTime { get; set; }
         public byte[] RowVersion { get; set; }
+        public string SodDocumentPreview { get; set; }
     }
 }

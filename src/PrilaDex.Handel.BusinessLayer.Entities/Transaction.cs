@@ -8,8 +8,5 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Transaction
     {
-        public int Id { get; set; }
-        public int OwnerId { get; set; }
-        public int OwnerBase { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class VatRate
     {
+        public bool IsActive { get; set; }
+        public bool IsRR { get; set; }
+        public bool IsNP { get; set; }
     }
 }

@@ -9,5 +9,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class WorkParameter
     {
         public int Id { get; set; }
+        public string Description { get; set; }
+        public decimal DefaultValue { get; set; }
+        public string Label { get; set; }
+        public string Options { get; set; }
+        public short Type { get; set; }
     }
 }

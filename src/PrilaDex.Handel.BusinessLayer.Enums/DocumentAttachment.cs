@@ -9,5 +9,7 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
     public class DocumentAttachment
     {
         public int Id { get; set; }
+        public string TemporaryFilePath { get; set; }
+        public string State { get; set; }
     }
 }

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
-    public class OrderAttachment
+    public enum OrderAttachment
     {
-        public int Id { get; set; }
+
     }
 }

@@ -31,5 +31,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         public string Rounding { get; set; }
         public bool IsActive { get; set; }
         public decimal Vat50 { get; set; }
+        public bool NoEditOfSet { get; set; }
+        public bool PriceOfSetCalculatedBasedOfElements { get; set; }
     }
 }

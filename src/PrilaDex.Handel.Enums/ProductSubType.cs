@@ -8,11 +8,6 @@ namespace PrilaDex.Handel.Enums
 {
     public enum ProductSubType
     {
-        Article = 0,
-        Service = 1,
-        ProductSetWithoutPrice = 2,
-        ProductSetWithPrice = 3,
-        Packaging = 5,
-        MarginService = 6
+
     }
 }
