@@ -1,6 +1,5 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using System;
 using System.Collections.Generic;
 
@@ -12,5 +11,15 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
         public int ProductId { get; set; }
         public int InventoryId { get; set; }
         public bool IsEmpty { get; set; }
+        public double AmountToSale { get; set; }
+        public int? CountryOfOriginId { get; set; }
+        public DateTime DeliveryDate { get; set; }
+        public string InventoryDocumentNumber { get; set; }
+        public int? InventoryDocumentId { get; set; }
+        public decimal Price { get; set; }
+        public short Type { get; set; }
+        public string AmountReservationsState { get; set; }
+        public bool IsAccepted { get; set; }
+        public string Number { get; set; }
     }
 }

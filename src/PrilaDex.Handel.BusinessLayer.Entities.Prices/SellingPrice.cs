@@ -1,6 +1,5 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities.Pricing;
 using System;
@@ -16,6 +15,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Prices
         public string Markup { get; set; }
         public bool IsActive { get; set; }
         public string Name { get; set; }
+        public virtual SellingPriceType Type { get; set; }
         public virtual SellingPriceType SellingPriceType { get; set; }
+        public virtual ProductPricingInfo ProductPricingInfo { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using System;
 using System.Collections.Generic;
 
@@ -12,5 +11,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
         public decimal Value { get; set; }
         public decimal? OmnibusPrice { get; set; }
         public short Type { get; set; }
+        public int? PriceListId { get; set; }
+        public int ProductKindId { get; set; }
     }
 }

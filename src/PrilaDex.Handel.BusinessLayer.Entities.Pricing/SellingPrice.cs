@@ -1,15 +1,11 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
-using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
 {
-    public class SellingPrice : Price
+    public class SellingPrice
     {
-        public virtual SellingPriceType Type { get; set; }
-        public virtual ProductPricingInfo ProductPricingInfo { get; set; }
     }
 }

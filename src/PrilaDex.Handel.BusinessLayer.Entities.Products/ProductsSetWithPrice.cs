@@ -1,6 +1,5 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 using System;
@@ -10,13 +9,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class ProductsSetWithPrice : ProductSet
     {
-        public int? VatRateId { get; set; }
-        public string PKWiU { get; set; }
-        public string PCN { get; set; }
         public string FkAccount { get; set; }
         public int AccountingParameterType { get; set; }
         public string FiscalName { get; set; }
-        public string Rounding { get; set; }
         public bool IsPriceNegotiable { get; set; }
         public bool ReverseCharge { get; set; }
         public bool IsPriceCalculatedFromElements { get; set; }

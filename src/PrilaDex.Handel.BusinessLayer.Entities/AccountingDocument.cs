@@ -1,12 +1,12 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class AccountingDocument
+    public class AccountingDocument : IDocumentBase
     {
         public int Id { get; set; }
         public string Name { get; set; }
@@ -16,7 +16,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int SubType { get; set; }
         public string Tag { get; set; }
         public string Kind { get; set; }
-        public Guid Catalog { get; set; }
+        public int Catalog { get; set; }
         public string Info { get; set; }
         public string DocumentNumber { get; set; }
         public string NumerationShortcut { get; set; }
@@ -73,5 +73,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public DateTime? ModificationDate { get; set; }
         public virtual Address ContractorAddress { get; set; }
         public virtual Address DeliveryAddress { get; set; }
+        public void SetCatalogId(int catalogId) => Catalog = catalogId;
     }
 }

@@ -1,12 +1,12 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class InventoryDocument
+    public class InventoryDocument : IDocumentBase
     {
         public int Id { get; set; }
         public string Name { get; set; }
@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public short Type { get; set; }
         public string Tag { get; set; }
         public string Kind { get; set; }
-        public Guid Catalog { get; set; }
+        public int Catalog { get; set; }
         public string Info { get; set; }
         public string DocumentNumber { get; set; }
         public string NumerationShortcut { get; set; }
@@ -56,5 +56,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public DateTime? ModificationDate { get; set; }
         public short RdfState { get; set; }
         public Guid Guid { get; set; }
+        public void SetCatalogId(int catalogId) => Catalog = catalogId;
     }
 }

@@ -1,13 +1,15 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class OfferDocument
+    public class OfferDocument : IDocumentBase
     {
         public int Id { get; set; }
+        public int? CatalogId { get; set; }
+        public void SetCatalogId(int catalogId) => CatalogId = catalogId;
     }
 }

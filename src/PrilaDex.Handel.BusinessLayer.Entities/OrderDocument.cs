@@ -1,13 +1,12 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class OrderDocument
+    public class OrderDocument : IDocumentBase
     {
         public int Id { get; set; }
         public int SubType { get; set; }
@@ -54,5 +53,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public virtual Address DeliveryAddress { get; set; }
         public virtual Note Note { get; set; }
         public virtual RtfNote RtfNote { get; set; }
+        public void SetCatalogId(int catalogId) => CatalogId = catalogId;
     }
 }

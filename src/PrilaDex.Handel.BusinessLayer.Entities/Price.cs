@@ -1,6 +1,5 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +16,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public DateTime? DateFrom { get; set; }
         public DateTime? DateTo { get; set; }
         public int? CreatedBy { get; set; }
+        public int? PriceListId { get; set; }
+        public int ProductKindId { get; set; }
         public virtual Product Product { get; set; }
     }
 }

@@ -1,13 +1,13 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class Product
+    public class Product : IDocumentBase
     {
         public int Id { get; set; }
         public bool IsActive { get; set; }
@@ -31,9 +31,23 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? ModifiedBy { get; set; }
         public DateTime? ModificationDate { get; set; }
         public string JPK_V7 { get; set; }
+        public int Subtype { get; set; }
+        public bool SplitPayment { get; set; }
+        public int? VatRateId { get; set; }
+        public string PCN { get; set; }
+        public string PKWiU { get; set; }
+        public string UnitOfMeassure1st { get; set; }
+        public decimal ConversionFactorUoM1st { get; set; }
+        public string UnitOfMeassure2nd { get; set; }
+        public decimal ConversionFactorUoM2nd { get; set; }
+        public string UnitOfMeassureDef { get; set; }
+        public decimal ConversionFactorUoMDef { get; set; }
+        public string Rounding { get; set; }
+        public decimal Vat50 { get; set; }
         public bool NoEditOfSet { get; set; }
         public bool PriceOfSetCalculatedBasedOfElements { get; set; }
         public virtual ICollection<Price> Prices { get; set; } = new List<Price>();
         public virtual ICollection<CurrencyPriceParameter> CurrencyPriceParameters { get; set; } = new List<CurrencyPriceParameter>();
+        public void SetCatalogId(int catalogId) => CatalogId = catalogId;
     }
 }

@@ -1,6 +1,5 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using System;
 using System.Collections.Generic;
 
@@ -8,5 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Interfaces.Documents
 {
     public interface IDeliveryNumeration
     {
+        int GetNextDeliveryNumber(int productId, bool isUniqueDeliveryNumeration);
+        int GetLargestDeliveryNumberExistingWithinRange(int productId, int firstNumber, int lastNumber);
     }
 }

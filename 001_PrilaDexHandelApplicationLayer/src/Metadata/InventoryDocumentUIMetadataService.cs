@@ -39,7 +39,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
             var isNewDocOperations = args.OperationName == "New" ||
                                      args.OperationName == "Read" ||
                                      args.OperationName == "Edit"; 
-            HandelBusinessLayer.Entities.DocumentType documentType = null;
+            Handel.BusinessLayer.Entities.DocumentType documentType = null;
             if (isNewDocOperations)
             {
                 if (documentType == null)
@@ -53,10 +53,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                 // focus taken off the type, numbering and contractor. Any other type keeps the
                 // focus from the factory.
                 if (dto.IsIssued.Value ||
-                    (documentType != null && HandelBusinessLayer.Enums.DocumentTypeEnum.Internal == documentType.Type) ||
-                    (documentType != null && HandelBusinessLayer.Enums.DocumentTypeEnum.InternalConsumption == documentType.Type) ||
-                    (documentType != null && HandelBusinessLayer.Enums.DocumentTypeEnum.InternalReservation == documentType.Type) ||
-                    (documentType != null && HandelBusinessLayer.Enums.DocumentTypeEnum.InternalWarehouseRelease == documentType.Type)
+                    (documentType != null && Handel.BusinessLayer.Enums.DocumentTypeEnum.Internal == documentType.Type) ||
+                    (documentType != null && Handel.BusinessLayer.Enums.DocumentTypeEnum.InternalConsumption == documentType.Type) ||
+                    (documentType != null && Handel.BusinessLayer.Enums.DocumentTypeEnum.InternalReservation == documentType.Type) ||
+                    (documentType != null && Handel.BusinessLayer.Enums.DocumentTypeEnum.InternalWarehouseRelease == documentType.Type)
                     )
                 {
                     dto.DocumentNumerationShortcut.SetAttribute("IsFocused", false);

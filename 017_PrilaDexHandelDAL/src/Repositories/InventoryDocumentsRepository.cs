@@ -335,7 +335,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 			{
 				// True when an issued document of type 201 in the same numeration has a later
 				// issue date, meaning the saved document would break date order.
-				return dataContext.Set<HandelBusinessLayer.Entities.InventoryDocument>()
+				return dataContext.Set<Handel.BusinessLayer.Entities.InventoryDocument>()
 					.Any(
 					d => d.IsNotIssued == 0 &&
 						d.Type == 201 &&

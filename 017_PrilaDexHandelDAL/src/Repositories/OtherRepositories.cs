@@ -33,7 +33,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             this.tradeDbContextFactory = tradeDbContextFactory;
         }
-        public HandelBusinessLayer.Entities.CurrencyRate GetById(int Id)
+        public Handel.BusinessLayer.Entities.CurrencyRate GetById(int Id)
         {
             using (ITradeDbContext db = tradeDbContextFactory.Create())
             {

@@ -30,7 +30,7 @@ namespace PrilaDex.Handel.Dal.Repositories
     {
         #region Fields
 
-        private readonly HandelBusinessLayer.Fabrics.IProductFabric productFabric;
+        private readonly Handel.BusinessLayer.Fabrics.IProductFabric productFabric;
         private readonly ITradeDbContextFactory tradeDbContextFactory;
         private readonly IDispatcherWrapper dispatcherWrapper;
         private readonly IBasUpdateSubscription basUpdate;
@@ -41,7 +41,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 
         #region Constructor & Basic
 
-        public ProductRepository(HandelBusinessLayer.Fabrics.IProductFabric productFabric, IBasUpdateSubscription basUpdate, ITradeDbContextFactory tradeDbContextFactory, IDispatcherWrapper dispatcherWrapper)
+        public ProductRepository(Handel.BusinessLayer.Fabrics.IProductFabric productFabric, IBasUpdateSubscription basUpdate, ITradeDbContextFactory tradeDbContextFactory, IDispatcherWrapper dispatcherWrapper)
         {
             this.productFabric = productFabric;
             this.basUpdate = basUpdate;
@@ -207,7 +207,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             return PrilaDex.Common.Application.OperationContext.Resolve<Product>("ProductRepository.GetProduct", id, () => {
                 using (var tradeDbContext = this.tradeDbContextFactory.Create()) {
                     Product product = tradeDbContext.Products.Find(new object[] { id });
-                    if (product is HandelBusinessLayer.Entities.Products.IProductVat iProductVat) {
+                    if (product is Handel.BusinessLayer.Entities.Products.IProductVat iProductVat) {
                         // Value throws when VatRateId is null.
                         iProductVat.VatRate = this.VatRatesRepository.GetById(iProductVat.VatRateId.Value);
                         tradeDbContext.Entry<Product>(product).Collection((Product p) => p.Prices).Load();
@@ -400,7 +400,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                         else
                         {
                             tradeDbContext.Products.Add(product);
-                            HandelBusinessLayer.Entities.Products.IProductVat productVat = product as HandelBusinessLayer.Entities.Products.IProductVat;
+                            Handel.BusinessLayer.Entities.Products.IProductVat productVat = product as Handel.BusinessLayer.Entities.Products.IProductVat;
                             if (productVat != null)
                             {
                                 if (productVat.VatRate != null)
@@ -430,21 +430,21 @@ namespace PrilaDex.Handel.Dal.Repositories
             return true;
         }
 
-        private HandelBusinessLayer.Enums.ProductType GetProductType(Product product)
+        private Handel.BusinessLayer.Enums.ProductType GetProductType(Product product)
         {
             if (product is Article)
-                return HandelBusinessLayer.Enums.ProductType.Article;
+                return Handel.BusinessLayer.Enums.ProductType.Article;
             if (product is Service)
-                return HandelBusinessLayer.Enums.ProductType.Service;
+                return Handel.BusinessLayer.Enums.ProductType.Service;
             if (product is ProductSetWithoutPrice)
-                return HandelBusinessLayer.Enums.ProductType.ProductSetWithoutPrice;
+                return Handel.BusinessLayer.Enums.ProductType.ProductSetWithoutPrice;
             if (product is ProductsSetWithPrice)
-                return HandelBusinessLayer.Enums.ProductType.ProductSetWithPrice;
+                return Handel.BusinessLayer.Enums.ProductType.ProductSetWithPrice;
             if (product is Packaging)
-                return HandelBusinessLayer.Enums.ProductType.Packaging;
+                return Handel.BusinessLayer.Enums.ProductType.Packaging;
             // Any other subclass maps to UnknownProductType, which CanConvert never accepts as a
             // conversion.
-            return HandelBusinessLayer.Enums.ProductType.UnknownProductType;
+            return Handel.BusinessLayer.Enums.ProductType.UnknownProductType;
         }
 
         private bool NeedConversion(Product product, ProductTypeInfo info)
@@ -467,7 +467,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         private void CorrectNullsBeforeSave(Product product)
         {
             // FiscalName is set to an empty string, never saved as null.
-            if (product is HandelBusinessLayer.Entities.Products.IProductVat pv && pv.FiscalName == null)
+            if (product is Handel.BusinessLayer.Entities.Products.IProductVat pv && pv.FiscalName == null)
                 pv.FiscalName = "";
         }
 

@@ -19,7 +19,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using Interfaces.Metadata.Repositories;
   using Interfaces.Repositories;
   using DTO;
-  using HandelBusinessLayer.Entities;
+  using Handel.BusinessLayer.Entities;
   using Common.Interfaces.Extensions;
   using App.Interfaces.BasUpdate;
   using Interfaces.Enums;

@@ -21,7 +21,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
 	using PL.Handel.ApplicationLayer.Documents.Consts;
-	using PL.Handel.BusinessLayer.Metadata.Entities.Products;
+	using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 
 	public class SaleBaseDocumentBusinessService : TradeBaseDocumentBusinessService, ISaleBaseDocumentBusinessService
 	{
@@ -189,7 +189,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
 				// Bonus corrections and set elements do not need a PKWiU code even when the VAT
 				// rate type asks for one.
-				if (!saleBaseDocument.IsBonusCorrection.Value && !position.IsElementOfSet && string.IsNullOrWhiteSpace(position.CodePKWIU) && vatRate != null && vatRate.Type == PL.HandelBusinessLayer.Enums.VatRateType.BrakWybranegoPkwiu)
+				if (!saleBaseDocument.IsBonusCorrection.Value && !position.IsElementOfSet && string.IsNullOrWhiteSpace(position.CodePKWIU) && vatRate != null && vatRate.Type == PrilaDex.Handel.BusinessLayer.Enums.VatRateType.BrakWybranegoPkwiu)
 				{
 					posWrapper.CodePKWIU.AddWarning($"Nieokreślony 'PKWiU' dla pozycji nr {this.lpService.GetLp(position, positions)}");
 				}

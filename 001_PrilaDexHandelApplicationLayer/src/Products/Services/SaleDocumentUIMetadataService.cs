@@ -57,7 +57,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
                     docType = documentTypeRepository.GetByDocumentCode(saleDocument.DocumentTypeShortcut.Value);
                 }
 
-                if (saleDocument.IsIssued.Value || (docType != null && docType.Type == HandelBusinessLayer.Enums.DocumentTypeEnum.InvoiceProForma) || (docType != null && docType.Type == HandelBusinessLayer.Enums.DocumentTypeEnum.Offer))
+                if (saleDocument.IsIssued.Value || (docType != null && docType.Type == Handel.BusinessLayer.Enums.DocumentTypeEnum.InvoiceProForma) || (docType != null && docType.Type == Handel.BusinessLayer.Enums.DocumentTypeEnum.Offer))
                 {
                     //Pole "Numeracja" - nieaktywne dla wystawionych dokumentów, lub dokumentów o typach Oferta i Pro-Forma
                     saleDocument.DocumentNumerationShortcut.SetAttribute("IsFocused", false);

@@ -60,7 +60,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// <returns>Id stawki vat</returns>
         private int GetNoSubjectOfVatRateId()
         {
-            return GetVatRateIdByType(HandelBusinessLayer.Enums.VatRateType.NoSubjectOfVat);
+            return GetVatRateIdByType(Handel.BusinessLayer.Enums.VatRateType.NoSubjectOfVat);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// <returns>Id stawki vat</returns>
         private int GetZeroVatRateId()
         {
-            return GetVatRateIdByType(HandelBusinessLayer.Enums.VatRateType.Exempt);
+            return GetVatRateIdByType(Handel.BusinessLayer.Enums.VatRateType.Exempt);
         }
 
         /// <summary>

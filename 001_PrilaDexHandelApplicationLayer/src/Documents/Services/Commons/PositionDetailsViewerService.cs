@@ -153,7 +153,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                 salePositionDetail.EvidenceUnitOfMeasurment.Value = product.UnitOfMeassure;
                 // Any sale method other than FIFO is shown as LIFO.
-                salePositionDetail.SettlementMethod.Value = product.SaleMethod == (int)HandelBusinessLayer.Enums.ProductSaleMethod.FIFO ? "FIFO" : "LIFO";
+                salePositionDetail.SettlementMethod.Value = product.SaleMethod == (int)Handel.BusinessLayer.Enums.ProductSaleMethod.FIFO ? "FIFO" : "LIFO";
             }
 
             return salePositionDetail;
@@ -209,7 +209,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// Existing reservations are topped up with availability, and in edit mode new warehouse
         /// rows are added.
         /// </summary>
-        private void FillReservations(BasePosition position, IList<HandelBusinessLayer.Entities.Inventory> inventoriesForDepartment, IEnumerable<DictionaryElement> inventoriesForUser, BasePositionDetail salePositionDetail, bool editMode, BaseDocument doc)
+        private void FillReservations(BasePosition position, IList<Handel.BusinessLayer.Entities.Inventory> inventoriesForDepartment, IEnumerable<DictionaryElement> inventoriesForUser, BasePositionDetail salePositionDetail, bool editMode, BaseDocument doc)
         {
 
             var productStocks = GetProductDeliveryStocksForReservations(position, doc);
@@ -313,7 +313,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// This rebuilds the delivery reservation rows: saved ones first, then new deliveries in
         /// edit mode, all sorted by sale method.
         /// </summary>
-        private void FillReservationDelivery(ICollectionTypeWrapper reservationsDelivery, BaseDocument doc, BasePosition position, IList<HandelBusinessLayer.Entities.Inventory> inventoriesForDepartment, IEnumerable<DictionaryElement> inventoriesForUser, bool editMode, HandelBusinessLayer.Enums.ProductSaleMethod productSaleMethod)
+        private void FillReservationDelivery(ICollectionTypeWrapper reservationsDelivery, BaseDocument doc, BasePosition position, IList<Handel.BusinessLayer.Entities.Inventory> inventoriesForDepartment, IEnumerable<DictionaryElement> inventoriesForUser, bool editMode, Handel.BusinessLayer.Enums.ProductSaleMethod productSaleMethod)
         {
             var reservationDeliveryDtos = new List<IReservationDeliveryDTO>();
 
@@ -407,13 +407,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             IEnumerable<IReservationDeliveryDTO> sortedReservationDeliveryDtos;
             switch (productSaleMethod)
             {
-                case HandelBusinessLayer.Enums.ProductSaleMethod.FIFO:
+                case Handel.BusinessLayer.Enums.ProductSaleMethod.FIFO:
                     sortedReservationDeliveryDtos = reservationDeliveryDtos
                         .OrderBy(x => x.Date)
                         .ThenBy(x => x.DeliveryId)
                         .ToList();
                     break;
-                case HandelBusinessLayer.Enums.ProductSaleMethod.LIFO:
+                case Handel.BusinessLayer.Enums.ProductSaleMethod.LIFO:
                     sortedReservationDeliveryDtos = reservationDeliveryDtos
                         .OrderByDescending(x => x.Date)
                         .ThenByDescending(x => x.DeliveryId)
@@ -498,18 +498,18 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// Releases are ordered by delivery date and id according to the sale method. For other
         /// methods, they keep the order the repository returns.
         /// </summary>
-        private void FillReleases(ICollectionTypeWrapper releases, int positionId, HandelBusinessLayer.Enums.ProductSaleMethod productSaleMethod)
+        private void FillReleases(ICollectionTypeWrapper releases, int positionId, Handel.BusinessLayer.Enums.ProductSaleMethod productSaleMethod)
         {
             IList<ReleaseInfo> releaseInfos = this.releaseRepository.GetReleaseInfos(positionId);
             switch (productSaleMethod)
             {
-                case HandelBusinessLayer.Enums.ProductSaleMethod.FIFO:
+                case Handel.BusinessLayer.Enums.ProductSaleMethod.FIFO:
                     releaseInfos = releaseInfos
                         .OrderBy(x => x.DeliveryDate)
                         .ThenBy(x => x.Id)
                         .ToList();
                     break;
-                case HandelBusinessLayer.Enums.ProductSaleMethod.LIFO:
+                case Handel.BusinessLayer.Enums.ProductSaleMethod.LIFO:
                     releaseInfos = releaseInfos
                         .OrderByDescending(x => x.DeliveryDate)
                         .ThenByDescending(x => x.Id)
@@ -938,7 +938,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             var inventoriesForDepartment = inventoryRepository.GetAllDepartmentInventories(departmentId);
             salePositionDetail.Reservations.GetItems<Reservation>();
 
-            HandelBusinessLayer.Enums.ProductSaleMethod productSaleMethod = (HandelBusinessLayer.Enums.ProductSaleMethod)productRepository.GetProduct(position.ProductId.Value).SaleMethod;
+            Handel.BusinessLayer.Enums.ProductSaleMethod productSaleMethod = (Handel.BusinessLayer.Enums.ProductSaleMethod)productRepository.GetProduct(position.ProductId.Value).SaleMethod;
 
             //Wypełnienie rezerwacji na produkt
             FillReservations(position, inventoriesForDepartment, inventoriesForUser, salePositionDetail, editMode, doc);
@@ -1082,7 +1082,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// This applies to inventory lines only. Saved releases are copied as they are and never
         /// overwritten, and read-only mode adds nothing more.
         /// </summary>
-        private void FillReleaseDelivery(BasePositionDetail positionDetail, BaseDocument doc, BasePosition position, bool editMode, HandelBusinessLayer.Enums.ProductSaleMethod productSaleMethod)
+        private void FillReleaseDelivery(BasePositionDetail positionDetail, BaseDocument doc, BasePosition position, bool editMode, Handel.BusinessLayer.Enums.ProductSaleMethod productSaleMethod)
         {
             if (!(doc is InventoryDocument && position is InventoryPosition inventoryPosition))
                 return;
@@ -1103,14 +1103,14 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 // FIFO takes the oldest delivery first and LIFO the newest. Ties are broken by
                 // number, then by id.
-                case HandelBusinessLayer.Enums.ProductSaleMethod.FIFO:
+                case Handel.BusinessLayer.Enums.ProductSaleMethod.FIFO:
                     productStocks = productStocks
                         .OrderBy(x => x.DeliveryDate)
                         .ThenBy(x => x.Number)
                         .ThenBy(x => x.Id)
                         .ToList();
                     break;
-                case HandelBusinessLayer.Enums.ProductSaleMethod.LIFO:
+                case Handel.BusinessLayer.Enums.ProductSaleMethod.LIFO:
                     productStocks = productStocks
                         .OrderByDescending(x => x.DeliveryDate)
                         .ThenByDescending(x => x.Number)

@@ -44,7 +44,7 @@ namespace PrilaDex.Handel.Interfaces.DTO.Pricings
         public decimal? Discount { get; set; }
 
         public RecalculateVariant Calculation { get; set; }
-        public HandelBusinessLayer.Enums.DocumentBaseTypeEnum DocumentBaseType { get; set; }
+        public Handel.BusinessLayer.Enums.DocumentBaseTypeEnum DocumentBaseType { get; set; }
 
         public int PositionId { get; set; }
 

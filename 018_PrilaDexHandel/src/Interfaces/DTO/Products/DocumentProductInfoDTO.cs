@@ -106,9 +106,9 @@ namespace PrilaDex.Handel.Interfaces.DTO.Products
 
         public List<decimal> ConversionFactors { get; set; }
 
-        public HandelBusinessLayer.Enums.ProductType ProductType { get; set; }
+        public Handel.BusinessLayer.Enums.ProductType ProductType { get; set; }
 
-        public HandelBusinessLayer.Enums.ProductType ProductTypeExt { get; set; }
+        public Handel.BusinessLayer.Enums.ProductType ProductTypeExt { get; set; }
 
         public bool IsPriceNegotiable { get; set; }
 
@@ -116,7 +116,7 @@ namespace PrilaDex.Handel.Interfaces.DTO.Products
 
         public decimal LastPurchasePrice { get; set; }
 
-        public HandelBusinessLayer.Enums.ProductSaleMethod SettlementMethod { get; set; }
+        public Handel.BusinessLayer.Enums.ProductSaleMethod SettlementMethod { get; set; }
 
         public string PKWiU { get; set; }
 

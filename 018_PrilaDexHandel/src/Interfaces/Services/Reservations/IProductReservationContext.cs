@@ -18,7 +18,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Reservations
         decimal EvidenceQuantity { get; }
         Handel.BusinessLayer.Enums.ReservationType ReservationType { get; }
         bool SubjectToReservation { get; }
-        HandelBusinessLayer.Enums.ProductType? ProductType { get; }
+        Handel.BusinessLayer.Enums.ProductType? ProductType { get; }
         string ProductCode { get; }
         /// <summary>
         /// Turns a reserved quantity into the position's quantity.

@@ -48,7 +48,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Reservations
         /// </summary>
         int MergeProductReservationsForDocument(int documentType, int documentId);
         void MergeProductReservationsForDocumentAsync(int documentType, int documentId);
-        HandelBusinessLayer.Entities.Inventories.InventoryState GetInventoryState(int productId, int inventoryId);
+        Handel.BusinessLayer.Entities.Inventories.InventoryState GetInventoryState(int productId, int inventoryId);
         void GetTotalInventoryState(int productId, out decimal amountInStore, out decimal amountToSale);
         /// <summary>
         /// The status is passed as a plain int.

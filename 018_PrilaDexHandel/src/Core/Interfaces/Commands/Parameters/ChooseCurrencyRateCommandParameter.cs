@@ -9,13 +9,13 @@ namespace PrilaDex.Handel.Core.Interfaces.Commands.Parameters
     public class ChooseCurrencyRateCommandParameter
     {
         private string currencyRateShortcut;
-        private Action<HandelBusinessLayer.Entities.CurrencyRate> choosedAction;
+        private Action<Handel.BusinessLayer.Entities.CurrencyRate> choosedAction;
 
         /// <summary>
         /// Both values are stored without checks, so a null callback fails only when the chooser
         /// invokes it.
         /// </summary>
-        public ChooseCurrencyRateCommandParameter(string currencyRateShortcut, Action<HandelBusinessLayer.Entities.CurrencyRate> choosedAction)
+        public ChooseCurrencyRateCommandParameter(string currencyRateShortcut, Action<Handel.BusinessLayer.Entities.CurrencyRate> choosedAction)
         {
             this.currencyRateShortcut = currencyRateShortcut;
             this.choosedAction = choosedAction;
@@ -26,7 +26,7 @@ namespace PrilaDex.Handel.Core.Interfaces.Commands.Parameters
             get { return currencyRateShortcut; }
         }
 
-        public Action<HandelBusinessLayer.Entities.CurrencyRate> ChoosedAction
+        public Action<Handel.BusinessLayer.Entities.CurrencyRate> ChoosedAction
         {
             get { return choosedAction; }
         }

@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.Core.Interfaces.Repositories.Contractors
         /// Zapisuje zmiany w obiekcie kontrahenta
         /// </summary>
         [RequiredUserPermissions(new string[] { ContractorOperations.ChangeContractorData })]
-        void Save(HandelBusinessLayer.Entities.Contractor contractor);
+        void Save(Handel.BusinessLayer.Entities.Contractor contractor);
 
         /// <summary>
         /// Usunięcie wybranego kontrahenta

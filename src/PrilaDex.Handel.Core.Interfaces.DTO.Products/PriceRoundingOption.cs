@@ -1,15 +1,11 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-
 using System;
 using System.Collections.Generic;
 
-namespace PrilaDex.Handel.BusinessLayer.Enums
+namespace PrilaDex.Handel.Core.Interfaces.DTO.Products
 {
-    public class DocumentAttachment
+    public class PriceRoundingOption
     {
-        public int Id { get; set; }
-        public string TemporaryFilePath { get; set; }
-        public string State { get; set; }
     }
 }

@@ -1,0 +1,13 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.Core.Interfaces.Services.Documents
+{
+    public interface IDocumentNoticesService
+    {
+        void UpdateDocumentNote(int documentId, int tableId, string content);
+        string GetNoteForDocument(int documentId, int tableId);
+    }
+}
