@@ -1,5 +1,6 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
+using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Collections.Generic;
 
@@ -16,10 +17,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
         public DateTime DeliveryDate { get; set; }
         public string InventoryDocumentNumber { get; set; }
         public int? InventoryDocumentId { get; set; }
-        public decimal Price { get; set; }
         public short Type { get; set; }
         public string AmountReservationsState { get; set; }
         public bool IsAccepted { get; set; }
         public string Number { get; set; }
+        public virtual Price Price { get; set; }
     }
 }

@@ -15,8 +15,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Prices
         public string Markup { get; set; }
         public bool IsActive { get; set; }
         public string Name { get; set; }
-        public virtual SellingPriceType Type { get; set; }
         public virtual SellingPriceType SellingPriceType { get; set; }
-        public virtual ProductPricingInfo ProductPricingInfo { get; set; }
     }
 }

@@ -9,12 +9,18 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class MarginService : global::PrilaDex.Handel.BusinessLayer.Entities.Product
     {
+        public int? VatRateId { get; set; }
+        public string PKWiU { get; set; }
+        public string PCN { get; set; }
         public string FkAccount { get; set; }
         public int AccountingParameterType { get; set; }
         public string FiscalName { get; set; }
+        public string UnitOfMeassureDef { get; set; }
+        public decimal ConversionFactorUoMDef { get; set; }
         public string DefaultUnitOfMeassure { get; set; }
         public string MinState { get; set; }
         public string MaxState { get; set; }
+        public string Rounding { get; set; }
         public bool IsPriceNegotiable { get; set; }
         public int? AgriculturalPromotionFundId { get; set; }
         public string ConversionFactorKg { get; set; }
@@ -24,12 +30,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public bool ReverseCharge { get; set; }
         public bool ApplyVat50Deduction { get; set; }
         public bool SkipInventoryTurnover { get; set; }
-        public int? VatRateId { get; set; }
-        public string PKWiU { get; set; }
-        public string PCN { get; set; }
-        public string UnitOfMeassureDef { get; set; }
-        public decimal ConversionFactorUoMDef { get; set; }
-        public string Rounding { get; set; }
         public virtual VatRate VatRate { get; set; }
         public virtual AdditionalUoM AdditionalUoM1 { get; set; }
         public virtual AdditionalUoM AdditionalUoM2 { get; set; }

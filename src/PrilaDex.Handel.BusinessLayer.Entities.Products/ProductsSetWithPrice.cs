@@ -9,9 +9,13 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class ProductsSetWithPrice : ProductSet
     {
+        public int? VatRateId { get; set; }
+        public string PKWiU { get; set; }
+        public string PCN { get; set; }
         public string FkAccount { get; set; }
         public int AccountingParameterType { get; set; }
         public string FiscalName { get; set; }
+        public string Rounding { get; set; }
         public bool IsPriceNegotiable { get; set; }
         public bool ReverseCharge { get; set; }
         public bool IsPriceCalculatedFromElements { get; set; }

@@ -31,6 +31,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? ModifiedBy { get; set; }
         public DateTime? ModificationDate { get; set; }
         public string JPK_V7 { get; set; }
+        public bool NoEditOfSet { get; set; }
+        public bool PriceOfSetCalculatedBasedOfElements { get; set; }
         public int Subtype { get; set; }
         public bool SplitPayment { get; set; }
         public int? VatRateId { get; set; }
@@ -44,8 +46,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public decimal ConversionFactorUoMDef { get; set; }
         public string Rounding { get; set; }
         public decimal Vat50 { get; set; }
-        public bool NoEditOfSet { get; set; }
-        public bool PriceOfSetCalculatedBasedOfElements { get; set; }
         public virtual ICollection<Price> Prices { get; set; } = new List<Price>();
         public virtual ICollection<CurrencyPriceParameter> CurrencyPriceParameters { get; set; } = new List<CurrencyPriceParameter>();
         public void SetCatalogId(int catalogId) => CatalogId = catalogId;

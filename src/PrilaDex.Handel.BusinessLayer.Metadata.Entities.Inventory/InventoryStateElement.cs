@@ -7,5 +7,18 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Inventory
 {
     public class InventoryStateElement
     {
+        public int Id { get; set; }
+        public int ProductId { get; set; }
+        public int InventoryId { get; set; }
+        public double AmountToSale { get; set; }
+        public int? CountryOfOriginId { get; set; }
+        public DateTime DeliveryDate { get; set; }
+        public string InventoryDocumentNumber { get; set; }
+        public int? InventoryDocumentId { get; set; }
+        public decimal Price { get; set; }
+        public short Type { get; set; }
+        public string AmountReservationsState { get; set; }
+        public bool IsAccepted { get; set; }
+        public string Number { get; set; }
     }
 }

@@ -7,5 +7,30 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
 {
     public class Product
     {
+        public int Id { get; set; }
+        public int? KindId { get; set; }
+        public int? CatalogId { get; set; }
+        public string Shortcut { get; set; }
+        public string Name { get; set; }
+        public int Subtype { get; set; }
+        public bool SplitPayment { get; set; }
+        public int? VatRateId { get; set; }
+        public string UnitOfMeassure { get; set; }
+        public string JPK_V7 { get; set; }
+        public string PCN { get; set; }
+        public string PKWiU { get; set; }
+        public string UnitOfMeassure1st { get; set; }
+        public decimal ConversionFactorUoM1st { get; set; }
+        public string UnitOfMeassure2nd { get; set; }
+        public decimal ConversionFactorUoM2nd { get; set; }
+        public string UnitOfMeassureDef { get; set; }
+        public decimal ConversionFactorUoMDef { get; set; }
+        public string SaleMethod { get; set; }
+        public short Flag { get; set; }
+        public string Rounding { get; set; }
+        public bool IsActive { get; set; }
+        public decimal Vat50 { get; set; }
+        public bool NoEditOfSet { get; set; }
+        public bool PriceOfSetCalculatedBasedOfElements { get; set; }
     }
 }
