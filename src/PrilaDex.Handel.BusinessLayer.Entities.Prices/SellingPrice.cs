@@ -1,7 +1,6 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.BusinessLayer.Entities.Pricing;
 using System;
 using System.Collections.Generic;
 
