@@ -23,7 +23,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using Symfonia.Common.Defs;
 using Symfonia.Common.Subjects.BankingInfos;
 using Symfonia.PL.Common.eArchive.API.Interfaces;

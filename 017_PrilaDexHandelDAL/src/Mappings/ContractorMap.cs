@@ -2,7 +2,7 @@ namespace PrilaDex.Handel.Dal.Mappings
 {
     using System;
     using Symfonia.Common.Subjects.Contractors;
-    using PrilaDex.HandelBusinessLayer.Entities;
+    using PrilaDex.Handel.BusinessLayer.Entities;
     using Symfonia.Common.Subjects.Contacts;
     using Symfonia.Common.Subjects.Persons;
     using Symfonia.Common.Subjects.BankingInfos;

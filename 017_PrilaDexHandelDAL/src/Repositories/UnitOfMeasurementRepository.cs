@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using Symfonia.Common.Defs;
 using Symfonia.Common.StructTree.Struct;
 

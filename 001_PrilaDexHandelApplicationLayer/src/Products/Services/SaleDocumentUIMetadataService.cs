@@ -6,7 +6,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 
 namespace PrilaDex.Handel.ApplicationLayer.Products.Services
 {
@@ -57,7 +57,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
                     docType = documentTypeRepository.GetByDocumentCode(saleDocument.DocumentTypeShortcut.Value);
                 }
 
-                if (saleDocument.IsIssued.Value || (docType != null && docType.Type == HandelBusinessLayer.Enums.DocumentTypeEnum.InvoiceProForma) || (docType != null && docType.Type == HandelBusinessLayer.Enums.DocumentTypeEnum.Offer))
+                if (saleDocument.IsIssued.Value || (docType != null && docType.Type == Handel.BusinessLayer.Enums.DocumentTypeEnum.InvoiceProForma) || (docType != null && docType.Type == Handel.BusinessLayer.Enums.DocumentTypeEnum.Offer))
                 {
                     //Pole "Numeracja" - nieaktywne dla wystawionych dokumentów, lub dokumentów o typach Oferta i Pro-Forma
                     saleDocument.DocumentNumerationShortcut.SetAttribute("IsFocused", false);

@@ -1,7 +1,7 @@
 using System.Linq;
 using PrilaDex.Handel.Core.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Permissions.Contractors;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using PrilaDex.Users.Interfaces.Interceptors;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.Core.Interfaces.Repositories.Contractors
         /// Zapisuje zmiany w obiekcie kontrahenta
         /// </summary>
         [RequiredUserPermissions(new string[] { ContractorOperations.ChangeContractorData })]
-        void Save(HandelBusinessLayer.Entities.Contractor contractor);
+        void Save(Handel.BusinessLayer.Entities.Contractor contractor);
 
         /// <summary>
         /// Usunięcie wybranego kontrahenta

@@ -1,0 +1,17 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities
+{
+    public class WorkParameter
+    {
+        public int Id { get; set; }
+        public string Description { get; set; }
+        public decimal DefaultValue { get; set; }
+        public string Label { get; set; }
+        public string Options { get; set; }
+        public short Type { get; set; }
+    }
+}
