@@ -41,6 +41,13 @@ namespace DevExpress.XtraBars
         public string Caption => Item.Caption;
         public bool Visible { get; set; } = true;
         public BarItemPaintStyle PaintStyle { get; set; }
+        /// <summary>The link collection (bar, menu or ribbon group) that holds the link.</summary>
+        public object LinkedObject { get; internal set; }
+    }
+
+    public class BarButtonItemLink : BarItemLink
+    {
+        public BarButtonItemLink(BarButtonItem item) : base(item) { }
     }
 
     /// <summary>A link of an item in a bar or menu (designer: LinksPersistInfo).</summary>
@@ -70,14 +77,14 @@ namespace DevExpress.XtraBars
     public class BarItemLinkCollection : Collection<BarItemLink>
     {
         internal Action Changed;
-        public BarItemLink Add(BarItem item) { var l = new BarItemLink(item); Add(l); return l; }
+        public BarItemLink Add(BarItem item) { var l = item is BarButtonItem b ? new BarButtonItemLink(b) : new BarItemLink(item); Add(l); return l; }
         public BarItemLink Add(BarItem item, bool beginGroup) { var l = Add(item); l.BeginGroup = beginGroup; return l; }
         public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
         public void Remove(BarItem item) { foreach (var l in this.Where(l => l.Item == item).ToList()) Remove(l); }
         public BarItemLink Insert(int index, BarItem item) { var l = new BarItemLink(item); Insert(index, l); return l; }
-        protected override void InsertItem(int index, BarItemLink item) { base.InsertItem(index, item); Changed?.Invoke(); }
-        protected override void RemoveItem(int index) { base.RemoveItem(index); Changed?.Invoke(); }
-        protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(); }
+        protected override void InsertItem(int index, BarItemLink item) { item.LinkedObject = this; item.Item.Links.Add(item); base.InsertItem(index, item); Changed?.Invoke(); }
+        protected override void RemoveItem(int index) { this[index].Item.Links.Remove(this[index]); base.RemoveItem(index); Changed?.Invoke(); }
+        protected override void ClearItems() { foreach (var l in this) l.Item.Links.Remove(l); base.ClearItems(); Changed?.Invoke(); }
     }
 
     public class BarItemImageOptions : ImageOptions
@@ -325,6 +332,7 @@ namespace DevExpress.XtraBars
         public Bar(BarManager manager, string name) : this() { Manager = manager; BarName = name; manager?.Bars.Add(this); }
         public string BarName { get; set; }
         public string Text { get; set; }
+        public object Tag { get; set; }
         public BarManager Manager { get; set; }
         public BarDockStyle DockStyle { get; set; } = BarDockStyle.Top;
         public BarCanDockStyle CanDockStyle { get; set; } = BarCanDockStyle.All;
@@ -394,7 +402,7 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>The bars and items of a form.</summary>
-    public class BarManager : Component, IDXMenuManager, ISupportInitialize
+    public partial class BarManager : Component, IDXMenuManager, ISupportInitialize
     {
         public BarManager() { Items = new BarItems(this); Bars = new Bars(this); }
         public BarManager(IContainer container) : this() { container?.Add(this); }
@@ -494,12 +502,16 @@ namespace DevExpress.XtraBars.Ribbon
     public enum ShowPageHeadersMode { Default, Show, Hide, ShowOnMultiplePages }
     public enum RibbonPageGroupItemsLayout { Default, OneRow, TwoRows, ThreeRows }
 
-    public class RibbonPageGroupItemLinkCollection : BarItemLinkCollection { }
+    public class RibbonPageGroupItemLinkCollection : BarItemLinkCollection
+    {
+        public RibbonPageGroupItemLinkCollection(RibbonPageGroup group) { PageGroup = group; }
+        public RibbonPageGroup PageGroup { get; }
+    }
 
     public class RibbonPageGroup : Component
     {
-        public RibbonPageGroup() { }
-        public RibbonPageGroup(string text) { Text = text; }
+        public RibbonPageGroup() { ItemLinks = new RibbonPageGroupItemLinkCollection(this); }
+        public RibbonPageGroup(string text) : this() { Text = text; }
         public string Name { get; set; }
         public string Text { get; set; }
         public bool Visible { get; set; } = true;
@@ -508,7 +520,7 @@ namespace DevExpress.XtraBars.Ribbon
         public object Tag { get; set; }
         public RibbonPageGroupItemsLayout ItemsLayout { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
-        public RibbonPageGroupItemLinkCollection ItemLinks { get; } = new RibbonPageGroupItemLinkCollection();
+        public RibbonPageGroupItemLinkCollection ItemLinks { get; }
         public RibbonPage Page { get; internal set; }
         public event EventHandler CaptionButtonClick;
     }

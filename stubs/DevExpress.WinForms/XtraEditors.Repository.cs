@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
@@ -91,6 +92,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         int maxLength;
         public DevExpress.XtraEditors.Mask.MaskProperties Mask { get; } = new DevExpress.XtraEditors.Mask.MaskProperties();
+        public DevExpress.XtraEditors.Mask.MaskSettingsSet MaskSettings => new DevExpress.XtraEditors.Mask.MaskSettingsSet(Mask);
         public int MaxLength { get => maxLength; set { maxLength = value; OnChanged(); } }
         public char PasswordChar { get; set; }
         public bool UseSystemPasswordChar { get; set; }
@@ -99,6 +101,8 @@ namespace DevExpress.XtraEditors.Repository
         public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
         public bool UseMaskAsDisplayFormat { get => Mask.UseMaskAsDisplayFormat; set => Mask.UseMaskAsDisplayFormat = value; }
         public bool ValidateOnEnterKey { get; set; }
+        public string NullValuePrompt { get; set; }
+        public bool AllowFocused { get; set; } = true;
         public bool HideSelection { get; set; } = true;
         public NullStyle NullStyle { get; set; }
         public TextEditStyles TextEditStyle { get; set; }
@@ -150,10 +154,10 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public class RepositoryItemMemoExEdit : RepositoryItemMemoEdit
+    public class RepositoryItemMemoExEdit : RepositoryItemPopupBase
     {
         public bool ShowIcon { get; set; }
-        public Size PopupFormSize { get; set; }
+        public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
         protected override BaseEdit NewEditor() => new MemoExEdit();
     }
 
@@ -306,7 +310,9 @@ namespace DevExpress.XtraEditors.Repository
         public bool AutoSearchColumnIndex { get; set; }
         public bool HighlightedItemStyle { get; set; }
         public string SortColumnIndex { get; set; }
-        public bool AllowFocused { get; set; } = true;
+        public event DevExpress.XtraEditors.Controls.LookUpCustomDrawCellEventHandler CustomDrawCell;
+        /// <summary>Widens the list to its columns (the hosted list sizes itself).</summary>
+        public void BestFit() => PopupWidth = Math.Max(PopupWidth, Columns.Sum(c => c.Width));
         /// <summary>One column for each public property of the data source's rows.</summary>
         public void PopulateColumns()
         {
@@ -394,6 +400,7 @@ namespace DevExpress.XtraEditors.Repository
         public StyleIndeterminate NullStyle { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
         public HorzAlignment GlyphVAlignment { get; set; }
+        public bool AutoWidth { get; set; }
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
         public override string GetDisplayText(object editValue) => Equals(editValue, ValueChecked) ? "X" : "";
@@ -488,12 +495,20 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButton() { }
         public EditorButton(ButtonPredefines kind) { Kind = kind; }
         public EditorButton(ButtonPredefines kind, string caption) { Kind = kind; Caption = caption; }
+        public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft, EditorButtonImageOptions imageOptions, KeyShortcut shortcut,
+            SerializableAppearanceObject appearance, SerializableAppearanceObject appearanceHovered, SerializableAppearanceObject appearancePressed, SerializableAppearanceObject appearanceDisabled,
+            string toolTip, object tag, SuperToolTip superTip, ToolTipAnchor toolTipAnchor)
+        {
+            Kind = kind; Caption = caption; Width = width; Enabled = enabled; Visible = visible; IsLeft = isLeft; Shortcut = shortcut; ToolTip = toolTip; Tag = tag; SuperTip = superTip;
+            if (imageOptions != null) { ImageOptions.Image = imageOptions.Image; ImageOptions.SvgImage = imageOptions.SvgImage; }
+        }
         public ButtonPredefines Kind { get; set; }
         public string Caption { get; set; }
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
         public bool IsLeft { get; set; }
+        public bool IsDefaultButton { get; set; }
         public int Width { get; set; } = -1;
         public string ToolTip { get; set; }
         public SuperToolTip SuperTip { get; set; }
@@ -580,6 +595,16 @@ namespace DevExpress.XtraEditors.Controls
     {
         public void AddRange(RadioGroupItem[] items) { foreach (var i in items) Add(i); }
     }
+
+    public class LookUpCustomDrawCellEventArgs : EventArgs
+    {
+        public object Row { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public object Value { get; set; }
+        public string DisplayText { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void LookUpCustomDrawCellEventHandler(object sender, LookUpCustomDrawCellEventArgs e);
 
     public class ChangingEventArgs : CancelEventArgs
     {
@@ -685,6 +710,8 @@ namespace DevExpress.XtraEditors.Controls
     {
         public List<Image> Images { get; } = new List<Image>();
         public int CurrentImageIndex { get; private set; }
+        public DevExpress.Utils.Drawing.ImageLayoutMode LayoutMode { get; set; }
+        public void SlideFirst() { if (Images.Count > 0) Image = Images[CurrentImageIndex = 0]; }
         public void SlideNext() { if (Images.Count > 0) Image = Images[CurrentImageIndex = (CurrentImageIndex + 1) % Images.Count]; }
         public void SlidePrev() { if (Images.Count > 0) Image = Images[CurrentImageIndex = (CurrentImageIndex + Images.Count - 1) % Images.Count]; }
     }

@@ -75,6 +75,7 @@ namespace DevExpress.XtraEditors
         public DevExpress.Utils.Svg.SvgImage SvgImage { get; set; }
         public Size SvgImageSize { get; set; }
         public ImageLocation Location { get; set; }
+        public ContentAlignment Alignment { get; set; }
         public ImageAlignToText ImageToTextAlignment { get; set; }
         public bool AllowGlyphSkinning { get; set; }
         public int ImageIndex { get; set; } = -1;
@@ -88,6 +89,7 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new ImageOptions ImageOptions { get; } = new ImageOptions();
         public SuperToolTip SuperTip { get; set; }
+        public string ToolTip { get; set; }
         public bool AllowFocus { get => GetStyle(ControlStyles.Selectable); set => SetStyle(ControlStyles.Selectable, value); }
         public new Image Image { get => base.Image; set => base.Image = value; }
         protected override void OnCreateControl()
@@ -103,10 +105,25 @@ namespace DevExpress.XtraEditors
         public ImageOptions ImageOptions { get; } = new ImageOptions();
     }
 
-    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
+    /// <summary>Base of the DX controls: tool tips and the style controller.</summary>
+    public class BaseControl : Control
+    {
+        public object StyleController { get; set; }
+        public string ToolTip { get; set; }
+        public string ToolTipTitle { get; set; }
+        public ToolTipIconType ToolTipIconType { get; set; }
+        public SuperToolTip SuperTip { get; set; }
+        public ToolTipController ToolTipController { get; set; }
+    }
+
+    /// <summary>An anchor type of the editors' assembly (scripts reference the assembly through it).</summary>
+    public class HotTrackFrame { }
+
+    /// <summary>An anchor type of the charts' range-control client (scripts reference the assembly through it).</summary>
+    public class AreaChartRangeControlClientView { }
 
     /// <summary>Base of the editors: hosts one System.Windows.Forms control (<see cref="Inner"/>) and keeps the edit value.</summary>
-    public class BaseEdit : Control
+    public class BaseEdit : BaseControl
     {
         object editValue;
         bool showing;
@@ -170,12 +187,6 @@ namespace DevExpress.XtraEditors
         public bool IsModified { get; set; }
         public bool ReadOnly { get => Properties.ReadOnly; set => Properties.ReadOnly = value; }
         public IDXMenuManager MenuManager { get; set; }
-        public object StyleController { get; set; }
-        public string ToolTip { get; set; }
-        public string ToolTipTitle { get; set; }
-        public ToolTipIconType ToolTipIconType { get; set; }
-        public SuperToolTip SuperTip { get; set; }
-        public ToolTipController ToolTipController { get; set; }
         public bool EnterMoveNextControl { get; set; }
         public string ErrorText { get; set; }
         public bool InplaceType { get; set; }
@@ -330,8 +341,10 @@ namespace DevExpress.XtraEditors
         public string[] Lines { get => ((TextBox)Inner).Lines; set => ((TextBox)Inner).Lines = value; }
     }
 
-    public class MemoExEdit : MemoEdit
+    public class MemoExEdit : PopupBaseEdit
     {
+        protected override Control CreateInner() => new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, AcceptsReturn = true };
+        public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemMemoExEdit();
         public new RepositoryItemMemoExEdit Properties => (RepositoryItemMemoExEdit)base.Properties;
     }
@@ -749,27 +762,6 @@ namespace DevExpress.XtraEditors
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); Invalidate(); }
     }
 
-    /// <summary>Error marks beside editors, shown by an ErrorProvider.</summary>
-    public class DXErrorProvider : Component
-    {
-        readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-        readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
-        public DXErrorProvider() { }
-        public DXErrorProvider(IContainer container) { container?.Add(this); }
-        public ContainerControl ContainerControl { get => provider.ContainerControl; set => provider.ContainerControl = value; }
-        public void SetError(Control control, string errorText) => SetError(control, errorText, ErrorType.Default);
-        public void SetError(Control control, string errorText, ErrorType errorType)
-        {
-            if (string.IsNullOrEmpty(errorText)) errors.Remove(control); else errors[control] = errorText;
-            provider.SetError(control, errorText ?? "");
-        }
-        public string GetError(Control control) => errors.TryGetValue(control, out var e) ? e : "";
-        public bool HasErrors => errors.Count > 0;
-        public void ClearErrors() { foreach (var c in new List<Control>(errors.Keys)) SetError(c, null); }
-        public static Image GetErrorIconInternal(ErrorType type) => SystemIcons.Error.ToBitmap();
-        protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
-    }
-
     /// <summary>The message box: shows a System.Windows.Forms MessageBox.</summary>
     public static class XtraMessageBox
     {
@@ -852,5 +844,28 @@ namespace DevExpress.XtraEditors.Mask
         public bool SaveLiteral { get; set; } = true;
         public bool IgnoreMaskBlank { get; set; } = true;
         public char PlaceHolder { get; set; } = '_';
+    }
+
+    public class MaskSettings
+    {
+        public class Numeric
+        {
+            public string MaskExpression { get; set; } = "";
+            public bool AutoHideDecimalSeparator { get; set; }
+            public bool HideInsignificantZeros { get; set; }
+        }
+    }
+
+    /// <summary>Sets an editor's mask from typed settings.</summary>
+    public class MaskSettingsSet
+    {
+        readonly MaskProperties mask;
+        public MaskSettingsSet(MaskProperties mask) { this.mask = mask; }
+        public void Configure<T>(Action<T> configure) where T : new()
+        {
+            var settings = new T();
+            configure(settings);
+            if (settings is MaskSettings.Numeric n) { mask.MaskType = MaskType.Numeric; mask.EditMask = n.MaskExpression; }
+        }
     }
 }

@@ -72,6 +72,8 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         internal virtual void Bind() => DataSourceChanged?.Invoke(this, EventArgs.Empty);
+        public virtual bool PostEditor() => true;
+        public virtual BaseEdit ActiveEditor => null;
         public virtual void RefreshData() => Bind();
         public void LayoutChanged() => grid?.Invalidate();
         public void Invalidate() => grid?.Invalidate();
@@ -98,13 +100,14 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AllowAddRows { get; set; } = true;
-        public bool AllowDeleteRows { get; set; } = true;
-        public DefaultBoolean AllowAddRows2 { get; set; }
+        public DefaultBoolean AllowAddRows { get; set; }
+        public DefaultBoolean AllowDeleteRows { get; set; }
+        public bool AutoUpdateTotalSummary { get; set; } = true;
+        public GridEditingMode EditingMode { get; set; }
         public bool AutoPopulateColumns { get; set; } = true;
         public bool ImmediateUpdateRowPosition { get; set; } = true;
         public bool AutoSelectAllInEditor { get; set; } = true;
-        public bool AllowFixedGroups { get; set; }
+        public DefaultBoolean AllowFixedGroups { get; set; }
         public bool SummariesIgnoreNullValues { get; set; }
         public bool AutoExpandAllGroups { get; set; }
         public bool AllowIncrementalSearch { get; set; }
@@ -123,12 +126,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool EnableAppearanceFocusedRow { get; set; } = true;
         public bool EnableAppearanceHideSelection { get; set; } = true;
         public bool InvertSelection { get; set; }
-        public bool ShowCheckBoxSelectorInColumnHeader { get; set; }
+        public DefaultBoolean ShowCheckBoxSelectorInColumnHeader { get; set; }
         public DefaultBoolean ShowCheckBoxSelectorInGroupRow { get; set; }
-        public DefaultBoolean ShowCheckBoxSelectorInColumnHeader2 { get; set; }
         public int CheckBoxSelectorColumnWidth { get; set; }
         public bool UseIndicatorForSelection { get; set; } = true;
         public bool ResetSelectionClickOutsideCheckboxSelector { get; set; }
+        public string CheckBoxSelectorField { get; set; }
     }
 
     public class ColumnViewOptionsFilter
@@ -145,6 +148,8 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     public enum FilterMode { Default, Extended, Smart }
+    public enum GridEditingMode { Default, Inplace, EditForm, EditFormInplace, EditFormInplaceHideCurrentRow }
+    public enum GridFindPanelLocation { Default, Panel, GroupPanel }
 
     public class ColumnViewOptionsFind
     {
@@ -158,7 +163,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool HighlightFindResults { get; set; } = true;
         public bool ExpandNodesOnIncrementalSearch { get; set; }
         public string FindNullPrompt { get; set; }
-        public DefaultBoolean AllowFindPanel { get; set; }
+        public bool AllowFindPanel { get; set; } = true;
+        public GridFindPanelLocation FindPanelLocation { get; set; }
     }
 
     public class OptionsClipboard
@@ -684,7 +690,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (h >= 0) { FocusedRowHandle = h; InitNewRow?.Invoke(this, new InitNewRowEventArgs(h)); }
         }
 
-        public bool PostEditor() { var g = GridControl; return g == null || !g.IsCurrentCellInEditMode || g.EndEdit(); }
+        public override bool PostEditor() { var g = GridControl; return g == null || !g.IsCurrentCellInEditMode || g.EndEdit(); }
         public void CloseEditor() => PostEditor();
         public void HideEditor() => GridControl?.CancelEdit();
         public void ShowEditor() => GridControl?.BeginEdit(true);
@@ -692,7 +698,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public void CancelUpdateCurrentRow() => GridControl?.CancelEdit();
         public void RefreshRow(int rowHandle) { if (IsValidRowHandle(rowHandle)) GridControl?.InvalidateRow(rowHandle); }
         public void RefreshEditor(bool updateEditorValue) => GridControl?.RefreshEdit();
-        public BaseEdit ActiveEditor => GridControl != null && GridControl.IsCurrentCellInEditMode ? new ActiveCellEditor(this) : null;
+        public override BaseEdit ActiveEditor => GridControl != null && GridControl.IsCurrentCellInEditMode ? new ActiveCellEditor(this) : null;
         public object EditingValue { get => GridControl?.CurrentCell?.EditedFormattedValue; set { if (GridControl?.CurrentCell != null) GridControl.CurrentCell.Value = value; } }
 
         public void MoveFirst() => FocusedRowHandle = 0;
@@ -859,6 +865,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool Handled { get; set; }
         public DevExpress.Utils.Drawing.GraphicsCache Cache => new DevExpress.Utils.Drawing.GraphicsCache(Graphics);
+        public object Cell => new GridCellInfo { RowHandle = RowHandle, Column = Column, Bounds = Bounds, CellValue = CellValue };
     }
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
 }
@@ -867,8 +874,16 @@ namespace DevExpress.Utils.Drawing
 {
     public class GraphicsCache
     {
-        public GraphicsCache(Graphics graphics) { Graphics = graphics; }
+        public GraphicsCache(Graphics graphics) { Graphics = graphics; Paint = new GraphicsPaint(graphics); }
         public Graphics Graphics { get; }
+        public GraphicsPaint Paint { get; }
+    }
+
+    public class GraphicsPaint
+    {
+        readonly Graphics graphics;
+        public GraphicsPaint(Graphics graphics) { this.graphics = graphics; }
+        public void DrawImage(Graphics g, Image image, Rectangle r) { if (image != null) (g ?? graphics).DrawImage(image, r); }
     }
 }
 
@@ -938,6 +953,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool SmartDetailExpand { get; set; } = true;
         public bool AllowExpandEmptyDetails { get; set; }
         public bool AllowZoomDetail { get; set; } = true;
+        public bool AllowOnlyOneMasterRowExpanded { get; set; }
         public DetailMode DetailMode { get; set; }
         public bool AutoZoomDetail { get; set; }
     }
@@ -1119,6 +1135,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
         public GridHitInfo CalcHitInfo(int x, int y) => CalcHitInfo(new Point(x, y));
 
+        public BorderStyles BorderStyle { get; set; }
+        public object GetViewInfo() => new GridViewInfo(this);
+        public void ResetCursor() { if (GridControl != null) GridControl.Cursor = Cursors.Default; }
         public void ExpandAllGroups() { }
         public void CollapseAllGroups() { }
         public void ExpandMasterRow(int rowHandle) { }
@@ -1221,18 +1240,27 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int RowHandle { get; }
         public IndicatorInfo Info { get; } = new IndicatorInfo();
         public bool Handled { get; set; }
+        public DevExpress.Utils.Drawing.GraphicsCache Cache => new DevExpress.Utils.Drawing.GraphicsCache(Graphics);
+        /// <summary>Draws the indicator text now (the grid draws it after the handler otherwise).</summary>
+        public void DefaultDraw() { if (!string.IsNullOrEmpty(Info.DisplayText)) TextRenderer.DrawText(Graphics, Info.DisplayText, Control.DefaultFont, Bounds, SystemColors.ControlText); Handled = true; }
     }
     public delegate void RowIndicatorCustomDrawEventHandler(object sender, RowIndicatorCustomDrawEventArgs e);
 
     public class ColumnHeaderCustomDrawEventArgs : EventArgs
     {
-        public ColumnHeaderCustomDrawEventArgs(Graphics graphics, Rectangle bounds, GridColumn column) { Graphics = graphics; Bounds = bounds; Column = column; }
+        public ColumnHeaderCustomDrawEventArgs(Graphics graphics, Rectangle bounds, GridColumn column) { Graphics = graphics; Bounds = bounds; Column = column; Info = new HeaderObjectInfoArgs { Caption = column?.GetCaption() }; }
+        public HeaderObjectInfoArgs Info { get; }
         public Graphics Graphics { get; }
         public Rectangle Bounds { get; }
         public GridColumn Column { get; }
         public bool Handled { get; set; }
     }
     public delegate void ColumnHeaderCustomDrawEventHandler(object sender, ColumnHeaderCustomDrawEventArgs e);
+
+    public class HeaderObjectInfoArgs
+    {
+        public string Caption { get; set; }
+    }
 
     public class CustomSummaryEventArgs : EventArgs
     {
@@ -1315,6 +1343,14 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public int RowHandle { get; set; }
         public GridColumn Column { get; set; }
         public Rectangle Bounds { get; set; }
+        public object CellValue { get; set; }
+    }
+
+    public class GridViewInfo
+    {
+        public GridViewInfo(DevExpress.XtraGrid.Views.Grid.GridView view) { View = view; }
+        public DevExpress.XtraGrid.Views.Grid.GridView View { get; }
+        public void Calc(Graphics graphics, Rectangle bounds) { }
     }
 }
 
@@ -1335,7 +1371,7 @@ namespace DevExpress.XtraGrid.Views.WinExplorer
     /// <summary>The explorer view of a grid, shown here as its table.</summary>
     public class WinExplorerView : DevExpress.XtraGrid.Views.Grid.GridView
     {
-        public new WinExplorerViewOptionsView OptionsViewStyles { get; } = new WinExplorerViewOptionsView();
+        public new WinExplorerViewOptionsView OptionsView { get; } = new WinExplorerViewOptionsView();
         public WinExplorerViewColumns ColumnSet { get; } = new WinExplorerViewColumns();
     }
     public class WinExplorerViewColumns

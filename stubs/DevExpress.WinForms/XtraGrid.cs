@@ -71,6 +71,9 @@ namespace DevExpress.XtraGrid
         public bool IsPrintingAvailable => true;
 
         public void RefreshDataSource() => View?.Bind();
+        public void BeginInit() { }
+        public void EndInit() => View?.Bind();
+        public BaseView GetViewAt(Point point) => mainView;
         public void BeginUpdate() => SuspendLayout();
         public void EndUpdate() { ResumeLayout(); Invalidate(); }
         public void ForceInitialize() => View?.Bind();
@@ -79,8 +82,8 @@ namespace DevExpress.XtraGrid
         public void ExportToCsv(string filePath) => File.WriteAllText(filePath, ExportText(";"), Encoding.UTF8);
         public void ExportToCsv(string filePath, object options) => ExportToCsv(filePath);
         public void ExportToText(string filePath) => File.WriteAllText(filePath, ExportText("\t"), Encoding.UTF8);
-        /// <summary>Writes the shown rows as an HTML table (a spreadsheet program opens it).</summary>
-        public void ExportToXlsx(string filePath) => File.WriteAllText(filePath, ExportHtml(), Encoding.UTF8);
+        /// <summary>Writes the shown rows and columns into an XLSX file.</summary>
+        public void ExportToXlsx(string filePath) => DevExpress.Export.Xl.XlExport.Write(filePath, null, Table().Select(r => r.Cast<object>().ToArray()));
         public void ExportToXlsx(string filePath, object options) => ExportToXlsx(filePath);
         public void ExportToXls(string filePath) => ExportToXlsx(filePath);
         public void ExportToXls(string filePath, object options) => ExportToXlsx(filePath);
@@ -243,9 +246,10 @@ namespace DevExpress.XtraGrid.Columns
         string caption, fieldName = "";
         bool visible;
         int visibleIndex = -1, width = 75;
-        internal ColumnView View;
         internal DataGridViewColumn GridViewColumn;
 
+        public ColumnView View { get; internal set; }
+        public bool ReadOnly => OptionsColumn.ReadOnly || !OptionsColumn.AllowEdit;
         public string Name { get; set; }
         public string FieldName { get => fieldName; set { fieldName = value ?? ""; Changed(); } }
         public string Caption { get => caption; set { caption = value; Changed(); } }
@@ -278,7 +282,7 @@ namespace DevExpress.XtraGrid.Columns
         public int SortIndex { get; set; } = -1;
         public int GroupIndex { get; set; } = -1;
         public UnboundColumnType UnboundType { get; set; }
-        public UnboundColumnType UnboundDataType { get; set; }
+        public Type UnboundDataType { get; set; }
         public string UnboundExpression { get; set; }
         public GridColumnSummaryItem SummaryItem { get; } = new GridColumnSummaryItem();
         public GridColumnSummaryItemCollection Summary { get; } = new GridColumnSummaryItemCollection();

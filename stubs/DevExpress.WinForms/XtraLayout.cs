@@ -32,13 +32,15 @@ namespace DevExpress.XtraLayout.Utils
         public LayoutGroupEventArgs(LayoutGroup group) { Group = group; }
         public LayoutGroup Group { get; }
     }
+    public delegate void LayoutGroupEventHandler(object sender, LayoutGroupEventArgs e);
 }
 
 namespace DevExpress.XtraLayout
 {
-    public enum SizeConstraintsType { Default, Custom, SupportHorzAlignment }
+    public enum SizeConstraintsType { Default, Custom, SupportHorizontalAlignment }
     public enum TextAlignModeItem { UseParentOptions, AutoSize, CustomSize, AutoSizeInLayoutControl }
     public enum TextAlignModeGroup { UseParentOptions, AlignLocal, AlignWithChildren, AutoSize, CustomSize }
+    public enum InsertType { Left, Right, Top, Bottom }
     public enum TextAlignMode { AlignInLayoutControl, AlignInGroups, AlignInGroupsRecursive, AutoSize, CustomSize }
 
     public class BaseLayoutItemOptionsToolTip
@@ -74,10 +76,10 @@ namespace DevExpress.XtraLayout
         public bool AllowHotTrack { get; set; }
         public bool AllowHtmlStringInCaption { get; set; }
         public bool ShowInCustomizationForm { get; set; } = true;
-        public LayoutAppearance AppearanceItemCaption2 { get; } = new LayoutAppearance();
         public AppearanceObject AppearanceItemCaption { get; } = new AppearanceObject();
         public BaseLayoutItemOptionsToolTip OptionsToolTip { get; } = new BaseLayoutItemOptionsToolTip();
         public LayoutGroup Parent { get; internal set; }
+        public bool Expanded { get; set; } = true;
         public LayoutVisibility Visibility { get => visibility; set { visibility = value; VisibilityChanged(); } }
         public bool Visible => visibility != LayoutVisibility.Never && visibility != LayoutVisibility.OnlyInCustomization;
         public bool IsHidden => !Visible;
@@ -98,12 +100,13 @@ namespace DevExpress.XtraLayout
         public TextAlignModeItem TextAlignMode { get; set; }
         public HorzAlignment ControlAlignment2 { get; set; }
         public ContentAlignment ControlAlignment { get; set; }
+        public VertAlignment ContentVertAlignment { get; set; }
+        public bool Enabled { get => control?.Enabled ?? true; set { if (control != null) control.Enabled = value; } }
         public bool FillControlToClientArea { get; set; } = true;
         public DevExpress.XtraEditors.ImageOptions ImageOptions { get; } = new DevExpress.XtraEditors.ImageOptions();
         public Image Image { get; set; }
         public ContentAlignment ImageAlignment { get; set; }
         public int ImageToTextDistance { get; set; }
-        public DevExpress.XtraEditors.ImageOptions ContentImageOptions { get; } = new DevExpress.XtraEditors.ImageOptions();
         internal override void VisibilityChanged() { if (control != null) control.Visible = Visible && (Parent == null || Parent.Shown); }
     }
 
@@ -153,29 +156,32 @@ namespace DevExpress.XtraLayout
         public DefaultBoolean EnableIndentsWithoutBorders { get; set; }
         public bool ExpandButtonVisible { get; set; }
         public DevExpress.Utils.Controls.ExpandButtonMode ExpandButtonMode { get; set; }
-        public bool Expanded { get; set; } = true;
         public OptionsItemText OptionsItemText { get; } = new OptionsItemText();
         public LayoutType LayoutMode { get; set; }
         public GroupElementLocation HeaderButtonsLocation { get; set; }
         public bool AllowDrawBackground { get; set; } = true;
-        public LayoutAppearance AppearanceGroup { get; } = new LayoutAppearance();
+        public AppearanceObject AppearanceGroup { get; } = new AppearanceObject();
+        public int Count => Items.Count;
+        public bool ExpandOnDoubleClick { get; set; }
+        public bool Enabled { get; set; } = true;
+        public DevExpress.XtraEditors.ImageOptions ContentImageOptions { get; } = new DevExpress.XtraEditors.ImageOptions();
+        public event EventHandler Click;
         public AppearanceObject AppearanceTabPage { get; } = new AppearanceObject();
         public TextAlignModeGroup TextAlignMode { get; set; }
         /// <summary>Whether the group's controls are on screen (false on an unselected tab page).</summary>
         internal bool Shown => Visible && (Parent == null || Parent.Shown) && !(Parent is TabbedGroup t && t.SelectedTabPage != this);
         internal override void VisibilityChanged() { foreach (var i in Items) i.VisibilityChanged(); }
         public LayoutControlItem AddItem(string text, Control control) { var i = new LayoutControlItem { Text = text, Control = control }; Items.Add(i); return i; }
+        /// <summary>Adds an item beside another (placed after it in the group).</summary>
+        public BaseLayoutItem AddItem(BaseLayoutItem item, BaseLayoutItem baseItem, InsertType insertType) { var i = baseItem == null ? -1 : Items.IndexOf(baseItem); if (i < 0) Items.Add(item); else Items.Insert(insertType == InsertType.Left || insertType == InsertType.Top ? i : i + 1, item); return item; }
+        public LayoutControlItem AddItem(string text, Control control, BaseLayoutItem baseItem, InsertType insertType) { var item = new LayoutControlItem { Text = text, Control = control }; AddItem(item, baseItem, insertType); return item; }
         public LayoutControlItem AddItem() { var i = new LayoutControlItem(); Items.Add(i); return i; }
         public LayoutControlGroup AddGroup(string text) { var g = new LayoutControlGroup { Text = text }; Items.Add(g); return g; }
         public TabbedControlGroup AddTabbedGroup() { var g = new TabbedControlGroup(); Items.Add(g); return g; }
         public IEnumerable<BaseLayoutItem> AllItems() { foreach (var i in Items) { yield return i; if (i is LayoutGroup g) foreach (var x in g.AllItems()) yield return x; } }
     }
 
-    public class LayoutControlGroup : LayoutGroup
-    {
-        public LayoutControlGroup() { }
-        public event EventHandler Shown2;
-    }
+    public class LayoutControlGroup : LayoutGroup { }
 
     public class TabbedGroup : LayoutGroup
     {
@@ -267,7 +273,8 @@ namespace DevExpress.XtraLayout
         public void BeginUpdate() => SuspendLayout();
         public void EndUpdate() { ResumeLayout(); Invalidate(); }
         public void BestFit() => Invalidate();
-        public void Refresh2() => Invalidate();
+        public event DevExpress.XtraLayout.Utils.LayoutGroupEventHandler GroupExpandChanged;
+        public void ShowRibbonPrintPreview() { }
         public LayoutControlItem GetItemByControl(Control control) => root.AllItems().OfType<LayoutControlItem>().FirstOrDefault(i => i.Control == control);
         public void ShowCustomizationForm() { }
         public void HideCustomizationForm() { }

@@ -19,3 +19,13 @@ namespace DevExpress.Data
     }
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
 }
+
+namespace DevExpress.Data
+{
+    public class ParseFindPanelTextEventArgs : HandledEventArgs
+    {
+        public ParseFindPanelTextEventArgs(string findPanelText) { FindPanelText = findPanelText; }
+        public string FindPanelText { get; }
+    }
+    public delegate void ParseFindPanelTextEventHandler(object sender, ParseFindPanelTextEventArgs e);
+}
