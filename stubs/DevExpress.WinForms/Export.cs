@@ -12,10 +12,6 @@ namespace DevExpress.Export
     public enum ExportType { Default, DataAware, WYSIWYG }
     public enum ClipboardMode { Default, PlainText, Formatted }
 
-    public static class ExportSettings
-    {
-        public static ExportType DefaultExportType { get; set; }
-    }
 }
 
 namespace DevExpress.Export.Xl

@@ -30,7 +30,6 @@ namespace DevExpress.XtraBars.Docking
         public bool AllowDockAsTabbedDocument { get; set; } = true;
         public bool AllowDockBottom { get; set; } = true;
         public bool AllowDockFill { get; set; } = true;
-        public bool AllowDockLeft { get; set; } = true;
         public bool AllowDockRight { get; set; } = true;
         public bool AllowDockTop { get; set; } = true;
         public bool AllowFloating { get; set; } = true;
@@ -162,8 +161,6 @@ namespace DevExpress.XtraBars.Docking2010.Views
         public DocumentContainer RootContainer { get; } = new DocumentContainer();
         public IReadOnlyList<BaseDocument> Documents => documents;
         public BaseDocument ActiveDocument => documents.FirstOrDefault(d => d.Page == Host.SelectedTab);
-        public event EventHandler DocumentActivated;
-        public event EventHandler DocumentClosed;
         public BaseDocument AddDocument(Control control)
         {
             var page = new TabPage(control.Text);
@@ -173,11 +170,10 @@ namespace DevExpress.XtraBars.Docking2010.Views
             var d = new BaseDocument(control, page);
             documents.Add(d);
             Host.SelectedTab = page;
-            DocumentActivated?.Invoke(this, EventArgs.Empty);
             return d;
         }
         public void ActivateDocument(Control control) { var d = documents.FirstOrDefault(x => x.Control == control); if (d != null) Host.SelectedTab = d.Page; }
-        public void Controller_Close(BaseDocument document) { documents.Remove(document); Host.TabPages.Remove(document.Page); DocumentClosed?.Invoke(this, EventArgs.Empty); }
+        public void Controller_Close(BaseDocument document) { documents.Remove(document); Host.TabPages.Remove(document.Page); }
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -192,10 +188,7 @@ namespace DevExpress.XtraBars.Docking2010.Views.Tabbed
     }
 }
 
-namespace DevExpress.XtraBars.Docking2010.Views.Widget
-{
-    public class WidgetView : DevExpress.XtraBars.Docking2010.Views.BaseView { }
-}
+namespace DevExpress.XtraBars.Docking2010.Views.Widget { internal static class Namespace { } }
 
 namespace DevExpress.XtraRichEdit
 {
@@ -221,8 +214,6 @@ namespace DevExpress.XtraRichEdit
             stream.Write(bytes, 0, bytes.Length);
         }
         public bool SaveDocument() => true;
-        public bool Modified2 => Modified;
-        public DocumentFormat LoadedFormat => format;
     }
 }
 
@@ -249,7 +240,6 @@ namespace DevExpress.XtraPdfViewer
         public byte[] Document { get; private set; }
         public void LoadDocument(Stream stream) { using (var ms = new MemoryStream()) { stream.CopyTo(ms); Document = ms.ToArray(); } Invalidate(); }
         public void LoadDocument(string path) { Document = File.ReadAllBytes(path); Invalidate(); }
-        public void CloseDocument() { Document = null; Invalidate(); }
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
@@ -368,7 +358,6 @@ namespace DevExpress.XtraSplashScreen
         public void SetWaitFormDescription(string description) { if (shown != null) { foreach (var l in shown.Controls.OfType<Label>().Skip(1).Take(1)) l.Text = description; shown.Refresh(); } }
     }
 
-    public class WaitForm : Form { }
 }
 
 namespace DevExpress.Images
@@ -378,6 +367,41 @@ namespace DevExpress.Images
     {
         public static ImageResourceCache Default { get; } = new ImageResourceCache();
         public Image GetImage(string id) => null;
+    }
+}
+
+namespace DevExpress.XtraScheduler
+{
+    public enum AppointmentType { Normal, Pattern, Occurrence, ChangedOccurrence, DeletedOccurrence }
+
+    /// <summary>The values kept under names on an appointment.</summary>
+    public class CustomFieldCollection
+    {
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public object this[string name] { get => values.TryGetValue(name, out var v) ? v : null; set => values[name] = value; }
+    }
+
+    /// <summary>A calendar appointment: its time span, texts and custom fields.</summary>
+    public class Appointment
+    {
+        public Appointment() : this(AppointmentType.Normal) { }
+        public Appointment(AppointmentType type) { Type = type; }
+        public AppointmentType Type { get; }
+        public DateTime Start { get; set; }
+        public TimeSpan Duration { get; set; }
+        public DateTime End { get => Start + Duration; set => Duration = value - Start; }
+        public string Subject { get; set; }
+        public string Description { get; set; }
+        public CustomFieldCollection CustomFields { get; } = new CustomFieldCollection();
+    }
+}
+
+namespace DevExpress.XtraScheduler.Localization
+{
+    /// <summary>The localizer whose strings the scheduler shows; the program sets its own.</summary>
+    public class SchedulerLocalizer
+    {
+        public static SchedulerLocalizer Active { get; set; }
     }
 }
 
@@ -432,7 +456,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         }
         public string GetError(Control control) => errors.TryGetValue(control, out var e) ? e : "";
         public bool HasErrors => errors.Count > 0;
-        public void ClearErrors() { foreach (var c in new List<Control>(errors.Keys)) SetError(c, null); }
         public static Image GetErrorIconInternal(ErrorType type) => SystemIcons.Error.ToBitmap();
         protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
     }
@@ -470,8 +493,6 @@ namespace DevExpress.XtraDialogs { internal static class Namespace { } }
 namespace DevExpress.XtraGanttView { internal static class Namespace { } }
 namespace DevExpress.XtraGantt.Native.UI { internal static class Namespace { } }
 namespace DevExpress.XtraGantt.Data { internal static class Namespace { } }
-namespace DevExpress.XtraScheduler { internal static class Namespace { } }
-namespace DevExpress.XtraScheduler.Localization { internal static class Namespace { } }
 namespace DevExpress.XtraSpreadsheet.Model.History { internal static class Namespace { } }
 namespace DevExpress.Utils.Paint { internal static class Namespace { } }
 namespace DevExpress.Utils.Localization { internal static class Namespace { } }

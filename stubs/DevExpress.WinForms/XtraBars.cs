@@ -89,7 +89,7 @@ namespace DevExpress.XtraBars
 
     public class BarItemImageOptions : ImageOptions
     {
-        public Image Image2 { get; set; }
+        public new DefaultBoolean AllowGlyphSkinning { get; set; }
     }
 
     /// <summary>A command of bars, menus and ribbons; it keeps the tool strip items made for it in step with its state.</summary>
@@ -107,9 +107,7 @@ namespace DevExpress.XtraBars
         public BarItemVisibility Visibility { get => visibility; set { visibility = value; Update(); } }
         public BarItemImageOptions ImageOptions { get; } = new BarItemImageOptions();
         public Image Glyph { get => ImageOptions.Image; set => ImageOptions.Image = value; }
-        public Image LargeGlyph { get => ImageOptions.LargeImage; set => ImageOptions.LargeImage = value; }
         public int ImageIndex { get; set; } = -1;
-        public int LargeImageIndex { get; set; } = -1;
         public BarItemPaintStyle PaintStyle { get; set; }
         public BarItemLinkAlignment Alignment { get; set; }
         public RibbonItemStyles RibbonStyle { get; set; }
@@ -117,16 +115,11 @@ namespace DevExpress.XtraBars
         public SuperToolTip SuperTip { get; set; }
         public object Tag { get; set; }
         public string Description { get; set; }
-        public BarShortcut ItemShortcut { get; set; }
         public BarManager Manager { get; set; }
         public int Width { get; set; }
         public bool AllowHtmlText { get; set; }
-        public AppearanceObject ItemAppearance { get; } = new AppearanceObject();
-        public BarItemAppearances ItemAppearanceSet { get; } = new BarItemAppearances();
-        public BarItemAppearances ItemInMenuAppearance { get; } = new BarItemAppearances();
         public List<BarItemLink> Links { get; } = new List<BarItemLink>();
         public event ItemClickEventHandler ItemClick;
-        public event ItemClickEventHandler ItemPress;
         public event ItemClickEventHandler ItemDoubleClick;
 
         /// <summary>Acts as if the user clicked the item.</summary>
@@ -134,7 +127,6 @@ namespace DevExpress.XtraBars
         {
             if (!enabled) return;
             var a = new ItemClickEventArgs(this, Links.FirstOrDefault());
-            ItemPress?.Invoke(this, a);
             ItemClick?.Invoke(this, a);
             Manager?.RaiseItemClick(a);
         }
@@ -167,21 +159,6 @@ namespace DevExpress.XtraBars
         }
 
         public void Refresh() => Update();
-        public void ResetSuperTip() => SuperTip = null;
-    }
-
-    public class BarItemAppearances
-    {
-        public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
-        public AppearanceObject Pressed { get; } = new AppearanceObject();
-        public AppearanceObject Disabled { get; } = new AppearanceObject();
-    }
-
-    public class BarShortcut
-    {
-        public BarShortcut(Keys key) { Key = key; }
-        public Keys Key { get; }
     }
 
     public class BarButtonItem : BarItem
@@ -191,48 +168,15 @@ namespace DevExpress.XtraBars
         public BarButtonItem(BarManager manager, string caption) { Manager = manager; Caption = caption; manager?.Items.Add(this); }
         public BarButtonItem(BarManager manager, string caption, int imageIndex) : this(manager, caption) { ImageIndex = imageIndex; }
         public ButtonStyle ButtonStyle { get; set; }
-        public bool Down { get => down; set { down = value; DownChanged?.Invoke(this, new ItemClickEventArgs(this, null)); Refresh(); } }
-        public bool AllowAllUp { get; set; }
+        public bool Down { get => down; set { down = value; Refresh(); } }
         public int GroupIndex { get; set; }
         public bool ActAsDropDown { get; set; }
-        public PopupMenu DropDownControl { get; set; }
-        public bool DropDownEnabled { get; set; } = true;
-        public event ItemClickEventHandler DownChanged;
         protected override void Show(ToolStripItem t)
         {
             base.Show(t);
             if (t is ToolStripButton b) b.Checked = down;
         }
     }
-
-    public class BarLargeButtonItem : BarButtonItem { }
-
-    public class BarCheckItem : BarItem
-    {
-        bool isChecked;
-        public bool Checked { get => isChecked; set { isChecked = value; CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); Refresh(); } }
-        public event ItemClickEventHandler CheckedChanged;
-        internal override ToolStripItem CreateToolStripItem(bool inMenu)
-        {
-            ToolStripItem t = inMenu ? new ToolStripMenuItem() : (ToolStripItem)new ToolStripButton();
-            t.Click += (s, e) => { Checked = !Checked; PerformClick(); };
-            return Track(t);
-        }
-        protected override void Show(ToolStripItem t)
-        {
-            base.Show(t);
-            if (t is ToolStripButton b) b.Checked = isChecked; else if (t is ToolStripMenuItem m) m.Checked = isChecked;
-        }
-    }
-
-    public class BarStaticItem : BarItem
-    {
-        public bool AutoSize { get; set; }
-        public StringAlignment TextAlignment { get; set; }
-        internal override ToolStripItem CreateToolStripItem(bool inMenu) => Track(new ToolStripLabel());
-    }
-
-    public class BarHeaderItem : BarStaticItem { }
 
     /// <summary>A sub menu of items.</summary>
     public class BarSubItem : BarItem
@@ -241,7 +185,6 @@ namespace DevExpress.XtraBars
         public BarSubItem(BarManager manager, string caption) : this() { Manager = manager; Caption = caption; manager?.Items.Add(this); }
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
-        public BarMenuAppearance MenuAppearance { get; } = new BarMenuAppearance();
         public event EventHandler Popup;
         public event EventHandler CloseUp;
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
@@ -261,22 +204,12 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarMenuAppearance
-    {
-        public AppearanceObject SideStrip { get; } = new AppearanceObject();
-        public AppearanceObject Menu { get; } = new AppearanceObject();
-    }
-
-    public class BarLinkContainerItem : BarSubItem { }
-
     /// <summary>An editor in a bar: its value is the editor's value.</summary>
     public class BarEditItem : BarItem
     {
         object editValue;
         public RepositoryItem Edit { get; set; }
         public int EditWidth { get; set; } = 100;
-        public int EditHeight { get; set; }
-        public HorzAlignment CaptionAlignment { get; set; }
         public object EditValue { get => editValue; set { if (Equals(editValue, value)) return; editValue = value; foreach (var e in editors) e.EditValue = value; EditValueChanged?.Invoke(this, EventArgs.Empty); } }
         public event EventHandler EditValueChanged;
         public event EventHandler ShowingEditor;
@@ -305,7 +238,6 @@ namespace DevExpress.XtraBars
         public BarItems(BarManager manager) { this.manager = manager; }
         public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
         public BarItem this[string name] => this.FirstOrDefault(i => i.Name == name);
-        public BarItem FindById(int id) => this.FirstOrDefault(i => i.Id == id);
         protected override void InsertItem(int index, BarItem item) { if (item.Manager == null) item.Manager = manager; base.InsertItem(index, item); }
     }
 
@@ -318,11 +250,6 @@ namespace DevExpress.XtraBars
         public bool DrawDragBorder { get; set; } = true;
         public bool AllowRename { get; set; }
         public bool AllowDelete { get; set; }
-        public bool MultiLine { get; set; }
-        public bool DrawBorder { get; set; } = true;
-        public bool RotateWhenVertical { get; set; } = true;
-        public bool AllowCollapse { get; set; }
-        public bool DrawSizeGrip { get; set; }
     }
 
     /// <summary>A tool bar: its item links, shown as a ToolStrip in its dock control.</summary>
@@ -339,16 +266,13 @@ namespace DevExpress.XtraBars
         public int DockCol { get; set; }
         public int DockRow { get; set; }
         public Point FloatLocation { get; set; }
-        public Size FloatSize { get; set; }
         public bool Visible { get => strip.Visible; set => strip.Visible = value; }
         public StandaloneBarDockControl StandaloneBarDockControl { get; set; }
         public OptionsBar OptionsBar { get; } = new OptionsBar();
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
-        public BarAndDockingAppearances BarAppearance { get; } = new BarAndDockingAppearances();
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
         public void AddItems(BarItem[] items) => ItemLinks.AddRange(items);
-        public void ClearLinks() => ItemLinks.Clear();
 
         internal readonly ToolStrip strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = System.Windows.Forms.DockStyle.Top };
         internal void Rebuild()
@@ -360,12 +284,6 @@ namespace DevExpress.XtraBars
                 strip.Items.Add(l.Item.CreateToolStripItem(false));
             }
         }
-    }
-
-    public class BarAndDockingAppearances
-    {
-        public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
     }
 
     public class Bars : Collection<Bar>
@@ -382,7 +300,6 @@ namespace DevExpress.XtraBars
     {
         public BarDockControl() { AutoSize = true; AutoSizeMode = AutoSizeMode.GrowAndShrink; }
         public BarManager Manager { get; set; }
-        public BarDockStyle DockStyle2 { get; set; }
         protected override void OnCreateControl()
         {
             base.OnCreateControl();
@@ -392,8 +309,6 @@ namespace DevExpress.XtraBars
 
     public class StandaloneBarDockControl : BarDockControl
     {
-        public bool AutoSize2 { get; set; }
-        public bool IsVertical { get; set; }
     }
 
     public class BarDockControls : Collection<BarDockControl>
@@ -415,11 +330,7 @@ namespace DevExpress.XtraBars
         public bool AllowQuickCustomization { get; set; } = true;
         public bool AllowShowToolbarsPopup { get; set; } = true;
         public bool AllowMoveBarOnToolbar { get; set; } = true;
-        public bool ShowFullMenus { get; set; }
-        public bool ShowScreenTipsInToolbars { get; set; } = true;
-        public bool CloseButtonAffectAllTabs { get; set; }
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public object Controller { get; set; }
         public Bar MainMenu { get; set; }
         public Bar StatusBar { get; set; }
@@ -431,7 +342,6 @@ namespace DevExpress.XtraBars
         public void BeginUpdate() { }
         public void EndUpdate() { foreach (var b in Bars) b.Rebuild(); }
         public void ForceInitialize() { foreach (var c in DockControls) Place(c); }
-        public int GetNewItemId() => MaxItemId++;
 
         /// <summary>Puts into a dock control the bars that dock there.</summary>
         internal void Place(BarDockControl dock)
@@ -459,7 +369,6 @@ namespace DevExpress.XtraBars
         public object Ribbon { get; set; }
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
-        public BarMenuAppearance MenuAppearance { get; } = new BarMenuAppearance();
         public string MenuCaption { get; set; }
         public bool ShowCaption { get; set; }
         public bool Visible { get; private set; }
@@ -468,7 +377,6 @@ namespace DevExpress.XtraBars
         public event EventHandler CloseUp;
         public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
         public void AddItems(BarItem[] items) => ItemLinks.AddRange(items);
-        public void ClearLinks() => ItemLinks.Clear();
 
         public void ShowPopup(Point screenPoint)
         {
@@ -487,10 +395,8 @@ namespace DevExpress.XtraBars
             strip.Show(screenPoint);
         }
         public void ShowPopup(BarManager manager, Point screenPoint) { Manager = manager; ShowPopup(screenPoint); }
-        public void HidePopup() { }
     }
 
-    public class RadialMenu : PopupMenu { }
 }
 
 namespace DevExpress.XtraBars.Ribbon
@@ -498,9 +404,7 @@ namespace DevExpress.XtraBars.Ribbon
     using DevExpress.XtraBars;
 
     public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, MacOffice, TabletOffice, Office2019, OfficeUniversal }
-    public enum RibbonToolbarLocation { Default, Hidden, Above, Below }
     public enum ShowPageHeadersMode { Default, Show, Hide, ShowOnMultiplePages }
-    public enum RibbonPageGroupItemsLayout { Default, OneRow, TwoRows, ThreeRows }
 
     public class RibbonPageGroupItemLinkCollection : BarItemLinkCollection
     {
@@ -515,14 +419,10 @@ namespace DevExpress.XtraBars.Ribbon
         public string Name { get; set; }
         public string Text { get; set; }
         public bool Visible { get; set; } = true;
-        public bool AllowTextClipping { get; set; } = true;
-        public bool ShowCaptionButton { get; set; } = true;
         public object Tag { get; set; }
-        public RibbonPageGroupItemsLayout ItemsLayout { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public RibbonPageGroupItemLinkCollection ItemLinks { get; }
         public RibbonPage Page { get; internal set; }
-        public event EventHandler CaptionButtonClick;
     }
 
     public class RibbonPageGroupCollection : Collection<RibbonPageGroup>
@@ -531,7 +431,6 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
         public void AddRange(RibbonPageGroup[] groups) { foreach (var g in groups) Add(g); }
         public RibbonPageGroup this[string text] => this.FirstOrDefault(g => g.Text == text || g.Name == text);
-        public RibbonPageGroup GetGroupByName(string name) => this.FirstOrDefault(g => g.Name == name);
         protected override void InsertItem(int index, RibbonPageGroup item) { item.Page = page; base.InsertItem(index, item); page.Changed(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); page.Changed(); }
     }
@@ -556,7 +455,6 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPageCollection(RibbonControl ribbon) { this.ribbon = ribbon; }
         public void AddRange(RibbonPage[] pages) { foreach (var p in pages) Add(p); }
         public RibbonPage this[string text] => this.FirstOrDefault(p => p.Text == text || p.Name == text);
-        public RibbonPage GetPageByName(string name) => this.FirstOrDefault(p => p.Name == name);
         protected override void InsertItem(int index, RibbonPage item) { item.Ribbon = ribbon; base.InsertItem(index, item); ribbon.Rebuild(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); ribbon.Rebuild(); }
         protected override void ClearItems() { base.ClearItems(); ribbon.Rebuild(); }
@@ -571,18 +469,12 @@ namespace DevExpress.XtraBars.Ribbon
     public class RibbonQuickAccessToolbar
     {
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
-        public bool ShowCustomizeItem { get; set; } = true;
     }
 
     public class RibbonSearchEditItem : BarItem
     {
+        public string AccessibleName { get; set; }
         public int EditWidth { get; set; }
-    }
-
-    public class RibbonOptionsTouch
-    {
-        public bool ShowTouchUISelectorInQAT { get; set; }
-        public bool ShowTouchUISelectorVisibilityItemInQATMenu { get; set; }
     }
 
     /// <summary>The ribbon: one tab page per ribbon page, the groups' items in a ToolStrip on it.</summary>
@@ -604,35 +496,18 @@ namespace DevExpress.XtraBars.Ribbon
         public int MaxItemId { get; set; }
         public BarButtonItem ExpandCollapseItem { get; } = new BarButtonItem();
         public RibbonSearchEditItem SearchEditItem { get; } = new RibbonSearchEditItem();
-        public bool ShowApplicationButton2 { get; set; }
         public DefaultBoolean ShowApplicationButton { get; set; }
-        public bool ShowExpandCollapseButton2 { get; set; }
         public DefaultBoolean ShowExpandCollapseButton { get; set; }
         public bool ShowToolbarCustomizeItem { get; set; }
-        public bool ShowPageHeadersInFormCaption2 { get; set; }
-        public DefaultBoolean ShowDisplayOptionsMenuButton { get; set; }
-        public DefaultBoolean ShowQatLocationSelector { get; set; }
         public ShowPageHeadersMode ShowPageHeadersMode { get; set; }
-        public RibbonToolbarLocation ToolbarLocation { get; set; }
         public RibbonControlStyle RibbonStyle { get; set; }
-        public bool AllowMinimizeRibbon { get; set; } = true;
         public bool AllowCustomization { get; set; }
-        public bool AllowKeyTips { get; set; } = true;
-        public bool Minimized { get; set; }
-        public bool DrawGroupCaptions2 { get; set; }
         public DefaultBoolean DrawGroupCaptions { get; set; }
-        public DefaultBoolean DrawGroupsBorder { get; set; }
-        public bool AutoSizeItems { get; set; }
         public RibbonStatusBar StatusBar { get; set; }
-        public object ApplicationButtonDropDownControl { get; set; }
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public RibbonQuickAccessToolbar Toolbar { get; } = new RibbonQuickAccessToolbar();
         public BarItemLinkCollection PageHeaderItemLinks { get; } = new BarItemLinkCollection();
-        public RibbonOptionsTouch OptionsTouch { get; } = new RibbonOptionsTouch();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
-        public bool ShowItemCaptionsInPageHeader { get; set; }
-        public bool ShowItemCaptionsInQAT { get; set; }
         public event EventHandler SelectedPageChanged;
         public event ItemClickEventHandler ItemClick { add => Manager.ItemClick += value; remove => Manager.ItemClick -= value; }
 
@@ -645,8 +520,6 @@ namespace DevExpress.XtraBars.Ribbon
         public void BeginInit() { }
         public void EndInit() => Rebuild();
         public void ForceInitialize() => Rebuild();
-        public void MergeRibbon(RibbonControl ribbon) { foreach (var p in ribbon.Pages.ToList()) Pages.Add(p); }
-        public void UnMergeRibbon() { }
 
         protected override void OnCreateControl() { base.OnCreateControl(); Rebuild(); }
 
@@ -688,25 +561,11 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonStatusBar() { ItemLinks.Changed = () => { Items.Clear(); foreach (var l in ItemLinks) Items.Add(l.Item.CreateToolStripItem(false)); }; }
     }
 
-    public class RibbonForm : XtraForm
-    {
-        public RibbonControl Ribbon { get; set; }
-        public RibbonStatusBar StatusBar { get; set; }
-    }
-
-    public class ApplicationMenu : PopupMenu
-    {
-        public ApplicationMenu() { }
-        public ApplicationMenu(IContainer container) : base(container) { }
-    }
-
-    public class BackstageViewControl : Control { }
 }
 
 namespace DevExpress.XtraNavBar
 {
     public enum NavBarViewKind { Default, ExplorerBar, NavigationPane, SideBar }
-    public enum NavBarGroupStyle { Default, LargeIconsText, SmallIconsText, LargeIconsList, SmallIconsList, ControlContainer }
 
     public class NavBarItem : Component
     {
@@ -718,12 +577,10 @@ namespace DevExpress.XtraNavBar
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }
-        public Image SmallImage { get; set; }
         public Image LargeImage { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public event NavBarLinkEventHandler LinkClicked;
-        public event NavBarLinkEventHandler LinkPressed;
-        internal void Click(NavBarItemLink link) { if (!Enabled) return; var a = new NavBarLinkEventArgs(link); LinkPressed?.Invoke(this, a); LinkClicked?.Invoke(this, a); }
+        internal void Click(NavBarItemLink link) { if (!Enabled) return; var a = new NavBarLinkEventArgs(link); LinkClicked?.Invoke(this, a); }
     }
 
     public class NavBarItemLink
@@ -752,8 +609,6 @@ namespace DevExpress.XtraNavBar
         public bool Expanded { get; set; }
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }
-        public NavBarGroupStyle GroupStyle { get; set; }
-        public Image SmallImage { get; set; }
         public Image LargeImage { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public NavLinkCollection ItemLinks { get; }
@@ -783,8 +638,6 @@ namespace DevExpress.XtraNavBar
         public int ExpandedWidth { get; set; }
         public bool ShowGroupImageInHeader { get; set; } = true;
         public bool ShowOverflowButton { get; set; } = true;
-        public bool ShowOverflowPanel { get; set; } = true;
-        public bool ShowExpandButton { get; set; } = true;
         public NavPaneState NavPaneState { get; set; }
     }
     public enum NavPaneState { Expanded, Collapsed }
@@ -812,8 +665,6 @@ namespace DevExpress.XtraNavBar
         public NavBarViewKind PaintStyleKind { get; set; }
         public NavBarViewKind View { get; set; }
         public OptionsNavPane OptionsNavPane { get; } = new OptionsNavPane();
-        public bool AllowSelectedLink { get; set; }
-        public NavBarItemLink SelectedLink { get; set; }
         public event NavBarGroupEventHandler ActiveGroupChanged;
         public event NavBarLinkEventHandler LinkClicked;
 
@@ -884,7 +735,4 @@ namespace DevExpress.XtraNavBar
     public delegate void NavBarGroupEventHandler(object sender, NavBarGroupEventArgs e);
 }
 
-namespace DevExpress.XtraNavBar.Info
-{
-    public class NavBarViewInfo { }
-}
+namespace DevExpress.XtraNavBar.Info { internal static class Namespace { } }

@@ -40,14 +40,8 @@ namespace DevExpress.XtraCharts
         public bool ColorEach { get; set; }
         public Color Color { get; set; }
     }
-    public class BarSeriesView : SeriesViewBase
-    {
-        public double BarWidth { get; set; }
-    }
-    public class SideBySideBarSeriesView : BarSeriesView { }
     public class PointSeriesView : SeriesViewBase
     {
-        public MarkerOptions PointMarkerOptions { get; } = new MarkerOptions();
     }
     public class LineSeriesView : PointSeriesView
     {
@@ -87,14 +81,11 @@ namespace DevExpress.XtraCharts
     public class SeriesLabelBase
     {
         public bool Visible { get; set; }
-        public string TextPattern { get; set; }
     }
     public class PointSeriesLabel : SeriesLabelBase
     {
-        public int LineLength { get; set; }
         public int Angle { get; set; }
     }
-    public class BarSeriesLabel : SeriesLabelBase { }
 
     /// <summary>One series: its points, or the points read from the chart's data source by its data members.</summary>
     public class Series
@@ -111,12 +102,10 @@ namespace DevExpress.XtraCharts
         public string ValueDataMembersSerializable { get => string.Join(";", ValueDataMembers); set { ValueDataMembers.Clear(); ValueDataMembers.AddRange((value ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)); } }
         public object DataSource { get; set; }
         public ScaleType ArgumentScaleType { get; set; }
-        public ScaleType ValueScaleType { get; set; }
         public SortingMode SeriesPointsSorting { get; set; }
         public DefaultBoolean LabelsVisibility { get; set; }
         public bool Visible { get; set; } = true;
         public bool ShowInLegend { get; set; } = true;
-        public string LegendText { get; set; }
         public object Tag { get; set; }
         internal ChartControl Chart;
 
@@ -149,7 +138,6 @@ namespace DevExpress.XtraCharts
     {
         public string Text { get; set; }
         public Font Font { get; set; }
-        public Color TextColor { get; set; }
         public bool Visible { get; set; } = true;
     }
     public class ChartTitleCollection : Collection<ChartTitle>
@@ -167,7 +155,6 @@ namespace DevExpress.XtraCharts
     {
         public int Angle { get; set; }
         public DefaultBoolean EnableAntialiasing { get; set; }
-        public string TextPattern { get; set; }
     }
     public class AutoScaleBreaks
     {
@@ -196,7 +183,6 @@ namespace DevExpress.XtraCharts
         public Axis AxisX { get; } = new Axis();
         public Axis AxisY { get; } = new Axis();
         public XYDiagramPane DefaultPane { get; } = new XYDiagramPane();
-        public bool Rotated { get; set; }
     }
 
     public class SeriesTemplate
@@ -259,13 +245,10 @@ namespace DevExpress.XtraCharts
             for (var si = 0; si < series.Count; si++)
             {
                 using (var brush = new SolidBrush(palette[si % palette.Length])) g.FillRectangle(brush, area.Right + 10, area.Top + si * 18, 10, 10);
-                TextRenderer.DrawText(g, series[si].LegendText ?? series[si].Name, Font, new Point(area.Right + 24, area.Top + si * 18 - 2), ForeColor);
+                TextRenderer.DrawText(g, series[si].Name, Font, new Point(area.Right + 24, area.Top + si * 18 - 2), ForeColor);
             }
         }
     }
 }
 
-namespace DevExpress.XtraCharts.Localization
-{
-    public class ChartLocalizer { }
-}
+namespace DevExpress.XtraCharts.Localization { internal static class Namespace { } }

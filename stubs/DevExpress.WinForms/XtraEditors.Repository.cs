@@ -31,13 +31,10 @@ namespace DevExpress.XtraEditors.Repository
         public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
         public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public BorderStyles BorderStyle { get; set; }
         public ExportMode ExportMode { get; set; }
-        public virtual string EditorTypeName => GetType().Name.Replace("RepositoryItem", "");
-        public BaseEdit OwnerEdit => Owner;
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -46,7 +43,6 @@ namespace DevExpress.XtraEditors.Repository
         public event EventHandler Click;
         public event CustomDisplayTextEventHandler CustomDisplayText;
         public event ConvertEditValueEventHandler ParseEditValue;
-        public event ConvertEditValueEventHandler FormatEditValue;
         public event EventHandler Leave;
         public event CancelEventHandler Validating;
 
@@ -95,7 +91,6 @@ namespace DevExpress.XtraEditors.Repository
         public DevExpress.XtraEditors.Mask.MaskSettingsSet MaskSettings => new DevExpress.XtraEditors.Mask.MaskSettingsSet(Mask);
         public int MaxLength { get => maxLength; set { maxLength = value; OnChanged(); } }
         public char PasswordChar { get; set; }
-        public bool UseSystemPasswordChar { get; set; }
         public CharacterCasing CharacterCasing { get; set; }
         public DefaultBoolean AllowNullInput { get; set; } = DefaultBoolean.Default;
         public string EditMask { get => Mask.EditMask; set => Mask.EditMask = value; }
@@ -107,7 +102,6 @@ namespace DevExpress.XtraEditors.Repository
         public NullStyle NullStyle { get; set; }
         public TextEditStyles TextEditStyle { get; set; }
         public DevExpress.XtraEditors.Controls.EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
-        public int EditValueChangedDelay { get; set; }
         public override string GetDisplayText(object editValue)
         {
             if (Mask.UseMaskAsDisplayFormat && Mask.MaskType == DevExpress.XtraEditors.Mask.MaskType.Numeric && editValue is IFormattable f && Mask.EditMask.Length > 0)
@@ -126,8 +120,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public ScrollBars ScrollBars { get; set; }
         public bool WordWrap { get; set; } = true;
-        public bool AcceptsTab { get; set; }
-        public int LinesCount { get; set; }
         protected override BaseEdit NewEditor() => new MemoEdit();
     }
 
@@ -138,9 +130,7 @@ namespace DevExpress.XtraEditors.Repository
         public event ButtonPressedEventHandler ButtonClick;
         public event ButtonPressedEventHandler ButtonPressed;
         internal void RaiseButtonClick(object sender, ButtonPressedEventArgs e) { ButtonPressed?.Invoke(sender, e); ButtonClick?.Invoke(sender, e); }
-        public bool ShowDropDown { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
-        public bool ButtonsStyle { get; set; }
         protected override BaseEdit NewEditor() => new ButtonEdit();
         public override void Assign(RepositoryItem item)
         {
@@ -166,9 +156,6 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemPopupBase() { Buttons.Clear(); Buttons.Add(new EditorButton(ButtonPredefines.Combo)); }
         public bool PopupSizeable { get; set; }
         public Size PopupFormSize { get; set; }
-        public Size PopupFormMinSize { get; set; }
-        public bool ShowPopupShadow { get; set; }
-        public event CancelEventHandler QueryPopUp;
         public event EventHandler Popup;
         public event EventHandler BeforePopup;
         public event CloseUpEventHandler CloseUp;
@@ -178,8 +165,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemComboBox : RepositoryItemPopupBase
     {
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
-        public bool ImmediatePopup { get; set; }
-        public int DropDownRows { get; set; } = 7;
         public event EventHandler SelectedIndexChanged;
         protected override BaseEdit NewEditor() => new ComboBoxEdit();
         public override string GetDisplayText(object editValue)
@@ -196,8 +181,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemImageComboBox : RepositoryItemComboBox
     {
-        public object SmallImages { get; set; }
-        public object LargeImages { get; set; }
         protected override BaseEdit NewEditor() => new ImageComboBoxEdit();
     }
 
@@ -209,18 +192,13 @@ namespace DevExpress.XtraEditors.Repository
         public object DataSource { get => dataSource; set { dataSource = value; OnChanged(); } }
         public string DisplayMember { get => displayMember; set { displayMember = value ?? ""; OnChanged(); } }
         public string ValueMember { get => valueMember; set { valueMember = value ?? ""; OnChanged(); } }
-        public TextEditStyles TextEditStyle2 { get; set; }
         public bool ThrowExceptionOnInvalidLookUpEditValueType { get; set; }
         public int PopupWidth { get; set; }
         public BestFitMode BestFitMode { get; set; }
         public SearchMode SearchMode { get; set; }
-        public bool CaseSensitiveSearch { get; set; }
         public bool ShowFooter { get; set; }
         public bool ShowHeader { get; set; } = true;
-        public int DropDownRows { get; set; } = 7;
         public int PopupFormWidth { get; set; }
-        public event ProcessNewValueEventHandler ProcessNewValue;
-        public event GetNotInListValueEventHandler GetNotInListValue;
 
         /// <summary>The rows of the data source (a list, a list source, a DataTable or DataView).</summary>
         public List<object> Rows()
@@ -278,12 +256,6 @@ namespace DevExpress.XtraEditors.Repository
             return null;
         }
 
-        public object GetDataSourceValue(string fieldName, int rowIndex)
-        {
-            var rows = Rows();
-            return rowIndex >= 0 && rowIndex < rows.Count ? Field(rows[rowIndex], fieldName) : null;
-        }
-
         public int GetDataSourceRowIndex(string fieldName, object value)
         {
             var rows = Rows();
@@ -307,9 +279,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemLookUpEdit : RepositoryItemLookUpEditBase
     {
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
-        public bool AutoSearchColumnIndex { get; set; }
-        public bool HighlightedItemStyle { get; set; }
-        public string SortColumnIndex { get; set; }
         public event DevExpress.XtraEditors.Controls.LookUpCustomDrawCellEventHandler CustomDrawCell;
         /// <summary>Widens the list to its columns (the hosted list sizes itself).</summary>
         public void BestFit() => PopupWidth = Math.Max(PopupWidth, Columns.Sum(c => c.Width));
@@ -333,8 +302,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public DevExpress.XtraGrid.Views.Grid.GridView View { get; set; } = new DevExpress.XtraGrid.Views.Grid.GridView();
         public DevExpress.XtraGrid.Views.Base.ColumnView PopupView { get => View; set => View = value as DevExpress.XtraGrid.Views.Grid.GridView; }
-        public bool AutoComplete { get; set; }
-        public bool ImmediatePopup { get; set; }
         /// <summary>Grid columns for each public property of the rows.</summary>
         public void PopulateViewColumns()
         {
@@ -346,8 +313,6 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit NewEditor() => new GridLookUpEdit();
     }
 
-    public class RepositoryItemSearchLookUpEdit : RepositoryItemGridLookUpEdit { }
-
     public class RepositoryItemDateEdit : RepositoryItemPopupBase
     {
         public DateTime MinValue { get; set; }
@@ -358,8 +323,6 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean VistaDisplayMode { get; set; }
         public DefaultBoolean VistaEditTime { get; set; }
         public bool ShowWeekNumbers { get; set; }
-        public bool ShowClear { get; set; } = true;
-        public bool ShowToday { get; set; } = true;
         protected override BaseEdit NewEditor() => new DateEdit();
     }
 
@@ -367,7 +330,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemTimeEdit : RepositoryItemButtonEdit
     {
-        public bool TimeEditStyle { get; set; }
         protected override BaseEdit NewEditor() => new TimeEdit();
     }
 
@@ -378,7 +340,6 @@ namespace DevExpress.XtraEditors.Repository
         public decimal Increment { get; set; } = 1;
         public bool IsFloatValue { get; set; } = true;
         public int Precision { get; set; } = 2;
-        public SpinStyles SpinStyle { get; set; }
         protected override BaseEdit NewEditor() => new SpinEdit();
     }
 
@@ -394,12 +355,8 @@ namespace DevExpress.XtraEditors.Repository
         public string Caption { get => caption; set { caption = value; OnChanged(); } }
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
-        public object ValueGrayed { get; set; }
-        public bool AllowGrayed { get; set; }
-        public CheckStyles CheckStyle { get; set; }
         public StyleIndeterminate NullStyle { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
-        public HorzAlignment GlyphVAlignment { get; set; }
         public bool AutoWidth { get; set; }
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
@@ -410,7 +367,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemRadioGroup : RepositoryItem
     {
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
-        public bool EnableFocusRect { get; set; }
         public RepositoryItemRadioGroup() { Items.CollectionChanged += (s, e) => OnChanged(); }
         public override string GetDisplayText(object editValue)
         {
@@ -426,7 +382,6 @@ namespace DevExpress.XtraEditors.Repository
         public PictureStoreMode PictureStoreMode { get; set; }
         public bool ShowMenu { get; set; } = true;
         public bool ShowZoomSubMenu { get; set; }
-        public DevExpress.Utils.Drawing.ImageLayoutMode PictureInterpolationMode { get; set; }
         public override string GetDisplayText(object editValue) => "";
         protected override BaseEdit NewEditor() => new PictureEdit();
     }
@@ -443,16 +398,8 @@ namespace DevExpress.XtraEditors.Repository
         public int Minimum { get; set; }
         public int Maximum { get; set; } = 100;
         public int Step { get; set; } = 10;
-        public bool ShowTitle { get; set; }
         public bool PercentView { get; set; } = true;
         protected override BaseEdit NewEditor() => new ProgressBarControl();
-    }
-
-    public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit
-    {
-        public bool SingleClick { get; set; }
-        public event OpenLinkEventHandler OpenLink;
-        protected override BaseEdit NewEditor() => new HyperLinkEdit();
     }
 
     /// <summary>The editors' settings kept by a grid or a bar manager (designer: RepositoryItems.AddRange).</summary>
@@ -462,12 +409,6 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItem this[string name] { get { foreach (var i in this) if (i.Name == name) return i; return null; } }
     }
 
-    public class PersistentRepository : Component
-    {
-        public PersistentRepository() { }
-        public PersistentRepository(IContainer container) { container?.Add(this); }
-        public RepositoryItemCollection Items { get; } = new RepositoryItemCollection();
-    }
 }
 
 namespace DevExpress.XtraEditors.Controls
@@ -482,8 +423,6 @@ namespace DevExpress.XtraEditors.Controls
     public enum ExceptionMode { Default, DisplayError, ThrowException, NoAction, Ignore }
     public enum FilterButtonShowMode { Default, Button, SmartTag }
     public enum StyleIndeterminate { Inactive, Unchecked, Checked, Grayed }
-    public enum CheckStyles { Standard, Radio, Style1, Style2, UserDefined }
-    public enum SpinStyles { Vertical, Horizontal }
     public enum PopupCloseMode { Normal, Cancel, Immediate, ButtonClick, CloseUpKey }
     public enum EditValueChangedFiringMode { Default, Buffered }
     public enum NullStyle { None, Default }
@@ -558,7 +497,6 @@ namespace DevExpress.XtraEditors.Controls
     {
         public void AddRange(LookUpColumnInfo[] columns) { foreach (var c in columns) Add(c); }
         public LookUpColumnInfo this[string fieldName] { get { foreach (var c in this) if (c.FieldName == fieldName) return c; return null; } }
-        public int VisibleCount { get { var n = 0; foreach (var c in this) if (c.Visible) n++; return n; } }
     }
 
     public class ComboBoxItemCollection : Collection<object>
@@ -638,23 +576,6 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void ConvertEditValueEventHandler(object sender, ConvertEditValueEventArgs e);
 
-    public class ProcessNewValueEventArgs : EventArgs
-    {
-        public ProcessNewValueEventArgs(object displayValue) { DisplayValue = displayValue; }
-        public object DisplayValue { get; set; }
-        public bool Handled { get; set; }
-    }
-    public delegate void ProcessNewValueEventHandler(object sender, ProcessNewValueEventArgs e);
-
-    public class GetNotInListValueEventArgs : EventArgs
-    {
-        public GetNotInListValueEventArgs(string fieldName, int recordIndex) { FieldName = fieldName; RecordIndex = recordIndex; }
-        public string FieldName { get; }
-        public int RecordIndex { get; }
-        public object Value { get; set; }
-    }
-    public delegate void GetNotInListValueEventHandler(object sender, GetNotInListValueEventArgs e);
-
     public class CloseUpEventArgs : EventArgs
     {
         public CloseUpEventArgs(object value) { Value = value; AcceptValue = true; }
@@ -671,14 +592,6 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
 
-    public class OpenLinkEventArgs : EventArgs
-    {
-        public OpenLinkEventArgs(object editValue) { EditValue = editValue; }
-        public object EditValue { get; set; }
-        public bool Handled { get; set; }
-    }
-    public delegate void OpenLinkEventHandler(object sender, OpenLinkEventArgs e);
-
     public class BaseContainerValidateEditorEventArgs : EventArgs
     {
         public BaseContainerValidateEditorEventArgs(object value) { Value = value; Valid = true; }
@@ -686,7 +599,6 @@ namespace DevExpress.XtraEditors.Controls
         public bool Valid { get; set; }
         public string ErrorText { get; set; }
     }
-    public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
 
     public class ExceptionEventArgs : EventArgs
     {
@@ -695,7 +607,6 @@ namespace DevExpress.XtraEditors.Controls
         public Exception Exception { get; }
         public ExceptionMode ExceptionMode { get; set; } = ExceptionMode.DisplayError;
         public string WindowCaption { get; set; }
-        public string WindowText { get; set; }
     }
 
     public class InvalidValueExceptionEventArgs : ExceptionEventArgs
@@ -703,7 +614,6 @@ namespace DevExpress.XtraEditors.Controls
         public InvalidValueExceptionEventArgs(string errorText, Exception exception, object value) : base(errorText, exception) { Value = value; }
         public object Value { get; }
     }
-    public delegate void InvalidValueExceptionEventHandler(object sender, InvalidValueExceptionEventArgs e);
 
     /// <summary>A slide show of images.</summary>
     public class ImageSlider : PictureBox
@@ -712,7 +622,5 @@ namespace DevExpress.XtraEditors.Controls
         public int CurrentImageIndex { get; private set; }
         public DevExpress.Utils.Drawing.ImageLayoutMode LayoutMode { get; set; }
         public void SlideFirst() { if (Images.Count > 0) Image = Images[CurrentImageIndex = 0]; }
-        public void SlideNext() { if (Images.Count > 0) Image = Images[CurrentImageIndex = (CurrentImageIndex + 1) % Images.Count]; }
-        public void SlidePrev() { if (Images.Count > 0) Image = Images[CurrentImageIndex = (CurrentImageIndex + Images.Count - 1) % Images.Count]; }
     }
 }

@@ -16,16 +16,9 @@ namespace DevExpress.XtraEditors
     public class XtraForm : Form
     {
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-        public bool AllowFormGlass { get; set; }
-        public Image IconOptionsImage { get; set; }
     }
 
     public class XtraUserControl : UserControl { }
-
-    public class XtraScrollableControl : ScrollableControl
-    {
-        public XtraScrollableControl() { AutoScroll = true; }
-    }
 
     public class PanelControl : Panel
     {
@@ -35,7 +28,6 @@ namespace DevExpress.XtraEditors
 
     public class GroupControl : GroupBox
     {
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public bool ShowCaption { get; set; } = true;
     }
 
@@ -53,7 +45,6 @@ namespace DevExpress.XtraEditors
             get => Panel1Collapsed ? SplitPanelVisibility.Panel2 : Panel2Collapsed ? SplitPanelVisibility.Panel1 : SplitPanelVisibility.Both;
             set { Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; }
         }
-        public SplitFixedPanel FixedPanel2 { get; set; }
         public new SplitFixedPanel FixedPanel { get => (SplitFixedPanel)base.FixedPanel; set => base.FixedPanel = (FixedPanel)value; }
     }
 
@@ -62,7 +53,6 @@ namespace DevExpress.XtraEditors
         public LabelControl() { AutoSize = true; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public LabelAutoSizeMode AutoSizeMode { get; set; }
-        public bool AllowHtmlString { get; set; }
     }
     public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
 
@@ -76,13 +66,11 @@ namespace DevExpress.XtraEditors
         public Size SvgImageSize { get; set; }
         public ImageLocation Location { get; set; }
         public ContentAlignment Alignment { get; set; }
-        public ImageAlignToText ImageToTextAlignment { get; set; }
         public bool AllowGlyphSkinning { get; set; }
         public int ImageIndex { get; set; } = -1;
         public object Images { get; set; }
     }
     public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter, BottomLeft, BottomRight }
-    public enum ImageAlignToText { None, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
 
     public class SimpleButton : Button
     {
@@ -90,7 +78,6 @@ namespace DevExpress.XtraEditors
         public new ImageOptions ImageOptions { get; } = new ImageOptions();
         public SuperToolTip SuperTip { get; set; }
         public string ToolTip { get; set; }
-        public bool AllowFocus { get => GetStyle(ControlStyles.Selectable); set => SetStyle(ControlStyles.Selectable, value); }
         public new Image Image { get => base.Image; set => base.Image = value; }
         protected override void OnCreateControl()
         {
@@ -110,7 +97,6 @@ namespace DevExpress.XtraEditors
     {
         public object StyleController { get; set; }
         public string ToolTip { get; set; }
-        public string ToolTipTitle { get; set; }
         public ToolTipIconType ToolTipIconType { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipController ToolTipController { get; set; }
@@ -189,8 +175,6 @@ namespace DevExpress.XtraEditors
         public IDXMenuManager MenuManager { get; set; }
         public bool EnterMoveNextControl { get; set; }
         public string ErrorText { get; set; }
-        public bool InplaceType { get; set; }
-        public virtual string EditorTypeName => GetType().Name;
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -275,10 +259,8 @@ namespace DevExpress.XtraEditors
         public void SelectAll() { if (Inner is TextBoxBase t) t.SelectAll(); }
         public bool DoValidate() => Validate();
         public bool Validate() { var a = new CancelEventArgs(); OnValidating(a); if (!a.Cancel) OnValidated(EventArgs.Empty); return !a.Cancel; }
-        public void SendKey(object message, KeyEventArgs e) { }
         public void ShowPopup() => (Inner as ComboBox)?.Invoke((Action)(() => ((ComboBox)Inner).DroppedDown = true));
         public void ClosePopup() { if (Inner is ComboBox c) c.DroppedDown = false; }
-        public void RefreshEditValue() => ShowValue();
         public new bool Focus() => Inner != null ? Inner.Focus() : base.Focus();
         public override bool Focused => Inner != null ? Inner.Focused : base.Focused;
     }
@@ -309,7 +291,6 @@ namespace DevExpress.XtraEditors
             {
                 t.MaxLength = Properties.MaxLength > 0 ? Properties.MaxLength : 32767;
                 if (Properties.PasswordChar != '\0') t.PasswordChar = Properties.PasswordChar;
-                if (Properties.UseSystemPasswordChar) t.UseSystemPasswordChar = true;
                 if (Properties.CharacterCasing != CharacterCasing.Normal) t.CharacterCasing = Properties.CharacterCasing;
                 t.TextAlign = Properties.Appearance.TextOptions.HAlignment == HorzAlignment.Far ? HorizontalAlignment.Right
                     : Properties.Appearance.TextOptions.HAlignment == HorzAlignment.Center ? HorizontalAlignment.Center : HorizontalAlignment.Left;
@@ -323,14 +304,9 @@ namespace DevExpress.XtraEditors
             else if (Inner is TextBox f && ParseText(f.Text) is var v && !Equals(v, value)) f.Text = Convert.ToString(value);
         }
 
-        public int SelectionStart { get => ((TextBoxBase)Inner).SelectionStart; set => ((TextBoxBase)Inner).SelectionStart = value; }
         public int SelectionLength { get => ((TextBoxBase)Inner).SelectionLength; set => ((TextBoxBase)Inner).SelectionLength = value; }
-        public string SelectedText { get => ((TextBoxBase)Inner).SelectedText; set => ((TextBoxBase)Inner).SelectedText = value; }
         public void DeselectAll() => ((TextBoxBase)Inner).DeselectAll();
-        public void Cut() => ((TextBoxBase)Inner).Cut();
         public void Copy() => ((TextBoxBase)Inner).Copy();
-        public void Paste() => ((TextBoxBase)Inner).Paste();
-        public void ScrollToCaret() => ((TextBoxBase)Inner).ScrollToCaret();
     }
 
     public class MemoEdit : TextEdit
@@ -409,12 +385,10 @@ namespace DevExpress.XtraEditors
 
     public class PopupBaseEdit : ButtonEdit
     {
-        public event CancelEventHandler QueryPopUp;
         public event EventHandler Popup;
         public event ClosedEventHandler Closed;
         public event CloseUpEventHandler CloseUp;
-        public bool IsPopupOpen => Inner is ComboBox c && c.DroppedDown;
-        protected void RaisePopup() { var a = new CancelEventArgs(); QueryPopUp?.Invoke(this, a); Popup?.Invoke(this, EventArgs.Empty); }
+        protected void RaisePopup() { Popup?.Invoke(this, EventArgs.Empty); }
         protected void RaiseClosed() { CloseUp?.Invoke(this, new CloseUpEventArgs(EditValue)); Closed?.Invoke(this, new ClosedEventArgs(PopupCloseMode.Normal)); }
     }
 
@@ -465,7 +439,6 @@ namespace DevExpress.XtraEditors
             set => EditValue = value is ImageComboBoxItem i ? i.Value : value;
         }
         public event EventHandler SelectedIndexChanged { add => EditValueChanged += value; remove => EditValueChanged -= value; }
-        public event EventHandler SelectedValueChanged { add => EditValueChanged += value; remove => EditValueChanged -= value; }
     }
 
     public class ImageComboBoxEdit : ComboBoxEdit
@@ -473,8 +446,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemImageComboBox();
         public new RepositoryItemImageComboBox Properties => (RepositoryItemImageComboBox)base.Properties;
     }
-
-    public class CheckedComboBoxEdit : ComboBoxEdit { }
 
     /// <summary>A list of the rows of <c>Properties.DataSource</c>, shown by DisplayMember, valued by ValueMember.</summary>
     public class LookUpEditBase : PopupBaseEdit
@@ -514,12 +485,6 @@ namespace DevExpress.XtraEditors
         public override string DisplayText { get { var r = GetSelectedDataRow(); return r != null ? Properties.DisplayOf(r) : Properties.NullText ?? ""; } }
         public override string Text { get => DisplayText; set => EditValue = Properties.GetKeyValueByDisplayText(value); }
         public object GetSelectedDataRow() => Properties.GetDataSourceRowByKeyValue(EditValue);
-        public object GetColumnValue(string fieldName) { var r = GetSelectedDataRow(); return r == null ? null : RepositoryItemLookUpEditBase.Field(r, fieldName); }
-        public int ItemIndex
-        {
-            get => rows.FindIndex(r => RepositoryItemLookUpEditBase.SameValue(Properties.ValueOf(r), EditValue));
-            set { if (rows.Count == 0) Fill(); EditValue = value >= 0 && value < rows.Count ? Properties.ValueOf(rows[value]) : null; }
-        }
         /// <summary>Re-reads the data source.</summary>
         public void RefreshData() { Fill(); ShowValueCore(EditValue); }
         public new event EventHandler TextChanged { add => EditValueChanged += value; remove => EditValueChanged -= value; }
@@ -529,7 +494,6 @@ namespace DevExpress.XtraEditors
     {
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemLookUpEdit();
         public new RepositoryItemLookUpEdit Properties => (RepositoryItemLookUpEdit)base.Properties;
-        public event ProcessNewValueEventHandler ProcessNewValue;
     }
 
     public class GridLookUpEditBase : LookUpEditBase
@@ -539,12 +503,6 @@ namespace DevExpress.XtraEditors
     }
 
     public class GridLookUpEdit : GridLookUpEditBase { }
-
-    public class SearchLookUpEdit : GridLookUpEditBase
-    {
-        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemSearchLookUpEdit();
-        public new RepositoryItemSearchLookUpEdit Properties => (RepositoryItemSearchLookUpEdit)base.Properties;
-    }
 
     /// <summary>A date editor on a DateTimePicker; the edit value is a DateTime or null.</summary>
     public class DateEdit : PopupBaseEdit
@@ -578,7 +536,6 @@ namespace DevExpress.XtraEditors
             get => EditValue is DateTime d ? d : DateTime.MinValue;
             set => EditValue = value;
         }
-        public DateTime DateTimeOffset => DateTime;
     }
 
     public class TimeEdit : DateEdit
@@ -635,8 +592,7 @@ namespace DevExpress.XtraEditors
             var c = new CheckBox { AutoCheck = true };
             c.CheckStateChanged += (s, e) =>
             {
-                SetFromInner(c.CheckState == System.Windows.Forms.CheckState.Indeterminate ? Properties.ValueGrayed
-                    : c.Checked ? Properties.ValueChecked : Properties.ValueUnchecked);
+                SetFromInner(c.Checked ? Properties.ValueChecked : Properties.ValueUnchecked);
                 CheckedChanged?.Invoke(this, EventArgs.Empty);
                 CheckStateChanged?.Invoke(this, EventArgs.Empty);
             };
@@ -649,31 +605,23 @@ namespace DevExpress.XtraEditors
         protected override void ApplyProperties()
         {
             Box.Text = Properties.Caption ?? "";
-            Box.ThreeState = Properties.AllowGrayed;
             Box.AutoCheck = !Properties.ReadOnly;
             if (Properties.Appearance.Options.UseFont && Properties.Appearance.Font != null) Font = Properties.Appearance.Font;
             ShowValueCore(EditValue);
         }
         protected override void ShowValueCore(object value)
         {
-            Box.CheckState = Equals(value, Properties.ValueChecked) || value is bool b && b ? System.Windows.Forms.CheckState.Checked
-                : value == null && Properties.AllowGrayed ? System.Windows.Forms.CheckState.Indeterminate : System.Windows.Forms.CheckState.Unchecked;
+            Box.CheckState = Equals(value, Properties.ValueChecked) || value is bool b && b ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
         }
         public bool Checked { get => Box.Checked; set => EditValue = value ? Properties.ValueChecked : Properties.ValueUnchecked; }
         public System.Windows.Forms.CheckState CheckState
         {
             get => Box.CheckState;
-            set => EditValue = value == System.Windows.Forms.CheckState.Indeterminate ? Properties.ValueGrayed : value == System.Windows.Forms.CheckState.Checked ? Properties.ValueChecked : Properties.ValueUnchecked;
+            set => EditValue = value == System.Windows.Forms.CheckState.Checked ? Properties.ValueChecked : Properties.ValueUnchecked;
         }
         public override string Text { get => Properties.Caption; set => Properties.Caption = value; }
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
-    }
-
-    public class ToggleSwitch : CheckEdit
-    {
-        public bool IsOn { get => Checked; set => Checked = value; }
-        public event EventHandler Toggled { add => CheckedChanged += value; remove => CheckedChanged -= value; }
     }
 
     /// <summary>Radio buttons for <c>Properties.Items</c>; the edit value is the chosen item's value.</summary>
@@ -730,29 +678,12 @@ namespace DevExpress.XtraEditors
         public void PerformStep() => Position += Properties.Step;
     }
 
-    public class MarqueeProgressBarControl : ProgressBarControl { }
-
-    public class HyperLinkEdit : ButtonEdit { }
-
-    public class ListBoxControl : ListBox
-    {
-        public object EditValue => SelectedValue;
-    }
-
-    public class CheckedListBoxControl : CheckedListBox
-    {
-        public event ItemCheckEventHandler ItemChecking { add => ItemCheck += value; remove => ItemCheck -= value; }
-        public void CheckAll() { for (var i = 0; i < Items.Count; i++) SetItemChecked(i, true); }
-        public void UnCheckAll() { for (var i = 0; i < Items.Count; i++) SetItemChecked(i, false); }
-    }
-
     public class BarCodeControl : Control
     {
         public object Symbology { get; set; }
         public bool ShowText { get; set; } = true;
         public bool AutoModule { get; set; }
         public double Module { get; set; }
-        public HorzAlignment HorizontalTextAlignment { get; set; }
         public HorzAlignment HorizontalAlignment { get; set; }
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -761,6 +692,19 @@ namespace DevExpress.XtraEditors
         }
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); Invalidate(); }
     }
+
+    /// <summary>The value check of a grid cell editor (also reachable from DevExpress.XtraEditors).</summary>
+    public class BaseContainerValidateEditorEventArgs : DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventArgs
+    {
+        public BaseContainerValidateEditorEventArgs(object value) : base(value) { }
+    }
+    public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
+
+    public class InvalidValueExceptionEventArgs : DevExpress.XtraEditors.Controls.InvalidValueExceptionEventArgs
+    {
+        public InvalidValueExceptionEventArgs(string errorText, Exception exception, object value) : base(errorText, exception, value) { }
+    }
+    public delegate void InvalidValueExceptionEventHandler(object sender, InvalidValueExceptionEventArgs e);
 
     /// <summary>The message box: shows a System.Windows.Forms MessageBox.</summary>
     public static class XtraMessageBox
@@ -788,11 +732,10 @@ namespace DevExpress.XtraEditors
         public string Title { get; set; } = "";
         public string InitialDirectory { get; set; } = "";
         public bool Multiselect { get; set; }
-        public bool RestoreDirectory { get; set; }
         public int FilterIndex { get; set; } = 1;
         public DialogResult ShowDialog()
         {
-            using (var d = new OpenFileDialog { FileName = FileName, Filter = Filter, Title = Title, InitialDirectory = InitialDirectory, Multiselect = Multiselect, RestoreDirectory = RestoreDirectory, FilterIndex = FilterIndex })
+            using (var d = new OpenFileDialog { FileName = FileName, Filter = Filter, Title = Title, InitialDirectory = InitialDirectory, Multiselect = Multiselect, FilterIndex = FilterIndex })
             {
                 var r = d.ShowDialog();
                 FileName = d.FileName; FileNames = d.FileNames;
@@ -810,11 +753,10 @@ namespace DevExpress.XtraEditors
         public string Title { get; set; } = "";
         public string DefaultExt { get; set; } = "";
         public string InitialDirectory { get; set; } = "";
-        public bool RestoreDirectory { get; set; }
         public int FilterIndex { get; set; } = 1;
         public DialogResult ShowDialog()
         {
-            using (var d = new SaveFileDialog { FileName = FileName, Filter = Filter, Title = Title, DefaultExt = DefaultExt, InitialDirectory = InitialDirectory, RestoreDirectory = RestoreDirectory, FilterIndex = FilterIndex })
+            using (var d = new SaveFileDialog { FileName = FileName, Filter = Filter, Title = Title, DefaultExt = DefaultExt, InitialDirectory = InitialDirectory, FilterIndex = FilterIndex })
             {
                 var r = d.ShowDialog();
                 FileName = d.FileName;
@@ -841,9 +783,6 @@ namespace DevExpress.XtraEditors.Mask
         public string EditMask { get; set; } = "";
         public bool UseMaskAsDisplayFormat { get; set; }
         public bool ShowPlaceHolders { get; set; } = true;
-        public bool SaveLiteral { get; set; } = true;
-        public bool IgnoreMaskBlank { get; set; } = true;
-        public char PlaceHolder { get; set; } = '_';
     }
 
     public class MaskSettings

@@ -36,13 +36,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public string Name { get; set; }
         public string ViewCaption { get; set; }
         public object Tag { get; set; }
-        public bool IsFocusedView => grid != null && grid.Focused;
-        public bool IsDetailView => false;
-        public BaseView ParentView => null;
         public object DataSource => grid?.DataSource;
         public virtual int RowCount => 0;
         public int DataRowCount => RowCount;
-        public bool IsEditing => grid != null && grid.IsCurrentCellInEditMode;
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public event EventHandler Click;
@@ -51,7 +47,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public event MouseEventHandler MouseUp;
         public event MouseEventHandler MouseMove;
         public event KeyEventHandler KeyDown;
-        public event KeyEventHandler KeyUp;
         public event KeyPressEventHandler KeyPress;
         public event EventHandler GotFocus;
         public event EventHandler LostFocus;
@@ -65,7 +60,6 @@ namespace DevExpress.XtraGrid.Views.Base
             g.MouseUp += (s, e) => MouseUp?.Invoke(this, e);
             g.MouseMove += (s, e) => MouseMove?.Invoke(this, e);
             g.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
-            g.KeyUp += (s, e) => KeyUp?.Invoke(this, e);
             g.KeyPress += (s, e) => KeyPress?.Invoke(this, e);
             g.GotFocus += (s, e) => GotFocus?.Invoke(this, e);
             g.LostFocus += (s, e) => LostFocus?.Invoke(this, e);
@@ -79,14 +73,11 @@ namespace DevExpress.XtraGrid.Views.Base
         public void Invalidate() => grid?.Invalidate();
         public void BeginUpdate() => grid?.SuspendLayout();
         public void EndUpdate() { grid?.ResumeLayout(); grid?.Invalidate(); }
-        public void BeginDataUpdate() => BeginUpdate();
-        public void EndDataUpdate() { EndUpdate(); RefreshData(); }
         public void BeginInit() { }
         public void EndInit() { }
         public void Focus() => grid?.Focus();
         public void ExportToXlsx(string filePath) => grid?.ExportToXlsx(filePath);
         public void ExportToXlsx(string filePath, object options) => grid?.ExportToXlsx(filePath);
-        public void ExportToXls(string filePath) => grid?.ExportToXlsx(filePath);
         public void ExportToCsv(string filePath) => grid?.ExportToCsv(filePath);
         public void ExportToPdf(string filePath) => grid?.ExportToPdf(filePath);
         public void ShowRibbonPrintPreview() => grid?.ShowRibbonPrintPreview();
@@ -109,13 +100,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool AutoSelectAllInEditor { get; set; } = true;
         public DefaultBoolean AllowFixedGroups { get; set; }
         public bool SummariesIgnoreNullValues { get; set; }
-        public bool AutoExpandAllGroups { get; set; }
-        public bool AllowIncrementalSearch { get; set; }
-        public bool FocusLeaveOnTab { get; set; }
-        public bool CacheValuesOnRowUpdating { get; set; }
-        public bool AlignGroupSummaryInGroupRow { get; set; }
         public EditorShowMode EditorShowMode { get; set; }
-        public bool CopyToClipboardWithColumnHeaders { get; set; }
     }
 
     public class ColumnViewOptionsSelection
@@ -124,13 +109,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool EnableAppearanceHideSelection { get; set; } = true;
-        public bool InvertSelection { get; set; }
         public DefaultBoolean ShowCheckBoxSelectorInColumnHeader { get; set; }
         public DefaultBoolean ShowCheckBoxSelectorInGroupRow { get; set; }
-        public int CheckBoxSelectorColumnWidth { get; set; }
-        public bool UseIndicatorForSelection { get; set; } = true;
-        public bool ResetSelectionClickOutsideCheckboxSelector { get; set; }
         public string CheckBoxSelectorField { get; set; }
     }
 
@@ -141,9 +121,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool ShowAllTableValuesInFilterPopup { get; set; }
         public bool AllowMRUFilterList { get; set; } = true;
         public bool AllowColumnMRUFilterList { get; set; } = true;
-        public bool AllowFilterIncrementalSearch { get; set; } = true;
-        public bool UseNewCustomFilterDialog { get; set; }
-        public DefaultBoolean ShowCustomFunctions { get; set; }
         public FilterMode FilterMode { get; set; }
     }
 
@@ -156,13 +133,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool AlwaysVisible { get; set; }
         public FindPanelBehavior Behavior { get; set; }
         public bool ShowCloseButton { get; set; } = true;
-        public bool ShowFindButton { get; set; } = true;
-        public bool ShowClearButton { get; set; } = true;
-        public int FindDelay { get; set; }
-        public string FindFilterColumns { get; set; } = "*";
-        public bool HighlightFindResults { get; set; } = true;
         public bool ExpandNodesOnIncrementalSearch { get; set; }
-        public string FindNullPrompt { get; set; }
         public bool AllowFindPanel { get; set; } = true;
         public GridFindPanelLocation FindPanelLocation { get; set; }
     }
@@ -177,23 +148,18 @@ namespace DevExpress.XtraGrid.Views.Base
     public class OptionsLayoutGrid
     {
         public OptionsColumnLayout Columns { get; } = new OptionsColumnLayout();
-        public bool StoreAllOptions { get; set; }
-        public bool StoreAppearance { get; set; }
-        public bool StoreDataSettings { get; set; } = true;
     }
 
     public class OptionsColumnLayout
     {
         public bool RemoveOldColumns { get; set; } = true;
         public bool AddNewColumns { get; set; } = true;
-        public bool StoreAllOptions { get; set; }
     }
 
     public class ColumnViewOptionsView
     {
         public bool ShowViewCaption { get; set; }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
-        public bool ShowButtons { get; set; } = true;
     }
 
     /// <summary>The view with columns: all row, cell, focus and selection work is here.</summary>
@@ -211,7 +177,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public GridColumnCollection Columns { get; }
         public StyleFormatConditionCollection FormatConditions { get; } = new StyleFormatConditionCollection();
-        public GridFormatRuleCollection FormatRules { get; } = new GridFormatRuleCollection();
         public ColumnViewOptionsBehavior OptionsBehavior { get; } = new ColumnViewOptionsBehavior();
         public ColumnViewOptionsSelection OptionsSelection { get; } = new ColumnViewOptionsSelection();
         public ColumnViewOptionsFilter OptionsFilter { get; } = new ColumnViewOptionsFilter();
@@ -222,8 +187,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool ActiveFilterEnabled { get; set; } = true;
         public string FindFilterText { get; private set; } = "";
         public string SearchString => FindFilterText;
-        public object ActiveFilterCriteria { get; set; }
-        public string NewItemRowText { get; set; }
         public override int RowCount => rows.Count;
         public IEnumerable<GridColumn> VisibleColumns => Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex);
 
@@ -235,19 +198,15 @@ namespace DevExpress.XtraGrid.Views.Base
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
         public event ValidateRowEventHandler ValidateRow;
         public event InvalidRowExceptionEventHandler InvalidRowException;
-        public event BaseContainerValidateEditorEventHandler ValidatingEditor;
-        public event InvalidValueExceptionEventHandler InvalidValueException;
+        public event DevExpress.XtraEditors.BaseContainerValidateEditorEventHandler ValidatingEditor;
+        public event DevExpress.XtraEditors.InvalidValueExceptionEventHandler InvalidValueException;
         public event CancelEventHandler ShowingEditor;
         public event EventHandler ShownEditor;
         public event EventHandler HiddenEditor;
         public event SelectionChangedEventHandler SelectionChanged;
         public event EventHandler RowCountChanged;
-        public event InitNewRowEventHandler InitNewRow;
         public event RowObjectEventHandler RowUpdated;
-        public event RowObjectEventHandler BeforeLeaveRow;
         public event EventHandler ColumnFilterChanged;
-        public event EventHandler ColumnPositionChanged;
-        public event EventHandler ColumnWidthChanged;
         public event EventHandler Layout;
         public event EventHandler EndSorting;
         public event CustomColumnSortEventHandler CustomColumnSort;
@@ -273,10 +232,10 @@ namespace DevExpress.XtraGrid.Views.Base
             g.CellValidating += (s, e) =>
             {
                 if (ValidatingEditor == null || !g.IsCurrentCellInEditMode || !(g.Columns[e.ColumnIndex].Tag is GridColumn c)) return;
-                var a = new BaseContainerValidateEditorEventArgs(Parse(e.RowIndex, c, e.FormattedValue));
+                var a = new DevExpress.XtraEditors.BaseContainerValidateEditorEventArgs(Parse(e.RowIndex, c, e.FormattedValue));
                 ValidatingEditor(this, a);
                 if (a.Valid) return;
-                var x = new InvalidValueExceptionEventArgs(a.ErrorText, null, a.Value);
+                var x = new DevExpress.XtraEditors.InvalidValueExceptionEventArgs(a.ErrorText, null, a.Value);
                 InvalidValueException?.Invoke(this, x);
                 if (x.ExceptionMode == ExceptionMode.DisplayError) MessageBox.Show(x.ErrorText, x.WindowCaption ?? "");
                 e.Cancel = x.ExceptionMode != ExceptionMode.Ignore && x.ExceptionMode != ExceptionMode.NoAction || !a.Valid;
@@ -295,8 +254,6 @@ namespace DevExpress.XtraGrid.Views.Base
             g.CurrentCellChanged += (s, e) => FocusMoved();
             g.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, FocusedRowHandle));
             g.ColumnHeaderMouseClick += (s, e) => { if (e.Button == MouseButtons.Left && g.Columns[e.ColumnIndex].Tag is GridColumn c) SortBy(c); };
-            g.ColumnWidthChanged += (s, e) => ColumnWidthChanged?.Invoke(this, EventArgs.Empty);
-            g.ColumnDisplayIndexChanged += (s, e) => { if (!building) ColumnPositionChanged?.Invoke(this, EventArgs.Empty); };
             Bind();
         }
 
@@ -548,17 +505,12 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Count;
-        public bool IsDataRow(int rowHandle) => IsValidRowHandle(rowHandle);
         public bool IsNewItemRow(int rowHandle) => rowHandle == GridControl.NewItemRowHandle;
-        public bool IsGroupRow(int rowHandle) => false;
         public bool IsRowVisible(int rowHandle) => IsValidRowHandle(rowHandle);
-        public int GetVisibleRowHandle(int rowVisibleIndex) => rowVisibleIndex;
-        public int GetVisibleIndex(int rowHandle) => rowHandle;
 
         public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? rows[rowHandle] : null;
         public System.Data.DataRow GetDataRow(int rowHandle) => (GetRow(rowHandle) as System.Data.DataRowView)?.Row;
         public object GetFocusedRow() => GetRow(FocusedRowHandle);
-        public System.Data.DataRow GetFocusedDataRow() => GetDataRow(FocusedRowHandle);
         public int GetDataSourceRowIndex(int rowHandle) => IsValidRowHandle(rowHandle) && source != null ? source.IndexOf(rows[rowHandle]) : GridControl.InvalidRowHandle;
         public int GetRowHandle(int dataSourceIndex) => source != null && dataSourceIndex >= 0 && dataSourceIndex < source.Count ? rows.IndexOf(source[dataSourceIndex]) : GridControl.InvalidRowHandle;
 
@@ -572,13 +524,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public string GetRowCellDisplayText(int rowHandle, string fieldName) => GetRowCellDisplayText(rowHandle, Col(fieldName));
         public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(FocusedRowHandle, column);
         public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(FocusedRowHandle, fieldName);
-        public string GetFocusedRowCellDisplayText(GridColumn column) => GetRowCellDisplayText(FocusedRowHandle, column);
-        public string GetFocusedRowCellDisplayText(string fieldName) => GetRowCellDisplayText(FocusedRowHandle, fieldName);
-        public string GetFocusedDisplayText() => FocusedColumn == null ? "" : GetFocusedRowCellDisplayText(FocusedColumn);
-        public object GetFocusedValue() => FocusedColumn == null ? null : GetFocusedRowCellValue(FocusedColumn);
-        public void SetFocusedRowCellValue(GridColumn column, object value) => SetRowCellValue(FocusedRowHandle, column, value);
-        public void SetFocusedRowCellValue(string fieldName, object value) => SetRowCellValue(FocusedRowHandle, fieldName, value);
-        public void SetFocusedValue(object value) { if (FocusedColumn != null) SetFocusedRowCellValue(FocusedColumn, value); }
         public void SetRowCellValue(int rowHandle, string fieldName, object value) => SetRowCellValue(rowHandle, Col(fieldName), value);
 
         /// <summary>Writes a cell value into the row object (or the unbound-data handler) and raises CellValueChanged.</summary>
@@ -646,20 +591,13 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool IsRowSelected(int rowHandle) => GetSelectedRows().Contains(rowHandle);
         public void SelectRow(int rowHandle) { if (IsValidRowHandle(rowHandle)) GridControl.Rows[rowHandle].Selected = true; }
         public void UnselectRow(int rowHandle) { if (IsValidRowHandle(rowHandle)) GridControl.Rows[rowHandle].Selected = false; }
-        public void SelectRows(int startRowHandle, int endRowHandle) { for (var i = Math.Min(startRowHandle, endRowHandle); i <= Math.Max(startRowHandle, endRowHandle); i++) SelectRow(i); }
         public void ClearSelection() => GridControl?.ClearSelection();
         public void SelectAll() => GridControl?.SelectAll();
-        public void InvertRowSelection(int rowHandle) { if (IsValidRowHandle(rowHandle)) GridControl.Rows[rowHandle].Selected = !GridControl.Rows[rowHandle].Selected; }
 
         public int LocateByValue(string fieldName, object value) => LocateByValue(0, Col(fieldName), value);
         public int LocateByValue(int startRowHandle, GridColumn column, object value)
         {
             for (var i = Math.Max(0, startRowHandle); i < rows.Count; i++) if (RepositoryItemLookUpEditBase.SameValue(RawValue(rows[i], column), value)) return i;
-            return GridControl.InvalidRowHandle;
-        }
-        public int LocateByDisplayText(int startRowHandle, GridColumn column, string text)
-        {
-            for (var i = Math.Max(0, startRowHandle); i < rows.Count; i++) if (DisplayText(rows[i], column) == text) return i;
             return GridControl.InvalidRowHandle;
         }
 
@@ -670,7 +608,6 @@ namespace DevExpress.XtraGrid.Views.Base
             source.Remove(rows[rowHandle]);
             Bind();
         }
-        public void DeleteSelectedRows() { foreach (var h in GetSelectedRows().Reverse()) if (IsValidRowHandle(h) && source != null && !source.IsFixedSize) source.Remove(rows[h]); Bind(); }
 
         /// <summary>Adds a new row to the data source (its AddNew, or a new item of the list's item type) and focuses it.</summary>
         public void AddNewRow()
@@ -687,24 +624,20 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             Bind();
             var h = rows.IndexOf(item);
-            if (h >= 0) { FocusedRowHandle = h; InitNewRow?.Invoke(this, new InitNewRowEventArgs(h)); }
+            if (h >= 0) { FocusedRowHandle = h; }
         }
 
         public override bool PostEditor() { var g = GridControl; return g == null || !g.IsCurrentCellInEditMode || g.EndEdit(); }
         public void CloseEditor() => PostEditor();
-        public void HideEditor() => GridControl?.CancelEdit();
         public void ShowEditor() => GridControl?.BeginEdit(true);
         public bool UpdateCurrentRow() { PostEditor(); GridControl?.CommitEdit(DataGridViewDataErrorContexts.Commit); return true; }
-        public void CancelUpdateCurrentRow() => GridControl?.CancelEdit();
         public void RefreshRow(int rowHandle) { if (IsValidRowHandle(rowHandle)) GridControl?.InvalidateRow(rowHandle); }
         public void RefreshEditor(bool updateEditorValue) => GridControl?.RefreshEdit();
         public override BaseEdit ActiveEditor => GridControl != null && GridControl.IsCurrentCellInEditMode ? new ActiveCellEditor(this) : null;
-        public object EditingValue { get => GridControl?.CurrentCell?.EditedFormattedValue; set { if (GridControl?.CurrentCell != null) GridControl.CurrentCell.Value = value; } }
 
         public void MoveFirst() => FocusedRowHandle = 0;
         public void MoveLast() => FocusedRowHandle = rows.Count - 1;
         public void MoveNext() => FocusedRowHandle = Math.Min(rows.Count - 1, FocusedRowHandle + 1);
-        public void MovePrev() => FocusedRowHandle = Math.Max(0, FocusedRowHandle - 1);
 
         public void SetColumnError(GridColumn column, string errorText)
         {
@@ -715,20 +648,9 @@ namespace DevExpress.XtraGrid.Views.Base
             if (column?.GridViewColumn != null) GridControl.Rows[h].Cells[column.GridViewColumn.Index].ErrorText = errorText ?? "";
             else if (column == null) GridControl.Rows[h].ErrorText = errorText ?? "";
         }
-        public string GetColumnError(GridColumn column) => columnErrors.TryGetValue(Tuple.Create(FocusedRowHandle, column), out var e) ? e : "";
         public bool HasColumnErrors => columnErrors.Keys.Any(k => k.Item1 == FocusedRowHandle);
-        public void ClearColumnErrors()
-        {
-            columnErrors.Clear();
-            if (GridControl == null) return;
-            foreach (DataGridViewRow r in GridControl.Rows) { r.ErrorText = ""; foreach (DataGridViewCell c in r.Cells) c.ErrorText = ""; }
-        }
 
         public void ClearSorting() { foreach (var c in Columns) { c.SortOrder = ColumnSortOrder.None; c.SortIndex = -1; } Bind(); }
-        public void ClearColumnsFilter() { ActiveFilterString = ""; FindFilterText = ""; Bind(); }
-        public void ApplyFindFilter(string text) { FindFilterText = text ?? ""; Bind(); }
-        public void ShowFindPanel() { }
-        public void HideFindPanel() => ApplyFindFilter("");
         public void BestFitColumns() => GridControl?.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.DisplayedCells);
         public void CopyToClipboard() { var d = GridControl?.GetClipboardContent(); if (d != null) Clipboard.SetDataObject(d); }
 
@@ -783,8 +705,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Value { get; }
         public string DisplayText { get; set; }
         public int ListSourceRowIndex { get; }
-        public int GroupRowHandle => 0;
-        public bool IsForGroupRow => false;
     }
     public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
 
@@ -796,7 +716,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Row { get; }
         public object Value { get; set; }
         public bool IsGetData { get; }
-        public bool IsSetData => !IsGetData;
     }
     public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
 
@@ -822,12 +741,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Row { get; }
     }
     public delegate void RowObjectEventHandler(object sender, RowObjectEventArgs e);
-
-    public class InitNewRowEventArgs : RowEventArgs
-    {
-        public InitNewRowEventArgs(int rowHandle) : base(rowHandle) { }
-    }
-    public delegate void InitNewRowEventHandler(object sender, InitNewRowEventArgs e);
 
     public class CustomColumnSortEventArgs : EventArgs
     {
@@ -897,7 +810,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     public enum AutoFilterCondition { Default, Like, Equals, Contains, BeginsWith }
     public enum FilterPopupMode { Default, List, CheckedList, Date, DateSmart }
     public enum GridMenuType { User, Summary, Column, Group, Row, AutoFilter }
-    public enum ShowFilterPanelMode2 { Default }
 
     public class GridOptionsView : ColumnViewOptionsView
     {
@@ -911,24 +823,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowDetailButtons { get; set; } = true;
         public bool ShowGroupedColumns { get; set; }
         public bool ShowColumnHeaders { get; set; } = true;
-        public bool ShowHorizontalLines2 { get; set; }
-        public DefaultBoolean ShowHorizontalLines { get; set; }
-        public DefaultBoolean ShowVerticalLines { get; set; }
         public bool RowAutoHeight { get; set; }
-        public bool ColumnHeaderAutoHeight2 { get; set; }
-        public DefaultBoolean ColumnHeaderAutoHeight { get; set; }
         public FilterButtonShowMode HeaderFilterButtonShowMode { get; set; }
         public bool UseDefaultDragAndDropRendering { get; set; } = true;
         public NewItemRowPosition NewItemRowPosition { get; set; }
-        public bool ShowChildrenInGroupPanel { get; set; }
-        public bool AllowCellMerge { get; set; }
-        public bool AllowHtmlDrawHeaders { get; set; }
         public GroupDrawMode GroupDrawMode { get; set; }
         public bool ShowPreview { get; set; }
         public bool IsReadOnly { get; set; }
-        public bool ShowEmbeddedDetailIndent2 { get; set; }
-        public DefaultBoolean ShowEmbeddedDetailIndent { get; set; }
-        public bool WaitAnimationOptions { get; set; }
         public GroupFooterShowMode GroupFooterShowMode { get; set; }
     }
     public enum GroupDrawMode { Default, Standard, Office }
@@ -939,11 +840,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool AllowGroup { get; set; } = true;
         public bool AllowFilter { get; set; } = true;
         public bool AllowSort { get; set; } = true;
-        public bool AllowColumnMoving { get; set; } = true;
-        public bool AllowColumnResizing { get; set; } = true;
         public bool AllowQuickHideColumns { get; set; } = true;
-        public bool AllowRowSizing { get; set; }
-        public bool AllowChangeColumnParent { get; set; }
     }
 
     public class GridOptionsDetail
@@ -952,75 +849,40 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowDetailTabs { get; set; } = true;
         public bool SmartDetailExpand { get; set; } = true;
         public bool AllowExpandEmptyDetails { get; set; }
-        public bool AllowZoomDetail { get; set; } = true;
         public bool AllowOnlyOneMasterRowExpanded { get; set; }
         public DetailMode DetailMode { get; set; }
-        public bool AutoZoomDetail { get; set; }
     }
     public enum DetailMode { Default, Classic, Embedded }
 
     public class GridOptionsMenu
     {
         public bool EnableColumnMenu { get; set; } = true;
-        public bool EnableGroupPanelMenu { get; set; } = true;
-        public bool EnableFooterMenu { get; set; } = true;
         public bool ShowAutoFilterRowItem { get; set; } = true;
         public bool ShowConditionalFormattingItem { get; set; }
-        public bool ShowGroupSortSummaryItems { get; set; } = true;
-        public bool ShowAddNewSummaryItem2 { get; set; }
-        public bool ShowSplitItem { get; set; }
-        public DefaultBoolean ShowAddNewSummaryItem { get; set; }
-        public bool ShowFooterItem { get; set; }
-        public bool ShowGroupSummaryEditorItem { get; set; }
-        public bool ShowDateTimeGroupIntervalItems { get; set; }
     }
 
     public class GridOptionsNavigation
     {
         public bool AutoFocusNewRow { get; set; }
         public bool AutoMoveRowFocus { get; set; } = true;
-        public bool EnterMoveNextColumn { get; set; }
-        public bool UseTabKey { get; set; } = true;
     }
 
     public class GridOptionsPrint
     {
-        public bool PrintHeader { get; set; } = true;
-        public bool PrintFooter { get; set; } = true;
-        public bool PrintGroupFooter { get; set; } = true;
         public bool PrintSelectedRowsOnly { get; set; }
         public bool AutoWidth { get; set; } = true;
         public bool EnableAppearanceEvenRow { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
-        public bool UsePrintStyles { get; set; } = true;
-        public bool ExpandAllDetails { get; set; }
-        public bool PrintDetails { get; set; }
-    }
-
-    public class GridOptionsHint
-    {
-        public bool ShowCellHints { get; set; } = true;
-        public bool ShowColumnHeaderHints { get; set; } = true;
-        public bool ShowFooterHints { get; set; } = true;
     }
 
     public class GridViewAppearances
     {
         public AppearanceObject Row { get; } = new AppearanceObject();
-        public AppearanceObject FocusedRow { get; } = new AppearanceObject();
-        public AppearanceObject FocusedCell { get; } = new AppearanceObject();
-        public AppearanceObject SelectedRow { get; } = new AppearanceObject();
-        public AppearanceObject HideSelectionRow { get; } = new AppearanceObject();
-        public AppearanceObject EvenRow { get; } = new AppearanceObject();
         public AppearanceObject OddRow { get; } = new AppearanceObject();
-        public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
-        public AppearanceObject FooterPanel { get; } = new AppearanceObject();
-        public AppearanceObject GroupRow { get; } = new AppearanceObject();
         public AppearanceObject GroupPanel { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
         public AppearanceObject ViewCaption { get; } = new AppearanceObject();
         public AppearanceObject Preview { get; } = new AppearanceObject();
-        public AppearanceObject TopNewRow { get; } = new AppearanceObject();
     }
 
     /// <summary>The table view of a grid: grid options and the row/cell style and menu events.</summary>
@@ -1035,24 +897,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
         public GridOptionsNavigation OptionsNavigation { get; } = new GridOptionsNavigation();
         public GridOptionsPrint OptionsPrint { get; } = new GridOptionsPrint();
-        public GridOptionsHint OptionsHint { get; } = new GridOptionsHint();
         public new GridViewAppearances Appearance { get; } = new GridViewAppearances();
-        public GridViewAppearances AppearancePrint { get; } = new GridViewAppearances();
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public int RowHeight { get; set; } = -1;
         public int IndicatorWidth { get; set; } = -1;
-        public int GroupCount => 0;
-        public int LevelIndent { get; set; }
-        public int PreviewIndent { get; set; }
-        public string PreviewFieldName { get; set; }
-        public string GroupFormat { get; set; }
-        public int HorzScrollVisibility { get; set; }
-        public bool IsPrintingAvailable => true;
         public bool PrintSelectedRowsOnly { get => OptionsPrint.PrintSelectedRowsOnly; set => OptionsPrint.PrintSelectedRowsOnly = value; }
         public bool PrintAutoWidth { get => OptionsPrint.AutoWidth; set => OptionsPrint.AutoWidth = value; }
         public bool PrintCellStyle { get; set; }
         public GridColumnSortInfoCollection SortInfo { get; } = new GridColumnSortInfoCollection();
-        public GridGroupSummaryItemCollection GroupSummary { get; } = new GridGroupSummaryItemCollection();
 
         public event RowCellStyleEventHandler RowCellStyle;
         public event RowStyleEventHandler RowStyle;
@@ -1068,8 +920,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event MasterRowGetRelationCountEventHandler MasterRowGetRelationCount;
         public event MasterRowEmptyEventHandler MasterRowEmpty;
         public event CustomMasterRowEventHandler MasterRowExpanded;
-        public event RowClickEventHandler RowClick;
-        public event EventHandler ShowFilterPopupListBox;
 
         internal override bool OptionsCustomizationAllowSort => OptionsCustomization.AllowSort;
 
@@ -1086,7 +936,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 PopupMenuShowing?.Invoke(this, a);
                 if (a.Allow && menu.Items.Count > 0) menu.Show(g, e.Location);
             };
-            g.CellMouseClick += (s, e) => { if (e.RowIndex >= 0) RowClick?.Invoke(this, new RowClickEventArgs(e, e.RowIndex)); };
             g.RowPostPaint += (s, e) =>
             {
                 if (CustomDrawRowIndicator == null || !g.RowHeadersVisible) return;
@@ -1104,8 +953,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
             g.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
             g.AutoSizeRowsMode = OptionsView.RowAutoHeight ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None;
-            g.AllowUserToResizeColumns = OptionsCustomization.AllowColumnResizing;
-            g.AllowUserToOrderColumns = OptionsCustomization.AllowColumnMoving;
             if (RowHeight > 0) g.RowTemplate.Height = RowHeight;
             if (IndicatorWidth > 0) g.RowHeadersWidth = IndicatorWidth;
             if (OptionsView.EnableAppearanceOddRow && !Appearance.OddRow.BackColor.IsEmpty) g.AlternatingRowsDefaultCellStyle.BackColor = Appearance.OddRow.BackColor;
@@ -1139,31 +986,16 @@ namespace DevExpress.XtraGrid.Views.Grid
         public object GetViewInfo() => new GridViewInfo(this);
         public void ResetCursor() { if (GridControl != null) GridControl.Cursor = Cursors.Default; }
         public void ExpandAllGroups() { }
-        public void CollapseAllGroups() { }
         public void ExpandMasterRow(int rowHandle) { }
         public void CollapseMasterRow(int rowHandle) { }
-        public bool GetMasterRowExpanded(int rowHandle) => false;
         public BaseView GetDetailView(int rowHandle, int relationIndex) => null;
         public void ShowFilterEditor(GridColumn defaultColumn) { }
-        public void ShowCustomization() { }
         public void UpdateTotalSummary() { }
-        public void ShowFindPanel2() { }
-        public void MakeRowVisible(int rowHandle) { if (IsValidRowHandle(rowHandle) && GridControl != null) GridControl.FirstDisplayedScrollingRowIndex = rowHandle; }
-        public void MakeRowVisible(int rowHandle, bool invalidate) => MakeRowVisible(rowHandle);
-        public int TopRowIndex { get => GridControl?.FirstDisplayedScrollingRowIndex ?? 0; set { if (GridControl != null && IsValidRowHandle(value)) GridControl.FirstDisplayedScrollingRowIndex = value; } }
-        public GridColumn GetVisibleColumn(int index) => VisibleColumns.ElementAtOrDefault(index);
-        public GridColumn GroupedColumns => null;
     }
 
     public class GridColumnSortInfoCollection : System.Collections.ObjectModel.Collection<GridColumnSortInfo>
     {
         public void AddRange(GridColumnSortInfo[] items) { foreach (var i in items) { i.Column.SortOrder = i.SortOrder; i.Column.SortIndex = Count; Add(i); } }
-        public void ClearAndAddRange(GridColumnSortInfo[] items) { Clear(); AddRange(items); }
-    }
-
-    public class GridGroupSummaryItemCollection : System.Collections.ObjectModel.Collection<GridGroupSummaryItem>
-    {
-        public void AddRange(GridGroupSummaryItem[] items) { foreach (var i in items) Add(i); }
     }
 
     /// <summary>The context menu of a grid: DX menu items shown in a ContextMenuStrip.</summary>
@@ -1214,17 +1046,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public RowStyleEventArgs(int rowHandle, AppearanceObject appearance) { RowHandle = rowHandle; Appearance = appearance; }
         public int RowHandle { get; }
         public AppearanceObject Appearance { get; }
-        public bool HighPriority { get; set; }
     }
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
-
-    public class RowClickEventArgs : MouseEventArgs
-    {
-        public RowClickEventArgs(MouseEventArgs e, int rowHandle) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { RowHandle = rowHandle; }
-        public int RowHandle { get; }
-        public bool Handled { get; set; }
-    }
-    public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
 
     public class IndicatorInfo
     {
@@ -1266,10 +1089,8 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public object Item { get; set; }
         public object TotalValue { get; set; }
-        public object FieldValue { get; set; }
         public int RowHandle { get; set; }
         public CustomSummaryProcess SummaryProcess { get; set; }
-        public bool IsTotalSummary { get; set; }
     }
     public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);
 
@@ -1329,12 +1150,9 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridColumn Column { get; set; }
         public GridHitTest HitTest { get; set; }
         public bool InRow => RowHandle >= 0;
-        public bool InDataRow => InRow;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
         public bool InColumn => HitTest == GridHitTest.Column;
         public bool InColumnPanel => HitTest == GridHitTest.Column;
-        public bool InGroupPanel => false;
-        public bool InFooter => false;
         public bool IsValid => true;
     }
 
@@ -1354,11 +1172,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     }
 }
 
-namespace DevExpress.XtraGrid.Views.Layout
-{
-    /// <summary>The card layout of a grid, shown here as its table.</summary>
-    public class LayoutView : DevExpress.XtraGrid.Views.Grid.GridView { }
-}
+namespace DevExpress.XtraGrid.Views.Layout { internal static class Namespace { } }
 
 namespace DevExpress.XtraGrid.Views.WinExplorer
 {
@@ -1366,7 +1180,6 @@ namespace DevExpress.XtraGrid.Views.WinExplorer
     public class WinExplorerViewOptionsView
     {
         public WinExplorerViewStyle Style { get; set; }
-        public bool ShowCheckBoxes { get; set; }
     }
     /// <summary>The explorer view of a grid, shown here as its table.</summary>
     public class WinExplorerView : DevExpress.XtraGrid.Views.Grid.GridView
@@ -1377,17 +1190,8 @@ namespace DevExpress.XtraGrid.Views.WinExplorer
     public class WinExplorerViewColumns
     {
         public GridColumn TextColumn { get; set; }
-        public GridColumn DescriptionColumn { get; set; }
-        public GridColumn CheckBoxColumn { get; set; }
-        public GridColumn ExtraLargeImageColumn { get; set; }
         public GridColumn LargeImageColumn { get; set; }
-        public GridColumn MediumImageColumn { get; set; }
-        public GridColumn SmallImageColumn { get; set; }
     }
 }
 
-namespace DevExpress.XtraGrid.Views.BandedGrid
-{
-    public class BandedGridView : DevExpress.XtraGrid.Views.Grid.GridView { }
-    public class BandedGridColumn : GridColumn { }
-}
+namespace DevExpress.XtraGrid.Views.BandedGrid { internal static class Namespace { } }

@@ -28,7 +28,6 @@ namespace DevExpress.XtraGrid
     {
         public const int InvalidRowHandle = -2147483648;
         public const int NewItemRowHandle = -2147483647;
-        public const int AutoFilterRowHandle = -2147483646;
 
         object dataSource;
         BaseView mainView;
@@ -62,13 +61,10 @@ namespace DevExpress.XtraGrid
         public ViewCollection Views => ViewCollection;
         public GridLevelNode LevelTree { get; } = new GridLevelNode();
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
-        public DevExpress.XtraEditors.Repository.PersistentRepository ExternalRepository { get; set; }
         public DevExpress.Utils.Menu.IDXMenuManager MenuManager { get; set; }
         public ToolTipController ToolTipController { get; set; }
-        public bool UseEmbeddedNavigator { get; set; }
         public bool ShowOnlyPredefinedDetails { get; set; }
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
-        public bool IsPrintingAvailable => true;
 
         public void RefreshDataSource() => View?.Bind();
         public void BeginInit() { }
@@ -85,9 +81,6 @@ namespace DevExpress.XtraGrid
         /// <summary>Writes the shown rows and columns into an XLSX file.</summary>
         public void ExportToXlsx(string filePath) => DevExpress.Export.Xl.XlExport.Write(filePath, null, Table().Select(r => r.Cast<object>().ToArray()));
         public void ExportToXlsx(string filePath, object options) => ExportToXlsx(filePath);
-        public void ExportToXls(string filePath) => ExportToXlsx(filePath);
-        public void ExportToXls(string filePath, object options) => ExportToXlsx(filePath);
-        public void ExportToHtml(string filePath) => File.WriteAllText(filePath, ExportHtml(), Encoding.UTF8);
         public void ExportToPdf(string filePath) => ExportToText(filePath);
 
         string[][] Table()
@@ -174,15 +167,6 @@ namespace DevExpress.XtraGrid
         public void AddRange(StyleFormatCondition[] items) { foreach (var i in items) Add(i); }
     }
 
-    public class GridFormatRule
-    {
-        public GridColumn Column { get; set; }
-        public string Name { get; set; }
-        public bool ApplyToRow { get; set; }
-        public object Rule { get; set; }
-    }
-
-    public class GridFormatRuleCollection : Collection<GridFormatRule> { }
 
     public class GridColumnSummaryItem
     {
@@ -192,7 +176,6 @@ namespace DevExpress.XtraGrid
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
         public object Tag { get; set; }
-        public object SummaryValue { get; internal set; }
     }
 
     public class GridColumnSummaryItemCollection : Collection<GridColumnSummaryItem>
@@ -201,11 +184,6 @@ namespace DevExpress.XtraGrid
         public void AddRange(GridColumnSummaryItem[] items) { foreach (var i in items) Add(i); }
     }
 
-    public class GridSummaryItem : GridColumnSummaryItem { }
-    public class GridGroupSummaryItem : GridColumnSummaryItem
-    {
-        public GridColumn ShowInGroupColumnFooter { get; set; }
-    }
 }
 
 namespace DevExpress.XtraGrid.Columns
@@ -214,18 +192,13 @@ namespace DevExpress.XtraGrid.Columns
     {
         public bool AllowEdit { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AllowFocus { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
         public bool AllowShowHide { get; set; } = true;
         public bool ShowInCustomizationForm { get; set; } = true;
         public bool ShowInExpressionEditor { get; set; } = true;
         public bool ShowCaption { get; set; } = true;
         public bool FixedWidth { get; set; }
-        public bool AllowIncrementalSearch { get; set; } = true;
         public DefaultBoolean AllowSort { get; set; }
         public DefaultBoolean AllowGroup { get; set; }
-        public DefaultBoolean AllowMerge { get; set; }
         public bool TabStop { get; set; } = true;
         public bool Printable { get; set; } = true;
     }
@@ -234,10 +207,8 @@ namespace DevExpress.XtraGrid.Columns
     {
         public bool AllowFilter { get; set; } = true;
         public bool AllowAutoFilter { get; set; } = true;
-        public bool ImmediateUpdateAutoFilter { get; set; } = true;
         public DevExpress.XtraGrid.Views.Grid.AutoFilterCondition AutoFilterCondition { get; set; }
         public DevExpress.XtraGrid.Views.Grid.FilterPopupMode FilterPopupMode { get; set; }
-        public bool ShowEmptyDateFilter { get; set; }
     }
 
     /// <summary>One column of a view: the field it shows, its caption, width, format and editor.</summary>
@@ -253,7 +224,6 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; set; }
         public string FieldName { get => fieldName; set { fieldName = value ?? ""; Changed(); } }
         public string Caption { get => caption; set { caption = value; Changed(); } }
-        public string CustomizationCaption { get; set; }
         public string ToolTip { get; set; }
         public bool Visible
         {
@@ -290,10 +260,9 @@ namespace DevExpress.XtraGrid.Columns
         public string FilterInfo { get; set; }
         public bool IsVisible => visible;
         public DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum ShowButtonMode { get; set; }
-        public object RealColumnEdit => ColumnEdit;
         public string GetCaption() => string.IsNullOrEmpty(caption) ? fieldName : caption;
+        public void ClearFilter() => FilterInfo = null;
         public void BestFit() => GridViewColumn?.DataGridView?.AutoResizeColumn(GridViewColumn.Index);
-        public string GetTextCaption() => GetCaption();
 
         void Changed() => View?.ColumnsChanged();
         public override string ToString() => GetCaption();
@@ -307,12 +276,9 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumnCollection(ColumnView view) { this.view = view; }
         public GridColumn this[string fieldName] => ColumnByFieldName(fieldName);
         public GridColumn ColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
-        public GridColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
         public void AddRange(GridColumn[] columns) { foreach (var c in columns) Add(c); }
         public GridColumn Add() { var c = new GridColumn(); Add(c); return c; }
         public GridColumn AddField(string fieldName) { var c = new GridColumn { FieldName = fieldName, Name = "col" + fieldName }; Add(c); return c; }
-        public GridColumn AddVisible(string fieldName) { var c = AddField(fieldName); c.Visible = true; return c; }
-        public GridColumn AddVisible(string fieldName, string caption) { var c = AddVisible(fieldName); c.Caption = caption; return c; }
         protected override void InsertItem(int index, GridColumn item) { item.View = view; base.InsertItem(index, item); view.ColumnsChanged(); }
         protected override void RemoveItem(int index) { this[index].View = null; base.RemoveItem(index); view.ColumnsChanged(); }
         protected override void ClearItems() { foreach (var c in this) c.View = null; base.ClearItems(); view.ColumnsChanged(); }

@@ -43,15 +43,8 @@ namespace DevExpress.XtraLayout
     public enum InsertType { Left, Right, Top, Bottom }
     public enum TextAlignMode { AlignInLayoutControl, AlignInGroups, AlignInGroupsRecursive, AutoSize, CustomSize }
 
-    public class BaseLayoutItemOptionsToolTip
-    {
-        public string ToolTip { get; set; }
-        public string ToolTipTitle { get; set; }
-    }
-
     public class LayoutAppearance
     {
-        public AppearanceObject ItemCaption { get; } = new AppearanceObject();
         public AppearanceObject Control { get; } = new AppearanceObject();
     }
 
@@ -77,12 +70,10 @@ namespace DevExpress.XtraLayout
         public bool AllowHtmlStringInCaption { get; set; }
         public bool ShowInCustomizationForm { get; set; } = true;
         public AppearanceObject AppearanceItemCaption { get; } = new AppearanceObject();
-        public BaseLayoutItemOptionsToolTip OptionsToolTip { get; } = new BaseLayoutItemOptionsToolTip();
         public LayoutGroup Parent { get; internal set; }
         public bool Expanded { get; set; } = true;
         public LayoutVisibility Visibility { get => visibility; set { visibility = value; VisibilityChanged(); } }
         public bool Visible => visibility != LayoutVisibility.Never && visibility != LayoutVisibility.OnlyInCustomization;
-        public bool IsHidden => !Visible;
         internal virtual void VisibilityChanged() { }
         public void BeginInit() { }
         public void EndInit() { }
@@ -98,15 +89,12 @@ namespace DevExpress.XtraLayout
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
         public TextAlignModeItem TextAlignMode { get; set; }
-        public HorzAlignment ControlAlignment2 { get; set; }
         public ContentAlignment ControlAlignment { get; set; }
         public VertAlignment ContentVertAlignment { get; set; }
         public bool Enabled { get => control?.Enabled ?? true; set { if (control != null) control.Enabled = value; } }
         public bool FillControlToClientArea { get; set; } = true;
         public DevExpress.XtraEditors.ImageOptions ImageOptions { get; } = new DevExpress.XtraEditors.ImageOptions();
         public Image Image { get; set; }
-        public ContentAlignment ImageAlignment { get; set; }
-        public int ImageToTextDistance { get; set; }
         internal override void VisibilityChanged() { if (control != null) control.Visible = Visible && (Parent == null || Parent.Shown); }
     }
 
@@ -120,7 +108,6 @@ namespace DevExpress.XtraLayout
     public class SimpleSeparator : BaseLayoutItem { }
     public class SplitterItem : BaseLayoutItem
     {
-        public bool IsVertical { get; set; }
     }
 
     public class SimpleLabelItem : BaseLayoutItem
@@ -128,7 +115,6 @@ namespace DevExpress.XtraLayout
         public Size MinSize { get; set; }
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
-        public AppearanceObject AppearanceItemCaption3 { get; } = new AppearanceObject();
     }
 
     public class LayoutGroupItemCollection : Collection<BaseLayoutItem>
@@ -136,7 +122,6 @@ namespace DevExpress.XtraLayout
         readonly LayoutGroup group;
         public LayoutGroupItemCollection(LayoutGroup group) { this.group = group; }
         public void AddRange(BaseLayoutItem[] items) { foreach (var i in items) Add(i); }
-        public BaseLayoutItem FindByName(string name) => this.FirstOrDefault(i => i.Name == name);
         protected override void InsertItem(int index, BaseLayoutItem item) { item.Parent = group; base.InsertItem(index, item); item.VisibilityChanged(); }
     }
 
@@ -152,21 +137,18 @@ namespace DevExpress.XtraLayout
         public LayoutGroup() { Items = new LayoutGroupItemCollection(this); }
         public LayoutGroupItemCollection Items { get; }
         public bool GroupBordersVisible { get; set; } = true;
-        public bool EnableIndentsWithoutBorders2 { get; set; }
         public DefaultBoolean EnableIndentsWithoutBorders { get; set; }
         public bool ExpandButtonVisible { get; set; }
         public DevExpress.Utils.Controls.ExpandButtonMode ExpandButtonMode { get; set; }
         public OptionsItemText OptionsItemText { get; } = new OptionsItemText();
         public LayoutType LayoutMode { get; set; }
         public GroupElementLocation HeaderButtonsLocation { get; set; }
-        public bool AllowDrawBackground { get; set; } = true;
         public AppearanceObject AppearanceGroup { get; } = new AppearanceObject();
         public int Count => Items.Count;
         public bool ExpandOnDoubleClick { get; set; }
         public bool Enabled { get; set; } = true;
         public DevExpress.XtraEditors.ImageOptions ContentImageOptions { get; } = new DevExpress.XtraEditors.ImageOptions();
         public event EventHandler Click;
-        public AppearanceObject AppearanceTabPage { get; } = new AppearanceObject();
         public TextAlignModeGroup TextAlignMode { get; set; }
         /// <summary>Whether the group's controls are on screen (false on an unselected tab page).</summary>
         internal bool Shown => Visible && (Parent == null || Parent.Shown) && !(Parent is TabbedGroup t && t.SelectedTabPage != this);
@@ -177,7 +159,6 @@ namespace DevExpress.XtraLayout
         public LayoutControlItem AddItem(string text, Control control, BaseLayoutItem baseItem, InsertType insertType) { var item = new LayoutControlItem { Text = text, Control = control }; AddItem(item, baseItem, insertType); return item; }
         public LayoutControlItem AddItem() { var i = new LayoutControlItem(); Items.Add(i); return i; }
         public LayoutControlGroup AddGroup(string text) { var g = new LayoutControlGroup { Text = text }; Items.Add(g); return g; }
-        public TabbedControlGroup AddTabbedGroup() { var g = new TabbedControlGroup(); Items.Add(g); return g; }
         public IEnumerable<BaseLayoutItem> AllItems() { foreach (var i in Items) { yield return i; if (i is LayoutGroup g) foreach (var x in g.AllItems()) yield return x; } }
     }
 
@@ -202,12 +183,8 @@ namespace DevExpress.XtraLayout
                 SelectedPageChanged?.Invoke(this, new LayoutTabPageChangedEventArgs(prev, value));
             }
         }
-        public int SelectedTabPageIndex { get => Items.IndexOf(SelectedTabPage); set => SelectedTabPage = value >= 0 && value < Items.Count ? Items[value] as LayoutGroup : null; }
-        public bool ShowTabHeader2 { get; set; }
-        public DefaultBoolean ShowTabHeader { get; set; }
         public event LayoutTabPageChangingEventHandler SelectedPageChanging;
         public event LayoutTabPageChangedEventHandler SelectedPageChanged;
-        public LayoutControlGroup AddTabPage(string text) { var g = new LayoutControlGroup { Text = text }; Items.Add(g); return g; }
     }
 
     public class TabbedControlGroup : TabbedGroup { }
@@ -231,27 +208,17 @@ namespace DevExpress.XtraLayout
     public class OptionsCustomizationForm
     {
         public Rectangle DesignTimeCustomizationFormPositionAndSize { get; set; }
-        public bool ShowPropertyGrid { get; set; }
-        public bool ShowLoadButton { get; set; } = true;
-        public bool ShowSaveButton { get; set; } = true;
     }
 
     public class OptionsView
     {
         public bool UseDefaultDragAndDropRendering { get; set; } = true;
-        public bool AlwaysScrollActiveControlIntoView { get; set; } = true;
-        public bool ShareLookAndFeelWithChildren { get; set; } = true;
-        public bool IsReadOnly2 { get; set; }
         public DefaultBoolean IsReadOnly { get; set; }
-        public bool EnableIndentsInGroupsWithoutBorders { get; set; }
         public bool AllowHotTrack { get; set; }
-        public bool HighlightFocusedItem { get; set; }
     }
 
     public class OptionsFocus
     {
-        public bool EnableAutoTabOrder { get; set; } = true;
-        public bool ActivateSelectedControlOnGotFocus { get; set; } = true;
     }
 
     /// <summary>The layout control: a panel of controls placed by the designer; items give the captions and visibility.</summary>
@@ -267,7 +234,6 @@ namespace DevExpress.XtraLayout
         public LayoutAppearance Appearance { get; } = new LayoutAppearance();
         public bool AllowCustomization { get; set; } = true;
         public List<BaseLayoutItem> Items => root.AllItems().ToList();
-        public List<BaseLayoutItem> HiddenItems { get; } = new List<BaseLayoutItem>();
         public void BeginInit() { }
         public void EndInit() { }
         public void BeginUpdate() => SuspendLayout();
@@ -275,9 +241,7 @@ namespace DevExpress.XtraLayout
         public void BestFit() => Invalidate();
         public event DevExpress.XtraLayout.Utils.LayoutGroupEventHandler GroupExpandChanged;
         public void ShowRibbonPrintPreview() { }
-        public LayoutControlItem GetItemByControl(Control control) => root.AllItems().OfType<LayoutControlItem>().FirstOrDefault(i => i.Control == control);
         public void ShowCustomizationForm() { }
-        public void HideCustomizationForm() { }
         public void SaveLayoutToXml(string path) { }
         public void RestoreLayoutFromXml(string path) { }
 
@@ -312,15 +276,12 @@ namespace DevExpress.XtraLayout.Customization { public class CustomizationForm :
 
 namespace DevExpress.XtraTab
 {
-    public enum TabHeaderLocation { Top, Bottom, Left, Right }
-    public enum TabButtonShowMode { Default, Always, Never, WhenNeeded }
 
     public class XtraTabPage : TabPage
     {
         public XtraTabPage() { }
         public XtraTabPage(string text) : base(text) { }
         public bool PageVisible { get => (Parent as XtraTabControl)?.IsShown(this) ?? true; set => (Parent as XtraTabControl)?.SetShown(this, value); }
-        public bool PageEnabled { get => Enabled; set => Enabled = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public DevExpress.XtraEditors.ImageOptions ImageOptions { get; } = new DevExpress.XtraEditors.ImageOptions();
         public string Tooltip { get; set; }
@@ -362,11 +323,6 @@ namespace DevExpress.XtraTab
         public new XtraTabPageCollection TabPages => TabPages2;
         XtraTabPageCollection TabPages2 { get; }
         public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
-        public int SelectedTabPageIndex { get => Pages.IndexOf(SelectedTabPage); set { if (value >= 0 && value < Pages.Count) SelectedTab = Pages[value]; } }
-        public TabHeaderLocation HeaderLocation { get; set; }
-        public DefaultBoolean ShowTabHeader { get; set; }
-        public TabButtonShowMode ClosePageButtonShowMode { get; set; }
-        public AppearanceObject AppearancePage2 { get; } = new AppearanceObject();
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event TabPageChangingEventHandler SelectedPageChanging;
         public void BeginInit() { }
@@ -400,11 +356,4 @@ namespace DevExpress.XtraTab
     public delegate void TabPageChangingEventHandler(object sender, TabPageChangingEventArgs e);
 }
 
-namespace DevExpress.XtraTab.ViewInfo
-{
-    public class ClosePageButtonEventArgs : EventArgs
-    {
-        public ClosePageButtonEventArgs(object page) { Page = page; }
-        public object Page { get; }
-    }
-}
+namespace DevExpress.XtraTab.ViewInfo { internal static class Namespace { } }

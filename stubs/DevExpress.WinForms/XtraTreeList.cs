@@ -60,21 +60,14 @@ namespace DevExpress.XtraTreeList
         public bool ReadOnly { get; set; }
         public bool EnableFiltering { get; set; }
         public bool AutoNodeHeight { get; set; } = true;
-        public bool PopulateServiceColumns { get; set; }
         public bool AutoSelectAllInEditor { get; set; } = true;
         public bool AutoPopulateColumns { get; set; } = true;
-        public bool AllowExpandOnDblClick { get; set; } = true;
-        public bool ExpandNodesOnFiltering { get; set; }
     }
 
     public class TreeListOptionsView
     {
         public bool ShowIndentAsRowStyle { get; set; }
-        public bool ShowColumns { get; set; } = true;
         public bool ShowIndicator { get; set; } = true;
-        public bool ShowHorzLines { get; set; } = true;
-        public bool ShowVertLines { get; set; } = true;
-        public bool ShowCheckBoxes { get; set; }
         public bool ShowAutoFilterRow { get; set; }
         public bool ShowSummaryFooter { get; set; }
         public bool ShowRoot { get; set; } = true;
@@ -91,7 +84,6 @@ namespace DevExpress.XtraTreeList
         public bool ShowConditionalFormattingItem { get; set; }
         public bool EnableColumnMenu { get; set; } = true;
         public bool ShowAutoFilterRowItem { get; set; } = true;
-        public bool EnableFooterMenu { get; set; } = true;
     }
 
     public class TreeListOptionsFind
@@ -126,13 +118,11 @@ namespace DevExpress.XtraTreeList
     public class TreeListOptionsNavigation
     {
         public bool AutoMoveRowFocus { get; set; }
-        public bool EnterMovesNextColumn { get; set; }
     }
 
     public class TreeListOptionsCustomization
     {
         public bool AllowQuickHideColumns { get; set; } = true;
-        public bool AllowColumnMoving { get; set; } = true;
         public bool AllowSort { get; set; } = true;
     }
 
@@ -152,7 +142,6 @@ namespace DevExpress.XtraTreeList
             AfterSelect += (s, e) => { var prev = lastFocused; lastFocused = FocusedNode; FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(prev, lastFocused)); };
             base.BeforeCollapse += (s, e) => { if (beforeCollapse == null) return; var a = new BeforeCollapseEventArgs(e.Node as TreeListNode); beforeCollapse(this, a); e.Cancel = !a.CanCollapse; };
             base.BeforeExpand += (s, e) => { if (beforeExpand == null) return; var a = new BeforeExpandEventArgs(e.Node as TreeListNode); beforeExpand(this, a); e.Cancel = !a.CanExpand; };
-            AfterCheck += (s, e) => AfterCheckNode?.Invoke(this, new NodeEventArgs(e.Node as TreeListNode));
             MouseUp += (s, e) =>
             {
                 if (e.Button != MouseButtons.Right) return;
@@ -180,7 +169,6 @@ namespace DevExpress.XtraTreeList
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
         public object RootValue { get; set; } = 0;
-        public string PreviewFieldName { get; set; }
         public string ActiveFilterString { get; set; } = "";
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
@@ -200,42 +188,23 @@ namespace DevExpress.XtraTreeList
         public event PopupMenuShowingEventHandler PopupMenuShowing;
         public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
         public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
-        public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
         public event CancelEventHandler ShowingEditor;
         public event CellValueChangedEventHandler CellValueChanged;
-        public event NodeEventHandler AfterCheckNode;
 
         public TreeListNode FocusedNode { get => SelectedNode as TreeListNode; set => SelectedNode = value; }
         public void SetFocusedNode(TreeListNode node) => FocusedNode = node;
-        public TreeListNode FindNodeByKeyID(object keyID) => GetNodeList().FirstOrDefault(n => Equals(n.Id2, keyID) || DevExpress.XtraEditors.Repository.RepositoryItemLookUpEditBase.SameValue(n.Key, keyID));
-        public TreeListNode FindNodeByID(int id) => GetNodeList().FirstOrDefault(n => n.Id == id);
-        public TreeListNode FindNodeByFieldValue(string fieldName, object value) => GetNodeList().FirstOrDefault(n => Equals(n.GetValue(fieldName), value));
         public object GetDataRecordByNode(TreeListNode node) => node?.DataRecord;
         public List<TreeListNode> GetNodeList() { var l = new List<TreeListNode>(); void Walk(TreeNodeCollection c) { foreach (TreeNode n in c) { if (n is TreeListNode t) l.Add(t); Walk(n.Nodes); } } Walk(base.Nodes); return l; }
         public List<TreeListNode> Selection => FocusedNode == null ? new List<TreeListNode>() : new List<TreeListNode> { FocusedNode };
-        public int AllNodesCount => GetNodeList().Count;
         public void BeginInit() { }
         public void EndInit() { }
-        public void BeginUnboundLoad() => BeginUpdate();
-        public void EndUnboundLoad() => EndUpdate();
-        public void BeginSort() { }
-        public void EndSort() { }
         public void PostEditor() { }
         public void CloseEditor() { }
         public void BestFitColumns() { }
-        public void ClearNodes() => base.Nodes.Clear();
         public void ShowRibbonPrintPreview() { }
         public void ExportToXlsx(string path) => System.IO.File.WriteAllLines(path, GetNodeList().Select(n => new string(' ', n.Level * 2) + n.Text));
         public void ForceInitialize() => RefreshDataSource();
 
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
-        {
-            var n = new TreeListNode(this, nodeData as object[] ?? new[] { nodeData }) { Id = nextId++ };
-            (parentNode == null ? base.Nodes : parentNode.BaseNodes).Add(n);
-            return n;
-        }
-        public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, FindNodeByID(parentNodeId));
-        public void DeleteNode(TreeListNode node) => node?.Remove();
 
         public TreeListHitInfo CalcHitInfo(Point pt) => new TreeListHitInfo { Node = GetNodeAt(pt) as TreeListNode, MousePoint = pt };
 
@@ -300,7 +269,6 @@ namespace DevExpress.XtraTreeList
             }));
         }
 
-        public void RefreshNode(TreeListNode node) { if (node != null) node.Text = TextOf(node); }
     }
 
     public class TreeListHitInfo
@@ -327,7 +295,6 @@ namespace DevExpress.XtraTreeList
         public NodeEventArgs(TreeListNode node) { Node = node; }
         public TreeListNode Node { get; }
     }
-    public delegate void NodeEventHandler(object sender, NodeEventArgs e);
 
     public class BeforeExpandEventArgs : NodeEventArgs
     {
@@ -409,7 +376,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public bool Selected { get => owner.SelectedNode == this; set { if (value) owner.SelectedNode = this; } }
         public bool Visible { get; set; } = true;
         public System.Windows.Forms.CheckState CheckState { get => Checked ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked; set => Checked = value == System.Windows.Forms.CheckState.Checked; }
-        public int RootNode => Level;
         public object GetValue(TreeListColumn column) => owner.CellValue(this, column);
         public object GetValue(string fieldName) { var c = owner.Columns.ColumnByFieldName(fieldName); return c != null ? owner.CellValue(this, c) : TreeList.Field(DataRecord, fieldName); }
         public object GetValue(int columnIndex) => columnIndex >= 0 && columnIndex < owner.Columns.Count ? GetValue(owner.Columns[columnIndex]) : null;
@@ -432,8 +398,6 @@ namespace DevExpress.XtraTreeList.Nodes
         internal TreeListNodes(TreeNodeCollection nodes) { this.nodes = nodes; }
         public int Count => nodes.Count;
         public TreeListNode this[int index] => (TreeListNode)nodes[index];
-        public TreeListNode FirstNode => Count > 0 ? this[0] : null;
-        public TreeListNode LastNode => Count > 0 ? this[Count - 1] : null;
         public void Clear() => nodes.Clear();
         public void Remove(TreeListNode node) => nodes.Remove(node);
         public int IndexOf(TreeListNode node) => nodes.IndexOf(node);
@@ -448,10 +412,7 @@ namespace DevExpress.XtraTreeList.Columns
     {
         public bool AllowEdit { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AllowFocus { get; set; } = true;
         public bool AllowSort { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
         public bool ShowInCustomizationForm { get; set; } = true;
         public bool FixedWidth { get; set; }
     }
@@ -491,11 +452,9 @@ namespace DevExpress.XtraTreeList.Columns
         public TreeListColumnCollection(TreeList owner) { this.owner = owner; }
         public TreeListColumn this[string fieldName] => ColumnByFieldName(fieldName);
         public TreeListColumn ColumnByFieldName(string fieldName) => this.FirstOrDefault(c => c.FieldName == fieldName);
-        public TreeListColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
         public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
         public TreeListColumn Add() { var c = new TreeListColumn(); Add(c); return c; }
         public TreeListColumn AddField(string fieldName) { var c = new TreeListColumn { FieldName = fieldName }; Add(c); return c; }
-        public TreeListColumn AddVisible(string fieldName, string caption) { var c = AddField(fieldName); c.Caption = caption; c.Visible = true; return c; }
         protected override void InsertItem(int index, TreeListColumn item) { item.Owner = owner; base.InsertItem(index, item); }
     }
 }
