@@ -359,8 +359,10 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A context menu of bar items, shown as a ContextMenuStrip.</summary>
-    public class PopupMenu : Component, IDXMenuManager
+    public class PopupMenu : Component, IDXMenuManager, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public PopupMenu() { LinksPersistInfo.Changed = () => { foreach (var l in LinksPersistInfo) ItemLinks.Add(l.Item, l.BeginGroup); }; }
         public PopupMenu(IContainer container) : this() { container?.Add(this); }
         public PopupMenu(BarManager manager) : this() { Manager = manager; }
@@ -643,8 +645,10 @@ namespace DevExpress.XtraNavBar
     public enum NavPaneState { Expanded, Collapsed }
 
     /// <summary>The navigation bar: groups as root nodes, their links as child nodes; a click raises LinkClicked.</summary>
-    public class NavBarControl : TreeView
+    public class NavBarControl : TreeView, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() => Rebuild();
         NavBarGroup activeGroup;
         bool building;
         public NavBarControl()

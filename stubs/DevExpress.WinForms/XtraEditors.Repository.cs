@@ -14,8 +14,10 @@ using DevExpress.XtraEditors.Controls;
 namespace DevExpress.XtraEditors.Repository
 {
     /// <summary>The settings of one editor; a change raises <see cref="Changed"/> so that the editor shows it.</summary>
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() => OnChanged();
         bool readOnly;
         string nullText;
         internal BaseEdit Owner;

@@ -20,32 +20,61 @@ namespace DevExpress.XtraEditors
 
     public class XtraUserControl : UserControl { }
 
-    public class PanelControl : Panel
+    public class PanelControl : Panel, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new BorderStyles BorderStyle { get; set; }
     }
 
-    public class GroupControl : GroupBox
+    public class GroupControl : GroupBox, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public bool ShowCaption { get; set; } = true;
     }
 
     public class SidePanel : Panel { }
 
     public enum SplitPanelVisibility { Both, Panel1, Panel2 }
-    public enum SplitFixedPanel { None, Panel1, Panel2 }
 
-    public class SplitContainerControl : SplitContainer
+    public class SplitGroupPanel : Panel, ISupportInitialize
     {
-        public bool Horizontal { get => Orientation == Orientation.Vertical; set => Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
-        public int SplitterPosition { get => SplitterDistance; set { if (value > 0) try { SplitterDistance = value; } catch (InvalidOperationException) { } } }
-        public SplitPanelVisibility PanelVisibility
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    /// <summary>Two panels with a splitter between them (side by side when Horizontal).</summary>
+    public class SplitContainerControl : Panel, ISupportInitialize
+    {
+        readonly Splitter splitter = new Splitter();
+        bool horizontal = true;
+        SplitPanelVisibility visibility;
+        public SplitContainerControl()
         {
-            get => Panel1Collapsed ? SplitPanelVisibility.Panel2 : Panel2Collapsed ? SplitPanelVisibility.Panel1 : SplitPanelVisibility.Both;
-            set { Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; }
+            Panel2.Dock = DockStyle.Fill;
+            Controls.Add(Panel2);
+            Controls.Add(splitter);
+            Controls.Add(Panel1);
+            Arrange();
         }
-        public new SplitFixedPanel FixedPanel { get => (SplitFixedPanel)base.FixedPanel; set => base.FixedPanel = (FixedPanel)value; }
+        public SplitGroupPanel Panel1 { get; } = new SplitGroupPanel { Width = 200, Height = 100 };
+        public SplitGroupPanel Panel2 { get; } = new SplitGroupPanel();
+        public bool Horizontal { get => horizontal; set { horizontal = value; Arrange(); } }
+        public int SplitterPosition { get => horizontal ? Panel1.Width : Panel1.Height; set { if (horizontal) Panel1.Width = value; else Panel1.Height = value; } }
+        public SplitPanelVisibility PanelVisibility { get => visibility; set { visibility = value; Arrange(); } }
+        void Arrange()
+        {
+            Panel1.Dock = splitter.Dock = horizontal ? DockStyle.Left : DockStyle.Top;
+            Panel1.Visible = visibility != SplitPanelVisibility.Panel2;
+            Panel2.Visible = visibility != SplitPanelVisibility.Panel1;
+            splitter.Visible = visibility == SplitPanelVisibility.Both;
+            Panel2.Dock = Panel1.Visible ? DockStyle.Fill : DockStyle.Fill;
+            if (!Panel1.Visible) { Panel2.BringToFront(); }
+        }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     public class LabelControl : Label
@@ -333,6 +362,7 @@ namespace DevExpress.XtraEditors
         {
             Controls.Add(buttonPanel);
             Properties.Buttons.CollectionChanged += (s, e) => BuildButtons();
+            BuildButtons();
         }
         protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemButtonEdit();
         public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
@@ -348,7 +378,7 @@ namespace DevExpress.XtraEditors
             foreach (EditorButton b in Properties.Buttons)
             {
                 if (!b.Visible || OwnButton(b)) continue;
-                var btn = new Button { Text = b.Caption ?? ButtonText(b.Kind), Width = 24, Height = 20, Margin = Padding.Empty, Enabled = b.Enabled, Tag = b, Image = b.ImageOptions.Image };
+                var btn = new Button { Text = string.IsNullOrEmpty(b.Caption) ? ButtonText(b.Kind) : b.Caption, Width = 26, Height = 20, Margin = Padding.Empty, Padding = Padding.Empty, Enabled = b.Enabled, Tag = b, Image = b.ImageOptions.Image };
                 btn.Click += (s, e) => PerformClick(b);
                 buttonPanel.Controls.Add(btn);
             }
@@ -619,7 +649,7 @@ namespace DevExpress.XtraEditors
             get => Box.CheckState;
             set => EditValue = value == System.Windows.Forms.CheckState.Checked ? Properties.ValueChecked : Properties.ValueUnchecked;
         }
-        public override string Text { get => Properties.Caption; set => Properties.Caption = value; }
+        public override string Text { get => Properties.Caption ?? ""; set => Properties.Caption = value; }
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
     }

@@ -49,7 +49,7 @@ namespace DevExpress.XtraLayout
     }
 
     /// <summary>Base of layout items: caption, bounds, visibility.</summary>
-    public class BaseLayoutItem : Component
+    public class BaseLayoutItem : Component, ISupportInitialize
     {
         LayoutVisibility visibility;
         public string Name { get; set; }
