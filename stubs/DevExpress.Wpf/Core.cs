@@ -1,0 +1,60 @@
+// Stand-in for DevExpress.Xpf.Core: the themed window (a WPF Window) and the small helpers the parts use.
+using System.Windows;
+
+namespace DevExpress.Xpf.Core
+{
+    public class DXWindow : Window
+    {
+    }
+}
+
+namespace DevExpress.Xpf.Core
+{
+    using System.Windows.Controls;
+
+    public class DXTabItem : TabItem
+    {
+    }
+
+    /// <summary>Counts nested Lock calls; IsLocked while any is open.</summary>
+    public class Locker
+    {
+        private int count;
+        public bool IsLocked => count > 0;
+        public void Lock() => count++;
+        public void Unlock() => count--;
+        public static implicit operator bool(Locker locker) => locker.IsLocked;
+    }
+}
+
+namespace DevExpress.Xpf.Core.Serialization
+{
+    using System.Windows;
+
+    public class AllowPropertyEventArgs : RoutedEventArgs
+    {
+        public AllowPropertyEventArgs(RoutedEvent routedEvent, object source, string propertyName) : base(routedEvent, source)
+        {
+            PropertyName = propertyName;
+            Allow = true;
+        }
+
+        public string PropertyName { get; }
+        public bool Allow { get; set; }
+    }
+
+    public delegate void AllowPropertyEventHandler(object sender, AllowPropertyEventArgs e);
+
+    public static class DXSerializer
+    {
+        /// <summary>Raised on an element for each property that layout saving is about to store.</summary>
+        public static readonly RoutedEvent AllowPropertyEvent = EventManager.RegisterRoutedEvent("AllowProperty", RoutingStrategy.Direct,
+            typeof(AllowPropertyEventHandler), typeof(DXSerializer));
+    }
+}
+
+namespace DevExpress.Xpf.Core.Native
+{
+    // The parts import this namespace but use none of its types.
+    internal static class NamespaceAnchor { }
+}

@@ -1,0 +1,12 @@
+// Stand-in for DevExpress.Xpf.PropertyGrid: a control that shows the properties of its SelectedObject.
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DevExpress.Xpf.PropertyGrid
+{
+    public class PropertyGridControl : Control
+    {
+        public static readonly DependencyProperty SelectedObjectProperty = DependencyProperty.Register(nameof(SelectedObject), typeof(object), typeof(PropertyGridControl));
+        public object SelectedObject { get => GetValue(SelectedObjectProperty); set => SetValue(SelectedObjectProperty, value); }
+    }
+}
