@@ -10,6 +10,7 @@ namespace DevExpress.Xpf.Core
 
 namespace DevExpress.Xpf.Core
 {
+    using System;
     using System.Windows.Controls;
 
     public class DXTabItem : TabItem
@@ -24,6 +25,23 @@ namespace DevExpress.Xpf.Core
         public void Lock() => count++;
         public void Unlock() => count--;
         public static implicit operator bool(Locker locker) => locker.IsLocked;
+
+        public void DoLockedAction(Action action)
+        {
+            Lock();
+            try { action(); }
+            finally { Unlock(); }
+        }
+
+        public void DoLockedActionIfNotLocked(Action action)
+        {
+            if (!IsLocked) DoLockedAction(action);
+        }
+
+        public void DoIfNotLocked(Action action)
+        {
+            if (!IsLocked) action();
+        }
     }
 }
 

@@ -63,12 +63,79 @@ namespace DevExpress.Xpf.Grid.Native
         protected virtual BaseGridController CreateDataController() => new BaseGridController();
     }
 
+    /// <summary>How a view selects rows: it keeps the selected items of the grid in step with the row handles it is told of.</summary>
     public abstract class SelectionStrategyBase
     {
+        private int selectionDepth;
+
         protected SelectionStrategyBase(DataViewBase view) { View = view; }
+
         protected DataViewBase View { get; }
-        protected DataProviderBase DataProviderBase => (View?.DataControl as GridControl)?.DataProvider;
-        protected virtual bool ShouldProcessMouseClick(IDataViewHitInfo hitInfo) => true;
+        protected DataControlBase Grid => View?.DataControl;
+        protected TableView GridView => View as TableView;
+        protected DataProviderBase DataProviderBase => (Grid as GridControl)?.DataProvider;
+        protected bool IsSelectionLocked => selectionDepth > 0;
+
+        public void BeginSelection() => selectionDepth++;
+
+        public void EndSelection()
+        {
+            if (--selectionDepth == 0) DataProviderBase?.Selection.SetActuallyChanged();
+        }
+
+        public virtual bool IsRowSelected(int rowHandle) => Grid != null && Grid.SelectedItems.Contains(Grid.GetRow(rowHandle));
+
+        protected virtual void SetIsRowSelectedInternal(int rowHandle, bool isSelected)
+        {
+            if (Grid == null) return;
+            if (isSelected) Grid.SelectItem(rowHandle); else Grid.UnselectItem(rowHandle);
+            DataProviderBase?.Selection.SetSelected(rowHandle, isSelected);
+        }
+
+        public virtual void SelectRow(int rowHandle) => SetIsRowSelectedInternal(rowHandle, true);
+        public virtual void UnselectRow(int rowHandle) => SetIsRowSelectedInternal(rowHandle, false);
+
+        public virtual void SelectAll()
+        {
+            for (int i = 0; i < (Grid?.VisibleRowCount ?? 0); i++) SetIsRowSelectedInternal(Grid.GetRowHandleByVisibleIndex(i), true);
+        }
+
+        public virtual void ClearSelection()
+        {
+            foreach (var h in Grid?.GetSelectedRowHandles() ?? new int[0]) SetIsRowSelectedInternal(h, false);
+        }
+
+        public virtual void SelectRange(int startRowHandle, int endRowHandle)
+        {
+            for (int h = Math.Min(startRowHandle, endRowHandle); h <= Math.Max(startRowHandle, endRowHandle); h++) SetIsRowSelectedInternal(h, true);
+        }
+
+        public virtual void SelectOnlyThisRange(int startRowHandle, int endRowHandle)
+        {
+            ClearSelection();
+            SelectRange(startRowHandle, endRowHandle);
+        }
+
+        /// <summary>True when every row is selected, false when none, null when some.</summary>
+        public virtual bool? GetAllItemsSelected()
+        {
+            int count = Grid?.GetSelectedRowHandles().Length ?? 0, total = Grid?.VisibleRowCount ?? 0;
+            return count == 0 ? false : count == total ? true : (bool?)null;
+        }
+
+        public virtual bool? GetAllItemsSelected(out bool isSelectedEnabled, out bool isUnselectEnabled)
+        {
+            var all = GetAllItemsSelected();
+            isSelectedEnabled = all != true;
+            isUnselectEnabled = all != false;
+            return all;
+        }
+
+        public virtual void OnFocusedRowHandleChanged(int oldRowHandle)
+        {
+        }
+
+        protected virtual bool ShouldProcessMouseClick(IDataViewHitInfo hitInfo) => hitInfo != null && Grid != null && Grid.IsValidRowHandle(hitInfo.RowHandle);
     }
 
     public class SelectionStrategyRowBase : SelectionStrategyBase
@@ -78,7 +145,7 @@ namespace DevExpress.Xpf.Grid.Native
 
     public class SelectionStrategyCheckBoxRow : SelectionStrategyRowBase
     {
-        public SelectionStrategyCheckBoxRow(DataViewBase view) : base(view) { }
+        public SelectionStrategyCheckBoxRow(TableView view) : base(view) { }
     }
 }
 

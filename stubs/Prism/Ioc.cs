@@ -89,8 +89,8 @@ namespace Prism.Unity
         public static IUnityContainer GetContainer(this IContainerProvider containerProvider) =>
             ((IContainerExtension<IUnityContainer>)containerProvider).Instance;
 
-        public static IUnityContainer GetContainer(this IContainerRegistry containerRegistry) =>
-            ((IContainerExtension<IUnityContainer>)containerRegistry).Instance;
+        public static IUnityContainer GetContainer(this IContainerExtension containerExtension) =>
+            ((IContainerExtension<IUnityContainer>)containerExtension).Instance;
     }
 
     public abstract class PrismBootstrapper : PrismBootstrapperBase
