@@ -2,6 +2,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 {
     using DevExpress.Mvvm;
     using DevExpress.Mvvm.POCO;
+    using DevExpress.Mvvm.DataAnnotations;
     using Newtonsoft.Json;
     using PrilaDex.Administration.ApplicationLayer.Cache;
     using PrilaDex.Administration.ApplicationLayer.Properties;
