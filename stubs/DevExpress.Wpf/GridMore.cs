@@ -8,13 +8,16 @@ namespace DevExpress.Xpf.Grid
 {
     public class TreeListNode
     {
+        private bool isExpanded;
+
         public TreeListNode() { Nodes = new List<TreeListNode>(); }
         public TreeListNode(object content) : this() { Content = content; }
 
         public object Content { get; set; }
         public TreeListNode ParentNode { get; internal set; }
         public List<TreeListNode> Nodes { get; }
-        public bool IsExpanded { get; set; }
+        public bool IsExpanded { get => isExpanded; set => isExpanded = value; }
+        public bool HasChildren => Nodes.Count > 0;
         public int RowHandle { get; internal set; }
     }
 
@@ -144,5 +147,20 @@ namespace DevExpress.Xpf.Core.FilteringUI
 
     public class FilterEditorOperatorItemList : Collection<FilterEditorOperatorItem>
     {
+    }
+}
+
+namespace DevExpress.Xpf.Grid.LookUp
+{
+    using System.Collections;
+    using DevExpress.Xpf.Editors.Settings;
+
+    /// <summary>A column editor that picks a value (ValueMember) of an item of ItemsSource, showing its DisplayMember.</summary>
+    public class LookUpEditSettings : TextEditSettingsBase
+    {
+        public IEnumerable ItemsSource { get; set; }
+        public string ValueMember { get; set; }
+        public string DisplayMember { get; set; }
+        public bool IsPopupAutoWidth { get; set; } = true;
     }
 }
