@@ -51,13 +51,15 @@ namespace DevExpress.Xpf.Core.Serialization
 
     public class AllowPropertyEventArgs : RoutedEventArgs
     {
-        public AllowPropertyEventArgs(RoutedEvent routedEvent, object source, string propertyName) : base(routedEvent, source)
+        public AllowPropertyEventArgs(RoutedEvent routedEvent, object source, string propertyName, DependencyProperty dependencyProperty) : base(routedEvent, source)
         {
             PropertyName = propertyName;
+            DependencyProperty = dependencyProperty;
             Allow = true;
         }
 
         public string PropertyName { get; }
+        public DependencyProperty DependencyProperty { get; }
         public bool Allow { get; set; }
     }
 

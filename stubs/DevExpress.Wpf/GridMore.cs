@@ -77,8 +77,18 @@ namespace DevExpress.Xpf.Grid
 
     public class FilterPopupEventArgs : RoutedEventArgs
     {
-        public FilterPopupEventArgs(GridColumn column) { Column = column; }
+        public FilterPopupEventArgs(GridColumn column, Editors.ComboBoxEdit comboBoxEdit) { Column = column; ComboBoxEdit = comboBoxEdit; }
         public GridColumn Column { get; }
+        /// <summary>The editor that lists the column's filter values.</summary>
+        public Editors.ComboBoxEdit ComboBoxEdit { get; }
+    }
+
+    /// <summary>The data of a shown row.</summary>
+    public class RowData : DependencyObject
+    {
+        public RowData(object row, int rowHandle) { Row = row; RowHandle = rowHandle; }
+        public object Row { get; }
+        public int RowHandle { get; }
     }
 
     public class FilterEditorEventArgs : RoutedEventArgs
@@ -115,38 +125,70 @@ namespace DevExpress.Xpf.Editors.Helpers
 
 namespace DevExpress.Xpf.Core.FilteringUI
 {
-    using System.Collections.ObjectModel;
-    using System.Windows;
+    using System.Collections.Generic;
+    using System.Linq;
+    using DevExpress.Xpf.Editors.Settings;
 
-    /// <summary>An operator that a filter editor offers for a field, with the template of its value editor.</summary>
+    public enum FilterEditorOperatorType
+    {
+        Custom, Equal, NotEqual, Less, LessOrEqual, Greater, GreaterOrEqual, Between, NotBetween, Contains, NotContains, BeginsWith, EndsWith,
+        Like, NotLike, IsNull, IsNotNull, AnyOf, NoneOf, ContainsYears, IsYesterday, IsLastWeek, IsToday, IsTomorrow, IsNextWeek, IsBeyondThisYear,
+        IsPriorThisYear, IsEarlierThisYear, IsEarlierThisMonth, IsEarlierThisWeek, IsLaterThisWeek, IsLaterThisMonth, IsLaterThisYear
+    }
+
+    public enum ExcelStyleFilterElementOperatorType { Custom, Equal, NotEqual, Between, Contains, BeginsWith, EndsWith, Blanks, NonBlanks, DatePeriod }
+
+    /// <summary>An operator that a filter editor offers for a field: a built-in one, or a custom function with the editors of its values.</summary>
     public class FilterEditorOperatorItem
     {
-        public FilterEditorOperatorItem(string customFunctionName, DataTemplate customFunctionEditTemplate = null)
+        public FilterEditorOperatorItem(FilterEditorOperatorType operatorType) { OperatorType = operatorType; }
+
+        public FilterEditorOperatorItem(string customFunctionName, BaseEditSettings[] operandEditSettings)
         {
+            OperatorType = FilterEditorOperatorType.Custom;
             CustomFunctionName = customFunctionName;
-            CustomFunctionEditTemplate = customFunctionEditTemplate;
+            OperandEditSettings = operandEditSettings;
         }
 
+        public FilterEditorOperatorType OperatorType { get; }
         public string CustomFunctionName { get; }
-        public DataTemplate CustomFunctionEditTemplate { get; }
+        public BaseEditSettings[] OperandEditSettings { get; }
         public string Caption { get; set; }
+        public string GroupName { get; set; }
     }
 
     public class ExcelStyleFilterElementOperatorItem
     {
-        public ExcelStyleFilterElementOperatorItem(string customFunctionName, DataTemplate customFunctionEditTemplate = null)
+        public ExcelStyleFilterElementOperatorItem(ExcelStyleFilterElementOperatorType operatorType) { OperatorType = operatorType; }
+
+        public ExcelStyleFilterElementOperatorItem(string customFunctionName, BaseEditSettings[] operandEditSettings)
         {
+            OperatorType = ExcelStyleFilterElementOperatorType.Custom;
             CustomFunctionName = customFunctionName;
-            CustomFunctionEditTemplate = customFunctionEditTemplate;
+            OperandEditSettings = operandEditSettings;
         }
 
+        public ExcelStyleFilterElementOperatorType OperatorType { get; }
         public string CustomFunctionName { get; }
-        public DataTemplate CustomFunctionEditTemplate { get; }
+        public BaseEditSettings[] OperandEditSettings { get; }
         public string Caption { get; set; }
     }
 
-    public class FilterEditorOperatorItemList : Collection<FilterEditorOperatorItem>
+    /// <summary>The operators offered for a field, also reachable by the type of a built-in operator.</summary>
+    public class FilterEditorOperatorItemList : List<FilterEditorOperatorItem>
     {
+        public FilterEditorOperatorItemList() { }
+        public FilterEditorOperatorItemList(IEnumerable<FilterEditorOperatorItem> items) : base(items) { }
+
+        public FilterEditorOperatorItem this[FilterEditorOperatorType operatorType] => this.First(x => x.OperatorType == operatorType);
+
+        public bool Remove(FilterEditorOperatorType operatorType) => RemoveAll(x => x.OperatorType == operatorType) > 0;
+    }
+
+    public class ExcelStyleFilterElementOperatorItemList : List<ExcelStyleFilterElementOperatorItem>
+    {
+        public ExcelStyleFilterElementOperatorItemList() { }
+        public ExcelStyleFilterElementOperatorItemList(IEnumerable<ExcelStyleFilterElementOperatorItem> items) : base(items) { }
     }
 }
 
