@@ -62,7 +62,11 @@ namespace Prism
 
         protected virtual void OnInitialized()
         {
-            (Shell as Window)?.Show();
+            if (Shell != null) ShowShell();
         }
+
+        // Kept apart so that a start without a shell never loads the WPF window types.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void ShowShell() => (Shell as Window)?.Show();
     }
 }
