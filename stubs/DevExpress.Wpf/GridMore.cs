@@ -83,6 +83,14 @@ namespace DevExpress.Xpf.Grid
         public Editors.ComboBoxEdit ComboBoxEdit { get; }
     }
 
+    /// <summary>An entry of a column's filter drop-down: a value and the text shown for it.</summary>
+    public class CustomComboBoxItem
+    {
+        public object EditValue { get; set; }
+        public object DisplayValue { get; set; }
+        public override string ToString() => Convert.ToString(DisplayValue);
+    }
+
     /// <summary>The data of a shown row.</summary>
     public class RowData : DependencyObject
     {
