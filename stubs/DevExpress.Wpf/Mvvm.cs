@@ -284,24 +284,31 @@ namespace DevExpress.Mvvm
     public interface IFileDialogServiceBase
     {
         string Filter { get; set; }
+        int FilterIndex { get; set; }
         string Title { get; set; }
-        string File { get; }
+        /// <summary>The chosen file.</summary>
+        System.IO.FileInfo File { get; }
+        bool ShowDialog();
     }
 
     public interface IOpenFileDialogService : IFileDialogServiceBase
     {
-        bool ShowDialog();
     }
 
     public interface ISaveFileDialogService : IFileDialogServiceBase
     {
         string DefaultExt { get; set; }
         string DefaultFileName { get; set; }
-        bool ShowDialog();
+    }
+
+    public static class FileDialogServiceExtensions
+    {
+        public static string GetFullFileName(this IFileDialogServiceBase service) => service.File?.FullName ?? string.Empty;
     }
 
     public interface IFolderBrowserDialogService
     {
+        string StartPath { get; set; }
         string ResultPath { get; }
         bool ShowDialog();
     }
