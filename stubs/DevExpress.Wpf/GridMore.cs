@@ -120,7 +120,7 @@ namespace DevExpress.Xpf.Editors
 namespace DevExpress.Xpf.Editors.Filtering
 {
     /// <summary>Edits a filter for the columns of its source control.</summary>
-    public class FilterControl : System.Windows.Controls.Control
+    public partial class FilterControl : System.Windows.Controls.Control
     {
     }
 }
