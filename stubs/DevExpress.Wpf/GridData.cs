@@ -9,12 +9,13 @@ using System.Windows;
 
 namespace DevExpress.Xpf.Data
 {
-    /// <summary>Keeps the rows of a grid as a list; row handles are list indexes.</summary>
+    /// <summary>Reads the rows of the grid it serves; every row of the grid is in memory.</summary>
     public class BaseGridController
     {
-        public IList List { get; set; }
-        public int VisibleCount => List?.Count ?? 0;
-        public object GetRow(int rowHandle) => List != null && rowHandle >= 0 && rowHandle < List.Count ? List[rowHandle] : null;
+        public Grid.DataControlBase Owner { get; set; }
+        public int VisibleCount => Owner?.VisibleRowCount ?? 0;
+        public object GetRow(int rowHandle) => Owner?.GetRow(rowHandle);
+        public bool IsRowLoaded(int rowHandle) => Owner?.IsValidRowHandle(rowHandle) ?? false;
     }
 
     public abstract class DataProviderBase
@@ -60,7 +61,7 @@ namespace DevExpress.Xpf.Grid.Native
             protected set => base.DataController = value;
         }
 
-        protected virtual BaseGridController CreateDataController() => new BaseGridController();
+        protected virtual BaseGridController CreateDataController() => new BaseGridController { Owner = Owner as DataControlBase };
     }
 
     /// <summary>How a view selects rows: it keeps the selected items of the grid in step with the row handles it is told of.</summary>
