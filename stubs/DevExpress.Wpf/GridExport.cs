@@ -14,7 +14,7 @@ namespace DevExpress.Xpf.Grid
         private object[][] ExportTable()
         {
             var columns = VisibleColumns.ToList();
-            var table = new[] { columns.Select(c => (object)Convert.ToString(c.Header ?? c.FieldName)).ToArray() }.ToList();
+            var table = new[] { columns.Select(c => (object)Convert.ToString(c.HeaderCaption)).ToArray() }.ToList();
             for (int i = 0; i < (DataControl?.VisibleRowCount ?? 0); i++)
             {
                 var h = DataControl.GetRowHandleByVisibleIndex(i);
