@@ -5,6 +5,15 @@ namespace DevExpress.Xpf.Core
 {
     public class DXWindow : Window
     {
+        /// <summary>The names of the caption buttons in the window's template.</summary>
+        public enum ButtonParts { Minimize, Maximize, Restore, Close }
+
+        /// <summary>Shows or hides a named part of the window's template, such as a caption button.</summary>
+        public void SetElementVisibility(string elementName, Visibility visibility)
+        {
+            ApplyTemplate();
+            if (GetTemplateChild(elementName) is UIElement element) element.Visibility = visibility;
+        }
     }
 }
 
