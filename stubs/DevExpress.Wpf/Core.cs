@@ -22,6 +22,27 @@ namespace DevExpress.Xpf.Core
     using System;
     using System.Windows.Controls;
 
+    /// <summary>Shows a message box (the WPF one), owned by the window of the given element when there is one.</summary>
+    public static class DXMessageBox
+    {
+        public static MessageBoxResult Show(string messageBoxText) => Show(null, messageBoxText, string.Empty);
+        public static MessageBoxResult Show(string messageBoxText, string caption) => Show(null, messageBoxText, caption);
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button) =>
+            Show(null, messageBoxText, caption, button);
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) =>
+            Show(null, messageBoxText, caption, button, icon);
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) =>
+            Show(null, messageBoxText, caption, button, icon, defaultResult);
+
+        public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText, string caption = "", MessageBoxButton button = MessageBoxButton.OK,
+            MessageBoxImage icon = MessageBoxImage.None, MessageBoxResult defaultResult = MessageBoxResult.None)
+        {
+            var window = owner == null ? null : owner as Window ?? Window.GetWindow(owner);
+            return window == null ? MessageBox.Show(messageBoxText, caption, button, icon, defaultResult)
+                : MessageBox.Show(window, messageBoxText, caption, button, icon, defaultResult);
+        }
+    }
+
     public class DXTabItem : TabItem
     {
     }
