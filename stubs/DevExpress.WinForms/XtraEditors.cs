@@ -378,7 +378,7 @@ namespace DevExpress.XtraEditors
             foreach (EditorButton b in Properties.Buttons)
             {
                 if (!b.Visible || OwnButton(b)) continue;
-                var btn = new Button { Text = string.IsNullOrEmpty(b.Caption) ? ButtonText(b.Kind) : b.Caption, Width = 26, Height = 20, Margin = Padding.Empty, Padding = Padding.Empty, Enabled = b.Enabled, Tag = b, Image = b.ImageOptions.Image };
+                var btn = new Button { Text = string.IsNullOrEmpty(b.Caption) ? ButtonText(b.Kind) : b.Caption, Width = 26, Height = 20, Margin = Padding.Empty, Padding = Padding.Empty, Font = new Font(FontFamily.GenericSansSerif, 7f), Enabled = b.Enabled, Tag = b, Image = b.ImageOptions.Image };
                 btn.Click += (s, e) => PerformClick(b);
                 buttonPanel.Controls.Add(btn);
             }

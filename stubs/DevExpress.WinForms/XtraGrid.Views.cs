@@ -54,17 +54,19 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected virtual void Attach(GridControl g)
         {
-            g.Click += (s, e) => Click?.Invoke(this, e);
-            g.DoubleClick += (s, e) => DoubleClick?.Invoke(this, e is MouseEventArgs m ? m : new MouseEventArgs(Control.MouseButtons, 2, g.PointToClient(Control.MousePosition).X, g.PointToClient(Control.MousePosition).Y, 0));
-            g.MouseDown += (s, e) => MouseDown?.Invoke(this, e);
-            g.MouseUp += (s, e) => MouseUp?.Invoke(this, e);
-            g.MouseMove += (s, e) => MouseMove?.Invoke(this, e);
-            g.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
-            g.KeyPress += (s, e) => KeyPress?.Invoke(this, e);
-            g.GotFocus += (s, e) => GotFocus?.Invoke(this, e);
-            g.LostFocus += (s, e) => LostFocus?.Invoke(this, e);
+            g.Click += (s, e) => { if (Shown) Click?.Invoke(this, e); };
+            g.DoubleClick += (s, e) => { if (Shown) DoubleClick?.Invoke(this, e is MouseEventArgs m ? m : new MouseEventArgs(Control.MouseButtons, 2, g.PointToClient(Control.MousePosition).X, g.PointToClient(Control.MousePosition).Y, 0)); };
+            g.MouseDown += (s, e) => { if (Shown) MouseDown?.Invoke(this, e); };
+            g.MouseUp += (s, e) => { if (Shown) MouseUp?.Invoke(this, e); };
+            g.MouseMove += (s, e) => { if (Shown) MouseMove?.Invoke(this, e); };
+            g.KeyDown += (s, e) => { if (Shown) KeyDown?.Invoke(this, e); };
+            g.KeyPress += (s, e) => { if (Shown) KeyPress?.Invoke(this, e); };
+            g.GotFocus += (s, e) => { if (Shown) GotFocus?.Invoke(this, e); };
+            g.LostFocus += (s, e) => { if (Shown) LostFocus?.Invoke(this, e); };
         }
 
+        /// <summary>Whether the grid shows this view (only its main view draws and takes the grid's events).</summary>
+        protected bool Shown => grid != null && grid.MainView == this;
         internal virtual void Bind() => DataSourceChanged?.Invoke(this, EventArgs.Empty);
         public virtual bool PostEditor() => true;
         public virtual BaseEdit ActiveEditor => null;
@@ -216,21 +218,23 @@ namespace DevExpress.XtraGrid.Views.Base
         protected override void Attach(GridControl g)
         {
             base.Attach(g);
-            g.CellValueNeeded += (s, e) => { if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) e.Value = CellValue(e.RowIndex, c, g.Columns[e.ColumnIndex]); };
-            g.CellValuePushed += (s, e) => { if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) PushValue(e.RowIndex, c, e.Value); };
-            g.CellFormatting += (s, e) => { if (e.RowIndex >= 0 && e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) FormatCell(e.RowIndex, c, e.CellStyle); };
+            g.CellValueNeeded += (s, e) => { if (!Shown) return; if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) e.Value = CellValue(e.RowIndex, c, g.Columns[e.ColumnIndex]); };
+            g.CellValuePushed += (s, e) => { if (!Shown) return; if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) PushValue(e.RowIndex, c, e.Value); };
+            g.CellFormatting += (s, e) => { if (!Shown) return; if (e.RowIndex >= 0 && e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) FormatCell(e.RowIndex, c, e.CellStyle); };
             g.CellBeginEdit += (s, e) =>
             {
+                if (!Shown) return;
                 var c = g.Columns[e.ColumnIndex].Tag as GridColumn;
                 if (!OptionsBehavior.Editable || OptionsBehavior.ReadOnly || c == null || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly) { e.Cancel = true; return; }
                 var a = new CancelEventArgs();
                 ShowingEditor?.Invoke(this, a);
                 e.Cancel = a.Cancel;
             };
-            g.EditingControlShowing += (s, e) => ShownEditor?.Invoke(this, EventArgs.Empty);
-            g.CellEndEdit += (s, e) => HiddenEditor?.Invoke(this, EventArgs.Empty);
+            g.EditingControlShowing += (s, e) => { if (Shown) ShownEditor?.Invoke(this, EventArgs.Empty); };
+            g.CellEndEdit += (s, e) => { if (Shown) HiddenEditor?.Invoke(this, EventArgs.Empty); };
             g.CellValidating += (s, e) =>
             {
+                if (!Shown) return;
                 if (ValidatingEditor == null || !g.IsCurrentCellInEditMode || !(g.Columns[e.ColumnIndex].Tag is GridColumn c)) return;
                 var a = new DevExpress.XtraEditors.BaseContainerValidateEditorEventArgs(Parse(e.RowIndex, c, e.FormattedValue));
                 ValidatingEditor(this, a);
@@ -242,6 +246,7 @@ namespace DevExpress.XtraGrid.Views.Base
             };
             g.RowValidating += (s, e) =>
             {
+                if (!Shown) return;
                 if (ValidateRow == null || e.RowIndex >= rows.Count || !g.IsCurrentRowDirty) return;
                 var a = new ValidateRowEventArgs(e.RowIndex, rows[e.RowIndex]);
                 ValidateRow(this, a);
@@ -251,9 +256,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (x.ExceptionMode == ExceptionMode.DisplayError) MessageBox.Show(x.ErrorText, x.WindowCaption ?? "");
                 e.Cancel = x.ExceptionMode != ExceptionMode.Ignore && x.ExceptionMode != ExceptionMode.NoAction;
             };
-            g.CurrentCellChanged += (s, e) => FocusMoved();
-            g.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, FocusedRowHandle));
-            g.ColumnHeaderMouseClick += (s, e) => { if (e.Button == MouseButtons.Left && g.Columns[e.ColumnIndex].Tag is GridColumn c) SortBy(c); };
+            g.CurrentCellChanged += (s, e) => { if (Shown) FocusMoved(); };
+            g.SelectionChanged += (s, e) => { if (Shown) SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, FocusedRowHandle)); };
+            g.ColumnHeaderMouseClick += (s, e) => { if (!Shown) return; if (e.Button == MouseButtons.Left && g.Columns[e.ColumnIndex].Tag is GridColumn c) SortBy(c); };
             Bind();
         }
 
@@ -279,7 +284,7 @@ namespace DevExpress.XtraGrid.Views.Base
         internal override void Bind()
         {
             var g = GridControl;
-            if (g == null || building) return;
+            if (g == null || building || !Shown) return;
             building = true;
             try
             {
@@ -928,6 +933,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             base.Attach(g);
             g.MouseUp += (s, e) =>
             {
+                if (!Shown) return;
                 if (e.Button != MouseButtons.Right) return;
                 var hit = CalcHitInfo(e.Location);
                 if (hit.InRow && !IsRowSelected(hit.RowHandle)) FocusedRowHandle = hit.RowHandle;
@@ -938,6 +944,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             };
             g.RowPostPaint += (s, e) =>
             {
+                if (!Shown) return;
                 if (CustomDrawRowIndicator == null || !g.RowHeadersVisible) return;
                 var a = new RowIndicatorCustomDrawEventArgs(e.Graphics, new Rectangle(e.RowBounds.Left, e.RowBounds.Top, g.RowHeadersWidth, e.RowBounds.Height), e.RowIndex);
                 CustomDrawRowIndicator(this, a);
