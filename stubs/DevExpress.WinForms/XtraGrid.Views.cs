@@ -169,6 +169,7 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         List<object> rows = new List<object>();
         IList source;
+        object boundSource;
         int lastFocused = GridControl.InvalidRowHandle;
         GridColumn lastFocusedColumn;
         bool building;
@@ -295,7 +296,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 rows = source == null ? new List<object>() : source.Cast<object>().ToList();
                 ApplyFilter();
                 ApplySort();
-                if (Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns && source != null) PopulateColumns();
+                var fresh = !ReferenceEquals(boundSource, g.DataSource);
+                boundSource = g.DataSource;
+                if (fresh && Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns && source != null) PopulateColumns();
                 BuildGridColumns();
                 ApplyOptions();
                 g.RowCount = 0;
@@ -385,6 +388,7 @@ namespace DevExpress.XtraGrid.Views.Base
             var props = source != null ? ListBindingHelper.GetListItemProperties(source) : null;
             if ((props == null || props.Count == 0) && rows.Count > 0) props = TypeDescriptor.GetProperties(rows[0]);
             if (props == null) return;
+            var outer = building;
             building = true;
             try
             {
@@ -398,8 +402,8 @@ namespace DevExpress.XtraGrid.Views.Base
                     c.VisibleIndex = i++;
                 }
             }
-            finally { building = false; }
-            if (GridControl != null) Bind();
+            finally { building = outer; }
+            if (!outer && GridControl != null) Bind();
         }
         public void PopulateColumns(object dataSource) { PopulateColumns(); }
 
