@@ -249,7 +249,23 @@ namespace DevExpress.XtraLayout
         {
             base.OnCreateControl();
             AutoScroll = true;
+            foreach (var t in root.AllItems().OfType<TabbedGroup>()) AddTabHeaders(t);
             root.VisibilityChanged();
+        }
+
+        /// <summary>Puts a row of page buttons above the controls of a tabbed group; a button shows its page.</summary>
+        void AddTabHeaders(TabbedGroup tabs)
+        {
+            var controls = tabs.AllItems().OfType<LayoutControlItem>().Select(i => i.Control).Where(c => c != null && c.Parent == this).ToList();
+            if (controls.Count == 0) return;
+            var strip = new FlowLayoutPanel { AutoSize = true, WrapContents = false, Location = new Point(controls.Min(c => c.Left), Math.Max(0, controls.Min(c => c.Top) - 28)) };
+            foreach (var page in tabs.Items.OfType<LayoutGroup>())
+            {
+                var button = new RadioButton { Text = page.Text, Appearance = System.Windows.Forms.Appearance.Button, AutoSize = true, Checked = page == tabs.SelectedTabPage };
+                button.CheckedChanged += (s, e) => { if (button.Checked) tabs.SelectedTabPage = page; };
+                strip.Controls.Add(button);
+            }
+            Controls.Add(strip);
         }
 
         /// <summary>Paints the caption of each visible item left of (or above) its control.</summary>
