@@ -23,13 +23,13 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using PrilaDex.HandelBusinessLayer.Entities;
-using Lorvomex.Common.Defs;
-using Lorvomex.Common.Subjects.BankingInfos;
-using Lorvomex.PL.Common.eArchive.API.Interfaces;
-using Lorvomex.PL.Common.eArchive.DTO;
-using Lorvomex.PL.Common.eArchive.DTO.Enums;
-using Lorvomex.PL.Common.eArchive.DTO.KSeF.FA_2_3;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using Symfonia.Common.Defs;
+using Symfonia.Common.Subjects.BankingInfos;
+using Symfonia.PL.Common.eArchive.API.Interfaces;
+using Symfonia.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
+using Symfonia.PL.Common.eArchive.DTO.KSeF.FA_2_3;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -175,7 +175,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
         {
             if (!IsAdditionalInformationEnabled())
             {
-                _popupUIService.ShowMessage(KsefRelatedPartiesMessages.SettingAdditionalInformationIsNotSetToOpenWindow, PossibleResults.Ok, MessageType.Warning);
+                _popupUIService.ShowMessage(KsefRelatedPartiesMessages.SettingAdditionalInformationIsNotSetToOpenWindow, PossibleResults.OK, MessageType.Warning);
                 return new OperationResult(operationArgs, false);
             }
 
@@ -1683,7 +1683,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
             return new PopupServiceArgs
             {
                 ObjectId = objectId,
-                PossibleButtons = (isReadOnly ? PossibleResults.Ok : PossibleResults.OkCancel),
+                PossibleButtons = (isReadOnly ? PossibleResults.OK : PossibleResults.OKCancel),
                 DataMetadata = dataMetadataXml,
                 UiMetadata = _uIMetadataRepository.GetUIMetadata(name),
                 ValuesDict = values,

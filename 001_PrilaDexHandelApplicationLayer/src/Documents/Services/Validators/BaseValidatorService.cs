@@ -1,13 +1,13 @@
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Lorvomex.Common.Clasifications;
+using Symfonia.Common.Clasifications;
 using System;
 using System.Linq;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {
