@@ -590,7 +590,7 @@ namespace PrilaDex.Manufacturing.UI
         /// The "Usuń" item is added only when the menu is empty, so repeated right-clicks do not
         /// stack copies. The right-clicked planned job is remembered for the click handler.
         /// </summary>
-        public void GridView_PopupMenuShowing(object sender, PopupMenuShowingEventArgs e)
+        public void GridView_PopupMenuShowing(object sender, DevExpress.XtraGrid.Views.Grid.PopupMenuShowingEventArgs e)
         {
             try
             {

@@ -503,4 +503,43 @@ namespace DevExpress.UserSkins { internal static class Namespace { } }
 namespace DevExpress.Printing.Core.Native { internal static class Namespace { } }
 namespace DevExpress.Charts.Utils { internal static class Namespace { } }
 namespace DevExpress.Docs { internal static class Namespace { } }
-namespace DevExpress.Compression { internal static class Namespace { } }
+namespace DevExpress.Compression
+{
+    public enum EncryptionType { None, PkZip, Aes128, Aes192, Aes256 }
+
+    public class ZipFileItem
+    {
+        internal ZipFileItem(string name, byte[] content) { Name = name; Content = content; }
+        public string Name { get; }
+        internal byte[] Content { get; }
+        public EncryptionType EncryptionType { get; set; }
+        public string Password { get; set; }
+    }
+
+    /// <summary>A zip archive of files and streams. There is no zip encryption here: an archive with a password is refused rather than written unprotected.</summary>
+    public class ZipArchive : IDisposable
+    {
+        readonly List<ZipFileItem> items = new List<ZipFileItem>();
+        public string Password { get; set; }
+        public ZipFileItem AddFile(string path, string folderInArchive)
+        {
+            var name = (folderInArchive ?? "").Trim('/', '\\');
+            return Add((name.Length > 0 ? name + "/" : "") + Path.GetFileName(path), File.ReadAllBytes(path));
+        }
+        public ZipFileItem AddStream(string name, Stream stream)
+        {
+            using (var ms = new MemoryStream()) { stream.CopyTo(ms); return Add(name, ms.ToArray()); }
+        }
+        ZipFileItem Add(string name, byte[] content) { var i = new ZipFileItem(name, content); items.Add(i); return i; }
+        public void Save(Stream stream)
+        {
+            if (!string.IsNullOrEmpty(Password) || items.Any(i => !string.IsNullOrEmpty(i.Password) || i.EncryptionType != EncryptionType.None))
+                throw new NotSupportedException("Zip encryption is not available.");
+            using (var zip = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Create, true))
+                foreach (var i in items) using (var e = zip.CreateEntry(i.Name).Open()) e.Write(i.Content, 0, i.Content.Length);
+        }
+        public void Save(string path) { var bytes = ToBytes(); File.WriteAllBytes(path, bytes); }
+        byte[] ToBytes() { using (var ms = new MemoryStream()) { Save(ms); return ms.ToArray(); } }
+        public void Dispose() { }
+    }
+}

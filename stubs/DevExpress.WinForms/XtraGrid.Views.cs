@@ -987,6 +987,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             var h = g.HitTest(pt.X, pt.Y);
             info.RowHandle = h.RowIndex >= 0 ? h.RowIndex : GridControl.InvalidRowHandle;
             info.Column = h.ColumnIndex >= 0 ? g.Columns[h.ColumnIndex].Tag as GridColumn : null;
+            if (IsValidRowHandle(info.RowHandle)) info.RowInfo = new GridRowInfo { RowHandle = info.RowHandle, RowKey = GetRow(info.RowHandle) };
             info.HitTest = h.Type == DataGridViewHitTestType.Cell ? GridHitTest.RowCell : h.Type == DataGridViewHitTestType.ColumnHeader ? GridHitTest.Column
                 : h.Type == DataGridViewHitTestType.RowHeader ? GridHitTest.RowIndicator : GridHitTest.EmptyRow;
             return info;
@@ -1165,6 +1166,13 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool InColumn => HitTest == GridHitTest.Column;
         public bool InColumnPanel => HitTest == GridHitTest.Column;
         public bool IsValid => true;
+        public GridRowInfo RowInfo { get; set; }
+    }
+
+    public class GridRowInfo
+    {
+        public int RowHandle { get; set; }
+        public object RowKey { get; set; }
     }
 
     public class GridCellInfo
