@@ -281,14 +281,17 @@ namespace DevExpress.XtraEditors
         public override string Text
         {
             get => Inner != null ? Inner.Text : base.Text;
-            set { if (Inner != null) SetFromInner(value); else base.Text = value; }
+            set { if (Inner != null) EditValue = TextToValue(value); else base.Text = value; }
         }
+
+        /// <summary>The edit value for a text set in code.</summary>
+        protected virtual object TextToValue(string text) => text;
 
         public virtual void Reset() => EditValue = null;
         public void SelectAll() { if (Inner is TextBoxBase t) t.SelectAll(); }
         public bool DoValidate() => Validate();
         public bool Validate() { var a = new CancelEventArgs(); OnValidating(a); if (!a.Cancel) OnValidated(EventArgs.Empty); return !a.Cancel; }
-        public void ShowPopup() => (Inner as ComboBox)?.Invoke((Action)(() => ((ComboBox)Inner).DroppedDown = true));
+        public void ShowPopup() { if (Inner is ComboBox c && c.IsHandleCreated) c.DroppedDown = true; }
         public void ClosePopup() { if (Inner is ComboBox c) c.DroppedDown = false; }
         public new bool Focus() => Inner != null ? Inner.Focus() : base.Focus();
         public override bool Focused => Inner != null ? Inner.Focused : base.Focused;
@@ -306,6 +309,8 @@ namespace DevExpress.XtraEditors
         }
 
         /// <summary>Turns typed text into the edit value (numbers for a numeric mask, null for empty).</summary>
+        protected override object TextToValue(string text) => ParseText(text);
+
         protected virtual object ParseText(string text)
         {
             if (text.Length == 0 && (Properties.AllowNullInput != DefaultBoolean.False)) return EditValue is string ? "" : null;

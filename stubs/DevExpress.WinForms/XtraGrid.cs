@@ -77,11 +77,11 @@ namespace DevExpress.XtraGrid
         /// <summary>Writes the shown rows and columns as comma-separated text.</summary>
         public void ExportToCsv(string filePath) => File.WriteAllText(filePath, ExportText(";"), Encoding.UTF8);
         public void ExportToCsv(string filePath, object options) => ExportToCsv(filePath);
-        public void ExportToText(string filePath) => File.WriteAllText(filePath, ExportText("\t"), Encoding.UTF8);
         /// <summary>Writes the shown rows and columns into an XLSX file.</summary>
         public void ExportToXlsx(string filePath) => DevExpress.Export.Xl.XlExport.Write(filePath, null, Table().Select(r => r.Cast<object>().ToArray()));
         public void ExportToXlsx(string filePath, object options) => ExportToXlsx(filePath);
-        public void ExportToPdf(string filePath) => ExportToText(filePath);
+        /// <summary>Writes the shown rows as PDF pages of tab-separated text.</summary>
+        public void ExportToPdf(string filePath) => File.WriteAllBytes(filePath, DevExpress.Pdf.PdfDocumentProcessor.TextPages(ExportText("\t").Split('\n').Select((l, i) => new { l, i }).GroupBy(x => x.i / 70).Select(g => g.Select(x => x.l.TrimEnd('\r')))));
 
         string[][] Table()
         {
