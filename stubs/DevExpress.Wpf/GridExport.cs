@@ -11,7 +11,7 @@ namespace DevExpress.Xpf.Grid
 {
     public abstract partial class DataViewBase
     {
-        private object[][] ExportTable()
+        internal object[][] ExportTable()
         {
             var columns = VisibleColumns.ToList();
             var table = new[] { columns.Select(c => (object)Convert.ToString(c.HeaderCaption)).ToArray() }.ToList();

@@ -44,7 +44,3 @@ namespace DevExpress.Xpf.Scheduler.Reporting
     internal static class NamespaceAnchor { }
 }
 
-namespace DevExpress.Xpf.Printing
-{
-    internal static class NamespaceAnchor { }
-}

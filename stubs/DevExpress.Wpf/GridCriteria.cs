@@ -1,0 +1,65 @@
+// Stand-in for the filtering of the DevExpress WPF grid (DevExpress.Xpf.Grid, .Editors.Filtering): the
+// grid's filter as a criteria operator that its rows must fit, the search panel's criteria and the
+// filter editor control; criteria are parsed and evaluated by the DevExpress.Data stand-in.
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Data.Filtering;
+
+namespace DevExpress.Xpf.Grid
+{
+    public partial class DataControlBase
+    {
+        private CriteriaOperator filterCriteria;
+
+        /// <summary>The filter as criteria; it is kept as FilterString.</summary>
+        public CriteriaOperator FilterCriteria
+        {
+            get => filterCriteria;
+            set => FilterString = CriteriaOperator.ToString(value);
+        }
+
+        partial void OnFilterStringChanged() => filterCriteria = string.IsNullOrEmpty(FilterString) ? null : CriteriaOperator.Parse(FilterString);
+
+        partial void FitsFilter(object row, ref bool fits)
+        {
+            if (IsFilterEnabled && !ReferenceEquals(filterCriteria, null)) fits = CriteriaEvaluator.Fit(filterCriteria, row);
+        }
+    }
+
+    public abstract partial class DataViewBase
+    {
+        public Editors.SearchControl SearchControl { get; } = new Editors.SearchControl();
+    }
+}
+
+namespace DevExpress.Xpf.Editors
+{
+    /// <summary>The search panel of a view: the text searched for, and the criteria it makes over the searched columns.</summary>
+    public class SearchControl : Control
+    {
+        public string SearchText { get; set; }
+        public CriteriaOperator FilterCriteria { get; set; }
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Filtering
+{
+    public partial class FilterControl
+    {
+        public static readonly DependencyProperty FilterCriteriaProperty = DependencyProperty.Register(nameof(FilterCriteria), typeof(CriteriaOperator), typeof(FilterControl),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((FilterControl)d).ActualFilterCriteria = (CriteriaOperator)e.NewValue));
+
+        /// <summary>The applied filter.</summary>
+        public CriteriaOperator FilterCriteria { get => (CriteriaOperator)GetValue(FilterCriteriaProperty); set => SetValue(FilterCriteriaProperty, value); }
+        /// <summary>The filter being edited, not applied yet.</summary>
+        public CriteriaOperator ActualFilterCriteria { get; set; }
+        /// <summary>The grid whose filter this control edits.</summary>
+        public Grid.DataControlBase SourceControl { get; set; }
+
+        public void ApplyFilter()
+        {
+            FilterCriteria = ActualFilterCriteria;
+            if (SourceControl != null) SourceControl.FilterCriteria = ActualFilterCriteria;
+        }
+    }
+}
