@@ -9,6 +9,25 @@ using DevExpress.XtraPrinting;
 
 namespace DevExpress.Xpf.Printing
 {
+    /// <summary>Shows a built report in a modal preview window.</summary>
+    public static class PrintHelper
+    {
+        public static void ShowPrintPreviewDialog(Window owner, XtraReports.UI.XtraReport report)
+        {
+            if (report.Pages.Count == 0) report.CreateDocument();
+            var text = string.Join(Environment.NewLine + Environment.NewLine, report.Pages.Select(p => string.Join(Environment.NewLine, p.Lines)));
+            new Window
+            {
+                Owner = owner,
+                Title = report.DisplayName ?? report.Name,
+                Width = 800,
+                Height = 600,
+                Content = new System.Windows.Controls.TextBox { Text = text, IsReadOnly = true, FontFamily = new System.Windows.Media.FontFamily("Consolas"),
+                    VerticalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto, HorizontalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto },
+            }.ShowDialog();
+        }
+    }
+
     public abstract class TemplatedLink
     {
         /// <summary>The text lines of the linked content.</summary>

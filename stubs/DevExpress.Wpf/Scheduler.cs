@@ -40,7 +40,27 @@ namespace DevExpress.Xpf.Scheduler
 
 namespace DevExpress.Xpf.Scheduler.Reporting
 {
-    // Members of the scheduler's report printing wait for the WinForms scheduler types (S1).
-    internal static class NamespaceAnchor { }
+    using DevExpress.XtraReports.UI;
+
+    /// <summary>Feeds a scheduler report with the appointments of a scheduler control over a time interval.</summary>
+    public class DXSchedulerControlPrintAdapter
+    {
+        public SchedulerControl SchedulerControl { get; set; }
+        // Typed loosely until the WinForms scheduler stand-in declares TimeInterval and FirstDayOfWeek.
+        public object TimeInterval { get; set; }
+        public object FirstDayOfWeek { get; set; }
+    }
+
+    public class SchedulerPrintingSettings
+    {
+        public XtraReport ReportInstance { get; set; }
+        public DXSchedulerControlPrintAdapter SchedulerPrintAdapter { get; set; }
+    }
+
+    /// <summary>Builds the document of the settings' report.</summary>
+    public class SchedulerReportConfigurator
+    {
+        public void Configure(SchedulerPrintingSettings settings) => settings.ReportInstance.CreateDocument();
+    }
 }
 
