@@ -18,7 +18,19 @@ namespace DevExpress.Xpf.Grid
             set => FilterString = CriteriaOperator.ToString(value);
         }
 
-        partial void OnFilterStringChanged() => filterCriteria = string.IsNullOrEmpty(FilterString) ? null : CriteriaOperator.Parse(FilterString);
+        /// <summary>Lets handlers put another criteria in place of the filter before the rows are filtered.</summary>
+        public event System.EventHandler<DevExpress.Data.SubstituteFilterEventArgs> SubstituteFilter;
+
+        partial void OnFilterStringChanged()
+        {
+            filterCriteria = string.IsNullOrEmpty(FilterString) ? null : CriteriaOperator.Parse(FilterString);
+            if (SubstituteFilter != null)
+            {
+                var e = new DevExpress.Data.SubstituteFilterEventArgs(filterCriteria);
+                SubstituteFilter(this, e);
+                filterCriteria = e.Filter;
+            }
+        }
 
         partial void FitsFilter(object row, ref bool fits)
         {
