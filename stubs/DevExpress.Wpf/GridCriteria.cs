@@ -9,7 +9,7 @@ namespace DevExpress.Xpf.Grid
 {
     public partial class DataControlBase
     {
-        private CriteriaOperator filterCriteria;
+        private CriteriaOperator filterCriteria, appliedCriteria;
 
         /// <summary>The filter as criteria; it is kept as FilterString.</summary>
         public CriteriaOperator FilterCriteria
@@ -23,18 +23,18 @@ namespace DevExpress.Xpf.Grid
 
         partial void OnFilterStringChanged()
         {
-            filterCriteria = string.IsNullOrEmpty(FilterString) ? null : CriteriaOperator.Parse(FilterString);
+            appliedCriteria = filterCriteria = string.IsNullOrEmpty(FilterString) ? null : CriteriaOperator.Parse(FilterString);
             if (SubstituteFilter != null)
             {
                 var e = new DevExpress.Data.SubstituteFilterEventArgs(filterCriteria);
                 SubstituteFilter(this, e);
-                filterCriteria = e.Filter;
+                appliedCriteria = e.Filter;
             }
         }
 
         partial void FitsFilter(object row, ref bool fits)
         {
-            if (IsFilterEnabled && !ReferenceEquals(filterCriteria, null)) fits = CriteriaEvaluator.Fit(filterCriteria, row);
+            if (IsFilterEnabled && !ReferenceEquals(appliedCriteria, null)) fits = CriteriaEvaluator.Fit(appliedCriteria, row);
         }
     }
 
