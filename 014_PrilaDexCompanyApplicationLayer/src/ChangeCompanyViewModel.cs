@@ -1,5 +1,6 @@
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
+using DevExpress.Mvvm;
 using PrilaDex.Administration.Interfaces;
 using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.App.Interfaces;

@@ -43,6 +43,20 @@ namespace DevExpress.Xpf.Core
         }
     }
 
+    /// <summary>A floating panel (a WPF popup) that shows its content while open.</summary>
+    public class FloatingContainer : ContentControl
+    {
+        private readonly System.Windows.Controls.Primitives.Popup popup = new System.Windows.Controls.Primitives.Popup { StaysOpen = true };
+
+        public FloatingContainer() { popup.Child = this; popup.Closed += (s, e) => Hidden?.Invoke(this, EventArgs.Empty); }
+
+        public bool IsOpen { get => popup.IsOpen; set => popup.IsOpen = value; }
+
+        public event EventHandler Hidden;
+
+        public void Close() => IsOpen = false;
+    }
+
     public class DXTabItem : TabItem
     {
     }
