@@ -229,7 +229,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         private static IEnumerable<PropertyInfo> RowProperties(Type rowType, string[] props)
         {
             var all = rowType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.Name != nameof(LightDataRow._Index));
+                .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && !p.Name.StartsWith("_"));
             return props == null || props.Length == 0 ? all : all.Where(p => props.Contains(p.Name));
         }
     }
