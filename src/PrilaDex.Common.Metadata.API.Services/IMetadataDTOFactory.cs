@@ -7,8 +7,13 @@ namespace PrilaDex.Common.Metadata.API.Services
     /// <summary>Creates form DTOs over the form data and turns them back into operation results.</summary>
     public interface IMetadataDTOFactory
     {
-        /// <summary>A DTO over the data of the arguments; with addNewProperties fields missing from the data are written too.</summary>
-        T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new();
+        /// <summary>
+        /// A DTO over the data of the arguments. Its fields are views on the data: a field missing
+        /// from the data reads as its default and its element is added when the field is written,
+        /// so nothing is created ahead (addNewProperties and dontCreateNestedPropertyValues ask for
+        /// exactly that).
+        /// </summary>
+        T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false, bool dontCreateNestedPropertyValues = false) where T : class, IComplexTypeWrapper, new();
 
         /// <summary>A new DTO with no data, under the given element name.</summary>
         T Create<T>(string elementName, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new();

@@ -8,6 +8,8 @@ namespace PrilaDex.Common.Metadata.API.Services
     {
         T Value { get; set; }
 
+        void SetValue(T value);
+
         /// <summary>Sets the value and runs the ValueChanged operation of the form for the field, as a user's change would.</summary>
         OperationResult SetValueWithValueChanged(T value, ExecuteOperationArgs operationArgs, Dictionary<string, object> additionalParams = null);
     }

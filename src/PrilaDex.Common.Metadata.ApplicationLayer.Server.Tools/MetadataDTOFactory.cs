@@ -24,7 +24,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             this.dataOperationsService = dataOperationsService;
         }
 
-        public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new()
+        public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false, bool dontCreateNestedPropertyValues = false) where T : class, IComplexTypeWrapper, new()
         {
             return CreateFromData<T>(operationArgs?.Data, addNewProperties);
         }

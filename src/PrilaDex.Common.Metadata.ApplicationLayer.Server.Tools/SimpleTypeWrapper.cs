@@ -27,6 +27,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
         }
 
+        public void SetValue(T value)
+        {
+            Value = value;
+        }
+
         /// <summary>
         /// Sets the value, then runs ValueChanged for the form's data path with the change as the
         /// event parameters (and the additional parameters), and takes the data the operation gives back.
