@@ -38,12 +38,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             if (initial != null)
                 element.Add(initial.Nodes());
             GetElement(true).Add(element);
+            MetadataService.MarkChanged();
             return Bind(new T(), Count - 1);
         }
 
         public void Add(IComplexTypeWrapper item)
         {
             GetElement(true).Add(ItemElementOf(item));
+            MetadataService.MarkChanged();
         }
 
         public void Insert(int index, IComplexTypeWrapper item)
@@ -53,6 +55,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 GetElement(true).Add(ItemElementOf(item));
             else
                 items[index].AddBeforeSelf(ItemElementOf(item));
+            MetadataService.MarkChanged();
         }
 
         public bool Remove(IComplexTypeWrapper item)
@@ -67,6 +70,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public void RemoveAt(int index)
         {
             ItemElements()[index].Remove();
+            MetadataService.MarkChanged();
         }
 
         public void Delete(int index)
@@ -78,6 +82,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             foreach (var element in ItemElements())
                 element.Remove();
+            MetadataService.MarkChanged();
         }
 
         public void Move(int fromIndex, int toIndex)
@@ -90,6 +95,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 GetElement(true).Add(moved);
             else
                 items[toIndex].AddBeforeSelf(moved);
+            MetadataService.MarkChanged();
         }
 
         public IList<T> GetItems<T>(params string[] props) where T : class, new()
@@ -213,7 +219,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
         }
 
-        private static void WriteRow(XElement item, LightDataRow row, string[] props)
+        private void WriteRow(XElement item, LightDataRow row, string[] props)
         {
             foreach (var property in RowProperties(row.GetType(), props))
             {
@@ -224,6 +230,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 else
                     element.Value = text;
             }
+            MetadataService.MarkChanged();
         }
 
         private static IEnumerable<PropertyInfo> RowProperties(Type rowType, string[] props)

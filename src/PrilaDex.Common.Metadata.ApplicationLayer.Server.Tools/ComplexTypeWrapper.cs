@@ -63,6 +63,59 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return !readFailed && GetElement(false) != null;
         }
 
+        /// <summary>True once a field of the form was written after its data was taken.</summary>
+        public bool IsChanged
+        {
+            get { return MetadataService.IsChanged; }
+        }
+
+        /// <summary>Validates the DTO and gives the messages raised on it.</summary>
+        public DataValidationResult DoValidate(ExecuteOperationArgs operationArgs)
+        {
+            Validate();
+            return GetDataValidationResult();
+        }
+
+        /// <summary>
+        /// The field at the path (absolute, or relative to this DTO): a simple field, a collection,
+        /// or a DTO of a collection item ("DocumentPositions/DocumentPosition[2]").
+        /// </summary>
+        public IMetadataDTOWrapper GetFieldByPath(string xPath)
+        {
+            var path = xPath ?? string.Empty;
+            var own = XPath;
+            if (path.StartsWith(own))
+                path = path.Substring(own.Length);
+            else if (DataAndUIMetadataWrapper.Normalize(path).StartsWith(DataAndUIMetadataWrapper.Normalize(own)))
+                path = DataAndUIMetadataWrapper.Normalize(path).Substring(DataAndUIMetadataWrapper.Normalize(own).Length);
+            IMetadataDTOWrapper current = this;
+            var parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < parts.Length && current != null; i++)
+            {
+                var name = parts[i].Split('[')[0];
+                if (current is ComplexTypeWrapper complex)
+                {
+                    current = complex.GetField(name);
+                }
+                else if (current is CollectionTypeWrapper collection && name == collection.ItemName && collection.ItemType != null)
+                {
+                    var index = parts[i].GetElementIndex() - 1;
+                    if (index < 0 || index >= collection.Count)
+                        return null;
+                    var item = (IComplexTypeWrapper)Activator.CreateInstance(collection.ItemType);
+                    item.ElementName = collection.ItemName;
+                    item.Parent = collection;
+                    ((TypeWrapper)item).Index = index + 1;
+                    current = item;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            return current;
+        }
+
         public DataValidationResult GetDataValidationResult()
         {
             var result = new DataValidationResult();

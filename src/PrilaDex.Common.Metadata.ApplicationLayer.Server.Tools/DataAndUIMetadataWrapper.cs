@@ -32,6 +32,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 
         public List<string> ModifiedXPaths { get; }
 
+        /// <summary>True once a field was written after the data was taken.</summary>
+        public bool IsChanged { get; private set; }
+
+        public void MarkChanged()
+        {
+            IsChanged = true;
+        }
+
         /// <summary>The engine the DTO runs its operations through (set by the DTO factory).</summary>
         public IMainDataOperationsService DataOperationsService { get; set; }
 
@@ -45,7 +53,10 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             var document = data.GetXDocument();
             if (document != null)
+            {
                 XmlData = document;
+                IsChanged = false;
+            }
         }
 
         public object GetUIAttribute(string xPath, string name)

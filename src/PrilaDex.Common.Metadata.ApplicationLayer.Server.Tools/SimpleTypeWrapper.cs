@@ -23,7 +23,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
             set
             {
-                GetElement(true).Value = XmlConverter.Format(value) ?? string.Empty;
+                var element = GetElement(true);
+                var text = XmlConverter.Format(value) ?? string.Empty;
+                if (element.Value != text || element.HasElements)
+                {
+                    element.Value = text;
+                    MetadataService.MarkChanged();
+                }
             }
         }
 

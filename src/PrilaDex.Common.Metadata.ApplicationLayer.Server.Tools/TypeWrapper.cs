@@ -53,6 +53,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             set
             {
                 var element = GetElement(true);
+                MetadataService.MarkChanged();
                 if (string.IsNullOrEmpty(value))
                 {
                     element.RemoveNodes();
