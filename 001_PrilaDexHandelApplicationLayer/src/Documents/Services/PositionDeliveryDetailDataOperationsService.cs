@@ -22,7 +22,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.InventoryDocuments;
-using PrilaDex.HandelBusinessLayer.Interfaces.Navigators;
+using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
@@ -498,7 +498,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 DataMetadata = _dataMetadataService.GetDataMetadataXml(nameof(SplitDelivery)),
                 UiMetadata = _uIMetadataRepository.GetUIMetadata(nameof(SplitDelivery)),
-                PossibleButtons = PossibleResults.OkCancel,
+                PossibleButtons = PossibleResults.OKCancel,
                 InitialData = deliverySplit.Xml,
                 DataOperationsService = dataOperationsService,
                 ValuesDict = valuesDict

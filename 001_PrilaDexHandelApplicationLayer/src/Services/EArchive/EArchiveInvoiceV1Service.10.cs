@@ -8,7 +8,7 @@ using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Enums;
 
-using Lorvomex.PL.Common.eArchive.DTO;
+using Symfonia.PL.Common.eArchive.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -60,7 +60,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// <returns>Id stawki vat</returns>
         private int GetNoSubjectOfVatRateId()
         {
-            return GetVatRateIdByType(HandelBusinessLayer.Enums.VatRateType.NoSubjectOfVat);
+            return GetVatRateIdByType(Handel.BusinessLayer.Enums.VatRateType.NoSubjectOfVat);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// <returns>Id stawki vat</returns>
         private int GetZeroVatRateId()
         {
-            return GetVatRateIdByType(HandelBusinessLayer.Enums.VatRateType.Exempt);
+            return GetVatRateIdByType(Handel.BusinessLayer.Enums.VatRateType.Exempt);
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ namespace PrilaDex.Common.Wpf
     using PrilaDex.Common.Controls.Views;
     using PrilaDex.Common.Interfaces;
     using PrilaDex.Common.Interfaces.Validation;
+    using ValidationResult = PrilaDex.Common.Interfaces.Validation.ValidationResult;
     using PrilaDex.Common.Tools;
     using System;
     using System.Windows;
@@ -239,7 +240,7 @@ namespace PrilaDex.Common.Wpf
                 case MessageType.Error: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Error; break; }
                 case MessageType.Warning: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Warning; break; }
                 case MessageType.Question:
-                case MessageType.Information: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Info; break; }
+                case MessageType.Information: { vm.GeneralSeverity = Common.Wpf.Validation.ErrorInformation.ErrorSeverity.Information; break; }
             }
 
             vm.GeneralValidationMessage = generalMessage;
