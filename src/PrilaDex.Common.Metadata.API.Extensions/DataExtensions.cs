@@ -8,7 +8,7 @@ namespace PrilaDex.Common.Metadata.API.Extensions
 {
     public static class DataExtensions
     {
-        /// <summary>The form data as an XML document, whatever shape it came in (XDocument, XElement, XmlDocument or text).</summary>
+        /// <summary>The form data as an XML document, whatever shape it came in (XDocument, XElement, XmlDocument or XML text); null for anything else.</summary>
         public static XDocument GetXDocument(this object data)
         {
             switch (data)
@@ -17,8 +17,8 @@ namespace PrilaDex.Common.Metadata.API.Extensions
                 case XDocument document: return document;
                 case XElement element: return new XDocument(element);
                 case XmlNode node: return XDocument.Parse(node.OuterXml);
-                case string text: return string.IsNullOrWhiteSpace(text) ? null : XDocument.Parse(text);
-                default: return XDocument.Parse(data.ToString());
+                case string text: return text.TrimStart().StartsWith("<") ? XDocument.Parse(text) : null;
+                default: return null;
             }
         }
 

@@ -5,8 +5,12 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Events;
+using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
+using Prism.Events;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
 {
@@ -22,9 +26,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
         public const string AbortedOperationParam = "AbortedOperation";
 
         private readonly List<KeyValuePair<string, IDataOperationsService>> services = new List<KeyValuePair<string, IDataOperationsService>>();
+        private readonly EventPubSubService pubSub;
 
-        public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices)
+        /// <summary>With an event aggregator, each successful Create, Update or Delete is published as a DataChangeInfo.</summary>
+        public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices, IEventAggregator eventAggregator = null)
         {
+            pubSub = eventAggregator != null ? new EventPubSubService(eventAggregator) : null;
             foreach (var service in dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>())
                 foreach (var path in DeclaredDataXPaths(service))
                     services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
@@ -60,7 +67,25 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
                     break;
             }
             last.Messages = messages;
+            if (!last.HasErrors && !last.BreakOperationsSequence)
+                PublishChange(operationArgs, last);
             return last;
+        }
+
+        private void PublishChange(ExecuteOperationArgs operationArgs, OperationResult result)
+        {
+            var name = operationArgs.OperationName;
+            if (pubSub == null || (name != "Create" && name != "Update" && name != "Delete"))
+                return;
+            var id = operationArgs.GetParam("Id", 0);
+            if (id == 0 && int.TryParse((string)(result.ResultData ?? operationArgs.Data).GetXDocument()?.Root?.Element("Id"), out var dataId))
+                id = dataId;
+            pubSub.Publish(new DataChangeInfo
+            {
+                DataName = Normalize(operationArgs.DataXPath),
+                Type = name,
+                RecId = id
+            });
         }
 
         /// <summary>Asks every service that ran the operation to undo it, through its "Abort" operation.</summary>
