@@ -1,4 +1,5 @@
 using System;
+using PrilaDex.App.Interfaces.Enums;
 
 namespace PrilaDex.Common.Metadata.API.DTO
 {
@@ -12,7 +13,16 @@ namespace PrilaDex.Common.Metadata.API.DTO
             Execute = execute;
         }
 
+        public DropDownOperation(string name, string caption, LinkType linkType, Func<ExecuteOperationArgs, OperationResult> execute, string[] categories)
+            : this(name, caption, execute, categories)
+        {
+            LinkType = linkType;
+        }
+
         public string Caption { get; set; }
+
+        /// <summary>The kind of link (single, multi ...) the operation opens, when it opens one.</summary>
+        public LinkType? LinkType { get; set; }
 
         public Func<ExecuteOperationArgs, OperationResult> Execute { get; }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.API.DTO
@@ -11,6 +12,9 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public string UiMetadata { get; set; }
 
         public object InitialData { get; set; }
+
+        /// <summary>The buttons the window offers.</summary>
+        public PossibleResults PossibleButtons { get; set; }
 
         public IDataOperationsService DataOperationsService { get; set; }
 

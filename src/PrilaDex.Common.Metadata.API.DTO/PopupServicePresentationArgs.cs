@@ -1,3 +1,4 @@
+using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.Common.Metadata.API.Enums;
 
 namespace PrilaDex.Common.Metadata.API.DTO
@@ -12,6 +13,8 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public double Height { get; set; }
 
         public WindowType WindowType { get; set; }
+
+        public WindowLayoutType LayoutType { get; set; }
 
         public bool IsSingleInstanceWindow { get; set; }
 

@@ -1,3 +1,4 @@
+using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 
 namespace PrilaDex.Common.Metadata.API.Services
@@ -8,6 +9,10 @@ namespace PrilaDex.Common.Metadata.API.Services
         PopupServiceResult Show(PopupServiceArgs args, PopupServicePresentationArgs presentationArgs);
 
         PopupServiceResult Show(PopupServicePresentationArgs presentationArgs, ExecuteOperationArgs operationArgs);
+
+        MessageResult ShowMessage(string message, PossibleResults buttons = PossibleResults.OK, MessageType messageType = MessageType.Information, string caption = null, bool visibleApplyToAll = false);
+
+        MessageResult ShowQuestion(string message, string caption = null);
 
         void ShowError(string message, string details = null);
 

@@ -55,7 +55,8 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Services
             return new DropDownOperation(operation.OperationName, operation.Caption, operation.Execute, operation.Categories.ToArray())
             {
                 DataXPath = dataXPath,
-                ExecutionPriority = operation.ExecutionPriority
+                ExecutionPriority = operation.ExecutionPriority,
+                LinkType = operation.LinkType
             };
         }
     }
