@@ -58,13 +58,6 @@ namespace PrilaDex.Common.Metadata.API.DTO
             ResultData = resultData;
         }
 
-        public OperationResult(ExecuteOperationArgs operationArgs, IEnumerable<DataFieldMessage> messages)
-            : this(operationArgs)
-        {
-            if (messages != null)
-                Messages.AddRange(messages);
-        }
-
         public ExecuteOperationArgs OperationArgs { get; set; }
 
         public object ResultData { get; set; }

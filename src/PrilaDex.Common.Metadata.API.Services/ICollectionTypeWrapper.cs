@@ -46,6 +46,15 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         void AddItems(IEnumerable<LightDataRow> rows, params string[] props);
 
+        /// <summary>Appends an item of the DTO type with the row's values.</summary>
+        void AddItem<TLight, TItem>(TLight row, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
+
+        void AddItems<TLight, TItem>(IEnumerable<TLight> rows, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
+
+        void SetItem<T>(T row, params string[] props) where T : LightDataRow;
+
+        void SetItems<T>(IEnumerable<T> rows, params string[] props) where T : LightDataRow;
+
         T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
 
         int GetRowIndexByPath(string fieldPath);

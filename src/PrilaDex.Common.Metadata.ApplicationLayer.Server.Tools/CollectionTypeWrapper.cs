@@ -141,6 +141,29 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 AddItem(row, props);
         }
 
+        public void AddItem<TLight, TItem>(TLight row, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
+        {
+            if (string.IsNullOrEmpty(ItemName))
+                ItemName = new TItem().ElementName;
+            AddItem(row, props);
+        }
+
+        public void AddItems<TLight, TItem>(IEnumerable<TLight> rows, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
+        {
+            foreach (var row in rows)
+                AddItem<TLight, TItem>(row, props);
+        }
+
+        public void SetItem<T>(T row, params string[] props) where T : LightDataRow
+        {
+            SetItem((LightDataRow)row, props);
+        }
+
+        public void SetItems<T>(IEnumerable<T> rows, params string[] props) where T : LightDataRow
+        {
+            SetItems(rows.Cast<LightDataRow>(), props);
+        }
+
         /// <summary>The item holding the field at fieldPath (e.g. ".../DocumentPositions/DocumentPosition[3]/Quantity").</summary>
         public T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new()
         {

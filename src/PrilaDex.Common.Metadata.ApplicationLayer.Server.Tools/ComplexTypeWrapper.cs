@@ -8,6 +8,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Metadata.API.Tools;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 {
@@ -179,6 +180,27 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 foreach (var param in operationParams)
                     args.AddParam(param.Key, param.Value);
             return args;
+        }
+
+        /// <summary>Writes the named properties of a row (all when none are named) into the fields of the same names.</summary>
+        public void Set(LightDataRow row, params string[] props)
+        {
+            if (row == null)
+                return;
+            var element = GetElement(true);
+            foreach (var property in row.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!property.CanRead || property.GetIndexParameters().Length > 0 || property.Name.StartsWith("_")
+                    || props != null && props.Length > 0 && !props.Contains(property.Name))
+                    continue;
+                var text = XmlConverter.Format(property.GetValue(row, null)) ?? string.Empty;
+                var field = element.Element(property.Name);
+                if (field == null)
+                    element.Add(new XElement(property.Name, text));
+                else
+                    field.Value = text;
+            }
+            MetadataService.MarkChanged();
         }
 
         /// <summary>Copies the data of another DTO of the same kind into this one.</summary>
