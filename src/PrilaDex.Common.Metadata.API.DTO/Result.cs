@@ -12,6 +12,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return new OperationResult(args);
         }
 
+        /// <summary>A successful result carrying the messages of the results that led to it.</summary>
+        public static OperationResult Ok(ExecuteOperationArgs args, List<OperationResult> previous)
+        {
+            return Merged(new OperationResult(args), previous?.ToArray());
+        }
+
         public static OperationResult<T> Ok<T>(ExecuteOperationArgs args, T data, params OperationResult[] previous)
         {
             return Merged(new OperationResult<T>(args, data), previous);
