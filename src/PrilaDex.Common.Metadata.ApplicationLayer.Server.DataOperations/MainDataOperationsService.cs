@@ -32,9 +32,17 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
         public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices, IEventAggregator eventAggregator = null)
         {
             pubSub = eventAggregator != null ? new EventPubSubService(eventAggregator) : null;
-            foreach (var service in dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>())
+            var all = (dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>()).ToList();
+            foreach (var service in all)
                 foreach (var path in DeclaredDataXPaths(service))
                     services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
+            // A service that declares its paths relative to a form (static GetDataXPathsFor(parentPath))
+            // serves them under every path the other services declare.
+            var rootPaths = services.Select(s => s.Key).Distinct().ToList();
+            foreach (var service in all)
+                foreach (var root in rootPaths)
+                    foreach (var path in RelativeDataXPaths(service, root))
+                        services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
         }
 
         public OperationResult CanExecuteOperation(ExecuteOperationArgs operationArgs)
@@ -138,6 +146,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
             var type = service.GetType();
             object value = type.GetProperty("DataXPaths", flags)?.GetValue(null, null) ?? type.GetField("DataXPaths", flags)?.GetValue(null);
+            return value is IEnumerable paths && !(value is string) ? paths.OfType<string>().ToList() : new List<string>();
+        }
+
+        private static IEnumerable<string> RelativeDataXPaths(IDataOperationsService service, string parentPath)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+            var method = service.GetType().GetMethod("GetDataXPathsFor", flags, null, new[] { typeof(string) }, null);
+            var value = method?.Invoke(null, new object[] { parentPath });
             return value is IEnumerable paths && !(value is string) ? paths.OfType<string>().ToList() : new List<string>();
         }
 
