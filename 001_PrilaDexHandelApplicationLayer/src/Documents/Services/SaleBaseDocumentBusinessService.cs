@@ -20,7 +20,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
-	using PL.Handel.ApplicationLayer.Documents.Consts;
+	using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 	using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 
 	public class SaleBaseDocumentBusinessService : TradeBaseDocumentBusinessService, ISaleBaseDocumentBusinessService

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PrilaDex.Common.Metadata.API.DTO
+{
+    /// <summary>An operation that a data-operation service declares for a data path, with its categories.</summary>
+    public class DataOperation
+    {
+        public DataOperation()
+        {
+            Categories = new List<string>();
+        }
+
+        public DataOperation(string dataXPath, string name, params string[] categories)
+        {
+            DataXPath = dataXPath;
+            OperationName = name;
+            Categories = (categories ?? new string[0]).ToList();
+        }
+
+        public string DataXPath { get; set; }
+
+        public string OperationName { get; set; }
+
+        public List<string> Categories { get; set; }
+
+        /// <summary>Order among the services that run the same operation: higher runs first.</summary>
+        public int ExecutionPriority { get; set; }
+
+        /// <summary>Save the record before the operation runs.</summary>
+        public bool UpdateRecordBeforeExecution { get; set; }
+
+        /// <summary>Takes into this operation the categories of another declaration of the same operation.</summary>
+        public virtual void Merge(DataOperation other)
+        {
+            if (other == null)
+                return;
+            if (Categories == null)
+                Categories = new List<string>();
+            foreach (var category in other.Categories ?? new List<string>())
+                if (!Categories.Contains(category))
+                    Categories.Add(category);
+            UpdateRecordBeforeExecution |= other.UpdateRecordBeforeExecution;
+        }
+
+        public override string ToString()
+        {
+            return DataXPath + ":" + OperationName;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Metadata.API.Tools;
+
+namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
+{
+    /// <summary>A field with one value, kept as the text of its element in the form data.</summary>
+    public class SimpleTypeWrapper<T> : TypeWrapper, ISimpleTypeWrapper<T>
+    {
+        public const string EventParamsName = "EventParams";
+
+        public SimpleTypeWrapper()
+        {
+        }
+
+        public T Value
+        {
+            get
+            {
+                var element = GetElement(false);
+                return element == null ? default(T) : (T)XmlConverter.ToType(element.Value, typeof(T));
+            }
+            set
+            {
+                GetElement(true).Value = XmlConverter.Format(value) ?? string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Sets the value, then runs ValueChanged for the form's data path with the change as the
+        /// event parameters (and the additional parameters), and takes the data the operation gives back.
+        /// </summary>
+        public OperationResult SetValueWithValueChanged(T value, ExecuteOperationArgs operationArgs, Dictionary<string, object> additionalParams = null)
+        {
+            var oldValue = Value;
+            Value = value;
+            var service = MetadataService;
+            if (service.DataOperationsService == null)
+                return new OperationResult(operationArgs);
+
+            var args = operationArgs.Clone();
+            args.OperationName = Operations.ValueChanged;
+            args.Data = service.GetXmlData();
+            args.AddParam(EventParamsName, new ExecuteEventOperationParams
+            {
+                FieldName = ElementName,
+                FieldPath = XPath,
+                OldValue = oldValue,
+                NewValue = value
+            });
+            if (additionalParams != null)
+                foreach (var param in additionalParams)
+                    args.AddParam(param.Key, param.Value);
+
+            var result = service.DataOperationsService.ExecuteOperation(args);
+            if (result != null && !result.HasErrors)
+                service.SetXmlData(result.ResultData);
+            return result;
+        }
+
+        public override string ToString()
+        {
+            return XmlConverter.Format(Value);
+        }
+    }
+}
