@@ -17,11 +17,11 @@ namespace PrilaDex.Handel.BusinessLayer.DTO
         public string Content { get; set; }
         public string Code { get; set; }
         public string Name { get; set; }
-        public string Base { get; set; }
-        public string Client { get; set; }
+        public int Base { get; set; }
+        public int Client { get; set; }
         public double Value { get; set; }
-        public string Long1 { get; set; }
-        public string Long2 { get; set; }
+        public int Long1 { get; set; }
+        public int Long2 { get; set; }
         public string Data1 { get; set; }
         public string Data2 { get; set; }
     }

@@ -8,6 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
     public class AmountReservationsSummary
     {
         public int Id { get; set; }
-        public string AmountReservationsState { get; set; }
+        public double AmountReservationsState { get; set; }
     }
 }

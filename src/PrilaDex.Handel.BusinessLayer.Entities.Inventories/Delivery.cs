@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
         public decimal BeginningAmount { get; set; }
         public decimal Price { get; set; }
         public double AmountToSale { get; set; }
-        public string ValueToSale { get; set; }
+        public decimal ValueToSale { get; set; }
         public decimal PzAmount { get; set; }
         public decimal InventoryStateAmount { get; set; }
         public decimal InventoryStateValue { get; set; }

@@ -13,9 +13,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
         public double AmountToSale { get; set; }
         public decimal Value { get; set; }
         public int InventoryId { get; set; }
-        public string DeliveriesInStore { get; set; }
         public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Product Product { get; set; }
         public virtual Inventory Inventory { get; set; }
         public virtual AmountReservationsSummary AmountReservationsSummary { get; set; }
+        public virtual ICollection<Delivery> DeliveriesInStore { get; set; } = new List<Delivery>();
     }
 }

@@ -18,7 +18,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
         public string InventoryDocumentNumber { get; set; }
         public int? InventoryDocumentId { get; set; }
         public short Type { get; set; }
-        public string AmountReservationsState { get; set; }
+        public double AmountReservationsState { get; set; }
         public bool IsAccepted { get; set; }
         public string Number { get; set; }
         public virtual Price Price { get; set; }

@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.InvoiceTemplate
     public class InvoiceTemplateEntity
     {
         public int Id { get; set; }
-        public string IdDK { get; set; }
+        public int IdDK { get; set; }
         public DateTime? StartDate { get; set; }
         public DateTime? ExpiredDate { get; set; }
         public int Interval { get; set; }

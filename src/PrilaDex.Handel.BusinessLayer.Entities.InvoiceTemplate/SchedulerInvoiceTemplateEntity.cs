@@ -11,7 +11,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.InvoiceTemplate
         public int? DocId { get; set; }
         public DateTime? CreateDate { get; set; }
         public DateTime? SaleDate { get; set; }
-        public string NewIdDk { get; set; }
-        public string StateDoc { get; set; }
+        public int NewIdDk { get; set; }
+        public int StateDoc { get; set; }
     }
 }

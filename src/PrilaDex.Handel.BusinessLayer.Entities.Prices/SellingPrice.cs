@@ -9,9 +9,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Prices
     public class SellingPrice : Price
     {
         public int ParameterKind { get; set; }
-        public string Parameter { get; set; }
+        public decimal Parameter { get; set; }
         public double Margin { get; set; }
-        public string Markup { get; set; }
+        public decimal Markup { get; set; }
         public bool IsActive { get; set; }
         public string Name { get; set; }
         public virtual SellingPriceType SellingPriceType { get; set; }

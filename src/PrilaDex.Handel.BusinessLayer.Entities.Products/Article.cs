@@ -18,13 +18,13 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public string UnitOfMeassureDef { get; set; }
         public decimal ConversionFactorUoMDef { get; set; }
         public string DefaultUnitOfMeassure { get; set; }
-        public string MinState { get; set; }
-        public string MaxState { get; set; }
-        public string Rounding { get; set; }
+        public decimal MinState { get; set; }
+        public decimal MaxState { get; set; }
+        public int Rounding { get; set; }
         public bool IsPriceNegotiable { get; set; }
         public int? AgriculturalPromotionFundId { get; set; }
-        public string ConversionFactorKg { get; set; }
-        public string ConversionFactorAUoMIntrastat { get; set; }
+        public decimal ConversionFactorKg { get; set; }
+        public decimal ConversionFactorAUoMIntrastat { get; set; }
         public string AUoMIntrastat { get; set; }
         public int IntrastatConversionType { get; set; }
         public bool ReverseCharge { get; set; }

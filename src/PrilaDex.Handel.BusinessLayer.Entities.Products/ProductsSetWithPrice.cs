@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public string FkAccount { get; set; }
         public int AccountingParameterType { get; set; }
         public string FiscalName { get; set; }
-        public string Rounding { get; set; }
+        public int Rounding { get; set; }
         public bool IsPriceNegotiable { get; set; }
         public bool ReverseCharge { get; set; }
         public bool IsPriceCalculatedFromElements { get; set; }

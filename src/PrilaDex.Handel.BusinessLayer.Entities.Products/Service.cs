@@ -18,7 +18,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public string UnitOfMeassureDef { get; set; }
         public decimal ConversionFactorUoMDef { get; set; }
         public string DefaultUnitOfMeassure { get; set; }
-        public string Rounding { get; set; }
+        public int Rounding { get; set; }
         public bool IsPriceNegotiable { get; set; }
         public int? AgriculturalPromotionFundId { get; set; }
         public bool ReverseCharge { get; set; }

@@ -25,7 +25,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int NumerationDepartmentId { get; set; }
         public DateTime? IssueDate { get; set; }
         public DateTime? OperationDate { get; set; }
-        public string Maturity { get; set; }
+        public DateTime Maturity { get; set; }
         public DateTime? ReceiveDate { get; set; }
         public double Net { get; set; }
         public double Vat { get; set; }
@@ -42,7 +42,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public decimal Discount { get; set; }
         public int? PaymentType { get; set; }
         public string RecipientName { get; set; }
-        public string PricesGroup { get; set; }
+        public int PricesGroup { get; set; }
         public int? VatRegister { get; set; }
         public int? VatRegister2 { get; set; }
         public int FkFlag { get; set; }

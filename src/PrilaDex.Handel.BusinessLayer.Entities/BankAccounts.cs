@@ -14,7 +14,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Description { get; set; }
         public int? ElementKindId { get; set; }
         public string Shortcut { get; set; }
-        public string Electronic { get; set; }
+        public bool Electronic { get; set; }
         public string BankName { get; set; }
         public int AccountNumber { get; set; }
         public string SWIFT { get; set; }

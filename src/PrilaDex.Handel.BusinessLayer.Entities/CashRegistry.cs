@@ -12,9 +12,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Code { get; set; }
         public bool Active { get; set; }
         public int RegistryType { get; set; }
-        public string IdPaymentForm { get; set; }
+        public int IdPaymentForm { get; set; }
         public int? VatRegister { get; set; }
         public string CurrencyShortcut { get; set; }
-        public string SingleCurrency { get; set; }
+        public bool SingleCurrency { get; set; }
     }
 }

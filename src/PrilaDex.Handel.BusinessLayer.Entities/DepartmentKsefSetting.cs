@@ -8,6 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class DepartmentKsefSetting
     {
         public int? DepartmentId { get; set; }
-        public string AutoSend { get; set; }
+        public int AutoSend { get; set; }
     }
 }

@@ -13,6 +13,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Shortcut { get; set; }
         public bool IsDepartmentNumeration { get; set; }
         public string Template { get; set; }
-        public string NumerationPeriod { get; set; }
+        public int NumerationPeriod { get; set; }
     }
 }

@@ -31,19 +31,19 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string ContractorDepartment { get; set; }
         public bool IsSettled { get; set; }
         public int SettlementKind { get; set; }
-        public string Term { get; set; }
+        public int Term { get; set; }
         public decimal Net { get; set; }
         public string RecipientName { get; set; }
         public string DocumentSubtypeShortcut { get; set; }
-        public string PricesGroup { get; set; }
+        public int PricesGroup { get; set; }
         public int? VatRegister { get; set; }
         public int? CorrectedDocumentId { get; set; }
         public int FkFlag { get; set; }
-        public string ValueWZ { get; set; }
+        public decimal ValueWZ { get; set; }
         public int? StoreId { get; set; }
-        public string Income { get; set; }
-        public string Expenditure { get; set; }
-        public string ValueCorrection { get; set; }
+        public decimal Income { get; set; }
+        public decimal Expenditure { get; set; }
+        public decimal ValueCorrection { get; set; }
         public string AccountingPattern { get; set; }
         public bool IsNotIssued { get; set; }
         public int StoreReckoningFlag { get; set; }

@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class KsefDocumentAudit
     {
         public int Id { get; set; }
-        public string CreatedAt { get; set; }
+        public DateTime CreatedAt { get; set; }
         public int? CreatedBy { get; set; }
         public int DocumentId { get; set; }
         public string Description { get; set; }

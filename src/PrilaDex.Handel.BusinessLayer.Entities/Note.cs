@@ -9,9 +9,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public short Flag { get; set; }
-        public string Subtyp { get; set; }
+        public int Subtyp { get; set; }
         public int Typ { get; set; }
-        public string Baza { get; set; }
+        public int Baza { get; set; }
         public string Opis { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
+using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Offer
     {
-        public string DocumentIdentity { get; set; }
+        public virtual DocumentPositionIdentity DocumentIdentity { get; set; }
     }
 }

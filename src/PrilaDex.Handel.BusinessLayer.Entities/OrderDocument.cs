@@ -30,7 +30,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public decimal Vat { get; set; }
         public string RecipientName { get; set; }
         public string DocumentSubtypeShortcut { get; set; }
-        public string PricesGroup { get; set; }
+        public int PricesGroup { get; set; }
         public decimal DocumentAmount { get; set; }
         public int? DepartmentId { get; set; }
         public int? PaymentRegistry { get; set; }
@@ -41,8 +41,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public DateTime? ModificationDate { get; set; }
         public string Currency { get; set; }
         public decimal? CurrencyRate { get; set; }
-        public string NettoInCurrency { get; set; }
-        public string GrossInCurrency { get; set; }
+        public decimal NettoInCurrency { get; set; }
+        public decimal GrossInCurrency { get; set; }
         public short PriceKind { get; set; }
         public string DocumentCode { get; set; }
         public short DocumentStatus { get; set; }

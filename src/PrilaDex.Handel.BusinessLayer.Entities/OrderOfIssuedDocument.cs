@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class OrderOfIssuedDocument
     {
         public int Id { get; set; }
-        public string Iddk { get; set; }
-        public string Typdk { get; set; }
+        public int Iddk { get; set; }
+        public int Typdk { get; set; }
     }
 }

@@ -11,11 +11,11 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Name { get; set; }
         public bool Active { get; set; }
         public int RegistryType { get; set; }
-        public string Long { get; set; }
+        public int Long { get; set; }
         public short Flag { get; set; }
         public int Super { get; set; }
-        public string SubTyp { get; set; }
-        public string Klient { get; set; }
-        public string Typplksef { get; set; }
+        public int SubTyp { get; set; }
+        public int Klient { get; set; }
+        public int Typplksef { get; set; }
     }
 }

@@ -21,8 +21,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Name { get; set; }
         public string Barcode { get; set; }
         public int? FullNameId { get; set; }
-        public string SaleMethod { get; set; }
-        public string PriceRecalculationMethod { get; set; }
+        public int SaleMethod { get; set; }
+        public int PriceRecalculationMethod { get; set; }
         public string SupplyTemplate { get; set; }
         public string UnitOfMeassure { get; set; }
         public int Super { get; set; }
@@ -44,7 +44,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public decimal ConversionFactorUoM2nd { get; set; }
         public string UnitOfMeassureDef { get; set; }
         public decimal ConversionFactorUoMDef { get; set; }
-        public string Rounding { get; set; }
+        public int Rounding { get; set; }
         public decimal Vat50 { get; set; }
         public virtual ICollection<Price> Prices { get; set; } = new List<Price>();
         public virtual ICollection<CurrencyPriceParameter> CurrencyPriceParameters { get; set; } = new List<CurrencyPriceParameter>();

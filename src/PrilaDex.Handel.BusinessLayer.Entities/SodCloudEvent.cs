@@ -10,6 +10,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int Id { get; set; }
         public Guid DocumentGuid { get; set; }
         public string JsonEvent { get; set; }
-        public string timeStamp { get; set; }
+        public DateTime timeStamp { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? ElementKindId { get; set; }
         public Guid Guid { get; set; }
         public string Name { get; set; }
-        public string Owner { get; set; }
+        public int Owner { get; set; }
         public string Shortcut { get; set; }
     }
 }

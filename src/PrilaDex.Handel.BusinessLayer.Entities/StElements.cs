@@ -16,7 +16,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? ElementKindId { get; set; }
         public string Shortcut { get; set; }
         public string Position { get; set; }
-        public string ObjVer { get; set; }
-        public string st_last_modified { get; set; }
+        public int ObjVer { get; set; }
+        public DateTime st_last_modified { get; set; }
     }
 }

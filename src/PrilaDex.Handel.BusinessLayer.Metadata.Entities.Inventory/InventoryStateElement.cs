@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Inventory
         public int? InventoryDocumentId { get; set; }
         public decimal Price { get; set; }
         public short Type { get; set; }
-        public string AmountReservationsState { get; set; }
+        public double AmountReservationsState { get; set; }
         public bool IsAccepted { get; set; }
         public string Number { get; set; }
     }

@@ -25,9 +25,9 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         public decimal ConversionFactorUoM2nd { get; set; }
         public string UnitOfMeassureDef { get; set; }
         public decimal ConversionFactorUoMDef { get; set; }
-        public string SaleMethod { get; set; }
+        public int SaleMethod { get; set; }
         public short Flag { get; set; }
-        public string Rounding { get; set; }
+        public int Rounding { get; set; }
         public bool IsActive { get; set; }
         public decimal Vat50 { get; set; }
         public bool NoEditOfSet { get; set; }

@@ -1,0 +1,34 @@
+// Part of the trade metadata DTOs (PrilaDex.Handel.Interfaces.Metadata.DTO) that no part of the first
+// commit holds: the plain-row form of Delivery.
+using System;
+using PrilaDex.Common.Metadata.API.Services;
+
+namespace PrilaDex.Handel.Interfaces.Metadata.DTO
+{
+    public class DeliveryLight : LightDataRow
+    {
+        public int Id { get; set; }
+
+        public Guid Guid { get; set; }
+
+        public string Name { get; set; }
+
+        public DateTime Date { get; set; }
+
+        public decimal Price { get; set; }
+
+        public decimal DeliveredQuantity { get; set; }
+
+        public decimal ReleasedQuantity { get; set; }
+
+        public decimal AvailableQuantity { get; set; }
+
+        public int InventoryId { get; set; }
+
+        public int? CountryId { get; set; }
+
+        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId) };
+
+        public static string[] Props => LocalProps;
+    }
+}
