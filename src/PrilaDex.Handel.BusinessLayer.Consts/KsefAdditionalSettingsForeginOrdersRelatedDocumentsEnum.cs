@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Consts
 {
     public enum KsefAdditionalSettingsForeginOrdersRelatedDocumentsEnum
     {
-
+        FromInvoiceOwnFields,
+        FromForeginOrdersOwnFields
     }
 }

@@ -7,6 +7,9 @@ namespace PrilaDex.Handel.BusinessLayer.Consts
 {
     public enum KsefAdditionalSettingsSaleDocumentFooterEnum
     {
-
+        IsDocumentNote,
+        IsDocumentDescription,
+        IsSelectedDocumentField,
+        IsUserText
     }
 }

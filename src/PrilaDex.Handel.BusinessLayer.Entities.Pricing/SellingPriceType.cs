@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
     public class SellingPriceType
     {
         public int Id { get; set; }
+        public bool IsGross { get; set; }
     }
 }

@@ -31,21 +31,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? ModifiedBy { get; set; }
         public DateTime? ModificationDate { get; set; }
         public string JPK_V7 { get; set; }
-        public bool NoEditOfSet { get; set; }
-        public bool PriceOfSetCalculatedBasedOfElements { get; set; }
-        public int Subtype { get; set; }
-        public bool SplitPayment { get; set; }
-        public int? VatRateId { get; set; }
-        public string PCN { get; set; }
-        public string PKWiU { get; set; }
-        public string UnitOfMeassure1st { get; set; }
-        public decimal ConversionFactorUoM1st { get; set; }
-        public string UnitOfMeassure2nd { get; set; }
-        public decimal ConversionFactorUoM2nd { get; set; }
-        public string UnitOfMeassureDef { get; set; }
-        public decimal ConversionFactorUoMDef { get; set; }
-        public int Rounding { get; set; }
-        public decimal Vat50 { get; set; }
         public virtual ICollection<Price> Prices { get; set; } = new List<Price>();
         public virtual ICollection<CurrencyPriceParameter> CurrencyPriceParameters { get; set; } = new List<CurrencyPriceParameter>();
         public void SetCatalogId(int catalogId) => CatalogId = catalogId;

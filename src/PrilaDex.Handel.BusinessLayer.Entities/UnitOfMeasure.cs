@@ -7,5 +7,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class UnitOfMeasure
     {
+        public string Shortcut { get; set; }
+        public string Description { get; set; }
+        public int Id { get; set; }
+        public bool IsActive { get; set; }
     }
 }

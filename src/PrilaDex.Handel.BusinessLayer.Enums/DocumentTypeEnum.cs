@@ -205,6 +205,11 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         KlasyfikacjaTowaru,
         CechaTowaru,
         TemporaryTransferSaleDocument,
-        ReturnInformationOrTemporaryTransferDocument
+        ReturnInformationOrTemporaryTransferDocument,
+        Internal,
+        InternalConsumption,
+        InternalReservation,
+        InternalWarehouseRelease,
+        DocumentPurchaseFZ
     }
 }

@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
     public class ProductPackage
     {
         public int Id { get; set; }
+        public int TwId { get; set; }
     }
 }

@@ -14,5 +14,6 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations
         public decimal Value { get; set; }
         public DateTime? ReservationDate { get; set; }
         public int DeliveryId { get; set; }
+        public int ReservationId { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace PrilaDex.Handel.Interfaces.DTO.AdditionalFields
 {
     public class AdditionalField
     {
+        public int DimensionId { get; set; }
     }
 }

@@ -17,6 +17,9 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         [XmlElement("Guid")]
         public virtual ISimpleTypeWrapper<Guid> Guid => GetProp(nameof(Guid), () => new SimpleTypeWrapper<Guid>());
 
+        [XmlElement("Number")]
+        public virtual ISimpleTypeWrapper<int> Number => GetProp(nameof(Number), () => new SimpleTypeWrapper<int>());
+
         [XmlElement("Name")]
         public virtual ISimpleTypeWrapper<string> Name => GetProp(nameof(Name), () => new SimpleTypeWrapper<string>());
 

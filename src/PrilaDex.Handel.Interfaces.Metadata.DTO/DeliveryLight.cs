@@ -11,6 +11,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         public Guid Guid { get; set; }
 
+        public int Number { get; set; }
+
         public string Name { get; set; }
 
         public DateTime Date { get; set; }
@@ -27,7 +29,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         public int? CountryId { get; set; }
 
-        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId) };
+        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Number), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId) };
 
         public static string[] Props => LocalProps;
     }
