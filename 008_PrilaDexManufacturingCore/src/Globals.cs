@@ -15,7 +15,6 @@ using DevExpress.Xpo;
 using DevExpress.XtraEditors;
 using Microsoft.CSharp.RuntimeBinder;
 using PrilaDex.Common.SQL.DAL;
-using PrilaDex.Forte.Common.DAL;
 using PrilaDex.Manufacturing.Common;
 using PrilaDex.Manufacturing.Common.GlobalIntegration;
 using PrilaDex.Manufacturing.Core.Application;

@@ -1,4 +1,3 @@
-using PrilaDex.Handel.Core.Consts.Documents;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;

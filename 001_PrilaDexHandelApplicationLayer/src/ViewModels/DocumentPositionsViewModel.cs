@@ -25,7 +25,6 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.ViewModels.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.BusinessLayer.Enums;
-using PrilaDex.Handel.Interfaces.EventPubSubEvents;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -34,11 +33,9 @@ using System.Linq;
 using System.Windows.Input;
 using Symfonia.Common.Clasifications;
 using Unity;
-using PrilaDex.Handel.Interfaces.Repositories.Core.Inventories;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Core.Interfaces.Services.Inventories;
 using PrilaDex.Handel.Interfaces.Services.Reservations;
-using PrilaDex.Handel.Interfaces.Repositories.Settlements;
 
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 {

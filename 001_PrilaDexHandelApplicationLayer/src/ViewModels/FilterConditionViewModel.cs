@@ -1,6 +1,5 @@
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Wpf.ViewModel;
-using PrilaDex.Handel.BusinessLayer.Constants.Settings;
 using System;
 using Prism.Commands;
 

@@ -1,5 +1,4 @@
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.BusinessLayer.Entities.Repositories;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 using System.Collections.Generic;

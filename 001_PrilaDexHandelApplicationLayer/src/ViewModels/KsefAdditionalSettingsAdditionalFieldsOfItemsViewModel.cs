@@ -10,7 +10,6 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.App.DTO.Consts;
-using PrilaDex.Handel.BusinessLayer.Extensions.Entities;
 using Symfonia.Common.Dictionaries;
 using PrilaDex.Common.Enums;
 

@@ -4,10 +4,8 @@ using PrilaDex.Common.Application.AdapterClasses;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
-using PrilaDex.Handel.ExportData;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.Repositories;
-using PrilaDex.Handel.Maintenance.BusinessLayer.Interfaces.DataProvider;
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 {
     /// <summary>

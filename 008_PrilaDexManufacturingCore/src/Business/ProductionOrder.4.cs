@@ -13,7 +13,6 @@ using System.Data.SqlClient;
 using PrilaDex.Manufacturing.Core.Services;
 using DevExpress.Xpo.DB;
 using PrilaDex.Manufacturing.Integration.Model;
-using PrilaDex.Forte.Common.DAL;
 
 namespace PrilaDex.Manufacturing.Core.Business
 {

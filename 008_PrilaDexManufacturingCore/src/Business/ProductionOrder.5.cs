@@ -1,5 +1,4 @@
 using DevExpress.Xpo;
-using PrilaDex.Forte.Common.DAL.Attributes;
 using PrilaDex.Manufacturing.Core.Enums;
 using PrilaDex.Manufacturing.Core.BaseObjects;
 using PrilaDex.Manufacturing.Core.Scripting;
@@ -8,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using PrilaDex.Forte.Common.DAL.Attributes;
 using PrilaDex.Manufacturing.Common.Extensions;
 using PrilaDex.Manufacturing.Common.GlobalIntegration;
 using PrilaDex.Manufacturing.Core.Enums;

@@ -7,7 +7,6 @@ using Symfonia.Common.Subjects.DAL;
 using PrilaDex.Manufacturing.Core.BaseObjects;
 using PrilaDex.Manufacturing.Core.SystemObjects;
 using PrilaDex.Modules.Forte.Manufacturing;
-using PrilaDex.Forte.DAL;
 
 namespace PrilaDex.Manufacturing.Core.Business
 {

@@ -4,7 +4,6 @@ using PrilaDex.App.Interfaces.Repositories;
 using PrilaDex.Common.SQL.DAL;
 using PrilaDex.Handel.Interfaces.DTO.Departments;
 using PrilaDex.Handel.Interfaces.DTO.Pricings;
-using PrilaDex.Handel.Interfaces.Entities;
 using PrilaDex.Handel.Interfaces.Providers;
 
 namespace PrilaDex.Handel.Dal.QueryableSources

@@ -3,7 +3,6 @@ using PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Entity;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using PrilaDex.Handel.Dal.Entities;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.Handel.Interfaces.DBO.Orders;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;

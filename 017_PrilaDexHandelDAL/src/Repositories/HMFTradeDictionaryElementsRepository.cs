@@ -20,8 +20,6 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.BusinessLayer.Enums;
-using PrilaDex.Handel.BusinessLayer.Repository.ResourceControlEntityTypeRepository;
-using PrilaDex.Handel.BusinessLayer.Repository.ResourceControlUserAccessRepository;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

@@ -1,4 +1,3 @@
-using PrilaDex.Forte.Common.DAL;
 using PrilaDex.Handel.Core.Interfaces.DTO.Inventories;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;
 using PrilaDex.Handel.BusinessLayer.Entities;

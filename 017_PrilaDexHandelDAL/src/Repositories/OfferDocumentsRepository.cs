@@ -8,7 +8,6 @@ using PrilaDex.Common.Application;
 using PrilaDex.Common.Controls.Grids.Helpers;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.Forte.Dal.EF;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Dal.Entities;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
@@ -17,7 +16,6 @@ using PrilaDex.Handel.Interfaces.DTO.Documents;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.Handel.Interfaces.RepositoryContexts;
 using PrilaDex.Handel.Interfaces.Repositories.Offers;
 using PrilaDex.Handel.Interfaces.Services.History;
 

@@ -1,5 +1,4 @@
 using PrilaDex.Common.Interfaces;
-using PrilaDex.Handel.BusinessLayer.DAL;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.BusinessLayer.Entities;

@@ -11,7 +11,6 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Dal.Entities;
 using PrilaDex.Handel.Dal.Extensions;
 using PrilaDex.Handel.Interfaces.DTO.Products;
-using PrilaDex.Handel.Interfaces.DTO.Products.Product;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.ObjectMapping;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;

@@ -1,5 +1,4 @@
 using PrilaDex.App.Interfaces.BasUpdate;
-using PrilaDex.Forte.Handel.Statement.Interfaces.Contractors;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.BusinessLayer.Entities;

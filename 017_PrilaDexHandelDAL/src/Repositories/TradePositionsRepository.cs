@@ -3,7 +3,6 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using System.Collections.Generic;
 using PrilaDex.Handel.Interfaces.Enums;
 using System.Data;
-using PrilaDex.Handel.Interfaces.DBO.Positions;
 using PrilaDex.Common.Interfaces.UnityProxy;
 using PrilaDex.Common.Metadata.API;
 using PrilaDex.Handel.BusinessLayer.Enums;

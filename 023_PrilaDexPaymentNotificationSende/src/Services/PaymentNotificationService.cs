@@ -12,7 +12,6 @@ using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;
-using PrilaDex.Handel.Interfaces.Parameters;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.PaymentNotificationSender.Common;

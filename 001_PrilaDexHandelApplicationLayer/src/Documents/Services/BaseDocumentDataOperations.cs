@@ -11,7 +11,6 @@ using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.Handel.InternalHost;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;

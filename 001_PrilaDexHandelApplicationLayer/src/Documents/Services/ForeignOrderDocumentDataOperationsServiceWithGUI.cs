@@ -16,8 +16,6 @@ using PrilaDex.Handel.ApplicationLayer.Enums;
 using PrilaDex.Handel.ApplicationLayer.Extensions;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Support;
-using PrilaDex.Handel.Core.Constants.GlobalParameters;
-using PrilaDex.Handel.Core.Constants.WorkParameters;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.HmfInterop;

@@ -7,7 +7,6 @@ using PrilaDex.Common.Metadata.API.XmlExtensions;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.Handel.Interfaces.Services.ExtendedArticles;
 using System.Collections.Generic;
 using Unity.Attributes;using Unity.Resolution;
 

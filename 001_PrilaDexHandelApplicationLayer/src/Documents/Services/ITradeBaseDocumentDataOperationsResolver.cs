@@ -1,7 +1,6 @@
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
-using PrilaDex.Handel.BusinessLayer.Services.Documents;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;

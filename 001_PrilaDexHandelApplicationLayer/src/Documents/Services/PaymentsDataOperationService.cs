@@ -6,7 +6,6 @@ using PrilaDex.Common.Metadata.API.XmlExtensions;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
-using PrilaDex.Handel.Interfaces.Resources;
 using PrilaDex.Handel.Interfaces.Views;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,6 @@ using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Extensions;
-using PrilaDex.Handel.Interfaces.Metadata.DTO.Base;
 using System;
 using Enumerable = System.Linq.Enumerable;
 

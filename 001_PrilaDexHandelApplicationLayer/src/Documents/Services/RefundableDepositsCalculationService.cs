@@ -6,7 +6,6 @@ using PrilaDex.Common.Business.Interfaces.Common;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
-using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Settings;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;

@@ -6,12 +6,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
-using PrilaDex.Handel.Interfaces.Verifications;
-using PrilaDex.Handel.Interfaces.Constants.Services.Printouts;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
-using PrilaDex.Handel.Interfaces.Enums.SaleDocumentCorrection;
-using PrilaDex.Handel.Interfaces.Enums.SaleSystemIntraOperationKindPolish;
-using PrilaDex.Handel.Interfaces.Enums.SaleSystems;
 using PrilaDex.Handel.Interfaces.DTO.VAT;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Helpers;
@@ -25,14 +20,11 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
-using PrilaDex.Handel.Core.PValue.Services;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.BusinessLayer.Helpers;
 using PrilaDex.Subjects.Interfaces.Contractors.Enum;
 using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Verifications;
-using PrilaDex.Handel.Interfaces.Helpers.SetOfItems;
-using PrilaDex.Handel.Interfaces.DBO.Warehouses;
 using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

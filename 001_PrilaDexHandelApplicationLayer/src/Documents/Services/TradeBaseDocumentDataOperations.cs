@@ -11,15 +11,11 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
-using PrilaDex.Handel.Tools.Documents.Services;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.Handel.Interfaces.Services.Documents.Payments;
-using PrilaDex.Handel.Interfaces.Services.Documents.Validators;
-using PrilaDex.Handel.Interfaces.Services.Documents.Validators.Contractors;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

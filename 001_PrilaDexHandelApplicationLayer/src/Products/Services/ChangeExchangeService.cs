@@ -5,7 +5,6 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Products;
 using System;
 using System.Collections.Generic;
-using PrilaDex.Handel.Interfaces.Metadata.DTO.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 
 namespace PrilaDex.Handel.ApplicationLayer.Products.Services

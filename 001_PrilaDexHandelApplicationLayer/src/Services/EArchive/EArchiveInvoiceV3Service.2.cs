@@ -9,7 +9,6 @@ using PrilaDex.Handel.BusinessLayer.DTO;
 using PrilaDex.Handel.BusinessLayer.Services;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.Handel.Interfaces.Services.BusinessLayer;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using Symfonia.PL.Common.eArchive.DTO;
 using Symfonia.PL.Common.eArchive.DTO.FA3;

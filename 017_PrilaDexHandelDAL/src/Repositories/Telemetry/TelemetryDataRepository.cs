@@ -1,5 +1,4 @@
 using PrilaDex.Common.Interfaces.CardIndex;
-using PrilaDex.Forte.Common.DAL;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.DTO.Telemetry;
 using PrilaDex.Handel.Interfaces.Repositories.Reports;

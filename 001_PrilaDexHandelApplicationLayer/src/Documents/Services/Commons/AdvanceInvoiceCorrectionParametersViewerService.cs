@@ -9,7 +9,6 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.Handel.Model.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -6,7 +6,6 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using System.Linq;
-using PrilaDex.Handel.BusinessLayer.Metadata.Extensions;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 

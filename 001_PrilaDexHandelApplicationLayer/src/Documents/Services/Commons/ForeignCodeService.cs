@@ -4,7 +4,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.Handel.Interfaces.Metadata.DTO.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;

@@ -7,7 +7,6 @@ using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
-using PrilaDex.Handel.Interfaces.Services.Documents.Positions.Defaults;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Linq;

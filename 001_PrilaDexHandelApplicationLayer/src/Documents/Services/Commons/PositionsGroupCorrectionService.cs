@@ -8,20 +8,9 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Interfaces;
-using PrilaDex.Handel.BusinessLayer.Documents;
-using PrilaDex.Handel.Interfaces.Repositories.Documents;
-using PrilaDex.Handel.BusinessLayer.UIOperations;
 using PrilaDex.Common.Metadata.API.Enums;
-using PrilaDex.Handel.Interfaces.BusinessLayer.EntityServices.Documents;
-using PrilaDex.Handel.Interfaces.UIOperations.Documents;
-using PrilaDex.Handel.Interfaces.BusinessLayer.Adapters.Dictionaries.Availability;
-using PrilaDex.Handel.Interfaces.BusinessLayer.Adapters.Products;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
-using PrilaDex.Handel.Interfaces.Repositories.Dictionaries;
 using PrilaDex.Common.Metadata.API.Utils;
-using PrilaDex.Handel.Interfaces.BusinessLayer.Services.Documents;
-using PrilaDex.Handel.Interfaces.BusinessLayer.UIOperations;
-using PrilaDex.Handel.Interfaces.BusinessLayer.Adapters.Dictionaries.Units;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -1,4 +1,3 @@
-using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Prices;
 using PrilaDex.Handel.Interfaces.DTO.Pricings;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;

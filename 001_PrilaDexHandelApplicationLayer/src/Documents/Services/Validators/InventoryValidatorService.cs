@@ -6,7 +6,6 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
-using PrilaDex.Handel.BusinessLayer.Metadata.Documents;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Inventory;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;

@@ -11,13 +11,10 @@ using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using System;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
-using PrilaDex.Handel.Interfaces.Services.Documents.Validation;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
-using PrilaDex.Handel.Interfaces.Services.PriceRounding;
-using PrilaDex.Handel.Interfaces.Metadata.DTO.Positions.Trade;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;

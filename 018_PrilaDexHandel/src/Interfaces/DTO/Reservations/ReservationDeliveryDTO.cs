@@ -1,4 +1,3 @@
-using PrilaDex.Handel.Interfaces.DBO.Inventory;
 using System;
 
 namespace PrilaDex.Handel.Interfaces.DTO.Reservations

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using PrilaDex.Common.Metadata.API.Properties;
-using PrilaDex.Handel.Interfaces.DBO.Common;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 using PrilaDex.Handel.Interfaces.DTO.Attachments;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;

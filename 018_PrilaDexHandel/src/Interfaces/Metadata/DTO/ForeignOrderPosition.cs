@@ -1,8 +1,6 @@
 using PrilaDex.Common.Metadata.API.Attributes;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.Handel.Interfaces.Metadata.Data;
-using PrilaDex.Handel.Interfaces.Metadata.DTO.Validation;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using System.Xml.Serialization;
 

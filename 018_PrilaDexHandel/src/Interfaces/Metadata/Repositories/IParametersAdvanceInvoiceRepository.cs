@@ -1,5 +1,4 @@
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using PrilaDex.Handel.Interfaces.Metadata.Entities.Orders;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PrilaDex.Handel.Interfaces.Metadata.Entities.Sales;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
 {

@@ -5,8 +5,6 @@ using PrilaDex.Handel.Interfaces.Enums.DbLocks;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Repositories;
 using System.Collections.Generic;
-using PrilaDex.Handel.BusinessLayer.Entities.Classifications;
-using PrilaDex.Handel.BusinessLayer.Repositories.Classifications;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 
 namespace PrilaDex.Handel.Core.Interfaces.Repositories.Orders
