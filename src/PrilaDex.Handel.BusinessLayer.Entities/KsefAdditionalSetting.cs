@@ -16,6 +16,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string CustomStringUserValue { get; set; }
         public string CustomStringUserValue2 { get; set; }
         public bool IsActive { get; set; }
+        public DateTime? SettingDateTimeUserValue { get; set; }
         public int Id { get; set; }
     }
 }
