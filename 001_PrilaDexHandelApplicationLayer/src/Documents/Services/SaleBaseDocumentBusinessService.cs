@@ -189,7 +189,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
 				// Bonus corrections and set elements do not need a PKWiU code even when the VAT
 				// rate type asks for one.
-				if (!saleBaseDocument.IsBonusCorrection.Value && !position.IsElementOfSet && string.IsNullOrWhiteSpace(position.CodePKWIU) && vatRate != null && vatRate.Type == PrilaDex.HandelBusinessLayer.Enums.VatRateType.BrakWybranegoPkwiu)
+				if (!saleBaseDocument.IsBonusCorrection.Value && !position.IsElementOfSet && string.IsNullOrWhiteSpace(position.CodePKWIU) && vatRate != null && vatRate.Type == PrilaDex.Handel.BusinessLayer.Enums.VatRateType.BrakWybranegoPkwiu)
 				{
 					posWrapper.CodePKWIU.AddWarning($"Nieokreślony 'PKWiU' dla pozycji nr {this.lpService.GetLp(position, positions)}");
 				}

@@ -60,9 +60,9 @@ using PrilaDex.Handel.ApplicationLayer.Services.Documents;
 using Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft;
 using PrilaDex.HandelBLQueries.Contractors.Meta.Entities;
 using Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions.Payments;
-using PrilaDex.HandelBusinessLayer.Entities;
-using PrilaDex.HandelBusinessLayer.Repositories;
-using PrilaDex.HandelBusinessLayer.Structures.Ksef;
+using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Repositories;
+using PrilaDex.Handel.BusinessLayer.Structures.Ksef;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.Helpers;
 using PrilaDex.Handel.Core.Structures.EArchive;
@@ -73,7 +73,7 @@ using PrilaDex.Common.Tools;
 using PrilaDex.Common.Tools.Collections;
 using PrilaDex.Common.Tools.Logging;
 using PrilaDex.Handel.ApplicationLayer.Services.EArchive.Validators;
-using PrilaDex.HandelBusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.RelatedDocument.Interfaces.Entities;
 using Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions;
 using DictionaryItemDto = Symfonia.Common.Dictionaries.DictionaryItemDto;
@@ -98,7 +98,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             // on.
             if ((ksefAdditionalSetting?.SettingSelector ?? 0) != 1)
                 return inventoryDocuments;
-            var relatedDocuments = tradeBaseDocument.RelatedDocuments?.GetItems(RelatedDocumentLight.Props);
+            var relatedDocuments = tradeBaseDocument.RelatedDocuments?.GetItems<RelatedDocumentLight>(RelatedDocumentLight.Props);
             if (relatedDocuments != null && relatedDocuments.Any())
             {
                 // Distinct works on the whole Id/Number/Date triple, so a document linked more

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace PrilaDex.Common.Metadata.API.Services
+{
+    /// <summary>
+    /// The flat (row) shape of a metadata DTO: plain properties named like the DTO's fields, used for
+    /// lists and grids.
+    /// </summary>
+    public abstract class LightDataRow
+    {
+        /// <summary>The 0-based position of the row in its collection.</summary>
+        public int _Index { get; set; }
+
+        /// <summary>Set by the code that changed the row; SetItems writes back only the rows marked so.</summary>
+        public bool _Modified { get; set; }
+
+        /// <summary>The field names of a derived row: its own, then those of its base row, each once.</summary>
+        public static string[] MergeProps(string[] localProps, string[] baseProps)
+        {
+            var merged = new System.Collections.Generic.List<string>();
+            foreach (var name in (localProps ?? new string[0]).Concat(baseProps ?? new string[0]))
+                if (!merged.Contains(name))
+                    merged.Add(name);
+            return merged.ToArray();
+        }
+
+        public object GetValue(string propertyName)
+        {
+            var property = GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
+            return property?.GetValue(this, null);
+        }
+
+        public bool SetValue(string propertyName, object value)
+        {
+            var property = GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
+            if (property == null || !property.CanWrite)
+                return false;
+            property.SetValue(this, ConvertValue(value, property.PropertyType), null);
+            return true;
+        }
+
+        internal static object ConvertValue(object value, Type type)
+        {
+            if (value == null || type.IsInstanceOfType(value))
+                return value;
+            var target = Nullable.GetUnderlyingType(type) ?? type;
+            if (target.IsEnum)
+                return value is string s ? Enum.Parse(target, s) : Enum.ToObject(target, value);
+            if (target == typeof(Guid))
+                return Guid.Parse(value.ToString());
+            return Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,177 @@
+// Stand-in for the data layer under the DevExpress WPF grid (DevExpress.Xpf.Data, .Grid.Native,
+// .Core.ServerMode): the data provider that a grid creates for its rows, the selection strategy of a
+// view, and the server-mode sources that hand a grid an IQueryable.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+
+namespace DevExpress.Xpf.Data
+{
+    /// <summary>Reads the rows of the grid it serves; every row of the grid is in memory.</summary>
+    public class BaseGridController
+    {
+        public Grid.DataControlBase Owner { get; set; }
+        public int VisibleCount => Owner?.VisibleRowCount ?? 0;
+        public object GetRow(int rowHandle) => Owner?.GetRow(rowHandle);
+        public bool IsRowLoaded(int rowHandle) => Owner?.IsValidRowHandle(rowHandle) ?? false;
+    }
+
+    public abstract class DataProviderBase
+    {
+        public virtual BaseGridController DataController { get; protected set; }
+        public SelectionController Selection { get; } = new SelectionController();
+    }
+
+    /// <summary>The selected row handles of a grid.</summary>
+    public class SelectionController
+    {
+        private readonly List<int> rows = new List<int>();
+        public event EventHandler Changed;
+
+        public IReadOnlyList<int> Rows => rows;
+        public void SetSelected(int rowHandle, bool selected)
+        {
+            if (selected && !rows.Contains(rowHandle)) rows.Add(rowHandle);
+            else if (!selected) rows.Remove(rowHandle);
+            SetActuallyChanged();
+        }
+        public void Clear() { rows.Clear(); SetActuallyChanged(); }
+        public void SetActuallyChanged() => Changed?.Invoke(this, EventArgs.Empty);
+    }
+}
+
+namespace DevExpress.Xpf.Grid.Native
+{
+    using DevExpress.Xpf.Data;
+
+    public interface IDataProviderOwner
+    {
+    }
+
+    public class GridDataProvider : DataProviderBase
+    {
+        public GridDataProvider(IDataProviderOwner owner) { Owner = owner; }
+        public IDataProviderOwner Owner { get; }
+
+        public override BaseGridController DataController
+        {
+            get => base.DataController ?? (base.DataController = CreateDataController());
+            protected set => base.DataController = value;
+        }
+
+        protected virtual BaseGridController CreateDataController() => new BaseGridController { Owner = Owner as DataControlBase };
+    }
+
+    /// <summary>How a view selects rows: it keeps the selected items of the grid in step with the row handles it is told of.</summary>
+    public abstract class SelectionStrategyBase
+    {
+        private int selectionDepth;
+
+        protected SelectionStrategyBase(DataViewBase view) { View = view; }
+
+        protected DataViewBase View { get; }
+        protected DataControlBase Grid => View?.DataControl;
+        protected TableView GridView => View as TableView;
+        protected DataProviderBase DataProviderBase => (Grid as GridControl)?.DataProvider;
+        protected bool IsSelectionLocked => selectionDepth > 0;
+
+        public void BeginSelection() => selectionDepth++;
+
+        public void EndSelection()
+        {
+            if (--selectionDepth == 0) DataProviderBase?.Selection.SetActuallyChanged();
+        }
+
+        public virtual bool IsRowSelected(int rowHandle) => Grid != null && Grid.SelectedItems.Contains(Grid.GetRow(rowHandle));
+
+        protected virtual void SetIsRowSelectedInternal(int rowHandle, bool isSelected)
+        {
+            if (Grid == null) return;
+            if (isSelected) Grid.SelectItem(rowHandle); else Grid.UnselectItem(rowHandle);
+            DataProviderBase?.Selection.SetSelected(rowHandle, isSelected);
+        }
+
+        public virtual void SelectRow(int rowHandle) => SetIsRowSelectedInternal(rowHandle, true);
+        public virtual void UnselectRow(int rowHandle) => SetIsRowSelectedInternal(rowHandle, false);
+
+        public virtual void SelectAll()
+        {
+            for (int i = 0; i < (Grid?.VisibleRowCount ?? 0); i++) SetIsRowSelectedInternal(Grid.GetRowHandleByVisibleIndex(i), true);
+        }
+
+        public virtual void ClearSelection()
+        {
+            foreach (var h in Grid?.GetSelectedRowHandles() ?? new int[0]) SetIsRowSelectedInternal(h, false);
+        }
+
+        public virtual void SelectRange(int startRowHandle, int endRowHandle)
+        {
+            for (int h = Math.Min(startRowHandle, endRowHandle); h <= Math.Max(startRowHandle, endRowHandle); h++) SetIsRowSelectedInternal(h, true);
+        }
+
+        public virtual void SelectOnlyThisRange(int startRowHandle, int endRowHandle)
+        {
+            ClearSelection();
+            SelectRange(startRowHandle, endRowHandle);
+        }
+
+        /// <summary>True when every row is selected, false when none, null when some.</summary>
+        public virtual bool? GetAllItemsSelected()
+        {
+            int count = Grid?.GetSelectedRowHandles().Length ?? 0, total = Grid?.VisibleRowCount ?? 0;
+            return count == 0 ? false : count == total ? true : (bool?)null;
+        }
+
+        public virtual bool? GetAllItemsSelected(out bool isSelectedEnabled, out bool isUnselectEnabled)
+        {
+            var all = GetAllItemsSelected();
+            isSelectedEnabled = all != true;
+            isUnselectEnabled = all != false;
+            return all;
+        }
+
+        public virtual void OnFocusedRowHandleChanged(int oldRowHandle)
+        {
+        }
+
+        protected virtual bool ShouldProcessMouseClick(IDataViewHitInfo hitInfo) => hitInfo != null && Grid != null && Grid.IsValidRowHandle(hitInfo.RowHandle);
+    }
+
+    public class SelectionStrategyRowBase : SelectionStrategyBase
+    {
+        public SelectionStrategyRowBase(DataViewBase view) : base(view) { }
+    }
+
+    public class SelectionStrategyCheckBoxRow : SelectionStrategyRowBase
+    {
+        public SelectionStrategyCheckBoxRow(TableView view) : base(view) { }
+    }
+}
+
+namespace DevExpress.Xpf.Core.ServerMode
+{
+    public class GetQueryableEventArgs : EventArgs
+    {
+        public IQueryable QueryableSource { get; set; }
+        public string KeyExpression { get; set; }
+    }
+
+    /// <summary>Hands the grid the IQueryable that its QueryableSource names.</summary>
+    public class EntityServerModeDataSource : DependencyObject
+    {
+        public static readonly DependencyProperty QueryableSourceProperty = DependencyProperty.Register(nameof(QueryableSource), typeof(IQueryable), typeof(EntityServerModeDataSource));
+        public IQueryable QueryableSource { get => (IQueryable)GetValue(QueryableSourceProperty); set => SetValue(QueryableSourceProperty, value); }
+        public string KeyExpression { get; set; }
+        public object Data => QueryableSource;
+    }
+
+    public class EntityInstantFeedbackDataSource : DependencyObject
+    {
+        public static readonly DependencyProperty QueryableSourceProperty = DependencyProperty.Register(nameof(QueryableSource), typeof(IQueryable), typeof(EntityInstantFeedbackDataSource));
+        public IQueryable QueryableSource { get => (IQueryable)GetValue(QueryableSourceProperty); set => SetValue(QueryableSourceProperty, value); }
+        public string KeyExpression { get; set; }
+        public object Data => QueryableSource;
+    }
+}
