@@ -110,16 +110,6 @@ namespace Symfonia.Common.Application
         bool IsAdministrationApp { get; }
     }
 
-    public interface IPostInitializableModule
-    {
-        IResult PostInitialize();
-    }
-
-    public interface IDeinitializableModule
-    {
-        IResult Deinitialize();
-    }
-
     /// <summary>The modules of the application: those it loads and those loaded.</summary>
     public static class FModules
     {

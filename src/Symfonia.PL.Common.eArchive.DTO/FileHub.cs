@@ -4,36 +4,6 @@ using Symfonia.PL.Common.eArchive.DTO.Enums;
 
 namespace Symfonia.PL.Common.eArchive.DTO
 {
-    /// <summary>The stored settings of sending documents to the file hub.</summary>
-    public class FileHubSetting
-    {
-        public int Id { get; set; }
-        public int LinkExpirationDays { get; set; }
-        public bool DocumentSendPdf { get; set; }
-        public bool DocumentSendXml { get; set; }
-        public bool SaveUrlLink { get; set; }
-        public int AttachmentSendType { get; set; }
-        public string NotificationText { get; set; }
-        public bool PinProtection { get; set; }
-        public bool UseAlsoMainEmailAddress { get; set; }
-        public bool IsAttachmentsDefaultPrivate { get; set; }
-    }
-
-    /// <summary>The settings of sending documents to the file hub, as edited.</summary>
-    public class FileHubSettingDTO
-    {
-        public int Id { get; set; }
-        public int? LinkExpirationDays { get; set; }
-        public bool DocumentSendPdf { get; set; }
-        public bool DocumentSendXml { get; set; }
-        public bool SaveUrlLink { get; set; }
-        public FileHubAttachmentsSendTypeEnum AttachmentSendType { get; set; }
-        public string NotificationText { get; set; }
-        public bool PinProtection { get; set; }
-        public bool UseAlsoMainEmailAddress { get; set; }
-        public bool IsAttachmentsDefaultPrivate { get; set; }
-    }
-
     /// <summary>How one document is sent to the file hub.</summary>
     public class FileHubSendingSettingsDTO
     {

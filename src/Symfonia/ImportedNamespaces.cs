@@ -239,3 +239,4 @@ namespace Symfonia.Tools.Utilities.Context { }
 namespace Symfonia.Tools.Utilities.Helpers { }
 namespace Symfonia.Tools.Utilities.Settings { }
 namespace Symfonia.Tools.Utilities.XmlSerialization.API.Exceptions { }
+namespace Symfonia.Authorization.Application.Interfaces { }
