@@ -110,11 +110,9 @@ namespace Symfonia.Common.Application
         bool IsAdministrationApp { get; }
     }
 
-    /// <summary>The modules of the application: those it loads and those loaded.</summary>
+    /// <summary>The modules of the application.</summary>
     public static class FModules
     {
-        private static readonly List<IModule> _loaded = new List<IModule>();
-
         /// <summary>The core modules, listed in the "CoreModules" setting (assembly names separated by ';').</summary>
         public static IResult GetCoreCMNModulesToLoad(out IList<IModuleToLoad> modules)
         {
@@ -123,33 +121,6 @@ namespace Symfonia.Common.Application
                 .Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(n => (IModuleToLoad)new CModuleToLoad(new AssemblyName(n.Trim()), true)).ToList();
             return result;
-        }
-
-        /// <summary>Loads the modules' assemblies and creates the <see cref="IModule"/> types they hold.</summary>
-        public static IResult LoadModules(IEnumerable<IModuleToLoad> modules)
-        {
-            var result = new CResult("FModules.LoadModules");
-            foreach (var m in modules)
-            {
-                try
-                {
-                    var assembly = System.Reflection.Assembly.Load(m.AssemblyName);
-                    foreach (var t in assembly.GetTypes().Where(t => typeof(IModule).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
-                        lock (_loaded) _loaded.Add((IModule)Activator.CreateInstance(t));
-                }
-                catch (Exception e)
-                {
-                    if (m.Required) result.Add(e);
-                    else result.Add(new SCTWarning(e.Message, e));
-                }
-            }
-            return result;
-        }
-
-        public static IResult GetModules(out IModule[] modules)
-        {
-            lock (_loaded) modules = _loaded.ToArray();
-            return new CResult("FModules.GetModules");
         }
     }
 

@@ -5,13 +5,9 @@ using Symfonia.Common.Defs;
 
 namespace Symfonia.Common.DAL
 {
-    public enum DBEngine { MSSQL }
-
-    /// <summary>A data-access plug-in: the parameters it connects with.</summary>
+    /// <summary>A data-access plug-in: the parameters it connects with by default.</summary>
     public interface IDALPlugin
     {
-        string Name { get; }
-        DBEngine Engine { get; }
         DALPluginParameterHolderList DefaultParameters { get; }
     }
 

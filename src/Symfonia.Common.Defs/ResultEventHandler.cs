@@ -50,11 +50,3 @@ namespace Symfonia.Common.Defs
         public static implicit operator T(ObjectLock<T> value) => value.Value;
     }
 }
-
-namespace Symfonia.Common.Defs
-{
-    /// <summary>A module of the application.</summary>
-    public interface IModule
-    {
-    }
-}

@@ -82,9 +82,9 @@ namespace Symfonia.Common.Subjects.Contractors
         public void CancelEvent(string reason) => CancelChange(reason);
     }
 
-    public class ContractorChangedEventArgs : EventArgs
+    public class ContractorChangedArgs : EventArgs
     {
-        public ContractorChangedEventArgs(IIdentifier contractorId, DataChangeType changeType)
+        public ContractorChangedArgs(IIdentifier contractorId, DataChangeType changeType)
         {
             ContractorId = contractorId;
             ChangeType = changeType;
@@ -111,7 +111,7 @@ namespace Symfonia.Common.Subjects.Contractors
         public static event EventHandler<CancelContractorChangingEventArgs> ContractorChanging;
 
         /// <summary>Raised after a contractor changed.</summary>
-        public static event EventHandler<ContractorChangedEventArgs> ContractorChanged;
+        public static event EventHandler<ContractorChangedArgs> ContractorChanged;
 
         private const string Columns = "Id, Guid, Shortcut, Name, NIP, REGON, PESEL, VIES, Active, VATPayerActive, Negotiation, Limit, LimitAmount, " +
                                        "RodzajKhId, KatalogKhId, ZnacznikKhId, MainPersonId, BankingInfoGuid";
@@ -281,7 +281,7 @@ namespace Symfonia.Common.Subjects.Contractors
         }
 
         /// <summary>Tells the listeners that a contractor changed (also when it was changed elsewhere).</summary>
-        public static void InvokeContractorChanged(IIdentifier id, DataChangeType type) => ContractorChanged?.Invoke(null, new ContractorChangedEventArgs(id, type));
+        public static void InvokeContractorChanged(IIdentifier id, DataChangeType type) => ContractorChanged?.Invoke(null, new ContractorChangedArgs(id, type));
 
         public static IResult SaveContractor(IContractor c)
         {
