@@ -26,6 +26,9 @@ namespace Symfonia.Common.Licencing
 
         public static LicenceEventType GetModuleLicenceState(string moduleId) => LicenceEventType.UnknownLicence;
 
+        /// <summary>The module's licence from the licence server: none (null).</summary>
+        public static PrilaDex.OnlineLicencing.Interfaces.Entities.Licence GetModuleLicence(string moduleId) => null;
+
         public static IResult CheckModuleLicenceState(string licence, string moduleName, bool checkUsersCount)
             => new CResult("FOnlineLicencing.CheckModuleLicenceState")
                 .Add(new UnauthorizedAccessException(SCTUtility.FormatString("Brak licencji modułu {0}: serwer licencji nie potwierdził licencji.", moduleName)));
