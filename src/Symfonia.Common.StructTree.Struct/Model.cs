@@ -29,6 +29,9 @@ namespace Symfonia.Common.StructTree.Struct
 
     public class CExAttribute : IExAttribute
     {
+        /// <summary>An attribute titled by its name, which the user may change.</summary>
+        public CExAttribute(string name, object value) : this(name, name, value, true) { }
+
         public CExAttribute(string name, string title, object value, bool accessFlag)
         {
             Name = name;

@@ -23,7 +23,7 @@ namespace Symfonia.Common.Subjects.Contractors
         bool VIES { get; set; }
         bool Active { get; set; }
         bool VATPayerActive { get; set; }
-        int Negotiation { get; set; }
+        bool Negotiation { get; set; }
         bool Limit { get; set; }
         decimal LimitAmount { get; set; }
         IContact Contact { get; set; }
@@ -51,7 +51,7 @@ namespace Symfonia.Common.Subjects.Contractors
         public bool VIES { get; set; }
         public bool Active { get; set; } = true;
         public bool VATPayerActive { get; set; }
-        public int Negotiation { get; set; }
+        public bool Negotiation { get; set; }
         public bool Limit { get; set; }
         public decimal LimitAmount { get; set; }
         public IContact Contact { get; set; } = new CContact();
@@ -121,7 +121,7 @@ namespace Symfonia.Common.Subjects.Contractors
         private static void Ensure()
         {
             var add = new[] { "Guid uniqueidentifier NULL", "REGON nvarchar(30) NULL", "PESEL nvarchar(11) NULL", "VIES bit NOT NULL DEFAULT 0", "Active bit NOT NULL DEFAULT 1",
-                              "VATPayerActive bit NOT NULL DEFAULT 0", "Negotiation int NOT NULL DEFAULT 0", "Limit bit NOT NULL DEFAULT 0", "LimitAmount decimal(19,4) NOT NULL DEFAULT 0",
+                              "VATPayerActive bit NOT NULL DEFAULT 0", "Negotiation bit NOT NULL DEFAULT 0", "Limit bit NOT NULL DEFAULT 0", "LimitAmount decimal(19,4) NOT NULL DEFAULT 0",
                               "RodzajKhId int NULL", "KatalogKhId int NULL", "ZnacznikKhId int NULL", "MainPersonId int NULL", "BankingInfoGuid uniqueidentifier NULL" };
             DALSql.Ensure("Symfonia.Common.Subjects.Contractors",
                 "IF SCHEMA_ID('SSCommon') IS NULL EXEC('CREATE SCHEMA SSCommon');" +
@@ -154,7 +154,7 @@ namespace Symfonia.Common.Subjects.Contractors
             c.VIES = Get<bool>(r, "VIES");
             c.Active = Get<bool>(r, "Active");
             c.VATPayerActive = Get<bool>(r, "VATPayerActive");
-            c.Negotiation = Get<int>(r, "Negotiation");
+            c.Negotiation = Get<bool>(r, "Negotiation");
             c.Limit = Get<bool>(r, "Limit");
             c.LimitAmount = Get<decimal>(r, "LimitAmount");
         }

@@ -35,11 +35,11 @@ namespace Symfonia.Common.Subjects.Employees
                 "IF OBJECT_ID('SSCommon.STEmployees') IS NULL CREATE TABLE SSCommon.STEmployees (Id int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL, PersonId int NOT NULL)");
         }
 
-        private static string Where(ICondition[] conditions, System.Data.SqlClient.SqlCommand cmd)
+        private static string Where(IEnumerable<ICondition> conditions, System.Data.SqlClient.SqlCommand cmd)
             => " WHERE " + DALMaker.JoinConditions(conditions ?? new ICondition[0], cmd);
 
         /// <summary>The employees whose persons meet the conditions, at most <paramref name="maxCount"/> when it is not negative.</summary>
-        public static IResult GetEmployees(out DREnumerable<CEmployee> employees, int maxCount, IOrderedCol[] orderBy, ICondition[] conditions, CResultColumn[] columns)
+        public static IResult GetEmployees(out DREnumerable<CEmployee> employees, int maxCount, IOrderedCol[] orderBy, IEnumerable<ICondition> conditions, CResultColumn[] columns)
         {
             var list = new List<CEmployee>();
             var result = new CResult("FEmployees.GetEmployees");
@@ -62,7 +62,7 @@ namespace Symfonia.Common.Subjects.Employees
             return result;
         }
 
-        public static IResult GetEmployeesCount(out int count, ICondition[] conditions, CJoinCriteria[] joins)
+        public static IResult GetEmployeesCount(out int count, IEnumerable<ICondition> conditions, CJoinCriteria[] joins)
         {
             int n = 0;
             var result = new CResult("FEmployees.GetEmployeesCount");
