@@ -77,3 +77,21 @@ namespace Symfonia.Common.Defs
         }
     }
 }
+
+namespace Symfonia.Common.Defs
+{
+    /// <summary>Measures the time of a piece of work (used with "using") and traces it when disposed.</summary>
+    public sealed class PerformanceMeterScope : IDisposable
+    {
+        private readonly string _name;
+        private readonly Stopwatch _watch = Stopwatch.StartNew();
+
+        public PerformanceMeterScope(string name) { _name = name; }
+
+        public void Dispose()
+        {
+            _watch.Stop();
+            FTrace.TraceDebug("{0}: {1} ms", "PerformanceMeterScope", _name, _watch.ElapsedMilliseconds);
+        }
+    }
+}
