@@ -1,6 +1,10 @@
 namespace PrilaDex.App.Interfaces.Transactions
 {
+    /// <summary>
+    /// A lock that a transaction takes on the records it changes.
+    /// </summary>
     public interface ILockBase
     {
+        void LockBase();
     }
 }

@@ -2,6 +2,7 @@ using System;
 
 namespace PrilaDex.Common.Interfaces.Attributes
 {
+    [AttributeUsage(AttributeTargets.Property)]
     public class CardIndexKindPropertyAttribute : Attribute
     {
     }

@@ -1,6 +1,17 @@
 namespace PrilaDex.Common.SQL.DAL
 {
-    public static class SelectionStatus
+    /// <summary>
+    /// Which rows of a card index are selected.
+    /// </summary>
+    public enum SelectionStatus
     {
+        None,
+        NoneSelected,
+        OneSelected,
+        AllSelected,
+        SelectionChanged,
+        OneCurrentSomeNotVisible,
+        SomeVisibleSelected,
+        SomeNotVisibleSelected,
     }
 }

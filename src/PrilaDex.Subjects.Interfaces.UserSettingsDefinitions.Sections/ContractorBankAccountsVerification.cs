@@ -1,6 +1,11 @@
+using PrilaDex.Common.Interfaces.UserSettings;
+
 namespace PrilaDex.Subjects.Interfaces.UserSettingsDefinitions.Sections
 {
-    public class ContractorBankAccountsVerification
+    /// <summary>
+    /// The user settings of the verification of contractors' bank accounts.
+    /// </summary>
+    public class ContractorBankAccountsVerification : Section
     {
     }
 }

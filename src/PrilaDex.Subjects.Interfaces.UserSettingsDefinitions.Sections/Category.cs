@@ -1,6 +1,0 @@
-namespace PrilaDex.Subjects.Interfaces.UserSettingsDefinitions.Sections
-{
-    public class Category
-    {
-    }
-}

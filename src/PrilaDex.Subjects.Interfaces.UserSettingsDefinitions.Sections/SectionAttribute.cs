@@ -1,8 +1,0 @@
-using System;
-
-namespace PrilaDex.Subjects.Interfaces.UserSettingsDefinitions.Sections
-{
-    public class SectionAttribute : Attribute
-    {
-    }
-}
