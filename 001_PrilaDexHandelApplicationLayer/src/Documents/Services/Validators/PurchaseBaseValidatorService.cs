@@ -13,7 +13,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents.Validation;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
-using PrilaDex.HandelBusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.PriceRounding;
@@ -216,7 +216,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 
         private void ValidatePositions(PurchaseBaseDocument doc)
         {
-            List<PurchasePositionLight> positions = doc?.DocumentPositions.GetItems(PurchasePositionLight.Props) as List<PurchasePositionLight>;
+            List<PurchasePositionLight> positions = doc?.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props) as List<PurchasePositionLight>;
 
             var differentVatRatePositions = new List<PurchasePositionLight>();
             var vatRates = _vatRatesRepository.GetAll(positions.Select(dp => dp.VatRateId).ToArray());

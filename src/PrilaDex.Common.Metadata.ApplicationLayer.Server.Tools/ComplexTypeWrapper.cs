@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Enums;
+using PrilaDex.Common.Metadata.API.Extensions;
+using PrilaDex.Common.Metadata.API.Services;
+
+namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
+{
+    /// <summary>
+    /// Base of the form DTOs. Each field is created on first read through GetProp under its element
+    /// name and reads and writes the element of that name below this DTO's element in the form data.
+    /// Operations on the DTO (Read, Update, ExecuteOperation) run through the engine of the form.
+    /// </summary>
+    public class ComplexTypeWrapper : MetadataDTOWrapper, IComplexTypeWrapper
+    {
+        private readonly Dictionary<string, IMetadataDTOWrapper> props = new Dictionary<string, IMetadataDTOWrapper>();
+        private IMetadataDTOFactory metadataDTOFactory;
+        private bool readFailed;
+
+        public ComplexTypeWrapper()
+        {
+            ElementName = DefaultElementName(GetType());
+        }
+
+        public IMetadataDTOFactory MetadataDTOFactory
+        {
+            get { return metadataDTOFactory ?? (Parent as IComplexTypeWrapper)?.MetadataDTOFactory ?? (Parent?.Parent as IComplexTypeWrapper)?.MetadataDTOFactory; }
+            set { metadataDTOFactory = value; }
+        }
+
+        /// <summary>The data name used in change notifications of this record kind.</summary>
+        public virtual string NotificationDataName
+        {
+            get { return ElementName; }
+        }
+
+        public virtual int? LockOwner
+        {
+            get { return null; }
+        }
+
+        public virtual int? LockType
+        {
+            get { return null; }
+        }
+
+        /// <summary>True when no error message was raised on this DTO or its fields.</summary>
+        public virtual bool Validate()
+        {
+            var path = DataAndUIMetadataWrapper.Normalize(XPath);
+            return !MetadataService.Messages.Any(m => OperationResult.IsErrorSeverity(m.Severity)
+                && DataAndUIMetadataWrapper.Normalize(m.XPath).StartsWith(path));
+        }
+
+        /// <summary>True when the DTO has data (its element exists).</summary>
+        public bool IsValid()
+        {
+            return !readFailed && GetElement(false) != null;
+        }
+
+        public DataValidationResult GetDataValidationResult()
+        {
+            var result = new DataValidationResult();
+            var path = DataAndUIMetadataWrapper.Normalize(XPath);
+            result.Messages.AddRange(MetadataService.Messages.Where(m => DataAndUIMetadataWrapper.Normalize(m.XPath).StartsWith(path)));
+            return result;
+        }
+
+        public OperationResult Read(int id, Dictionary<string, object> operationParams = null)
+        {
+            var args = new ExecuteOperationArgs(XPath, CRUDOperations.Read, null, operationParams);
+            args.AddParam("Id", id);
+            var result = Run(args);
+            readFailed = result == null || result.HasErrors;
+            return result;
+        }
+
+        public OperationResult Update(Dictionary<string, object> operationParams = null)
+        {
+            return Run(new ExecuteOperationArgs(XPath, CRUDOperations.Update, MetadataService.GetXmlData(), operationParams));
+        }
+
+        public OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs)
+        {
+            var args = operationArgs ?? new ExecuteOperationArgs();
+            args.OperationName = operationName;
+            if (string.IsNullOrEmpty(args.DataXPath))
+                args.DataXPath = XPath;
+            args.Data = MetadataService.GetXmlData();
+            return Run(args);
+        }
+
+        public OperationResult ExecuteOperationAndApplyData(ExecuteOperationArgs operationArgs)
+        {
+            var before = LeafValues(MetadataService.GetXmlData());
+            var result = ExecuteOperation(operationArgs.OperationName, operationArgs);
+            if (result == null)
+                return null;
+            var after = LeafValues(MetadataService.GetXmlData());
+            var changed = after.Where(a => !before.TryGetValue(a.Key, out var old) || old != a.Value)
+                .ToDictionary(a => a.Key, a => (object)a.Value);
+            foreach (var removed in before.Keys.Where(k => !after.ContainsKey(k)))
+                changed[removed] = null;
+            if (changed.Count > 0)
+                result.ChangedData = changed;
+            return result;
+        }
+
+        private static Dictionary<string, string> LeafValues(XDocument data)
+        {
+            var values = new Dictionary<string, string>();
+            foreach (var element in data?.Descendants().Where(e => !e.HasElements) ?? Enumerable.Empty<XElement>())
+                values[element.GetXPath()] = element.Value;
+            return values;
+        }
+
+        public ExecuteOperationArgs CreateExecuteOperationArgs(string dataXPath, string operationName, ExecuteOperationArgs operationArgs, Dictionary<string, object> operationParams)
+        {
+            var args = new ExecuteOperationArgs(dataXPath, operationName, MetadataService.GetXmlData(), operationArgs?.OperationParams);
+            if (operationParams != null)
+                foreach (var param in operationParams)
+                    args.AddParam(param.Key, param.Value);
+            return args;
+        }
+
+        /// <summary>Copies the data of another DTO of the same kind into this one.</summary>
+        public void CopyFrom(ComplexTypeWrapper source)
+        {
+            if (source == null)
+                return;
+            var from = source.GetElement(false);
+            var to = GetElement(true);
+            to.RemoveNodes();
+            if (from != null)
+                to.Add(from.Nodes());
+        }
+
+        protected T GetProp<T>(Func<T> factory, [CallerMemberName] string name = null) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(name, factory);
+        }
+
+        protected T GetProp<T>(string name, Func<T> factory) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(name, null, null, factory);
+        }
+
+        protected T GetProp<T>(string name, string itemName, Type itemType, Func<T> factory) where T : class, IMetadataDTOWrapper
+        {
+            if (props.TryGetValue(name, out var existing))
+                return (T)existing;
+            var prop = factory();
+            prop.ElementName = name;
+            prop.Parent = this;
+            if (prop is ICollectionTypeWrapper collection)
+            {
+                collection.ItemName = itemName ?? collection.ItemName ?? itemType?.Name;
+                collection.ItemType = itemType ?? collection.ItemType;
+            }
+            props[name] = prop;
+            return prop;
+        }
+
+        /// <summary>The field of the given name: a property of the DTO, created when first asked for.</summary>
+        public IMetadataDTOWrapper GetField(string name)
+        {
+            if (props.TryGetValue(name, out var existing))
+                return existing;
+            var property = GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+            if (property != null && typeof(IMetadataDTOWrapper).IsAssignableFrom(property.PropertyType) && property.GetIndexParameters().Length == 0)
+                return (IMetadataDTOWrapper)property.GetValue(this, null);
+            return null;
+        }
+
+        private OperationResult Run(ExecuteOperationArgs args)
+        {
+            var engine = MetadataService.DataOperationsService;
+            if (engine == null)
+                return new OperationResult(args, "Brak usługi wykonującej operację '" + args.OperationName + "'.", MessageSeverity.Error);
+            var result = engine.ExecuteOperation(args);
+            if (result != null && !result.HasErrors && (result.ResultData is XDocument || result.ResultData is XElement || result.ResultData is string))
+                MetadataService.SetXmlData(result.ResultData);
+            return result;
+        }
+
+        internal static string DefaultElementName(Type type)
+        {
+            var root = type.GetCustomAttributes(typeof(System.Xml.Serialization.XmlRootAttribute), true)
+                .OfType<System.Xml.Serialization.XmlRootAttribute>().FirstOrDefault();
+            return !string.IsNullOrEmpty(root?.ElementName) ? root.ElementName : type.Name;
+        }
+    }
+}

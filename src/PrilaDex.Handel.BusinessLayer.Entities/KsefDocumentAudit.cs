@@ -1,0 +1,16 @@
+// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// written from its callers and from the Handel DAL mappings.
+using System;
+using System.Collections.Generic;
+
+namespace PrilaDex.Handel.BusinessLayer.Entities
+{
+    public class KsefDocumentAudit
+    {
+        public int Id { get; set; }
+        public string CreatedAt { get; set; }
+        public int? CreatedBy { get; set; }
+        public int DocumentId { get; set; }
+        public string Description { get; set; }
+    }
+}
