@@ -13,5 +13,6 @@ namespace PrilaDex.App.Interfaces.BasUpdate
         Refresh = 4,
         ManyChanged = 5,
         All = 6,
+        Add = 7,
     }
 }

@@ -17,6 +17,8 @@ namespace PrilaDex.App.Interfaces.Commands
         private string toolbarTipContent;
         private string imageSourceName;
         private bool showCommandLabel = true;
+        private bool hasState;
+        private bool state;
 
         public BaseCommandPlugin(Action<object> execute, Func<object, bool> canExecute)
             : this(execute, canExecute, null, null)
@@ -61,6 +63,19 @@ namespace PrilaDex.App.Interfaces.Commands
         {
             get { return showCommandLabel; }
             set { showCommandLabel = value; FirePropertyChanged(nameof(ShowCommandLabel)); }
+        }
+
+        /// <summary>True for a toggle button, whose State shows whether it is on.</summary>
+        public bool HasState
+        {
+            get { return hasState; }
+            set { hasState = value; FirePropertyChanged(nameof(HasState)); }
+        }
+
+        public bool State
+        {
+            get { return state; }
+            set { state = value; FirePropertyChanged(nameof(State)); }
         }
 
         /// <summary>Visible unless a visibility check says otherwise.</summary>

@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+
 namespace PrilaDex.App.Interfaces.Lists
 {
+    /// <summary>
+    /// Reads the identifiers of the rows that a query selects.
+    /// </summary>
     public interface ICardIndexIdentifiersRepository
     {
+        List<int> GetIdentifiers(string sqlQuery, params object[] parameters);
     }
 }

@@ -15,9 +15,12 @@ namespace PrilaDex.App.Interfaces.Services
         private readonly List<Subscription> subscriptions = new List<Subscription>();
         private readonly object sync = new object();
 
-        private EventPubSubManager(object eventAggregator)
+        private readonly object tab;
+
+        private EventPubSubManager(object eventAggregator, object tab)
         {
             EventAggregator = eventAggregator;
+            this.tab = tab;
         }
 
         /// <summary>The program's event aggregator that the tab was created with.</summary>
@@ -26,7 +29,17 @@ namespace PrilaDex.App.Interfaces.Services
         /// <summary>A new signal hub for a tab.</summary>
         public static EventPubSubManager Create(object eventAggregator)
         {
-            var manager = new EventPubSubManager(eventAggregator);
+            return Register(new EventPubSubManager(eventAggregator, new object()));
+        }
+
+        /// <summary>A hub of the same tab with subscriptions of its own (ended by its own Unsubscribe).</summary>
+        public EventPubSubManager Clone()
+        {
+            return Register(new EventPubSubManager(EventAggregator, tab));
+        }
+
+        private static EventPubSubManager Register(EventPubSubManager manager)
+        {
             lock (managers)
             {
                 managers.RemoveAll(w => !w.TryGetTarget(out _));
@@ -50,16 +63,15 @@ namespace PrilaDex.App.Interfaces.Services
             }
         }
 
-        /// <summary>Passes the payload to the subscribers of its type in this tab, and with AllTabs to those in every tab.</summary>
+        /// <summary>Passes the payload to the subscribers of its type in this tab (its clones included), and with AllTabs to those in every tab.</summary>
         public void Publish<T>(T payload, EventPubSubScope scope = EventPubSubScope.Local)
         {
-            IEnumerable<EventPubSubManager> targets = new[] { this };
-            if (scope == EventPubSubScope.AllTabs)
+            List<EventPubSubManager> targets;
+            lock (managers)
             {
-                lock (managers)
-                {
-                    targets = managers.Select(w => w.TryGetTarget(out var m) ? m : null).Where(m => m != null).ToList();
-                }
+                targets = managers.Select(w => w.TryGetTarget(out var m) ? m : null)
+                    .Where(m => m != null && (scope == EventPubSubScope.AllTabs || m.tab == tab))
+                    .ToList();
             }
 
             foreach (var target in targets)
@@ -68,7 +80,7 @@ namespace PrilaDex.App.Interfaces.Services
             }
         }
 
-        /// <summary>Ends all the subscriptions of this tab.</summary>
+        /// <summary>Ends the subscriptions made through this hub.</summary>
         public void Unsubscribe()
         {
             lock (sync)

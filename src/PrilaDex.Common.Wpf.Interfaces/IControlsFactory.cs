@@ -1,6 +1,10 @@
 namespace PrilaDex.Common.Wpf.Interfaces
 {
+    /// <summary>
+    /// Creates views with their dependencies.
+    /// </summary>
     public interface IControlsFactory
     {
+        T Create<T>();
     }
 }

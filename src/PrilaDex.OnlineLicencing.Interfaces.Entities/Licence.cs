@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace PrilaDex.OnlineLicencing.Interfaces.Entities
 {
     /// <summary>
@@ -12,5 +14,19 @@ namespace PrilaDex.OnlineLicencing.Interfaces.Entities
         public string Kind { get; set; }
 
         public string Prefix { get; set; }
+
+        public List<Functionality> Functionalities { get; set; } = new List<Functionality>();
+    }
+
+    /// <summary>
+    /// A functionality that a licence gives (its code and name) and whether it is on.
+    /// </summary>
+    public class Functionality
+    {
+        public string Code { get; set; }
+
+        public string Name { get; set; }
+
+        public bool Enabled { get; set; }
     }
 }

@@ -1,6 +1,0 @@
-namespace PrilaDex.App.Interfaces
-{
-    public interface IAccount
-    {
-    }
-}

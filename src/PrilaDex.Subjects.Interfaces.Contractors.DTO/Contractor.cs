@@ -1,6 +1,0 @@
-namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
-{
-    public class Contractor
-    {
-    }
-}
