@@ -1,6 +1,60 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
 namespace PrilaDex.Common.Wpf.ViewModel
 {
-    public class ViewModelBase
+    /// <summary>
+    /// The base of the view models: tells of property changes and checks the properties against
+    /// their data annotations (IDataErrorInfo).
+    /// </summary>
+    public class ViewModelBase : INotifyPropertyChanged, IDataErrorInfo, IDisposable
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>The errors of all the properties, one a line; empty when there are none.</summary>
+        public virtual string Error
+        {
+            get
+            {
+                var results = new System.Collections.Generic.List<ValidationResult>();
+                Validator.TryValidateObject(this, new ValidationContext(this), results, true);
+                return string.Join(Environment.NewLine, results.Select(r => r.ErrorMessage));
+            }
+        }
+
+        /// <summary>The errors of the property, one a line; empty when there are none.</summary>
+        public virtual string this[string columnName]
+        {
+            get
+            {
+                var property = GetType().GetProperty(columnName);
+                if (property == null || property.GetIndexParameters().Length > 0)
+                {
+                    return string.Empty;
+                }
+
+                var results = new System.Collections.Generic.List<ValidationResult>();
+                Validator.TryValidateProperty(property.GetValue(this), new ValidationContext(this) { MemberName = columnName }, results);
+                return string.Join(Environment.NewLine, results.Select(r => r.ErrorMessage));
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
     }
 }

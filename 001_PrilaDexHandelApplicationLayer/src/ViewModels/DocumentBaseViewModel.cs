@@ -337,7 +337,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             var result = Validate();
             // Warnings let the user go ahead with "Wystaw". Errors offer only "Anuluj", so the
             // document cannot be issued.
-            if (result.HasErrors || result.HasWarings)
+            if (result.HasErrors || result.HasWarnings)
             {
                 var msgResult = showMessageService.ShowValidationResultInfo(
                     result.HasErrors
@@ -413,7 +413,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             if (IsIssued)
             {
                 var result = Validate();
-                if (result.HasErrors || result.HasWarings)
+                if (result.HasErrors || result.HasWarnings)
                 {
                     var msgResult = showMessageService.ShowValidationResultInfo(
                         "Dane dokumentu mogą być niepoprawne. Nie można będzie zapisać dokumentu.",
@@ -487,7 +487,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             if (IsIssued)
             {
                 var result = Validate();
-                if (result.HasErrors || result.HasWarings)
+                if (result.HasErrors || result.HasWarnings)
                 {
                     var msgResult = showMessageService.ShowValidationResultInfo(
                         "Dane dokumentu mogą być niepoprawne. Nie można będzie zapisać dokumentu.",
@@ -685,7 +685,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 
             IsGoingIssue = true;
             var result = Validate();
-            if (result.HasErrors || result.HasWarings)
+            if (result.HasErrors || result.HasWarnings)
             {
                 var msgResult = showMessageService.ShowValidationResultInfo(
                     result.HasErrors
