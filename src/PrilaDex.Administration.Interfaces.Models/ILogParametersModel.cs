@@ -1,0 +1,6 @@
+namespace PrilaDex.Administration.Interfaces.Models
+{
+    public interface ILogParametersModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Administration.Interfaces.Services
+{
+    public interface IAttachmentsConfigSettingsService
+    {
+    }
+}

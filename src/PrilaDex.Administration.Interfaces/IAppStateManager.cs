@@ -1,0 +1,6 @@
+namespace PrilaDex.Administration.Interfaces
+{
+    public interface IAppStateManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Lists
+{
+    public class LinkFilterCriteria
+    {
+    }
+}

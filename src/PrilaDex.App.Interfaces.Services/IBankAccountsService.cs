@@ -1,0 +1,6 @@
+namespace PrilaDex.App.Interfaces.Services
+{
+    public interface IBankAccountsService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace PrilaDex.App.Interfaces
+{
+    public interface IInformClose
+    {
+        string HeaderInfo { get; }
+        bool CanClose();
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Business.Interfaces.Agent
+{
+    public interface IAzureB2CConfiguration
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Windows
+{
+    public interface IDateTimeWrapper
+    {
+    }
+}

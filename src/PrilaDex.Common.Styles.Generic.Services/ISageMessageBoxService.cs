@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Styles.Generic.Services
+{
+    public interface ISageMessageBoxService
+    {
+    }
+}

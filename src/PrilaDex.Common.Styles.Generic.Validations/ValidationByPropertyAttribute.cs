@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Common.Styles.Generic.Validations
+{
+    public class ValidationByPropertyAttribute : Attribute
+    {
+    }
+}

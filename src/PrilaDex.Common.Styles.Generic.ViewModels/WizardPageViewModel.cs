@@ -1,0 +1,6 @@
+namespace PrilaDex.Common.Styles.Generic.ViewModels
+{
+    public class WizardPageViewModel
+    {
+    }
+}

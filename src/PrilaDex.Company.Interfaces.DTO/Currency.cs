@@ -1,0 +1,16 @@
+namespace PrilaDex.Company.Interfaces.DTO
+{
+    /// <summary>
+    /// A currency of the company's currency list.
+    /// </summary>
+    public class Currency
+    {
+        public int Id { get; set; }
+
+        public string Code { get; set; }
+
+        public string Name { get; set; }
+
+        public bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Company.Interfaces.Services
+{
+    public interface ICloudConfigurationStatus
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Database.Interfaces
+{
+    public class ModuleDatabaseInstallParams
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.JPK_SF.Interfaces.Repositories
+{
+    public interface IDeclarationParametersRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.OnlineLicencing.ApplicationLayer.Interfaces
+{
+    public interface IResetTargetIdTool
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Subjects.Interfaces.Contractors.Services
+{
+    public interface IContractorChecksUIService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.Subjects.Interfaces.TaxPayer.DTO
+{
+    public class ViesInfoDTO
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrilaDex.Subjects.Interfaces.TaxPayer.Enums
+{
+    public enum TaxPayerIdType
+    {
+        NIP,
+    }
+}

@@ -1,0 +1,9 @@
+namespace PrilaDex.Subjects.Interfaces.TaxPayer.Enums
+{
+    public enum TaxPayerStatus
+    {
+        Acitve,
+        NonRegistered,
+        Released,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrilaDex.Users.Interfaces.Interceptors
+{
+    public class RequiredUserPermissionsAttribute : Attribute
+    {
+    }
+}

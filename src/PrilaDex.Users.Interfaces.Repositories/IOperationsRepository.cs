@@ -1,0 +1,6 @@
+namespace PrilaDex.Users.Interfaces.Repositories
+{
+    public interface IOperationsRepository
+    {
+    }
+}
