@@ -1,6 +1,20 @@
 namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
 {
+    /// <summary>
+    /// A postal address of a contractor.
+    /// </summary>
     public class Address
     {
+        public string Country { get; set; }
+
+        public string Place { get; set; }
+
+        public string PostalCode { get; set; }
+
+        public string Street { get; set; }
+
+        public string HouseNo { get; set; }
+
+        public string ApartmentNo { get; set; }
     }
 }
