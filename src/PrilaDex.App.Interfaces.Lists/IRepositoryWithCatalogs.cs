@@ -1,6 +1,11 @@
 namespace PrilaDex.App.Interfaces.Lists
 {
+    /// <summary>
+    /// A repository of card index items (of type T) that can move items into a catalog.
+    /// </summary>
     public interface IRepositoryWithCatalogs<T>
     {
+        /// <summary>Puts the items that the query selects into the catalog.</summary>
+        void SetEntitiesCatalog(ICardIndexQueryFilter query, int catalogId);
     }
 }

@@ -1,6 +1,14 @@
+using System.Threading.Tasks;
+
 namespace PrilaDex.Common.Interfaces.CardIndex
 {
+    /// <summary>
+    /// The items of the card indexes that the user viewed last.
+    /// </summary>
     public interface ICardIndexLastViewedItemsRepository
     {
+        bool HasLastViewedItems();
+
+        Task SaveLastViewedItemsAsync(string cardIndexName, int itemId);
     }
 }
