@@ -5,6 +5,8 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
     /// </summary>
     public class Address
     {
+        public string Name { get; set; }
+
         public string Country { get; set; }
 
         public string Place { get; set; }

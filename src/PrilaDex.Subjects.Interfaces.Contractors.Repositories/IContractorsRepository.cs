@@ -1,6 +1,16 @@
+using System.Collections.Generic;
+using PrilaDex.Subjects.Interfaces.Contractors.DTO;
+
 namespace PrilaDex.Subjects.Interfaces.Contractors.Repositories
 {
+    /// <summary>
+    /// Reads the contractors of the company.
+    /// </summary>
     public interface IContractorsRepository
     {
+        /// <summary>The contractor of the id; null when there is none.</summary>
+        Contractor GetContractor(int id);
+
+        IList<Contractor> GetContractors(IList<int> ids);
     }
 }

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using PrilaDex.Subjects.Interfaces.Contractors.Enum;
+
+namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
+{
+    /// <summary>
+    /// A contractor as the contractors repository gives it: names, tax numbers, status, trade
+    /// defaults, contact and addresses.
+    /// </summary>
+    public class Contractor
+    {
+        public int Id { get; set; }
+
+        public string Shortcut { get; set; }
+
+        public string Name { get; set; }
+
+        public string FirstName { get; set; }
+
+        public string Surname { get; set; }
+
+        /// <summary>The person to receive documents.</summary>
+        public string Person { get; set; }
+
+        public string NIP { get; set; }
+
+        public string NIP_UE { get; set; }
+
+        public string PESEL { get; set; }
+
+        public bool VIES { get; set; }
+
+        /// <summary>A unit of local government.</summary>
+        public bool JST { get; set; }
+
+        /// <summary>A member of a VAT group.</summary>
+        public bool VATGroup { get; set; }
+
+        public ContractorPersonKind PersonKind { get; set; }
+
+        public ContractorStatus Status { get; set; }
+
+        public int? PayRegistryId { get; set; }
+
+        public int? PriceTypeId { get; set; }
+
+        public int? SaleKindId { get; set; }
+
+        public int? PaymentFormId { get; set; }
+
+        public ContractorContact Contact { get; set; }
+
+        public List<Address> Addresses { get; set; } = new List<Address>();
+    }
+
+    /// <summary>
+    /// The telephones, e-mail and web address of a contractor.
+    /// </summary>
+    public class ContractorContact
+    {
+        public string Email { get; set; }
+
+        public string Telephone1 { get; set; }
+
+        public string Telephone2 { get; set; }
+
+        public string WWW { get; set; }
+    }
+}
