@@ -1,7 +1,0 @@
-namespace PrilaDex.App.Interfaces.DTO
-{
-    public enum CardIndexViewModel
-    {
-        ActiveFilterString,
-    }
-}
