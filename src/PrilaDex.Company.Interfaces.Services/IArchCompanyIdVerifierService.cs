@@ -8,5 +8,7 @@ namespace PrilaDex.Company.Interfaces.Services
     public interface IArchCompanyIdVerifierService
     {
         Task<bool> VerifyAsync(string nip, string archCompanyId);
+
+        bool Verify(string nip, string archCompanyId);
     }
 }

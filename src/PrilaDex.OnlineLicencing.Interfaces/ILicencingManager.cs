@@ -11,5 +11,8 @@ namespace PrilaDex.OnlineLicencing.Interfaces
         LicenceData GetLicenceData(LicenceSource source);
 
         Licence GetModuleLicence(string moduleLicenceCode);
+
+        /// <summary>Sends the licence registration to the licence service.</summary>
+        void SendRegistration(RegistrationData registrationData);
     }
 }
