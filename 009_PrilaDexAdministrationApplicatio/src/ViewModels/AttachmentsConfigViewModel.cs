@@ -184,7 +184,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             if (AttachmentsUri == _settings.GetAttachmentsUri())
                 return true;
             var flag = this.MessageBoxService.ShowMessage("Czy przerwać konfigurację załączników?\r\nWprowadzone dane nie zostaną zapisane.",
-                _product, MessageButton.YesNo, MessageIcon.Information) == MessageResult.Yes;
+                _product, MessageButton.YesNo, MessageIcon.Information) == DevExpress.Mvvm.MessageResult.Yes;
             
             return  flag;
         }
