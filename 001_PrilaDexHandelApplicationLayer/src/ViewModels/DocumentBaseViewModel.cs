@@ -336,7 +336,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             var result = Validate();
             // Warnings let the user go ahead with "Wystaw". Errors offer only "Anuluj", so the
             // document cannot be issued.
-            if (result.HasErrors || result.HasWarings)
+            if (result.HasErrors || result.HasWarnings)
             {
                 var msgResult = showMessageService.ShowValidationResultInfo(
                     result.HasErrors
@@ -412,7 +412,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             if (IsIssued)
             {
                 var result = Validate();
-                if (result.HasErrors || result.HasWarings)
+                if (result.HasErrors || result.HasWarnings)
                 {
                     var msgResult = showMessageService.ShowValidationResultInfo(
                         "Dane dokumentu mogą być niepoprawne. Nie można będzie zapisać dokumentu.",
@@ -486,7 +486,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             if (IsIssued)
             {
                 var result = Validate();
-                if (result.HasErrors || result.HasWarings)
+                if (result.HasErrors || result.HasWarnings)
                 {
                     var msgResult = showMessageService.ShowValidationResultInfo(
                         "Dane dokumentu mogą być niepoprawne. Nie można będzie zapisać dokumentu.",
@@ -684,7 +684,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 
             IsGoingIssue = true;
             var result = Validate();
-            if (result.HasErrors || result.HasWarings)
+            if (result.HasErrors || result.HasWarnings)
             {
                 var msgResult = showMessageService.ShowValidationResultInfo(
                     result.HasErrors

@@ -1,6 +1,6 @@
 namespace PrilaDex.Company.Interfaces.Services
 {
-    public interface IAuthSessionManager
+    public interface IConnectToCloudWizard
     {
     }
 }
