@@ -18,6 +18,11 @@ namespace PrilaDex.Common.Metadata.API.DTO
             Categories = (categories ?? new string[0]).ToList();
         }
 
+        public DataOperation(string dataXPath, string name, IEnumerable<string> categories)
+            : this(dataXPath, name, (categories ?? new string[0]).ToArray())
+        {
+        }
+
         public string DataXPath { get; set; }
 
         public string OperationName { get; set; }

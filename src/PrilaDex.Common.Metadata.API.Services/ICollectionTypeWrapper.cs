@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
 
 namespace PrilaDex.Common.Metadata.API.Services
 {
@@ -32,6 +33,12 @@ namespace PrilaDex.Common.Metadata.API.Services
         void DeleteAll();
 
         void Move(int fromIndex, int toIndex);
+
+        /// <summary>Appends an empty item and runs the list's AddItemToList operation; gives the result and the new item's XPath.</summary>
+        (OperationResult result, string itemXPath) AddItemToList(ExecuteOperationArgs operationArgs);
+
+        /// <summary>Removes the item at the index and runs the list's RemoveItemsFromList operation.</summary>
+        OperationResult RemoveItemsFromList(int index, ExecuteOperationArgs operationArgs);
 
         /// <summary>The items as rows (a LightDataRow type, filling the named properties) or as DTOs (an IComplexTypeWrapper type).</summary>
         IList<T> GetItems<T>(params string[] props) where T : class, new();

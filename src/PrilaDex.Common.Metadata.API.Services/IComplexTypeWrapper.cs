@@ -10,6 +10,9 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         IMetadataDTOWrapper GetField(string name);
 
+        /// <summary>The field at the path (absolute, or relative to this DTO), or null.</summary>
+        IMetadataDTOWrapper GetFieldByPath(string xPath);
+
         bool Validate();
 
         bool IsValid();

@@ -6,6 +6,6 @@ namespace PrilaDex.Common.Metadata.API.Services
     /// <summary>Answers, for each permission id asked for, whether the current user has it.</summary>
     public interface IOperationsPermissionsService
     {
-        IList<PermissionData> GetPermissionsData(IEnumerable<string> permissionIds);
+        List<PermissionData> GetPermissionsData(IEnumerable<string> permissionIds);
     }
 }

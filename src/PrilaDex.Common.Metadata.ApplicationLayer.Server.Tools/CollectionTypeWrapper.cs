@@ -85,6 +85,40 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             MetadataService.MarkChanged();
         }
 
+        /// <summary>
+        /// Appends an empty item and runs the AddItemToList operation of the list on the form data, as a grid
+        /// does when the user adds a row; returns the result and the XPath of the new item.
+        /// </summary>
+        public (OperationResult result, string itemXPath) AddItemToList(ExecuteOperationArgs operationArgs)
+        {
+            GetElement(true).Add(new XElement(ItemName));
+            MetadataService.MarkChanged();
+            var itemXPath = XPath + "/" + ItemName + "[" + Count + "]";
+            return (RunListOperation(CRUDOperations.AddItemToList, operationArgs), itemXPath);
+        }
+
+        /// <summary>Removes the item at the index and runs the RemoveItemsFromList operation of the list on the form data.</summary>
+        public OperationResult RemoveItemsFromList(int index, ExecuteOperationArgs operationArgs)
+        {
+            RemoveAt(index);
+            return RunListOperation(CRUDOperations.RemoveItemsFromList, operationArgs);
+        }
+
+        private OperationResult RunListOperation(string operationName, ExecuteOperationArgs operationArgs)
+        {
+            var service = MetadataService;
+            var args = operationArgs?.Clone() ?? new ExecuteOperationArgs();
+            args.DataXPath = XPath;
+            args.OperationName = operationName;
+            args.Data = service.GetXmlData();
+            if (service.DataOperationsService == null)
+                return new OperationResult(args);
+            var result = service.DataOperationsService.ExecuteOperation(args);
+            if (result != null && !result.HasErrors)
+                service.SetXmlData(result.ResultData);
+            return result;
+        }
+
         public void Move(int fromIndex, int toIndex)
         {
             var items = ItemElements();

@@ -203,6 +203,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             MetadataService.MarkChanged();
         }
 
+        public void Set<T>(T row, params string[] props) where T : LightDataRow
+        {
+            Set((LightDataRow)row, props);
+        }
+
         /// <summary>Copies the data of another DTO of the same kind into this one.</summary>
         public void CopyFrom(ComplexTypeWrapper source)
         {
@@ -239,6 +244,20 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
             props[name] = prop;
             return prop;
+        }
+
+        /// <summary>
+        /// The form of the generated DTOs that pass, after the factory, flags describing the field to the
+        /// form's metadata. The field itself is held as by the other forms; nothing here reads the flags.
+        /// </summary>
+        protected T GetProp<T>(string name, Func<T> factory, params bool[] fieldFlags) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(name, null, null, factory);
+        }
+
+        protected T GetProp<T>(string name, string itemName, Type itemType, Func<T> factory, params bool[] fieldFlags) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(name, itemName, itemType, factory);
         }
 
         /// <summary>The field of the given name: a property of the DTO, created when first asked for.</summary>

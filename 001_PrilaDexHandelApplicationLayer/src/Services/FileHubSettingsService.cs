@@ -15,6 +15,7 @@ using Symfonia.PL.Common.eArchive.DTO.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Company.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services
 {

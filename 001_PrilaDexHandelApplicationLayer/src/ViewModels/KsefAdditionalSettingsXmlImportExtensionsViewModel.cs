@@ -2,7 +2,6 @@ using Prism.Commands;
 using PrilaDex.Common.Application.AdapterClasses;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.LayoutDesigner.Customization;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Enums;

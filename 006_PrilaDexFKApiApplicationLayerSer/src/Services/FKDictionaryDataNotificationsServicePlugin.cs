@@ -3,6 +3,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Events;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.FK.Api.Interfaces.Services;
+using PrilaDex.Common.Metadata.ApplicationLayer.Services;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
 {

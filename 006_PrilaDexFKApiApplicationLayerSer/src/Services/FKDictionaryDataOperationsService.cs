@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlTypes;
 using PrilaDex.Common.Interfaces;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
 {

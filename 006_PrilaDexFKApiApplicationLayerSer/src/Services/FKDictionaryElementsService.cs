@@ -12,6 +12,7 @@ using PrilaDex.Common.Metadata.API.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Common.Metadata.ApplicationLayer.Services;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
 {

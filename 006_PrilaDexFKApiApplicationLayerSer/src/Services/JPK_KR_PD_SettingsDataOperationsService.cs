@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
 {

@@ -5,6 +5,7 @@ using Symfonia.Common.Defs;
 using Symfonia.Common.StructTree.Struct;
 using System.Collections.Generic;
 using System.Linq;
+using DataChangeType = PrilaDex.Common.Metadata.API.Events.DataChangeType;
 
 namespace PrilaDex.Common.Business.ApplicationLayer.Server.Classifications
 {

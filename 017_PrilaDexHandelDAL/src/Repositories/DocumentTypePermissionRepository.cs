@@ -2,6 +2,7 @@ using System.Linq;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Repositories;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

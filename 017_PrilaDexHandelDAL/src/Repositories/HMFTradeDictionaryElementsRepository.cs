@@ -26,6 +26,8 @@ using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
+using PrilaDex.Users.Interfaces.Services;
+using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -16,7 +16,6 @@ using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using System.Windows.Forms;
 using Symfonia.Common.Clasifications;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
-using PrilaDex.Common.Metadata.API.View.PropertyEditorViews;
 using Unity;
 using PrilaDex.Common.Styles.Generic.Behaviors;
 using System.Collections.ObjectModel;
@@ -105,7 +104,7 @@ namespace PrilaDex.PaymentNotificationSender.ViewModel
         private IShellNavigator shellNavigator;
         public IShowMessage showMessageService;
         public ICommonLayoutSettingsService commonLayoutSettingsService;
-        public PrilaDex.Common.Metadata.API.Services.ILoginService loginService;
+        public PrilaDex.Users.Interfaces.Services.ILoginService loginService;
         IHmfNavigator hmfNavigator;
         IPaymentNotificationService paymentNotificationService;
         IPopupUIService popupUIService;
@@ -122,7 +121,7 @@ namespace PrilaDex.PaymentNotificationSender.ViewModel
             IShellNavigator shellNavigator,
             IShowMessage showMessage,
             ICommonLayoutSettingsService commonLayoutSettingsService,
-            PrilaDex.Common.Metadata.API.Services.ILoginService loginService,
+            PrilaDex.Users.Interfaces.Services.ILoginService loginService,
             IHmfNavigator hmfNavigator,
             IPaymentNotificationService paymentNotificationService,
             IPopupUIService popupUIService,

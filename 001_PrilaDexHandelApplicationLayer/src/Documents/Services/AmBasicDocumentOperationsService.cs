@@ -7,6 +7,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

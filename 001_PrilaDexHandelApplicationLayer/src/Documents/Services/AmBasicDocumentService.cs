@@ -18,6 +18,7 @@ using PrilaDex.Common.Tools;
 using PrilaDex.Forte.Handel.DAL;
 using System.Linq;
 using System.Linq.Expressions;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

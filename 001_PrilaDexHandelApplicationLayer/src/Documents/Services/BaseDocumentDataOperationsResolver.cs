@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using System.Diagnostics.CodeAnalysis;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

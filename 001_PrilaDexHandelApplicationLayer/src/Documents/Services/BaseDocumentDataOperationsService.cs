@@ -8,6 +8,7 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -33,6 +33,7 @@ using System.Text;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using Unity;
+using PrilaDex.Users.Interfaces.Services;
 using static PrilaDex.Common.Metadata.API.Extensions.XPathExtensions;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

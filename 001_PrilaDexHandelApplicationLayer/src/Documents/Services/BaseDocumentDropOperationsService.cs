@@ -9,6 +9,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using System;
 using System.Collections.Generic;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

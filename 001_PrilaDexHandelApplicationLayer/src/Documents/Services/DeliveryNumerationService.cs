@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using PrilaDex.Common.Metadata.API.Exceptions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.BusinessLayer.Interfaces.Documents;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;

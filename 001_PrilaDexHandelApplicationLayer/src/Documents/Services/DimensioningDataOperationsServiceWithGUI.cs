@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -9,7 +9,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.API.ViewModels;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.ApplicationLayer.Documents.Methods;
 using PrilaDex.Handel.ApplicationLayer.Documents.ViewModels;

@@ -1,5 +1,4 @@
 using Prism.Regions;
-using PrilaDex.Common.Metadata.API.Attributes;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Interfaces;
@@ -37,7 +36,6 @@ using Symfonia.Common.Clasifications;
 using System.Collections.Generic;
 using System.Windows;
 using PrilaDex.Common.Interfaces;
-using PrilaDex.Common.Metadata.API.Exceptions;
 using PrilaDex.DocumentList.Interfaces.Services;
 using PrilaDex.EDocuments.Interfaces.Services;
 using PrilaDex.Interactions.Interfaces.Constants;
@@ -46,6 +44,7 @@ using PrilaDex.Notifications.Interfaces.Services;
 using PrilaDex.App.Interfaces.BasUpdate;
 using Symfonia.PL.KSeF.Client.Streams.Exporter.Interfaces;
 using Unity;
+using PrilaDex.Users.Interfaces.Services;
 
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

@@ -1,4 +1,3 @@
-using PrilaDex.Common.Metadata.API.DataTypes;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Repositories;

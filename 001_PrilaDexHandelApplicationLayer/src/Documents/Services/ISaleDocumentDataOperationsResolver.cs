@@ -25,6 +25,7 @@ using PrilaDex.Handel.Interfaces.Services.Reservations;
 using Symfonia.PL.Common.eArchive.API.Interfaces;
 using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Unity;
+using PrilaDex.Company.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

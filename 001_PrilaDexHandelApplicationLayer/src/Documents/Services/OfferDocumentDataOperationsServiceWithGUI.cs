@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API.Client.Controls;
-using PrilaDex.Common.Metadata.API.Client.Controls.GuiControllers;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
@@ -32,12 +31,9 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Interfaces.Services.Orders;
 using PrilaDex.Handel.Interfaces.Services.History;
 using PrilaDex.OnlineLicencing.Interfaces;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools.MD;
 using PrilaDex.Common.Metadata.API.Tools.MD;
 using PrilaDex.Common.Metadata.API.Repositories;
 using Unity;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.DTOToMetadataMappers;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories._5x.Implementation;
 using PrilaDex.Handel.ApplicationLayer.Documents;
 using PrilaDex.Common.Metadata.API.Interfaces;
 using PrilaDex.Common.Dictionaries.API.Repositories;
@@ -46,6 +42,7 @@ using PrilaDex.Common.Metadata.API.Tools;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.App.Interfaces.BasUpdate;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

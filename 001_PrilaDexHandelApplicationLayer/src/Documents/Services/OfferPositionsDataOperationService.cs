@@ -3,7 +3,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.API.XmlExtensions;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Exceptions;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;

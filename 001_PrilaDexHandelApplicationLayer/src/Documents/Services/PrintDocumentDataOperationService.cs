@@ -13,7 +13,6 @@ using static PrilaDex.Handel.Interfaces.Metadata.Constants.DTONames;
 using static PrilaDex.Handel.Metadata.ApplicationLayer.Constants.ServiceProviderNames;
 using PrilaDex.Common.Metadata.API.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
-using static PrilaDex.Common.Metadata.API.Constants.OperationParams;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Interfaces.Services.Base;
 using PrilaDex.Common.Metadata.API.DTO;
-using PrilaDex.Common.Metadata.API.DTO.MapperDefinition;
-using PrilaDex.Common.Metadata.API.Model;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;

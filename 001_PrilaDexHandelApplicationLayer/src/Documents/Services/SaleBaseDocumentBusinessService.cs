@@ -4,8 +4,6 @@ using System.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.Common.Metadata.Tools;
-using PrilaDex.Common.Metadata.Validators;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;

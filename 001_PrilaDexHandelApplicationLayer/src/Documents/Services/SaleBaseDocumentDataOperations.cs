@@ -6,7 +6,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Common.Metadata.API.Enums;
     using PrilaDex.Common.Metadata.API.Extensions;
     using PrilaDex.Common.Metadata.API.Services;
-    using PrilaDex.Common.Metadata.ApplicationLayer.Server.DTO;
     using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
     using PrilaDex.Handel.ApplicationLayer.Interfaces;
     using PrilaDex.Handel.ApplicationLayer.Profitability.Services;

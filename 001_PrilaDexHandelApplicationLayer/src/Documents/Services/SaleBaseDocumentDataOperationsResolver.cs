@@ -3,7 +3,6 @@ using System.Windows.Threading;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using PrilaDex.Common;
-using PrilaDex.Common.Metadata.API.Core.Exceptions;
 using PrilaDex.Common.Metadata.API.Metadata;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Services;

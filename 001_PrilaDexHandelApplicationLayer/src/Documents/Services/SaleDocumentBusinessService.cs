@@ -25,6 +25,8 @@ using PrilaDex.Handel.BusinessLayer.Helpers;
 using PrilaDex.Subjects.Interfaces.Contractors.Enum;
 using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Verifications;
+using PrilaDex.Users.Interfaces.Services;
+using PrilaDex.Company.Interfaces.Services;
 using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

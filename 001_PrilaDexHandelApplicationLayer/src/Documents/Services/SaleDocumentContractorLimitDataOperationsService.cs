@@ -4,7 +4,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using System.Collections.Generic;
 
   using PrilaDex.Common.Interfaces;
-  using PrilaDex.Common.Metadata.ApplicationLayer.Definition.Navigation;
   using PrilaDex.Common.Metadata.API.DTO;
   using PrilaDex.Common.Metadata.API.Extensions;
   using PrilaDex.Common.Metadata.API.Services;

@@ -17,6 +17,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Common.Business.Interfaces.ContactPerson;
     using PrilaDex.Common.Metadata.API.Repositories;
     using PrilaDex.Common.Metadata.API.Services;
+    using PrilaDex.Company.Interfaces.Services;
     using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
     using PrilaDex.Handel.Core.Interfaces.Repositories.Documents;
     using PrilaDex.Handel.Dal.Repositories;

@@ -10,6 +10,8 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
+using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

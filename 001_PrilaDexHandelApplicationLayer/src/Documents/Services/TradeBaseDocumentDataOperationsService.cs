@@ -16,6 +16,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Handel.ApplicationLayer.Metadata.Interfaces;
+using PrilaDex.Users.Interfaces.Services;
 
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

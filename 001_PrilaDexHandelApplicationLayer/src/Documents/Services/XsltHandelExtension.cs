@@ -7,7 +7,6 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using AutoMapper.QueryableExtensions;
 using PrilaDex.Common.ManualMapping;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Mapping;
 using PrilaDex.Common.Platform.Scripting.Interface;
 using PrilaDex.Common.Tools;
 using PrilaDex.Company.BusinessLayer.Entities.Companies;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repository.API;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Company.Interfaces.DTO;
 using PrilaDex.Company.Interfaces.Services;

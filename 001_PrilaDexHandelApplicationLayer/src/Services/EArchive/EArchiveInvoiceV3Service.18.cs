@@ -52,7 +52,6 @@ using OtherTransactionConditionsEntity = PrilaDex.Handel.BusinessLayer.Entities.
 using TransportOrder = PrilaDex.Handel.BusinessLayer.Entities.KsefAdditionalInfoTransportOrdersEntity;
 using PrilaDex.Handel.Interfaces.Services.ARM;
 using PrilaDex.Handel.ExceptionCodes.ReusedLocalizableExceptions.KSeF;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Interfaces;
 using PrilaDex.Handel.Interfaces.DTO.KSeF.V3.KSEF.OtherTransactionConditions;
 using PrilaDex.Handel.Interfaces.DTO.KSeF.V3.KSEF.TransportOrders;
 using PrilaDex.Handel.Interfaces.DTO.KSeF.V3.KSEF.Consignee;

@@ -1,5 +1,4 @@
 using AutoMapper;
-using PrilaDex.Common.Metadata.API.Attributes;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API;
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.Filters;
-using PrilaDex.Common.Metadata.DataLayer.API;
-using PrilaDex.Common.Metadata.DTO.Enums;
 using PrilaDex.Company.Interfaces;
 using PrilaDex.Company.Interfaces.DTO;
 using PrilaDex.Company.Interfaces.Services;
@@ -28,14 +25,12 @@ using PrilaDex.Handel.ApplicationLayer.Mappers.EArchive.v3;
 using PrilaDex.Handel.ApplicationLayer.Helpers.TrackHistoryStamps;
 using PrilaDex.Handel.ApplicationLayer.Mappers.EArchive;
 using PrilaDex.Handel.Interfaces.Metadata;
-using PrilaDex.Common.Metadata.Definition.Providers;
 using Symfonia.PL.Common.Business.GetSetConfigParameters;
 using PrilaDex.Handel.BusinessLayer.Services.GetSetConfigParameters;
 using Symfonia.Common.Defs.SOrder.EnumTypes;
 using Symfonia.Common.Defs.Contractors.EnumTypes;
 using PrilaDex.Handel.BusinessLayer.DTO.eArchive;
 using Newtonsoft.Json;
-using PrilaDex.Common.Metadata.ApplicationLayer.Server.DTO;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive;
 

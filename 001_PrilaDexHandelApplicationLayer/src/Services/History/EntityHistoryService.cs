@@ -16,6 +16,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.History;
 using PrilaDex.Handel.Interfaces.Services.Offers;
+using PrilaDex.Users.Interfaces.Services;
 using ChangeHistory = PrilaDex.Handel.BusinessLayer.Entities.History.ChangeHistory;
 using ChangeHistoryDetail = PrilaDex.Handel.BusinessLayer.Entities.History.ChangeHistoryDetail;
 using ChangeHistoryDto = PrilaDex.Handel.Interfaces.Metadata.DTO.ChangeHistory;

@@ -4,6 +4,8 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using System;
 using System.Diagnostics;
+using PrilaDex.Users.Interfaces.Services;
+using PrilaDex.Company.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF
 {

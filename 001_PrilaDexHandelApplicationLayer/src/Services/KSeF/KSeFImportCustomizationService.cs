@@ -7,6 +7,7 @@ using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
 using Symfonia.PL.Common.eArchive.API.DTO;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF
 {

@@ -28,6 +28,7 @@ using Symfonia.Common.Subjects.BankingInfos;
 using PrilaDex.Common.Metadata.API.Enums;
 using Symfonia.Common.Subjects.Persons;
 using Symfonia.Common.Subjects.Contacts;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
 {

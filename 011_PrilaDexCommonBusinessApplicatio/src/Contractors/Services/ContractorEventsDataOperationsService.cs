@@ -7,12 +7,12 @@ using PrilaDex.Common.Business.Infrastructure.Helpers;
 using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
-using PrilaDex.Common.Metadata.API.Exceptions;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.App.Interfaces;
 using PrilaDex.Common.Interfaces.Enums;
+using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 
 namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
 {

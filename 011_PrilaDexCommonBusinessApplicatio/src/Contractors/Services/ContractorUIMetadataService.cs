@@ -8,6 +8,7 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.App.Interfaces;
 using PrilaDex.Common.Metadata.API.Enums;
+using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 
 namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
 {

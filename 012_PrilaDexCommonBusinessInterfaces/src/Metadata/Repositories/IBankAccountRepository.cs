@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using PrilaDex.Common.Metadata.API.DTO.Company;
+using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
 
 namespace PrilaDex.Common.Business.Interfaces.Metadata.Repositories
 {

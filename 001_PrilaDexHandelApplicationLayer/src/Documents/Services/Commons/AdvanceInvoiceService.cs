@@ -20,6 +20,7 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -5,6 +5,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -7,6 +7,7 @@ using PrilaDex.Handel.Interfaces.Repositories.InvoiceTemplate;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

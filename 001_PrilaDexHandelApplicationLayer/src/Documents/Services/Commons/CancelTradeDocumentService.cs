@@ -6,6 +6,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

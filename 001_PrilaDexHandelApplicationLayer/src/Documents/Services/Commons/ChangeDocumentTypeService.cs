@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -4,7 +4,6 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
-using PrilaDex.Common.Metadata.API.Messages;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;

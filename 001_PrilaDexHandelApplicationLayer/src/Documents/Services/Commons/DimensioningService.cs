@@ -4,6 +4,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Dimensioning.Services;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

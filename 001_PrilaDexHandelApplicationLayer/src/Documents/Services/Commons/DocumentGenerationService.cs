@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Metadata.API;
 using PrilaDex.Common.Metadata.API.DTO;
-using PrilaDex.Common.Metadata.API.DTO.Exceptions;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;

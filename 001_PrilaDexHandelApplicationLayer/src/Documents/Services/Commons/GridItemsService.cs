@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Business.ApplicationLayer.MediatR;
 using PrilaDex.Common.Metadata.API.DTO;
-using PrilaDex.Common.Metadata.Client.ViewModels;
 using PrilaDex.Common.Users.API.DTO;
 using PrilaDex.Document.FormCommands;
 using PrilaDex.DocumentsSystem.Definitions.DTO.Commands;

@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
 using Enums = PrilaDex.Common.Metadata.API.Enums;
 using CommonInterfaces = PrilaDex.Common.Interfaces;
 

@@ -10,7 +10,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
-using PrilaDex.Common.Metadata.API.Utils;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -1,6 +1,4 @@
 using PrilaDex.Common.Metadata.API.Services;
-using PrilaDex.Common.Metadata.ApplicationLayer.Interfaces;
-using PrilaDex.Common.Metadata.DTO;
 using PrilaDex.Forte.Handel.DAL;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Enums;

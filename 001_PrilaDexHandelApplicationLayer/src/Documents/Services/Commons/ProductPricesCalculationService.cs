@@ -11,6 +11,7 @@ using PrilaDex.Handel.Interfaces.Services.Products;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
 
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons

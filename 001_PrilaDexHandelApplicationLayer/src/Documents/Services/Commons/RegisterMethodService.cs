@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PrilaDex.Common.Metadata.MetadataBinding.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;

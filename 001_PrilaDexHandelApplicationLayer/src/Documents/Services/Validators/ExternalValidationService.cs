@@ -9,6 +9,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

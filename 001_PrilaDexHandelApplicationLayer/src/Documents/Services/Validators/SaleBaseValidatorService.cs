@@ -1,6 +1,5 @@
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Data;
-using PrilaDex.Common.Metadata.API.Attributes;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Consts;

@@ -28,7 +28,6 @@ using Symfonia.Common.Clasifications.Basic;
 using Symfonia.Common.Clasifications.CRM;
 using Symfonia.Common.Clasifications.Trade;
 using System.Linq.Expressions;
-using PrilaDex.Common.Metadata.CommonDocumentsService.DTO;
 using PrilaDex.DocumentsSystem.Definitions.Enums;
 using PrilaDex.DocumentsSystem.Definitions.Dictionary;
 using PrilaDex.Handel.ApplicationLayer.Documents.Dictionaries;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using PrilaDex.Common.Metadata.API.Properties;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 using PrilaDex.Handel.Interfaces.DTO.Attachments;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Common.Metadata.API.Services;
-using R = PrilaDex.Common.Metadata.API.Services.Requests;
 using P = PrilaDex.Common.Metadata.ApplicationLayer.Server.ParameterHelpers;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO

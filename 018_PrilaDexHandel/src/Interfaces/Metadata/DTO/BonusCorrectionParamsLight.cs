@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Common.Metadata.API.Services;
-using R = PrilaDex.Common.Metadata.API.Services.Requests;
 using P = PrilaDex.Common.Metadata.ApplicationLayer.Server.ParameterHelpers;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO

@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 {
-    using PrilaDex.Common.Metadata.ApplicationLayer.API.Services;
     using PrilaDex.Common.Metadata.API;
     using PrilaDex.Handel.Interfaces.Metadata.DTO;
     using PrilaDex.Subjects.Interfaces.Metadata.DTO;

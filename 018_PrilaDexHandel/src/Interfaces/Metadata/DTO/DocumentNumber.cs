@@ -9,7 +9,6 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 {
-    using PrilaDex.Common.Metadata.ApplicationLayer.API.Services;
     using PrilaDex.Common.Metadata.API;
 	using System.Xml.Serialization;
 

@@ -1,4 +1,3 @@
-using PrilaDex.Common.Metadata.Tools.DomainEntities;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO {
 

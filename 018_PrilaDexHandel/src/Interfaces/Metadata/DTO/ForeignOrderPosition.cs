@@ -1,4 +1,3 @@
-using PrilaDex.Common.Metadata.API.Attributes;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.Interfaces.Metadata.Services;

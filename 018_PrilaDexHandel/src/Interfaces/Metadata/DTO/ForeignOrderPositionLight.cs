@@ -3,7 +3,6 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     using System;
     using System.Collections.Generic;
     using PrilaDex.Common.Metadata.API.Services;
-    using PrilaDex.Common.Metadata.API.Attributes;
 
         /// <summary>
         /// Pozycje dokumentu Zamówienia obcego (takie z tutuł definiuje się w sekcji deklarowania atrybutów w części domeny, ogólniej mówiąc o morzliwości stosowania wybranych elementów domeny)

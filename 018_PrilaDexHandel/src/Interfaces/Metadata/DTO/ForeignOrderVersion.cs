@@ -3,7 +3,6 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     using System;
     using System.Xml.Serialization;
     using PrilaDex.Common.Metadata.API.Services;
-    using PrilaDex.Common.Metadata.API.Attributes;
     using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 
     /// <summary>

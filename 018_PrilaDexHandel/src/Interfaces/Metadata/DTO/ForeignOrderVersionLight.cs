@@ -2,13 +2,9 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 {
     using System;
     using System.Xml.Serialization;
-    using PrilaDex.Common.Metadata.API.Domain;
     using PrilaDex.Common.Metadata.API.Services;
-    using PrilaDex.Common.Metadata.API.Attributes;
     using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
     using PrilaDex.Common.Metadata.API.Tools;
-    using PrilaDex.Common.Metadata.Domain.DefAttributes;
-    using PrilaDex.Common.Metadata.API.Domain.Attributes;
 
     /// <summary>
     /// This is the flat row form of ForeignOrderVersion. It has the same four fields, held as plain

@@ -4,11 +4,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     using System.Collections.Generic;
     using System.Xml.Serialization;
     using PrilaDex.Common.Metadata.API.Services;
-    using PrilaDex.Common.Metadata.API.Attributes;
     using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
     using PrilaDex.Common.Metadata.API.Tools;
-    using PrilaDex.Common.Metadata.Domain.DefAttributes;
-    using PrilaDex.Common.Metadata.API.Domain.Attributes;
 
     /// <summary>
     /// This is the flat row form of ForeignOrderVersions, with its versions held as a typed List.

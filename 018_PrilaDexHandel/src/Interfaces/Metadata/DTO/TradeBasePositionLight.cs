@@ -1,5 +1,4 @@
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.Common.Metadata.API.Posting;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
