@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.API.Extensions
 {
@@ -20,6 +21,12 @@ namespace PrilaDex.Common.Metadata.API.Extensions
                 case string text: return text.TrimStart().StartsWith("<") ? XDocument.Parse(text) : null;
                 default: return null;
             }
+        }
+
+        /// <summary>The value converted to T: an enum from its number or name, a number from an enum or text; default for null.</summary>
+        public static T As<T>(this object value)
+        {
+            return value == null ? default(T) : (T)LightDataRow.ConvertValue(value, typeof(T));
         }
 
         public static DataOperation GetOperationByName(this IEnumerable<DataOperation> operations, string operationName)

@@ -16,6 +16,15 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>Set by the code that changed the row; SetItems writes back only the rows marked so.</summary>
         public bool _Modified { get; set; }
 
+        /// <summary>The list the row was read from or added to (a field, not a property, so that rows copy only their values).</summary>
+        internal ICollectionTypeWrapper sourceList;
+
+        /// <summary>The DTO of the list item this row stands for.</summary>
+        public T GetXSourceRow<T>() where T : class, IComplexTypeWrapper, new()
+        {
+            return sourceList?.Get<T>(_Index);
+        }
+
         /// <summary>The field names of a derived row: its own, then those of its base row, each once.</summary>
         public static string[] MergeProps(string[] localProps, string[] baseProps)
         {

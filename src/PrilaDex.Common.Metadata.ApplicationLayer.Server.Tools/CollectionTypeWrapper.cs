@@ -166,6 +166,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             var element = new XElement(ItemName);
             GetElement(true).Add(element);
             row._Index = Count - 1;
+            row.sourceList = this;
             WriteRow(element, row, props);
         }
 
@@ -261,7 +262,10 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 return value;
             }
             if (value is LightDataRow row)
+            {
                 FillRow(row, item, index, props);
+                row.sourceList = this;
+            }
             return value;
         }
 

@@ -260,6 +260,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return GetProp(name, itemName, itemType, factory);
         }
 
+        /// <summary>The caption under which the form shows this DTO; kept with the other UI state of its XPath.</summary>
+        public string VisibleName
+        {
+            get { return GetUIState("VisibleName") as string; }
+            set { SetUIState("VisibleName", value); }
+        }
+
         /// <summary>The field of the given name: a property of the DTO, created when first asked for.</summary>
         public IMetadataDTOWrapper GetField(string name)
         {
