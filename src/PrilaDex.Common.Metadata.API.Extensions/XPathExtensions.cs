@@ -38,6 +38,11 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return JoinWithRoot(parts.Cast<object>().ToArray());
         }
 
+        public static string JoinWithRoot(this IEnumerable<object> parts)
+        {
+            return JoinWithRoot(parts.ToArray());
+        }
+
         /// <summary>The name of the first element of the path: "/Contractor/MainAddress" gives "Contractor".</summary>
         public static string GetFirstElement(this string xPath)
         {

@@ -6,6 +6,8 @@ using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Services.Offers;
 using PrilaDex.Users.Interfaces.Services;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services;
 

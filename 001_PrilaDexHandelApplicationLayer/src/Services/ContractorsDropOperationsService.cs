@@ -7,6 +7,9 @@ using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.HmfInterop;
+using System.Collections.Generic;
+using System.Linq;
+using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services;
 
