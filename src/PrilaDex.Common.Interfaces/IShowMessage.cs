@@ -23,7 +23,7 @@ namespace PrilaDex.Common.Interfaces
 
         MessageResult ShowQuestion(string message, string title, object owner = null);
 
-        MessageResult ShowMessage(string message, string title = null, PossibleResults possibleResults = PossibleResults.OK,
+        MessageResult ShowMessage(string message, string title, PossibleResults possibleResults,
             MessageType messageType = MessageType.Information, MessageResult defaultResult = MessageResult.OK, object owner = null);
 
         void AddMessage(string message, MessageType messageType);
