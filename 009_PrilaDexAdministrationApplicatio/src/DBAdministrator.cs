@@ -24,6 +24,7 @@ using System.Data.SqlClient;
 
 namespace PrilaDex.Administration.ApplicationLayer
 {
+    using Database = Microsoft.SqlServer.Management.Smo.Database;
     public class DBAdministrator : ISQLServerDbBackupRestoreTool, IDisposable
     {
         protected string CurrentSqlServerName

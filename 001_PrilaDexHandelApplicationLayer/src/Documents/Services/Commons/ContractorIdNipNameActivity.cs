@@ -55,7 +55,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 			}
 		}
 
-		private void InvoiceFromReceiptActivity(SaleBaseDocument doc, RelatedDocument relatedReceipt)
+		private void InvoiceFromReceiptActivity(SaleBaseDocument doc, Handel.Interfaces.Metadata.DTO.RelatedDocument relatedReceipt)
 		{
 			// The receipt is reloaded so that its own customer and receiver decide the locks, not
 			// the invoice's copies.
