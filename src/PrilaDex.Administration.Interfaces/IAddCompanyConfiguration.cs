@@ -4,7 +4,7 @@ namespace PrilaDex.Administration.Interfaces
 {
     public interface IAddCompanyConfiguration
     {
-        HashSet<OperationType> AddCompanyAvailableOperations { get; set; }
+        HashSet<OperationType> AddCompanyAvailableOperations { get; }
         bool CompanyLicencedOptionVisible { get; set; }
     }
 }

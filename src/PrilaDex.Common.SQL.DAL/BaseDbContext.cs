@@ -5,14 +5,30 @@ using System.Data.SqlClient;
 namespace PrilaDex.Common.SQL.DAL
 {
     /// <summary>
-    /// The base of the program's Entity Framework contexts: without a connection string or a
-    /// connection of its own a context opens the company database with the connection string that
-    /// ConnectionStringSupplier holds.
+    /// The base of the program's Entity Framework contexts, and a context of its own for raw SQL:
+    /// without a connection string or a connection of its own a context opens the company database
+    /// with the connection string that ConnectionStringSupplier holds.
     /// </summary>
-    public abstract class BaseDbContext : DbContext
+    public class BaseDbContext : DbContext
     {
-        protected BaseDbContext(string nameOrConnectionString)
+        static BaseDbContext()
+        {
+            // The database is the company's; Entity Framework never creates or checks it.
+            System.Data.Entity.Database.SetInitializer<BaseDbContext>(null);
+        }
+
+        public BaseDbContext()
+            : this((string)null)
+        {
+        }
+
+        public BaseDbContext(string nameOrConnectionString)
             : base(nameOrConnectionString ?? ConnectionStringSupplier.ConnectionString)
+        {
+        }
+
+        public BaseDbContext(bool startInitialization, DbConnection connection)
+            : this(startInitialization, null, connection)
         {
         }
 
@@ -20,7 +36,7 @@ namespace PrilaDex.Common.SQL.DAL
         /// Uses the connection given (disposed with the context when contextOwnsConnection), or a new
         /// connection to the company database, owned by the context.
         /// </summary>
-        protected BaseDbContext(bool startInitialization, bool? contextOwnsConnection, DbConnection connection)
+        public BaseDbContext(bool startInitialization, bool? contextOwnsConnection, DbConnection connection)
             : base(connection ?? new SqlConnection(ConnectionStringSupplier.ConnectionString), connection == null || (contextOwnsConnection ?? false))
         {
             StartInitialization = startInitialization;
