@@ -5,8 +5,12 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using PrilaDex.Common.Metadata.API;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Events;
+using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
+using Prism.Events;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
 {
@@ -22,12 +26,23 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
         public const string AbortedOperationParam = "AbortedOperation";
 
         private readonly List<KeyValuePair<string, IDataOperationsService>> services = new List<KeyValuePair<string, IDataOperationsService>>();
+        private readonly EventPubSubService pubSub;
 
-        public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices)
+        /// <summary>With an event aggregator, each successful Create, Update or Delete is published as a DataChangeInfo.</summary>
+        public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices, IEventAggregator eventAggregator = null)
         {
-            foreach (var service in dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>())
+            pubSub = eventAggregator != null ? new EventPubSubService(eventAggregator) : null;
+            var all = (dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>()).ToList();
+            foreach (var service in all)
                 foreach (var path in DeclaredDataXPaths(service))
                     services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
+            // A service that declares its paths relative to a form (static GetDataXPathsFor(parentPath))
+            // serves them under every path the other services declare.
+            var rootPaths = services.Select(s => s.Key).Distinct().ToList();
+            foreach (var service in all)
+                foreach (var root in rootPaths)
+                    foreach (var path in RelativeDataXPaths(service, root))
+                        services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
         }
 
         public OperationResult CanExecuteOperation(ExecuteOperationArgs operationArgs)
@@ -60,7 +75,25 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
                     break;
             }
             last.Messages = messages;
+            if (!last.HasErrors && !last.BreakOperationsSequence)
+                PublishChange(operationArgs, last);
             return last;
+        }
+
+        private void PublishChange(ExecuteOperationArgs operationArgs, OperationResult result)
+        {
+            var name = operationArgs.OperationName;
+            if (pubSub == null || (name != "Create" && name != "Update" && name != "Delete"))
+                return;
+            var id = operationArgs.GetParam("Id", 0);
+            if (id == 0 && int.TryParse((string)(result.ResultData ?? operationArgs.Data).GetXDocument()?.Root?.Element("Id"), out var dataId))
+                id = dataId;
+            pubSub.Publish(new DataChangeInfo
+            {
+                DataName = Normalize(operationArgs.DataXPath),
+                Type = name,
+                RecId = id
+            });
         }
 
         /// <summary>Asks every service that ran the operation to undo it, through its "Abort" operation.</summary>
@@ -113,6 +146,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
             var type = service.GetType();
             object value = type.GetProperty("DataXPaths", flags)?.GetValue(null, null) ?? type.GetField("DataXPaths", flags)?.GetValue(null);
+            return value is IEnumerable paths && !(value is string) ? paths.OfType<string>().ToList() : new List<string>();
+        }
+
+        private static IEnumerable<string> RelativeDataXPaths(IDataOperationsService service, string parentPath)
+        {
+            const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+            var method = service.GetType().GetMethod("GetDataXPathsFor", flags, null, new[] { typeof(string) }, null);
+            var value = method?.Invoke(null, new object[] { parentPath });
             return value is IEnumerable paths && !(value is string) ? paths.OfType<string>().ToList() : new List<string>();
         }
 

@@ -54,17 +54,19 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected virtual void Attach(GridControl g)
         {
-            g.Click += (s, e) => Click?.Invoke(this, e);
-            g.DoubleClick += (s, e) => DoubleClick?.Invoke(this, e is MouseEventArgs m ? m : new MouseEventArgs(Control.MouseButtons, 2, g.PointToClient(Control.MousePosition).X, g.PointToClient(Control.MousePosition).Y, 0));
-            g.MouseDown += (s, e) => MouseDown?.Invoke(this, e);
-            g.MouseUp += (s, e) => MouseUp?.Invoke(this, e);
-            g.MouseMove += (s, e) => MouseMove?.Invoke(this, e);
-            g.KeyDown += (s, e) => KeyDown?.Invoke(this, e);
-            g.KeyPress += (s, e) => KeyPress?.Invoke(this, e);
-            g.GotFocus += (s, e) => GotFocus?.Invoke(this, e);
-            g.LostFocus += (s, e) => LostFocus?.Invoke(this, e);
+            g.Click += (s, e) => { if (Shown) Click?.Invoke(this, e); };
+            g.DoubleClick += (s, e) => { if (Shown) DoubleClick?.Invoke(this, e is MouseEventArgs m ? m : new MouseEventArgs(Control.MouseButtons, 2, g.PointToClient(Control.MousePosition).X, g.PointToClient(Control.MousePosition).Y, 0)); };
+            g.MouseDown += (s, e) => { if (Shown) MouseDown?.Invoke(this, e); };
+            g.MouseUp += (s, e) => { if (Shown) MouseUp?.Invoke(this, e); };
+            g.MouseMove += (s, e) => { if (Shown) MouseMove?.Invoke(this, e); };
+            g.KeyDown += (s, e) => { if (Shown) KeyDown?.Invoke(this, e); };
+            g.KeyPress += (s, e) => { if (Shown) KeyPress?.Invoke(this, e); };
+            g.GotFocus += (s, e) => { if (Shown) GotFocus?.Invoke(this, e); };
+            g.LostFocus += (s, e) => { if (Shown) LostFocus?.Invoke(this, e); };
         }
 
+        /// <summary>Whether the grid shows this view (only its main view draws and takes the grid's events).</summary>
+        protected bool Shown => grid != null && grid.MainView == this;
         internal virtual void Bind() => DataSourceChanged?.Invoke(this, EventArgs.Empty);
         public virtual bool PostEditor() => true;
         public virtual BaseEdit ActiveEditor => null;
@@ -167,6 +169,7 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         List<object> rows = new List<object>();
         IList source;
+        object boundSource;
         int lastFocused = GridControl.InvalidRowHandle;
         GridColumn lastFocusedColumn;
         bool building;
@@ -216,21 +219,23 @@ namespace DevExpress.XtraGrid.Views.Base
         protected override void Attach(GridControl g)
         {
             base.Attach(g);
-            g.CellValueNeeded += (s, e) => { if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) e.Value = CellValue(e.RowIndex, c, g.Columns[e.ColumnIndex]); };
-            g.CellValuePushed += (s, e) => { if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) PushValue(e.RowIndex, c, e.Value); };
-            g.CellFormatting += (s, e) => { if (e.RowIndex >= 0 && e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) FormatCell(e.RowIndex, c, e.CellStyle); };
+            g.CellValueNeeded += (s, e) => { if (!Shown) return; if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) e.Value = CellValue(e.RowIndex, c, g.Columns[e.ColumnIndex]); };
+            g.CellValuePushed += (s, e) => { if (!Shown) return; if (e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) PushValue(e.RowIndex, c, e.Value); };
+            g.CellFormatting += (s, e) => { if (!Shown) return; if (e.RowIndex >= 0 && e.RowIndex < rows.Count && g.Columns[e.ColumnIndex].Tag is GridColumn c) FormatCell(e.RowIndex, c, e.CellStyle); };
             g.CellBeginEdit += (s, e) =>
             {
+                if (!Shown) return;
                 var c = g.Columns[e.ColumnIndex].Tag as GridColumn;
                 if (!OptionsBehavior.Editable || OptionsBehavior.ReadOnly || c == null || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly) { e.Cancel = true; return; }
                 var a = new CancelEventArgs();
                 ShowingEditor?.Invoke(this, a);
                 e.Cancel = a.Cancel;
             };
-            g.EditingControlShowing += (s, e) => ShownEditor?.Invoke(this, EventArgs.Empty);
-            g.CellEndEdit += (s, e) => HiddenEditor?.Invoke(this, EventArgs.Empty);
+            g.EditingControlShowing += (s, e) => { if (Shown) ShownEditor?.Invoke(this, EventArgs.Empty); };
+            g.CellEndEdit += (s, e) => { if (Shown) HiddenEditor?.Invoke(this, EventArgs.Empty); };
             g.CellValidating += (s, e) =>
             {
+                if (!Shown) return;
                 if (ValidatingEditor == null || !g.IsCurrentCellInEditMode || !(g.Columns[e.ColumnIndex].Tag is GridColumn c)) return;
                 var a = new DevExpress.XtraEditors.BaseContainerValidateEditorEventArgs(Parse(e.RowIndex, c, e.FormattedValue));
                 ValidatingEditor(this, a);
@@ -242,6 +247,7 @@ namespace DevExpress.XtraGrid.Views.Base
             };
             g.RowValidating += (s, e) =>
             {
+                if (!Shown) return;
                 if (ValidateRow == null || e.RowIndex >= rows.Count || !g.IsCurrentRowDirty) return;
                 var a = new ValidateRowEventArgs(e.RowIndex, rows[e.RowIndex]);
                 ValidateRow(this, a);
@@ -251,9 +257,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (x.ExceptionMode == ExceptionMode.DisplayError) MessageBox.Show(x.ErrorText, x.WindowCaption ?? "");
                 e.Cancel = x.ExceptionMode != ExceptionMode.Ignore && x.ExceptionMode != ExceptionMode.NoAction;
             };
-            g.CurrentCellChanged += (s, e) => FocusMoved();
-            g.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, FocusedRowHandle));
-            g.ColumnHeaderMouseClick += (s, e) => { if (e.Button == MouseButtons.Left && g.Columns[e.ColumnIndex].Tag is GridColumn c) SortBy(c); };
+            g.CurrentCellChanged += (s, e) => { if (Shown) FocusMoved(); };
+            g.SelectionChanged += (s, e) => { if (Shown) SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, FocusedRowHandle)); };
+            g.ColumnHeaderMouseClick += (s, e) => { if (!Shown) return; if (e.Button == MouseButtons.Left && g.Columns[e.ColumnIndex].Tag is GridColumn c) SortBy(c); };
             Bind();
         }
 
@@ -279,7 +285,7 @@ namespace DevExpress.XtraGrid.Views.Base
         internal override void Bind()
         {
             var g = GridControl;
-            if (g == null || building) return;
+            if (g == null || building || !Shown) return;
             building = true;
             try
             {
@@ -290,7 +296,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 rows = source == null ? new List<object>() : source.Cast<object>().ToList();
                 ApplyFilter();
                 ApplySort();
-                if (Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns && source != null) PopulateColumns();
+                var fresh = !ReferenceEquals(boundSource, g.DataSource);
+                boundSource = g.DataSource;
+                if (fresh && Columns.Count == 0 && OptionsBehavior.AutoPopulateColumns && source != null) PopulateColumns();
                 BuildGridColumns();
                 ApplyOptions();
                 g.RowCount = 0;
@@ -380,6 +388,7 @@ namespace DevExpress.XtraGrid.Views.Base
             var props = source != null ? ListBindingHelper.GetListItemProperties(source) : null;
             if ((props == null || props.Count == 0) && rows.Count > 0) props = TypeDescriptor.GetProperties(rows[0]);
             if (props == null) return;
+            var outer = building;
             building = true;
             try
             {
@@ -393,8 +402,8 @@ namespace DevExpress.XtraGrid.Views.Base
                     c.VisibleIndex = i++;
                 }
             }
-            finally { building = false; }
-            if (GridControl != null) Bind();
+            finally { building = outer; }
+            if (!outer && GridControl != null) Bind();
         }
         public void PopulateColumns(object dataSource) { PopulateColumns(); }
 
@@ -928,6 +937,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             base.Attach(g);
             g.MouseUp += (s, e) =>
             {
+                if (!Shown) return;
                 if (e.Button != MouseButtons.Right) return;
                 var hit = CalcHitInfo(e.Location);
                 if (hit.InRow && !IsRowSelected(hit.RowHandle)) FocusedRowHandle = hit.RowHandle;
@@ -938,6 +948,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             };
             g.RowPostPaint += (s, e) =>
             {
+                if (!Shown) return;
                 if (CustomDrawRowIndicator == null || !g.RowHeadersVisible) return;
                 var a = new RowIndicatorCustomDrawEventArgs(e.Graphics, new Rectangle(e.RowBounds.Left, e.RowBounds.Top, g.RowHeadersWidth, e.RowBounds.Height), e.RowIndex);
                 CustomDrawRowIndicator(this, a);
@@ -976,6 +987,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             var h = g.HitTest(pt.X, pt.Y);
             info.RowHandle = h.RowIndex >= 0 ? h.RowIndex : GridControl.InvalidRowHandle;
             info.Column = h.ColumnIndex >= 0 ? g.Columns[h.ColumnIndex].Tag as GridColumn : null;
+            if (IsValidRowHandle(info.RowHandle)) info.RowInfo = new GridRowInfo { RowHandle = info.RowHandle, RowKey = GetRow(info.RowHandle) };
             info.HitTest = h.Type == DataGridViewHitTestType.Cell ? GridHitTest.RowCell : h.Type == DataGridViewHitTestType.ColumnHeader ? GridHitTest.Column
                 : h.Type == DataGridViewHitTestType.RowHeader ? GridHitTest.RowIndicator : GridHitTest.EmptyRow;
             return info;
@@ -1154,6 +1166,13 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool InColumn => HitTest == GridHitTest.Column;
         public bool InColumnPanel => HitTest == GridHitTest.Column;
         public bool IsValid => true;
+        public GridRowInfo RowInfo { get; set; }
+    }
+
+    public class GridRowInfo
+    {
+        public int RowHandle { get; set; }
+        public object RowKey { get; set; }
     }
 
     public class GridCellInfo
