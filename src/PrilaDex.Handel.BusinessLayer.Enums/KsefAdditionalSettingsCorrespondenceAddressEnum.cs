@@ -7,7 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
 {
     public enum KsefAdditionalSettingsCorrespondenceAddressEnum
     {
-        SecondParty,
+        SecondParty = 1,
         ThirdParty
     }
 }
