@@ -5,10 +5,11 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
+    [Flags]
     public enum KsefAdditionalSettingsContactInformationEnum
     {
-        FirstParty,
-        SecondParty,
-        ThirdParty
+        FirstParty = 1,
+        SecondParty = 2,
+        ThirdParty = 4
     }
 }
