@@ -1097,15 +1097,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public string Caption { get; set; }
     }
 
-    public class CustomSummaryEventArgs : EventArgs
-    {
-        public object Item { get; set; }
-        public object TotalValue { get; set; }
-        public int RowHandle { get; set; }
-        public CustomSummaryProcess SummaryProcess { get; set; }
-    }
-    public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);
-
     public class MasterRowGetChildListEventArgs : EventArgs
     {
         public MasterRowGetChildListEventArgs(int rowHandle, int relationIndex) { RowHandle = rowHandle; RelationIndex = relationIndex; }
