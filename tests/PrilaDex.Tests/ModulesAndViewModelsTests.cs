@@ -1,11 +1,20 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using PrilaDex.Administration.ApplicationLayer.ViewModels;
 using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.Handel.ApplicationLayer.ViewModels;
+using PrilaDex.Reports.Services.Services.Api.ModuleLoader;
+using Prism.Ioc;
+using Prism.Modularity;
+using Prism.Unity;
+using Microsoft.Practices.Unity;
+using Unity;
 using Xunit;
 
 namespace PrilaDex.Tests
@@ -104,6 +113,56 @@ namespace PrilaDex.Tests
             vm.SaveCommand.Execute(null);
             Assert.Equal("Mój układ", dropDown.NewGridLayoutName);
             Assert.True(closed);
+        }
+
+        // External modules of both Prism generations, found by 024's loader in a copy of this assembly.
+        [Module(ModuleName = "New")]
+        [ModuleDependency("Old")]
+        public class NewModule : IModule
+        {
+            public void RegisterTypes(IContainerRegistry containerRegistry) => containerRegistry.RegisterSingleton<ICollection<int>, List<int>>();
+            public void OnInitialized(IContainerProvider containerProvider) =>
+                containerProvider.Resolve<List<string>>().Add("New sees " + containerProvider.Resolve<string>("registeredBy"));
+        }
+
+        [Microsoft.Practices.Prism.Modularity.Module(ModuleName = "Old")]
+        public class OldModule : Microsoft.Practices.Prism.Modularity.IModule
+        {
+            private readonly Microsoft.Practices.Unity.IUnityContainer container;
+            public OldModule(Microsoft.Practices.Unity.IUnityContainer container) { this.container = container; }
+            public void Initialize()
+            {
+                container.Resolve<List<string>>().Add("Old");
+                container.RegisterInstance("registeredBy", "Old");
+            }
+        }
+
+        [Fact]
+        public void ExternalModulesStartInDependencyOrderOnOneContainer()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy(typeof(ModulesAndViewModelsTests).Assembly.Location, Path.Combine(dir, "modules.dll"));
+            try
+            {
+                var types = new ModuleLoader().GetExternalModulesType(dir).ToList();
+                Assert.Equal(new[] { "NewModule", "OldModule" }, types.Select(t => t.Name).OrderBy(n => n));
+
+                var container = new UnityContainerExtension();
+                var log = new List<string>();
+                container.RegisterInstance(log);
+                var catalog = new ModuleCatalog();
+                foreach (var t in types) catalog.AddModule(t);
+                new ModuleManager(container, catalog).Run();
+
+                Assert.Equal(new[] { "Old", "New sees Old" }, log);
+                var old = container.Resolve<Microsoft.Practices.Unity.IUnityContainer>();
+                Assert.Same(container.Resolve<ICollection<int>>(), old.Resolve<ICollection<int>>());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
