@@ -19,7 +19,7 @@ using Xunit;
 
 namespace PrilaDex.Tests
 {
-    /// <summary>The parts' view models run through the DevExpress.Mvvm and Prism stand-ins, as their views use them.</summary>
+    /// <summary>The parts' view models and external modules run through the DevExpress.Mvvm, Prism and old-Unity stand-ins.</summary>
     public class ModulesAndViewModelsTests
     {
         class BackupSettings : IBackupSettingsService
