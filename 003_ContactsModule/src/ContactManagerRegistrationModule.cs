@@ -6,6 +6,7 @@ namespace Contacts.Module
   using Microsoft.Practices.Unity;
   using Symfonia.Common.Application;
   using Symfonia.Common.Defs;
+  using IModule = Microsoft.Practices.Prism.Modularity.IModule;
 
   using PrilaDex.Common.Interfaces;
   using PrilaDex.OnlineLicencing.Interfaces;

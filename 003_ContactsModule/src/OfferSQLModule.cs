@@ -32,6 +32,7 @@ using Contacts.ApplicationLayer.Managers.Interfaces;
 using Contacts.DAL.Repositories;
 using Symfonia.Common.Subjects.Contractors;
 using Symfonia.Common.Defs;
+using IModule = Microsoft.Practices.Prism.Modularity.IModule;
 using Contacts.BusinessLayer.DTOs;
 using Contacts.ViewLayer.Offers.Reports;
 using Contacts.BusinessLayer.Model.Wrappers;

@@ -21,6 +21,7 @@ using PrilaDex.Navigation.Interfaces;
 using PrilaDex.OnlineLicencing.Interfaces;
 using PrilaDex.Users.Interfaces.Services;
 using Symfonia.Common.Defs;
+using IModule = Prism.Modularity.IModule;
 using Symfonia.Common.Dictionaries;
 using Symfonia.Common.StructTree.Struct;
 using Symfonia.Common.Users;

@@ -122,6 +122,38 @@ namespace Symfonia.Common.Application
                 .Select(n => (IModuleToLoad)new CModuleToLoad(new AssemblyName(n.Trim()), true)).ToList();
             return result;
         }
+
+        private static IModule[] _loaded;
+
+        /// <summary>The modules of the core: each type implementing <see cref="IModule"/> in the assemblies of
+        /// <see cref="GetCoreCMNModulesToLoad"/>, created once. A required assembly that fails to load is an error.</summary>
+        public static IResult GetModules(out IModule[] modules)
+        {
+            var result = new CResult("FModules.GetModules");
+            if (_loaded == null)
+            {
+                var loaded = new List<IModule>();
+                result.Add(GetCoreCMNModulesToLoad(out IList<IModuleToLoad> toLoad));
+                foreach (IModuleToLoad module in toLoad)
+                {
+                    Assembly assembly;
+                    try { assembly = Assembly.Load(module.AssemblyName); }
+                    catch (Exception ex)
+                    {
+                        if (module.Required) result.Add(ex);
+                        continue;
+                    }
+                    loaded.AddRange(assembly.GetTypes()
+                        .Where(t => typeof(IModule).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                        .Select(t => (IModule)Activator.CreateInstance(t)));
+                }
+                if (result.Success) _loaded = loaded.ToArray();
+                modules = loaded.ToArray();
+                return result;
+            }
+            modules = _loaded;
+            return result;
+        }
     }
 
     /// <summary>The settings of online licensing.</summary>

@@ -183,14 +183,12 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA2 { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.Adnotacje { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscToV3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.Razem { }
-namespace Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Faktury { }
 namespace Symfonia.PL.Common.eArchive.DTO.Interfejs { }
 namespace Symfonia.PL.Common.eArchive.DTO.KSeF.FA_2_3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Payments { }
 namespace Symfonia.PL.Common.eArchive.DTO.Platform { }
 namespace Symfonia.PL.Common.eArchive.DTO.Platnosc { }
-namespace Symfonia.PL.Common.eArchive.DTO.PlatnoscV2 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Response { }
 namespace Symfonia.PL.Common.eArchive.DTO.Sprzedawca { }
 namespace Symfonia.PL.Common.eArchive.DTO.Struktury { }
@@ -206,7 +204,6 @@ namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions { }
 namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions.Payments { }
 namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions.Payments.Single { }
 namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Send { }
-namespace Symfonia.PL.Common.eArchive.DTO.ZamowienieV2 { }
 namespace Symfonia.PL.Common.eArchive.EArchiveService { }
 namespace Symfonia.PL.Common.eArchive.Enums.FA3 { }
 namespace Symfonia.PL.Common.eArchive.IBusinessLayer.Services { }

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using PrilaDex.App.Interfaces;
 using PrilaDex.Company.ApplicationLayer.ViewModel;
+using SymfoniaDesktopCloudSettingsViewModel = PrilaDex.Company.ApplicationLayer.ViewModel.LorvomexDesktopCloudSettingsViewModel;
 using PrilaDex.Company.Interfaces.ViewModel;
 using Symfonia.Authorization.Application.Interfaces;
 using Symfonia.Authorization.Presentation.Controls;

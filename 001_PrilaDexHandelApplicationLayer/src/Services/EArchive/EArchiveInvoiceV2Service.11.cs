@@ -1,6 +1,6 @@
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
-using Symfonia.PL.Common.eArchive.DTO.ZamowienieV2;
+using static Symfonia.PL.Common.eArchive.DTO.ZamowienieV2;
 using Symfonia.PL.Common.eArchive.DTO;
 using System;
 using System.Collections.Generic;

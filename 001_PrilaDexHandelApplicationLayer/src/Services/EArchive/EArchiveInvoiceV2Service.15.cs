@@ -5,7 +5,7 @@ using System.Linq;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services;
-using Symfonia.PL.Common.eArchive.DTO.PlatnoscV2;
+using static Symfonia.PL.Common.eArchive.DTO.PlatnoscV2;
 using PrilaDex.Common.Business.DictionaryElementsSource;
 using PrilaDex.Common.Business.Interfaces.Dictionaries;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.DTO;

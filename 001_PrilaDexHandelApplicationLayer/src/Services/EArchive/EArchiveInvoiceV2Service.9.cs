@@ -2,7 +2,7 @@ using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using Symfonia.PL.Common.eArchive.DTO;
-using Symfonia.PL.Common.eArchive.DTO.ZamowienieV2;
+using static Symfonia.PL.Common.eArchive.DTO.ZamowienieV2;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,7 +16,7 @@ using Symfonia.PL.Common.eArchive.API.References;
 using Symfonia.PL.Common.eArchive.API.Services;
 using Symfonia.PL.Common.eArchive.DTO;
 using Symfonia.PL.Common.eArchive.DTO.FA3;
-using Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
+using static Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive

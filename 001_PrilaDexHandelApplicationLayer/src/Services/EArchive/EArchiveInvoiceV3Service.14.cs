@@ -3,7 +3,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Documents;
 using Symfonia.PL.Common.eArchive.DTO;
-using Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
+using static Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
-using Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
+using static Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

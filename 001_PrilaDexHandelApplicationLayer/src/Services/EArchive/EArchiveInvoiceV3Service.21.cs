@@ -51,7 +51,7 @@ using Symfonia.PL.Common.eArchive.DTO.FA3;
 using Symfonia.PL.Common.eArchive.DTO.FA3.Adnotacje;
 using Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscV3;
 using Symfonia.PL.Common.eArchive.DTO.FA3.Razem;
-using Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
+using static Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3;
 using Symfonia.PL.Common.eArchive.DTO.Platform;
 using Symfonia.PL.Vindication.ApplicationLayer.Services;
 using Symfonia.PL.Vindication.Model;
