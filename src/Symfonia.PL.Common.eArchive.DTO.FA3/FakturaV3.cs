@@ -204,16 +204,16 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
         [Serializable]
         public class ObciazenieV3
         {
-            public decimal Kwota { get; set; }
-            public string Powod { get; set; }
+            public decimal KwotaObciazenia { get; set; }
+            public string PowodObciazenia { get; set; }
         }
 
         /// <summary>A deduction.</summary>
         [Serializable]
         public class OdliczenieV3
         {
-            public decimal Kwota { get; set; }
-            public string Powod { get; set; }
+            public decimal KwotaOdliczenia { get; set; }
+            public string PowodOdliczenia { get; set; }
         }
     }
 
@@ -369,6 +369,16 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscV3
     public class TTerminPlatnosciV3
     {
         public DateTime? TerminPlatnosci { get; set; }
+        public TTerminPlatnosciOpis TerminPlatnosciOpis { get; set; }
+    }
+
+    /// <summary>A payment deadline told as a count of units from an event ("14 days from delivery").</summary>
+    [Serializable]
+    public class TTerminPlatnosciOpis
+    {
+        public decimal Ilosc { get; set; }
+        public string Jednostka { get; set; }
+        public string ZdarzeniePoczatkowe { get; set; }
     }
 
     /// <summary>A discount for paying early.</summary>

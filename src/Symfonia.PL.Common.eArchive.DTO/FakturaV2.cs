@@ -16,6 +16,8 @@ namespace Symfonia.PL.Common.eArchive.DTO
         public AdnotacjeV2 Adnotacje { get; set; }
         public PlatnoscV2 Platnosc { get; set; }
         public KorektaV2 Korekta { get; set; }
+        public List<PodsumowanieVat> PodsumowanieVat { get; set; }
+        public Rozliczenie Rozliczenie { get; set; }
         public StopkaV2 Stopka { get; set; }
         public WarunkiTransakcjiV2 WarunkiTransakcji { get; set; }
     }

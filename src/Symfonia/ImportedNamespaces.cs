@@ -184,11 +184,11 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3.Adnotacje { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscToV3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.Razem { }
 namespace Symfonia.PL.Common.eArchive.DTO.Faktury { }
+namespace Symfonia.PL.Common.eArchive.DTO.Inklamat.EDomWE { }
 namespace Symfonia.PL.Common.eArchive.DTO.Interfejs { }
 namespace Symfonia.PL.Common.eArchive.DTO.KSeF.FA_2_3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Payments { }
 namespace Symfonia.PL.Common.eArchive.DTO.Platform { }
-namespace Symfonia.PL.Common.eArchive.DTO.Platnosc { }
 namespace Symfonia.PL.Common.eArchive.DTO.Response { }
 namespace Symfonia.PL.Common.eArchive.DTO.Sprzedawca { }
 namespace Symfonia.PL.Common.eArchive.DTO.Struktury { }

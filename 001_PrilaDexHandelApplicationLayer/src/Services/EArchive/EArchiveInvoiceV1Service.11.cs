@@ -2,7 +2,7 @@ using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using Symfonia.PL.Common.eArchive.API.Tools;
 using Symfonia.PL.Common.eArchive.DTO;
-using Symfonia.PL.Common.eArchive.DTO.Platnosc;
+using static Symfonia.PL.Common.eArchive.DTO.Platnosc;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Services;
 using Symfonia.PL.Common.eArchive.DTO;
-using Symfonia.PL.Common.eArchive.DTO.Platnosc;
+using static Symfonia.PL.Common.eArchive.DTO.Platnosc;
 using Symfonia.PL.Common.eArchive.DTO.Sprzedawca;
 using System;
 using System.Collections.Generic;

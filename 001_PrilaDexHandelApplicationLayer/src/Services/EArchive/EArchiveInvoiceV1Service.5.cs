@@ -13,7 +13,7 @@ using PrilaDex.Scripting;
 using Symfonia.PL.Common.eArchive.API;
 using Symfonia.PL.Common.eArchive.DTO;
 using System.Collections.Generic;
-using Symfonia.PL.Common.eArchive.DTO.Platnosc;
+using static Symfonia.PL.Common.eArchive.DTO.Platnosc;
 using System;
 using System.Linq;
 using PrilaDex.Handel.ApplicationLayer.Extension;
