@@ -55,3 +55,13 @@ namespace Symfonia.PL.Common.eArchive.API.FileHub.Model
         public FileHubResponse<bool> SendEmailNotification { get; set; }
     }
 }
+
+namespace Symfonia.PL.Common.eArchive.API.FileHub.Model
+{
+    /// <summary>An attachment read from the document's attachment table for the file hub; it holds the file's
+    /// content until disposed.</summary>
+    public interface IAttachmentDTO : IDisposable
+    {
+        string FileName { get; }
+    }
+}

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Symfonia.PL.Common.eArchive.API.FileHub.Model;
 using PrilaDex.Common.Metadata.API.DTO;
 using Symfonia.PL.Common.eArchive.DTO;
 
@@ -23,6 +25,36 @@ namespace Symfonia.PL.Common.eArchive.API.Interfaces
     public interface IeArchiveOperationService
     {
         Task<TResult[]> ExecuteOperationAsync<TResult, TArgs>(string operationName, TArgs args);
+    }
+
+    /// <summary>The KSeF settings of the cloud: from when invoices are sent in the FA(3) structure.</summary>
+    public interface ILorvomexCloudKSefSettingsService
+    {
+        DateTime? GetKsefFA3StartDate();
+    }
+
+    /// <summary>Checks what the user typed for the file hub.</summary>
+    public interface ILorvomexCloudFileHubUserInputHelperService
+    {
+        bool IsEmailAddressValid(string email);
+    }
+
+    /// <summary>Reads the attachments of a document that are to go to the file hub.</summary>
+    public interface ILorvomexCloudFileHubAtachmentService
+    {
+        IList<IAttachmentDTO> GetFileHubAttachmentsFromTable(FileHubInvoiceSendAttachmentsDTO invoiceAttachments);
+    }
+
+    /// <summary>The file hub's settings for attachments: which files it accepts.</summary>
+    public interface ILorvomexCloudAttachmentFileHubSettingsService
+    {
+        Task<bool> IsSupportedAttachmentFileAsync(string fileName, int documentId);
+    }
+
+    /// <summary>The document cloud (SoD): where a sent document can be viewed.</summary>
+    public interface ISodCloudService
+    {
+        Task<string> GetDocumentUrlByGuidAsync(Guid documentGuid);
     }
 }
 

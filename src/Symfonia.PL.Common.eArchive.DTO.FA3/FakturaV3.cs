@@ -299,12 +299,12 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
         [Serializable]
         public class TransportV3
         {
-            public int? RodzajTransportu { get; set; }
+            public RodzajTransportu? RodzajTransportu { get; set; }
             public bool TransportInny { get; set; }
             public string OpisInnegoTransportu { get; set; }
             public PodmiotV3 Przewoznik { get; set; }
             public string NrZleceniaTransportu { get; set; }
-            public int? OpisLadunku { get; set; }
+            public Ladunek? OpisLadunku { get; set; }
             public bool LadunekInny { get; set; }
             public string OpisInnegoLadunku { get; set; }
             public string JednostkaOpakowania { get; set; }

@@ -174,7 +174,6 @@ namespace Symfonia.PL.Common.eArchive.API.Enums { }
 namespace Symfonia.PL.Common.eArchive.API.Interfaces { }
 namespace Symfonia.PL.Common.eArchive.API.References { }
 namespace Symfonia.PL.Common.eArchive.API.Services { }
-namespace Symfonia.PL.Common.eArchive.API.Tools { }
 namespace Symfonia.PL.Common.eArchive.Authorization { }
 namespace Symfonia.PL.Common.eArchive.Base { }
 namespace Symfonia.PL.Common.eArchive.DI.DTO { }
@@ -236,4 +235,3 @@ namespace Symfonia.Tools.Utilities.Context { }
 namespace Symfonia.Tools.Utilities.Helpers { }
 namespace Symfonia.Tools.Utilities.Settings { }
 namespace Symfonia.Tools.Utilities.XmlSerialization.API.Exceptions { }
-namespace Symfonia.Authorization.Application.Interfaces { }
