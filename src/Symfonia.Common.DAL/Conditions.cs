@@ -82,10 +82,21 @@ namespace Symfonia.Common.DAL
 
     public enum SSJoinType { inner, left, right, full }
 
+    /// <summary>A join of a read request: the column of the table already in the request and the column it meets.</summary>
+    public interface IJoinCriteria
+    {
+        DataColumn Left { get; }
+        DataColumn Right { get; }
+        SSJoinType JoinType { get; }
+    }
+
     /// <summary>Joins the table of <see cref="Left"/> (already in the request) with the table of <see cref="Right"/>.</summary>
-    public class CJoinCriteria
+    public class CJoinCriteria : IJoinCriteria
     {
         public CJoinCriteria(DataColumn left, DataColumn right) : this(left, right, SSJoinType.inner) { }
+
+        /// <summary>An inner join of two tables named with the columns they meet on (each column is of its table).</summary>
+        public CJoinCriteria(DataTable leftTable, DataTable rightTable, DataColumn left, DataColumn right) : this(left, right, SSJoinType.inner) { }
 
         public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType)
         {

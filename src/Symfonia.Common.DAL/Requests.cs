@@ -53,7 +53,7 @@ namespace Symfonia.Common.DAL
         public List<DALParameter> Parameters { get; }
         public List<ICondition> Conditions { get; set; } = new List<ICondition>();
         public List<CResultColumn> ResultColumns { get; set; }
-        public List<CJoinCriteria> Joins { get; set; }
+        public List<IJoinCriteria> Joins { get; set; }
         public List<IOrderedCol> OrderBy { get; set; }
         public int MaxRows { get; set; } = -1;
 
@@ -103,15 +103,15 @@ namespace Symfonia.Common.DAL
 
         public static CDALRequest MakeReadRequest(DataTable table, params ICondition[] conditions) => new CDALRequest(table, conditions);
 
-        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, CJoinCriteria[] joins, ICondition[] conditions)
+        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions)
             => MakeJoinReadRequest(table, columns, joins, conditions, null, null);
 
-        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, CJoinCriteria[] joins, ICondition[] conditions,
+        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions,
             IOrderedCol[] orderBy, int? maxRows)
             => new CDALRequest(table, conditions)
             {
                 ResultColumns = columns?.ToList() ?? new List<CResultColumn>(),
-                Joins = joins?.ToList() ?? new List<CJoinCriteria>(),
+                Joins = joins?.ToList() ?? new List<IJoinCriteria>(),
                 OrderBy = orderBy?.ToList(),
                 MaxRows = maxRows ?? -1
             };

@@ -100,7 +100,6 @@ namespace Symfonia.Common.UI.Forms { }
 namespace Symfonia.Common.UI.Forms.Extenders.Interface { }
 namespace Symfonia.Common.UI.OGS { }
 namespace Symfonia.Common.Users.Crypto { }
-namespace Symfonia.Common.Users.DSDefPermissions { }
 namespace Symfonia.Common.Users.TreeExt { }
 namespace Symfonia.Common.Users.UI { }
 namespace Symfonia.Common.Users.UI.Properties { }

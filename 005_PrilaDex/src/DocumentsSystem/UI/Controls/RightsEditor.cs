@@ -9,7 +9,7 @@ using Symfonia.Common.Defs;
 using PrilaDex.DocumentsSystem.Services.Facades;
 using PrilaDex.DocumentsSystem.Definitions;
 using Symfonia.Common.Users;
-using Symfonia.Common.Users.DSDefPermissions;
+using static Symfonia.Common.Users.DSDefPermissions;
 using Symfonia.Common.Users.UI.Properties;
 
 namespace PrilaDex.DocumentsSystem.UI.Controls
