@@ -93,8 +93,6 @@ namespace Symfonia.Common.Subjects.UI { }
 namespace Symfonia.Common.Subjects.UI.BankingInfos { }
 namespace Symfonia.Common.Types { }
 namespace Symfonia.Common.Types.Time { }
-namespace Symfonia.Common.UI.Controls { }
-namespace Symfonia.Common.UI.Controls.Interfaces { }
 namespace Symfonia.Common.UI.Controls.Reports { }
 namespace Symfonia.Common.UI.Forms { }
 namespace Symfonia.Common.UI.Forms.Extenders.Interface { }

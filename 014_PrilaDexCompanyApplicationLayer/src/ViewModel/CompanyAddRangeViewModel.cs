@@ -13,6 +13,7 @@ using System.Windows.Input;
 using Symfonia.Common.Defs;
 using Symfonia.Common.DAL;
 using Symfonia.Common.Subjects;
+using ViewModelBase = DevExpress.Mvvm.ViewModelBase;
 using Symfonia.Common.Subjects.Company;
 using PrilaDex.App.Interfaces;
 using PrilaDex.Database.Interfaces;
