@@ -29,3 +29,26 @@ namespace Symfonia.PL.Common.eArchive.DTO
         SendingOfAttachmentForFileHub
     }
 }
+
+namespace Symfonia.PL.Common.eArchive.DTO
+{
+    /// <summary>The state of an invoice in KSeF, stored with the document as a number (0: never sent).</summary>
+    public enum KSeFInvoiceState
+    {
+        None = 0,
+        Unknown,
+        SendingPreconditionsWarningOccured,
+        CancellingPreconditionsWarningOccured,
+        RectifyPreconditionsWarningOccured,
+        OccuredErrorKSeF
+    }
+
+    /// <summary>The KSeF status of one invoice as the e-archive service answers it.</summary>
+    public class InvoiceStatusTypeBaseDTO
+    {
+        public System.Guid Id { get; set; }
+        public object KSeFStatus { get; set; }
+        public System.DateTime? KsefDate { get; set; }
+        public string KsefNumber { get; set; }
+    }
+}
