@@ -27,6 +27,20 @@ namespace Symfonia.PL.Common.eArchive.API.Interfaces
         Task<TResult[]> ExecuteOperationAsync<TResult, TArgs>(string operationName, TArgs args);
     }
 
+    /// <summary>What a document may still undergo in its KSeF state.</summary>
+    public interface IKsefStatusVerification
+    {
+        bool IsDocumentIsSend(KSeFInvoiceState state);
+
+        bool IsFinalStatus(KSeFInvoiceState state);
+
+        bool IsAllowedToEditDocument(KSeFInvoiceState state);
+
+        bool IsAllowedToEditExportedDocument(KSeFInvoiceState state);
+
+        bool IsAllowedToCorrectDocument(KSeFInvoiceState state);
+    }
+
     /// <summary>The KSeF settings of the cloud: from when invoices are sent in the FA(3) structure.</summary>
     public interface ILorvomexCloudKSefSettingsService
     {
