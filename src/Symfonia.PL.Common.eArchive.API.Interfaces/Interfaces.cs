@@ -41,6 +41,26 @@ namespace Symfonia.PL.Common.eArchive.API.Interfaces
         bool IsAllowedToCorrectDocument(KSeFInvoiceState state);
     }
 
+    /// <summary>Writes an FA(3) invoice as the XML that KSeF takes.</summary>
+    public interface IKsefInvoiceConvertService
+    {
+        string ConvertToXML(Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3 invoice);
+    }
+
+    /// <summary>Saves invoices as KSeF XML files in a folder, each with the document it comes from; answers what went wrong.</summary>
+    public interface IInvoiceFileExportService
+    {
+        IEnumerable<DataFieldMessage> ExportInvoices(List<(FakturaV2, int)> invoices, string path);
+
+        IEnumerable<DataFieldMessage> ExportInvoicesV3(List<(string, int)> xmlWithDocumentIds, string path);
+    }
+
+    /// <summary>Reads invoices from KSeF XML files into the program; answers what went wrong.</summary>
+    public interface IInvoiceFileImportService
+    {
+        IEnumerable<DataFieldMessage> ImportInvoices(IEnumerable<string> paths);
+    }
+
     /// <summary>The KSeF settings of the cloud: from when invoices are sent in the FA(3) structure.</summary>
     public interface ILorvomexCloudKSefSettingsService
     {
