@@ -85,7 +85,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
     public class WierszV3
     {
         public string UnikalnyNumer { get; set; }
-        public int Lp { get; set; }
+        public long Lp { get; set; }
         public string Nazwa { get; set; }
         public string Indeks { get; set; }
         public string GTIN { get; set; }
@@ -97,14 +97,21 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
         public decimal? Ilosc { get; set; }
         public decimal? CenaNetto { get; set; }
         public decimal? CenaBrutto { get; set; }
+        public decimal? KwotaOpustu { get; set; }
         public decimal? Rabat { get; set; }
         public decimal? WartoscNetto { get; set; }
         public decimal? WartoscBrutto { get; set; }
         public decimal? KwotaVat { get; set; }
         public string StawkaPodatku { get; set; }
+        public decimal? StawkaOSS { get; set; }
+        public decimal? KwotaAkcyzy { get; set; }
         public decimal? KursWaluty { get; set; }
+        public string DodatkoweInfo { get; set; }
         public string Procedura { get; set; }
         public bool? StanPrzed { get; set; }
+
+        /// <summary>A copy of the row that can be changed without changing this one.</summary>
+        public WierszV3 Copy() => (WierszV3)MemberwiseClone();
     }
 
     /// <summary>An order (or contract) that the invoice is paid in advance for, with its rows.</summary>
@@ -116,28 +123,9 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
 
         /// <summary>A row of the order.</summary>
         [Serializable]
-        public class ZamowienieWierszV3
+        public class ZamowienieWierszV3 : WierszV3
         {
-            public string UnikalnyNumer { get; set; }
-            public int Lp { get; set; }
-            public string Nazwa { get; set; }
-            public string Indeks { get; set; }
-            public string GTIN { get; set; }
-            public string PKWIU { get; set; }
-            public string CN { get; set; }
-            public string PKOB { get; set; }
-            public string GTU { get; set; }
-            public string JM { get; set; }
-            public decimal? Ilosc { get; set; }
-            public decimal? CenaNetto { get; set; }
-            public decimal? CenaBrutto { get; set; }
-            public decimal? WartoscNetto { get; set; }
-            public decimal? WartoscBrutto { get; set; }
-            public decimal? KwotaVat { get; set; }
-            public string StawkaPodatku { get; set; }
-            public decimal? KursWaluty { get; set; }
-            public string Procedura { get; set; }
-            public bool? StanPrzed { get; set; }
+            public new ZamowienieWierszV3 Copy() => (ZamowienieWierszV3)MemberwiseClone();
         }
     }
 
@@ -231,6 +219,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
     [Serializable]
     public class StopkaV3
     {
+        public List<string> Informacje { get; set; }
         public List<StopkaRejestrV3> Rejestry { get; set; }
     }
 
@@ -346,7 +335,10 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscV3
         public List<TTerminPlatnosciV3> TerminPlatnosci { get; set; }
         public string FormaPlatnosci { get; set; }
         public List<TRachunekBankowyV3> RachunekBankowy { get; set; }
+        public List<TRachunekBankowyV3> RachunekBankowyFaktora { get; set; }
         public TSkontoV3 Skonto { get; set; }
+        public bool PlatnoscInna { get; set; }
+        public string OpisPlatnosci { get; set; }
     }
 
     /// <summary>Whether part of the invoice is paid.</summary>

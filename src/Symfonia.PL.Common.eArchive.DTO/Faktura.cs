@@ -85,24 +85,37 @@ namespace Symfonia.PL.Common.eArchive.DTO
         }
     }
 
-    /// <summary>A row of an FA(1) invoice.</summary>
+    /// <summary>A row of an invoice (FA(1); the FA(2) rows extend it).</summary>
     [Serializable]
     public class Wiersz
     {
         public string UnikalnyNumer { get; set; }
         public string Nazwa { get; set; }
+        public string Indeks { get; set; }
+        public string GTIN { get; set; }
         public string PKWIU { get; set; }
         public string CN { get; set; }
+        public string PKOB { get; set; }
         public string GTU { get; set; }
         public string JM { get; set; }
         public decimal? Ilosc { get; set; }
         public decimal? CenaNetto { get; set; }
         public decimal? CenaBrutto { get; set; }
+        public decimal? KwotaOpustu { get; set; }
+        public decimal? Rabat { get; set; }
         public decimal? WartoscNetto { get; set; }
         public decimal? WartoscBrutto { get; set; }
+        public decimal? KwotaVat { get; set; }
         public string StawkaPodatku { get; set; }
+        public decimal? StawkaOSS { get; set; }
+        public decimal? KwotaAkcyzy { get; set; }
+        public decimal? KursWaluty { get; set; }
+        public string DodatkoweInfo { get; set; }
         public string Procedura { get; set; }
         public bool? StanPrzed { get; set; }
+
+        /// <summary>A copy of the row that can be changed without changing this one.</summary>
+        public Wiersz Copy() => (Wiersz)MemberwiseClone();
     }
 
     /// <summary>The order an advance invoice is paid for.</summary>

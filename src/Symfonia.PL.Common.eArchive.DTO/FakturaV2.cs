@@ -120,29 +120,9 @@ namespace Symfonia.PL.Common.eArchive.DTO
 
     /// <summary>A row of an FA(2) invoice.</summary>
     [Serializable]
-    public class WierszV2
+    public class WierszV2 : Wiersz
     {
-        public string UnikalnyNumer { get; set; }
-        public int Lp { get; set; }
-        public string Nazwa { get; set; }
-        public string Indeks { get; set; }
-        public string GTIN { get; set; }
-        public string PKWIU { get; set; }
-        public string CN { get; set; }
-        public string PKOB { get; set; }
-        public string GTU { get; set; }
-        public string JM { get; set; }
-        public decimal? Ilosc { get; set; }
-        public decimal? CenaNetto { get; set; }
-        public decimal? CenaBrutto { get; set; }
-        public decimal? Rabat { get; set; }
-        public decimal? WartoscNetto { get; set; }
-        public decimal? WartoscBrutto { get; set; }
-        public decimal? KwotaVat { get; set; }
-        public string StawkaPodatku { get; set; }
-        public decimal? KursWaluty { get; set; }
-        public string Procedura { get; set; }
-        public bool? StanPrzed { get; set; }
+        public new WierszV2 Copy() => (WierszV2)MemberwiseClone();
     }
 
     /// <summary>An order (or contract) that the invoice is paid in advance for, with its rows.</summary>
@@ -154,28 +134,9 @@ namespace Symfonia.PL.Common.eArchive.DTO
 
         /// <summary>A row of the order.</summary>
         [Serializable]
-        public class ZamowienieWierszV2
+        public class ZamowienieWierszV2 : WierszV2
         {
-            public string UnikalnyNumer { get; set; }
-            public int Lp { get; set; }
-            public string Nazwa { get; set; }
-            public string Indeks { get; set; }
-            public string GTIN { get; set; }
-            public string PKWIU { get; set; }
-            public string CN { get; set; }
-            public string PKOB { get; set; }
-            public string GTU { get; set; }
-            public string JM { get; set; }
-            public decimal? Ilosc { get; set; }
-            public decimal? CenaNetto { get; set; }
-            public decimal? CenaBrutto { get; set; }
-            public decimal? WartoscNetto { get; set; }
-            public decimal? WartoscBrutto { get; set; }
-            public decimal? KwotaVat { get; set; }
-            public string StawkaPodatku { get; set; }
-            public decimal? KursWaluty { get; set; }
-            public string Procedura { get; set; }
-            public bool? StanPrzed { get; set; }
+            public new ZamowienieWierszV2 Copy() => (ZamowienieWierszV2)MemberwiseClone();
         }
     }
 
@@ -224,7 +185,10 @@ namespace Symfonia.PL.Common.eArchive.DTO
         public List<TTerminPlatnosciV2> TerminPlatnosci { get; set; }
         public string FormaPlatnosci { get; set; }
         public List<TRachunekBankowyV2> RachunekBankowy { get; set; }
+        public List<TRachunekBankowyV2> RachunekBankowyFaktora { get; set; }
         public TSkontoV2 Skonto { get; set; }
+        public bool PlatnoscInna { get; set; }
+        public string OpisPlatnosci { get; set; }
 
         /// <summary>A part payment.</summary>
         [Serializable]
