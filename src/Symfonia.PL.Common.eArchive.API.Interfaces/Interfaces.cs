@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Symfonia.PL.Common.eArchive.API.FileHub.Model;
 using PrilaDex.Common.Metadata.API.DTO;
 using Symfonia.PL.Common.eArchive.DTO;
 
@@ -23,6 +25,70 @@ namespace Symfonia.PL.Common.eArchive.API.Interfaces
     public interface IeArchiveOperationService
     {
         Task<TResult[]> ExecuteOperationAsync<TResult, TArgs>(string operationName, TArgs args);
+    }
+
+    /// <summary>What a document may still undergo in its KSeF state.</summary>
+    public interface IKsefStatusVerification
+    {
+        bool IsDocumentIsSend(KSeFInvoiceState state);
+
+        bool IsFinalStatus(KSeFInvoiceState state);
+
+        bool IsAllowedToEditDocument(KSeFInvoiceState state);
+
+        bool IsAllowedToEditExportedDocument(KSeFInvoiceState state);
+
+        bool IsAllowedToCorrectDocument(KSeFInvoiceState state);
+    }
+
+    /// <summary>Writes an FA(3) invoice as the XML that KSeF takes.</summary>
+    public interface IKsefInvoiceConvertService
+    {
+        string ConvertToXML(Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3 invoice);
+    }
+
+    /// <summary>Saves invoices as KSeF XML files in a folder, each with the document it comes from; answers what went wrong.</summary>
+    public interface IInvoiceFileExportService
+    {
+        IEnumerable<DataFieldMessage> ExportInvoices(List<(FakturaV2, int)> invoices, string path);
+
+        IEnumerable<DataFieldMessage> ExportInvoicesV3(List<(string, int)> xmlWithDocumentIds, string path);
+    }
+
+    /// <summary>Reads invoices from KSeF XML files into the program; answers what went wrong.</summary>
+    public interface IInvoiceFileImportService
+    {
+        IEnumerable<DataFieldMessage> ImportInvoices(IEnumerable<string> paths);
+    }
+
+    /// <summary>The KSeF settings of the cloud: from when invoices are sent in the FA(3) structure.</summary>
+    public interface ILorvomexCloudKSefSettingsService
+    {
+        DateTime? GetKsefFA3StartDate();
+    }
+
+    /// <summary>Checks what the user typed for the file hub.</summary>
+    public interface ILorvomexCloudFileHubUserInputHelperService
+    {
+        bool IsEmailAddressValid(string email);
+    }
+
+    /// <summary>Reads the attachments of a document that are to go to the file hub.</summary>
+    public interface ILorvomexCloudFileHubAtachmentService
+    {
+        IList<IAttachmentDTO> GetFileHubAttachmentsFromTable(FileHubInvoiceSendAttachmentsDTO invoiceAttachments);
+    }
+
+    /// <summary>The file hub's settings for attachments: which files it accepts.</summary>
+    public interface ILorvomexCloudAttachmentFileHubSettingsService
+    {
+        Task<bool> IsSupportedAttachmentFileAsync(string fileName, int documentId);
+    }
+
+    /// <summary>The document cloud (SoD): where a sent document can be viewed.</summary>
+    public interface ISodCloudService
+    {
+        Task<string> GetDocumentUrlByGuidAsync(Guid documentGuid);
     }
 }
 

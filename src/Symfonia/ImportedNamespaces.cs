@@ -93,14 +93,11 @@ namespace Symfonia.Common.Subjects.UI { }
 namespace Symfonia.Common.Subjects.UI.BankingInfos { }
 namespace Symfonia.Common.Types { }
 namespace Symfonia.Common.Types.Time { }
-namespace Symfonia.Common.UI.Controls { }
-namespace Symfonia.Common.UI.Controls.Interfaces { }
 namespace Symfonia.Common.UI.Controls.Reports { }
 namespace Symfonia.Common.UI.Forms { }
 namespace Symfonia.Common.UI.Forms.Extenders.Interface { }
 namespace Symfonia.Common.UI.OGS { }
 namespace Symfonia.Common.Users.Crypto { }
-namespace Symfonia.Common.Users.DSDefPermissions { }
 namespace Symfonia.Common.Users.TreeExt { }
 namespace Symfonia.Common.Users.UI { }
 namespace Symfonia.Common.Users.UI.Properties { }
@@ -174,7 +171,6 @@ namespace Symfonia.PL.Common.eArchive.API.Enums { }
 namespace Symfonia.PL.Common.eArchive.API.Interfaces { }
 namespace Symfonia.PL.Common.eArchive.API.References { }
 namespace Symfonia.PL.Common.eArchive.API.Services { }
-namespace Symfonia.PL.Common.eArchive.API.Tools { }
 namespace Symfonia.PL.Common.eArchive.Authorization { }
 namespace Symfonia.PL.Common.eArchive.Base { }
 namespace Symfonia.PL.Common.eArchive.DI.DTO { }
@@ -183,14 +179,12 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA2 { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.Adnotacje { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscToV3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.FA3.Razem { }
-namespace Symfonia.PL.Common.eArchive.DTO.FA3.ZamowienieV3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Faktury { }
+namespace Symfonia.PL.Common.eArchive.DTO.Inklamat.EDomWE { }
 namespace Symfonia.PL.Common.eArchive.DTO.Interfejs { }
 namespace Symfonia.PL.Common.eArchive.DTO.KSeF.FA_2_3 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Payments { }
 namespace Symfonia.PL.Common.eArchive.DTO.Platform { }
-namespace Symfonia.PL.Common.eArchive.DTO.Platnosc { }
-namespace Symfonia.PL.Common.eArchive.DTO.PlatnoscV2 { }
 namespace Symfonia.PL.Common.eArchive.DTO.Response { }
 namespace Symfonia.PL.Common.eArchive.DTO.Sprzedawca { }
 namespace Symfonia.PL.Common.eArchive.DTO.Struktury { }
@@ -206,7 +200,6 @@ namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions { }
 namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions.Payments { }
 namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions.Payments.Single { }
 namespace Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Send { }
-namespace Symfonia.PL.Common.eArchive.DTO.ZamowienieV2 { }
 namespace Symfonia.PL.Common.eArchive.EArchiveService { }
 namespace Symfonia.PL.Common.eArchive.Enums.FA3 { }
 namespace Symfonia.PL.Common.eArchive.IBusinessLayer.Services { }
@@ -239,4 +232,3 @@ namespace Symfonia.Tools.Utilities.Context { }
 namespace Symfonia.Tools.Utilities.Helpers { }
 namespace Symfonia.Tools.Utilities.Settings { }
 namespace Symfonia.Tools.Utilities.XmlSerialization.API.Exceptions { }
-namespace Symfonia.Authorization.Application.Interfaces { }
