@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Newtonsoft.Json;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.DTO;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;

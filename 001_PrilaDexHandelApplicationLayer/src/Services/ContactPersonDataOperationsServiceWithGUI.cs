@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
 using PrilaDex.Common.Metadata.API.DTO;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using FluentValidation;
 using PrilaDex.Common.Application;
 using PrilaDex.Common.Interfaces;

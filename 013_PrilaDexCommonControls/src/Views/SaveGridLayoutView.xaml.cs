@@ -1,6 +1,6 @@
 using System.Windows;
 
-using PrilaDex.Common.Application.ViewModels.CardIndex;
+using PrilaDex.Handel.ApplicationLayer.ViewModels;
 
 namespace PrilaDex.Common.Controls.Views
 {

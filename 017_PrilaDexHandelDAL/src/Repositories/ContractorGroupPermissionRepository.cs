@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Linq;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.Controls.Helpers;
 using PrilaDex.Common.Interfaces.Entities;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Repositories;

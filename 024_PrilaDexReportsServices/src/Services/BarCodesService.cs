@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Symfonia.MF.Reports.Interface.IObsoleteRepository;
 using Symfonia.MF.Reports.Interface.IServices;
 using Symfonia.MF.Reports.Common;

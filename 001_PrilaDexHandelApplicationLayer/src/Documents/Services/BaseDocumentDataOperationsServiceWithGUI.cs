@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.DTO;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.App.Interfaces.Links;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Prism.Regions;
 using PrilaDex.Common.Metadata.API.Attributes;
 using PrilaDex.Common.Metadata.API.DTO;

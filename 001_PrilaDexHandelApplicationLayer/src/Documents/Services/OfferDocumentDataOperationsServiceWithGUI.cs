@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API.Client.Controls;
 using PrilaDex.Common.Metadata.API.Client.Controls.GuiControllers;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Interfaces;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Microsoft.Extensions.Logging;
 using PrilaDex.Common.Metadata.API.Interfaces;
 using PrilaDex.Common.Metadata.API.Services;

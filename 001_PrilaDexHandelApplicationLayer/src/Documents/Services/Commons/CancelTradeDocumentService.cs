@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
