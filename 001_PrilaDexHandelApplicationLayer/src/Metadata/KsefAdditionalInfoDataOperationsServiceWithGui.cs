@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Newtonsoft.Json;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.DTO;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
@@ -32,7 +33,6 @@ using Symfonia.PL.Common.eArchive.DTO.KSeF.FA_2_3;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.Users.Interfaces.Services;
 using BankAccountKsef = PrilaDex.Handel.Interfaces.Models.ContractorBankAccountDefaultToKsef;
 using MessageSeverity = PrilaDex.Common.Metadata.API.DTO.MessageSeverity;
 using TradeBaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument;

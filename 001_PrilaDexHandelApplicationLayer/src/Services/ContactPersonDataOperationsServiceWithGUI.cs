@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -5,7 +6,6 @@ using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Services.Offers;
-using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Metadata;
@@ -13,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlTypes;
 using PrilaDex.Common.Interfaces;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
 {

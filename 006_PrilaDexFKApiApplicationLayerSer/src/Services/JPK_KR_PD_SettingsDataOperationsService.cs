@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using FluentValidation;
 using PrilaDex.Common.Application;
 using PrilaDex.Common.Interfaces;
@@ -13,7 +14,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Services
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.Controls.Helpers;
 using PrilaDex.Common.Interfaces.Entities;
@@ -26,7 +27,6 @@ using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
-using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 
 namespace PrilaDex.Handel.Dal.Repositories

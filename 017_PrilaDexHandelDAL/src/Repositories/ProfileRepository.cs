@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Repositories;
@@ -6,7 +7,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,6 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

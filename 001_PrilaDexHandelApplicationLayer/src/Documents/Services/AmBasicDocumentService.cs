@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
@@ -18,7 +19,6 @@ using PrilaDex.Common.Tools;
 using PrilaDex.Forte.Handel.DAL;
 using System.Linq;
 using System.Linq.Expressions;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Repositories;
@@ -22,7 +23,6 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Common.Metadata.API.Services.Repositories;
 using PrilaDex.App.Interfaces.Enums;
 using System;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.DTO;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.App.Interfaces.Links;
@@ -33,7 +34,6 @@ using System.Text;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using Unity;
-using PrilaDex.Users.Interfaces.Services;
 using static PrilaDex.Common.Metadata.API.Extensions.XPathExtensions;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

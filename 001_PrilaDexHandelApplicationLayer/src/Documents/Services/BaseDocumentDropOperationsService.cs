@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.App.Interfaces.Links;
 using PrilaDex.App.Interfaces.DTO;
@@ -9,7 +10,6 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using System;
 using System.Collections.Generic;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

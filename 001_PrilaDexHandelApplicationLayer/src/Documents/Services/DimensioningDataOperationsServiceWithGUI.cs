@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Linq;
 using PrilaDex.Common.Metadata.API;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -10,7 +11,6 @@ using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

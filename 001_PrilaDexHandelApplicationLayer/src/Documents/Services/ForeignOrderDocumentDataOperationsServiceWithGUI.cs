@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Prism.Regions;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
@@ -44,7 +45,6 @@ using PrilaDex.Notifications.Interfaces.Services;
 using PrilaDex.App.Interfaces.BasUpdate;
 using Symfonia.PL.KSeF.Client.Streams.Exporter.Interfaces;
 using Unity;
-using PrilaDex.Users.Interfaces.Services;
 
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API.Client.Controls;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -42,7 +43,6 @@ using PrilaDex.Common.Metadata.API.Tools;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.App.Interfaces.BasUpdate;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,6 @@ using PrilaDex.Handel.BusinessLayer.Helpers;
 using PrilaDex.Subjects.Interfaces.Contractors.Enum;
 using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Verifications;
-using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Company.Interfaces.Services;
 using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
 

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Interfaces;
@@ -12,7 +13,6 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.Interfaces.Services.ExternalPlatform;
 using Unity;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
@@ -10,7 +11,6 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

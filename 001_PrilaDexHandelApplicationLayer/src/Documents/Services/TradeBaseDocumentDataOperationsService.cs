@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -16,7 +17,6 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Handel.ApplicationLayer.Metadata.Interfaces;
-using PrilaDex.Users.Interfaces.Services;
 
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services

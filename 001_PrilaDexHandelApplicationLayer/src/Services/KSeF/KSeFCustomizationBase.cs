@@ -1,10 +1,10 @@
+using PrilaDex.Users.Interfaces.Services;
 using Microsoft.Extensions.Logging;
 using PrilaDex.Common.Metadata.API.Interfaces;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using System;
 using System.Diagnostics;
-using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Company.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF

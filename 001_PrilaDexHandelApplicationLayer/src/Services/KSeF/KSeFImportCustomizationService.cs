@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,6 @@ using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
 using Symfonia.PL.Common.eArchive.API.DTO;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF
 {

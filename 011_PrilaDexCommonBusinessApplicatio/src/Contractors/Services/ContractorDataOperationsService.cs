@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +29,6 @@ using Symfonia.Common.Subjects.BankingInfos;
 using PrilaDex.Common.Metadata.API.Enums;
 using Symfonia.Common.Subjects.Persons;
 using Symfonia.Common.Subjects.Contacts;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
 {

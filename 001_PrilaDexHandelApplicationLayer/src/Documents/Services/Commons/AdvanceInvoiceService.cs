@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +21,6 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
@@ -6,7 +7,6 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

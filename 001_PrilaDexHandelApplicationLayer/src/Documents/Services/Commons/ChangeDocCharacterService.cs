@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using System.Linq;
 using PrilaDex.Common;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -12,7 +13,6 @@ using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
@@ -10,7 +11,6 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Linq;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

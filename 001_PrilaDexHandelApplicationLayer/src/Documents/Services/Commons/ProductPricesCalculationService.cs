@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using Microsoft.Extensions.Logging;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -11,7 +12,6 @@ using PrilaDex.Handel.Interfaces.Services.Products;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.Users.Interfaces.Services;
 
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons

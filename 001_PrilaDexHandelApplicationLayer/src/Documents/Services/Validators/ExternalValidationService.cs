@@ -1,3 +1,4 @@
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations;
@@ -9,7 +10,6 @@ using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PrilaDex.Users.Interfaces.Services;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {
