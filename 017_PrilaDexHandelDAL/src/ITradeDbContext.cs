@@ -23,6 +23,10 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using PrilaDex.Handel.Interfaces.DTO.Transactions;
 using Contractor = PrilaDex.Handel.BusinessLayer.Entities.ContractorBasic;
+using InventoryDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.Documents.InventoryDocumentKind;
+using OfferDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.OfferDocumentKind;
+using PurchaseDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.Documents.PurchaseDocumentKind;
+using SaleDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.Documents.SaleDocumentKind;
 
 namespace PrilaDex.Handel.Dal
 {

@@ -32,6 +32,10 @@ using PrilaDex.Handel.BusinessLayer.Entities.Inventories;
 using PrilaDex.Handel.BusinessLayer.Entities.Prices;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
+using InventoryDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.Documents.InventoryDocumentKind;
+using OfferDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.OfferDocumentKind;
+using PurchaseDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.Documents.PurchaseDocumentKind;
+using SaleDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.Documents.SaleDocumentKind;
 
 namespace PrilaDex.Handel.Dal
 {

@@ -36,6 +36,7 @@ using System.Linq;
 using BankAccountKsef = PrilaDex.Handel.Interfaces.Models.ContractorBankAccountDefaultToKsef;
 using MessageSeverity = PrilaDex.Common.Metadata.API.DTO.MessageSeverity;
 using TradeBaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.TradeBaseDocument;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Metadata
 {

@@ -29,6 +29,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using Symfonia.Common.Subjects.Contacts;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 
 namespace PrilaDex.Handel.ApplicationLayer.Metadata
 {

@@ -20,6 +20,7 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.CardIndex;
 using Symfonia.Common.DAL;
 using static Symfonia.Common.Subjects.Contractors.FContractors;
+using Contractor = PrilaDex.Handel.BusinessLayer.Entities.Contractor;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {

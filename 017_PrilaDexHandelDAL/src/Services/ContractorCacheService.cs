@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Symfonia.Common.Defs;
+using Contractor = PrilaDex.Handel.BusinessLayer.Entities.Contractor;
 
 namespace PrilaDex.Handel.Dal.Services
 {

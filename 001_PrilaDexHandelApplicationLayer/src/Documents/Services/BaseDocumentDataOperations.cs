@@ -22,6 +22,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Common.Metadata.API.Services.Repositories;
 using PrilaDex.App.Interfaces.Enums;
 using System;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -9,6 +9,7 @@ using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using ProductPackage = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.ProductPackage;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

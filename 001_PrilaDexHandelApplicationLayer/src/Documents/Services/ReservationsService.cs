@@ -15,6 +15,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
+using InventoryDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.InventoryDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

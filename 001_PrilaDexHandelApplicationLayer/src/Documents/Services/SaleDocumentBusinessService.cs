@@ -26,6 +26,7 @@ using PrilaDex.Subjects.Interfaces.Contractors.Enum;
 using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Verifications;
 using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -77,6 +77,7 @@ using Symfonia.PL.Vindication.ApplicationLayer.DTO;
 using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Symfonia.PL.Vindication.ApplicationLayer.Models.Census;
 using Symfonia.PL.Vindication.ApplicationLayer.Services;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

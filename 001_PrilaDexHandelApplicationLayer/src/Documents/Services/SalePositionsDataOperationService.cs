@@ -22,6 +22,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Xml;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -16,6 +16,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using Address = PrilaDex.Common.Business.Interfaces.Metadata.DTO.Address;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -10,6 +10,7 @@ using Symfonia.PL.Common.eArchive.DTO.Faktury;
 using Symfonia.PL.Common.eArchive.DTO.Struktury;
 using System;
 using System.Linq;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

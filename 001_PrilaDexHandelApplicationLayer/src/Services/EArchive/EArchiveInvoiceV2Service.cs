@@ -29,6 +29,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using DokumentBeryfikujacySieIlosciowo_ = Symfonia.PL.Common.eArchive.DTO.DokumentBeryfikujacySieIlosciowo_;
 using RozliczenieTyp_ = Symfonia.PL.Common.eArchive.DTO.RozliczenieTyp_;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

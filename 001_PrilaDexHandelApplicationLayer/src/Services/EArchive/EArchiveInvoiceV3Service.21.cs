@@ -59,6 +59,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive;
 

@@ -15,6 +15,7 @@ using Symfonia.PL.Common.eArchive.DTO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

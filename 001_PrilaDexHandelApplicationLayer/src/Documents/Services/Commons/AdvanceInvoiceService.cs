@@ -20,6 +20,7 @@ using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -8,6 +8,7 @@ using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using System.Linq;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

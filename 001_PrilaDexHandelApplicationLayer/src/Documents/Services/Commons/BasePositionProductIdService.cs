@@ -12,6 +12,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -12,6 +12,8 @@ using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using InventoryDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.InventoryDocument;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

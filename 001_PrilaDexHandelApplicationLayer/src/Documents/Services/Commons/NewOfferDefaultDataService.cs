@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Linq;
+using OfferDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.OfferDocumentKind;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -8,6 +8,7 @@ using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -5,6 +5,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using System.Linq;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

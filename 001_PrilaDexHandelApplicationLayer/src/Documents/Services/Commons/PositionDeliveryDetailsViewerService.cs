@@ -16,6 +16,7 @@ using PrilaDex.Handel.Interfaces.Services.InventoryDocuments;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using System;
 using System.Collections.Generic;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -2,6 +2,7 @@ using PrilaDex.Common.Interfaces.Presentation.Tiles;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

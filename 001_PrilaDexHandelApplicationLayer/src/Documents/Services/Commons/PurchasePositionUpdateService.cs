@@ -7,6 +7,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -11,6 +11,7 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -22,6 +22,8 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Tools;
 using Unity;
+using CurrencyRate = PrilaDex.Handel.Interfaces.DTO.Currency.CurrencyRate;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

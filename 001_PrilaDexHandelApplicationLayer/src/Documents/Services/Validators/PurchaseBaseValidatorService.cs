@@ -18,6 +18,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

@@ -31,6 +31,7 @@ using static PrilaDex.Handel.Interfaces.Metadata.Helpers.SalePositionLightProper
 using static PrilaDex.Handel.Interfaces.Metadata.Helpers.SaleBasePositionLightPropertyHelper;
 using PrilaDex.Handel.Interfaces.Repositories.Accounting;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

@@ -43,7 +43,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.Append("PERhdGFSZWxhdGlvbiBEYXRhVHlwZT0iRGljdGlvbmFyeUVsZW1lbnQiIEZpZWxkPSJTaG9ydGN1dCI+DQogIDxGaWx0ZXJzPg0KICAgIDxSZWxhdGVkRGF0YUZpbHRlciBEYXRhVHlwZT0iRGljdGlvbmFyeSI+U2hvcnRjdXQgZXEgJ0plZG5vc3RraSBtaWFyeSc8L1JlbGF0ZWREYXRhRmlsdGVyPg0KICA8L0ZpbHRlcnM+DQogIDxEaXNwbGF5TWVtYmVyPlNob3J0Y3V0PC9EaXNwbGF5TWVtYmVyPg0KPC9EYXRhUmVsYXRpb24+");
 			return sb.ToString();
-		})()))); } }
+		}))())); } }
 
 	}
 }

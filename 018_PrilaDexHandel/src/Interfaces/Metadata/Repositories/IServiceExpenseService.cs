@@ -1,6 +1,7 @@
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
 {

@@ -5,6 +5,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
     using PrilaDex.Handel.Interfaces.DTO.Positions;
     using PrilaDex.Handel.Interfaces.Metadata.DTO;
     using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
+    using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
     /// <summary>
     /// Checks for duplicate products on a document. The ref flags in GetDoubledProductsToRemove

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Interfaces.DTO.Positions;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {

@@ -4,6 +4,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
+using InventoryDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.InventoryDocument;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {

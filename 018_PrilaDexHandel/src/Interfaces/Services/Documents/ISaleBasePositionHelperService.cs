@@ -4,6 +4,8 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.BusinessLayer.Entities;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.BusinessLayer.Entities;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {
