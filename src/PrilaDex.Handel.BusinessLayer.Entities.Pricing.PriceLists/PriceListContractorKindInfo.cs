@@ -9,5 +9,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
     {
         public int Id { get; set; }
         public int? PriceListId { get; set; }
+        public int ContractorKindId { get; set; }
     }
 }

@@ -11,6 +11,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
         public int ProductId { get; set; }
         public string ProductName { get; set; }
         public string ProductShortcut { get; set; }
-        public virtual ICollection<PriceListProductPrice> Prices { get; set; } = new List<PriceListProductPrice>();
+        public virtual List<PriceListProductPrice> Prices { get; set; } = new List<PriceListProductPrice>();
     }
 }

@@ -9,6 +9,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
     {
         public int? PriceListId { get; set; }
         public int ProductKindId { get; set; }
-        public virtual ICollection<PriceListProductKindPrice> Prices { get; set; } = new List<PriceListProductKindPrice>();
+        public virtual List<PriceListProductKindPrice> Prices { get; set; } = new List<PriceListProductKindPrice>();
     }
 }

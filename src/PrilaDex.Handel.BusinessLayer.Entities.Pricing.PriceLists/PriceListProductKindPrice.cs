@@ -11,6 +11,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
         public decimal Value { get; set; }
         public decimal? OmnibusPrice { get; set; }
         public short Type { get; set; }
+        public int TypeId { get; set; }
+        public string Currency { get; set; }
         public int? PriceListId { get; set; }
         public int ProductKindId { get; set; }
     }

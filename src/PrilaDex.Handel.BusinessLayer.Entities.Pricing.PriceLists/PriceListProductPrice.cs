@@ -10,6 +10,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
         public int Id { get; set; }
         public decimal Value { get; set; }
         public short Type { get; set; }
+        public int TypeId { get; set; }
+        public string Currency { get; set; }
         public int? PriceListId { get; set; }
         public int ProductId { get; set; }
     }

@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
     public class PriceListUseInfo
     {
         public int Id { get; set; }
+        public int PriceListId { get; set; }
     }
 }

@@ -8,6 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
     public class BasePrice
     {
         public decimal Value { get; set; }
+        public string Currency { get; set; }
         public virtual ProductPricingInfo ProductPricingInfo { get; set; }
     }
 }

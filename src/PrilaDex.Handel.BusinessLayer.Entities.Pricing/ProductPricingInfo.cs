@@ -8,7 +8,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
     public class ProductPricingInfo
     {
         public int ProductId { get; set; }
-        public virtual ICollection<SellingPrice> SellingPrices { get; set; } = new List<SellingPrice>();
+        public int TypeId { get; set; }
+        public short PriceType { get; set; }
+        public virtual List<SellingPrice> SellingPrices { get; set; } = new List<SellingPrice>();
         public virtual BasePrice BasePrice { get; set; }
     }
 }

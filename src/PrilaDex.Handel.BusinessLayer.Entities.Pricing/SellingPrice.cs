@@ -10,6 +10,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
     {
         public int Id { get; set; }
         public decimal Value { get; set; }
+        public decimal Margin { get; set; }
+        public decimal MarkUp { get; set; }
+        public bool IsConnectedWithBasePrice { get; set; }
         public int ProductId { get; set; }
         public virtual SellingPriceType Type { get; set; }
         public virtual ProductPricingInfo ProductPricingInfo { get; set; }

@@ -9,5 +9,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
     {
         public int Id { get; set; }
         public bool IsGross { get; set; }
+        public string Symbol { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsCardIndex { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class Notice
     {
         public int Id { get; set; }
+        public short ParentBaseId { get; set; }
+        public int ParentId { get; set; }
+        public string Description { get; set; }
     }
 }

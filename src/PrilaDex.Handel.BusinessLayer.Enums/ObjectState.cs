@@ -12,6 +12,7 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         Modified,
         Deleted,
         New,
-        ObjectChanged
+        ObjectChanged,
+        Changed
     }
 }

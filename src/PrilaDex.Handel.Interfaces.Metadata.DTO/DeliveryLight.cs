@@ -29,7 +29,16 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         public int? CountryId { get; set; }
 
-        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Number), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId) };
+        public int? ContractorId { get; set; }
+
+        public int ProductId { get; set; }
+
+        public bool IsUniqueNumeration { get; set; }
+
+        /// <summary>Marks a delivery changed by splitting; not a field of the delivery.</summary>
+        public bool IsChangedForSplit { get; set; }
+
+        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Number), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId), nameof(ContractorId), nameof(ProductId), nameof(IsUniqueNumeration) };
 
         public static string[] Props => LocalProps;
     }
