@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors;
-using PrilaDex.Handel.Interfaces.Metadata.Attributes;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
 
