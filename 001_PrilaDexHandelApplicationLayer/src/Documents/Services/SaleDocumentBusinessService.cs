@@ -28,6 +28,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Helpers;
 using PrilaDex.Handel.ApplicationLayer.Documents.Verifications;
 using PrilaDex.Company.Interfaces.Services;
 using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

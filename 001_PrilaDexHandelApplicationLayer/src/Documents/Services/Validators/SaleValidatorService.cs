@@ -32,6 +32,7 @@ using static PrilaDex.Handel.Interfaces.Metadata.Helpers.SaleBasePositionLightPr
 using PrilaDex.Handel.Interfaces.Repositories.Accounting;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Company.Interfaces.Services;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {
