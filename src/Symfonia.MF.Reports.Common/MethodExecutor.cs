@@ -5,35 +5,37 @@ using System.Threading.Tasks;
 namespace Symfonia.MF.Reports.Common
 {
     /// <summary>
-    /// Runs the methods of a service, each named by a value of <typeparamref name="TMethod"/>. A method
-    /// that fails is traced with its name; its exception goes on to the caller unchanged.
+    /// Runs the methods of a service, each named by a value of <typeparamref name="TMethod"/> and called
+    /// with the arguments given after it. A method that fails is traced with its name and arguments; its
+    /// exception goes on to the caller unchanged.
     /// </summary>
     public class MethodExecutor<TMethod> where TMethod : struct
     {
-        private static void Failed(TMethod method, Exception e) => Trace.WriteLine($"[{typeof(TMethod).Name}] {method}: {e}");
+        private static void Failed(TMethod method, object[] args, Exception e) =>
+            Trace.WriteLine($"[{typeof(TMethod).Name}] {method}({string.Join(", ", args ?? new object[0])}): {e}");
 
-        public void ExecuteMethod(Action action, TMethod method)
+        public void ExecuteMethod(Action action, TMethod method, params object[] args)
         {
             try { action(); }
-            catch (Exception e) { Failed(method, e); throw; }
+            catch (Exception e) { Failed(method, args, e); throw; }
         }
 
-        public T ExecuteMethod<T>(Func<T> function, TMethod method)
+        public T ExecuteMethod<T>(Func<T> function, TMethod method, params object[] args)
         {
             try { return function(); }
-            catch (Exception e) { Failed(method, e); throw; }
+            catch (Exception e) { Failed(method, args, e); throw; }
         }
 
-        public async Task ExecuteMethodAsync(Func<Task> function, TMethod method)
+        public async Task ExecuteMethodAsync(Func<Task> function, TMethod method, params object[] args)
         {
             try { await function().ConfigureAwait(true); }
-            catch (Exception e) { Failed(method, e); throw; }
+            catch (Exception e) { Failed(method, args, e); throw; }
         }
 
-        public async Task<T> ExecuteMethodAsync<T>(Func<Task<T>> function, TMethod method)
+        public async Task<T> ExecuteMethodAsync<T>(Func<Task<T>> function, TMethod method, params object[] args)
         {
             try { return await function().ConfigureAwait(true); }
-            catch (Exception e) { Failed(method, e); throw; }
+            catch (Exception e) { Failed(method, args, e); throw; }
         }
     }
 }

@@ -1,6 +1,6 @@
 using Symfonia.MF.Reports.Common;
 using Symfonia.MF.Reports.Interface.IObsoleteRepository;
-using Symfonia.MF.Reports.Interface.IServices;
+using PrilaDex.Reports.Services.Interfaces;
 
 namespace PrilaDex.Reports.Services.Services;
 

@@ -23,7 +23,7 @@ public class LoginService : Symfonia.MF.Reports.Interface.IServices.ILoginServic
     /// UserRepository field
     /// </summary>
     private readonly Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository _userRepository;
-    private readonly Symfonia.MF.Reports.Interface.IServices.ICleanerService _cleanerService;
+    private readonly PrilaDex.Reports.Services.Interfaces.ICleanerService _cleanerService;
     private readonly Symfonia.MF.Reports.Interface.IServices.ISettingsService _settingsService;
     private readonly Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager _languageManager;
 
@@ -32,7 +32,7 @@ public class LoginService : Symfonia.MF.Reports.Interface.IServices.ILoginServic
     /// </summary>
     /// <param name="databaseRepository">DatabaseRepository</param>
     /// <param name="userRepository">UserRepository</param>
-    public LoginService(Symfonia.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository databaseRepository, Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository, Symfonia.MF.Reports.Interface.IServices.ICleanerService cleanerService, Symfonia.MF.Reports.Interface.IServices.ISettingsService settingsService, Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager)
+    public LoginService(Symfonia.MF.Reports.Interface.IObsoleteRepository.IDatabaseRepository databaseRepository, Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository, PrilaDex.Reports.Services.Interfaces.ICleanerService cleanerService, Symfonia.MF.Reports.Interface.IServices.ISettingsService settingsService, Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager)
     {
         _databaseRepository = databaseRepository;
         _userRepository = userRepository;

@@ -1,7 +1,7 @@
 using PrilaDex.Reports.Common;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Interfaces;
-using PrilaDex.Reports.Model.Operations;
+using Symfonia.MF.Reports.Models.Machine;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Operation;
 using System.Windows.Media;
 
 namespace PrilaDex.Reports.Services.Services.Machines

@@ -1,0 +1,34 @@
+using System.Data.Entity;
+using Symfonia.MF.Reports.Entities;
+
+namespace Symfonia.MF.Reports.Data.DbContext
+{
+    /// <summary>
+    /// The production tables (schema MF) of the chosen company database. The tables exist: the context
+    /// never creates or migrates them.
+    /// </summary>
+    public class ProductionDbContext : System.Data.Entity.DbContext
+    {
+        static ProductionDbContext()
+        {
+            System.Data.Entity.Database.SetInitializer<ProductionDbContext>(null);
+        }
+
+        /// <param name="configureForSaRequirements">Connects with the administrator's connection string
+        /// (<see cref="DatabaseConnectionSupplier.SAConnectionString"/>), else with the worker's.</param>
+        public ProductionDbContext(bool configureForSaRequirements = true)
+            : base(configureForSaRequirements ? DatabaseConnectionSupplier.SAConnectionString : DatabaseConnectionSupplier.ConnectionString)
+        {
+        }
+
+        public DbSet<ProductionMachine> ProductionMachines { get; set; }
+
+        public DbSet<ProductionMachineCenter> ProductionMachineCenters { get; set; }
+
+        public DbSet<ProductionWorker> ProductionWorkers { get; set; }
+
+        public DbSet<ProductionWorkerPermissions> ProductionWorkerPermissions { get; set; }
+
+        public DbSet<ProductionSysUserLock> ProductionSysUserLocks { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.ObjectModel;
+using Symfonia.MF.Reports.Models.Operation;
+
+namespace Symfonia.MF.Reports.Models.Order
+{
+    /// <summary>A production order as the terminal shows it: its operations and its bill of materials.</summary>
+    public class Order
+    {
+        public int ID { get; set; }
+
+        public string DocNumber { get; set; }
+
+        public OrderType OrderType { get; set; }
+
+        public ObservableCollection<OrderOperation> OrderOperations { get; set; } = new ObservableCollection<OrderOperation>();
+
+        public ObservableCollection<BomItem> BomItems { get; set; }
+    }
+
+    /// <summary>The type of a production order; a type of a department is for that department's workers.</summary>
+    public class OrderType
+    {
+        public int ID { get; set; }
+
+        public int? DepartmentID { get; set; }
+    }
+}
