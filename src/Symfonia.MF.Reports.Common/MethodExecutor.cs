@@ -14,28 +14,28 @@ namespace Symfonia.MF.Reports.Common
         private static void Failed(TMethod method, object[] args, Exception e) =>
             Trace.WriteLine($"[{typeof(TMethod).Name}] {method}({string.Join(", ", args ?? new object[0])}): {e}");
 
-        public void ExecuteMethod(Action action, TMethod method, params object[] args)
+        public void ExecuteMethod(Action action, TMethod methodName, params object[] args)
         {
             try { action(); }
-            catch (Exception e) { Failed(method, args, e); throw; }
+            catch (Exception e) { Failed(methodName, args, e); throw; }
         }
 
-        public T ExecuteMethod<T>(Func<T> function, TMethod method, params object[] args)
+        public T ExecuteMethod<T>(Func<T> function, TMethod methodName, params object[] args)
         {
             try { return function(); }
-            catch (Exception e) { Failed(method, args, e); throw; }
+            catch (Exception e) { Failed(methodName, args, e); throw; }
         }
 
-        public async Task ExecuteMethodAsync(Func<Task> function, TMethod method, params object[] args)
+        public async Task ExecuteMethodAsync(Func<Task> function, TMethod methodName, params object[] args)
         {
             try { await function().ConfigureAwait(true); }
-            catch (Exception e) { Failed(method, args, e); throw; }
+            catch (Exception e) { Failed(methodName, args, e); throw; }
         }
 
-        public async Task<T> ExecuteMethodAsync<T>(Func<Task<T>> function, TMethod method, params object[] args)
+        public async Task<T> ExecuteMethodAsync<T>(Func<Task<T>> function, TMethod methodName, params object[] args)
         {
             try { return await function().ConfigureAwait(true); }
-            catch (Exception e) { Failed(method, args, e); throw; }
+            catch (Exception e) { Failed(methodName, args, e); throw; }
         }
     }
 }

@@ -30,5 +30,11 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<ProductionWorkerPermissions> ProductionWorkerPermissions { get; set; }
 
         public DbSet<ProductionSysUserLock> ProductionSysUserLocks { get; set; }
+
+        public DbSet<ProductionInventoryItem> ProductionInventoryItems { get; set; }
+
+        public DbSet<ProductionOrder> ProductionOrders { get; set; }
+
+        public DbSet<ProductionReceipt> ProductionReceipts { get; set; }
     }
 }
