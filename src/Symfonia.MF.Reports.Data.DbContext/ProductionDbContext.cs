@@ -36,5 +36,17 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<ProductionOrder> ProductionOrders { get; set; }
 
         public DbSet<ProductionReceipt> ProductionReceipts { get; set; }
+
+        public DbSet<ProductionOrderPlannedJob> ProductionOrderPlannedJobs { get; set; }
+
+        public DbSet<ProductionOrderStartedJob> ProductionOrderStartedJobs { get; set; }
+
+        public DbSet<ProductionOrderJob> ProductionOrderJobs { get; set; }
+
+        public DbSet<ProductionOrderOperation> ProductionOrderOperations { get; set; }
+
+        public DbSet<ProductionOrderRelation> ProductionOrderRelations { get; set; }
+
+        public DbSet<ProductionSysSetting> ProductionSysSettings { get; set; }
     }
 }

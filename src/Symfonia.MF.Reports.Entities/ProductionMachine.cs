@@ -15,7 +15,7 @@ namespace Symfonia.MF.Reports.Entities
         public int? MachineCenterID { get; set; }
 
         [ForeignKey(nameof(MachineCenterID))]
-        public virtual ProductionMachineCenter MachineCenter { get; set; }
+        public ProductionMachineCenter MachineCenter { get; set; }
     }
 
     [Table("ProductionMachineCenter", Schema = "MF")]
@@ -28,6 +28,6 @@ namespace Symfonia.MF.Reports.Entities
         public string Name { get; set; }
 
         [InverseProperty(nameof(ProductionMachine.MachineCenter))]
-        public virtual ICollection<ProductionMachine> Machines { get; set; } = new List<ProductionMachine>();
+        public ICollection<ProductionMachine> Machines { get; set; } = new List<ProductionMachine>();
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Symfonia.MF.Reports.Entities;
-using Symfonia.MF.Reports.Models.Product;
 
 namespace Symfonia.MF.Reports.Interface.IObsoleteRepository
 {

@@ -39,7 +39,7 @@ namespace PrilaDex.Reports.Services.Services
     /// handlers in ExternalActionsDictionary. Every public method runs through Executor, tagged
     /// with a BarCodesServiceMethod value.
     /// </summary>
-    public class BarCodesService : ObservableObject, IBarCodesService
+    public class BarCodesService : ObservableObject, PrilaDex.Reports.Services.Interfaces.IBarCodesService
     {
         public IDialogService DialogService { get; }
         public INavigationService NavigationService { get; }
@@ -53,7 +53,7 @@ namespace PrilaDex.Reports.Services.Services
         #region properties injection
 
         private readonly IUserRepository _userRepository;
-        private readonly ICleanerService _cleanerService;
+        private readonly PrilaDex.Reports.Services.Interfaces.ICleanerService _cleanerService;
         private readonly IProductLabelPrintingService _productLabelPrintingService;
         private readonly IOrderService _orderService;
         private readonly IOrderRepository _orderRepository;
@@ -68,7 +68,7 @@ namespace PrilaDex.Reports.Services.Services
 
         #endregion properties injection
 
-        public BarCodesService(IUserRepository userRepository, ICleanerService cleanerService, IDialogService dialogService, IOrderService orderService, IOrderRepository orderRepository, ILanguageManager languageManager, IMachineCenterRepository machineCenterRepository, INavigationService navigationService, IProductLabelPrintingService productLabelPrintingService, IJobService jobService, IReportServices reportServices, IDatabaseRepository databaseRepository, IViewsLocator views, ILoginService loginService, ILoadingOverlayService loadingOverlayService)
+        public BarCodesService(IUserRepository userRepository, PrilaDex.Reports.Services.Interfaces.ICleanerService cleanerService, IDialogService dialogService, IOrderService orderService, IOrderRepository orderRepository, ILanguageManager languageManager, IMachineCenterRepository machineCenterRepository, INavigationService navigationService, IProductLabelPrintingService productLabelPrintingService, IJobService jobService, IReportServices reportServices, IDatabaseRepository databaseRepository, IViewsLocator views, ILoginService loginService, ILoadingOverlayService loadingOverlayService)
         {
             DialogService = dialogService;
             _userRepository = userRepository;
@@ -435,7 +435,7 @@ namespace PrilaDex.Reports.Services.Services
 
                                     if (inOtherMachines.Any())
                                     {
-                                        List<MergedMachines> mergedMachines = new List<MergedMachines>();
+                                        List<Machines.MergedMachines> mergedMachines = new List<Machines.MergedMachines>();
                                         if (_machineCenterRepository?.MergedMachinesCollection != null)
                                         {
                                             foreach (var item in _machineCenterRepository?.MergedMachinesCollection?.ToList())
@@ -445,7 +445,7 @@ namespace PrilaDex.Reports.Services.Services
                                         }
                                         // An empty MergedMachines entry is added as a "no
                                         // workstation" choice. It is shown with the Lack caption.
-                                        mergedMachines?.Add(new MergedMachines());
+                                        mergedMachines?.Add(new Machines.MergedMachines());
 
                                         List<SelectionItem> items = new List<SelectionItem>();
                                         foreach(var machine in mergedMachines)
@@ -481,7 +481,7 @@ namespace PrilaDex.Reports.Services.Services
                                             YesButtonText = "Ok",
                                             DialogButtons = DialogButtons.OK
                                         };
-                                        var selectedMachine = await NavigationService.ShowSelectionView<MergedMachines>(
+                                        var selectedMachine = await NavigationService.ShowSelectionView<Machines.MergedMachines>(
                                             selectionParams,
                                             true,
                                             false,

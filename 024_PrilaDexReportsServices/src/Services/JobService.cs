@@ -841,7 +841,7 @@ namespace PrilaDex.Reports.Services.Services
 
                         foreach (var machine in mergedMachines)
                         {
-                            var mergedMachine = machine as MergedMachines;
+                            var mergedMachine = machine as Machines.MergedMachines;
 
                             if (mergedMachine != null)
                             {

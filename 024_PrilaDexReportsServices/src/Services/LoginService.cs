@@ -45,7 +45,7 @@ public class LoginService : Symfonia.MF.Reports.Interface.IServices.ILoginServic
     public MethodExecutor<LoginServiceMethod> Executor { get; } = new();
 
     /// <inheritdoc/>
-    public FeedbackMessage TryLogin(User user, string password, bool checkPassword = true) => Executor.ExecuteMethod(() =>
+    public FeedbackMessage TryLogin(Symfonia.MF.Reports.Models.User.User user, string password, bool checkPassword = true) => Executor.ExecuteMethod(() =>
     {
         if (_databaseRepository.SelectedDatabase == null)
             return new FeedbackMessage(false, _languageManager.CommonManager.DatabaseNotSelected);
@@ -58,7 +58,7 @@ public class LoginService : Symfonia.MF.Reports.Interface.IServices.ILoginServic
     }, LoginServiceMethod.TryLogin, user, "Password", checkPassword);
 
     /// <inheritdoc/>
-    public FeedbackMessage Login(User user, string password, bool checkPassword = true) => Executor.ExecuteMethod(() =>
+    public FeedbackMessage Login(Symfonia.MF.Reports.Models.User.User user, string password, bool checkPassword = true) => Executor.ExecuteMethod(() =>
     {
         if (user == null)
             return new FeedbackMessage(false, _languageManager.CommonManager.NoSelectedUser);
@@ -81,7 +81,7 @@ public class LoginService : Symfonia.MF.Reports.Interface.IServices.ILoginServic
 
             FeedbackMessage erpCompanyStartResult = Symfonia.MF.Reports.Core.ConnectorERP.StartNewWorkInCompany(_databaseRepository.SelectedDatabase);
 
-            if (erpCompanyStartResult.IsSuccess == false && !Defs.LicenseTempFixParam)
+            if (erpCompanyStartResult.IsSuccess == false && !Symfonia.MF.Reports.Common.Defs.LicenseTempFixParam)
             {
                 _userRepository.DeleteLock(_userRepository.SelectedUser?.ID ?? -1);
                 Logout();

@@ -384,7 +384,7 @@ namespace PrilaDex.Reports.Services.Services
             {
                 // The quantity check only runs when this production setting is exactly "1"; a
                 // missing setting or any other value skips it.
-                var compareGoodQuantityWithPlannedQuantity = _settingsService.GetProductionSetting(Defs.ParametersCompareGoodQuantityWithPlannedQuantity);
+                var compareGoodQuantityWithPlannedQuantity = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersCompareGoodQuantityWithPlannedQuantity);
 
                 if (compareGoodQuantityWithPlannedQuantity?.Value == "1")
                 {

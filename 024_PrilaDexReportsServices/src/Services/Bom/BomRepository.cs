@@ -391,8 +391,8 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                         if (newBomItem != null)
                         {
-                            var query = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Defs.ParametersDefaultSourceSiteID);
-                            var query2 = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Defs.ParametersDefaultWorkUoM);
+                            var query = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Symfonia.MF.Reports.Common.Defs.ParametersDefaultSourceSiteID);
+                            var query2 = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Symfonia.MF.Reports.Common.Defs.ParametersDefaultWorkUoM);
 
                             // The default source warehouse setting is required. Without it nothing
                             // is written and the placeholder line stays in the order.

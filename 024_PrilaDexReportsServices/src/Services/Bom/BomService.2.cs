@@ -238,7 +238,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                                     // Whether the issue goes to the buffer is read from the
                                     // issue-specific setting.
-                                    var canBuffor = _settingsService.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_ISSUETOBUFOR);
+                                    var canBuffor = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_ISSUETOBUFOR);
                                     // A missing receipt id looks up -1, and a missing receipt
                                     // gives group 0.
                                     var receiptGroup =
@@ -723,7 +723,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                             // Corrections use their own buffer setting, separate from the issue
                             // setting.
-                            var canBuffor = _settingsService.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
+                            var canBuffor = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
 
                             var createResult = GlobalIntegration.IntegrationService.CreateIssueDocument(
                                                     DatabaseConnectionSupplier.SAConnectionString,
@@ -1000,7 +1000,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                             inventoryDocument.DocumentPositions.Add(inventoryDocumentPosition);
                         }
 
-                        var canBuffor = _settingsService.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
+                        var canBuffor = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
 
                         // Posted without the transaction callback, so nothing is saved locally
                         // until AddDocumentToDatabase below.

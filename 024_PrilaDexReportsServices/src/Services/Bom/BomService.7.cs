@@ -112,11 +112,11 @@ namespace PrilaDex.Reports.Services.Services.Bom
                         );
                     else
                         documentNumberInfo = new DocumentNumberInfo(null, null, null, null, null, null);
-                    var istart = _settingsService.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_INCOMETOBUFOR);
+                    var istart = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_INCOMETOBUFOR);
                     // Without a receipt ID, -1 is looked up and the receipt group falls back to
                     // the default value.
                     var istart_id = (_unitOfWork.ProductionReceipts.Get(_orderRepository.SelectedOrder.ReceiptID ?? -1)?.ReceiptGroup).GetValueOrDefault();
-                    var GlobalParamCountryOfOrigin = _settingsService.GetProductionSetting(Defs.ParametersCountryOfOrigin)?.Value;
+                    var GlobalParamCountryOfOrigin = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersCountryOfOrigin)?.Value;
                     var documentResult = GlobalIntegration.IntegrationService.CreateIncomeDocument(DatabaseConnectionSupplier.SAConnectionString, doc
                         , _orderRepository.SelectedOrder.ID, _orderRepository.SelectedOrder.DocNumber, documentNumberInfo, "PMF", istart
                         , parameterTransactionCharacterSetting: null, streamingRemovalId: 0, deliveryPointCode: ""

@@ -168,7 +168,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                 // A setting decides whether the correction is created in the buffer; the Pz
                 // variant below always passes false.
-                bool czyWMagazynie = _settingsService.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_TRASHCORRECTIONTOBUFOR);
+                bool czyWMagazynie = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_TRASHCORRECTIONTOBUFOR);
 
                 IResult result = GlobalIntegration.IntegrationService.CreateIncomeCorrectionDocument(
                     DatabaseConnectionSupplier.SAConnectionString,

@@ -626,9 +626,9 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     using (var ctx = new ProductionDbContext())
                     {
 
-                        var blokada = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveries);
+                        var blokada = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveries);
 
-                        var blokada2 = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
+                        var blokada2 = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
 
 
                         // Group 1 and group 2 use their own "szablonPZF" entries only when the
@@ -701,8 +701,8 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     {
                         string data = null;
 
-                        var productionSetting = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveries);
-                        var productionSettingIntermediate = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
+                        var productionSetting = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveries);
+                        var productionSettingIntermediate = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
 
                         // Uses the same section and key choice as SetLastDeliveryNumber, so Get
                         // and Set for one group always touch the same entry.
