@@ -34,6 +34,11 @@ namespace Symfonia.Common.Licencing
         string HardKey { get; }
         string Kind { get; }
         int UsersLimit { get; }
+        /// <summary>The licence's limit of the application's measure (0 or less: none).</summary>
+        int AppLimit { get; }
+        /// <summary>The end of the licence's time (SCTDateTime.MaxValue: unlimited).</summary>
+        DateTime TimeOut { get; }
+        string DataCode { get; }
         bool Expired { get; }
         DateTime? ValidTo { get; }
         string ErrorInfo { get; }

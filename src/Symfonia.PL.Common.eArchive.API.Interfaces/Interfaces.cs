@@ -100,3 +100,43 @@ namespace Symfonia.PL.Common.eArchive.API.DTO
         public object ResultData { get; set; }
     }
 }
+
+namespace Symfonia.PL.Common.eArchive.API.Interfaces
+{
+    /// <summary>The file hub's sending settings of a document and the end of its links' validity.</summary>
+    public interface IFileHubGetSettingsService
+    {
+        FileHubSendingSettingsDTO GetFileHubSettingsForDocument(int documentId, string documentCode);
+
+        DateTime? GetExpirationLinkDate(int? linkExpirationDays);
+    }
+
+    /// <summary>The KSeF invoice built from a trade document of the given side, in the FA(2) or FA(3) structure.</summary>
+    public interface IInvoiceDataService
+    {
+        FakturaV2 GetByIdV2(int id, InvoiceBoundEnumType invoiceBoundType);
+
+        Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3 GetByIdV3(int id, InvoiceBoundEnumType invoiceBoundType);
+    }
+
+    /// <summary>The debt-collection state of sales documents, found by the document's guid given as text.</summary>
+    public interface IVindicationDocumentService
+    {
+        void UpdateDocumentsStatusByDocumentGuid(string documentGuid, string status);
+
+        void UpdateDocumentsStatusByDocumentGuid(string documentGuid, string status, string rejectionReason, DateTime SentData);
+
+        string GetDocumentStatus(string documentGuid);
+    }
+
+    /// <summary>
+    /// Keeps a document's KSeF state as the e-archive service answers it (handed in by the host, like
+    /// IeArchiveOperationService).
+    /// </summary>
+    public interface IInvoiceStatusService
+    {
+        void ClearKsefData(int documentId, Guid eArchiveId);
+
+        void SetInvoiceStatus(int documentId, Guid eArchiveId, DateTime? ksefDate, string ksefNumber, KSeFInvoiceState state);
+    }
+}

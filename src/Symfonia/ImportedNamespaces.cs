@@ -3,7 +3,6 @@
 // folder named after their namespace (src/Symfonia.X/) as they are needed.
 namespace Symfonia.ApplicationModules.BusinessServices.WdbBase { }
 namespace Symfonia.Authorization.Infrastructure.Configuration { }
-namespace Symfonia.Authorization.Presentation.Controls { }
 namespace Symfonia.Business.Cloud.DAL.Structures { }
 namespace Symfonia.Business.Cloud.Interfaces.Services.SubscriptionRestrictior.MSProviders { }
 namespace Symfonia.Business.Cloud.Tools.Logging.API { }

@@ -17,7 +17,6 @@ using Symfonia.PL.Vindication.ApplicationLayer.Consts;
 using System;
 using AutoMapper;
 using ApplicationSingleton = PrilaDex.Common.Application.ApplicationSingleton;
-using EArchiveBiling = Symfonia.PL.Common.eArchive.API.Services.EArchiveBiling;
 using TypeOfLocation = PrilaDex.Handel.Interfaces.Services.KSeF.TypeOfLocation;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive

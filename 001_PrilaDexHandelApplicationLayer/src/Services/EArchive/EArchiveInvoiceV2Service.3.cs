@@ -76,7 +76,6 @@ using PrilaDex.Handel.ApplicationLayer.Services.EArchive.Validators;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.RelatedDocument.Interfaces.Entities;
 using Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions;
-using DictionaryItemDto = Symfonia.Common.Dictionaries.DictionaryItemDto;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -27,7 +27,6 @@ using PrilaDex.Handel.Interfaces.Services.Reports;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Services;
 using Symfonia.PL.Common.eArchive.DTO;
-using FakturaWiersz = Symfonia.PL.Common.eArchive.DTO.FakturaWiersz;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive

@@ -27,8 +27,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using DokumentBeryfikujacySieIlosciowo_ = Symfonia.PL.Common.eArchive.DTO.DokumentBeryfikujacySieIlosciowo_;
-using RozliczenieTyp_ = Symfonia.PL.Common.eArchive.DTO.RozliczenieTyp_;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
