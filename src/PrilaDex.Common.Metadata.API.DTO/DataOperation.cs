@@ -1,11 +1,20 @@
 using System.Collections.Generic;
 using System.Linq;
+using PrilaDex.App.Interfaces.Enums;
 
 namespace PrilaDex.Common.Metadata.API.DTO
 {
     /// <summary>An operation that a data-operation service declares for a data path, with its categories.</summary>
     public class DataOperation
     {
+        /// <summary>The categories that say who runs the operation: the engine itself, or a command with its own UI.</summary>
+        public const string ExecutorName_BuildInCommand = "BuildIn";
+        public const string ExecutorName_CommandWithUI = "WithUI";
+
+        /// <summary>Names of the operation parameters that carry the focused row and the selected rows of a list.</summary>
+        public const string FocusedItem = "FocusedItem";
+        public const string SelectedItems = "SelectedItems";
+
         public DataOperation()
         {
             Categories = new List<string>();
@@ -31,6 +40,9 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         /// <summary>Order among the services that run the same operation: higher runs first.</summary>
         public int ExecutionPriority { get; set; }
+
+        /// <summary>The kind of link (single, multi ...) the operation opens, when it opens one.</summary>
+        public LinkType? LinkType { get; set; }
 
         /// <summary>Save the record before the operation runs.</summary>
         public bool UpdateRecordBeforeExecution { get; set; }

@@ -69,5 +69,19 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         /// <summary>The sale kind of a selling price type.</summary>
         public int SaleKindId { get; set; }
+
+        /// <summary>The client-side id of a payment form.</summary>
+        public int Client { get; set; }
+
+        /// <summary>The territorial codes of a province, district or commune (GUS register).</summary>
+        public string GUSCode { get; set; }
+
+        public string ProvinceCode { get; set; }
+
+        public string DistrictCode { get; set; }
+
+        public string CommuneCode { get; set; }
+
+        public string CommuneKind { get; set; }
     }
 }

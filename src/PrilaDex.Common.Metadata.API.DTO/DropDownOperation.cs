@@ -21,9 +21,6 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public string Caption { get; set; }
 
-        /// <summary>The kind of link (single, multi ...) the operation opens, when it opens one.</summary>
-        public LinkType? LinkType { get; set; }
-
         public Func<ExecuteOperationArgs, OperationResult> Execute { get; }
     }
 }

@@ -14,11 +14,11 @@ namespace PrilaDex.Common.Metadata.API.DTO
             OperationParams = new Dictionary<string, object>();
         }
 
-        public ExecuteOperationArgs(string dataXPath, string operationName, object data = null, IDictionary<string, object> operationParams = null)
+        public ExecuteOperationArgs(string dataPath, string operationName, object operationParam = null, IDictionary<string, object> operationParams = null)
         {
-            DataXPath = dataXPath;
+            DataXPath = dataPath;
             OperationName = operationName;
-            Data = data;
+            Data = operationParam;
             OperationParams = operationParams != null ? new Dictionary<string, object>(operationParams) : new Dictionary<string, object>();
         }
 

@@ -1,3 +1,5 @@
+using PrilaDex.Common.Metadata.API.Enums;
+
 namespace PrilaDex.Common.Metadata.API.DTO
 {
     /// <summary>Names used by the operations that recalculate a form's expressions when a field changes.</summary>

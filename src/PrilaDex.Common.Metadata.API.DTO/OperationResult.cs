@@ -46,14 +46,14 @@ namespace PrilaDex.Common.Metadata.API.DTO
         {
         }
 
-        public OperationResult(ExecuteOperationArgs operationArgs, string message, MessageSeverity severity)
+        public OperationResult(ExecuteOperationArgs operationArgs, string message, MessageSeverity messageSeverity)
             : this(operationArgs)
         {
-            Messages.Add(new DataFieldMessage(message, null, severity));
+            Messages.Add(new DataFieldMessage(message, null, messageSeverity));
         }
 
-        public OperationResult(ExecuteOperationArgs operationArgs, string message, MessageSeverity severity, object resultData)
-            : this(operationArgs, message, severity)
+        public OperationResult(ExecuteOperationArgs operationArgs, string message, MessageSeverity messageSeverity, object resultData)
+            : this(operationArgs, message, messageSeverity)
         {
             ResultData = resultData;
         }
@@ -110,6 +110,32 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public bool CanExecute
         {
             get { return ResultData is bool b ? b : Success; }
+        }
+
+        /// <summary>A successful result with no data and no messages.</summary>
+        public static OperationResult Ok(ExecuteOperationArgs operationArgs)
+        {
+            return new OperationResult(operationArgs);
+        }
+
+        /// <summary>One result made of several: the data and arguments of the first, the messages, values and changed fields of all.</summary>
+        public static OperationResult Merge(IDataToValuesService dataToValuesService, params OperationResult[] results)
+        {
+            var parts = (results ?? new OperationResult[0]).Where(r => r != null).ToList();
+            if (parts.Count == 0)
+                return null;
+            var merged = new OperationResult(parts[0].OperationArgs, parts[0].ResultData);
+            merged.MergePartialResults(parts[0]);
+            foreach (var part in parts.Skip(1))
+                merged.Merge(part, dataToValuesService);
+            return merged;
+        }
+
+        /// <summary>Takes the given values into the values handed on with this result.</summary>
+        public void Merge(Dictionary<string, object> resultValues)
+        {
+            foreach (var value in resultValues ?? new Dictionary<string, object>())
+                this[value.Key] = value.Value;
         }
 
         public void AddMessage(string message, MessageSeverity severity, string xPath = null)

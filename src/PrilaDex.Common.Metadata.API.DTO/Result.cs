@@ -95,6 +95,14 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return Merged(next(result.Value), new OperationResult[] { result });
         }
 
+        /// <summary>Runs a last step that gives an untyped result, under the same rule as the typed Then.</summary>
+        public static OperationResult Then<T>(OperationResult<T> result, Func<T, OperationResult> next)
+        {
+            if (result == null || result.HasErrors || result.BreakOperationsSequence)
+                return result;
+            return Merged(next(result.Value), new OperationResult[] { result });
+        }
+
         private static TResult Merged<TResult>(TResult target, OperationResult[] previous) where TResult : OperationResult
         {
             if (previous == null)

@@ -4,6 +4,7 @@ namespace PrilaDex.Common.Metadata.API.Events
     public enum DataChangeType
     {
         Create,
+        Add,
         Added,
         Update,
         Updated,

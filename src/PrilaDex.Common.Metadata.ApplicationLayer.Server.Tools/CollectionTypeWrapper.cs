@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.API.Tools;
 

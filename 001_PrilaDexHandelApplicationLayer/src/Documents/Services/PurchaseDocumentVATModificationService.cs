@@ -107,7 +107,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 DataOperationsService = new DelegatesToDataOperationsService(
                     new Dictionary<DataOperation, Func<ExecuteOperationArgs, OperationResult>>
                     {
-                        { new DataOperation(positionsXPath, nameof(IDataOperationsService.ValueChanged)), (ExecuteOperationArgs args) => SummativeVatValueChanged(args, doc)}
+                        { new DataOperation(positionsXPath, Operations.ValueChanged), (ExecuteOperationArgs args) => SummativeVatValueChanged(args, doc)}
                     })
             };
 
@@ -523,7 +523,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 PossibleButtons = PossibleResults.OKCancel,
                 DataOperationsService = new DelegatesToDataOperationsService(new Dictionary<DataOperation, Func<ExecuteOperationArgs, OperationResult>>
                 {
-                    { new DataOperation(vatRatesXPath, nameof(IDataOperationsService.ValueChanged)), (ExecuteOperationArgs args) => VatValueChanged(args, doc)}
+                    { new DataOperation(vatRatesXPath, Operations.ValueChanged), (ExecuteOperationArgs args) => VatValueChanged(args, doc)}
                 })
             };
 

@@ -1,4 +1,4 @@
-namespace PrilaDex.Common.Metadata.API.DTO
+namespace PrilaDex.Common.Metadata.API.Enums
 {
     /// <summary>The built-in operations of a record form.</summary>
     public static class CRUDOperations
