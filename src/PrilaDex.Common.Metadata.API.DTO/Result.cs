@@ -65,6 +65,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return False(args, previous?.ToArray());
         }
 
+        /// <summary>The user cancelled the operation: no error, nothing done.</summary>
+        public static OperationResult Cancel(ExecuteOperationArgs args)
+        {
+            return new OperationResult(args) { Cancelled = true };
+        }
+
         /// <summary>Stops the sequence of services of the operation without an error.</summary>
         public static OperationResult BreakOperations(ExecuteOperationArgs args)
         {

@@ -22,5 +22,8 @@ namespace PrilaDex.Common.Metadata.API.DTO
         }
 
         public string UIMetadata { get; set; }
+
+        /// <summary>The item the form moves the focus to, when one is named.</summary>
+        public XPath FocusedUiItemXPath { get; set; }
     }
 }

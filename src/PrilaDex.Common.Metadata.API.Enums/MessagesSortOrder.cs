@@ -4,6 +4,9 @@ namespace PrilaDex.Common.Metadata.API.Enums
     public enum MessagesSortOrder
     {
         None,
-        XPath
+        XPath,
+        /// <summary>Newest first.</summary>
+        ByDateDescending,
+        Desc = ByDateDescending
     }
 }

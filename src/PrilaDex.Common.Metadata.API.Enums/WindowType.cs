@@ -6,6 +6,7 @@ namespace PrilaDex.Common.Metadata.API.Enums
         Default,
         Normal,
         Modal,
+        Window,
         ModalDialog,
         ModalWindow,
         ModalWithButtons,

@@ -12,6 +12,9 @@ namespace PrilaDex.Common.Metadata.API.Services
     {
         string ItemName { get; set; }
 
+        /// <summary>The element name of the items (ItemName).</summary>
+        string collectionElementName { get; }
+
         Type ItemType { get; set; }
 
         int Count { get; }
@@ -65,6 +68,9 @@ namespace PrilaDex.Common.Metadata.API.Services
         T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
 
         int GetRowIndexByPath(string fieldPath);
+
+        /// <summary>True when the other list has as many items and each item has the same values in the named fields (all fields when none are named).</summary>
+        bool AreEqual(ICollectionTypeWrapper other, params string[] props);
 
         /// <summary>The Id fields of the items.</summary>
         IList<int> GetIdentifiers();

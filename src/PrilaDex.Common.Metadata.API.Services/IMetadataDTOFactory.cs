@@ -20,9 +20,9 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         T CreateFromData<T>(object data, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new();
 
-        T Empty<T>() where T : class, IComplexTypeWrapper, new();
+        T Empty<T>() where T : class, IComplexTypeWrapper;
 
-        IComplexTypeWrapper Empty(string elementName, Type type);
+        IComplexTypeWrapper Empty(string elementName, Type type = null);
 
         T Clone<T>(T source) where T : class, IComplexTypeWrapper, new();
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
@@ -23,6 +24,12 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>The XML of the field's element; setting it replaces the element's content.</summary>
         string Xml { get; set; }
 
+        /// <summary>The value of the field (a simple field's value, otherwise the text of its element).</summary>
+        object Value { get; }
+
+        /// <summary>Position of an item in its collection (1-based); null for a field that is no item.</summary>
+        int? Position { get; }
+
         bool IsVisible { get; set; }
 
         bool IsReadOnly { get; set; }
@@ -40,6 +47,10 @@ namespace PrilaDex.Common.Metadata.API.Services
         void AddWarning(string message, string details = null);
 
         void AddMessage(string message, MessageSeverity severity);
+
+        void AddErrors(IEnumerable<string> messages);
+
+        void AddWarnings(IEnumerable<string> messages);
 
         /// <summary>The UI node of the given kind (tab, group ...) that holds this field.</summary>
         IMetadataDTOWrapper GetUIParentByType(UIMetadataNodes nodeType);

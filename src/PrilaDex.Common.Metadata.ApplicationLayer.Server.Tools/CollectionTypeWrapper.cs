@@ -20,6 +20,28 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
 
         public Type ItemType { get; set; }
 
+        public string collectionElementName
+        {
+            get { return ItemName; }
+        }
+
+        public bool AreEqual(ICollectionTypeWrapper other, params string[] props)
+        {
+            var mine = ItemElements();
+            var theirs = (other as CollectionTypeWrapper)?.ItemElements();
+            if (theirs == null || mine.Count != theirs.Count)
+                return false;
+            for (int i = 0; i < mine.Count; i++)
+            {
+                var names = props != null && props.Length > 0
+                    ? props
+                    : mine[i].Elements().Select(e => e.Name.LocalName).Union(theirs[i].Elements().Select(e => e.Name.LocalName)).ToArray();
+                if (names.Any(n => ((string)mine[i].Element(n) ?? string.Empty) != ((string)theirs[i].Element(n) ?? string.Empty)))
+                    return false;
+            }
+            return true;
+        }
+
         public int Count
         {
             get { return ItemElements().Count; }

@@ -51,7 +51,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         }
 
         /// <summary>True when no error message was raised on this DTO or its fields.</summary>
-        public virtual bool Validate()
+        public override bool Validate()
         {
             var path = DataAndUIMetadataWrapper.Normalize(XPath);
             return !MetadataService.Messages.Any(m => OperationResult.IsErrorSeverity(m.Severity)
@@ -139,7 +139,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return Run(new ExecuteOperationArgs(XPath, CRUDOperations.Update, MetadataService.GetXmlData(), operationParams));
         }
 
-        public OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs)
+        public override OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs)
         {
             var args = operationArgs ?? new ExecuteOperationArgs();
             args.OperationName = operationName;

@@ -22,13 +22,23 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public DataAndUIMetadataWrapper(XDocument data)
         {
             XmlData = data ?? new XDocument();
+            OriginalXmlData = new XDocument(XmlData);
             Messages = new List<DataFieldMessage>();
             ModifiedXPaths = new List<string>();
         }
 
         public XDocument XmlData { get; private set; }
 
+        /// <summary>The data as it was taken, before any field was written.</summary>
+        public XDocument OriginalXmlData { get; private set; }
+
         public List<DataFieldMessage> Messages { get; }
+
+        /// <summary>The messages raised on the fields while the form was validated.</summary>
+        public List<DataFieldMessage> ValidationMessages
+        {
+            get { return Messages; }
+        }
 
         public List<string> ModifiedXPaths { get; }
 
@@ -55,6 +65,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             if (document != null)
             {
                 XmlData = document;
+                OriginalXmlData = new XDocument(document);
                 IsChanged = false;
             }
         }

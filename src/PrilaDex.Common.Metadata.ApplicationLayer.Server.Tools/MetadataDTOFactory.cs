@@ -47,13 +47,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return Bind(dto, document ?? new XDocument(new XElement(dto.ElementName)));
         }
 
-        public T Empty<T>() where T : class, IComplexTypeWrapper, new()
+        public T Empty<T>() where T : class, IComplexTypeWrapper
         {
-            return Create<T>((string)null);
+            return (T)Empty(null, typeof(T));
         }
 
         /// <summary>An empty DTO of the given type, or, with no type, of the DTO class named like the element.</summary>
-        public IComplexTypeWrapper Empty(string elementName, Type type)
+        public IComplexTypeWrapper Empty(string elementName, Type type = null)
         {
             type = type ?? FindDtoType(elementName);
             if (type == null)

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Xml.Linq;
+using System.Xml.XPath;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.API.Tools;
@@ -36,6 +38,36 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public void SetValue(T value)
         {
             Value = value;
+        }
+
+        protected override object GetValueObject()
+        {
+            return Value;
+        }
+
+        public T GetOriginalValue()
+        {
+            var element = OriginalElement();
+            return element == null ? default(T) : (T)XmlConverter.ToType(element.Value, typeof(T));
+        }
+
+        public bool IsChanged
+        {
+            get { return (GetElement(false)?.Value ?? string.Empty) != (OriginalElement()?.Value ?? string.Empty); }
+        }
+
+        public string DisplayValue
+        {
+            get { return (string)GetElement(false)?.Attribute(DisplayValueName) ?? XmlConverter.Format(Value); }
+            set { GetElement(true).SetAttributeValue(DisplayValueName, value); }
+        }
+
+        private const string DisplayValueName = "DisplayValue";
+
+        private XElement OriginalElement()
+        {
+            var original = MetadataService.OriginalXmlData;
+            return original?.Root == null ? null : original.XPathSelectElement(XPath);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -65,6 +66,21 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
         }
 
+        object IMetadataDTOWrapper.Value
+        {
+            get { return GetValueObject(); }
+        }
+
+        protected virtual object GetValueObject()
+        {
+            return GetElement(false)?.Value;
+        }
+
+        public int? Position
+        {
+            get { return Index > 0 ? Index : (int?)null; }
+        }
+
         public bool IsVisible
         {
             get { return GetUIState("IsVisible") as bool? ?? true; }
@@ -116,6 +132,18 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public void AddMessage(string message, MessageSeverity severity)
         {
             MetadataService.Messages.Add(new DataFieldMessage(message, XPath, severity));
+        }
+
+        public void AddErrors(IEnumerable<string> messages)
+        {
+            foreach (var message in messages ?? Enumerable.Empty<string>())
+                AddError(message);
+        }
+
+        public void AddWarnings(IEnumerable<string> messages)
+        {
+            foreach (var message in messages ?? Enumerable.Empty<string>())
+                AddWarning(message);
         }
 
         public IMetadataDTOWrapper GetUIParentByType(UIMetadataNodes nodeType)
