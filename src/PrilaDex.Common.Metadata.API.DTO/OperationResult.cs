@@ -46,6 +46,14 @@ namespace PrilaDex.Common.Metadata.API.DTO
         {
         }
 
+        /// <summary>A result that hands on the messages of another result.</summary>
+        public OperationResult(ExecuteOperationArgs operationArgs, bool result, List<DataFieldMessage> messages)
+            : this(operationArgs, result)
+        {
+            if (messages != null)
+                Messages.AddRange(messages);
+        }
+
         public OperationResult(ExecuteOperationArgs operationArgs, string message, MessageSeverity messageSeverity)
             : this(operationArgs)
         {

@@ -220,6 +220,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 to.Add(from.Nodes());
         }
 
+        /// <summary>The field of the given name (the calling property's by default), created with its parameterless constructor.</summary>
+        protected T GetProp<T>([CallerMemberName] string name = null) where T : class, IMetadataDTOWrapper, new()
+        {
+            return GetProp(name, () => new T());
+        }
+
         protected T GetProp<T>(Func<T> factory, [CallerMemberName] string name = null) where T : class, IMetadataDTOWrapper
         {
             return GetProp(name, factory);
