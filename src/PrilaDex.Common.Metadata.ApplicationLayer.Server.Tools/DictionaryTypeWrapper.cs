@@ -15,5 +15,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         }
 
         public string Relation { get; private set; }
+
+        /// <summary>The relation of the field when given as an object (what it points at, what it shows, its filters).</summary>
+        public DictionaryRelationInfo RelationInfo { get; private set; }
+
+        /// <summary>A dictionary field with the given relation.</summary>
+        public static DictionaryTypeWrapper<T> DefaultProperty(DictionaryRelationInfo relationInfo)
+        {
+            return new DictionaryTypeWrapper<T> { RelationInfo = relationInfo };
+        }
     }
 }
