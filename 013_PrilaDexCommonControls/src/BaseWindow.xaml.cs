@@ -131,7 +131,7 @@ namespace PrilaDex.Common.Controls
         }
         private string HelpTopicFromMainWindow
         {
-            get { return HelpProvider.GetHelpTopic(Application.Current.MainWindow); }
+            get { return HelpProvider.GetHelpTopic(System.Windows.Application.Current.MainWindow); }
         }
 
         private void Host_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)

@@ -145,7 +145,7 @@ namespace PrilaDex.Common.Controls
         {
             // Without a running Application the fallback topic is an empty string rather than
             // null.
-            get { return System.Windows.Application.Current != null ? HelpProvider.GetHelpTopic(Application.Current.MainWindow) : ""; }
+            get { return System.Windows.Application.Current != null ? HelpProvider.GetHelpTopic(System.Windows.Application.Current.MainWindow) : ""; }
         }
 
         private void SaveSettings()

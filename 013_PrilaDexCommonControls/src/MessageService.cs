@@ -102,9 +102,9 @@ namespace PrilaDex.Common.Controls
             // Off the UI thread, the call is marshalled at Background priority and this thread
             // blocks until the box closes. If the UI thread is itself waiting on this thread, this
             // deadlocks.
-            if (!Application.Current.Dispatcher.CheckAccess())
+            if (!System.Windows.Application.Current.Dispatcher.CheckAccess())
             {
-                var dispatcherOperation = Application.Current.Dispatcher.BeginInvoke((Func<MessageResult>)(() =>
+                var dispatcherOperation = System.Windows.Application.Current.Dispatcher.BeginInvoke((Func<MessageResult>)(() =>
                 {
                     return ShowMessage(message, title, possibleResults, messageType, defaultResult, owner);
                 }), System.Windows.Threading.DispatcherPriority.Background);

@@ -10,6 +10,9 @@ namespace PrilaDex.Common.Interfaces.CardIndex
     {
         CardIndexViewOpenResult OpenForm(OpenEditFormArgs args);
 
+        /// <summary>Opens the form of the name on its own (no item).</summary>
+        CardIndexViewOpenResult OpenForm(string formName);
+
         void RegisterHandler(Func<OpenEditFormArgs, CardIndexViewOpenResult> handler, int priority);
     }
 }

@@ -11,6 +11,9 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         /// <summary>Gives the item the tag of the name (no tag for an empty name).</summary>
         void SetTag(int itemId, string tagName);
+
+        /// <summary>Whether the user may change tags now (the quick chooser does not open otherwise).</summary>
+        bool IsTagChangeAllowed();
     }
 
     /// <summary>
@@ -30,5 +33,8 @@ namespace PrilaDex.Common.Interfaces.CardIndex
         public string Name { get; set; }
 
         public string Description { get; set; }
+
+        /// <summary>An inactive tag stays on the items that carry it but is not offered for new ones.</summary>
+        public bool IsActive { get; set; }
     }
 }

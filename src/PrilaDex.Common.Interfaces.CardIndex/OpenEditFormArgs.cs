@@ -48,6 +48,13 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         public IList<object> Args => args;
 
+        /// <summary>A named parameter of the form (TableName, DataName ...).</summary>
+        public object this[string name]
+        {
+            get { return NamedParams.TryGetValue(name, out var value) ? value : null; }
+            set { NamedParams[name] = value; }
+        }
+
         public void SetParam(string name, object value)
         {
             NamedParams[name] = value;

@@ -156,7 +156,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
                 {
                     // An answer other than Yes leaves the screen in edit mode with the snapshot
                     // intact.
-                    if (_popupUIService.ShowQuestion("Definicja została zmodyfikowana. Czy chcesz kontynuować?", null) != MessageResult.MR_Yes) { return; }
+                    if (_popupUIService.ShowQuestion("Definicja została zmodyfikowana. Czy chcesz kontynuować?", null) != MessageResult.Yes) { return; }
                     EndEdit(false);
                 }
             }

@@ -48,7 +48,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 DataMetadata = dataMetadataService.GetDataMetadataXml("GroupCorrection"),
                 UiMetadata = uIMetadataRepository.GetUIMetadata("GroupCorrection"),
-                PossibleButtons = PossibleResults.OK_CANCEL,
+                PossibleButtons = PossibleResults.OKCancel,
                 UIMetadataService = new DelegateToUIMetadataService(
                         uiArgs =>
                         {

@@ -47,7 +47,7 @@ namespace PrilaDex.Common.Wpf
         /// <returns>Result of the message.</returns>
         public MessageResult ShowMessage(string message, object owner = null)
         {
-            return ShowMessage(message, Controls.Properties.Resources.Message, owner);
+            return ShowMessage(message, PrilaDex.Common.Controls.Properties.Resources.Message, owner);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace PrilaDex.Common.Wpf
         /// <returns>Result of the message.</returns>
         public MessageResult ShowError(string message, object owner = null)
         {
-            return ShowError(message, Controls.Properties.Resources.Error, owner);
+            return ShowError(message, PrilaDex.Common.Controls.Properties.Resources.Error, owner);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace PrilaDex.Common.Wpf
         /// <returns>Result of the message.</returns>
         public MessageResult ShowWarning(string message, object owner = null)
         {
-            return ShowWarning(message, Controls.Properties.Resources.Warning, owner);
+            return ShowWarning(message, PrilaDex.Common.Controls.Properties.Resources.Warning, owner);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace PrilaDex.Common.Wpf
         /// <returns>Result of the message.</returns>
         public MessageResult ShowQuestion(string message, object owner = null)
         {
-            return ShowQuestion(message, Controls.Properties.Resources.Question, owner);
+            return ShowQuestion(message, PrilaDex.Common.Controls.Properties.Resources.Question, owner);
         }
 
         /// <summary>
