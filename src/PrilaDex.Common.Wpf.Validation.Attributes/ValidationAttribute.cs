@@ -1,4 +1,5 @@
 using System;
+using PrilaDex.Common.Wpf.Validation.ErrorInformation;
 
 namespace PrilaDex.Common.Wpf.Validation.Attributes
 {
@@ -12,6 +13,9 @@ namespace PrilaDex.Common.Wpf.Validation.Attributes
         public string ErrorMessage { get; set; }
 
         public string ErrorMessageFormatKey { get; set; }
+
+        /// <summary>How serious a failed check is; an error unless the property says otherwise.</summary>
+        public ErrorSeverity Severity { get; set; } = ErrorSeverity.Error;
 
         public abstract bool IsValid(object propertyValue);
     }

@@ -1,6 +1,0 @@
-namespace PrilaDex.App.Interfaces.DTO
-{
-    public interface IFocusableContent
-    {
-    }
-}
