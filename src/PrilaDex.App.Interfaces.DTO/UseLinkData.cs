@@ -4,20 +4,20 @@ namespace PrilaDex.App.Interfaces.DTO
 {
     /// <summary>
     /// What a card index hands over a link to the view that asked for it: the current row, the
-    /// selected rows (when the link takes a selection) and how many there are.
+    /// selected rows (when the link takes a selection) and the amount typed in its push-link counter.
     /// </summary>
     public class UseLinkData
     {
-        public UseLinkData(int id, int count)
-            : this(id, null, count)
+        public UseLinkData(int id, decimal amount)
+            : this(id, null, amount)
         {
         }
 
-        public UseLinkData(int id, List<int> items, int count)
+        public UseLinkData(int id, List<int> items, decimal amount)
         {
             Id = id;
             Items = items ?? (id > 0 ? new List<int> { id } : new List<int>());
-            Count = count;
+            Amount = amount;
         }
 
         /// <summary>The current row.</summary>
@@ -26,7 +26,7 @@ namespace PrilaDex.App.Interfaces.DTO
         /// <summary>The rows handed over.</summary>
         public List<int> Items { get; }
 
-        public int Count { get; }
+        public decimal Amount { get; }
 
         /// <summary>True when no row is handed over.</summary>
         public bool Empty => Items.Count == 0;

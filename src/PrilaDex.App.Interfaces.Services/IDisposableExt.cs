@@ -1,6 +1,14 @@
+using System;
+
 namespace PrilaDex.App.Interfaces.Services
 {
-    public interface IDisposableExt
+    /// <summary>
+    /// A disposable element that tells whether it is disposed and raises Disposed once when it is.
+    /// </summary>
+    public interface IDisposableExt : IDisposable
     {
+        bool IsDisposed { get; }
+
+        event EventHandler Disposed;
     }
 }

@@ -26,5 +26,6 @@ namespace PrilaDex.App.Interfaces.Services
     {
         StateChanged,
         ManagerChanged,
+        Destroyed,
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.OnlineLicencing.Interfaces.Entities
@@ -19,7 +20,8 @@ namespace PrilaDex.OnlineLicencing.Interfaces.Entities
     }
 
     /// <summary>
-    /// A functionality that a licence gives (its code and name) and whether it is on.
+    /// A functionality that a licence gives (its code and name), whether it is on, its user limit
+    /// (0: none), its number limits and the day it ends.
     /// </summary>
     public class Functionality
     {
@@ -28,5 +30,21 @@ namespace PrilaDex.OnlineLicencing.Interfaces.Entities
         public string Name { get; set; }
 
         public bool Enabled { get; set; }
+
+        public int UseLimit { get; set; }
+
+        public List<NumberLimit> Numbers { get; set; } = new List<NumberLimit>();
+
+        public DateTime ValidTo { get; set; }
+    }
+
+    /// <summary>
+    /// A limit that a functionality sets on a count (its name and the limit as the licence gives it).
+    /// </summary>
+    public class NumberLimit
+    {
+        public string Name { get; set; }
+
+        public string Value { get; set; }
     }
 }

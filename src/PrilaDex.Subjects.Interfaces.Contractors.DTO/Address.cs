@@ -5,6 +5,8 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
     /// </summary>
     public class Address
     {
+        public int Id { get; set; }
+
         public string Name { get; set; }
 
         public string Country { get; set; }
@@ -12,6 +14,10 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
         public string Place { get; set; }
 
         public string PostalCode { get; set; }
+
+        public string PostOffice { get; set; }
+
+        public string Province { get; set; }
 
         public string Street { get; set; }
 

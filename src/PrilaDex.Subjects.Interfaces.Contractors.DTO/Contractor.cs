@@ -11,6 +11,17 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
     {
         public int Id { get; set; }
 
+        /// <summary>The contractor's identifier in the accounting (FK) system.</summary>
+        public string IdFk { get; set; }
+
+        /// <summary>The contractor's position in the accounting (FK) system.</summary>
+        public int? PositionFk { get; set; }
+
+        /// <summary>The internal identifier (IDWew) sent to KSeF.</summary>
+        public string IDWew { get; set; }
+
+        public int ContractorKindId { get; set; }
+
         public string Shortcut { get; set; }
 
         public string Name { get; set; }
@@ -49,6 +60,8 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
         public int? PaymentFormId { get; set; }
 
         public ContractorContact Contact { get; set; }
+
+        public Address DefaultAddress { get; set; }
 
         public List<Address> Addresses { get; set; } = new List<Address>();
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using PrilaDex.Users.Interfaces.DTO;
 
 namespace PrilaDex.Users.Interfaces.Repositories
@@ -17,9 +18,16 @@ namespace PrilaDex.Users.Interfaces.Repositories
     }
 
     /// <summary>
-    /// Tells that the permissions of the users changed.
+    /// Tells that the permissions of the users changed: the operations whose permission changed,
+    /// by the id of the user they changed for.
     /// </summary>
     public class PermissionsChangedEventArgs : EventArgs
     {
+        public PermissionsChangedEventArgs(IDictionary<int, IList<OperationId>> usersChangedPermissionsDictionary)
+        {
+            UsersChangedPermissionsDictionary = usersChangedPermissionsDictionary;
+        }
+
+        public IDictionary<int, IList<OperationId>> UsersChangedPermissionsDictionary { get; }
     }
 }

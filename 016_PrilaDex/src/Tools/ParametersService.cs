@@ -579,7 +579,7 @@ namespace PrilaDex.Tools
     public static bool IsFuncionalityEnabled(string moduleCode, string functionalityCode)
     {
       // A missing module, missing list or unknown code all give false.
-      Functionality functionality = FOnlineLicencing.GetModuleLicence(moduleCode)?.Functionalities?.FirstOrDefault(f => f.Code == functionalityCode);
+      PrilaDex.OnlineLicencing.Interfaces.Entities.Functionality functionality = FOnlineLicencing.GetModuleLicence(moduleCode)?.Functionalities?.FirstOrDefault(f => f.Code == functionalityCode);
       return functionality?.Enabled ?? false;
 
     }

@@ -1,6 +1,6 @@
 using System;
 
-namespace PrilaDex.Administration.Interfaces.Services
+namespace PrilaDex.App.Interfaces
 {
     /// <summary>
     /// A view model or view that tells its dialog the result it closes with.
