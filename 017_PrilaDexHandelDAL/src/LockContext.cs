@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Common.SQL.DAL;
+using DbLocks = PrilaDex.Handel.Interfaces.Enums.DbLocks;
 
 namespace PrilaDex.Handel.Dal
 {

@@ -1,12 +1,14 @@
 // Part of the trade metadata DTOs (PrilaDex.Handel.Interfaces.Metadata.DTO) that no part of the first
 // commit holds: the wrapper form of BaseDocumentLight, written from that class, its subclasses and callers.
 using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
+using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Enums;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
@@ -183,6 +185,28 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         /// <summary>Delivery addresses are those of the document contractor; 0 when none is set.</summary>
         public virtual int GetDeliveryAddressesContractorId() => ContractorId.Value ?? 0;
+
+        /// <summary>True when the base type of the document is one of the given document types.</summary>
+        protected bool IsOfDocumentType(params DocumentTypeEnum[] documentTypes)
+        {
+            return documentTypes.Any(t => BaseType.Value == (int)t);
+        }
+
+        /// <summary>An advance invoice (its lines always have quantity 1 and no tax category).</summary>
+        public bool IsAdvanceInvoice() => IsOfDocumentType(DocumentTypeEnum.AdvanceInvoice);
+
+        /// <summary>Runs the New operation of the form, which fills this DTO with a new document.</summary>
+        public virtual OperationResult New(Dictionary<string, object> operationParams = null)
+        {
+            return ExecuteOperation(CRUDOperations.New, new ExecuteOperationArgs(XPath, CRUDOperations.New, null, operationParams));
+        }
+
+        /// <summary>The last line of the document, or null when it has none.</summary>
+        public T GetLastPosition<T>() where T : class, IComplexTypeWrapper, new()
+        {
+            var count = DocumentPositions.Count;
+            return count > 0 ? DocumentPositions.Get<T>(count - 1) : null;
+        }
 
         /// <summary>Empties the contractor, its name and NIP in the contractor data block of the document.</summary>
         public virtual void ClearContractor(int? oldContractorId = null)

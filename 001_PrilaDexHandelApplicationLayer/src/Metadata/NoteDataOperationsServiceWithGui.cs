@@ -254,7 +254,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                     KindId = document.Kind.Value,
                     HasNote = true,
                     HasRtfNote = true,
-                    Table = Tables.Towary,
+                    Table = Tables.TW,
                 };
             }
             else if (IsContractor(operationArgs.DataXPath))
@@ -266,7 +266,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                     KindId = document.ContractorKindId.Value,
                     HasNote = true,
                     HasRtfNote = true,
-                    Table = Tables.Kontrahenci
+                    Table = Tables.KH
                 };
             }
 

@@ -22,7 +22,7 @@ namespace PrilaDex.Handel.Dal.Entities
         /// TypeId and ResourceType return the same Tables value. Keep them in step if either
         /// changes.
         /// </summary>
-        public const Tables TypeId = Tables.OfferDocuments;
+        public const Tables TypeId = Tables.OF;
 
         [JsonConstructor]
         internal OfferDocumentLock(int documentId, int userId, LockModes lockMode)
@@ -38,7 +38,7 @@ namespace PrilaDex.Handel.Dal.Entities
 
         public LockModes LockMode { get { return this.lockMode; } }
 
-        public Tables ResourceType { get { return Tables.OfferDocuments; } }
+        public Tables ResourceType { get { return Tables.OF; } }
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ namespace PrilaDex.Handel.Dal.Entities
         private int userId;
         private LockModes lockMode;
 
-        public const Tables TypeId = Tables.PurchaseDocuments;
+        public const Tables TypeId = Tables.ZK;
 
         [JsonConstructor]
         internal PurchaseDocumentLock(int documentId, int userId, LockModes lockMode)
@@ -66,7 +66,7 @@ namespace PrilaDex.Handel.Dal.Entities
 
         public LockModes LockMode { get { return this.lockMode; } }
 
-        public Tables ResourceType { get { return Tables.PurchaseDocuments; } }
+        public Tables ResourceType { get { return Tables.ZK; } }
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ namespace PrilaDex.Handel.Dal.Entities
         private int userId;
         private LockModes lockMode;
 
-        public const Tables TypeId = Tables.InventoryDocuments;
+        public const Tables TypeId = Tables.MG;
 
         [JsonConstructor]
         internal InventoryDocumentLock(int documentId, int userId, LockModes lockMode)
@@ -94,7 +94,7 @@ namespace PrilaDex.Handel.Dal.Entities
 
         public LockModes LockMode { get { return this.lockMode; } }
 
-        public Tables ResourceType { get { return Tables.InventoryDocuments; } }
+        public Tables ResourceType { get { return Tables.MG; } }
     }
 
     /// <summary>
@@ -147,7 +147,7 @@ namespace PrilaDex.Handel.Dal.Entities
         private int userId;
         private LockModes lockMode;
 
-        public const Tables TypeId = Tables.SaleDocuments;
+        public const Tables TypeId = Tables.DK;
 
         [JsonConstructor]
         internal SaleDocumentLock(int documentId, int userId, LockModes lockMode)
@@ -163,7 +163,7 @@ namespace PrilaDex.Handel.Dal.Entities
 
         public LockModes LockMode { get { return this.lockMode; } }
 
-        public Tables ResourceType { get { return Tables.SaleDocuments; } }
+        public Tables ResourceType { get { return Tables.DK; } }
     }
 
    

@@ -11,7 +11,7 @@ namespace PrilaDex.Handel.Dal.Entities
     /// </summary>
     public class OrderLock : IAppLock
     {
-        public const Tables TypeId = Tables.OrderDocument;
+        public const Tables TypeId = Tables.ZO;
 
         private int orderId;
         private int userId;

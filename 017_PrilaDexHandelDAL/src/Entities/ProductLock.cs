@@ -14,7 +14,7 @@ namespace PrilaDex.Handel.Dal.Entities
         /// ResourceType returns this constant for every instance, so lookups by resource type
         /// depend on this exact value.
         /// </summary>
-        public const Tables TypeId = Tables.IndexListContractors;
+        public const Tables TypeId = Tables.TW;
 
         private int productId;
         private int userId;

@@ -132,7 +132,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             // below.
             using (TradeDbContext ctx = new TradeDbContext())
             {
-                return ctx.RtfNotes.FirstOrDefault(n => n.ElementId == orderDocumentId && n.TableId == (int)Tables.ForeignOrder);
+                return ctx.RtfNotes.FirstOrDefault(n => n.ElementId == orderDocumentId && n.TableId == (int)Tables.ZO);
             }
 
         }
@@ -147,7 +147,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             {
                 // SingleOrDefault throws if more than one note exists for this order, so the pair
                 // of element id and table id is expected to be unique.
-                var rtfNote = ctx.RtfNotes.SingleOrDefault(x => x.ElementId == documentId && x.TableId == (int)Tables.ForeignOrder);
+                var rtfNote = ctx.RtfNotes.SingleOrDefault(x => x.ElementId == documentId && x.TableId == (int)Tables.ZO);
 
                 // An existing note is updated in place; otherwise a new one is inserted, so
                 // repeated calls never add a second note.
@@ -161,7 +161,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                 var newRtfNote = new RtfNote()
                 {
                     ElementId = documentId,
-                    TableId = (int)Tables.ForeignOrder,
+                    TableId = (int)Tables.ZO,
                     Text = content
                 };
 
@@ -172,10 +172,10 @@ namespace PrilaDex.Handel.Dal.Repositories
 
         #region Lock
 
-        public IAppLock GetOrderLock(WorkingContext workingContext, int orderId, LockModes lockMode = LockModes.Write)
+        public IAppLock GetOrderLock(WorkingContext workingContext, int orderId, LockModes lockMode = LockModes.Exclusive)
         {
             var lockCtx = workingContext.Resolve(() => new LockContext());
-            var arteryLock = lockCtx.CreateAppLock(Tables.ForeignOrder, orderId, lockMode);
+            var arteryLock = lockCtx.CreateAppLock(Tables.ZO, orderId, lockMode);
             // The returned lock is only a handle; a failed lock yields null, so callers must check
             // before going on.
             return arteryLock ? new OrderLock(orderId, 1, lockMode) : null;

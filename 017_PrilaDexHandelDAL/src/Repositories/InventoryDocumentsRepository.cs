@@ -219,14 +219,14 @@ namespace PrilaDex.Handel.Dal.Repositories
 		/// <param name="workingContext">Kontekst pracy dla którego wykonywana ma być blokada.</param>
 		/// <param name="documentId">Identyfikator (id) blokowanego dokumentu zapasu</param>
 		/// <param name="lockMode">Tryb blokady (odczyt/zapis).</param>
-		public IAppLock GetInventoryDocumentLock(WorkingContext workingContext, int documentId, LockModes lockMode = LockModes.LockWrite)
+		public IAppLock GetInventoryDocumentLock(WorkingContext workingContext, int documentId, LockModes lockMode = LockModes.Exclusive)
 		{
 			// The lock is taken through the LockContext held by the working context, so it lives
 			// as long as that context's connection.
 			bool result = workingContext
 				.Resolve<LockContext>(() => new LockContext())
 				.CreateAppLock(
-					Tables.InventoryDocument,
+					Tables.MG,
 					(int)documentId,
 					lockMode);
 

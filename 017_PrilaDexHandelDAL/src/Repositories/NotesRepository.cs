@@ -35,7 +35,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             // A contractor note held by the contractor notes repository answers true without
             // opening a database context; otherwise the database function still decides.
-            if ((Tables)type == Tables.Contractors && this.contractorsNotesRepository.HasNote(elementId))
+            if ((Tables)type == Tables.KH && this.contractorsNotesRepository.HasNote(elementId))
             {
                 return true;
             }
@@ -55,7 +55,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         /// </summary>
         public string GetElementTextNote(int elementId, Tables type)
         {
-            if ((Tables)type == Tables.Contractors)
+            if ((Tables)type == Tables.KH)
             {
                 return this.contractorsNotesRepository.GetElementNote(elementId);
             }
@@ -74,14 +74,14 @@ namespace PrilaDex.Handel.Dal.Repositories
                 short dbType = (short)(int)type;
                 // Kind notes of contractors are stored under base 64 rather than the Contractors
                 // enum value, so this lookup differs from GetElementTextNote.
-                dbType = (type == Tables.Contractors) ? (short)64 : dbType;
+                dbType = (type == Tables.KH) ? (short)64 : dbType;
                 return this.GetTextNote(context, kindId, dbType);
             }
         }
         
         public void SaveElementTextNote(int elementId, Tables type, string note)
         {
-            if ((Tables)type == Tables.Contractors)
+            if ((Tables)type == Tables.KH)
             {
                 this.contractorsNotesRepository.SaveElementNote(elementId, note);
                 return;

@@ -142,10 +142,10 @@ namespace PrilaDex.Handel.Dal.Repositories
 		}
 
 		/// <see cref="IOfferDocumentsRepository.GetOfferDocumentLock" />
-		public IAppLock GetOfferDocumentLock( WorkingContext workingContext, int documentId, LockModes lockMode = LockModes.UpdateLock )
+		public IAppLock GetOfferDocumentLock( WorkingContext workingContext, int documentId, LockModes lockMode = LockModes.Exclusive )
 		{
 			// Returns null when the application lock on the offer row could not be taken.
-			bool found = workingContext.Resolve( () => new LockContext() ).CreateAppLock( Tables.HM_OfferDocuments, documentId, lockMode );
+			bool found = workingContext.Resolve( () => new LockContext() ).CreateAppLock( Tables.OF, documentId, lockMode );
 
 			if ( found )
 			{

@@ -63,7 +63,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             using (var context = new TradeDbContext())
             {
-                var note = context.RtfNotes.FirstOrDefault(n => n.ElementId == orderDocumentId && n.TableId == (int)Tables.OrdersTable);
+                var note = context.RtfNotes.FirstOrDefault(n => n.ElementId == orderDocumentId && n.TableId == (int)Tables.ZO);
                 return note;
             }
         }
@@ -72,11 +72,11 @@ namespace PrilaDex.Handel.Dal.Repositories
         /// Returns a lock handle only when the app lock was taken on the orders table for this id;
         /// a null result means the lock is held elsewhere.
         /// </summary>
-        public IAppLock GetOrderLock(WorkingContext workingContext, int orderId, LockModes lockMode = LockModes.SessionLevel)
+        public IAppLock GetOrderLock(WorkingContext workingContext, int orderId, LockModes lockMode = LockModes.Exclusive)
         {
             var lockContext = workingContext.Resolve<LockContext>(() => new LockContext());
             if (lockContext.CreateAppLock(
-                Tables.OrdersTable,
+                Tables.ZO,
                 orderId,
                 lockMode))
             {
@@ -131,7 +131,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             using (var context = tradeDbContextFactory.Create())
             {
-                var note = context.RtfNotes.SingleOrDefault(x => x.ElementId == documentId && x.TableId == (int)Tables.OrdersTable);
+                var note = context.RtfNotes.SingleOrDefault(x => x.ElementId == documentId && x.TableId == (int)Tables.ZO);
                 if (note != null)
                 {
                     note.Text = content;
@@ -142,7 +142,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                     var newNote = new RtfNote()
                     {
                         ElementId = documentId,
-                        TableId = (int)Tables.OrdersTable,
+                        TableId = (int)Tables.ZO,
                         Text = content
                     };
 

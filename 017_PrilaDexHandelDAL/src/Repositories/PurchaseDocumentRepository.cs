@@ -119,7 +119,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             LockModes lockMode = LockModes.Exclusive)
         {
             if (workingContext.Resolve(() => new LockContext())
-                .CreateAppLock(Interfaces.Enums.Tables.PurchasingInvoice, documentId, lockMode))
+                .CreateAppLock(Interfaces.Enums.Tables.ZK, documentId, lockMode))
             {
                 return new PurchaseDocumentLock(documentId, 1, lockMode);
             }

@@ -30,24 +30,24 @@ namespace PrilaDex.Handel.Dal.Repositories
             string query;
             switch (table)
             {                
-                case Tables.DostawaFPW:
+                case Tables.MG:
                     query = "SELECT * FROM [HM].[ft_InventoryRelatedDocuments](@docId)";
                     break;                
-                case Tables.Zamowienie:
+                case Tables.ZO:
                     query = "SELECT * FROM [HM].[ft_GetRelatedDocumentsForZMO](@docId)";
                     break;
-                case Tables.Rachunek:
+                case Tables.DK:
                     query = "SELECT * FROM [HM].[ft_GetRelatedDocumentsForFVS](@docId)";
                     break;
-                case Tables.Oferta:
+                case Tables.OF:
                     query = "SELECT * FROM [HM].[ft_OfferRelatedDocuments](@docId)";
                     break;
-                case Tables.Wydanie:
+                case Tables.WB:
                     // Waybills go through a stored procedure, while the other tables read from
                     // table-valued functions, but every query takes the same @docId parameter.
                     query = "EXEC hm.GetRelatedDocumentsToWaybills @docId";
                     break;
-                case Tables.ZamowienieOdbiorcy:
+                case Tables.ZK:
                     query = "SELECT * FROM [HM].[ft_PurchaseRelatedDocuments](@docId)";
                     break;
                 default:
@@ -87,7 +87,7 @@ namespace PrilaDex.Handel.Dal.Repositories
             {
                 // Nothing has been locked yet when the main document fails, so there is nothing to
                 // release before throwing.
-                throw new CreateLockException(table, id, LockModes.Single);
+                throw new CreateLockException(table, id, LockModes.Exclusive);
             }
 
             var relatedDocuments = GetRelatedDocumentsForDocument(id, table);
@@ -115,7 +115,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                             // Releases every lock taken so far, including the main document, so a
                             // failed call leaves no partial set of locks behind.
                             ReleaseDocumentsLocks(workingContext, appLocks);
-                            throw new CreateLockException(documentTable.Value, item.Id, LockModes.Single);
+                            throw new CreateLockException(documentTable.Value, item.Id, LockModes.Exclusive);
                         }
                     }
                 }
@@ -143,29 +143,29 @@ namespace PrilaDex.Handel.Dal.Repositories
         /// </summary>
         private IAppLock LockDocument(Tables table, int documentId, LockContext lockContext)
         {
-            if (lockContext.CreateAppLock(table, documentId, LockModes.Single))
+            if (lockContext.CreateAppLock(table, documentId, LockModes.Exclusive))
             {
-                if (table == Tables.Rachunek)
+                if (table == Tables.DK)
                 {
-                    // Every lock type is built with 1 as its second argument and Single mode.
-                    return new SaleDocumentLock(documentId, 1, LockModes.Single);
+                    // Every lock type is built with 1 as its second argument and Exclusive mode.
+                    return new SaleDocumentLock(documentId, 1, LockModes.Exclusive);
                 }
-                else if (table == Tables.Zamowienie)
+                else if (table == Tables.ZO)
                 {
-                    return new OrderLock(documentId, 1, LockModes.Single);
+                    return new OrderLock(documentId, 1, LockModes.Exclusive);
                 }
-                else if (table == Tables.DostawaFPW)
+                else if (table == Tables.MG)
                 {
-                    return new InventoryDocumentLock(documentId, 1, LockModes.Single);
+                    return new InventoryDocumentLock(documentId, 1, LockModes.Exclusive);
                 }
 
                 else if (table == Tables.Wplata)
                 {
-                    return new PaymentDocumentLock(documentId, 1, LockModes.Single);
+                    return new PaymentDocumentLock(documentId, 1, LockModes.Exclusive);
                 }
-                else if (table == Tables.Oferta)
+                else if (table == Tables.OF)
                 {
-                    return new OfferDocumentLock(documentId, 1, LockModes.Single);
+                    return new OfferDocumentLock(documentId, 1, LockModes.Exclusive);
                 }
 
                 throw new System.NotSupportedException();

@@ -253,13 +253,13 @@ namespace PrilaDex.Handel.Dal.Repositories
 			}
 		}
 
-		public IAppLock GetSaleDocumentLock(WorkingContext workingContext, int documentId, LockModes lockMode = LockModes.Pessimistic)
+		public IAppLock GetSaleDocumentLock(WorkingContext workingContext, int documentId, LockModes lockMode = LockModes.Exclusive)
 		{
 			var lockContext = workingContext.Resolve<LockContext>(() => new LockContext());
 
 			// Returns a lock object only when the database lock was acquired. A null result means
 			// the document is already locked.
-			if (lockContext.CreateAppLock(Tables.Sale, documentId, lockMode))
+			if (lockContext.CreateAppLock(Tables.DK, documentId, lockMode))
 			{
 				return new SaleDocumentLock(documentId, 1, lockMode);
 			}
@@ -267,7 +267,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 			return null;
 		}
 
-		public IAppLock GetConnectedDueDocumentLock(WorkingContext workingContext, int dueDocumentId, LockModes lockMode = LockModes.Pessimistic)
+		public IAppLock GetConnectedDueDocumentLock(WorkingContext workingContext, int dueDocumentId, LockModes lockMode = LockModes.Exclusive)
 		{
 			var lockContext = workingContext.Resolve<LockContext>(() => new LockContext());
 

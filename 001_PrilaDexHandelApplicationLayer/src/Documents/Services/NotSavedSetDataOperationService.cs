@@ -87,7 +87,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             // An empty Product with quantity 1 and price 0 gives a blank set line; the user fills
             // it in starting from the Description column.
-            var newPosition = _productSetService.CreateNewPosition(doc, new Product(), 1, 0, Handel.Interfaces.Enums.DocumentPositionType.DefaultProduct);
+            var newPosition = _productSetService.CreateNewPosition(doc, new Product(), 1, 0, Handel.Interfaces.Enums.DocumentPositionType.Default);
             // Checked again here because execution can be reached without going through
             // CanExecuteOperation.
             if (doc.CanAddSetPosition())

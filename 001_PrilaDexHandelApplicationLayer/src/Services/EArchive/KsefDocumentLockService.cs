@@ -216,6 +216,6 @@ public class KsefDocumentLockService : IKsefDocumentLockService
         public Tables ResourceType => (Tables)LockDefinition.LockType;
         public int ResourceId { get; } = resourceId;
         public MetadataLockDefinition LockDefinition { get; } = lockDefinition;
-        public Handel.Interfaces.Enums.DbLocks.LockModes LockMode => Handel.Interfaces.Enums.DbLocks.LockModes.Modify;
+        public Handel.Interfaces.Enums.DbLocks.LockModes LockMode => Handel.Interfaces.Enums.DbLocks.LockModes.Exclusive;
     }
 }

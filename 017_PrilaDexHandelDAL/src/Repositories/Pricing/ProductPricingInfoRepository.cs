@@ -160,7 +160,7 @@ namespace PrilaDex.Handel.Dal.Repositories.Pricing
         {
             LockContext lockContext = workingContext.Resolve(() => new LockContext());
             
-            if (lockContext.CreateAppLock(Tables.Products, productId, lockMode))
+            if (lockContext.CreateAppLock(Tables.TW, productId, lockMode))
             {
                 return new ProductLock(productId, 1, lockMode);
             }

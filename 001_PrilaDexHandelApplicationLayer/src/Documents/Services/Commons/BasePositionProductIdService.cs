@@ -261,7 +261,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     });
                     // positionIndex++ keeps the elements in set order; skipped elements take no
                     // index.
-                    productSetService.AddNewPosition(newPositions, doc, setElementProduct, quantity, setElementQuantity, DocumentPositionType.STANDARD, positionIndex++);
+                    productSetService.AddNewPosition(newPositions, doc, setElementProduct, quantity, setElementQuantity, DocumentPositionType.Default, positionIndex++);
                 }
                 // Positions are reindexed before the update loop, which reads each new row's
                 // XPath.

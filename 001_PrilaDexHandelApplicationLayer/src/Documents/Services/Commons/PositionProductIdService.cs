@@ -310,7 +310,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 						// The index is incremented after each added element, so the elements keep
 						// their list order from positionIndex onward. Elements cancelled as
 						// duplicates take no index.
-						productSetService.AddNewPosition(addedSaleBasePositions, doc, product, quantity, productCountFromSet, DocumentPositionType.Normal, positionIndex++);
+						productSetService.AddNewPosition(addedSaleBasePositions, doc, product, quantity, productCountFromSet, DocumentPositionType.Default, positionIndex++);
 					}
 				}
 

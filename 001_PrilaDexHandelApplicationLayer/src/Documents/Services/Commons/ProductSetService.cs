@@ -481,7 +481,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// The position is added to the document straight away and also collected for later
         /// calculation.
         /// </summary>
-        public void AddNewPosition(List<INewPosition> newPositions, BaseDocument doc, Product product, decimal quantity, decimal unitQuantity = 0, DocumentPositionType type = DocumentPositionType.Normal, int? index = null)
+        public void AddNewPosition(List<INewPosition> newPositions, BaseDocument doc, Product product, decimal quantity, decimal unitQuantity = 0, DocumentPositionType type = DocumentPositionType.Default, int? index = null)
         {
             var newPos = CreateNewPosition(doc, product, quantity, unitQuantity, type, index);
 
@@ -494,7 +494,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// Builds an unsaved position row for product. NodeId and ParentId are 0 until the document
         /// is reindexed.
         /// </summary>
-        public INewPosition CreateNewPosition(BaseDocument doc, Product product, decimal quantity, decimal unitQuantity = 0, DocumentPositionType type = DocumentPositionType.Normal, int? index = null)
+        public INewPosition CreateNewPosition(BaseDocument doc, Product product, decimal quantity, decimal unitQuantity = 0, DocumentPositionType type = DocumentPositionType.Default, int? index = null)
         {
             var isCorrection = documentTypeService.IsCorrectionDocType((int)doc.BaseType.Value);
             var originalDocId = _baseDocumentHelperService.GetOriginalDocumentId(doc);
@@ -1102,7 +1102,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                             ConversionFactorUomDef = Convert.ToDecimal(fetchedProduct.ConversionFactorUoMDef)
                         });
 
-                        newPositions.Add(CreateNewPosition(doc, fetchedProduct, elementQuantity, prodQuantity, DocumentPositionType.Normal, index++));
+                        newPositions.Add(CreateNewPosition(doc, fetchedProduct, elementQuantity, prodQuantity, DocumentPositionType.Default, index++));
                     }
                     #endregion
                 }
@@ -1139,7 +1139,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                             return;
                         }
 
-                        var type = doc.ShoudAddSetWithoutHeader() ? DocumentPositionType.Normal : DocumentPositionType.SetElement;
+                        var type = doc.ShoudAddSetWithoutHeader() ? DocumentPositionType.Default : DocumentPositionType.SetElement;
                         var quantity = Convert.ToDecimal(setElem.Count);
 
                         var elementQuantity = quantityCalculationService.CalculateSetElementQuantity(new SetElementQuantityRequest
@@ -1156,7 +1156,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 }
                 else
                 {
-                    newPositions.Add(CreateNewPosition(doc, product, amount, 0, DocumentPositionType.Normal, index++));
+                    newPositions.Add(CreateNewPosition(doc, product, amount, 0, DocumentPositionType.Default, index++));
                 }
             }
             return newPositions;
@@ -1294,7 +1294,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                             ConversionFactorUomDef = Convert.ToDecimal(fetchedProduct2.ConversionFactorUoMDef)
                         });
 
-                        var position = CreateNewPosition(doc, fetchedProduct2, elementQuantity, prodQuantity, DocumentPositionType.Normal, index++);
+                        var position = CreateNewPosition(doc, fetchedProduct2, elementQuantity, prodQuantity, DocumentPositionType.Default, index++);
                         INewPositionClipboard positionClipboard = new NewPositionClipboard();
                         positionClipboard.SetFromINewPositionAndClipboard((position), productFromClipboardToAddCountPositionList?.Description, productFromClipboardToAddCountPositionList?.UnitOfMeasurement, productFromClipboardToAddCountPositionList?.Quantity);
                         newPositions.Add(positionClipboard);
@@ -1349,7 +1349,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                             }
 
 
-                            var type = doc.ShoudAddSetWithoutHeader() ? DocumentPositionType.Normal : DocumentPositionType.SetElement;
+                            var type = doc.ShoudAddSetWithoutHeader() ? DocumentPositionType.Default : DocumentPositionType.SetElement;
                             var quantity = Convert.ToDecimal(setElem.Item2);
                             var elementQuantity = quantityCalculationService.CalculateSetElementQuantity(new SetElementQuantityRequest
                             {
@@ -1396,7 +1396,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 }
                 else
                 {
-                    var newPosition = CreateNewPosition(doc, fetchedProduct, productItem.Quantity, 0, DocumentPositionType.Normal, index++);
+                    var newPosition = CreateNewPosition(doc, fetchedProduct, productItem.Quantity, 0, DocumentPositionType.Default, index++);
                     INewPositionClipboard newPositionClipboard = new NewPositionClipboard();
                     newPositionClipboard.SetFromINewPositionAndClipboard(newPosition, productItem.Description, productItem.UnitOfMeasurement, productItem.Quantity);
                     newPositions.Add(newPositionClipboard);

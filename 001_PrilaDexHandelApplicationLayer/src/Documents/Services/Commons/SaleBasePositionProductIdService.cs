@@ -339,7 +339,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                         // The index increments only for elements actually added, so skipped
                         // duplicates leave no gaps.
                         productSetService.AddNewPosition(newPositions, doc, product, newProductCount, evidenceQty, 
-                            Handel.Interfaces.Enums.DocumentPositionType.Sale, positionIndex++);
+                            Handel.Interfaces.Enums.DocumentPositionType.Default, positionIndex++);
                     }
                 }
 

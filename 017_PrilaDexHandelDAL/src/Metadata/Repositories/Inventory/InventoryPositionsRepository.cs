@@ -21,7 +21,7 @@ namespace PrilaDex.Handel.Dal.Metadata.Repositories.Inventory
 
         public InventoryPositionSettlementDTO GetInventoryPositionSettlement(
             int positionId,
-            Tables tableId = Tables.InventoryRegister)
+            Tables tableId = Tables.MZ)
         {
             // The operation key uses the DTO type name as its prefix, not the "M." repository
             // prefix used elsewhere.

@@ -72,7 +72,7 @@ namespace PrilaDex.Handel.Dal.Metadata.Repositories.Reservations
             switch (reservableDocumentType)
             {
                 case ReservableDocumentType.OrderDocument:
-                    return Tables.OrderDocuments;
+                    return Tables.ZO;
                 case ReservableDocumentType.Availability:
                     return Tables.AvailabilityDocuments;
                 case ReservableDocumentType.TransferOrder:
