@@ -16,6 +16,11 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Header of a trade or stock document in its metadata (wrapper) form; BaseDocumentLight is its plain-row form.</summary>
     public partial class BaseDocument : ComplexTypeWrapper
     {
+        /// <summary>Path segments of the lines and of the payments below a document root.</summary>
+        public const string DocumentPositionsXPathSegment = "DocumentPositions";
+
+        public const string PaymentsXPathSegment = "Payments";
+
         [XmlElement("Id")]
         public virtual ISimpleTypeWrapper<int> Id => GetProp(nameof(Id), () => new SimpleTypeWrapper<int>());
 
@@ -206,6 +211,32 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         {
             var count = DocumentPositions.Count;
             return count > 0 ? DocumentPositions.Get<T>(count - 1) : null;
+        }
+
+        /// <summary>
+        /// Adds a line as the grid does (the AddItemToList operation of the lines, with the given
+        /// parameters), then sets its product and quantity through their value-changed operations.
+        /// Null when the line could not be added.
+        /// </summary>
+        public BasePosition AddNewPosition(ExecuteOperationArgs operationArgs, int? productId = null, decimal quantity = 0,
+            Dictionary<string, object> parameters = null, Dictionary<string, object> additionalArgs = null)
+        {
+            var args = operationArgs?.Clone() ?? new ExecuteOperationArgs();
+            if (parameters != null)
+                foreach (var parameter in parameters)
+                    args.AddParam(parameter.Key, parameter.Value);
+            var (result, itemXPath) = DocumentPositions.AddItemToList(args);
+            if (result == null || result.HasErrors)
+                return null;
+            var position = GetFieldByPath(itemXPath) as BasePosition;
+            if (position == null)
+                return null;
+            var valueChangedParams = additionalArgs ?? parameters;
+            if (productId.HasValue)
+                position.ProductId.SetValueWithValueChanged(productId.Value, args, valueChangedParams);
+            if (quantity != 0)
+                position.Quantity.SetValueWithValueChanged(quantity, args, valueChangedParams);
+            return position;
         }
 
         /// <summary>Empties the contractor, its name and NIP in the contractor data block of the document.</summary>

@@ -43,5 +43,17 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         [XmlElement("CountryId")]
         public virtual ISimpleTypeWrapper<int?> CountryId => GetProp(nameof(CountryId), () => new SimpleTypeWrapper<int?>());
+
+        [XmlElement("ContractorId")]
+        public virtual ISimpleTypeWrapper<int?> ContractorId => GetProp(nameof(ContractorId), () => new SimpleTypeWrapper<int?>());
+
+        [XmlElement("ProductId")]
+        public virtual ISimpleTypeWrapper<int> ProductId => GetProp(nameof(ProductId), () => new SimpleTypeWrapper<int>());
+
+        [XmlElement("IsUniqueNumeration")]
+        public virtual ISimpleTypeWrapper<bool> IsUniqueNumeration => GetProp(nameof(IsUniqueNumeration), () => new SimpleTypeWrapper<bool>());
+
+        [XmlElement("DeliveredValue")]
+        public virtual ISimpleTypeWrapper<decimal> DeliveredValue => GetProp(nameof(DeliveredValue), () => new SimpleTypeWrapper<decimal>());
     }
 }

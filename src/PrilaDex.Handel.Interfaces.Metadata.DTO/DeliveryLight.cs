@@ -35,10 +35,12 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         public bool IsUniqueNumeration { get; set; }
 
+        public decimal DeliveredValue { get; set; }
+
         /// <summary>Marks a delivery changed by splitting; not a field of the delivery.</summary>
         public bool IsChangedForSplit { get; set; }
 
-        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Number), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId), nameof(ContractorId), nameof(ProductId), nameof(IsUniqueNumeration) };
+        protected static readonly string[] LocalProps = new string[] { nameof(Id), nameof(Guid), nameof(Number), nameof(Name), nameof(Date), nameof(Price), nameof(DeliveredQuantity), nameof(ReleasedQuantity), nameof(AvailableQuantity), nameof(InventoryId), nameof(CountryId), nameof(ContractorId), nameof(ProductId), nameof(IsUniqueNumeration), nameof(DeliveredValue) };
 
         public static string[] Props => LocalProps;
     }

@@ -4,8 +4,10 @@ using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
+using Symfonia.Common.Subjects.Persons;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
@@ -33,6 +35,27 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         [XmlElement("TelThirdParty")]
         public virtual ISimpleTypeWrapper<string> TelThirdParty => GetProp(nameof(TelThirdParty), () => new SimpleTypeWrapper<string>());
+
+        /// <summary>No contractor data: neither a name nor a NIP.</summary>
+        public bool IsEmpty() => string.IsNullOrEmpty(Name.Value) && string.IsNullOrEmpty(NIP.Value);
+
+        /// <summary>
+        /// Warns on the NIP when a Polish NIP (digits, optionally after "PL") does not have a valid
+        /// check digit; empty, foreign and "R:"/"P:" numbers are not checked. The caption names the
+        /// field in the message.
+        /// </summary>
+        public void ValidateNip(string caption)
+        {
+            var nip = NIP.Value;
+            if (string.IsNullOrWhiteSpace(nip) || nip.StartsWith("R:", StringComparison.InvariantCultureIgnoreCase) || nip.StartsWith("P:", StringComparison.InvariantCultureIgnoreCase))
+                return;
+            if (nip.StartsWith("PL", StringComparison.InvariantCultureIgnoreCase))
+                nip = nip.Substring(2);
+            if (nip.Any(char.IsLetter))
+                return;
+            if (FPersons.CheckNIP(nip, out var isNip).Success && !isNip)
+                NIP.AddWarning($"{caption}: Podany numer NIP jest niezgodny ze zdefiniowaną w ustawieniach strukturą numeru.");
+        }
 
         /// <summary>Takes the KSeF department of the party and its contact person; null empties them.</summary>
         public void CopyFromKSefDepartment(KsefDepartmentDTO ksefDepartment)

@@ -11,6 +11,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Foreign order document in its metadata (wrapper) form; ForeignOrderDocumentLight is its plain-row form.</summary>
     public class ForeignOrderDocument : SaleBaseDocument
     {
+        public const string RootXPath = "ForeignOrderDocument";
+
         public override string NotificationDataName => nameof(Tables.ZO);
 
         [XmlElement("ManualSettlement")]

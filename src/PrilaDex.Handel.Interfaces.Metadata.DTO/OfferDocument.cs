@@ -12,6 +12,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Price offer document with OfferPosition lines.</summary>
     public class OfferDocument : SaleBaseDocument
     {
+        public const string RootXPath = "OfferDocument";
+
         public override string NotificationDataName => nameof(Tables.OF);
 
         [XmlElement("ContactId")]

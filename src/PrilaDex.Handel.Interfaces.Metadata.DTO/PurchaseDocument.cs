@@ -11,6 +11,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Purchase document (purchase invoice and its corrections) with PurchasePosition lines.</summary>
     public class PurchaseDocument : PurchaseBaseDocument
     {
+        public const string RootXPath = "PurchaseDocument";
+
         [XmlElement("PurchaseRegister")]
         public virtual IDictionaryTypeWrapper<int> PurchaseRegister => GetProp(nameof(PurchaseRegister), () => new DictionaryTypeWrapper<int>());
 

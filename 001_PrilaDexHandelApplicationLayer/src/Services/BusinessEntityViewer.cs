@@ -107,7 +107,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
                     return new ObjectTypeParams(RelatedElementType.Contractor, "Kontrahent", "Kontrahenci",
                         ContractorOperations.ViewContractor, ContractorOperations.EditContractor, ContractorOperations.EditContractor);
                 case "Product":
-                    return new ObjectTypeParams(RelatedElementType.Sale, "Towar", "Towary",
+                    return new ObjectTypeParams(RelatedElementType.Product, "Towar", "Towary",
                         "{'Symfonia':'2150','SymfoniaERP':'HMF2150'}", "{'Symfonia':'2080','SymfoniaERP':'HMF2080'}",
                         "{'Symfonia':'2080','SymfoniaERP':'HMF2080'}");
                 case "SaleDocument":
@@ -123,13 +123,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
                         "{'Symfonia':'2409','SymfoniaERP':'HMF2409'}", "{'Symfonia':'2261','SymfoniaERP':'HMF2261'}",
                         "{'Symfonia':'2261','SymfoniaERP':'HMF2261'}");
                 case "InventoryDocument":
-                    return new ObjectTypeParams(RelatedElementType.ProductionDocument, "Dokument magazynowy", "Magazyn",
+                    return new ObjectTypeParams(RelatedElementType.InventoryDocument, "Dokument magazynowy", "Magazyn",
                         "{'Symfonia':'2316','SymfoniaERP':'HMF2316'}", "{'Symfonia':'2315','SymfoniaERP':'HMF2315'}",
                         "{'Symfonia':'2318','SymfoniaERP':'HMF2318'}");
                 case "OfferDocument":
                     // Null permissions make VerifyAccess return true, so offers are gated only by
                     // the data checks, not by an operation right.
-                    return new ObjectTypeParams(RelatedElementType.OfferDocument, "Oferta", "Oferty", null, null, null);
+                    return new ObjectTypeParams(RelatedElementType.Offer, "Oferta", "Oferty", null, null, null);
                 default:
                     return null;
             }

@@ -55,7 +55,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
 
             switch (customizationType)
             {
-                case CustomizationType.KSEFXmlGeneration:
+                case CustomizationType.KSeFXmlGeneration:
                 data.Name = "Programistyczne modyfikacje generowania XML KSeF";
                 data.Types = types;
                 // ClassName comes from CustomizationType, so Types and ClassSignature must be set
@@ -77,7 +77,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
                 stringBuilder.AppendLine("\treturn false; // funkcja nie zmodyfikowała danych w invoice");
                 data.DefaultCode = stringBuilder.ToString();
                 break;
-                case CustomizationType.KSEFXmlImport:
+                case CustomizationType.KSeFXmlImport:
                 data.Name = "Programistyczne modyfikacje importu XML KSeF";
                 data.Types = types;
                 data.ClassSignature = $"public class {data.ClassName} : KSeFCustomizationBase";

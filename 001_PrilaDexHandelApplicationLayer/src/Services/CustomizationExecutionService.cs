@@ -219,17 +219,17 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
                 // The starting value is the neutral element for each kind: false for OR in
                 // generation, true for AND in import. Example: import results true, false, true
                 // give false. Generation results false, true give true.
-                result = data.CustomizationType == CustomizationType.KSEFXmlImport;
+                result = data.CustomizationType == CustomizationType.KSeFXmlImport;
                 // Every definition always runs. The OR and AND operators on bool? do not
                 // short-circuit, so later customizations still run after an earlier result.
                 for (int i = 0; i < exec.Instances.Count; ++i)
                 {
                     switch (data.CustomizationType)
                     {
-                        case CustomizationType.KSEFXmlGeneration:
+                        case CustomizationType.KSeFXmlGeneration:
                             result |= ExecuteKSeFXmlGeneration(data, exec.Instances[i], exec.Types[i], parameters);
                             break;
-                        case CustomizationType.KSEFXmlImport:
+                        case CustomizationType.KSeFXmlImport:
                             result &= ExecuteKSeFXmlImport(data, exec.Instances[i], exec.Types[i], parameters);
                             break;
                     }

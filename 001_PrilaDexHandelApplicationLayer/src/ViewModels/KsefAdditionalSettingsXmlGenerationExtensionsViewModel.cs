@@ -168,12 +168,12 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
                     // This check runs only while the mode is not Off. Its failure is reported by
                     // an exception, which the catch below turns into an error popup and a refused
                     // save.
-                    _customizationViewer.CanUseDefinition(CustomizationType.KSeF, _definitionSnapshot);
+                    _customizationViewer.CanUseDefinition(CustomizationType.KSeFXmlGeneration, _definitionSnapshot);
                 }
                 EndEdit(saveChanges: true);
                 // Clearing the cache forces the next invoice generation to use the new definition
                 // rather than a previously compiled one.
-                _customizationExecutionService.Clear(CustomizationType.KSeF);
+                _customizationExecutionService.Clear(CustomizationType.KSeFXmlGeneration);
 
                 return true;
             }
@@ -250,7 +250,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
         {
             try
             {
-                _definitionSnapshot = _customizationViewer.ShowCustomizationForm(CustomizationType.KSeF, _definitionSnapshot);
+                _definitionSnapshot = _customizationViewer.ShowCustomizationForm(CustomizationType.KSeFXmlGeneration, _definitionSnapshot);
             }
             catch (Exception exc)
             {

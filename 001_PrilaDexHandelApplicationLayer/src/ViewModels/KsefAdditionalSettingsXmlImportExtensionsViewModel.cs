@@ -131,14 +131,14 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 
                 if (IsXmlImportExtensionsModeEnabled)
                 {
-                    _customizationViewer.CanUseDefinition(CustomizationType.ADDITIONAL_SETTING_XML_IMPORT_EXTENTIONS, _definitionSnapshot);
+                    _customizationViewer.CanUseDefinition(CustomizationType.KSeFXmlImport, _definitionSnapshot);
                 }
 
                 EndEdit(true);
 
                 // Cached compiled customizations are cleared so the next import uses the saved
                 // definition.
-                _customizationExecutionService.Clear(CustomizationType.ADDITIONAL_SETTING_XML_IMPORT_EXTENTIONS);
+                _customizationExecutionService.Clear(CustomizationType.KSeFXmlImport);
                 return true;
             }
             catch(Exception e)
@@ -192,7 +192,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             {
                 // The current snapshot is passed back so repeated opens continue the unsaved edit.
                 // The returned snapshot is kept until Save or Cancel.
-                _definitionSnapshot = _customizationViewer.ShowCustomizationForm(CustomizationType.ADDITIONAL_SETTING_XML_IMPORT_EXTENTIONS, _definitionSnapshot);
+                _definitionSnapshot = _customizationViewer.ShowCustomizationForm(CustomizationType.KSeFXmlImport, _definitionSnapshot);
             }
             catch(Exception e)
             {

@@ -106,7 +106,7 @@ namespace PrilaDex.Handel.Dal.Entities
         private int userId;
         private LockModes lockMode;
 
-        public const Tables TypeId = Tables.PaymentDocuments;
+        public const Tables TypeId = Tables.PN;
 
         internal PaymentDocumentLock(int orderId, int userId, LockModes lockMode)
         {
@@ -121,7 +121,7 @@ namespace PrilaDex.Handel.Dal.Entities
 
         public LockModes LockMode { get { return this.lockMode; } }
 
-        public Tables ResourceType { get { return Tables.PaymentDocuments; } }
+        public Tables ResourceType { get { return Tables.PN; } }
     }
 
 

@@ -103,7 +103,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             // Quotes live in hm.OfferDocuments with their own column names and store issued rather
             // than in-buffer, so the flag is inverted.
-            string query = typeOfDocument == TypeOfDocument.Quote 
+            string query = typeOfDocument == TypeOfDocument.OfferDocument 
 
                 ? @"SELECT DocumentNumber DocNo, CONVERT(BIT, IIF(IsIssued = 1, 0, 1)) InBuffer
                     FROM hm.OfferDocuments where DocumentNumerationShortcut = @Seria AND DepartmentInSeries = @SeriaDzial AND [Period] = @Okres AND SeriesNo = @SeriaNr AND ID <> @Id
@@ -134,7 +134,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         /// </summary>
         public IsDocumentNoResult IsDocumentNo(int Id, string docNo, TypeOfDocument typeOfDocument)
         {
-            string query = typeOfDocument == TypeOfDocument.Quote
+            string query = typeOfDocument == TypeOfDocument.OfferDocument
 
                             ? @"SELECT CONVERT(BIT, 1) Exist, CONVERT(BIT, IIF(IsIssued = 1, 0, 1)) InBuffer FROM hm.OfferDocuments WHERE DocumentNumber = @DocNo AND Id <> @id"
 
@@ -162,12 +162,12 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             switch (typeOfDocument)
             {
-                case TypeOfDocument.Sale:
-                case TypeOfDocument.SaleCorrection:
+                case TypeOfDocument.SaleDocument:
+                case TypeOfDocument.PurchaseDocument:
                     return "DK";
-                case TypeOfDocument.Offer:
+                case TypeOfDocument.ForeignOrder:
                     return "ZO";
-                case TypeOfDocument.Purchase:
+                case TypeOfDocument.InventoryDocument:
                     return "MG";
                 default:
                     throw new ArgumentException("Nieobsługiwany typ dokumentu do wyliczania numeru.");

@@ -159,7 +159,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                     return new InventoryDocumentLock(documentId, 1, LockModes.Exclusive);
                 }
 
-                else if (table == Tables.Wplata)
+                else if (table == Tables.PN)
                 {
                     return new PaymentDocumentLock(documentId, 1, LockModes.Exclusive);
                 }

@@ -271,7 +271,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 		{
 			var lockContext = workingContext.Resolve<LockContext>(() => new LockContext());
 
-			if (lockContext.CreateAppLock(Tables.RcPm, dueDocumentId, lockMode))
+			if (lockContext.CreateAppLock(Tables.PN, dueDocumentId, lockMode))
 			{
 				return new PaymentDocumentLock(dueDocumentId, 1, lockMode);
 			}

@@ -658,8 +658,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             /*DTO niezbędne do poprawnego rozpoznania rodzaju elementu*/
             foreach (var p in positions)
             {
-                var posType = ((!p.IsElementOfSet && !p.IsSet) ? PositionType.ProductPosition :
-                              (p.IsSet ? PositionType.SetHeader :
+                var posType = ((!p.IsElementOfSet && !p.IsSet) ? PositionType.Default :
+                              (p.IsSet ? PositionType.Set :
                               PositionType.ElementOfSet));
                 var parent = p.ParentId;
                 // The parent set is looked up only for element rows, and only by NodeId among all
@@ -676,7 +676,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // A catalogue set header is marked AtLeastOneElementHasEmptyProduct when any copied
             // element points to it by ParentId. Otherwise it is marked
             // AllElementsHasEqualQuantity. Non-catalogue headers keep None.
-            foreach (var setDb in elementsToClipboard.Where(x => x.ProductId != 0 && x.PositionType == PositionType.SetHeader))
+            foreach (var setDb in elementsToClipboard.Where(x => x.ProductId != 0 && x.PositionType == PositionType.Set))
             {
                 if (!emptyElementsOfSet.Any())
                 {
@@ -784,7 +784,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         /// </summary>
         private void AddNotExistingElement(ExecuteOperationArgs operationArgs, BaseDocument doc, IClipboardPositionDTO product, Action setProgress, bool docNotTradeBaseDocument = true)
         {
-            if (doc is SaleBaseDocument && product.ProductId != 0 && product.PositionType == PositionType.ProductPosition)
+            if (doc is SaleBaseDocument && product.ProductId != 0 && product.PositionType == PositionType.Default)
             {
                 
                 var products = new List<IClipboardPositionDTO>() {product};
@@ -810,7 +810,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // non-trade document (docNotTradeBaseDocument). Otherwise the row's own clipboard
             // NodeId is used.
             var parentdId = cp && docNotTradeBaseDocument ? product.ParentId : product.NodeId;
-            var isSet = product.PositionType == PositionType.SetHeader;
+            var isSet = product.PositionType == PositionType.Set;
             var isElementOfSet = product.PositionType == PositionType.ElementOfSet && cp;
             var noEditOfSet = product.NoEditOfSet && cp;
 
@@ -863,7 +863,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 foreach(var product in singleSet)
                 {
-                    if ((doc is PurchaseBaseDocument) && product.ProductId == 0 && product.PositionType == PositionType.SetHeader)
+                    if ((doc is PurchaseBaseDocument) && product.ProductId == 0 && product.PositionType == PositionType.Set)
                     {
                         continue;
                     }
@@ -921,7 +921,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 {
                                     var result = doubleProductInfo.AskIfShouldAddDoubledProduct(docPos,
                                         product.Description, product.UnitOfMeasurement,
-                                        product.PositionType == PositionType.SetHeader,
+                                        product.PositionType == PositionType.Set,
                                         product.PositionType == PositionType.ElementOfSet, product.ProductId, visibleApplyToAll);
                                     remove = !result.Item1;
                                     applyToAll = result.Item2;
@@ -1108,7 +1108,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 {
                                     // A missing unit on the document row is treated as an empty
                                     // string, so a null and an empty clipboard unit still match.
-                                    if (p.ProductId == product.ProductId && (p.UnitOfMeasurement ?? "") == product.UnitOfMeasurement && p.IsElementOfSet == (product.PositionType == PositionType.ElementOfSet) && p.IsSet == (product.PositionType == PositionType.SetHeader))
+                                    if (p.ProductId == product.ProductId && (p.UnitOfMeasurement ?? "") == product.UnitOfMeasurement && p.IsElementOfSet == (product.PositionType == PositionType.ElementOfSet) && p.IsSet == (product.PositionType == PositionType.Set))
                                     {
                                         return p.Description == product.Description;
                                     }
@@ -1169,7 +1169,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                         // On inventory documents an element counts as an element
                                         // only when it has a parent product. Elements whose parent
                                         // is a non-catalogue set compare as plain products.
-                                        return p.IsElementOfSet.Value == (product.ParentProductId != 0 && product.PositionType == PositionType.ElementOfSet) && p.IsSet.Value == (product.PositionType == PositionType.SetHeader)
+                                        return p.IsElementOfSet.Value == (product.ParentProductId != 0 && product.PositionType == PositionType.ElementOfSet) && p.IsSet.Value == (product.PositionType == PositionType.Set)
                                           && p.Description.Value == product.Description;
                                     }
                                     return false;
@@ -1212,7 +1212,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 {
                                     if (p.ProductId.Value == product.ProductId && (p.UnitOfMeasurement.Value ?? "") == product.UnitOfMeasurement)
                                     {
-                                        return p.IsElementOfSet.Value == (product.PositionType == PositionType.ElementOfSet) && p.IsSet.Value == (product.PositionType == PositionType.SetHeader) && 
+                                        return p.IsElementOfSet.Value == (product.PositionType == PositionType.ElementOfSet) && p.IsSet.Value == (product.PositionType == PositionType.Set) && 
                                             p.Description.Value == product.Description;
                                     }
                                     return false;
@@ -1265,7 +1265,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                                                                    string.IsNullOrEmpty(product.ParentDescription)));
                                 var result = doubleProductInfo.AskIfShouldAddDoubledProduct(docPos,
                                     product.Description, product.UnitOfMeasurement,
-                                    product.PositionType == PositionType.SetHeader,
+                                    product.PositionType == PositionType.Set,
                                     isInventoryItem, product.ProductId, visibleApplyToAll);
                                 remove = !result.Item1;
                                 applyToAll = result.Item2;
@@ -1359,7 +1359,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     {
                         switch (elementToAdd.PositionType)
                         {
-                            case PositionType.SetHeader:
+                            case PositionType.Set:
                                 if(elementToAdd.ProductId != 0)
                                 {
                                     var elements = AddSetFromDb(operationArgs, doc, elementToAdd, ref applyToAll,
@@ -1385,7 +1385,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 // pasted on corrections.
                                 if(doc.IsCorrection.Value && clipboardPositions.Any(x => x.NodeId == elementToAdd.ParentId && x.ProductId == 0))
                                 {
-                                    AddElementOfSet(operationArgs, doc, elementToAdd, PositionType.ProductPosition, elementsOfSetToOmit, elementsToAdd, ref applyToAll, ref remove, visibleApplyToAll, setProgress);
+                                    AddElementOfSet(operationArgs, doc, elementToAdd, PositionType.Default, elementsOfSetToOmit, elementsToAdd, ref applyToAll, ref remove, visibleApplyToAll, setProgress);
                                 }
                                 else
                                 {
@@ -1393,7 +1393,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 }
                                 break;
                             // Wklejanie pozycji produktu
-                            case PositionType.ProductPosition:
+                            case PositionType.Default:
                             default:
                                 if (elementToAdd.ProductId != 0)
                                 {
@@ -1453,7 +1453,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             }
 
             var containsNonCatalogItems = elementsToAdd.Any(x => x.ProductId == 0);
-            var containsNonCatalogSetItems = elementsToAdd.Any(p => p.ProductId == 0 && p.PositionType == PositionType.SetHeader);
+            var containsNonCatalogSetItems = elementsToAdd.Any(p => p.ProductId == 0 && p.PositionType == PositionType.Set);
 
             if (!(doc is TradeBaseDocument) && containsNonCatalogItems)
             {

@@ -27,14 +27,14 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         /// </summary>
         public IEnumerable<IClipboardPositionDTO> GetElementsOfSetsWithQuantityAndProductId(int productId, int nodeId)
         {
-            return Rows.Where(x => x.PositionType == PositionType.ProductElement && Rows.Any(z => z.PositionType == PositionType.Product && z.ProductId == productId && x.ParentId != 0 && z.NodeId == nodeId && z.NodeId == x.ParentId));
+            return Rows.Where(x => x.PositionType == PositionType.ElementOfSet && Rows.Any(z => z.PositionType == PositionType.Set && z.ProductId == productId && x.ParentId != 0 && z.NodeId == nodeId && z.NodeId == x.ParentId));
         }
 
         public IEnumerable<IClipboardPositionDTO> GetElementsOfSetsWithQuantityAndWitoutProductId(string description, int nodeId)
         {
             // Matches the parent by description when there is no product id. The nodeId parameter
             // is not used in this filter.
-            return Rows.Where(x => x.PositionType == PositionType.ProductElement && Rows.Any(z => z.PositionType == PositionType.Product && z.Description == description && z.Description == x.ParentDescription && z.NodeId == x.ParentId));
+            return Rows.Where(x => x.PositionType == PositionType.ElementOfSet && Rows.Any(z => z.PositionType == PositionType.Set && z.Description == description && z.Description == x.ParentDescription && z.NodeId == x.ParentId));
         }
 
         public bool CanPaste() => Rows.Count > 0;

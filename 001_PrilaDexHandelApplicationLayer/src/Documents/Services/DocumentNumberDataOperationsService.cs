@@ -54,16 +54,16 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             }
                     
             if (document is ForeignOrderDocument)
-                documentType = TypeOfDocument.EOrder;
+                documentType = TypeOfDocument.ForeignOrder;
             else if (document is SaleDocument)
-                documentType = TypeOfDocument.SalesDocument;
+                documentType = TypeOfDocument.SaleDocument;
             else if (document is PurchaseDocument)
-                documentType = TypeOfDocument.PurchaseOrder;
+                documentType = TypeOfDocument.PurchaseDocument;
             else if (document is OfferDocument)
-                documentType = TypeOfDocument.SalesOffer;
+                documentType = TypeOfDocument.OfferDocument;
             else if (document is InventoryDocument invDoc)
             {
-                documentType = TypeOfDocument.WarehouseDocument;
+                documentType = TypeOfDocument.InventoryDocument;
                 // Warehouse documents number per warehouse, so the inventory id replaces the
                 // department id and the inventory field triggers renumbering.
                 depId = invDoc.InventoryId.Value;
@@ -199,12 +199,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         /// </summary>
         public GetDocAndSerieNoResult GetDocumentNumber(DocumentNumberDataOperationsService.DocAndSerieParametersClass param)
         {   
-            if (param.DocumentType == TypeOfDocument.SalesDocument
-                || param.DocumentType == TypeOfDocument.PurchaseOrder
-                || param.DocumentType == TypeOfDocument.EOrder
-                || param.DocumentType == TypeOfDocument.WarehouseDocument
-                || param.DocumentType == TypeOfDocument.PurchaseOrder
-                || param.DocumentType == TypeOfDocument.SalesOffer)
+            if (param.DocumentType == TypeOfDocument.SaleDocument
+                || param.DocumentType == TypeOfDocument.PurchaseDocument
+                || param.DocumentType == TypeOfDocument.ForeignOrder
+                || param.DocumentType == TypeOfDocument.InventoryDocument
+                || param.DocumentType == TypeOfDocument.PurchaseDocument
+                || param.DocumentType == TypeOfDocument.OfferDocument)
             {
                 return this._documentNumberRepository.GetDocAndSerieNo(param.DocumentId, param.DocumentTypeId, param.DocumentNumerationCode,
                                                                        param.UserId, param.ContractorId, param.DepartmentId, param.Currency,

@@ -64,7 +64,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 return true;
             }
 
-            var posSettlement = inventoryPositionsRepository.GetInventoryPositionSettlement(positionId, Tables.Los_pozdok);
+            var posSettlement = inventoryPositionsRepository.GetInventoryPositionSettlement(positionId, Tables.MZ);
 
             if (posSettlement != null)
             {

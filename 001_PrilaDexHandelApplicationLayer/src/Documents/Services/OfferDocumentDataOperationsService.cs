@@ -22,6 +22,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
+using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -128,7 +128,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 return new OperationResult(operationArgs);
             }
 
-            relatedElementsViewer.OpenRelatedElement(payment.Id, RelatedElementType.Payments);
+            relatedElementsViewer.OpenRelatedElement(payment.Id, RelatedElementType.PaymentDocument);
 
             return new OperationResult(operationArgs);
         }

@@ -159,7 +159,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
         private PrilaDex.Handel.BusinessLayer.Entities.InventoryDocument GetDeliveryDoc(int docId)
         {
-            var docsList = relatedDocumentsRepository.GetRelatedDocumentsForDocument(docId, Tables.PlHan_DokHan);
+            var docsList = relatedDocumentsRepository.GetRelatedDocumentsForDocument(docId, Tables.DK);
             PrilaDex.Handel.BusinessLayer.Entities.InventoryDocument delivery;
             // Only the first related delivery document is used, and it is loaded in a short-lived
             // context. The result may still be null if that id has no inventory document.

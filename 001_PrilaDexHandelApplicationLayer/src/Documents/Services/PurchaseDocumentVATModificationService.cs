@@ -307,7 +307,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     {
                         // The entered amount is rounded before any values are derived from it, so
                         // net and gross follow the rounded VAT.
-                        positionVatRate.ValueVat.Value=_priceRoundService.RoundPrice(positionVatRate.ValueVat.Value, PriceRounding.LeaveUnchanged);
+                        positionVatRate.ValueVat.Value=_priceRoundService.RoundPrice(positionVatRate.ValueVat.Value, PriceRounding.None);
 
                         ModifyValuesByVat(positionVatRate, modifiedVatRates.IsGrossPrice.Value);
 
@@ -316,7 +316,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     else if(positionVatRate!=null && positionVatRate.ValueVatPLN.IsField(eventParams.FieldPath, true))
                     {
                         positionVatRate.ValueVatPLN.Value=
-                            _priceRoundService.RoundPrice(positionVatRate.ValueVatPLN.Value, PriceRounding.LeaveUnchanged);
+                            _priceRoundService.RoundPrice(positionVatRate.ValueVatPLN.Value, PriceRounding.None);
 
                         ModifyValuesByVatWithCurrency(doc, positionVatRate, modifiedVatRates.IsGrossPrice.Value);
 
@@ -370,17 +370,17 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             if(isGrossPrice)
             {
                 vatRate.ValuePLN.Value=vatRate.OriginalValue.Value-vatRateDifference;
-                vatRate.Value.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValuePLN.Value), PriceRounding.LeaveUnchanged);
+                vatRate.Value.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValuePLN.Value), PriceRounding.None);
             }
             else
             {
                 vatRate.ValueGrossPLN.Value=vatRate.OriginalValueGross.Value-vatRateDifference;
-                vatRate.ValueGross.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueGrossPLN.Value), PriceRounding.LeaveUnchanged);
+                vatRate.ValueGross.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueGrossPLN.Value), PriceRounding.None);
             }
 
             // The currency VAT is always recomputed from the PLN VAT here. Any earlier currency
             // entry on this row is therefore overwritten by the PLN edit.
-            vatRate.ValueVat.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueVatPLN.Value), PriceRounding.LeaveUnchanged);
+            vatRate.ValueVat.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueVatPLN.Value), PriceRounding.None);
             vatRate.IsVatModifiedManually.Value=vatRateDifference!=0;
         }
 
@@ -648,13 +648,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
                     if(vatRate!=null && vatRate.ValueVat.IsField(eventParams.FieldPath, true))
                     {
-                        vatRate.ValueVat.Value=_priceRoundService.RoundPrice(vatRate.ValueVat.Value, PriceRounding.LeaveUnchanged);
+                        vatRate.ValueVat.Value=_priceRoundService.RoundPrice(vatRate.ValueVat.Value, PriceRounding.None);
                         ModifyValuesByVat(vatRate, modifiedVatRates.IsGrossPrice.Value);
                         modifiedVatRates.IsVatModified.Value=true;
                     }
                     else if(vatRate!=null && vatRate.ValueVatPLN.IsField(eventParams.FieldPath, true))
                     {
-                        vatRate.ValueVatPLN.Value=_priceRoundService.RoundPrice(vatRate.ValueVatPLN.Value, PriceRounding.LeaveUnchanged);
+                        vatRate.ValueVatPLN.Value=_priceRoundService.RoundPrice(vatRate.ValueVatPLN.Value, PriceRounding.None);
 
                         ModifyValuesByVatWithCurrency(doc, vatRate, modifiedVatRates.IsGrossPrice.Value);
                         modifiedVatRates.IsVatModified.Value=true;
@@ -702,15 +702,15 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             if(isGrossPrice)
             {
                 vatRate.ValuePLN.Value=vatRate.OriginalValue.Value-vatRateDifference;
-                vatRate.Value.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValuePLN.Value), PriceRounding.LeaveUnchanged);
+                vatRate.Value.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValuePLN.Value), PriceRounding.None);
             }
             else
             {
                 vatRate.ValueGrossPLN.Value=vatRate.OriginalValueGross.Value-vatRateDifference;
-                vatRate.ValueGross.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueGrossPLN.Value), PriceRounding.LeaveUnchanged);
+                vatRate.ValueGross.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueGrossPLN.Value), PriceRounding.None);
             }
 
-            vatRate.ValueVat.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueVatPLN.Value), PriceRounding.LeaveUnchanged);
+            vatRate.ValueVat.Value=_priceRoundService.RoundPrice(CalculateValueFromPLN(doc, vatRate.ValueVatPLN.Value), PriceRounding.None);
             vatRate.IsVatModifiedManually.Value=vatRateDifference!=0;
         }
 

@@ -64,7 +64,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             try
             {
                 if (doc.IsCorrection.Value)
-                    return RefundableDepositsDocumentCalculationStatus.Canceled;
+                    return RefundableDepositsDocumentCalculationStatus.IsCorection_NoUpdate;
 
                 var saleDocPositions = doc.DocumentPositions.GetItems<SalePositionLight>(SalePositionLight.Props);
                 // Existing deposit rows are cleared before the rebuild, so the result depends only
@@ -82,7 +82,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 var productsPackages = _productRepository.GetProductsPackages(productIds.ToList());
 
                 if (productsPackages == null || !productsPackages.Any())
-                    return RefundableDepositsDocumentCalculationStatus.NoProducts;
+                    return RefundableDepositsDocumentCalculationStatus.NoProductPackages_NoUppdate;
 
                 _operationProgressService.IsOperationInProgress = true;
                 _operationProgressService.Text = "Trwa przeliczanie opakowań ...";
@@ -135,11 +135,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 //wymuszenie przeliczenia buforów przy pracy offline
                 doc.RefundableDeposits.SetModified();
 
-                return RefundableDepositsDocumentCalculationStatus.Success;
+                return RefundableDepositsDocumentCalculationStatus.DoUpdate;
             }
             finally
             {
-                // Runs on every exit path, including the Canceled and NoProducts returns and
+                // Runs on every exit path, including the IsCorection_NoUpdate and NoProductPackages_NoUppdate returns and
                 // exceptions, so the progress display is always closed.
                 _operationProgressService.CloseOnIdle("Trwa przeliczanie opakowań ...");
             }
@@ -153,8 +153,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         public void RecalculateNewDocumentRefundableDeposits(SaleDocument doc, bool updateDocumentAfterRecalculate)
         {
             // The document is saved only when the rebuild succeeded and the caller asked for it.
-            // Canceled and NoProducts results leave it unsaved.
-            if (RecalculateDocumentRefundableDeposits(doc) == RefundableDepositsDocumentCalculationStatus.Success && updateDocumentAfterRecalculate)
+            // IsCorection_NoUpdate and NoProductPackages_NoUppdate results leave it unsaved.
+            if (RecalculateDocumentRefundableDeposits(doc) == RefundableDepositsDocumentCalculationStatus.DoUpdate && updateDocumentAfterRecalculate)
                 doc.Update();
         }
 

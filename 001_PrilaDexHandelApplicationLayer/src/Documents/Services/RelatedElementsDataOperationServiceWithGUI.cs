@@ -124,7 +124,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 case OperationNames.AddRelatedContractor:
                     return AddRelatedElement(operationArgs, RelatedElementType.Contractor);
                 case OperationNames.AddRelatedSaleDocument:
-                    return AddRelatedElement(operationArgs, RelatedElementType.SalesDocument);
+                    return AddRelatedElement(operationArgs, RelatedElementType.SaleDocument);
                 case OperationNames.AddRelatedProduct:
                     return AddRelatedElement(operationArgs, RelatedElementType.Product);
                 case OperationNames.AddRelatedPayment:
@@ -136,7 +136,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 case OperationNames.AddRelatedForeignOrder:
                     return AddRelatedElement(operationArgs, RelatedElementType.ForeignOrder);
                 case OperationNames.AddRelatedOwnOrder:
-                    return AddRelatedElement(operationArgs, RelatedElementType.ServiceOrder);
+                    return AddRelatedElement(operationArgs, RelatedElementType.OwnOrder);
                 case OperationNames.AddRelatedEmployee:
                     return AddRelatedElement(operationArgs, RelatedElementType.Employee);
                 case OperationNames.AddRelatedTaxOffice:
@@ -144,7 +144,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 case OperationNames.AddRelatedCommission:
                     return AddRelatedElement(operationArgs, RelatedElementType.Commission);
                 case OperationNames.AddRelatedOffer:
-                    return AddRelatedElement(operationArgs, RelatedElementType.OfferDocument);
+                    return AddRelatedElement(operationArgs, RelatedElementType.Offer);
                 case OperationNames.RemoveRelatedElements:
                     return RemoveRelatedElements(operationArgs);
                 case OperationNames.AddSystemRelatedElementToList:
@@ -210,13 +210,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // The parent document kind is resolved from DataName. It must match the kind used when
             // the links were added, or the repository is asked to remove links under a different
             // parent type.
-            RelatedElementType parentTryp = RelatedElementType.None;
+            RelatedElementType parentTryp = default(RelatedElementType);
 
             string dataName = operationArgs.GetParam<string>("DataName");
             switch (dataName)
             {
                 case "SaleDocument":
-                    parentTryp = RelatedElementType.SalesDocument;
+                    parentTryp = RelatedElementType.SaleDocument;
                     break;
                 case "InventoryDocument":
                     parentTryp = RelatedElementType.InventoryDocument;
@@ -228,7 +228,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     parentTryp = RelatedElementType.PurchaseDocument;
                     break;
                 case "OfferDocument":
-                    parentTryp = RelatedElementType.OfferDocument;
+                    parentTryp = RelatedElementType.Offer;
                     break;
                 default:
                     // Unknown document kinds return before any row is deleted. The check comes
@@ -283,12 +283,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             var linkClient = operationArgs.GetParam<ILinkClient>("LinkClient", null);
             object useLinkAction = operationArgs.GetParam<object>("UseLinkAction", null);
 
-            var parentType = RelatedElementType.None;
+            var parentType = default(RelatedElementType);
             string dataName = operationArgs.GetParam<string>("DataName");
             switch (dataName)
             {
                 case "SaleDocument":
-                    parentType = RelatedElementType.SalesDocument;
+                    parentType = RelatedElementType.SaleDocument;
                     break;
                 case "InventoryDocument":
                     parentType = RelatedElementType.InventoryDocument;
@@ -300,7 +300,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     parentType = RelatedElementType.PurchaseDocument;
                     break;
                 case "OfferDocument":
-                    parentType = RelatedElementType.OfferDocument;
+                    parentType = RelatedElementType.Offer;
                     break;
                 default:
                     return new OperationResult(operationArgs, "Nieobsługiwany typ dokumentu", MessageSeverity.Warning);
@@ -367,7 +367,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     case RelatedElementType.Contractor:
                         HmfNavigator.ChooseContractors(linkClient, useLink);
                         break;
-                    case RelatedElementType.SalesDocument:
+                    case RelatedElementType.SaleDocument:
                         HmfNavigator.ChooseSalesDocuments(linkClient, useLink);
                         break;
                     case RelatedElementType.Product:
@@ -385,7 +385,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     case RelatedElementType.ForeignOrder:
                         HmfNavigator.ChooseForeignOrders(linkClient, useLink);
                         break;
-                    case RelatedElementType.ServiceOrder:
+                    case RelatedElementType.OwnOrder:
                         HmfNavigator.ChooseOwnOrders(linkClient, useLink);
                         break;
                     case RelatedElementType.Employee:
@@ -397,7 +397,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     case RelatedElementType.Commission:
                         HmfNavigator.ChooseCommissions(linkClient, useLink);
                         break;
-                    case RelatedElementType.OfferDocument:
+                    case RelatedElementType.Offer:
                         HmfNavigator.ChooseOffers(linkClient, useLink);
                         break;
                 }

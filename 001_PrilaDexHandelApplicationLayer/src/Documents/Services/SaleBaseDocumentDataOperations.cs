@@ -22,6 +22,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Handel.BusinessLayer.Enums;
     using PrilaDex.Subjects.Interfaces.Contractors.DTO;
     using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
+    using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
 
     /// <summary>
     /// Serwis operacji związany z BaseDocumentDataOperationsService.

@@ -78,6 +78,7 @@ using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Symfonia.PL.Vindication.ApplicationLayer.Models.Census;
 using Symfonia.PL.Vindication.ApplicationLayer.Services;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
+using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
@@ -472,7 +473,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 basUpdateList.Add(new BasUpdateInfo()
                 {
                     Id = 0,
-                    TableName = Enums.Tables.Transakcje.ToString(),
+                    TableName = Enums.Tables.TR.ToString(),
                     RecordId = transactionId.Value,
                     Operation = OperationType.Update,
                     TerminalId = 0,

@@ -13,6 +13,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using PrilaDex.Handel.Interfaces.Metadata.DTO;
   using PrilaDex.Handel.Interfaces.Metadata.Repositories;
   using PrilaDex.Handel.Interfaces.Services.Documents;
+  using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 
   public class SalePositionsDetailBusinessService :ISalePositionsDetailBusinessService
   {

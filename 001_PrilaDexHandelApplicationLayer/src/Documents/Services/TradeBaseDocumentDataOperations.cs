@@ -17,6 +17,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using Address = PrilaDex.Common.Business.Interfaces.Metadata.DTO.Address;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

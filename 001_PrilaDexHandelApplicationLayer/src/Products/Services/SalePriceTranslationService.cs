@@ -24,7 +24,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
         {
             // Only BuyAndBase and Max react to a buy price change; any other mode leaves sale
             // prices untouched.
-            if (product.SalePriceTranslation.Value == (int)SalePriceTranslation.BuyAndBase || product.SalePriceTranslation.Value == (int)SalePriceTranslation.Max)
+            if (product.SalePriceTranslation.Value == (int)SalePriceTranslation.AutomaticAfterBuyPriceChange || product.SalePriceTranslation.Value == (int)SalePriceTranslation.AutomaticIfBuyPriceHigherThanBasePrice)
             {
                 _changeExchangeService.ChangeSaleExchange(product, product.BuyPrice.XPath);
                 // Exchange stays 0 when a currency is set but no positive rate exists, which later
@@ -56,7 +56,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
                 {
                     // Max only raises the price: with buy 120, base net 50 and rate 2, 120 > 100
                     // so the base net becomes 60.
-                    if (product.SalePriceTranslation.Value == (int)SalePriceTranslation.BuyAndBase || (product.SalePriceTranslation.Value == (int)SalePriceTranslation.Max
+                    if (product.SalePriceTranslation.Value == (int)SalePriceTranslation.AutomaticAfterBuyPriceChange || (product.SalePriceTranslation.Value == (int)SalePriceTranslation.AutomaticIfBuyPriceHigherThanBasePrice
                         && product.BuyPrice.Value > product.BasePriceNetto.Value * exchange))
                     {
 
@@ -77,12 +77,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
         /// </summary>
         public bool ShouldChangeSalePricesAfterBuyPriceChanged(double newBuyPrice, double salePrice, SalePriceTranslation translation)
         {
-            if(translation == SalePriceTranslation.BuyAndBase)
+            if(translation == SalePriceTranslation.AutomaticAfterBuyPriceChange)
             {
                 return true;
             }
 
-            if (translation == SalePriceTranslation.Max)
+            if (translation == SalePriceTranslation.AutomaticIfBuyPriceHigherThanBasePrice)
             {
                 if (newBuyPrice > salePrice)
                 {

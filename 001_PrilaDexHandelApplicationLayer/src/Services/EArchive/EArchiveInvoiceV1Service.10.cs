@@ -148,7 +148,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             // with Buffer equal to 0 exists; with zero or one such document the header keeps the
             // operation date.
             var xMoreThanOneReleaseDocument = relatedDocumentsService
-                .GetRelatedDocumentsForDocument(saleDocument.Id, Tables.DC_SPRZEDAZ)
+                .GetRelatedDocumentsForDocument(saleDocument.Id, Tables.DK)
                 .Count(x => x.Buffer == 0
                 && x.DocumentTypeId == 33) > 1;
 

@@ -76,7 +76,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         {
             var inventoryDocuments = new List<string>();
 
-            var inventorys = relatedDocumentsService.GetRelatedDocumentsForDocument(documentId, Tables.Documents);
+            var inventorys = relatedDocumentsService.GetRelatedDocumentsForDocument(documentId, Tables.DK);
 
             if (inventorys != null)
             {

@@ -18,6 +18,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

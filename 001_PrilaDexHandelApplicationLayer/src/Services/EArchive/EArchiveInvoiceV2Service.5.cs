@@ -11,6 +11,7 @@ using Symfonia.PL.Common.eArchive.DTO.Struktury;
 using System;
 using System.Linq;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

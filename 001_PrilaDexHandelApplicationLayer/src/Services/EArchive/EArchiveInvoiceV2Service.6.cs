@@ -29,6 +29,7 @@ using PrilaDex.Handel.BusinessLayer.Services;
 using Symfonia.PL.Common.eArchive.DTO;
 using FakturaWiersz = Symfonia.PL.Common.eArchive.DTO.FakturaWiersz;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -30,6 +30,7 @@ using System.Runtime.InteropServices;
 using DokumentBeryfikujacySieIlosciowo_ = Symfonia.PL.Common.eArchive.DTO.DokumentBeryfikujacySieIlosciowo_;
 using RozliczenieTyp_ = Symfonia.PL.Common.eArchive.DTO.RozliczenieTyp_;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -64,6 +64,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF.V3.KSEF.TransportOrders;
 using PrilaDex.Handel.Interfaces.Services.KSeF.V3.KSEF.UnloadingTransactionConditions;
 using PrilaDex.Handel.Interfaces.Services.KSeF.V3.KSEF.ProforminvoiceNumber;
 using PrilaDex.Handel.Interfaces.DTO.KSeF.V3.KSEF.ProformInvoiceNumber;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

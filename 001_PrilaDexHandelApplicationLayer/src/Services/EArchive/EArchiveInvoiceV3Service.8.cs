@@ -11,6 +11,7 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Core.Interfaces.Repositories;
 using System.Xml.Serialization;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -341,7 +341,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                 // Execute's result is cast to bool. False means the customization was not applied,
                 // and the base XML is returned. The same invoice object is converted again, so a
                 // customization takes effect only by changing that object.
-                if ((bool)_customizationExecutionService.Value.Execute(CustomizationType.CreateInvoiceXml, invoice, documentId, documentBaseType))
+                if ((bool)_customizationExecutionService.Value.Execute(CustomizationType.KSeFXmlGeneration, invoice, documentId, documentBaseType))
                 {
                     customizedResult = _ksefInvoiceConvertService.Value.ConvertToXML(invoice); // customized invoice xml, which is returned to the caller
                 }

@@ -79,7 +79,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF
 					// The script's result is cast to bool. A false result aborts the import by
 					// throwing, and a non-bool result makes the cast throw.
 					if (!(bool)_customizationExecutionService.Value.Execute(
-						CustomizationType.KsefImportPreprocess,
+						CustomizationType.KSeFXmlImport,
 						dsess.invoiceV3,
 						dsess.eArchiveId,
 						dsess.KsefNumber,

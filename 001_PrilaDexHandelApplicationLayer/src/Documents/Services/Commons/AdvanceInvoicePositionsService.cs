@@ -12,6 +12,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
     using PrilaDex.Handel.Interfaces.Metadata.Repositories;
     using PrilaDex.Handel.Interfaces.Repositories.Sales;
     using PrilaDex.Handel.Interfaces.Services.Documents;
+    using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
     /// <summary>
     /// Implementation of IAdvanceInvoicePositionsService.

@@ -336,7 +336,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     { "DataName", "SaleDocument" },
                     { "TableName", "DK" },
                     { "LockOwner", 1 },
-                    { "LockType", Tables.SaleDoc },
+                    { "LockType", Tables.DK },
                     { "DocumentTypeId", documentType.Id },
                     { "DocumentBaseType", documentType.Type.ToString() },
                     { "RegistryId", documentType.RegisterId },

@@ -481,7 +481,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// </summary>
         private bool HasRelatedPublishedDocsInBuffer(int docId, HashSet<Tuple<int, int>> checkedDocuments)
         {
-            var releatedDocs = relatedDocumentsRepository.GetRelatedDocumentsForDocument(docId, Tables.FastDec);
+            var releatedDocs = relatedDocumentsRepository.GetRelatedDocumentsForDocument(docId, Tables.DK);
 
             if (releatedDocs.Any(d => d.Buffer == 1
                 && (d.DocumentTypeId == (int)DocumentType.VatInvoice

@@ -309,7 +309,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     {
                         var positions = doc.DocumentPositions.GetItems<InventoryPosition>();
                         var position = positions.FirstOrDefault(p => (p.UnitOfMeasurement.Value ?? "") == productItem.UnitOfMeasurement &&
-                                                                   ((productItem.PositionType == PositionType.Set && p.IsSet.Value == true) || (productItem.PositionType == PositionType.ElementOfSet && p.IsElementOfSet.Value == true) || (productItem.PositionType == PositionType.None && p.IsElementOfSet.Value == false && p.IsSet.Value == false)) &&
+                                                                   ((productItem.PositionType == PositionType.Set && p.IsSet.Value == true) || (productItem.PositionType == PositionType.ElementOfSet && p.IsElementOfSet.Value == true) || (productItem.PositionType == PositionType.Default && p.IsElementOfSet.Value == false && p.IsSet.Value == false)) &&
                                                                   ((p.ProductId.Value == 0 && p.Description.Value == productItem.Description) || (p.ProductId.Value != 0 && p.ProductId.Value == productItem.ProductId)));
                         if (position != null)
                         {

@@ -50,7 +50,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 // it; otherwise the price is not rounded.
                 if (workParametersRepository.IsPriceRoundingSixDigitsPrecision())
                 {
-                    priceRound = PriceRounding.SixDigitsPrecision;
+                    priceRound = PriceRounding.SixDecimalPlaces;
                 }
                 pos.Price.Value = priceRoundService.RoundPrice(
                 pos.Value.Value / pos.Quantity.Value,

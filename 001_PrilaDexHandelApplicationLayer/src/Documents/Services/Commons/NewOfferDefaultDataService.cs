@@ -12,6 +12,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Linq;
 using OfferDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.OfferDocumentKind;
+using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -6,6 +6,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using System.Linq;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -11,6 +11,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PositionCalculation = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.PositionCalculation;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -69,12 +70,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             if (isNetPrice)
             {
                 price = CalculatePrice(position);
-                position.Price.Value = priceRoundService.RoundPrice(price, PriceRounding.Price4Decimal);
+                position.Price.Value = priceRoundService.RoundPrice(price, PriceRounding.FourDecimalPlaces);
             }
             else
             {
                 priceGross = CalculatePriceGross(position);
-                position.PriceGross.Value = priceRoundService.RoundPrice(priceGross, PriceRounding.Price4Decimal);
+                position.PriceGross.Value = priceRoundService.RoundPrice(priceGross, PriceRounding.FourDecimalPlaces);
             }
 
             Product product = productRepository.GetProduct(position.ProductId.Value);
@@ -121,11 +122,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // value of 10.00 give 3.333333… and a value of 10.00, not 9.9999.
             if (isNetPrice && price != decimal.Zero)
             {
-                position.Value.Value = priceRoundService.RoundPrice(position.Quantity.Value * price, PriceRounding.Value2Decimal);
+                position.Value.Value = priceRoundService.RoundPrice(position.Quantity.Value * price, PriceRounding.TwoDecimalPlaces);
             }
             else if (!isNetPrice && priceGross != decimal.Zero)
             {
-                position.ValueGross.Value = priceRoundService.RoundPrice(position.Quantity.Value * priceGross, PriceRounding.Value2Decimal);
+                position.ValueGross.Value = priceRoundService.RoundPrice(position.Quantity.Value * priceGross, PriceRounding.TwoDecimalPlaces);
             }
         }
 
@@ -150,7 +151,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         public decimal CalculatePurchasePrice(PurchaseBasePosition position)
         {
             decimal price = CalculatePrice(position);
-            return priceRoundService.RoundPrice(price, PriceRounding.Price6Decimal);
+            return priceRoundService.RoundPrice(price, PriceRounding.SixDecimalPlaces);
         }
 
         public decimal CalculatePriceGross(TradeBasePosition position)
@@ -161,7 +162,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         public decimal CalculatePurchasePriceGross(PurchaseBasePosition position)
         {
             decimal price = CalculatePriceGross(position);
-            return priceRoundService.RoundPrice(price, PriceRounding.Price6Decimal);
+            return priceRoundService.RoundPrice(price, PriceRounding.SixDecimalPlaces);
         }
 
         public decimal Gross2Net(decimal gross, double vatRateValue)

@@ -24,25 +24,25 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         {
             switch (priceRounding)
             {
-                case PriceRounding.Price5Decimal:
+                case PriceRounding.FiveDecimalPlacec:
                     return Math.Round(price, 5, MidpointRounding.AwayFromZero);
-                case PriceRounding.Price6Decimal:
+                case PriceRounding.SixDecimalPlaces:
                     return Math.Round(price, 6, MidpointRounding.AwayFromZero);
-                case PriceRounding.Value2Decimal:
+                case PriceRounding.TwoDecimalPlaces:
                     return Math.Round(price, 2, MidpointRounding.AwayFromZero);
-                case PriceRounding.Value1Decimal:
+                case PriceRounding.OneDecimalPlace:
                     return Math.Round(price, 1, MidpointRounding.AwayFromZero);
-                case PriceRounding.ValueInt:
+                case PriceRounding.Digits:
                     return Math.Round(price, 0, MidpointRounding.AwayFromZero);
-                case PriceRounding.Value10Roundingup:
+                case PriceRounding.Tens:
                     // Rounds to the nearest ten despite the name, so 1234 gives 1230 and 1235
                     // gives 1240.
                     return Math.Round(price / 10, 0, MidpointRounding.AwayFromZero) * 10;
-                case PriceRounding.Value100Roundingup:
+                case PriceRounding.Hundreds:
                     return Math.Round(price / 100, 0, MidpointRounding.AwayFromZero) * 100;
-                case PriceRounding.Price3Decimal:
+                case PriceRounding.ThreeDecimalPlaces:
                     return Math.Round(price, 3, MidpointRounding.AwayFromZero);
-                case PriceRounding.Price4Decimal:
+                case PriceRounding.FourDecimalPlaces:
                     return Math.Round(price, 4, MidpointRounding.AwayFromZero);
             }
 

@@ -88,19 +88,19 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         {
             switch (priceRounding)
             {
-                case (short)PriceRounding.Value100Roundingup:
+                case (short)PriceRounding.Hundreds:
                     return Math.Round(price / 100, 0, MidpointRounding.AwayFromZero) * 100;
-                case (short)PriceRounding.Value10Roundingup:
+                case (short)PriceRounding.Tens:
                     return Math.Round(price / 10, 0, MidpointRounding.AwayFromZero) * 10;
-                case (short)PriceRounding.ValueInt:
+                case (short)PriceRounding.Digits:
                     return Math.Round(price, 0, MidpointRounding.AwayFromZero);
-                case (short)PriceRounding.Value1Decimal:
+                case (short)PriceRounding.OneDecimalPlace:
                     return Math.Round(price, 1, MidpointRounding.AwayFromZero);
-                case (short)PriceRounding.Value2Decimal:
+                case (short)PriceRounding.TwoDecimalPlaces:
                     return Math.Round(price, 2, MidpointRounding.AwayFromZero);
-                case (short)PriceRounding.Price3Decimal:
+                case (short)PriceRounding.ThreeDecimalPlaces:
                     return Math.Round(price, 3, MidpointRounding.AwayFromZero);
-                case (short)PriceRounding.Price4Decimal:
+                case (short)PriceRounding.FourDecimalPlaces:
                     return Math.Round(price, 4, MidpointRounding.AwayFromZero);
                 default:
                     return price;

@@ -290,7 +290,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             pricesCalculation.Shortcut.Value = product.Shortcut.Value;
             // The stored buy price is shown rounded to four places.
             pricesCalculation.BuyPrice.Value =
-                (double) _priceRoundService.RoundPrice((decimal) product.BuyPrice.Value, PriceRounding.Round4);
+                (double) _priceRoundService.RoundPrice((decimal) product.BuyPrice.Value, PriceRounding.FourDecimalPlaces);
 
             // Multiplier of the unit used on the line; an unknown unit counts as 1.
             var unitMultiplier = unitsOfMeasure.FirstOrDefault(u =>
@@ -304,7 +304,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // 2 at rate 4.1234 gives 8.2468.
             pricesCalculation.SuggestedBuyPrice.Value =
                 (double) _priceRoundService.RoundPrice(suggestedBuyPriceBase * (doc.ExchangeRate.Value ?? 1.0M),
-                    PriceRounding.Round4);
+                    PriceRounding.FourDecimalPlaces);
 
             // The creation date and the suggested buy date both take the issue date, or
             // DateTime.MinValue if it is null.

@@ -43,18 +43,18 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         public void AdjustValueByQuantity(SaleBaseDocument doc, SaleBasePosition position)
         {
             var qtty = Calculate(doc, position);
-            qtty = priceRoundService.PriceRound(qtty, (short)PriceRounding.Price4Decimal);
+            qtty = priceRoundService.PriceRound(qtty, (short)PriceRounding.FourDecimalPlaces);
             if (qtty != decimal.Zero)
             {
-                position.Value.Value = priceRoundService.PriceRound(qtty * position.Price.Value, (short)PriceRounding.Value2Decimal);
-                position.ValueGross.Value = priceRoundService.PriceRound(qtty * position.PriceGross.Value, (short)PriceRounding.Value2Decimal);
+                position.Value.Value = priceRoundService.PriceRound(qtty * position.Price.Value, (short)PriceRounding.TwoDecimalPlaces);
+                position.ValueGross.Value = priceRoundService.PriceRound(qtty * position.PriceGross.Value, (short)PriceRounding.TwoDecimalPlaces);
             }
         }
 
         public void RecalculateQuantity(SaleBaseDocument doc, SaleBasePosition position)
         {
             var qtty = Calculate(doc, position);
-            qtty = priceRoundService.PriceRound(qtty, (short)PriceRounding.Price4Decimal);
+            qtty = priceRoundService.PriceRound(qtty, (short)PriceRounding.FourDecimalPlaces);
             // Evidence quantity must be refreshed after Quantity changes, or the two units drift
             // apart.
             position.Quantity.Value = qtty;

@@ -234,7 +234,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
         public bool HasRelatedPublishedDocsInBuffer(int docId)
         {
-            return baseDocumentCorrectionService.HasRelatedPublishedDocsInBuffer(docId, Tables.Warehouses, new List<int>{33, 88});
+            return baseDocumentCorrectionService.HasRelatedPublishedDocsInBuffer(docId, Tables.DK, new List<int>{33, 88});
         }
 
         /// <summary>

@@ -356,7 +356,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 // weight is the price-list price, gross or net to match the document.
                 decimal priceList = gross ? isCorrection & isDocumentCorrection ? element.PriceGross : element.PriceListPriceGross : element.PriceListPrice;
 
-                sum += priceRoundService.PriceRound(element.Quantity * priceList, PriceRounding.Value);
+                sum += priceRoundService.PriceRound(element.Quantity * priceList, PriceRounding.TwoDecimalPlaces);
                 count++;
             }
 
@@ -370,7 +370,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                 decimal value = 0;
                 decimal price = gross ? isCorrection & isDocumentCorrection ? element.PriceGross : element.PriceListPriceGross : element.PriceListPrice;
-                var priceCalculated = priceRoundService.PriceRound(element.Quantity * price, PriceRounding.Value);
+                var priceCalculated = priceRoundService.PriceRound(element.Quantity * price, PriceRounding.TwoDecimalPlaces);
                 // When only one element is left to process, it takes whatever remains. This keeps
                 // the element values adding up exactly to the set value, whatever rounding
                 // happened on the way.
@@ -384,11 +384,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     // If no element has a price-list value, the remainder is split evenly instead.
                     // For example, 100 over three elements gives 33.33 and 33.33, and the last
                     // element takes the remaining 33.34.
-                    value = priceRoundService.PriceRound(remainingValue / count, PriceRounding.Value);
+                    value = priceRoundService.PriceRound(remainingValue / count, PriceRounding.TwoDecimalPlaces);
                 }
                 else
                 {
-                    value = priceRoundService.PriceRound(priceCalculated * remainingValue / sum, PriceRounding.Value);
+                    value = priceRoundService.PriceRound(priceCalculated * remainingValue / sum, PriceRounding.TwoDecimalPlaces);
                 }
 
                 if (isAdvanceInvoice)
@@ -412,7 +412,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                     element.Discount = priceRoundService.PriceRound(CalculateDiscount(element.PriceGross, element.PriceListPriceGross));
                     element.Price = gross2netPrice(element.PriceGross, vatRate?.Value ?? 0);
-                    element.Value = priceRoundService.PriceRound(element.Quantity * element.Price, PriceRounding.Value);
+                    element.Value = priceRoundService.PriceRound(element.Quantity * element.Price, PriceRounding.TwoDecimalPlaces);
                 }
                 else
                 {
@@ -424,7 +424,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                     element.Discount = priceRoundService.PriceRound(CalculateDiscount(element.Price, element.PriceListPrice));
                     element.PriceGross = net2grossPrice(element.Price, vatRate?.Value ?? 0);
-                    element.ValueGross = priceRoundService.PriceRound(element.Quantity * element.PriceGross, PriceRounding.Value);
+                    element.ValueGross = priceRoundService.PriceRound(element.Quantity * element.PriceGross, PriceRounding.TwoDecimalPlaces);
                 }
 
                 // These three updates must stay together. Sum, remainder and count are the state
@@ -791,9 +791,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             var vatRate = vatRatesRepository.GetById(position.VatRateId);
             double vatRateValue = (vatRate?.Value) ?? 0.0;
 
-            // Positions without a product always use PriceRounding.Value, whatever their own
+            // Positions without a product always use PriceRounding.TwoDecimalPlaces, whatever their own
             // rounding says.
-            var positionPriceRoundingType = (position.ProductId == 0) ? PriceRounding.Value : (PriceRounding)position.PriceRounding;
+            var positionPriceRoundingType = (position.ProductId == 0) ? PriceRounding.TwoDecimalPlaces : (PriceRounding)position.PriceRounding;
             // A missing discount is taken as 1, meaning 1%, not zero.
             decimal discount = position.Discount ?? 1M;
 
@@ -974,23 +974,23 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             }
             else if (result.Discount != 0 && isPriceRoundingInPositionEnabled)
             {
-                request.Position.Price = priceRoundService.PriceRound(request.Position.Price, PriceRounding.Value);
-                request.Position.PriceGross = priceRoundService.PriceRound(request.Position.PriceGross, PriceRounding.Value);
+                request.Position.Price = priceRoundService.PriceRound(request.Position.Price, PriceRounding.TwoDecimalPlaces);
+                request.Position.PriceGross = priceRoundService.PriceRound(request.Position.PriceGross, PriceRounding.TwoDecimalPlaces);
             }
 
             request.Position.Discount = result.Discount;
             // Values are quantity times the unrounded or rounded price. VAT is the difference
             // between gross and net, so net + VAT always equals gross.
-            request.Position.Value = priceRoundService.PriceRound(request.Position.Quantity * request.Position.Price, PriceRounding.Value);
-            request.Position.ValueGross = priceRoundService.PriceRound(request.Position.Quantity * request.Position.PriceGross, PriceRounding.Value);
+            request.Position.Value = priceRoundService.PriceRound(request.Position.Quantity * request.Position.Price, PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueGross = priceRoundService.PriceRound(request.Position.Quantity * request.Position.PriceGross, PriceRounding.TwoDecimalPlaces);
             // PLN amounts use the document's exchange rate. A document with no rate is treated as
             // rate 1.
-            request.Position.ValueGrossPLN = priceRoundService.PriceRound(request.Position.ValueGross * documentCurrencyRate.Rate, PriceRounding.Value);
-            request.Position.ValueVat = priceRoundService.PriceRound(request.Position.ValueGross - request.Position.Value, PriceRounding.Value);
-            request.Position.ValueVatPLN = priceRoundService.PriceRound(request.Position.ValueVat * documentCurrencyRate.Rate, PriceRounding.Value);
-            request.Position.ValuePLN = priceRoundService.PriceRound(request.Position.Value * documentCurrencyRate.Rate, PriceRounding.Value);
-            request.Position.PricePLN = priceRoundService.PriceRound(request.Position.Price * documentCurrencyRate.Rate, PriceRounding.Value);
-            request.Position.PriceGrossPLN = priceRoundService.PriceRound(request.Position.PriceGross * documentCurrencyRate.Rate, PriceRounding.Value);
+            request.Position.ValueGrossPLN = priceRoundService.PriceRound(request.Position.ValueGross * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueVat = priceRoundService.PriceRound(request.Position.ValueGross - request.Position.Value, PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueVatPLN = priceRoundService.PriceRound(request.Position.ValueVat * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
+            request.Position.ValuePLN = priceRoundService.PriceRound(request.Position.Value * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
+            request.Position.PricePLN = priceRoundService.PriceRound(request.Position.Price * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
+            request.Position.PriceGrossPLN = priceRoundService.PriceRound(request.Position.PriceGross * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
 
             if (result.IsCustomPrice)
             {
@@ -1232,8 +1232,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                                 positionLight.Price = priceRoundService.PriceRound(gross2netPrice(positionLight.PriceGross, vatRate?.Value ?? 0), positionLight.PriceRounding);
                                 positionLight.PricePLN = priceRoundService.PriceRound(gross2netPrice(positionLight.PriceGrossPLN, vatRate?.Value ?? 0), positionLight.PriceRounding);
-                                positionLight.Value = priceRoundService.PriceRound(positionLight.Quantity * positionLight.Price, PriceRounding.Value);
-                                positionLight.ValuePLN = priceRoundService.PriceRound(positionLight.Quantity * positionLight.PricePLN, PriceRounding.Value);
+                                positionLight.Value = priceRoundService.PriceRound(positionLight.Quantity * positionLight.Price, PriceRounding.TwoDecimalPlaces);
+                                positionLight.ValuePLN = priceRoundService.PriceRound(positionLight.Quantity * positionLight.PricePLN, PriceRounding.TwoDecimalPlaces);
                                 positionLight.ValueVat = positionLight.ValueGross - positionLight.Value;
                                 positionLight.ValueVatPLN = positionLight.ValueGrossPLN - positionLight.ValuePLN;
                             }
@@ -1412,15 +1412,15 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     // example, a gross of 123 at factor 0.23 gives 123 * 0.23 / 1.23 = 23 VAT and
                     // 100 net.
                     decimal valueVat = vatRatePositions.Where(a => a.vatRateId == vatRateId).Sum(a => Math.Round(a.valueGross * vatFactor / (1 + vatFactor), roundingDigits));
-                    valueVat = priceRoundService.RoundPrice(valueVat, PriceRounding.Value);
+                    valueVat = priceRoundService.RoundPrice(valueVat, PriceRounding.TwoDecimalPlaces);
                     decimal value = valueGross - valueVat;
 
                     // wyliczenie PLN
-                    decimal valueGrossPLN = priceRoundService.RoundPrice(valueGross * exchangeRate, PriceRounding.Value);
+                    decimal valueGrossPLN = priceRoundService.RoundPrice(valueGross * exchangeRate, PriceRounding.TwoDecimalPlaces);
                     // PLN VAT is recomputed from the rounded PLN gross, not by converting the
                     // foreign VAT. This keeps the PLN net + VAT equal to the PLN gross.
                     decimal valueVatPLN = Math.Round(valueGrossPLN * vatFactor / (1 + vatFactor), roundingDigits);
-                    valueVatPLN = priceRoundService.RoundPrice(valueVatPLN, PriceRounding.Value);
+                    valueVatPLN = priceRoundService.RoundPrice(valueVatPLN, PriceRounding.TwoDecimalPlaces);
                     decimal valuePLN = valueGrossPLN - valueVatPLN;
 
                     // The row is stored with negated amounts and Id -vatRateId. The negative Id is

@@ -14,6 +14,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

@@ -49,8 +49,8 @@ namespace PrilaDex.Handel.Dal.Metadata.Repositories.BaseDocuments
         {
             switch (relatedElementType)
             {
-                case RelatedElementType.WFMagBO: return "ContractorsViewWithoutGUK";
-                case RelatedElementType.DocumentOffer: return "OfferDocuments";
+                case RelatedElementType.Contractor: return "ContractorsViewWithoutGUK";
+                case RelatedElementType.Offer: return "OfferDocuments";
                 default: return relatedElementType.GetSqlTableName();
             }
         }
