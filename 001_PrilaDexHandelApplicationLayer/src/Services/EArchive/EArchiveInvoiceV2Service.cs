@@ -28,6 +28,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
