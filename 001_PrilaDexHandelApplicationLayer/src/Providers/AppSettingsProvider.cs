@@ -7,7 +7,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Providers
     /// <summary>
     /// Konkretna implementacja interfejsu IAppSettingProvider
     /// </summary>
-    public class AppSettingsProvider : Interfaces.Providers.IAppSettingsProvider
+    public class AppSettingsProvider : PrilaDex.Common.Interfaces.IAppSettingsProvider
     {
         # region IAppSettingsProvider impleentation
 
@@ -52,5 +52,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Providers
         /// </summary>
         public bool UseMetadataAsNewForms 
             => Get<bool?>("UseMetadataAsNewForms") ?? true;
+
+        public bool UseDataMetadataXMLPreview
+            => Get<bool>(Handel.Interfaces.Consts.AppSettings.UseDataMetadataXMLPreview);
     }
 }

@@ -27,14 +27,14 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 
         protected override KsefAdditionalSettingsEnum SettingType => KsefAdditionalSettingsEnum.BankAccount;
 
-        protected override Guid AdditionalFieldsClasificationGuid => Interfaces.Consts.Clasifications.SaleDocumentsAdditionalFieldsClasificationGuid;
-        protected override Guid AdditionalFieldsClasificationGuid2 => Interfaces.Consts.Clasifications.SaleDocumentsAdditionalFieldsClasificationGuid;
+        protected override Guid AdditionalFieldsClasificationGuid => Handel.Interfaces.Consts.Clasifications.SaleDocumentsAdditionalFieldsClasificationGuid;
+        protected override Guid AdditionalFieldsClasificationGuid2 => Handel.Interfaces.Consts.Clasifications.SaleDocumentsAdditionalFieldsClasificationGuid;
         /// <summary>
         /// Both contractor lookups read the same classification, so lists 3 and 4 hold the same
         /// fields, one for the account number and one for the bank name.
         /// </summary>
-        protected Guid AdditionalFieldsClasificationGuid3 => Interfaces.Consts.Clasifications.ContractorsAdditonalFieldsClasificationGuid;
-        protected Guid AdditionalFieldsClasificationGuid4 => Interfaces.Consts.Clasifications.ContractorsAdditonalFieldsClasificationGuid;
+        protected Guid AdditionalFieldsClasificationGuid3 => Handel.Interfaces.Consts.Clasifications.ContractorsAdditonalFieldsClasificationGuid;
+        protected Guid AdditionalFieldsClasificationGuid4 => Handel.Interfaces.Consts.Clasifications.ContractorsAdditonalFieldsClasificationGuid;
 
         public override string MainDescription => "Rachunek bankowy";
         public override string AdditionalDescription => "Funkcja umożliwia wybór źródła danych rachunku bankowego, który ma zostać użyty na fakturze KSeF w sekcji „Rachunek Bankowy”. Użytkownik może zdecydować, aby rachunek był pobierany z danych firmy (np. główny rachunek bankowy widniejący w rejestrze pieniężnym typu „Bank”). Możliwe jest również pobieranie rachunku z pola własnego faktury lub pola własnego kontrahenta, w których można przechowywać indywidualny numer rachunku do wpłat Klienta — np. numer przypisany w systemie SIMP. Numer rachunku może także zostać pobrany ze standardowego rachunku bankowego kontrahenta, oznaczonego jako „Wysyłaj do KSeF”. Nazwa banku pobierana jest zgodnie z wybraną opcją - z nazwy banku wskazanego w Rejestrze na fakturze, ze wskazanego pola własnego dokumentu bądź pola własnego kontrahenta lub z oznaczonego jako „Wysyłaj do KSeF” rachunku bankowego kontrahenta.";

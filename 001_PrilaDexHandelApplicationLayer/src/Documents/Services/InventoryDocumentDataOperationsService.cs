@@ -13,17 +13,17 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using Common.Metadata.ApplicationLayer.Server.Tools;
   using Handel.Core.Interfaces.Repositories.Contractors;
   using Interfaces.Validators;
-  using Interfaces.Services.Documents;
-  using Interfaces.HmfInterop;
-  using Interfaces.Metadata.DTO;
-  using Interfaces.Metadata.Repositories;
-  using Interfaces.Repositories;
+  using Handel.Interfaces.Services.Documents;
+  using Handel.Interfaces.HmfInterop;
+  using Handel.Interfaces.Metadata.DTO;
+  using Handel.Interfaces.Metadata.Repositories;
+  using Handel.Interfaces.Repositories;
   using DTO;
   using Handel.BusinessLayer.Entities;
   using Common.Interfaces.Extensions;
   using App.Interfaces.BasUpdate;
-  using Interfaces.Enums;
-  using Interfaces.Extensions;
+  using Handel.Interfaces.Enums;
+  using Handel.Interfaces.Extensions;
   #endregion Using Directives
 
   ///  <summary>

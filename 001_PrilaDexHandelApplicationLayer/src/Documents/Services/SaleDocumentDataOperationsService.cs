@@ -665,7 +665,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             if (unlockingResult.IsError)                            
                 return unlockingResult;
 
-            (bool result, string message) resultIssueDocument = issueDocumentService.IssueDocument(doc, prompUserAboutConfirmation: doPromptConfirmation, openEditor: 60);
+            (bool result, string message) resultIssueDocument = issueDocumentService.IssueDocument(doc, displayDialog: doPromptConfirmation, nOptimization: 60);
             if (!resultIssueDocument.result)
             {
                 OperationResult lockingResult = doc.ExecuteOperation(

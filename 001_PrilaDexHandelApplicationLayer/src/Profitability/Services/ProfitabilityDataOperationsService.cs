@@ -34,7 +34,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Profitability.Services
         private readonly Lazy<IWorkParametersRepository> _workParametersRepository;
         private readonly Lazy<ICurrenciesRepository> _currenciesRepository;
         private readonly Lazy<ICurrencyRateRepository> _currencyRateRepository;
-        private readonly Lazy<Interfaces.Metadata.Repositories.IProductRepository> _productRepository;
+        private readonly Lazy<Handel.Interfaces.Metadata.Repositories.IProductRepository> _productRepository;
         private readonly Lazy<IProductPricingRepository> _productPricingRepository;
 
         public ProfitabilityDataOperationsService(IUnityContainer container)
@@ -44,7 +44,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Profitability.Services
             _workParametersRepository = new Lazy<IWorkParametersRepository>(() => _container.Resolve<IWorkParametersRepository>());
             _currenciesRepository = new Lazy<ICurrenciesRepository>(() => _container.Resolve<ICurrenciesRepository>());
             _currencyRateRepository = new Lazy<ICurrencyRateRepository>(() => _container.Resolve<ICurrencyRateRepository>());
-            _productRepository = new Lazy<Interfaces.Metadata.Repositories.IProductRepository>(() => _container.Resolve<Interfaces.Metadata.Repositories.IProductRepository>());
+            _productRepository = new Lazy<Handel.Interfaces.Metadata.Repositories.IProductRepository>(() => _container.Resolve<Handel.Interfaces.Metadata.Repositories.IProductRepository>());
             _productPricingRepository = new Lazy<IProductPricingRepository>(() => _container.Resolve<IProductPricingRepository>());
         }
 
@@ -242,7 +242,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Profitability.Services
                 var metadataService = _container.Resolve<IDataMetadataService>();
                 var uiMetadataRepository = _container.Resolve<IUIMetadataRepository>();
                 var popupUIService = _container.Resolve<IPopupUIService>();
-                var profitabilityDTO = _container.Resolve<IMetadataDTOFactory>().Create<Interfaces.Metadata.DTO.Profitability>("Profitability", true);
+                var profitabilityDTO = _container.Resolve<IMetadataDTOFactory>().Create<Handel.Interfaces.Metadata.DTO.Profitability>("Profitability", true);
 
                 profitabilityDTO.DocumentCode.Value = documentNumber;
 

@@ -26,7 +26,6 @@ using PrilaDex.Common.Client.CommonDocuments.API;
 using etv = Symfonia.PL.Common.eArchive.DTO.Inklamat.EDomWE;
 using PrilaDex.Handel.BusinessLayer.Factories.ConfigFactories;
 
-using PrilaDex.Handel.ApplicationLayer.Services.Common.Define;
 using Symfonia.Common.Dictionaries;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive

@@ -101,7 +101,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// </summary>
         /// <param name="doc">Sale document.</param>
         /// <returns>List of items.</returns>
-        public IList<RelatedForeignOrderPosition> GetRelatedForeignOrderPositionsForDropdown(Metadata.DTO.SaleDocument doc)
+        public IList<RelatedForeignOrderPosition> GetRelatedForeignOrderPositionsForDropdown(Handel.Interfaces.Metadata.DTO.SaleDocument doc)
         {
             // .Value is read without a null check, so a document with no related order id throws
             // here. An id of 0 means no order is chosen and yields an empty list.

@@ -19,7 +19,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             this.quantityCalculationService = quantityCalculationService;
         }
 
-        protected Interfaces.Metadata.DTO.BasePosition UpdatePosition(Interfaces.Metadata.DTO.BasePosition position, Interfaces.Metadata.DTO.BaseDocument document, Product product, Product parentProduct = null)
+        protected Handel.Interfaces.Metadata.DTO.BasePosition UpdatePosition(Handel.Interfaces.Metadata.DTO.BasePosition position, Handel.Interfaces.Metadata.DTO.BaseDocument document, Product product, Product parentProduct = null)
         {
             position.Description.Value = product.Name;
             position.UnitOfMeasurement.Value = product.UnitOfMeassureDef;
@@ -62,7 +62,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             return position;
         }
 
-        protected Interfaces.Metadata.DTO.BasePositionLight UpdatePosition(Interfaces.Metadata.DTO.BasePositionLight position, Interfaces.Metadata.DTO.BaseDocument document, Product product, Product parentProduct = null)
+        protected Handel.Interfaces.Metadata.DTO.BasePositionLight UpdatePosition(Handel.Interfaces.Metadata.DTO.BasePositionLight position, Handel.Interfaces.Metadata.DTO.BaseDocument document, Product product, Product parentProduct = null)
         {
             position.Description = product.Name;
             position.UnitOfMeasurement = product.UnitOfMeassureDef;

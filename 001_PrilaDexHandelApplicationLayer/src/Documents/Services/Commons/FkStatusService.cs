@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
     /// Answers ledger-related questions from the document's internal status in the documents
     /// system.
     /// </summary>
-    public class FkStatusService : Interfaces.Services.Documents.IFkStatusService
+    public class FkStatusService : Handel.Interfaces.Services.Documents.IFkStatusService
     {
         public bool IsDocumentBookedInFk(Guid documentGuid)
         {

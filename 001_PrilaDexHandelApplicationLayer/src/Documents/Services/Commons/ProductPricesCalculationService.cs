@@ -26,7 +26,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         private readonly IMetadataDTOFactory _metadataDTOFactory;
         private readonly ITradeDictionaryElementsService _tradeDictionaryElementsService;
         private readonly IPurchasePositionCalculationService _purchasePositionCalculationService;
-        private readonly Interfaces.Metadata.Services.IProductBusinessService _productBusinessService;
+        private readonly Handel.Interfaces.Metadata.Services.IProductBusinessService _productBusinessService;
         private readonly ISalePriceTranslationService _salePriceTranslationService;
         private readonly IPriceRoundService _priceRoundService;
         private readonly IHmfCurrencyManager _currencyManager;
@@ -52,7 +52,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             IMetadataDTOFactory metadataDTOFactory,
             ITradeDictionaryElementsService tradeDictionaryElementsService,
             IPurchasePositionCalculationService purchasePositionCalculationService,
-            Interfaces.Metadata.Services.IProductBusinessService productBusinessService,
+            Handel.Interfaces.Metadata.Services.IProductBusinessService productBusinessService,
             ISalePriceTranslationService salePriceTranslationService,
             IPriceRoundService priceRoundService,
             IHmfCurrencyManager currencyManager,
