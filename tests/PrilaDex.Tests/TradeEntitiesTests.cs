@@ -6,6 +6,7 @@ using PrilaDex.Common.Application;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
+using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
 using PrilaDex.Handel.ApplicationLayer.Metadata;
 using PrilaDex.Handel.ApplicationLayer.Services.KSeF;
 using PrilaDex.Handel.BusinessLayer.Entities;
@@ -22,6 +23,18 @@ namespace PrilaDex.Tests
     /// <summary>001's services deciding from the trade entities and enums that the repositories hand them.</summary>
     public class TradeEntitiesTests
     {
+        [Theory]
+        [InlineData("2.345", 0, "2.35")]
+        [InlineData("1235", 3, "1240")]
+        [InlineData("1.23456789", 52, "1.2346")]
+        [InlineData("1.23456789", 99, "1.23456789")]
+        public void PricesRoundHalfAwayFromZeroByTheStoredRoundingCode(string price, short code, string expected)
+        {
+            // Codes stored with a price list: 0 two decimals, 3 tens, 52 four decimals; unknown codes leave the price.
+            Assert.Equal(decimal.Parse(expected, System.Globalization.CultureInfo.InvariantCulture),
+                new PriceRoundService().PriceRound(decimal.Parse(price, System.Globalization.CultureInfo.InvariantCulture), code));
+        }
+
         [Theory]
         [InlineData(false, false, true)]
         [InlineData(true, false, true)]
