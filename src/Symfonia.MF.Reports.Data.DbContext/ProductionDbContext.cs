@@ -48,5 +48,9 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<ProductionOrderRelation> ProductionOrderRelations { get; set; }
 
         public DbSet<ProductionSysSetting> ProductionSysSettings { get; set; }
+
+        public DbSet<ProductionInventory> ProductionInventorys { get; set; }
+
+        public DbSet<ProductionProductLabel> ProductionProductLabels { get; set; }
     }
 }

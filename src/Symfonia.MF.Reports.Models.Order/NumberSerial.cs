@@ -1,0 +1,16 @@
+namespace Symfonia.MF.Reports.Models.Order
+{
+    /// <summary>A serial (or lot) number of an order's product with the quantity planned and made under it.</summary>
+    public class NumberSerial
+    {
+        public int IdNumber { get; set; }
+
+        public int IdOrder { get; set; }
+
+        public string Number { get; set; }
+
+        public decimal QtyPlanned { get; set; }
+
+        public decimal QtyMaked { get; set; }
+    }
+}

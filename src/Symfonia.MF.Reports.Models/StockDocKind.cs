@@ -1,0 +1,11 @@
+namespace Symfonia.MF.Reports.Models
+{
+    /// <summary>The kind of a stock document, as the ERP stores it (a letter).</summary>
+    public enum StockDocKind
+    {
+        IssueDocument = 'L',
+        IssueDocumentCorrection = 'M',
+        IncomeDocument = 'J',
+        IncomeDocumentCorrection = 'K'
+    }
+}
