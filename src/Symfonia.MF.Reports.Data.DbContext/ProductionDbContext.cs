@@ -52,5 +52,7 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<ProductionInventory> ProductionInventorys { get; set; }
 
         public DbSet<ProductionProductLabel> ProductionProductLabels { get; set; }
+
+        public DbSet<ProductionOrderTrash> ProductionOrderTrashes { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -24,6 +26,47 @@ namespace Symfonia.MF.Reports.Entities
         public int Id { get; set; }
 
         public string DocNumber { get; set; }
+
+        public int Number { get; set; }
+
+        public DateTime CreateDate { get; set; }
+
+        public DateTime? DueDate { get; set; }
+
+        public decimal QTYPlanned { get; set; }
+
+        /// <summary>The warehouse the product goes to.</summary>
+        public int? DestSiteID { get; set; }
+
+        public bool? EnableLotNumbers { get; set; }
+
+        public bool? EnableSerialNumbers { get; set; }
+
+        public DateTime AdditionalDate { get; set; }
+
+        public DateTime AdditionalDate2 { get; set; }
+
+        public string AdditionalString1 { get; set; }
+
+        public string AdditionalString2 { get; set; }
+
+        public decimal AdditionalNum1 { get; set; }
+
+        public decimal AdditionalNum2 { get; set; }
+
+        public bool AdditionalBool1 { get; set; }
+
+        public bool AdditionalBool2 { get; set; }
+
+        public string AdditionalCmbValue1 { get; set; }
+
+        public string AdditionalCmbValue2 { get; set; }
+
+        [InverseProperty(nameof(ProductionOrderOperation.ProductionOrder))]
+        public ICollection<ProductionOrderOperation> ProductionOrderOperations { get; set; } = new List<ProductionOrderOperation>();
+
+        [InverseProperty(nameof(ProductionOrderAdditionalField.ProductionOrder))]
+        public ICollection<ProductionOrderAdditionalField> AdditionalFields { get; set; } = new List<ProductionOrderAdditionalField>();
 
         public int? PlanID { get; set; }
 
@@ -75,5 +118,67 @@ namespace Symfonia.MF.Reports.Entities
         public int Id { get; set; }
 
         public decimal UnitPrice { get; set; }
+
+        /// <summary>The decimal places of the recipe's quantities.</summary>
+        public int QTYPrecision { get; set; }
+    }
+
+    /// <summary>An additional field of the production module (its caption and kind).</summary>
+    [Table("ProductionAdditionalFields", Schema = "MF")]
+    public class ProductionAdditionalField
+    {
+        [Column("ID")]
+        public int Id { get; set; }
+
+        public string Type { get; set; }
+
+        public string Caption { get; set; }
+    }
+
+    /// <summary>The value of an additional field on a production order.</summary>
+    [Table("ProductionOrderAdditionalFields", Schema = "MF")]
+    public class ProductionOrderAdditionalField
+    {
+        [Column("ID")]
+        public int Id { get; set; }
+
+        [Column("OrderID")]
+        public int? OrderId { get; set; }
+
+        [ForeignKey(nameof(OrderId))]
+        public ProductionOrder ProductionOrder { get; set; }
+
+        [Column("AdditionalFieldsID")]
+        public int? AdditionalFieldId { get; set; }
+
+        [ForeignKey(nameof(AdditionalFieldId))]
+        public ProductionAdditionalField AdditionalField { get; set; }
+
+        public string Value { get; set; }
+    }
+
+    /// <summary>A scrap line of a production order: a product expected to come out as waste and where it goes.</summary>
+    [Table("ProductionOrderTrash", Schema = "MF")]
+    public class ProductionOrderTrash
+    {
+        [Column("ID")]
+        public int Id { get; set; }
+
+        [Column("OrderID")]
+        public int? OrderId { get; set; }
+
+        [Column("ItemID")]
+        public int? ProductId { get; set; }
+
+        [ForeignKey(nameof(ProductId))]
+        public ProductionInventoryItem Product { get; set; }
+
+        public decimal QTYPlanned { get; set; }
+
+        public decimal UnitQTY { get; set; }
+
+        public string ItemUoM { get; set; }
+
+        public int? DestSiteID { get; set; }
     }
 }

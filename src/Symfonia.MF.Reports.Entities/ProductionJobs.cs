@@ -109,9 +109,10 @@ namespace Symfonia.MF.Reports.Entities
     {
         public int Id { get; set; }
 
-        public int? OrderID { get; set; }
+        [Column("OrderID")]
+        public int? OrderId { get; set; }
 
-        [ForeignKey(nameof(OrderID))]
+        [ForeignKey(nameof(OrderId))]
         public ProductionOrder ProductionOrder { get; set; }
 
         public int? OperationID { get; set; }
@@ -123,6 +124,11 @@ namespace Symfonia.MF.Reports.Entities
         public int OperationStatus { get; set; }
 
         public string UoM { get; set; }
+
+        /// <summary>The quantity of the operation for a unit of the product (0: the operation's output is the order's quantity).</summary>
+        public decimal UnitQTY { get; set; }
+
+        public decimal OutputQTY { get; set; }
 
         public decimal RealTime { get; set; }
 

@@ -14,7 +14,7 @@ namespace Symfonia.MF.Reports.Models.Mappers
             entity == null ? null : new OrderOperation
             {
                 ID = entity.Id,
-                OrderId = entity.OrderID ?? 0,
+                OrderId = entity.OrderId ?? 0,
                 Order = entity.ProductionOrder == null ? null : new Order.Order
                 {
                     ID = entity.ProductionOrder.Id,
@@ -23,6 +23,8 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 },
                 OperationId = entity.OperationID,
                 UoM = entity.UoM,
+                UnitQTY = entity.UnitQTY,
+                OutputQTY = entity.OutputQTY,
                 LineComment = entity.LineComment,
                 OperationStatus = (OperationStatus)entity.OperationStatus
             };

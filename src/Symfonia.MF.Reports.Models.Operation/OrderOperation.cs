@@ -14,6 +14,13 @@ namespace Symfonia.MF.Reports.Models.Operation
 
         public string UoM { get; set; }
 
+        /// <summary>The quantity of the operation for a unit of the product; 0 when the operation makes <see cref="OutputQTY"/> a unit.</summary>
+        public decimal? UnitQTY { get; set; }
+
+        public decimal? OutputQTY { get; set; }
+
+        public decimal QTYPlanned { get; set; }
+
         public string LineComment { get; set; }
 
         public OperationStatus OperationStatus { get; set; }

@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Models.AdditionalField;
 using Symfonia.MF.Reports.Models.Operation;
 
 namespace Symfonia.MF.Reports.Models.Order
@@ -20,7 +23,54 @@ namespace Symfonia.MF.Reports.Models.Order
 
         public decimal? QTYPlanned { get; set; }
 
-        public ObservableCollection<OrderOperation> OrderOperations { get; set; } = new ObservableCollection<OrderOperation>();
+        /// <summary>The quantity taken in to the warehouse (issued receipt documents).</summary>
+        public decimal QtyProduced { get; set; }
+
+        /// <summary>The quantity on receipt documents still in the buffer.</summary>
+        public decimal QtyBufored { get; set; }
+
+        /// <summary>The quantity on receipt documents awaiting issue.</summary>
+        public decimal ProducedQtyAwaiting { get; set; }
+
+        /// <summary>The decimal places of the order's quantities (from its recipe).</summary>
+        public int QTYPrecision { get; set; }
+
+        public int? ReceiptID { get; set; }
+
+        /// <summary>The warehouse the product goes to.</summary>
+        public int? DestSiteID { get; set; }
+
+        public Site.Site SelectedSite { get; set; }
+
+        public DateTime AdditionalDate { get; set; }
+
+        public DateTime AdditionalDate2 { get; set; }
+
+        public string AdditionalString1 { get; set; }
+
+        public string AdditionalString2 { get; set; }
+
+        public decimal AdditionalNum1 { get; set; }
+
+        public decimal AdditionalNum2 { get; set; }
+
+        public bool AdditionalBool1 { get; set; }
+
+        public bool AdditionalBool2 { get; set; }
+
+        public string AdditionalCmbValue1 { get; set; }
+
+        public string AdditionalCmbValue2 { get; set; }
+
+        /// <summary>The order's values of the production module's additional fields.</summary>
+        public ICollection<ProductionOrderAdditionalField> AdditionalFields { get; set; } = new List<ProductionOrderAdditionalField>();
+
+        /// <summary>The fixed and the defined additional fields, as shown.</summary>
+        public List<IAdditionalField> AllAdditionalFields { get; set; }
+
+        public List<IAdditionalField> ProductClassifications { get; set; }
+
+        public ICollection<OrderOperation> OrderOperations { get; set; } = new ObservableCollection<OrderOperation>();
 
         public ObservableCollection<BomItem> BomItems { get; set; }
     }
