@@ -12,6 +12,8 @@ namespace Symfonia.MF.Reports.Entities
 
         public string UoM { get; set; }
 
+        public decimal? Price { get; set; }
+
         public string UoMDef { get; set; }
 
         public string UoMAdd1 { get; set; }

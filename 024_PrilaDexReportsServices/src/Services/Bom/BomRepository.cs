@@ -538,7 +538,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
         /// Returns one row per (BOM line, warehouse) with the summed quantity of non-trashed issue
         /// documents for the order.
         /// </summary>
-        public List<GetCollectedQuantityResult> GetCollectedQuantities(int orderId)
+        public List<Utils.GetCollectedQuantityResult> GetCollectedQuantities(int orderId)
         {
             return Executor.ExecuteMethod(() =>
             {
@@ -562,7 +562,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                             doc.BOMLineID,
                             doc.InventoryID
                         })
-                        .Select(documents => new GetCollectedQuantityResult()
+                        .Select(documents => new Utils.GetCollectedQuantityResult()
                         {
                             InventoryId = documents.Key.InventoryID, 
                             BomItemId = documents.Key.BOMLineID,
