@@ -42,6 +42,12 @@ namespace Symfonia.MF.Reports.Entities
 
         public bool? EnableSerialNumbers { get; set; }
 
+        /// <summary>The pattern the serial (lot) numbers of the product are made by.</summary>
+        public string SequencePattern { get; set; }
+
+        /// <summary>The line of the parent order that this order makes a part for.</summary>
+        public int? ParentOrderLineID { get; set; }
+
         public DateTime AdditionalDate { get; set; }
 
         public DateTime AdditionalDate2 { get; set; }

@@ -23,6 +23,17 @@ namespace Symfonia.MF.Reports.Models.Order
 
         public decimal? QTYPlanned { get; set; }
 
+        public bool? EnableLotNumbers { get; set; }
+
+        public bool? EnableSerialNumbers { get; set; }
+
+        public string SequencePattern { get; set; }
+
+        public int? ParentOrderLineID { get; set; }
+
+        /// <summary>The jobs planned on the order's operations, as loaded for the screen.</summary>
+        public ICollection<PlannedJob> PlannedJobItems { get; set; }
+
         /// <summary>The quantity taken in to the warehouse (issued receipt documents).</summary>
         public decimal QtyProduced { get; set; }
 
