@@ -34,7 +34,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
         private readonly IUserRepository _userRepository;
         private readonly ISettingsService _settingsService;
         private readonly ILanguageManager _languageManager;
-        private readonly IUserPermissionService _permissionService;
+        private readonly PrilaDex.Reports.Services.Interfaces.User.IUserPermissionService _permissionService;
         private readonly IOrderService _orderService;
         private readonly IDocumentService _documentsService;
         private readonly IUnitOfWork _unitOfWork;
@@ -44,7 +44,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
         /// </summary>
         public MethodExecutor<BomServiceMethod> Executor { get; } = new MethodExecutor<BomServiceMethod>();
 
-        public BomService(IBomRepository bomRepository, IInventoryService inventoryService, IOrderRepository orderRepository, IUserRepository userRepository, ISettingsService settingsService, ILanguageManager languageManager, IUserPermissionService permissionService, IOrderService orderService, IDocumentService documentsService, IUnitOfWork unitOfWork)
+        public BomService(IBomRepository bomRepository, IInventoryService inventoryService, IOrderRepository orderRepository, IUserRepository userRepository, ISettingsService settingsService, ILanguageManager languageManager, PrilaDex.Reports.Services.Interfaces.User.IUserPermissionService permissionService, IOrderService orderService, IDocumentService documentsService, IUnitOfWork unitOfWork)
         {
             _permissionService = permissionService;
             _orderService = orderService;
