@@ -14,7 +14,7 @@ namespace Symfonia.MF.Reports.Entities
         [ForeignKey(nameof(OperationID))]
         public ProductionOrderOperation OrderOperation { get; set; }
 
-        public int WorkerId { get; set; }
+        public int? WorkerId { get; set; }
 
         public string WorkerName { get; set; }
 

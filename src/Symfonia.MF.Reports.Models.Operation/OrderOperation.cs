@@ -38,7 +38,7 @@ namespace Symfonia.MF.Reports.Models.Operation
 
         public OrderOperation OrderOperation { get; set; }
 
-        public int WorkerId { get; set; }
+        public int? WorkerId { get; set; }
 
         public int? MachineID { get; set; }
 
