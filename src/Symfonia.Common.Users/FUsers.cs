@@ -65,7 +65,7 @@ namespace Symfonia.Common.Users
         public static IResult SaveUser(IUser user)
             => Do(nameof(SaveUser), () =>
             {
-                int type = user.Authentication == UserAuthentication.Windows ? 1 : 0;
+                int type = (int)user.Authentication;
                 if (CIdentifier.IsNullOrEmpty(user.Id))
                 {
                     object id = DALSql.Scalar("INSERT INTO SSCommon.STUsers (LoginName, Description, Disabled, Hidden, UserType) VALUES (@p0, @p1, @p2, @p3, @p4); SELECT CAST(SCOPE_IDENTITY() AS int)",
@@ -125,7 +125,7 @@ namespace Symfonia.Common.Users
                 if (user == null) throw new UsersUserNotFoundException(login);
                 if (user.Disabled) throw new UnauthorizedAccessException("Konto użytkownika '" + login + "' jest zablokowane.");
                 bool ok = integrated
-                    ? user.Authentication == UserAuthentication.Windows && string.Equals(login, Environment.UserDomainName + "\\" + Environment.UserName, StringComparison.OrdinalIgnoreCase)
+                    ? user.Authentication == UserAuthenticationMode.Windows && string.Equals(login, Environment.UserDomainName + "\\" + Environment.UserName, StringComparison.OrdinalIgnoreCase)
                     : PasswordMatches(user.Id.IntId, password);
                 if (!ok) throw new UnauthorizedAccessException("Niepoprawny login lub hasło.");
             });
@@ -153,7 +153,7 @@ namespace Symfonia.Common.Users
 
         private static readonly CPasswordPolicy Policy = new CPasswordPolicy { MinLength = 0 };
 
-        public static IResult GetPasswordPolicy(out CPasswordPolicy policy)
+        public static IResult GetPasswordPolicy(out IPasswordPolicy policy)
         {
             policy = Policy;
             return new CResult("FUsers.GetPasswordPolicy");

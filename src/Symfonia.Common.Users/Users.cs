@@ -4,7 +4,8 @@ using Symfonia.Common.Defs;
 
 namespace Symfonia.Common.Users
 {
-    public enum UserAuthentication { Password, Windows }
+    /// <summary>How a user logs on: with the program's password, as the Windows user, or as the system user.</summary>
+    public enum UserAuthenticationMode { NetLogon = 0, Windows = 1, System = 2 }
 
     /// <summary>A user of the application (a row of SSCommon.STUsers).</summary>
     public interface IUser : IIdentifiable
@@ -16,7 +17,7 @@ namespace Symfonia.Common.Users
         string Description { get; set; }
         bool Disabled { get; set; }
         bool Hidden { get; set; }
-        UserAuthentication Authentication { get; set; }
+        UserAuthenticationMode Authentication { get; set; }
 
         /// <summary>A new password to store when the user is saved; null keeps the stored one.</summary>
         string Password { get; set; }
@@ -31,7 +32,7 @@ namespace Symfonia.Common.Users
         public string Description { get; set; }
         public bool Disabled { get; set; }
         public bool Hidden { get; set; }
-        public UserAuthentication Authentication { get; set; }
+        public UserAuthenticationMode Authentication { get; set; }
         public string Password { get; set; }
 
         internal static CUser Read(IDataRecord r) => new CUser
@@ -42,18 +43,34 @@ namespace Symfonia.Common.Users
             Description = r["Description"] as string,
             Disabled = IsSet(r["Disabled"]),
             Hidden = IsSet(r["Hidden"]),
-            Authentication = r["UserType"] is DBNull || Convert.ToInt32(r["UserType"]) == 0 ? UserAuthentication.Password : UserAuthentication.Windows
+            Authentication = r["UserType"] is DBNull ? UserAuthenticationMode.NetLogon : (UserAuthenticationMode)Convert.ToInt32(r["UserType"])
         };
 
         private static bool IsSet(object v) => v != null && !(v is DBNull) && (v is bool b ? b : v.ToString() == "1" || v.ToString().Equals("true", StringComparison.OrdinalIgnoreCase));
     }
 
+    /// <summary>A password, as typed (not encrypted) or as kept encrypted; an encrypted one compares itself.</summary>
+    public interface IUserPassword
+    {
+        bool Encrypted { get; }
+        DateTime LastChanged { get; }
+        string Password { get; }
+        bool CompareWith(IUserPassword passwordToCompare);
+    }
+
     /// <summary>A password as the user typed it; only its salted hash is ever stored.</summary>
-    public class CUserPassword
+    public class CUserPassword : IUserPassword
     {
         public CUserPassword(string password) { Password = password ?? string.Empty; }
 
         public string Password { get; }
+
+        public bool Encrypted => false;
+
+        public DateTime LastChanged => SCTDateTime.Now;
+
+        public bool CompareWith(IUserPassword passwordToCompare)
+            => passwordToCompare.Encrypted ? passwordToCompare.CompareWith(this) : Password == passwordToCompare.Password;
 
         internal byte[] Hash(byte[] salt)
         {
@@ -63,13 +80,27 @@ namespace Symfonia.Common.Users
     }
 
     /// <summary>The rules a new password must meet.</summary>
-    public class CPasswordPolicy
+    public interface IPasswordPolicy
+    {
+        /// <summary>An error when the password does not meet the rules.</summary>
+        IResult Validate(IUserPassword password, IUser user);
+    }
+
+    public class CPasswordPolicy : IPasswordPolicy
     {
         public int MinLength { get; set; }
         public bool RequireDigit { get; set; }
 
         public bool IsMet(string password)
             => (password ?? string.Empty).Length >= MinLength && (!RequireDigit || (password ?? string.Empty).IndexOfAny("0123456789".ToCharArray()) >= 0);
+
+        public IResult Validate(IUserPassword password, IUser user)
+        {
+            var result = new CResult("CPasswordPolicy.Validate");
+            if (!IsMet(password?.Password))
+                result.Add(new ArgumentException("Hasło nie spełnia wymagań polityki haseł."));
+            return result;
+        }
     }
 
     /// <summary>An operation that may be permitted to users; it belongs to an element kind.</summary>
