@@ -8,7 +8,7 @@ using PrilaDex;
 using PrilaDex.Tools;
 using PrilaDex.Resources;
 using Symfonia.Common.Subjects.Employees;
-using Symfonia.Common.Subjects.DSSubjects;
+using static Symfonia.Common.Subjects.DSSubjects;
 using Symfonia.Common.Licencing;
 
 namespace PrilaDex.DocumentsSystem.Services

@@ -80,7 +80,14 @@ namespace Symfonia.Common.DAL
         }
     }
 
-    public enum SSJoinType { inner, left, right, full }
+    /// <summary>The kind of a join. Synonyms share one value.</summary>
+    public enum SSJoinType
+    {
+        inner = 0, Inner = inner, INNER_JOIN = inner,
+        left = 1, Left = left, LeftOuter = left,
+        right = 2,
+        full = 3
+    }
 
     /// <summary>A join of a read request: the column of the table already in the request and the column it meets.</summary>
     public interface IJoinCriteria

@@ -152,6 +152,9 @@ namespace Symfonia.Common.DAL
             return sql.Length == 0 ? "1=1" : sql;
         }
 
+        private static string JoinKeyword(SSJoinType joinType)
+            => joinType == SSJoinType.left ? "LEFT" : joinType == SSJoinType.right ? "RIGHT" : joinType == SSJoinType.full ? "FULL" : "INNER";
+
         internal static SqlCommand BuildRead(CDALRequest request, SqlConnection connection)
         {
             var cmd = connection.CreateCommand();
@@ -167,7 +170,7 @@ namespace Symfonia.Common.DAL
                 columns = "*";
             if (request.Joins != null)
                 foreach (var j in request.Joins)
-                    from += " " + j.JoinType.ToString().ToUpperInvariant() + " JOIN " + TableName(j.Right.Table)
+                    from += " " + JoinKeyword(j.JoinType) + " JOIN " + TableName(j.Right.Table)
                             + " ON " + ColumnName(j.Left) + " = " + ColumnName(j.Right);
             cmd.CommandText = "SELECT " + top + columns + " FROM " + from + " WHERE " + JoinConditions(request.Conditions, cmd);
             if (request.OrderBy != null && request.OrderBy.Count > 0)

@@ -175,7 +175,7 @@ namespace Symfonia.Common.Subjects.Contractors
             c.ZnacznikKh = Element(r["ZnacznikKhId"]);
             if (!(r["MainPersonId"] is DBNull))
             {
-                CResult.Verify(FPersons.GetPersons(out var persons, new ICondition[] { new CCondition(new PersonsDataTable().IdColumn, Convert.ToInt32(r["MainPersonId"])) }));
+                CResult.Verify(FPersons.GetPersons(out var persons, new ICondition[] { new CCondition(new DSSubjects.PersonsDataTable().IdColumn, Convert.ToInt32(r["MainPersonId"])) }));
                 c.MainPerson = persons.FirstOrDefault();
             }
             if (r["BankingInfoGuid"] is Guid bi)
@@ -221,6 +221,16 @@ namespace Symfonia.Common.Subjects.Contractors
                 }
             });
             contractor = found;
+            return result;
+        }
+
+        /// <summary>A reader over all columns of the contractors that meet the conditions (all when none); the caller disposes it.</summary>
+        public static IResult GetContractorsReader(out DALDataReader reader, ICondition[] conditions)
+        {
+            var table = new DataTable("Contractors");
+            table.ExtendedProperties["DbName"] = "SSCommon.STContractors";
+            var result = new CResult("FContractors.GetContractorsReader");
+            result.Add(DALDataReader.Open(DALMaker.MakeJoinReadRequest(table, null, null, conditions), out reader));
             return result;
         }
 

@@ -345,7 +345,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscV3
     public enum ZnacznikZaplatyCzesciowej
     {
         zaplacono = 1,
-        zaplaconoWCalosci = 2
+        nieZaplacono = 2
     }
 
     /// <summary>A part payment.</summary>

@@ -77,7 +77,6 @@ namespace Symfonia.Common.SF { }
 namespace Symfonia.Common.StructTree.StructAdvance { }
 namespace Symfonia.Common.StructTree.StructDef { }
 namespace Symfonia.Common.Subjects.DAL { }
-namespace Symfonia.Common.Subjects.DSSubjects { }
 namespace Symfonia.Common.Subjects.DTO { }
 namespace Symfonia.Common.Subjects.DataStructures { }
 namespace Symfonia.Common.Subjects.Employees { }

@@ -9,7 +9,7 @@ using PrilaDex.Handel.BusinessLayer.Interfaces.Navigators;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using Symfonia.Common.Defs;
 using Symfonia.Common.Subjects.Contractors;
-using Symfonia.Common.Subjects.DSSubjects;
+using static Symfonia.Common.Subjects.DSSubjects;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -5,7 +5,7 @@ using Symfonia.Common.Defs;
 using Symfonia.Common.Users;
 using Symfonia.Common.Subjects.Persons;
 using Symfonia.Common.DAL;
-using Symfonia.Common.Subjects.DSSubjects;
+using static Symfonia.Common.Subjects.DSSubjects;
 
 using PrilaDex;
 using PrilaDex.DocumentsSystem.Common;
