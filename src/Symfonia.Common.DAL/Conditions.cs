@@ -118,7 +118,13 @@ namespace Symfonia.Common.DAL
     }
 
     /// <summary>A column read by a join request, under an alias.</summary>
-    public class CResultColumn
+    public interface IResultColumn
+    {
+        DataColumn Column { get; }
+        string Alias { get; }
+    }
+
+    public class CResultColumn : IResultColumn
     {
         public CResultColumn(DataColumn column) : this(column, column.ColumnName) { }
 

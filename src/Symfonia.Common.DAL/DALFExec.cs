@@ -65,6 +65,7 @@ namespace Symfonia.Common.DAL
                 if (ds == null) { ds = new DataSet(); ds.Tables.Add(target); }
                 else if (join) ds.Tables.Add(target);
                 result.ResultDataSet = ds;
+                result.ResultDataTable = target;
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.Linq;
 using Symfonia.Common.Defs;
@@ -48,14 +49,25 @@ namespace Symfonia.Common.DAL
             Conditions = conditions?.ToList() ?? new List<ICondition>();
         }
 
+        /// <summary>A join read of the given columns; it starts from the table of the first column.</summary>
+        public CDALRequest(IEnumerable<IResultColumn> columns, IEnumerable<IJoinCriteria> joins, IEnumerable<ICondition> conditions)
+            : this(columns.First().Column.Table, conditions?.ToArray())
+        {
+            ResultColumns = columns.ToList();
+            Joins = joins?.ToList() ?? new List<IJoinCriteria>();
+        }
+
         public string Command { get; }
         public DataTable Table { get; }
         public List<DALParameter> Parameters { get; }
         public List<ICondition> Conditions { get; set; } = new List<ICondition>();
-        public List<CResultColumn> ResultColumns { get; set; }
+        public List<IResultColumn> ResultColumns { get; set; }
         public List<IJoinCriteria> Joins { get; set; }
         public List<IOrderedCol> OrderBy { get; set; }
         public int MaxRows { get; set; } = -1;
+
+        /// <summary>How the read rows are shaped (distinct rows only ...).</summary>
+        public ResultSetModifiers ResultModifier { get; set; }
 
         /// <summary>When true, a stored procedure also gets one parameter per column of the table's first row.</summary>
         public bool CreateParametersForColumns { get; set; } = true;
@@ -83,6 +95,19 @@ namespace Symfonia.Common.DAL
         object ResultData { get; }
 
         int RowsAffected { get; }
+
+        /// <summary>The table the rows were read into: the request's own, or the "LastJoinRead" table of a join.</summary>
+        DataTable ResultDataTable { get; }
+
+        /// <summary>A reader over <see cref="ResultDataTable"/>; the caller disposes it.</summary>
+        DbDataReader DataReader { get; }
+    }
+
+    [Flags]
+    public enum ResultSetModifiers
+    {
+        None = 0,
+        DistinctRows = 1
     }
 
     public class CDALResult : CResult, IDALResult
@@ -92,6 +117,8 @@ namespace Symfonia.Common.DAL
         public DataSet ResultDataSet { get; set; }
         public object ResultData { get; set; }
         public int RowsAffected { get; set; }
+        public DataTable ResultDataTable { get; set; }
+        public DbDataReader DataReader => ResultDataTable?.CreateDataReader();
     }
 
     /// <summary>Builds requests and the SQL text for them.</summary>
@@ -103,14 +130,14 @@ namespace Symfonia.Common.DAL
 
         public static CDALRequest MakeReadRequest(DataTable table, params ICondition[] conditions) => new CDALRequest(table, conditions);
 
-        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions)
+        public static CDALRequest MakeJoinReadRequest(DataTable table, IResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions)
             => MakeJoinReadRequest(table, columns, joins, conditions, null, null);
 
-        public static CDALRequest MakeJoinReadRequest(DataTable table, CResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions,
+        public static CDALRequest MakeJoinReadRequest(DataTable table, IResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions,
             IOrderedCol[] orderBy, int? maxRows)
             => new CDALRequest(table, conditions)
             {
-                ResultColumns = columns?.ToList() ?? new List<CResultColumn>(),
+                ResultColumns = columns?.ToList() ?? new List<IResultColumn>(),
                 Joins = joins?.ToList() ?? new List<IJoinCriteria>(),
                 OrderBy = orderBy?.ToList(),
                 MaxRows = maxRows ?? -1
@@ -172,7 +199,8 @@ namespace Symfonia.Common.DAL
                 foreach (var j in request.Joins)
                     from += " " + JoinKeyword(j.JoinType) + " JOIN " + TableName(j.Right.Table)
                             + " ON " + ColumnName(j.Left) + " = " + ColumnName(j.Right);
-            cmd.CommandText = "SELECT " + top + columns + " FROM " + from + " WHERE " + JoinConditions(request.Conditions, cmd);
+            string distinct = (request.ResultModifier & ResultSetModifiers.DistinctRows) != 0 ? "DISTINCT " : string.Empty;
+            cmd.CommandText = "SELECT " + distinct + top + columns + " FROM " + from + " WHERE " + JoinConditions(request.Conditions, cmd);
             if (request.OrderBy != null && request.OrderBy.Count > 0)
                 cmd.CommandText += " ORDER BY " + string.Join(", ", request.OrderBy.Select(o => ColumnName(o.Column) + (o.Descending ? " DESC" : "")));
             return cmd;

@@ -39,6 +39,11 @@ namespace Symfonia.Common.Licencing
         /// <summary>The end of the licence's time (SCTDateTime.MaxValue: unlimited).</summary>
         DateTime TimeOut { get; }
         string DataCode { get; }
+        /// <summary>The licence's switches of optional functions.</summary>
+        bool Przelacznik1 { get; }
+        bool Przelacznik2 { get; }
+        bool Przelacznik3 { get; }
+        bool Przelacznik4 { get; }
         bool Expired { get; }
         DateTime? ValidTo { get; }
         string ErrorInfo { get; }

@@ -67,6 +67,8 @@ namespace Symfonia.Common.StructTree.Struct
         string Name { get; set; }
         string Owner { get; set; }
         ElementKindType ElementType { get; set; }
+        /// <summary>The set definition that secures the kind's elements.</summary>
+        IIdentifier SetDefinitionId { get; set; }
     }
 
     public class CElementKind : IElementKind
@@ -80,6 +82,7 @@ namespace Symfonia.Common.StructTree.Struct
         public string Name { get; set; }
         public string Owner { get; set; }
         public ElementKindType ElementType { get; set; }
+        public IIdentifier SetDefinitionId { get; set; } = CIdentifier.Empty;
     }
 
     /// <summary>A dictionary: a kind of elements with attributes of its own and attributes its elements carry.</summary>

@@ -12,24 +12,35 @@ namespace Symfonia.Common.Subjects.BankingInfos
     public interface IAccount : IIdentifiable
     {
         new IIdentifier Id { get; set; }
-        string Name { get; set; }
+        string AccountName { get; set; }
         string BankName { get; set; }
         string AccountNo { get; set; }
+        string Currency { get; set; }
+        string Description { get; set; }
+        string SWIFT_BIC { get; set; }
+        bool Active { get; set; }
+        /// <summary>Whether the account is the VAT account of a split payment.</summary>
+        bool VatAccount { get; set; }
     }
 
     public class CAccount : IAccount
     {
         public CAccount(string name, string bankName, string accountNo)
         {
-            Name = name;
+            AccountName = name;
             BankName = bankName;
             AccountNo = accountNo;
         }
 
         public IIdentifier Id { get; set; } = CIdentifier.Empty;
-        public string Name { get; set; }
+        public string AccountName { get; set; }
         public string BankName { get; set; }
         public string AccountNo { get; set; }
+        public string Currency { get; set; }
+        public string Description { get; set; }
+        public string SWIFT_BIC { get; set; }
+        public bool Active { get; set; } = true;
+        public bool VatAccount { get; set; }
     }
 
     /// <summary>The bank accounts of a subject, one of them the main one.</summary>
@@ -42,6 +53,8 @@ namespace Symfonia.Common.Subjects.BankingInfos
 
     public class CBankingInfo : IBankingInfo
     {
+        public CBankingInfo() : this(string.Empty, null) { }
+
         public CBankingInfo(string name, IAccount[] accounts)
         {
             Name = name;

@@ -5,6 +5,7 @@ using System.Linq;
 using Symfonia.Common.Application;
 using Symfonia.Common.DAL;
 using Symfonia.Common.Defs;
+using Symfonia.Common.Subjects.BankingInfos;
 using Symfonia.Common.Subjects.Contacts;
 using Symfonia.Common.Users;
 
@@ -20,10 +21,24 @@ namespace Symfonia.Common.Subjects.Company
         string ShortName { get; set; }
         string NIP { get; set; }
         string NIP_UE { get; set; }
+        string NIP_EX { get; set; }
         string REGON { get; set; }
-        string VIES { get; set; }
+        string PESEL { get; set; }
+        string KRS { get; set; }
+        string BDO { get; set; }
+        bool VIES { get; set; }
+        /// <summary>Whether the company is a small or medium enterprise.</summary>
+        bool SME { get; set; }
+        PrilaDex.Company.Interfaces.DTO.CompanyPersonKind CompanyPersonKind { get; set; }
+        /// <summary>For a company that is a natural person: the person's names and birth date.</summary>
+        string PersonFirstName { get; set; }
+        string PersonSurname { get; set; }
+        DateTime? PersonBirthDate { get; set; }
+        /// <summary>The last day of the period of these data.</summary>
+        DateTime EndDate { get; set; }
         string ArchCompanyId { get; set; }
         IContact Contact { get; set; }
+        IBankingInfo BankingInfo { get; set; }
     }
 
     public class CCompany : ICompany
@@ -35,10 +50,21 @@ namespace Symfonia.Common.Subjects.Company
         public string ShortName { get; set; }
         public string NIP { get; set; }
         public string NIP_UE { get; set; }
+        public string NIP_EX { get; set; }
         public string REGON { get; set; }
-        public string VIES { get; set; }
+        public string PESEL { get; set; }
+        public string KRS { get; set; }
+        public string BDO { get; set; }
+        public bool VIES { get; set; }
+        public bool SME { get; set; }
+        public PrilaDex.Company.Interfaces.DTO.CompanyPersonKind CompanyPersonKind { get; set; }
+        public string PersonFirstName { get; set; }
+        public string PersonSurname { get; set; }
+        public DateTime? PersonBirthDate { get; set; }
+        public DateTime EndDate { get; set; } = SCTDateTime.MaxValue;
         public string ArchCompanyId { get; set; }
         public IContact Contact { get; set; } = new CContact();
+        public IBankingInfo BankingInfo { get; set; }
     }
 
     public class CompanyChangedEventArgs : EventArgs
@@ -77,7 +103,7 @@ namespace Symfonia.Common.Subjects.Company
             {
                 Id = new CIdentifier(Convert.ToInt32(r["Id"]), (Guid)r["Guid"]),
                 BeginDate = (DateTime)r["BeginDate"],
-                Name = S("Name"), ShortName = S("ShortName"), NIP = S("NIP"), NIP_UE = S("NIP_UE"), REGON = S("REGON"), VIES = S("VIES"), ArchCompanyId = S("ArchCompanyId"),
+                Name = S("Name"), ShortName = S("ShortName"), NIP = S("NIP"), NIP_UE = S("NIP_UE"), REGON = S("REGON"), VIES = S("VIES") == "1" || string.Equals(S("VIES"), "true", StringComparison.OrdinalIgnoreCase), ArchCompanyId = S("ArchCompanyId"),
                 Contact = new CContact
                 {
                     MainPostOfficeAddress = new CPostOfficeAddress

@@ -16,6 +16,7 @@ namespace Symfonia.Common.Subjects.Contacts
         string PostOfficeBox { get; set; }
         string Province { get; set; }
         string District { get; set; }
+        string Commune { get; set; }
         string Country { get; set; }
     }
 
@@ -31,6 +32,7 @@ namespace Symfonia.Common.Subjects.Contacts
         public string PostOfficeBox { get; set; }
         public string Province { get; set; }
         public string District { get; set; }
+        public string Commune { get; set; }
         public string Country { get; set; }
     }
 

@@ -20,12 +20,17 @@ namespace Symfonia.Common.Subjects.Contractors
         string NIP { get; set; }
         string REGON { get; set; }
         string PESEL { get; set; }
+        string NIP_UE { get; set; }
         bool VIES { get; set; }
         bool Active { get; set; }
         bool VATPayerActive { get; set; }
         bool Negotiation { get; set; }
         bool Limit { get; set; }
         decimal LimitAmount { get; set; }
+        /// <summary>Whether the contractor is a unit linked with the company.</summary>
+        bool LinkedUnit { get; set; }
+        /// <summary>Whether the contractor is a natural person (not a company).</summary>
+        bool NaturalPerson { get; set; }
         IContact Contact { get; set; }
         IBankingInfo BankingInfo { get; set; }
         IPerson MainPerson { get; set; }
@@ -39,7 +44,7 @@ namespace Symfonia.Common.Subjects.Contractors
         IElement ZnacznikKh { get; set; }
     }
 
-    public class CContractor : IContractor, IDRInterpreter
+    public class CContractor : IContractor, IDRInterpreter, IDataTargetFasade4Subjects
     {
         public IIdentifier Id { get; set; } = CIdentifier.Empty;
         public int ContractorId => Id?.IntId ?? 0;
@@ -48,12 +53,15 @@ namespace Symfonia.Common.Subjects.Contractors
         public string NIP { get; set; }
         public string REGON { get; set; }
         public string PESEL { get; set; }
+        public string NIP_UE { get; set; }
         public bool VIES { get; set; }
         public bool Active { get; set; } = true;
         public bool VATPayerActive { get; set; }
         public bool Negotiation { get; set; }
         public bool Limit { get; set; }
         public decimal LimitAmount { get; set; }
+        public bool LinkedUnit { get; set; }
+        public bool NaturalPerson { get; set; }
         public IContact Contact { get; set; } = new CContact();
         public IBankingInfo BankingInfo { get; set; }
         public IPerson MainPerson { get; set; }
@@ -114,7 +122,7 @@ namespace Symfonia.Common.Subjects.Contractors
         public static event EventHandler<ContractorChangedArgs> ContractorChanged;
 
         private const string Columns = "Id, Guid, Shortcut, Name, NIP, REGON, PESEL, VIES, Active, VATPayerActive, Negotiation, Limit, LimitAmount, " +
-                                       "RodzajKhId, KatalogKhId, ZnacznikKhId, MainPersonId, BankingInfoGuid";
+                                       "RodzajKhId, KatalogKhId, ZnacznikKhId, MainPersonId, BankingInfoGuid, NIP_UE, LinkedUnit, NaturalPerson";
         private static readonly string[] AddressColumns = { "AddressName", "Street", "HouseNo", "ApartmentNo", "PostCode", "Place", "PostOffice", "PostOfficeBox", "Province", "District", "Country" };
         private static readonly string[] TeleColumns = { "Name", "Description", "Telephone1", "Telephone2", "Fax", "Fax2", "Email1", "WWW" };
 
@@ -122,7 +130,8 @@ namespace Symfonia.Common.Subjects.Contractors
         {
             var add = new[] { "Guid uniqueidentifier NULL", "REGON nvarchar(30) NULL", "PESEL nvarchar(11) NULL", "VIES bit NOT NULL DEFAULT 0", "Active bit NOT NULL DEFAULT 1",
                               "VATPayerActive bit NOT NULL DEFAULT 0", "Negotiation bit NOT NULL DEFAULT 0", "Limit bit NOT NULL DEFAULT 0", "LimitAmount decimal(19,4) NOT NULL DEFAULT 0",
-                              "RodzajKhId int NULL", "KatalogKhId int NULL", "ZnacznikKhId int NULL", "MainPersonId int NULL", "BankingInfoGuid uniqueidentifier NULL" };
+                              "RodzajKhId int NULL", "KatalogKhId int NULL", "ZnacznikKhId int NULL", "MainPersonId int NULL", "BankingInfoGuid uniqueidentifier NULL",
+                              "NIP_UE nvarchar(30) NULL", "LinkedUnit bit NOT NULL DEFAULT 0", "NaturalPerson bit NOT NULL DEFAULT 0" };
             DALSql.Ensure("Symfonia.Common.Subjects.Contractors",
                 "IF SCHEMA_ID('SSCommon') IS NULL EXEC('CREATE SCHEMA SSCommon');" +
                 "IF OBJECT_ID('SSCommon.STContractors') IS NULL CREATE TABLE SSCommon.STContractors (Id int IDENTITY PRIMARY KEY, Shortcut nvarchar(100) NULL, Name nvarchar(400) NULL, NIP nvarchar(30) NULL);" +
@@ -157,6 +166,9 @@ namespace Symfonia.Common.Subjects.Contractors
             c.Negotiation = Get<bool>(r, "Negotiation");
             c.Limit = Get<bool>(r, "Limit");
             c.LimitAmount = Get<decimal>(r, "LimitAmount");
+            c.NIP_UE = r["NIP_UE"] as string;
+            c.LinkedUnit = Get<bool>(r, "LinkedUnit");
+            c.NaturalPerson = Get<bool>(r, "NaturalPerson");
         }
 
         private static IElement Element(object id)
@@ -304,16 +316,16 @@ namespace Symfonia.Common.Subjects.Contractors
                 Guid guid = c.Id != null && c.Id.GuidId != Guid.Empty ? c.Id.GuidId : Guid.NewGuid();
                 object[] v = { c.Shortcut, c.Name, c.NIP, c.REGON, c.PESEL, c.VIES, c.Active, c.VATPayerActive, c.Negotiation, c.Limit, c.LimitAmount,
                                (object)c.RodzajKh?.ElementId, (object)c.KatalogKh?.ElementId, (object)c.ZnacznikKh?.ElementId, (object)c.MainPerson?.PersonId,
-                               (object)c.BankingInfo?.Id?.GuidId, guid, c.Id?.IntId ?? 0 };
+                               (object)c.BankingInfo?.Id?.GuidId, c.NIP_UE, c.LinkedUnit, c.NaturalPerson, guid, c.Id?.IntId ?? 0 };
                 string[] cols = Columns.Split(',').Select(x => x.Trim()).Skip(2).ToArray();
                 if (isNew)
                 {
                     object id = DALSql.Scalar("INSERT INTO SSCommon.STContractors (" + string.Join(", ", cols) + ", Guid) VALUES (" +
-                        string.Join(", ", cols.Select((x, i) => "@p" + i)) + ", @p16); SELECT CAST(SCOPE_IDENTITY() AS int)", v);
+                        string.Join(", ", cols.Select((x, i) => "@p" + i)) + ", @p" + cols.Length + "); SELECT CAST(SCOPE_IDENTITY() AS int)", v);
                     c.Id = new CIdentifier(Convert.ToInt32(id), guid);
                 }
                 else
-                    DALSql.Execute("UPDATE SSCommon.STContractors SET " + string.Join(", ", cols.Select((x, i) => x + " = @p" + i)) + " WHERE Id = @p17", v);
+                    DALSql.Execute("UPDATE SSCommon.STContractors SET " + string.Join(", ", cols.Select((x, i) => x + " = @p" + i)) + " WHERE Id = @p" + (cols.Length + 1), v);
                 DALSql.Execute("DELETE FROM SSCommon.STContractorAddresses WHERE ContractorId = @p0; DELETE FROM SSCommon.STContractorTeleIT WHERE ContractorId = @p0", c.Id.IntId);
                 foreach (var a in c.Contact?.PostOfficeAddresses.Values ?? Enumerable.Empty<IPostOfficeAddress>())
                     DALSql.Execute("INSERT INTO SSCommon.STContractorAddresses (ContractorId, " + string.Join(", ", AddressColumns) + ") VALUES (@p0, " +

@@ -14,7 +14,7 @@ namespace Symfonia.Common.Users
     /// <summary>The users of the company database: read, saved, removed, and their passwords checked.</summary>
     public static class FUsers
     {
-        private const string Select = "SELECT Id, LoginName, Description, Disabled, Hidden, UserType FROM SSCommon.STUsers ";
+        private const string Select = "SELECT Id, LoginName, Description, Disabled, Hidden, UserType, ActiveFrom, ActiveTo FROM SSCommon.STUsers ";
 
         private static IResult Do(string name, Action action)
         {
@@ -68,13 +68,13 @@ namespace Symfonia.Common.Users
                 int type = (int)user.Authentication;
                 if (CIdentifier.IsNullOrEmpty(user.Id))
                 {
-                    object id = DALSql.Scalar("INSERT INTO SSCommon.STUsers (LoginName, Description, Disabled, Hidden, UserType) VALUES (@p0, @p1, @p2, @p3, @p4); SELECT CAST(SCOPE_IDENTITY() AS int)",
-                        user.LoginName, user.Description, user.Disabled, user.Hidden, type);
+                    object id = DALSql.Scalar("INSERT INTO SSCommon.STUsers (LoginName, Description, Disabled, Hidden, UserType, ActiveFrom, ActiveTo) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                        user.LoginName, user.Description, user.Disabled, user.Hidden, type, user.ActiveFrom, user.ActiveTo);
                     user.Id = new CIdentifier(Convert.ToInt32(id));
                 }
                 else
-                    DALSql.Execute("UPDATE SSCommon.STUsers SET LoginName = @p1, Description = @p2, Disabled = @p3, Hidden = @p4, UserType = @p5 WHERE Id = @p0",
-                        user.Id.IntId, user.LoginName, user.Description, user.Disabled, user.Hidden, type);
+                    DALSql.Execute("UPDATE SSCommon.STUsers SET LoginName = @p1, Description = @p2, Disabled = @p3, Hidden = @p4, UserType = @p5, ActiveFrom = @p6, ActiveTo = @p7 WHERE Id = @p0",
+                        user.Id.IntId, user.LoginName, user.Description, user.Disabled, user.Hidden, type, user.ActiveFrom, user.ActiveTo);
                 if (user.Password != null)
                 {
                     StorePassword(user.Id.IntId, new CUserPassword(user.Password));

@@ -9,6 +9,7 @@ namespace Symfonia.Common.Users
             "IF SCHEMA_ID('SSCommon') IS NULL EXEC('CREATE SCHEMA SSCommon');" +
             "IF OBJECT_ID('SSCommon.STUsers') IS NULL CREATE TABLE SSCommon.STUsers (Id int IDENTITY PRIMARY KEY, LoginName nvarchar(128) NOT NULL UNIQUE," +
             " Description nvarchar(400) NULL, Disabled bit NOT NULL DEFAULT 0, Hidden bit NOT NULL DEFAULT 0, UserType int NOT NULL DEFAULT 0);" +
+            "IF COL_LENGTH('SSCommon.STUsers', 'ActiveFrom') IS NULL ALTER TABLE SSCommon.STUsers ADD ActiveFrom datetime NULL, ActiveTo datetime NULL;" +
             "IF COL_LENGTH('SSCommon.STUsers', 'Guid') IS NULL ALTER TABLE SSCommon.STUsers ADD Guid uniqueidentifier NOT NULL DEFAULT NEWID();" +
             "IF OBJECT_ID('SSCommon.STUserPasswords') IS NULL CREATE TABLE SSCommon.STUserPasswords (UserId int PRIMARY KEY, Salt varbinary(16) NOT NULL, Hash varbinary(32) NOT NULL);" +
             "IF OBJECT_ID('SSCommon.STOperations') IS NULL CREATE TABLE SSCommon.STOperations (Id int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL," +

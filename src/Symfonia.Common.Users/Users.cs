@@ -18,6 +18,9 @@ namespace Symfonia.Common.Users
         bool Disabled { get; set; }
         bool Hidden { get; set; }
         UserAuthenticationMode Authentication { get; set; }
+        /// <summary>The period the account may be used in; null: not bounded on that side.</summary>
+        DateTime? ActiveFrom { get; set; }
+        DateTime? ActiveTo { get; set; }
 
         /// <summary>A new password to store when the user is saved; null keeps the stored one.</summary>
         string Password { get; set; }
@@ -33,6 +36,8 @@ namespace Symfonia.Common.Users
         public bool Disabled { get; set; }
         public bool Hidden { get; set; }
         public UserAuthenticationMode Authentication { get; set; }
+        public DateTime? ActiveFrom { get; set; }
+        public DateTime? ActiveTo { get; set; }
         public string Password { get; set; }
 
         internal static CUser Read(IDataRecord r) => new CUser
@@ -43,7 +48,9 @@ namespace Symfonia.Common.Users
             Description = r["Description"] as string,
             Disabled = IsSet(r["Disabled"]),
             Hidden = IsSet(r["Hidden"]),
-            Authentication = r["UserType"] is DBNull ? UserAuthenticationMode.NetLogon : (UserAuthenticationMode)Convert.ToInt32(r["UserType"])
+            Authentication = r["UserType"] is DBNull ? UserAuthenticationMode.NetLogon : (UserAuthenticationMode)Convert.ToInt32(r["UserType"]),
+            ActiveFrom = r["ActiveFrom"] as DateTime?,
+            ActiveTo = r["ActiveTo"] as DateTime?
         };
 
         private static bool IsSet(object v) => v != null && !(v is DBNull) && (v is bool b ? b : v.ToString() == "1" || v.ToString().Equals("true", StringComparison.OrdinalIgnoreCase));

@@ -170,6 +170,9 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
         public string PrzyczynaKorekty { get; set; }
         public string OkresFaKorygowanej { get; set; }
         public List<DaneFaKorygowanejV3> FaKorygowana { get; set; } = new List<DaneFaKorygowanejV3>();
+        /// <summary>For a correction of an advance invoice: the amount before the correction and the currency rate.</summary>
+        public decimal? KwotaPrzedKorektaFakturyZaliczkowej { get; set; }
+        public decimal? KursWalutyKorektyFakturyZaliczkowej { get; set; }
 
         /// <summary>An invoice that the correction corrects.</summary>
         [Serializable]
