@@ -14,7 +14,7 @@ namespace Symfonia.Common.Users
     /// <summary>The users of the company database: read, saved, removed, and their passwords checked.</summary>
     public static class FUsers
     {
-        private const string Select = "SELECT Id, LoginName, Description, Disabled, Hidden, UserType FROM SSCommon.STUsers ";
+        private const string Select = "SELECT Id, LoginName, Description, Disabled, Hidden, UserType, ActiveFrom, ActiveTo FROM SSCommon.STUsers ";
 
         private static IResult Do(string name, Action action)
         {
@@ -65,16 +65,16 @@ namespace Symfonia.Common.Users
         public static IResult SaveUser(IUser user)
             => Do(nameof(SaveUser), () =>
             {
-                int type = user.Authentication == UserAuthentication.Windows ? 1 : 0;
+                int type = (int)user.Authentication;
                 if (CIdentifier.IsNullOrEmpty(user.Id))
                 {
-                    object id = DALSql.Scalar("INSERT INTO SSCommon.STUsers (LoginName, Description, Disabled, Hidden, UserType) VALUES (@p0, @p1, @p2, @p3, @p4); SELECT CAST(SCOPE_IDENTITY() AS int)",
-                        user.LoginName, user.Description, user.Disabled, user.Hidden, type);
+                    object id = DALSql.Scalar("INSERT INTO SSCommon.STUsers (LoginName, Description, Disabled, Hidden, UserType, ActiveFrom, ActiveTo) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                        user.LoginName, user.Description, user.Disabled, user.Hidden, type, user.ActiveFrom, user.ActiveTo);
                     user.Id = new CIdentifier(Convert.ToInt32(id));
                 }
                 else
-                    DALSql.Execute("UPDATE SSCommon.STUsers SET LoginName = @p1, Description = @p2, Disabled = @p3, Hidden = @p4, UserType = @p5 WHERE Id = @p0",
-                        user.Id.IntId, user.LoginName, user.Description, user.Disabled, user.Hidden, type);
+                    DALSql.Execute("UPDATE SSCommon.STUsers SET LoginName = @p1, Description = @p2, Disabled = @p3, Hidden = @p4, UserType = @p5, ActiveFrom = @p6, ActiveTo = @p7 WHERE Id = @p0",
+                        user.Id.IntId, user.LoginName, user.Description, user.Disabled, user.Hidden, type, user.ActiveFrom, user.ActiveTo);
                 if (user.Password != null)
                 {
                     StorePassword(user.Id.IntId, new CUserPassword(user.Password));
@@ -125,7 +125,7 @@ namespace Symfonia.Common.Users
                 if (user == null) throw new UsersUserNotFoundException(login);
                 if (user.Disabled) throw new UnauthorizedAccessException("Konto użytkownika '" + login + "' jest zablokowane.");
                 bool ok = integrated
-                    ? user.Authentication == UserAuthentication.Windows && string.Equals(login, Environment.UserDomainName + "\\" + Environment.UserName, StringComparison.OrdinalIgnoreCase)
+                    ? user.Authentication == UserAuthenticationMode.Windows && string.Equals(login, Environment.UserDomainName + "\\" + Environment.UserName, StringComparison.OrdinalIgnoreCase)
                     : PasswordMatches(user.Id.IntId, password);
                 if (!ok) throw new UnauthorizedAccessException("Niepoprawny login lub hasło.");
             });
@@ -153,7 +153,7 @@ namespace Symfonia.Common.Users
 
         private static readonly CPasswordPolicy Policy = new CPasswordPolicy { MinLength = 0 };
 
-        public static IResult GetPasswordPolicy(out CPasswordPolicy policy)
+        public static IResult GetPasswordPolicy(out IPasswordPolicy policy)
         {
             policy = Policy;
             return new CResult("FUsers.GetPasswordPolicy");

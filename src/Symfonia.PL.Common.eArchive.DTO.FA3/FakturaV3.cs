@@ -170,6 +170,9 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
         public string PrzyczynaKorekty { get; set; }
         public string OkresFaKorygowanej { get; set; }
         public List<DaneFaKorygowanejV3> FaKorygowana { get; set; } = new List<DaneFaKorygowanejV3>();
+        /// <summary>For a correction of an advance invoice: the amount before the correction and the currency rate.</summary>
+        public decimal? KwotaPrzedKorektaFakturyZaliczkowej { get; set; }
+        public decimal? KursWalutyKorektyFakturyZaliczkowej { get; set; }
 
         /// <summary>An invoice that the correction corrects.</summary>
         [Serializable]
@@ -345,7 +348,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3.PlatnoscV3
     public enum ZnacznikZaplatyCzesciowej
     {
         zaplacono = 1,
-        zaplaconoWCalosci = 2
+        nieZaplacono = 2
     }
 
     /// <summary>A part payment.</summary>
