@@ -21,6 +21,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
     {
         private readonly Dictionary<string, IMetadataDTOWrapper> props = new Dictionary<string, IMetadataDTOWrapper>();
         private IMetadataDTOFactory metadataDTOFactory;
+        private IServiceFactory serviceFactory;
         private bool readFailed;
 
         public ComplexTypeWrapper()
@@ -32,6 +33,19 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             get { return metadataDTOFactory ?? (Parent as IComplexTypeWrapper)?.MetadataDTOFactory ?? (Parent?.Parent as IComplexTypeWrapper)?.MetadataDTOFactory; }
             set { metadataDTOFactory = value; }
+        }
+
+        /// <summary>Builds the services the DTO asks for (set by the DTO factory; items take their parent's).</summary>
+        public IServiceFactory ServiceFactory
+        {
+            get { return serviceFactory ?? (Parent as ComplexTypeWrapper)?.ServiceFactory ?? (Parent?.Parent as ComplexTypeWrapper)?.ServiceFactory; }
+            set { serviceFactory = value; }
+        }
+
+        /// <summary>The data path of the DTO: its path without item indexes.</summary>
+        public string DataXPath
+        {
+            get { return XPath.RemoveElementIndexes(); }
         }
 
         /// <summary>The data name used in change notifications of this record kind.</summary>
@@ -53,8 +67,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         /// <summary>True when no error message was raised on this DTO or its fields.</summary>
         public override bool Validate()
         {
+            return !IsDataValidationError();
+        }
+
+        /// <summary>True when an error message was raised on this DTO or its fields.</summary>
+        public bool IsDataValidationError()
+        {
             var path = DataAndUIMetadataWrapper.Normalize(XPath);
-            return !MetadataService.Messages.Any(m => OperationResult.IsErrorSeverity(m.Severity)
+            return MetadataService.Messages.Any(m => OperationResult.IsErrorSeverity(m.Severity)
                 && DataAndUIMetadataWrapper.Normalize(m.XPath).StartsWith(path));
         }
 
@@ -132,6 +152,36 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             var result = Run(args);
             readFailed = result == null || result.HasErrors;
             return result;
+        }
+
+        /// <summary>Fills the DTO with the data of a new record through the New operation of the form.</summary>
+        public virtual OperationResult New(Dictionary<string, object> operationParams = null)
+        {
+            return Run(new ExecuteOperationArgs(XPath, CRUDOperations.New, null, operationParams));
+        }
+
+        /// <summary>Takes the edit lock of the record (its Id, LockOwner and LockType); null when no engine runs the form.</summary>
+        public bool? Lock()
+        {
+            if (MetadataService.DataOperationsService == null)
+                return null;
+            var result = MetadataService.DataOperationsService.ExecuteOperation(LockArgs(Operations.Lock));
+            return result != null && result.Success && result.CanExecute;
+        }
+
+        /// <summary>Releases the edit lock of the record.</summary>
+        public OperationResult UnLock()
+        {
+            return MetadataService.DataOperationsService?.ExecuteOperation(LockArgs(Operations.Unlock));
+        }
+
+        private ExecuteOperationArgs LockArgs(string operationName)
+        {
+            var args = new ExecuteOperationArgs(XPath, operationName, MetadataService.GetXmlData());
+            args.AddParam("Id", (GetField("Id") as IMetadataDTOWrapper)?.Value);
+            args.AddParam("LockOwner", LockOwner);
+            args.AddParam("LockType", LockType);
+            return args;
         }
 
         public OperationResult Update(Dictionary<string, object> operationParams = null)

@@ -18,10 +18,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
     {
         private static readonly ConcurrentDictionary<string, Type> dtoTypes = new ConcurrentDictionary<string, Type>();
         private readonly Lazy<IMainDataOperationsService> dataOperationsService;
+        private readonly IServiceFactory serviceFactory;
 
-        public MetadataDTOFactory(Lazy<IMainDataOperationsService> dataOperationsService)
+        public MetadataDTOFactory(Lazy<IMainDataOperationsService> dataOperationsService, IServiceFactory serviceFactory = null)
         {
             this.dataOperationsService = dataOperationsService;
+            this.serviceFactory = serviceFactory;
         }
 
         public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false, bool dontCreateNestedPropertyValues = false) where T : class, IComplexTypeWrapper, new()
@@ -112,6 +114,8 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         private T Bind<T>(T dto, XDocument data) where T : IComplexTypeWrapper
         {
             dto.MetadataDTOFactory = this;
+            if (dto is ComplexTypeWrapper complex)
+                complex.ServiceFactory = serviceFactory;
             if (dto is TypeWrapper wrapper)
             {
                 wrapper.MetadataService = new DataAndUIMetadataWrapper(data)
