@@ -71,15 +71,20 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return new OperationResult(args) { Cancelled = true };
         }
 
+        public static OperationResult Cancel(ExecuteOperationArgs args, string message)
+        {
+            return new OperationResult(args, message, MessageSeverity.Information) { Cancelled = true };
+        }
+
         /// <summary>Stops the sequence of services of the operation without an error.</summary>
         public static OperationResult BreakOperations(ExecuteOperationArgs args)
         {
             return new OperationResult(args) { BreakOperationsSequence = true };
         }
 
-        public static OperationResult<T> BreakOperations<T>(ExecuteOperationArgs args)
+        public static OperationResult<T> BreakOperations<T>(ExecuteOperationArgs args, params OperationResult[] previous)
         {
-            return new OperationResult<T>(args) { BreakOperationsSequence = true };
+            return Merged(new OperationResult<T>(args) { BreakOperationsSequence = true }, previous);
         }
 
         /// <summary>One result holding the messages of all; it breaks the sequence when any of them does.</summary>

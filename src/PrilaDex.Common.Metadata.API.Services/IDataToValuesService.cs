@@ -5,7 +5,8 @@ namespace PrilaDex.Common.Metadata.API.Services
     /// <summary>Reads and writes single values of form data by XPath.</summary>
     public interface IDataToValuesService
     {
-        object GetValueByXPath(object data, string xPath, Type type);
+        /// <summary>The value at the path as the given type (as text when no type is given), or null.</summary>
+        object GetValueByXPath(object data, string xPath, Type type = null);
 
         void SetValueByXPath(object data, string xPath, object value);
 

@@ -37,6 +37,9 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>True when fieldPath names this field (an index [1] may be left out).</summary>
         bool IsField(string fieldPath);
 
+        /// <summary>As IsField; with ignoreIndexes the item indexes of both paths do not count (the same field of any item).</summary>
+        bool IsField(string fieldPath, bool ignoreIndexes);
+
         void SetAttribute(string name, object value);
 
         /// <summary>Marks the field as changed, so the form reloads it.</summary>

@@ -10,11 +10,16 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         PopupServiceResult Show(PopupServicePresentationArgs presentationArgs, ExecuteOperationArgs operationArgs);
 
+        /// <summary>Shows the form of the data name with the given buttons, initial data and data operations.</summary>
+        PopupServiceResult Show(string dataName, PossibleResults possibleButtons, PopupServicePresentationArgs presentationArgs, string initialData = null, IDataOperationsService dataOperationsService = null);
+
         MessageResult ShowMessage(string message, PossibleResults buttons = PossibleResults.OK, MessageType messageType = MessageType.Information, string caption = null, bool visibleApplyToAll = false);
 
         MessageResult ShowQuestion(string message, string caption = null);
 
         void ShowError(string message, string details = null);
+
+        void ShowError(string message, PopupServicePresentationArgs presentationArgs);
 
         void ShowWarning(string message);
     }

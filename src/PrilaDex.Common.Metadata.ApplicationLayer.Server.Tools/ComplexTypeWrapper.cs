@@ -189,6 +189,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return Run(new ExecuteOperationArgs(XPath, CRUDOperations.Update, MetadataService.GetXmlData(), operationParams));
         }
 
+        /// <summary>Saves the record; without validate through the UpdateWithoutValidation operation.</summary>
+        public OperationResult Update(Dictionary<string, object> operationParams, bool validate)
+        {
+            var operationName = validate ? Operations.Update : Operations.UpdateWithoutValidation;
+            return Run(new ExecuteOperationArgs(XPath, operationName, MetadataService.GetXmlData(), operationParams));
+        }
+
         public override OperationResult ExecuteOperation(string operationName, ExecuteOperationArgs operationArgs)
         {
             var args = operationArgs ?? new ExecuteOperationArgs();

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
+using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
@@ -97,6 +98,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             return !string.IsNullOrEmpty(fieldPath)
                 && DataAndUIMetadataWrapper.Normalize(fieldPath) == DataAndUIMetadataWrapper.Normalize(XPath);
+        }
+
+        public bool IsField(string fieldPath, bool ignoreIndexes)
+        {
+            if (!ignoreIndexes)
+                return IsField(fieldPath);
+            return !string.IsNullOrEmpty(fieldPath)
+                && fieldPath.RemoveElementIndexes().TrimEnd('/') == XPath.RemoveElementIndexes().TrimEnd('/');
         }
 
         public void SetAttribute(string name, object value)

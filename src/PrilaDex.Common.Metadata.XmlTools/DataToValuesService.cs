@@ -12,8 +12,9 @@ namespace PrilaDex.Common.Metadata.XmlTools
     /// <summary>Reads and writes single values of form data (an XML document) by XPath.</summary>
     public class DataToValuesService : IDataToValuesService
     {
-        public object GetValueByXPath(object data, string xPath, Type type)
+        public object GetValueByXPath(object data, string xPath, Type type = null)
         {
+            type = type ?? typeof(string);
             var element = data.GetXDocument()?.XPathSelectElement(xPath);
             if (element == null || element.IsEmpty && type != typeof(string))
                 return null;
