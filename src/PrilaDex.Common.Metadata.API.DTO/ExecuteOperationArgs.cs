@@ -72,11 +72,13 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return GetParam(name, defaultValue);
         }
 
-        public void AddParam(string name, object value)
+        /// <summary>Sets a parameter; gives the arguments back, so that calls can follow one another.</summary>
+        public ExecuteOperationArgs AddParam(string name, object value)
         {
             if (OperationParams == null)
                 OperationParams = new Dictionary<string, object>();
             OperationParams[name] = value;
+            return this;
         }
 
         public virtual ExecuteOperationArgs Clone()
