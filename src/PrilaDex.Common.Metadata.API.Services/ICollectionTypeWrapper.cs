@@ -43,10 +43,13 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>Removes the item at the index and runs the list's RemoveItemsFromList operation.</summary>
         OperationResult RemoveItemsFromList(int index, ExecuteOperationArgs operationArgs);
 
-        /// <summary>The items as rows (a LightDataRow type, filling the named properties) or as DTOs (an IComplexTypeWrapper type).</summary>
-        IList<T> GetItems<T>(params string[] props) where T : class, new();
+        /// <summary>
+        /// The items as rows (a LightDataRow type, filling the named properties), as DTOs (an IComplexTypeWrapper type),
+        /// or, for any other type, the value of the one named field of each item.
+        /// </summary>
+        IList<T> GetItems<T>(params string[] props);
 
-        T GetItem<T>(int index, params string[] targetProps) where T : class, new();
+        T GetItem<T>(int index, params string[] targetProps);
 
         void SetItem(LightDataRow row, params string[] props);
 

@@ -155,7 +155,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             MetadataService.MarkChanged();
         }
 
-        public IList<T> GetItems<T>(params string[] props) where T : class, new()
+        public IList<T> GetItems<T>(params string[] props)
         {
             var items = ItemElements();
             var rows = new List<T>(items.Count);
@@ -164,7 +164,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return rows;
         }
 
-        public T GetItem<T>(int index, params string[] targetProps) where T : class, new()
+        public T GetItem<T>(int index, params string[] targetProps)
         {
             return ReadItem<T>(ItemElements()[index], index, targetProps);
         }
@@ -275,10 +275,15 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return element;
         }
 
-        /// <summary>A DTO bound to the item, or a row filled from the item's elements.</summary>
-        private T ReadItem<T>(XElement item, int index, string[] props) where T : class, new()
+        /// <summary>A DTO bound to the item, a row filled from the item's elements, or the value of the item's named field.</summary>
+        private T ReadItem<T>(XElement item, int index, string[] props)
         {
-            var value = new T();
+            if (!typeof(IComplexTypeWrapper).IsAssignableFrom(typeof(T)) && !typeof(LightDataRow).IsAssignableFrom(typeof(T)))
+            {
+                var field = props != null && props.Length > 0 ? item.Element(props[0]) : item;
+                return field == null ? default(T) : (T)XmlConverter.ToType(field.Value, typeof(T));
+            }
+            var value = Activator.CreateInstance<T>();
             if (value is IComplexTypeWrapper dto)
             {
                 Bind(dto, index);
