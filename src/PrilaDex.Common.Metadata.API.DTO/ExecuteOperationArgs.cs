@@ -56,6 +56,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return false;
         }
 
+        /// <summary>The parameter as it was set, or null.</summary>
+        public object GetParam(string name)
+        {
+            return name != null && OperationParams != null && OperationParams.TryGetValue(name, out var value) ? value : null;
+        }
+
         public T GetParam<T>(string name)
         {
             return GetParam(name, default(T));

@@ -6,13 +6,14 @@ namespace PrilaDex.Common.Metadata.API.DTO
     /// </summary>
     public class OperationParam
     {
-        public OperationParam(string tag, int position, string paramName, string fieldName, bool fromOperationParams)
+        public OperationParam(string tag, int position, string paramName, string fieldName, bool fromOperationParams = false, string paramType = null)
         {
             Tag = tag;
             Position = position;
             ParamName = paramName;
             FieldName = fieldName;
             FromOperationParams = fromOperationParams;
+            ParamType = paramType;
         }
 
         public string Tag { get; }
@@ -24,5 +25,8 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public string FieldName { get; }
 
         public bool FromOperationParams { get; }
+
+        /// <summary>The type the parameter is passed as (e.g. "String"), when given.</summary>
+        public string ParamType { get; }
     }
 }

@@ -33,6 +33,12 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return JoinWithRoot(new object[] { first }.Concat(rest ?? new object[0]).ToArray());
         }
 
+        /// <summary>The path from the root through the given first element (e.g. a data name held as an object) and the rest.</summary>
+        public static string JoinWithRoot(this object first, params object[] rest)
+        {
+            return JoinWithRoot(new object[] { first }.Concat(rest ?? new object[0]).ToArray());
+        }
+
         public static string JoinWithRoot(this IEnumerable<string> parts)
         {
             return JoinWithRoot(parts.Cast<object>().ToArray());

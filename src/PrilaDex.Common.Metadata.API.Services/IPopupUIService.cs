@@ -17,9 +17,7 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         MessageResult ShowQuestion(string message, string caption = null);
 
-        void ShowError(string message, string details = null);
-
-        void ShowError(string message, PopupServicePresentationArgs presentationArgs);
+        void ShowError(string message, PopupServicePresentationArgs presentationArgs = null);
 
         void ShowWarning(string message);
     }
