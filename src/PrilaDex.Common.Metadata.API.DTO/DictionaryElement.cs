@@ -57,6 +57,9 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public bool IsDefault { get; set; }
 
+        /// <summary>The document type releases goods from the inventory.</summary>
+        public bool IsRelease { get; set; }
+
         public string City { get; set; }
 
         public string UserOrdinalNumber { get; set; }

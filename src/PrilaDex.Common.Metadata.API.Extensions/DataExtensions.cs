@@ -9,6 +9,18 @@ namespace PrilaDex.Common.Metadata.API.Extensions
 {
     public static class DataExtensions
     {
+        /// <summary>The first element whose property of the given name (of its own class, e.g. Client of a trade element) holds the value, or null.</summary>
+        public static DictionaryElement FindElemByPropertyValue(this IEnumerable<DictionaryElement> elements, string propertyName, object value)
+        {
+            return elements?.FirstOrDefault(e =>
+            {
+                var property = e?.GetType().GetProperty(propertyName);
+                var own = property?.GetValue(e, null);
+                return property != null && (Equals(own, value)
+                    || own != null && value != null && System.Convert.ToString(own, System.Globalization.CultureInfo.InvariantCulture) == System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+            });
+        }
+
         /// <summary>The form data as an XML document, whatever shape it came in (XDocument, XElement, XmlDocument or XML text); null for anything else.</summary>
         public static XDocument GetXDocument(this object data)
         {
@@ -27,11 +39,6 @@ namespace PrilaDex.Common.Metadata.API.Extensions
         public static T As<T>(this object value)
         {
             return value == null ? default(T) : (T)LightDataRow.ConvertValue(value, typeof(T));
-        }
-
-        public static DataOperation GetOperationByName(this IEnumerable<DataOperation> operations, string operationName)
-        {
-            return operations?.FirstOrDefault(o => o.OperationName == operationName);
         }
     }
 }
