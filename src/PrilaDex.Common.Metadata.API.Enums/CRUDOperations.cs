@@ -21,7 +21,7 @@ namespace PrilaDex.Common.Metadata.API.Enums
         public const string RemoveItemsFromList = "RemoveItemsFromList";
 
         /// <summary>True for the record operations New, Create, Read, Update and Delete.</summary>
-        public static bool IsCRUD(string operationName)
+        public static bool IsCRUD(this string operationName)
         {
             switch (operationName)
             {

@@ -9,6 +9,12 @@ namespace PrilaDex.Common.Metadata.API.Extensions
 {
     public static class DataExtensions
     {
+        /// <summary>The text without the characters XML cannot hold.</summary>
+        public static string RemoveInvalidCharacters(this string text)
+        {
+            return text == null ? null : new string(text.Where(XmlConvert.IsXmlChar).ToArray());
+        }
+
         /// <summary>The first element whose property of the given name (of its own class, e.g. Client of a trade element) holds the value, or null.</summary>
         public static DictionaryElement FindElemByPropertyValue(this IEnumerable<DictionaryElement> elements, string propertyName, object value)
         {

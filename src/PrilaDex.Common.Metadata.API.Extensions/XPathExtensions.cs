@@ -84,8 +84,15 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return current;
         }
 
+        /// <summary>The path with its last element replaced by leaf, or, with no leaf, without its last element.</summary>
+        public static string ReplaceLeaf(this string xPath, string leaf = null)
+        {
+            var parent = Parent(xPath);
+            return string.IsNullOrEmpty(leaf) ? parent : Join(parent, leaf);
+        }
+
         /// <summary>The name of the last element of the path, without its index.</summary>
-        public static string Name(string xPath)
+        public static string Name(this string xPath)
         {
             var last = GetLastElement(xPath);
             return last == null ? null : RemoveIndex(last);
@@ -116,6 +123,27 @@ namespace PrilaDex.Common.Metadata.API.Extensions
         public static string RemoveElementIndexes(this string xPath)
         {
             return xPath == null ? null : Regex.Replace(xPath, @"\[\d+\]", string.Empty);
+        }
+
+        /// <summary>The element at the path, created with the elements missing on the way (up to the index each step names).</summary>
+        public static XElement CreateNodeFromXPath(this XDocument document, string xPath)
+        {
+            var names = Elements(xPath).ToList();
+            if (names.Count == 0)
+                return null;
+            if (document.Root == null)
+                document.Add(new XElement(RemoveIndex(names[0])));
+            XElement current = document.Root;
+            foreach (var part in names.Skip(1))
+            {
+                var match = Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
+                var name = match.Groups[1].Value;
+                var position = match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 1;
+                while (current.Elements(name).Count() < position)
+                    current.Add(new XElement(name));
+                current = current.Elements(name).Skip(position - 1).First();
+            }
+            return current;
         }
 
         /// <summary>The element at the path (indexes are 1-based; an element without one is the first of its name), or null.</summary>
