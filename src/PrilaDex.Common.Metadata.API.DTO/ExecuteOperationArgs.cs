@@ -56,6 +56,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return false;
         }
 
+        /// <summary>The parameter as it was set, or null.</summary>
+        public object GetParam(string name)
+        {
+            return name != null && OperationParams != null && OperationParams.TryGetValue(name, out var value) ? value : null;
+        }
+
         public T GetParam<T>(string name)
         {
             return GetParam(name, default(T));
@@ -72,11 +78,13 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return GetParam(name, defaultValue);
         }
 
-        public void AddParam(string name, object value)
+        /// <summary>Sets a parameter; gives the arguments back, so that calls can follow one another.</summary>
+        public ExecuteOperationArgs AddParam(string name, object value)
         {
             if (OperationParams == null)
                 OperationParams = new Dictionary<string, object>();
             OperationParams[name] = value;
+            return this;
         }
 
         public virtual ExecuteOperationArgs Clone()
