@@ -6,5 +6,8 @@ namespace PrilaDex.Common.Interfaces.UserSettings
     public interface IUserSettingsService
     {
         IApplicationRootUserSettings GetApplicationUserSettings();
+
+        /// <summary>Stores the values of the settings of the category (and its sections) for the user.</summary>
+        void SaveSettings(Category category);
     }
 }
