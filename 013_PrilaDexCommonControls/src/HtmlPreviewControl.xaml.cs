@@ -322,7 +322,7 @@ namespace PrilaDex.Common.Controls
 				// Their exceptions are swallowed.
 				Task.Run(() =>
 				{
-					Application.Current.Dispatcher.Invoke(() =>
+					System.Windows.Application.Current.Dispatcher.Invoke(() =>
 					{
 						try
 						{
