@@ -12,6 +12,12 @@ namespace PrilaDex.Common.Platform.Scripting.Base.Interfaces.Script
         string EditableBody { get; set; }
         string GetReadonlyBody();
         string GetClassName();
+
+        /// <summary>The namespace of the generated class.</summary>
+        string GetNamespace();
+
+        /// <summary>The interfaces that the generated class implements (comma-separated full names).</summary>
+        string GetInterfaces();
         string GetDefaultEditableBody();
     }
 }
