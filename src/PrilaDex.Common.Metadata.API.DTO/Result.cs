@@ -65,6 +65,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return False(args, previous?.ToArray());
         }
 
+        /// <summary>The user cancelled the operation: no error, nothing done.</summary>
+        public static OperationResult Cancel(ExecuteOperationArgs args)
+        {
+            return new OperationResult(args) { Cancelled = true };
+        }
+
         /// <summary>Stops the sequence of services of the operation without an error.</summary>
         public static OperationResult BreakOperations(ExecuteOperationArgs args)
         {
@@ -89,6 +95,14 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         /// <summary>Runs next on the data of a successful result that does not break the sequence; otherwise gives the result back.</summary>
         public static OperationResult<T> Then<T>(OperationResult<T> result, Func<T, OperationResult<T>> next)
+        {
+            if (result == null || result.HasErrors || result.BreakOperationsSequence)
+                return result;
+            return Merged(next(result.Value), new OperationResult[] { result });
+        }
+
+        /// <summary>Runs a last step that gives an untyped result, under the same rule as the typed Then.</summary>
+        public static OperationResult Then<T>(OperationResult<T> result, Func<T, OperationResult> next)
         {
             if (result == null || result.HasErrors || result.BreakOperationsSequence)
                 return result;

@@ -12,6 +12,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
     using PrilaDex.Handel.Interfaces.Metadata.Repositories;
     using PrilaDex.Handel.Interfaces.Repositories.Sales;
     using PrilaDex.Handel.Interfaces.Services.Documents;
+    using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
     /// <summary>
     /// Implementation of IAdvanceInvoicePositionsService.
@@ -101,7 +102,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// </summary>
         /// <param name="doc">Sale document.</param>
         /// <returns>List of items.</returns>
-        public IList<RelatedForeignOrderPosition> GetRelatedForeignOrderPositionsForDropdown(Metadata.DTO.SaleDocument doc)
+        public IList<RelatedForeignOrderPosition> GetRelatedForeignOrderPositionsForDropdown(Handel.Interfaces.Metadata.DTO.SaleDocument doc)
         {
             // .Value is read without a null check, so a document with no related order id throws
             // here. An id of 0 means no order is chosen and yields an empty list.
