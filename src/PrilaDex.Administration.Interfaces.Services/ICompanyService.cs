@@ -8,8 +8,5 @@ namespace PrilaDex.Administration.Interfaces.Services
     public interface ICompanyService
     {
         ICollection<ICompanyInfo> GetCompanyInfoCollection();
-
-        /// <summary>The companies; read again from the servers when update is true.</summary>
-        ICollection<ICompanyInfo> GetCompanyInfoCollection(bool update);
     }
 }

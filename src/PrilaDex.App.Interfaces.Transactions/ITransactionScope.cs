@@ -1,12 +1,12 @@
-using PrilaDex.App.Interfaces.Transactions;
-using System.Collections.Generic;
 using System;
 
 namespace PrilaDex.App.Interfaces.Transactions
 {
-    public interface ITransactionScope
+    /// <summary>
+    /// A database transaction: committed by Commit, rolled back when disposed without it.
+    /// </summary>
+    public interface ITransactionScope : IDisposable
     {
         void Commit();
-        void Dispose();
     }
 }

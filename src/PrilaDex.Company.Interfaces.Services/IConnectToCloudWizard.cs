@@ -1,6 +1,16 @@
+using System.Collections.Generic;
+using PrilaDex.Administration.Interfaces;
+
 namespace PrilaDex.Company.Interfaces.Services
 {
+    /// <summary>
+    /// Shows the wizards that connect companies, or the desktop agent, to the cloud; true when the
+    /// user finished them.
+    /// </summary>
     public interface IConnectToCloudWizard
     {
+        bool ShowConnectionWizzard(List<ICompanyInfo> companies);
+
+        bool ShowAgentConnectionWizzard();
     }
 }

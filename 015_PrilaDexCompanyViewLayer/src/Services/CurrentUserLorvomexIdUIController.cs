@@ -11,17 +11,17 @@ using System.Threading.Tasks;
 
 namespace PrilaDex.Company.ViewLayer.Services
 {
-    public class CurrentUserLorvomexIdUIController : ICurrentUserLorvomexIdUIController
+    public class CurrentUserLorvomexIdUIController : ICurrentUserSymfoniaIdUIController
     {
         private readonly Lazy<IDynamicDialogProvider> _dialogProvider;
         private readonly IApplicationInfo _applicationInfo;
-        private readonly ICurrentUserLorvomexIdService _lorvomexIdService;
+        private readonly ICurrentUserSymfoniaIdService _lorvomexIdService;
         private readonly Lazy<IAuthSessionManager> _authSessionManager;
 
         public CurrentUserLorvomexIdUIController(
             Lazy<IDynamicDialogProvider> dialogProvider,
             IApplicationInfo applicationInfo,
-            ICurrentUserLorvomexIdService lorvomexIdService,
+            ICurrentUserSymfoniaIdService lorvomexIdService,
             Lazy<IAuthSessionManager> authSessionManager)
         {
             _dialogProvider = dialogProvider;

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace PrilaDex.Administration.Interfaces.Services
+{
+    /// <summary>
+    /// A company data list that can be read again from the servers.
+    /// </summary>
+    public interface ICompanyDataListServiceExt1 : ICompanyDataListService
+    {
+        /// <summary>The companies; read again from the servers when update is true.</summary>
+        ICollection<ICompanyInfo> GetCompanyInfoCollection(bool update);
+    }
+}

@@ -1,6 +1,0 @@
-namespace PrilaDex.Company.Interfaces.Services
-{
-    public interface ICurrentUserLorvomexIdService
-    {
-    }
-}
