@@ -32,6 +32,12 @@ namespace PrilaDex.App.Interfaces.BasUpdate
             }
         }
 
+        /// <summary>Subscribes a handler of a BasUpdateInfoEx type named explicitly.</summary>
+        public void Subscribe<T>(Action<T> handler, params string[] tableNames) where T : BasUpdateInfoEx
+        {
+            Subscribe(info => handler((T)info), tableNames);
+        }
+
         public void UnSubscribe()
         {
             Action<BasUpdateInfoEx>[] toRemove;
@@ -51,9 +57,13 @@ namespace PrilaDex.App.Interfaces.BasUpdate
 
         public void Publish(string tableName, int recordId, OperationType operation) => subscription.Publish(tableName, recordId, operation);
 
-        public void Publish(string tableName, List<int> recordIds, OperationType operation) => subscription.Publish(tableName, recordIds, operation);
+        public void Publish(string tableName, IList<int> recordIds, OperationType operation) => subscription.Publish(tableName, recordIds, operation);
 
         public void Publish(BasUpdateInfo info) => subscription.Publish(info);
+
+        public void Publish(BasUpdateInfo info, BasUpdateData data) => subscription.Publish(info, data);
+
+        public void Publish(BasUpdateInfoEx info) => subscription.Publish(info);
 
         public void Dispose() => UnSubscribe();
     }

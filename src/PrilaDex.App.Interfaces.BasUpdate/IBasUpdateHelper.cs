@@ -17,7 +17,7 @@ namespace PrilaDex.App.Interfaces.BasUpdate
 
         void Publish(string tableName, int recordId, OperationType operation);
 
-        void Publish(string tableName, List<int> recordIds, OperationType operation);
+        void Publish(string tableName, IList<int> recordIds, OperationType operation);
 
         void Publish(BasUpdateInfo info);
     }

@@ -14,9 +14,11 @@ namespace PrilaDex.App.Interfaces.BasUpdate
 
         void Publish(string tableName, int recordId, OperationType operation);
 
-        void Publish(string tableName, List<int> recordIds, OperationType operation);
+        void Publish(string tableName, IList<int> recordIds, OperationType operation);
 
         void Publish(BasUpdateInfo info);
+
+        void Publish(BasUpdateInfo info, BasUpdateData data);
 
         void Publish(BasUpdateInfoEx info);
 

@@ -1,7 +1,8 @@
 namespace PrilaDex.App.Interfaces.BasUpdate
 {
     /// <summary>
-    /// What happened to the records of a data change notification.
+    /// What happened to the records of a data change notification (the callers name some values in
+    /// several ways: DELETE, Deleted, Remove ... for Delete).
     /// </summary>
     public enum OperationType
     {
@@ -14,5 +15,23 @@ namespace PrilaDex.App.Interfaces.BasUpdate
         ManyChanged = 5,
         All = 6,
         Add = 7,
+        Reload = 8,
+        Integrity = 9,
+        Extended = 10,
+        Update_Before = 11,
+        Update_After = 12,
+        Cancel = 13,
+        Replace = 14,
+        UNKNOWN = Unknown,
+        insert = Insert,
+        UPDATE = Update,
+        update = Update,
+        Modify = Update,
+        Modified = Update,
+        DELETE = Delete,
+        delete = Delete,
+        Deleted = Delete,
+        Remove = Delete,
+        Any = All,
     }
 }

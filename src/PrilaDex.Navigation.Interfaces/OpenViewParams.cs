@@ -32,6 +32,9 @@ namespace PrilaDex.Navigation.Interfaces
         /// <summary>The SQL filter of the card index that the view opens with.</summary>
         public string CardIndexFilter { get; set; }
 
+        /// <summary>The filter a link opens a card index with (a LinkFilterCriteria).</summary>
+        public object FilterCriteria { get; set; }
+
         public App.Interfaces.Enums.WindowLayoutType WindowLayoutType { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace PrilaDex.App.Interfaces.DTO
+namespace PrilaDex.App.Interfaces.Events
 {
     /// <summary>
     /// Tells the tab which of its controls got the focus last, so that the focus can be put back.

@@ -1,6 +1,6 @@
 using System;
 
-namespace PrilaDex.App.Interfaces.DTO
+namespace PrilaDex.App.Interfaces.Events
 {
     /// <summary>
     /// Asks, in every tab, whether the client of a link is there to take pushed rows; the client

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using PrilaDex.App.Interfaces.DTO;
 
-namespace PrilaDex.App.Interfaces.DTO
+namespace PrilaDex.App.Interfaces.Events
 {
     /// <summary>
     /// Pushes rows of a card index to the client of its link, in whatever tab the client is.
