@@ -32,6 +32,8 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
 
         int? SortIndex { get; }
 
+        bool? SortDesc { get; }
+
         string SortFieldName { get; }
 
         bool IsVisible { get; }
@@ -39,6 +41,8 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
         bool ReadOnly { get; }
 
         bool FixedColumn { get; }
+
+        bool FixedWidth { get; }
 
         bool ShowInColumnChooser { get; }
 
@@ -74,6 +78,8 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
 
         public int? SortIndex { get; set; }
 
+        public bool? SortDesc { get; set; }
+
         public string SortFieldName { get; set; }
 
         public bool IsVisible { get; set; } = true;
@@ -81,6 +87,8 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
         public bool ReadOnly { get; set; } = true;
 
         public bool FixedColumn { get; set; }
+
+        public bool FixedWidth { get; set; }
 
         public bool ShowInColumnChooser { get; set; } = true;
 

@@ -8,5 +8,8 @@ namespace PrilaDex.App.Interfaces.Lists
     public interface ICardIndexIdentifiersRepository
     {
         List<int> GetIdentifiers(string sqlQuery, params object[] parameters);
+
+        /// <summary>The same ids as GetIdentifiers, read as they are enumerated.</summary>
+        IEnumerable<int> GetIdentifiersIterator(string sqlQuery, params object[] parameters);
     }
 }

@@ -137,5 +137,11 @@ namespace PrilaDex.Company.Interfaces.DTO
         public string Swift_Bic { get; set; }
 
         public bool IsVatAccount { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public bool IsDefault { get; set; }
+
+        public bool IsElectronic { get; set; }
     }
 }

@@ -7,6 +7,9 @@ namespace PrilaDex.Company.Interfaces.DTO
     {
         public int Id { get; set; }
 
+        /// <summary>Identifies the built-in currencies (PLN, EUR) whatever their code.</summary>
+        public System.Guid GuidId { get; set; }
+
         public string Code { get; set; }
 
         public string Name { get; set; }
