@@ -2,6 +2,7 @@
 // commit holds: the wrapper form of BaseDocumentLight, written from that class, its subclasses and callers.
 using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.BusinessLayer.Enums;

@@ -120,21 +120,21 @@ namespace PrilaDex.Handel.Dal.Repositories
         /// </summary>
         public IEnumerable<int> GetPositionsIdsForDocumentExcluding(int documentId, DocumentBaseTypeEnum baseTypeEnum, IEnumerable<int> excludedIds)
         {
-            var tableId = Tables.Unknown;
+            var tableId = default(Tables);
             switch (baseTypeEnum)
             {
                 case DocumentBaseTypeEnum.SaleInvoice:
                 case DocumentBaseTypeEnum.CorrectionOfSaleInvoice:
-                    tableId = Tables.POZYCJA_FAKTURY;
+                    tableId = Tables.DP;
                     break;
                 case DocumentBaseTypeEnum.PurchaseInvoice:
                 case DocumentBaseTypeEnum.CorrectionOfPurchaseInvoice:
-                    tableId = Tables.POZYCJA_DOKUMENTU;
+                    tableId = Tables.DP;
                     break;
                 case DocumentBaseTypeEnum.InventoryDocument:
-                    tableId = Tables.POZYCJA_DOKINW;
+                    tableId = Tables.MZ;
                     break;
-                // Unlisted document types keep Tables.Unknown, and its numeric value is still
+                // Unlisted document types keep default(Tables), and its numeric value is still
                 // passed to the procedure.
                 default:
                     break;

@@ -186,7 +186,7 @@ namespace PrilaDex.Common.Business.Interfaces.Metadata.DTO
         /// <summary>
         /// Copies Name and maps PostOffice to Post. Throws if address is null.
         /// </summary>
-        public void CopyFrom(Subjects.Interfaces.Contractors.DTO.Address address)
+        public void CopyFrom(PrilaDex.Subjects.Interfaces.Contractors.DTO.Address address)
         {
             Country.Value = address.Country;
             ApartmentNo.Value = address.ApartmentNo;
