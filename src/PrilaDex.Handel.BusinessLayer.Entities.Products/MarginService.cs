@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
-    public class MarginService : global::PrilaDex.Handel.BusinessLayer.Entities.Product
+    public class MarginService : global::PrilaDex.Handel.BusinessLayer.Entities.Product, IProductVat
     {
         public int? VatRateId { get; set; }
         public string PKWiU { get; set; }

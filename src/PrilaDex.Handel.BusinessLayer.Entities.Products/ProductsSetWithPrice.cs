@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
-    public class ProductsSetWithPrice : ProductSet
+    public class ProductsSetWithPrice : ProductSet, IProductVat
     {
         public int? VatRateId { get; set; }
         public string PKWiU { get; set; }

@@ -33,6 +33,12 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string JPK_V7 { get; set; }
         public virtual ICollection<Price> Prices { get; set; } = new List<Price>();
         public virtual ICollection<CurrencyPriceParameter> CurrencyPriceParameters { get; set; } = new List<CurrencyPriceParameter>();
+        public ProductFlatView ProductFlatView => new ProductFlatView
+        {
+            Shortcut = Shortcut,
+            Name = Name,
+            PKWiU = (this as Products.IProductVat)?.PKWiU
+        };
         public void SetCatalogId(int catalogId) => CatalogId = catalogId;
     }
 }

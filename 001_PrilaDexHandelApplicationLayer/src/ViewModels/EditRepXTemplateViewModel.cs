@@ -20,7 +20,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
     public abstract class EditRepXTemplateViewModel : ViewModelBase
     {
         private readonly IRepXTemplateService reportService;
-        private readonly IEnumerable<ICommandPlugin<DocumentRepXTemplate>> toolbarCommands;
+        private readonly IEnumerable<ICommandPlugin<RepXTemplate>> toolbarCommands;
         private readonly IShowMessage showMessageService;
         private readonly IHMFCardIndexFeaturesSwitch hmfCardIndexFeaturesSwitch;
         /// <summary>
@@ -31,7 +31,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
         private RepXTemplate selectedReportTemplate;
 
         public EditRepXTemplateViewModel(IRepXTemplateService reportService,
-            IEnumerable<ICommandPlugin<DocumentRepXTemplate>> toolbarCommands,
+            IEnumerable<ICommandPlugin<RepXTemplate>> toolbarCommands,
             IShowMessage showMessageService,
             IHMFCardIndexFeaturesSwitch hmfCardIndexFeaturesSwitch,
             IEventAggregator eventAggregator)
@@ -54,7 +54,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 
         public ObservableCollection<RepXTemplate> ReportTemplates { get; set; }
 
-        public ObservableCollection<ICommandPlugin<DocumentRepXTemplate>> ToolbarCommands { get; set; }
+        public ObservableCollection<ICommandPlugin<RepXTemplate>> ToolbarCommands { get; set; }
 
         public RepXTemplate SelectedReportTemplate
         {
@@ -73,7 +73,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 
         private void initialize()
         {            
-            var result = new List<ICommandPlugin<DocumentRepXTemplate>>();
+            var result = new List<ICommandPlugin<RepXTemplate>>();
 
             foreach (var item in toolbarCommands)
             {
@@ -94,7 +94,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
                 }
             }
 
-            this.ToolbarCommands = new ObservableCollection<ICommandPlugin<DocumentRepXTemplate>>(result);
+            this.ToolbarCommands = new ObservableCollection<ICommandPlugin<RepXTemplate>>(result);
         }
 
         private void initializeData()

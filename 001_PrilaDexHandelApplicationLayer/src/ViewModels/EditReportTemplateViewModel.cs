@@ -22,14 +22,14 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
         private ReportTemplate selectedReportTemplate;
 
         public EditReportTemplateViewModel(IReportTemplateService reportTemplateService,
-            IEnumerable<ICommandPlugin<DocumentReportTemplate>> toolbarCommands,
+            IEnumerable<ICommandPlugin<ReportTemplate>> toolbarCommands,
             IShowMessage showMessageService,
             IHMFCardIndexFeaturesSwitch iHMFCardIndexFeaturesSwitch)
         {
             this.reportTemplateService = reportTemplateService;
             this.showMessageService = showMessageService;
 
-            var result = new List<ICommandPlugin<DocumentReportTemplate>>();
+            var result = new List<ICommandPlugin<ReportTemplate>>();
 
             // With print templates visible, every command except "Podgląd" is shown; otherwise
             // only "Podgląd". The header text is matched exactly.
@@ -51,7 +51,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
                 }
             }
 
-            ToolbarCommands = new ObservableCollection<ICommandPlugin<DocumentReportTemplate>>(result);
+            ToolbarCommands = new ObservableCollection<ICommandPlugin<ReportTemplate>>(result);
             // Runs from the constructor, so it reads the virtual ReportTemplateDocumentType before
             // a subclass constructor body has run.
             InitializeData();
@@ -111,7 +111,7 @@ namespace PrilaDex.Handel.ApplicationLayer.ViewModels
             set;
         }
 
-        public ObservableCollection<ICommandPlugin<DocumentReportTemplate>> ToolbarCommands
+        public ObservableCollection<ICommandPlugin<ReportTemplate>> ToolbarCommands
         {
             get;
             set;

@@ -4,7 +4,6 @@ using System.Linq;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Entities;
-using PrilaDex.Handel.BusinessLayer.Repositories;
 using PrilaDex.Handel.Dal.Providers;
 
 namespace PrilaDex.Handel.Dal.Repositories

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.App.Interfaces.Lists;
-using PrilaDex.Handel.Dal.Dictionaries;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Dal.Providers;
 using PrilaDex.Common.Interfaces;

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using PrilaDex.Common.Application;
-using PrilaDex.Handel.BusinessLayer.Extensions;
 using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.Orders;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Helpers;
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.Dal.Enumerators;
 using PrilaDex.Handel.Interfaces.Repositories.Offers;
 
 namespace PrilaDex.Handel.Dal.Repositories

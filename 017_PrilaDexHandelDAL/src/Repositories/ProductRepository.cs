@@ -9,7 +9,6 @@ using PrilaDex.Common.Application;
 using PrilaDex.Handel.Core.Interfaces.DTO.Products;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Dal.Entities;
-using PrilaDex.Handel.Dal.Extensions;
 using PrilaDex.Handel.Interfaces.DTO.Products;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.ObjectMapping;

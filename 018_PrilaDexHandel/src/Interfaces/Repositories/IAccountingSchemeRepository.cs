@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.BusinessLayer.Entities.AccountingSchemeOwner;
+using static PrilaDex.Handel.BusinessLayer.Entities.AccountingSchemeOwner;
 using PrilaDex.Handel.Interfaces.Repositories.Base;
 
 namespace PrilaDex.Handel.Interfaces.Repositories

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.BusinessLayer.Entities.AccountingSchemeOwner;
+using static PrilaDex.Handel.BusinessLayer.Entities.AccountingSchemeOwner;
 using PrilaDex.Handel.Interfaces.DTO;
 
 namespace PrilaDex.Handel.Interfaces.Repositories

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.BusinessLayer.Entities.KindOwner;
+using static PrilaDex.Handel.BusinessLayer.Entities.KindOwner;
 using PrilaDex.Handel.Interfaces.Repositories.Base;
 
 namespace PrilaDex.Handel.Interfaces.Repositories

@@ -3,7 +3,6 @@ using PrilaDex.Common.Application;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;
 using PrilaDex.Handel.BusinessLayer.Entities;
-using PrilaDex.Handel.BusinessLayer.Repositories;
 using System.Collections.Generic;
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 
