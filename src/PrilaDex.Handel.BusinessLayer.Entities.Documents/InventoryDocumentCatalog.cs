@@ -5,8 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Documents
 {
-    public class InventoryDocumentCatalog
+    public class InventoryDocumentCatalog : global::PrilaDex.Common.Interfaces.Entities.CardIndexCatalog
     {
-        public int Id { get; set; }
     }
 }

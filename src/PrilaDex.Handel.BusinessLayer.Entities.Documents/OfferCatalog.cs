@@ -5,8 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Documents
 {
-    public class OfferCatalog
+    public class OfferCatalog : global::PrilaDex.Common.Interfaces.Entities.CardIndexCatalog
     {
-        public int Id { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing.PriceLists
     {
         public int Id { get; set; }
         public decimal Value { get; set; }
-        public short Type { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Pricing.SellingPriceType Type { get; set; }
         public int TypeId { get; set; }
         public string Currency { get; set; }
         public int? PriceListId { get; set; }

@@ -16,6 +16,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.RepXTemplates
         public short Type { get; set; }
         public string SubTypes { get; set; }
         public int ReportKind { get; set; }
-        public int ReportTemplateDocumentType { get; set; }
+        public RepXTemplateDocumentType ReportTemplateDocumentType { get; set; }
     }
 }

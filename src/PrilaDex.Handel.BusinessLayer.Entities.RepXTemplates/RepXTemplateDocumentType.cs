@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.RepXTemplates
 {
-    public class RepXTemplateDocumentType
+    public enum RepXTemplateDocumentType
     {
     }
 }

@@ -10,6 +10,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.ReportTemplates
         public int Id { get; set; }
         public string Name { get; set; }
         public string ReportTemplateFile { get; set; }
-        public int ReportTemplateDocumentType { get; set; }
+        public ReportTemplateDocumentType ReportTemplateDocumentType { get; set; }
     }
 }

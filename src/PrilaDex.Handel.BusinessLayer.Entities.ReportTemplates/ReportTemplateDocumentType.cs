@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.ReportTemplates
 {
-    public class ReportTemplateDocumentType
+    public enum ReportTemplateDocumentType
     {
     }
 }

@@ -7,6 +7,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class ContractorDiscount
     {
-        public int? ContractorId { get; set; }
+        public int ContractorId { get; set; }
     }
 }

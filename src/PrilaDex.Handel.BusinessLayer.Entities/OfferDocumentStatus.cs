@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class OfferDocumentStatus
     {
         public int Id { get; set; }
-        public int? StatusKindId { get; set; }
-        public int OfferStatusKind { get; set; }
+        public int StatusKindId { get; set; }
+        public virtual OfferDocumentStatusKind OfferStatusKind { get; set; }
     }
 }

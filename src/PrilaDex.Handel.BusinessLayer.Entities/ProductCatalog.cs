@@ -5,8 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class ProductCatalog
+    public class ProductCatalog : global::PrilaDex.Common.Interfaces.Entities.CardIndexCatalog
     {
-        public int Id { get; set; }
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
-    public enum DocumentTypeEnum
+    public enum DocumentTypeEnum : short
     {
         DocumentSaleSZ,
         DocumentSaleMixedFMS,
@@ -210,6 +210,8 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         InternalConsumption,
         InternalReservation,
         InternalWarehouseRelease,
-        DocumentPurchaseFZ
+        DocumentPurchaseFZ,
+        InvoiceProForma,
+        Offer
     }
 }

@@ -7,8 +7,8 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
 {
     public enum SchedulerInvoiceDocStateEnum
     {
-        Error,
-        Draft,
-        Issued
+        Draft = 0,
+        Issued,
+        Error
     }
 }

@@ -18,7 +18,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Inventory
         public decimal Price { get; set; }
         public short Type { get; set; }
         public double AmountReservationsState { get; set; }
-        public bool IsAccepted { get; set; }
+        public int IsAccepted { get; set; }
         public string Number { get; set; }
     }
 }

@@ -9,5 +9,11 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
     {
         public int Id { get; set; }
         public int TwId { get; set; }
+        public int PackageId { get; set; }
+        public string PackageName { get; set; }
+        public string RefundableDepositName { get; set; }
+        public decimal RefundableDepositValue { get; set; }
+        public bool IsIncluded { get; set; }
+        public bool IsActive { get; set; }
     }
 }
