@@ -1,8 +1,6 @@
 // Namespaces of the trade application layer (and PrilaDex.Handel.*, PrilaDex.Forte.*) that the parts import
 // and that hold no type of their own yet: an import of such a namespace resolves, and the types the parts'
 // lines call are written in the folder named after their namespace (src/<Namespace>/) as they are needed.
-namespace PrilaDex.Forte.Dictionaries.Interfaces.Consts { }
-namespace PrilaDex.Forte.Dictionaries.Interfaces.Services { }
 namespace PrilaDex.Forte.Handel.DAL { }
 namespace PrilaDex.Forte.Handel.DAL.Ext.Mapping { }
 namespace PrilaDex.Forte.Handel.DAL.Ext.Replacing { }
@@ -20,8 +18,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Sections { }
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.GridItems { }
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Verifications { }
 namespace PrilaDex.Handel.ApplicationLayer.Documents.ViewModels { }
-namespace PrilaDex.Handel.ApplicationLayer.Enums { }
-namespace PrilaDex.Handel.ApplicationLayer.Enums.EArchive { }
 namespace PrilaDex.Handel.ApplicationLayer.Exceptions.EArchive { }
 namespace PrilaDex.Handel.ApplicationLayer.Extension { }
 namespace PrilaDex.Handel.ApplicationLayer.FormCommands.DetailForm { }

@@ -114,7 +114,7 @@ namespace PrilaDex.Handel.Dal.Services
         /// Pobiera numery GLN i EORI z ustawien KSeF dla firmy
         /// </summary>
         /// <returns>Krotka z numerami GLN i EORI. Elementy krotki sa null, gdy podmiot nie ma nadanego numeru GLN lub EORI.</returns>
-        public (string gln, string eori) GetGlnEoriForCompany()
+        public (string Gln, string Eori) GetGlnEoriForCompany()
         {
             // Company numbers come from free-text settings, not from additional fields.
             var eoriSetting = _ksefAdditionalSettingsRepository.GetBySettingType(KsefAdditionalSettingsEnum.EoriForCompanyValue);
@@ -143,7 +143,7 @@ namespace PrilaDex.Handel.Dal.Services
         /// <param name="contractorId">Kontrahent. Jesli null, funkcja zwraca krotke z wartosciami null.</param>
         /// <param name="isGlnEoriFromCustomFields">Czy uzywa numerow GLN i EORI z pol dodatkowych (zgodnie z konfiguracja).</param>
         /// <returns>Krotka z numerami GLN i EORI. Elementy krotki sa null, gdy podmiot nie ma nadanego numeru GLN lub EORI.</returns>
-        public (string gln, string eori) GetGlnEoriForContractor(
+        public (string Gln, string Eori) GetGlnEoriForContractor(
             int? contractorId,
             bool isGlnEoriFromCustomFields)
         {

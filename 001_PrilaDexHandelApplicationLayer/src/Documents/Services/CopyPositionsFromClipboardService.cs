@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using PrilaDex.Handel.Interfaces.DTO.Positions;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 

@@ -12,7 +12,6 @@ using PrilaDex.Company.Interfaces.Repositories;
 using PrilaDex.Company.Interfaces.Services;
 using PrilaDex.DocumentsSystem.Client.Repositories;
 using PrilaDex.Handel.ApplicationLayer.Constants;
-using PrilaDex.Handel.ApplicationLayer.Enums;
 using PrilaDex.Handel.ApplicationLayer.Extensions;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Support;

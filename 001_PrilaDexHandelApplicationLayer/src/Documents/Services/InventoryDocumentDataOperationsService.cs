@@ -20,6 +20,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using Handel.Interfaces.Repositories;
   using DTO;
   using Handel.BusinessLayer.Entities;
+  using InventoryDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.InventoryDocument;
   using Common.Interfaces.Extensions;
   using App.Interfaces.BasUpdate;
   using Handel.Interfaces.Enums;

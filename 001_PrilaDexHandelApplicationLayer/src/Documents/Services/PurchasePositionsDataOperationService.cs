@@ -141,11 +141,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             var prices = _productPricesCalculationService.OpenCalculationWindow(doc, positionNodeId!.Value);
 
-            if (prices.dialogResult == MessageResult.OK)
+            if (prices.messageResult == MessageResult.OK)
             {
                 var position = doc.DocumentPositions.Get<PurchasePosition>(positionNodeId!.Value);
                 // A null net price from the dialog becomes zero before the recalculation.
-                position.Price.Value = prices.netto ?? default;
+                position.Price.Value = prices.newBuyPrice ?? default;
                 _purchasePositionCalculationService.RecalculatePosition(doc, position);
                 var result = _metadataDTOFactory.GetResult(doc, operationArgs);
                 // The recalculated values are sent back without validation.

@@ -11,6 +11,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;

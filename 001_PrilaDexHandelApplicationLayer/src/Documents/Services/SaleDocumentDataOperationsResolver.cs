@@ -6,6 +6,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Handel.Interfaces.HmfInterop;
     using PrilaDex.Handel.Interfaces.Metadata.Repositories;
     using PrilaDex.Handel.Interfaces.Metadata.Services;
+    using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
     using PrilaDex.Handel.Interfaces.Repositories;
     using PrilaDex.Handel.Interfaces.Repositories.Sales;
     using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;

@@ -55,6 +55,7 @@ using PrilaDex.Handel.Interfaces.Metadata;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
+using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
@@ -472,7 +473,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 basUpdateList.Add(new BasUpdateInfo()
                 {
                     Id = 0,
-                    TableName = Enums.Tables.Transakcje.ToString(),
+                    TableName = Handel.Interfaces.Enums.Tables.Transakcje.ToString(),
                     RecordId = transactionId.Value,
                     Operation = OperationType.Update,
                     TerminalId = 0,
@@ -490,7 +491,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                     .Select((p, i) => new BasUpdateInfo()
                                     {
                                         Id = 0,
-                                        TableName = Enum.GetName(typeof(Enums.Tables), p.DocumentTypeId.Value),
+                                        TableName = Enum.GetName(typeof(Handel.Interfaces.Enums.Tables), p.DocumentTypeId.Value),
                                         RecordId = p.Id.Value,
                                         Operation = OperationType.Update,
                                         TerminalId = 0,
@@ -595,7 +596,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 }
                 else if (doc.ForeignOrderWithAdvanceInvoiceExists.Value && !doc.CompatibleVAT.Value)
                 {                    
-                    var relatedForeignOrder = doc.RelatedDocuments.GetItems<RelatedDocument>().FirstOrDefault(r => r.DocumentTypeId.Value == (int)Enums.Tables.ZO);
+                    var relatedForeignOrder = doc.RelatedDocuments.GetItems<RelatedDocument>().FirstOrDefault(r => r.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZO);
                     // When there is no related foreign order, id 0 is passed, which means "no
                     // order" to the total query.
                     if (relatedAdvanceInvoiceRepository.GetAdvanceInvoicesTotal(relatedForeignOrder?.Id?.Value ?? 0) != decimal.Zero)
@@ -784,7 +785,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         private void NotifyAfterIssueBonusCorrection(SaleDocument doc)
         {
             _basUpdateSubscription.Publish(
-                nameof(Enums.Tables.DK),
+                nameof(Handel.Interfaces.Enums.Tables.DK),
                 doc.Id.Value,
                 OperationType.Update);
 
@@ -795,7 +796,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 .Select(p => p.Id.Value))
             {
                 _basUpdateSubscription.Publish(
-                    nameof(Enums.Tables.DK),
+                    nameof(Handel.Interfaces.Enums.Tables.DK),
                     correctedDocId,
                     OperationType.Update);
             }
@@ -1185,7 +1186,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                             return metadataDTOFactory.GetFullDataResult(doc, operationArgs);
                         }
 
-                        var docPositions = doc.DocumentPositions.GetItems<SalePositionLight>(Helpers.SalePositionLightPropertyHelper.CorrectionProperties);
+                        var docPositions = doc.DocumentPositions.GetItems<SalePositionLight>(Handel.Interfaces.Metadata.Helpers.SalePositionLightPropertyHelper.CorrectionProperties);
 
                         if (docPositions.Any(p => p.IsCorrectedPosition))
                         {
@@ -1415,7 +1416,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 if (doc.HasRelatedDocuments())
                 {
                     var list = doc.RelatedDocuments.GetItems<RelatedDocument>()
-                        .Where(x => x.DocumentTypeId.Value == (int)Enums.Tables.ZO || x.DocumentTypeId.Value == (int)Enums.Tables.ZE)
+                        .Where(x => x.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZO || x.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZE)
                         .Select(x => new LockDefinition
                         {
                             LockOwner = 1,

@@ -12,6 +12,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;
   using PrilaDex.Handel.Interfaces.Metadata.DTO;
   using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+  using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
   using PrilaDex.Handel.Interfaces.Services.Documents;
 
   public class SalePositionsDetailBusinessService :ISalePositionsDetailBusinessService

@@ -17,6 +17,7 @@ using PrilaDex.Subjects.BusinessLayer.Entities.Contractors;
 using PrilaDex.Subjects.Interfaces.BusinessLayer.DomainServices.Subjects;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Offers;
 using PrilaDex.Handel.Interfaces.Services.Documents;

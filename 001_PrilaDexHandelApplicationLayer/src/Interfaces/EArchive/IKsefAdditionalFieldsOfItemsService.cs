@@ -13,22 +13,22 @@ namespace PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive
         T GetProductOwnFieldValueByProductIdAndUserSetting<T>(int productId, int? settingUserValue);
         bool IsAnyOwnFieldSettingSelected();
         string GetProductCardBarcodeEAN_GTIN(int productId, string unitOfMeasure);
-        (KsefAdditionalSettingsAdditionalFieldsOfItems_GtinEnum setting, int? customFieldId) GetSetting_GTIN();
+        (KsefAdditionalSettingsAdditionalFieldsOfItems_GtinEnum settingSelectorValue, int? userDefinedCustomFieldId) GetSetting_GTIN();
         /// <summary>
         /// Call with the pair from GetSetting_GTIN before reading the position value.
         /// </summary>
         bool CanSend_GTIN(KsefAdditionalSettingsAdditionalFieldsOfItems_GtinEnum setting, int? customFieldId);
         string GetDocumentPosition_GTIN(SalePosition position, KsefAdditionalSettingsAdditionalFieldsOfItems_GtinEnum additionalSettingSelectorValue, int? customFieldId);
 
-        (KsefAdditionalSettingsAdditionalFieldsOfItems_PKOBEnum setting, int? customFieldId) GetSetting_PKOB();
+        (KsefAdditionalSettingsAdditionalFieldsOfItems_PKOBEnum settingSelectorValue, int? userDefinedCustomFieldId) GetSetting_PKOB();
         bool CanSend_PKOB(KsefAdditionalSettingsAdditionalFieldsOfItems_PKOBEnum setting, int? customFieldId);
         string GetDocumentPosition_PKOB(SalePosition position, KsefAdditionalSettingsAdditionalFieldsOfItems_PKOBEnum additionalSettingSelectorValue, int? customFieldId);
 
-        (KsefAdditionalSettingsAdditionalFieldsOfItems_PKWiUEnum setting, int? customFieldId) GetSetting_PKWiU();
+        (KsefAdditionalSettingsAdditionalFieldsOfItems_PKWiUEnum settingSelectorValue, int? userDefinedCustomFieldId) GetSetting_PKWiU();
         bool CanSend_PKWiU(KsefAdditionalSettingsAdditionalFieldsOfItems_PKWiUEnum setting, int? customFieldId);
         string GetDocumentPosition_PKWiU(SalePosition position, KsefAdditionalSettingsAdditionalFieldsOfItems_PKWiUEnum additionalSettingSelectorValue, int? customFieldId);
 
-        (KsefAdditionalSettingsAdditionalFieldsOfItems_IndexEnum setting, int? customFieldId) GetSetting_Index();
+        (KsefAdditionalSettingsAdditionalFieldsOfItems_IndexEnum settingSelectorValue, int? userDefinedCustomFieldId) GetSetting_Index();
         /// <summary>
         /// Index has two sources: the product's own code, or the buyer's code for the product.
         /// </summary>
@@ -40,11 +40,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive
         /// </summary>
         string GetDocumentPosition_Index(SalePosition position, int? buyerId, KsefAdditionalSettingsAdditionalFieldsOfItems_IndexEnum additionalSettingSelectorValue, int? customFieldId);
 
-        (KsefAdditionalSettingsAdditionalFieldsOfItems_CNEnum setting, int? customFieldId) GetSetting_CN();
+        (KsefAdditionalSettingsAdditionalFieldsOfItems_CNEnum settingSelectorValue, int? userDefinedCustomFieldId) GetSetting_CN();
         bool CanSend_CN(KsefAdditionalSettingsAdditionalFieldsOfItems_CNEnum setting, int? customFieldId);
         string GetDocumentPosition_CN(SalePosition position, KsefAdditionalSettingsAdditionalFieldsOfItems_CNEnum additionalSettingSelectorValue, int? customFieldId);
 
-        (KsefAdditionalSettingsAdditionalFieldsOfItems_ExciseTaxAmountEnum setting, int? customFieldId) GetSetting_ExciseTaxAmount();
+        (KsefAdditionalSettingsAdditionalFieldsOfItems_ExciseTaxAmountEnum settingSelectorValue, int? userDefinedCustomFieldId) GetSetting_ExciseTaxAmount();
         bool CanSend_ExciseTaxAmount(KsefAdditionalSettingsAdditionalFieldsOfItems_ExciseTaxAmountEnum setting, int? customFieldId);
         /// <summary>
         /// Returns a nullable amount, unlike the string getters of the other codes.

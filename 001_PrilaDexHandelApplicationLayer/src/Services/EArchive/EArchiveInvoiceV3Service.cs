@@ -9,6 +9,7 @@ using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;
 using PrilaDex.Handel.Interfaces.Repositories.Purchases;

@@ -7,6 +7,7 @@ using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.DTO.Products;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Services.SodCloud;
 using Symfonia.PL.Common.eArchive.API.Const;
 using Symfonia.PL.Common.eArchive.API.DTO;

@@ -27,7 +27,7 @@ namespace PrilaDex.Handel.Interfaces.Repositories
         /// Inserts or updates a template and returns an int id. The mappings list pairs source and
         /// target type numbers as strings.
         /// </summary>
-        int UpsertChangeTypeTransformation(DocumentTransformationTemplate dto, List<(string XRefSourceTypeNo, string XRefTargetTypeNo)> documentTypeMappings);
+        int UpsertChangeTypeTransformation(DocumentTransformationTemplate dto, List<(string sourceType, string targetType)> documentTypeMappings);
         /// <summary>
         /// Generation templates are keyed by base types, not by specific type ids.
         /// </summary>

@@ -5,6 +5,6 @@ namespace PrilaDex.Handel.Interfaces.Services
     /// </summary>
     public interface ILicenceFunctionalitiesHelper
     {
-        (bool exceedsLimit, int currentLimit) ProductsLimit();
+        (bool hasLimit, int limit) ProductsLimit();
     }
 }

@@ -10,6 +10,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
     using PrilaDex.Handel.Interfaces.DTO.Positions;
     using PrilaDex.Handel.Interfaces.Metadata.DTO;
     using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+    using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
     using PrilaDex.Handel.Interfaces.Repositories.Sales;
     using PrilaDex.Handel.Interfaces.Services.Documents;
 

@@ -38,6 +38,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             this.hmfInventoryDocumentFactory = hmfInventoryDocumentFactory;
         }
 
+        public (bool result, string message) IssueDocument<T>(T doc, bool displayDialog, int nOptimization) where T : BaseDocument
+        {
+            return doc is SaleDocument saleDoc
+                ? IssueSaleDocument(saleDoc, displayDialog, nOptimization)
+                : IssueInventoryDocument(doc as InventoryDocument, displayDialog, nOptimization);
+        }
+
         public (bool result, string errorMessage) IssueSaleDocument(SaleDocument doc, bool withDialog, int nOptimization)
         {
             if (doc.IsIssued.Value)

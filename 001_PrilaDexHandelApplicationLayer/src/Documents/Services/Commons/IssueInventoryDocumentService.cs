@@ -22,7 +22,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             this.hmfInventoryDocumentFactory = hmfInventoryDocumentFactory;
         }
 
-        public (bool issueResult, string message) IssueDocument<T>(T doc, bool displayDialog, int nOptimization) where T : BaseDocument
+        public (bool result, string message) IssueDocument<T>(T doc, bool displayDialog, int nOptimization) where T : BaseDocument
         {
             // An already issued document is refused before any permission check, so the message
             // never depends on the user's rights.

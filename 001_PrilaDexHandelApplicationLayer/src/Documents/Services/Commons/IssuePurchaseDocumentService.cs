@@ -19,7 +19,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             this.hmfPurchaseDocumentFactory = hmfPurchaseDocumentFactory;
         }
 
-        public (bool issueResult, string message) IssueDocument<T>(T doc, bool displayDialog, int nOptimization) where T : BaseDocument
+        public (bool result, string message) IssueDocument<T>(T doc, bool displayDialog, int nOptimization) where T : BaseDocument
         {
             if (doc.IsIssued.Value)
             {

@@ -1,5 +1,6 @@
 using PrilaDex.Common.Metadata.API.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 using PrilaDex.Forte.Dictionaries.Interfaces.Consts;
 using PrilaDex.Forte.Dictionaries.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;

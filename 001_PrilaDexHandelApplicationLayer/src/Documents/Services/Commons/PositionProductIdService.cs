@@ -19,7 +19,7 @@ using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
-	public class PositionProductIdService : IPositionProductIdService
+	public class PositionProductIdService : ISaleBasePositionProductIdService
 	{
 		private readonly IMetadataDTOFactory metadataDTOFactory;
 		private readonly IProductRepository productRepository;

@@ -3,6 +3,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.DTO.Pricings;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.Pricing;

@@ -6,6 +6,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.ProductsPositions
 {

@@ -7,6 +7,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.ApplicationLayer.Validators.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;

@@ -11,6 +11,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using System;
 using System.Collections.Generic;
 using System.Linq;

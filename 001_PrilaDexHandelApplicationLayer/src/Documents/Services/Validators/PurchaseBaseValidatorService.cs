@@ -12,6 +12,7 @@ using System;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
 using PrilaDex.Handel.Interfaces.Services.KSeF;

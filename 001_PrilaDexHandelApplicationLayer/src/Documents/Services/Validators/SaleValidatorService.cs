@@ -12,6 +12,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Repositories.Departments;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;

@@ -8,6 +8,6 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Services
     /// <summary>
     /// Reports validation problems through the returned result instead of throwing.
     /// </summary>
-    DataValidationResult Validate(SaleDocument doc);
+    void Validate(SaleDocument doc);
   }
 }

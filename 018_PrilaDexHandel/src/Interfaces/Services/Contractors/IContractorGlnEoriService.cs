@@ -10,10 +10,10 @@ namespace PrilaDex.Handel.Interfaces.Services.Contractors
         /// <summary>
         /// Keyed by contractor id.
         /// </summary>
-        Dictionary<int, (string gln, string eoriId)> GetContractorsCustomNumbers(IEnumerable<int> contractorIds);
+        Dictionary<int, (string eori, string gln)> GetContractorsCustomNumbers(IEnumerable<int> contractorIds);
 
-        (string glnNumber, string eoriId) GetGlnEoriForCompany();
+        (string Gln, string Eori) GetGlnEoriForCompany();
 
-        (string glnNumber, string eoriId) GetGlnEoriForContractor(int? contractorId, bool isGlnEoriFromCustomFields);
+        (string Gln, string Eori) GetGlnEoriForContractor(int? contractorId, bool isGlnEoriFromCustomFields);
     }
 }

@@ -7,10 +7,10 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
     /// </summary>
     public interface IContractorStatusCheckerService
     {
-        (MessageSeverity messageSeverity, string messageText) CheckStatusInKas(string contractorNip, int contractorId);
+        (MessageSeverity Severity, string Message) CheckStatusInKas(string contractorNip, int contractorId);
 
-        (MessageSeverity messageSeverity, string messageText) CheckStatusInVatVies(string contractorNip);
+        (MessageSeverity Severity, string Message) CheckStatusInVatVies(string contractorNip);
 
-        (MessageSeverity messageSeverity, string messageText) CheckStatusInVat(string contractorNip);
+        (MessageSeverity Severity, string Message) CheckStatusInVat(string contractorNip);
     }
 }

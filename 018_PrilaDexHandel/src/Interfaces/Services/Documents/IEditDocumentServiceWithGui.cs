@@ -7,6 +7,6 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
     /// </summary>
     public interface IEditDocumentServiceWithGui
     {
-        (bool result, string errorMessage) EditDocument(BaseDocument doc);
+        (bool ActionSucceeded, string Error) EditDocument(BaseDocument doc);
     }
 }

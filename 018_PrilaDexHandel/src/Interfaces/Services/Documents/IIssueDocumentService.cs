@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// item1 - wynik wystawienia (true - paragon wystawiony poprawnie; false - paragon nie wystawiony),
         /// item2 - errorCode, Id wystawionego paragonu lub Id dokumentu tego paragonu.
         /// </returns>
-        (bool result, string errorCode) IssueDocument<T>(T doc, bool displayDialog, int nOptimization)
+        (bool result, string message) IssueDocument<T>(T doc, bool displayDialog, int nOptimization)
             where T : BaseDocument;
     }
 }

@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         ///     item1 - wynik sprawdzenia (true - ma uprawnienia; false - nie ma uprawnień),
         ///     item2 - errorCode, Id wystawionego paragonu lub Id dokumentu tego paragonu.
         /// </returns>
-        (bool result, string errorCode) CheckPermissionsToIssueDoc(int payRegistryId);
+        (bool result, string message) CheckPermissionsToIssueDoc(int payRegistryId);
 
         /// <summary>
         /// Sprawdza, czy nie ustawiono ilości większych, niż stan towaru na magazynie.
@@ -25,6 +25,6 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         ///     item1 - wynik sprawdzenia (true - czynność możliwa; false - czynność niemożliwa),
         ///     item2 - errorCode, Id wystawionego paragonu lub Id dokumentu tego paragonu.
         /// </returns>
-        (bool result, string errorCode) CheckQuantityAboveInventoryAmount(SaleDocument doc);
+        (bool result, string message) CheckQuantityAboveInventoryAmount(SaleDocument doc);
     }
 }

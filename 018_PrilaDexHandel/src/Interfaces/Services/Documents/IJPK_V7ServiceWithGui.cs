@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// <param name="currentAttributes">Lista atrybutów JPK_V7 występujących w dokumencie np.: "B_SPV, K_17"</param>
         /// <param name="chosenAttributes">Lista wybranych przez operatora atrybutów</param>
         /// <returns>Item1 - czy środek płatności JPK_V7 wymaga uzupełnienia atrybutów; Item2 - czy operator wybrał wymagane atrybuty</returns>
-        (bool result, string errorCode) ChooseAttributes(string currentAttributes, out string chosenAttributes);
+        (bool success, string message) ChooseAttributes(string currentAttributes, out string chosenAttributes);
         /// <summary>
         /// Funkcja sprawdzająca czy lista atrybutów JPK_V7 rozdzielona ", " zawiera konkretny atrybut
         /// </summary>

@@ -14,7 +14,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// <param name="doc">Dokument określonego końtrahenta.</param>
         /// <param name="selectedIndex">Zaznaczona pozycja.</param>
         /// <returns>Rezultat wyboru okna oraz przeliczona w nim cena.</returns>
-        (MessageResult result, decimal? przeliczonaCena) OpenCalculationWindow(PurchaseDocument doc, int selectedIndex);
+        (MessageResult messageResult, decimal? newBuyPrice) OpenCalculationWindow(PurchaseDocument doc, int selectedIndex);
 
         /// <summary>
         /// Metoda sprawdza, czy na zaznaczonej pozycji dokumentu możliwe jest otwarcie okna służącego do obliczenia cen <see cref="PurchaseDocument"/>

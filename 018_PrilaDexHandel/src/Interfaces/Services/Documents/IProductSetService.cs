@@ -70,7 +70,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// </summary>
         /// <param name="productSetId">identyfikator zestawu produkcyjnego</param>
         /// <returns>Lista produktów z zestawu produkcyjnego i danymi o ilości domyślnej wynikającej z receptury</returns>
-        IList<(Product product, double quantity)> GetProductsFromSet(int productSetId);
+        IList<(Product product, double prodCount)> GetProductsFromSet(int productSetId);
         /// <summary>
         /// Weryfikuje, czy produkt (pozycja) skopowany z clipboardu jest elementem zestawu i
         /// czy jego zestaw produkcyjny ma swoją pozycję na dokumencie.

@@ -25,6 +25,6 @@ namespace PrilaDex.Handel.Interfaces.Services.KSeF
         /// The result is capped at maxOccurs entries, 1000 by default; each tuple carries id,
         /// number and issue date.
         /// </summary>
-        List<(int documentId, string documentNumber, DateTime issueDate)> GetOrderedWZListFromRelatedDocuments(IList<RelatedDocumentLight> relatedDocuments, int maxOccurs = 1000);
+        List<(int Id, string Number, DateTime Date)> GetOrderedWZListFromRelatedDocuments(IList<RelatedDocumentLight> relatedDocuments, int maxOccurs = 1000);
     }
 }
