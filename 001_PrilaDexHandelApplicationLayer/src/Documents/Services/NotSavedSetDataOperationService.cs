@@ -8,6 +8,7 @@ using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

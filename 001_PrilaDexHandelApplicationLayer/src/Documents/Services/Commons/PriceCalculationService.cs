@@ -11,6 +11,9 @@ using PrilaDex.Handel.BusinessLayer;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using PositionCalculation = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.PositionCalculation;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons

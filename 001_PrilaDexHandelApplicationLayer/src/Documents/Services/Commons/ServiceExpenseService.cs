@@ -11,6 +11,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using PrilaDex.Handel.Interfaces.Repositories.Pricing;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using BasePrice = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Pricing.BasePrice;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
