@@ -56,7 +56,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             
             if (focusedItem != null)
             {
-                hmfNavigator.OpenForeignOrder(focusedItem.Id.Value, readOnly: false);
+                hmfNavigator.OpenForeignOrder(focusedItem.Id.Value, editMode: true);
             }
 
             return new OperationResult(operationArgs);
