@@ -95,6 +95,13 @@ namespace Symfonia.Common.DAL
         DataColumn Left { get; }
         DataColumn Right { get; }
         SSJoinType JoinType { get; }
+
+        /// <summary>All the column pairs the tables meet on (the first pair is Left and Right).</summary>
+        DataColumn[] LeftColumns { get; }
+        DataColumn[] RightColumns { get; }
+
+        /// <summary>Further conditions the joined rows must meet; null: none.</summary>
+        ICondition[] JoinConditions { get; }
     }
 
     /// <summary>Joins the table of <see cref="Left"/> (already in the request) with the table of <see cref="Right"/>.</summary>
@@ -105,16 +112,31 @@ namespace Symfonia.Common.DAL
         /// <summary>An inner join of two tables named with the columns they meet on (each column is of its table).</summary>
         public CJoinCriteria(DataTable leftTable, DataTable rightTable, DataColumn left, DataColumn right) : this(left, right, SSJoinType.inner) { }
 
-        public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType)
+        public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType) : this(left, right, joinType, null) { }
+
+        public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType, ICondition[] joinConditions)
+            : this(left?.Table, right?.Table, new[] { left }, new[] { right }, joinType, joinConditions) { }
+
+        public CJoinCriteria(DataTable leftTable, DataTable rightTable, DataColumn[] left, DataColumn[] right, SSJoinType joinType)
+            : this(leftTable, rightTable, left, right, joinType, null) { }
+
+        /// <summary>A join of two tables on pairs of columns (each column of its table), with further conditions.</summary>
+        public CJoinCriteria(DataTable leftTable, DataTable rightTable, DataColumn[] left, DataColumn[] right, SSJoinType joinType, ICondition[] joinConditions)
         {
-            Left = left;
-            Right = right;
+            LeftColumns = left;
+            RightColumns = right;
+            Left = left[0];
+            Right = right[0];
             JoinType = joinType;
+            JoinConditions = joinConditions;
         }
 
         public DataColumn Left { get; }
         public DataColumn Right { get; }
         public SSJoinType JoinType { get; }
+        public DataColumn[] LeftColumns { get; }
+        public DataColumn[] RightColumns { get; }
+        public ICondition[] JoinConditions { get; }
     }
 
     /// <summary>A column read by a join request, under an alias.</summary>

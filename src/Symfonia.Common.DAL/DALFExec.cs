@@ -10,6 +10,9 @@ namespace Symfonia.Common.DAL
     /// <summary>Runs data requests against the company database opened by <see cref="DALFInitialization"/>.</summary>
     public static class DALFExec
     {
+        /// <summary>Runs a reserved command (read, save ...) on the table.</summary>
+        public static IDALResult ExecuteCmd(string command, DataTable table) => ExecuteCmd(new CDALRequest(command, table));
+
         public static IDALResult ExecuteCmd(IDALRequest request)
         {
             var result = new CDALResult("DALFExec.ExecuteCmd: " + request?.Command);

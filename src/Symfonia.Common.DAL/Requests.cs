@@ -198,7 +198,8 @@ namespace Symfonia.Common.DAL
             if (request.Joins != null)
                 foreach (var j in request.Joins)
                     from += " " + JoinKeyword(j.JoinType) + " JOIN " + TableName(j.Right.Table)
-                            + " ON " + ColumnName(j.Left) + " = " + ColumnName(j.Right);
+                            + " ON " + string.Join(" AND ", (j.LeftColumns ?? new[] { j.Left }).Select((c, i) => ColumnName(c) + " = " + ColumnName((j.RightColumns ?? new[] { j.Right })[i])))
+                            + (j.JoinConditions != null && j.JoinConditions.Length > 0 ? " AND (" + JoinConditions(j.JoinConditions, cmd) + ")" : string.Empty);
             string distinct = (request.ResultModifier & ResultSetModifiers.DistinctRows) != 0 ? "DISTINCT " : string.Empty;
             cmd.CommandText = "SELECT " + distinct + top + columns + " FROM " + from + " WHERE " + JoinConditions(request.Conditions, cmd);
             if (request.OrderBy != null && request.OrderBy.Count > 0)

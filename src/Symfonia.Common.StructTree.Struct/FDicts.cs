@@ -205,10 +205,10 @@ namespace Symfonia.Common.StructTree.Struct
 
         /// <summary>
         /// The elements of the kind that meet the conditions (on columns of
-        /// <see cref="DataSetStruct.ElementsDataTable"/>), at most <paramref name="maxCount"/> when it is not negative.
+        /// <see cref="DataSetStruct.ElementsDataTable"/>), at most <paramref name="maxCount"/> when it is positive.
         /// </summary>
         public static IResult GetElements(out DREnumerable<CElement> elements, IIdentifier kind, IOrderedCol[] orderBy, CResultColumn[] columns,
-            ICondition[] conditions, int maxCount, bool withAttributes, bool withInactive)
+            ICondition[] conditions, int maxCount, bool withAttributes = false, bool withInactive = false)
         {
             var list = new List<CElement>();
             var result = Store.Do("FElements.GetElements", () =>
@@ -216,7 +216,7 @@ namespace Symfonia.Common.StructTree.Struct
                 using (var connection = DALFInitialization.OpenConnection())
                 using (var cmd = connection.CreateCommand())
                 {
-                    string top = maxCount >= 0 ? "TOP " + maxCount + " " : string.Empty;
+                    string top = maxCount > 0 ? "TOP " + maxCount + " " : string.Empty;
                     cmd.CommandText = "SELECT " + top + Store.ElementColumns + " FROM SSCommon.STElements WHERE ElementKindId = @kind" +
                                       (withInactive ? string.Empty : " AND Active = 1") + " AND (" + DALMaker.JoinConditions(conditions ?? new ICondition[0], cmd) + ")" +
                                       " ORDER BY Position, ElementId";

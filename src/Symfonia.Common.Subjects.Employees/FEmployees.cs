@@ -51,7 +51,7 @@ namespace Symfonia.Common.Subjects.Employees
                 {
                     string top = maxCount >= 0 ? "TOP " + maxCount + " " : string.Empty;
                     cmd.CommandText = "SELECT " + top + "e.Id AS EmployeeId, e.Guid AS EmployeeGuid, p.* FROM SSCommon.STEmployees e JOIN SSCommon.STPersons p ON p.Id = e.PersonId" +
-                                      Where(conditions, cmd).Replace("[SSCommon].[STPersons]", "p");
+                                      Where(conditions, cmd).Replace("[SSCommon].[STPersons]", "p").Replace("[SSCommon].[STEmployees]", "e");
                     using (var r = cmd.ExecuteReader())
                         while (r.Read())
                             list.Add(new CEmployee { Id = new CIdentifier(Convert.ToInt32(r["EmployeeId"]), (Guid)r["EmployeeGuid"]), Person = FPersons.Read(r) });
@@ -72,7 +72,7 @@ namespace Symfonia.Common.Subjects.Employees
                 using (var connection = DALFInitialization.OpenConnection())
                 using (var cmd = connection.CreateCommand())
                 {
-                    cmd.CommandText = "SELECT COUNT(*) FROM SSCommon.STEmployees e JOIN SSCommon.STPersons p ON p.Id = e.PersonId" + Where(conditions, cmd).Replace("[SSCommon].[STPersons]", "p");
+                    cmd.CommandText = "SELECT COUNT(*) FROM SSCommon.STEmployees e JOIN SSCommon.STPersons p ON p.Id = e.PersonId" + Where(conditions, cmd).Replace("[SSCommon].[STPersons]", "p").Replace("[SSCommon].[STEmployees]", "e");
                     n = Convert.ToInt32(cmd.ExecuteScalar());
                 }
             }
