@@ -9,11 +9,11 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         public static readonly CardIndexViewOpenResult NotHandled = new CardIndexViewOpenResult(false);
 
-        public CardIndexViewOpenResult(bool isHandled)
+        public CardIndexViewOpenResult(bool formOpened)
         {
-            IsHandled = isHandled;
+            FormOpened = formOpened;
         }
 
-        public bool IsHandled { get; }
+        public bool FormOpened { get; }
     }
 }

@@ -57,7 +57,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // Without a kind, kind 1 is used. If the kind or document type is not found, the
             // document is left unfilled with no error.
             var baseKindId = kindId ?? 1;
-            var docKind = _offerDocumentKindsRepository.Value.GetById<OfferDocumentKind>(baseKindId);
+            var docKind = _offerDocumentKindsRepository.Value.GetById(baseKindId);
 
             if (docKind is null)
             {
