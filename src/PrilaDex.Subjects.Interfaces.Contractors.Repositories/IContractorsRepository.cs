@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 
@@ -12,5 +13,8 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.Repositories
         Contractor GetContractor(int id);
 
         IList<Contractor> GetContractors(IList<int> ids);
+
+        /// <summary>Raised after the repository changed contractors.</summary>
+        event Action<ContractorChangedEventArgs> ContractorDataChanged;
     }
 }

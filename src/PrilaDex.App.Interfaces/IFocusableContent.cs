@@ -1,4 +1,4 @@
-namespace PrilaDex.App.Interfaces.DTO
+namespace PrilaDex.App.Interfaces
 {
     /// <summary>
     /// Content that puts the focus on its own control when its host gets the focus.
