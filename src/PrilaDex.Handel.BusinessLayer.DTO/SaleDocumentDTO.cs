@@ -7,6 +7,11 @@ namespace PrilaDex.Handel.BusinessLayer.DTO
 {
     public class SaleDocumentDTO
     {
+        public decimal? AmountToPay { get; set; }
+        public int? BuyerId { get; set; }
+        public int? RecipientId { get; set; }
+        public int? BuyerAddressId { get; set; }
+        public int? DeliveryAddressId { get; set; }
         public int Id { get; set; }
     }
 }

@@ -7,6 +7,8 @@ namespace PrilaDex.Handel.BusinessLayer.DTO
 {
     public class SalePositionDTO
     {
+        public int Ordinal { get; set; }
+        public int DocumentId { get; set; }
         public int Id { get; set; }
         public decimal Discount { get; set; }
         public decimal DiscountAmountInCurrency { get; set; }

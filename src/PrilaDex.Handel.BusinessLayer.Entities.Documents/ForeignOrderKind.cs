@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Documents
 {
     public class ForeignOrderKind
     {
+        public string CardName { get; set; }
         public int Id { get; set; }
     }
 }

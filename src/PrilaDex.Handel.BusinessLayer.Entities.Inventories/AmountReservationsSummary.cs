@@ -7,6 +7,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
 {
     public class AmountReservationsSummary
     {
+        public int InventoryId { get; set; }
+        public int ProductId { get; set; }
         public int Id { get; set; }
         public double AmountReservationsState { get; set; }
     }

@@ -8,6 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
 {
     public class InventoryState
     {
+        public int ProductId { get; set; }
         public int Id { get; set; }
         public double AmountInStore { get; set; }
         public double AmountToSale { get; set; }

@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class ProductElement
     {
+        public double Count { get; set; }
         public int Id { get; set; }
         public int? ProductSetId { get; set; }
         public int? ElementId { get; set; }

@@ -7,5 +7,11 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class ProductImage
     {
+        public int Id { get; set; }
+        public int ProductId { get; set; }
+        public int ImageId { get; set; }
+        public bool IsDefault { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Image Image { get; set; }
+        public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Product Product { get; set; }
     }
 }

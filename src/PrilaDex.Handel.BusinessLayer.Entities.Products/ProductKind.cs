@@ -7,6 +7,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
     public class ProductKind
     {
+        public string Shortcut { get; set; }
+        public string Name { get; set; }
+        public string CardName { get; set; }
+        public bool IsActive { get; set; }
         public int Id { get; set; }
     }
 }

@@ -12,7 +12,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Code { get; set; }
         public bool Active { get; set; }
         public int RegistryType { get; set; }
-        public int IdPaymentForm { get; set; }
+        public int? IdPaymentForm { get; set; }
+        public int? DefaultIdPaymentForm { get; set; }
         public int? VatRegister { get; set; }
         public string CurrencyShortcut { get; set; }
         public bool SingleCurrency { get; set; }

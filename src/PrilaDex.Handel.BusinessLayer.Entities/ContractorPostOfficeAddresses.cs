@@ -7,5 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class ContractorPostOfficeAddresses
     {
+        public int Id { get; set; }
+        public int Khid { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Currency
     {
+        public int Id { get; set; }
+        public string Shortcut { get; set; }
     }
 }

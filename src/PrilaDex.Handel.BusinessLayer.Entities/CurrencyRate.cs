@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class CurrencyRate
     {
+        public bool Active { get; set; }
         public int Id { get; set; }
         public int? CurrencyId { get; set; }
         public decimal Value { get; set; }

@@ -7,6 +7,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class DeliveryPosition
     {
+        public string Kod { get; set; }
+        public int IdTw { get; set; }
+        public DateTime Data { get; set; }
         public int Id { get; set; }
     }
 }

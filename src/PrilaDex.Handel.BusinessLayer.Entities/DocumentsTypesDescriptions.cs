@@ -2,10 +2,13 @@
 // written from its callers and from the Handel DAL mappings.
 using System;
 using System.Collections.Generic;
+using PrilaDex.Handel.BusinessLayer.Enums;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class DocumentsTypesDescriptions
     {
+        public int Id { get; set; }
+        public DocumentsTypesDescriptionsEnum IdDocumentType { get; set; }
     }
 }

@@ -7,6 +7,15 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class FileHubSetting
     {
+        public string NotificationText { get; set; }
+        public bool PinProtection { get; set; }
+        public bool UseAlsoMainEmailAddress { get; set; }
+        public bool IsAttachmentsDefaultPrivate { get; set; }
+        public int AttachmentSendType { get; set; }
+        public bool DocumentSendPdf { get; set; }
+        public bool DocumentSendXml { get; set; }
+        public bool SaveUrlLink { get; set; }
+        public int? LinkExpirationDays { get; set; }
         public int Id { get; set; }
     }
 }

@@ -7,6 +7,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Image
     {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public byte[] Content { get; set; }
+        public byte[] Thumbnail { get; set; }
         public string TemporaryFilePath { get; set; }
     }
 }

@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoContractOrderEntity
     {
+        public int ContractOrderType { get; set; }
         public int? KsefAdditionalInfoId { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoEntity
     {
+        public int Id { get; set; }
+        public int DocumentId { get; set; }
     }
 }

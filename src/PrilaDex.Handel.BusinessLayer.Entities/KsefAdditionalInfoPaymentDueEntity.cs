@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoPaymentDueEntity
     {
+        public int? DocumentId { get; set; }
         public int? KsefAdditionalInfoId { get; set; }
     }
 }

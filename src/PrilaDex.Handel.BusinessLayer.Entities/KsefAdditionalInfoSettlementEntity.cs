@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class KsefAdditionalInfoSettlementEntity
     {
+        public bool SettlementType { get; set; }
         public int? KsefAdditionalInfoId { get; set; }
     }
 }

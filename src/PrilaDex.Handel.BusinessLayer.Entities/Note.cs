@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Note
     {
+        public int Super { get; set; }
         public int Id { get; set; }
         public short Flag { get; set; }
         public int Subtyp { get; set; }

@@ -8,6 +8,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class OfferDocument : IDocumentBase
     {
+        public int? KindId { get; set; }
+        public int? OfferStatusId { get; set; }
         public int Id { get; set; }
         public int? CatalogId { get; set; }
         public void SetCatalogId(int catalogId) => CatalogId = catalogId;

@@ -7,6 +7,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class OfferDocumentStatus
     {
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
         public int Id { get; set; }
         public int StatusKindId { get; set; }
         public virtual OfferDocumentStatusKind OfferStatusKind { get; set; }

@@ -7,6 +7,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class OfferDocumentStatusMapping
     {
+        public int OfferStatusTypeId { get; set; }
+        public int? DefaultBufferStatus { get; set; }
+        public int? DefaultIssuedStatus { get; set; }
+        public int? DefaultFinishedStatus { get; set; }
         public int Id { get; set; }
     }
 }

@@ -3,11 +3,17 @@
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class OrderDocument : IDocumentBase
     {
+        [NotMapped]
+        public virtual Contractor Buyer { get; set; }
+        [NotMapped]
+        public virtual Contractor Recipient { get; set; }
+        public virtual ICollection<OrderPosition> Elements { get; set; } = new List<OrderPosition>();
         public int Id { get; set; }
         public int SubType { get; set; }
         public string Tag { get; set; }

@@ -3,11 +3,14 @@
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class OrderPosition
     {
+        [NotMapped]
+        public virtual Contractor Buyer { get; set; }
         public int Id { get; set; }
         public short Flag { get; set; }
         public int DocumentId { get; set; }

@@ -7,6 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class UserLoginWithName
     {
+        public string LoginName { get; set; }
         public int UserId { get; set; }
     }
 }

@@ -14,6 +14,9 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         LocalService,
         Material,
         Material_Package,
-        Set
+        Set,
+        ProductSetWithPrice,
+        ProductSetWithoutPrice,
+        UnknownProductType
     }
 }
