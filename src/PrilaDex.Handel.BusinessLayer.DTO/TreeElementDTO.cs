@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.BusinessLayer.DTO
         public int SubType { get; set; }
         public short Type { get; set; }
         public int? SuperId { get; set; }
-        public string Root { get; set; }
+        public int Root { get; set; }
         public string SubFolder { get; set; }
         public string Content { get; set; }
         public string Code { get; set; }

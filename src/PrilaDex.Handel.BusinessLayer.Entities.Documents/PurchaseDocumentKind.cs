@@ -5,8 +5,10 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Documents
 {
-    public class PurchaseDocumentKind
+    public class PurchaseDocumentKind : global::PrilaDex.Common.Interfaces.ICartIndexKind
     {
+        public short DocumentBaseType { get; set; }
+        public string DocumentType { get; set; }
         public string CardName { get; set; }
         public int Id { get; set; }
     }

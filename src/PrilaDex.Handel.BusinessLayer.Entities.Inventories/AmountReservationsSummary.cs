@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
 {
-    public class AmountReservationsSummary
+    public class AmountReservationsSummary : InventoryStateElement
     {
-        public int InventoryId { get; set; }
-        public int ProductId { get; set; }
-        public int Id { get; set; }
-        public double AmountReservationsState { get; set; }
     }
 }

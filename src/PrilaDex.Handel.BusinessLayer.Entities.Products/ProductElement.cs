@@ -9,8 +9,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
     {
         public double Count { get; set; }
         public int Id { get; set; }
-        public int? ProductSetId { get; set; }
-        public int? ElementId { get; set; }
+        public int ProductSetId { get; set; }
+        public int ElementId { get; set; }
         public string ProductSetShortcut { get; set; }
         public string ElmentShortcut { get; set; }
         public string UnitOfMeasurment { get; set; }

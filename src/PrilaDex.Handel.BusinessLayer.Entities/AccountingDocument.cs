@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public short Flag { get; set; }
         public int SubType { get; set; }
         public string Tag { get; set; }
-        public string Kind { get; set; }
+        public int Kind { get; set; }
         public int Catalog { get; set; }
         public string Info { get; set; }
         public string DocumentNumber { get; set; }
@@ -62,7 +62,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public bool IsSettled { get; set; }
         public int SettlementKind { get; set; }
         public int? CorrectedDocumentId { get; set; }
-        public bool IsNotIssued { get; set; }
+        public short IsNotIssued { get; set; }
         public int Super { get; set; }
         public short RdfState { get; set; }
         public short Canceled { get; set; }

@@ -12,6 +12,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Title { get; set; }
         public bool IsActive { get; set; }
         public string Shortcut { get; set; }
-        public string Position { get; set; }
+        public int Position { get; set; }
     }
 }

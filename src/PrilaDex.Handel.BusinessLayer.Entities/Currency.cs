@@ -7,6 +7,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class Currency
     {
+        public string Name { get; set; }
+        public bool IsActive { get; set; }
         public int Id { get; set; }
         public string Shortcut { get; set; }
     }

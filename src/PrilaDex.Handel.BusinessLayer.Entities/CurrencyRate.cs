@@ -9,8 +9,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public bool Active { get; set; }
         public int Id { get; set; }
-        public int? CurrencyId { get; set; }
-        public decimal Value { get; set; }
+        public int CurrencyId { get; set; }
+        public double Value { get; set; }
         public DateTime Date { get; set; }
         public virtual Currency Currency { get; set; }
     }

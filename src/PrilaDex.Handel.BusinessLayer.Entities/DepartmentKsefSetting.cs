@@ -8,6 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     public class DepartmentKsefSetting
     {
         public int? DepartmentId { get; set; }
-        public int AutoSend { get; set; }
+        public PrilaDex.Handel.BusinessLayer.Enums.KsefAutoSendEnum AutoSend { get; set; }
     }
 }

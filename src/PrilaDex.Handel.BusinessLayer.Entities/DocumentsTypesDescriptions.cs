@@ -8,6 +8,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class DocumentsTypesDescriptions
     {
+        public string Description { get; set; }
         public int Id { get; set; }
         public DocumentsTypesDescriptionsEnum IdDocumentType { get; set; }
     }

@@ -7,7 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class FkIntegrationSetting
     {
-        public string Key { get; set; }
-        public decimal Value { get; set; }
+        public int Key { get; set; }
+        public string Value { get; set; }
     }
 }

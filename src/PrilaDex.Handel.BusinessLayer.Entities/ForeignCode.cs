@@ -9,7 +9,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public string Code { get; set; }
-        public int? ContractorId { get; set; }
+        public int ContractorId { get; set; }
         public int ProductId { get; set; }
         public short Type { get; set; }
     }

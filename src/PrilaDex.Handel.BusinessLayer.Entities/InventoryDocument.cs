@@ -16,7 +16,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int SubType { get; set; }
         public short Type { get; set; }
         public string Tag { get; set; }
-        public string Kind { get; set; }
+        public int Kind { get; set; }
         public int Catalog { get; set; }
         public string Info { get; set; }
         public string DocumentNumber { get; set; }
@@ -45,7 +45,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public decimal Expenditure { get; set; }
         public decimal ValueCorrection { get; set; }
         public string AccountingPattern { get; set; }
-        public bool IsNotIssued { get; set; }
+        public short IsNotIssued { get; set; }
         public int StoreReckoningFlag { get; set; }
         public int Super { get; set; }
         public short Canceled { get; set; }

@@ -9,8 +9,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public int DocumentId { get; set; }
-        public string SchemaVersion { get; set; }
-        public string Xml { get; set; }
+        public short SchemaVersion { get; set; }
+        public byte[] Xml { get; set; }
         public string Hash { get; set; }
         public string SellerNip { get; set; }
         public string ContextNip { get; set; }

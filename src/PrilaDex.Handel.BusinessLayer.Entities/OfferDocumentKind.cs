@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
-    public class OfferDocumentKind
+    public class OfferDocumentKind : global::PrilaDex.Common.Interfaces.ICartIndexKind
     {
         public int Id { get; set; }
         public string CardName { get; set; }

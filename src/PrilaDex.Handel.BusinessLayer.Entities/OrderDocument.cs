@@ -19,7 +19,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Tag { get; set; }
         public int? KindId { get; set; }
         public int? CatalogId { get; set; }
-        public bool IsNotIssued { get; set; }
+        public short IsNotIssued { get; set; }
         public string DocumentNumber { get; set; }
         public string NumerationShortcut { get; set; }
         public int NumberInNumeration { get; set; }

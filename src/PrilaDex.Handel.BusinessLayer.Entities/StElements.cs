@@ -7,7 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class StElements
     {
-        public int? ElementId { get; set; }
+        public int ElementId { get; set; }
         public Guid Guid { get; set; }
         public string Title { get; set; }
         public bool Active { get; set; }
@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Description { get; set; }
         public int? ElementKindId { get; set; }
         public string Shortcut { get; set; }
-        public string Position { get; set; }
+        public int Position { get; set; }
         public int ObjVer { get; set; }
         public DateTime st_last_modified { get; set; }
     }
