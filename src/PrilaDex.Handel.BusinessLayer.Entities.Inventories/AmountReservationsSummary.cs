@@ -5,9 +5,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
 {
-    public class AmountReservationsSummary
+    public class AmountReservationsSummary : InventoryStateElement
     {
-        public int Id { get; set; }
-        public double AmountReservationsState { get; set; }
     }
 }

@@ -3,17 +3,23 @@
 using PrilaDex.Handel.BusinessLayer.Entities.Documents;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class OrderDocument : IDocumentBase
     {
+        [NotMapped]
+        public virtual Contractor Buyer { get; set; }
+        [NotMapped]
+        public virtual Contractor Recipient { get; set; }
+        public virtual ICollection<OrderPosition> Elements { get; set; } = new List<OrderPosition>();
         public int Id { get; set; }
         public int SubType { get; set; }
         public string Tag { get; set; }
         public int? KindId { get; set; }
         public int? CatalogId { get; set; }
-        public bool IsNotIssued { get; set; }
+        public short IsNotIssued { get; set; }
         public string DocumentNumber { get; set; }
         public string NumerationShortcut { get; set; }
         public int NumberInNumeration { get; set; }
