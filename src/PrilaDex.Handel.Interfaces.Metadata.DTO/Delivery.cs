@@ -55,5 +55,9 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 
         [XmlElement("DeliveredValue")]
         public virtual ISimpleTypeWrapper<decimal> DeliveredValue => GetProp(nameof(DeliveredValue), () => new SimpleTypeWrapper<decimal>());
+
+        /// <summary>The stock document that brought the delivery in.</summary>
+        [XmlElement("InventoryDocumentId")]
+        public virtual ISimpleTypeWrapper<int> InventoryDocumentId => GetProp(nameof(InventoryDocumentId), () => new SimpleTypeWrapper<int>());
     }
 }

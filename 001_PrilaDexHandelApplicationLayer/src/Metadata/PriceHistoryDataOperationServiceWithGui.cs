@@ -10,6 +10,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Interfaces.Repositories.Pricing;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using System.Windows.Threading;
+using Product = PrilaDex.Handel.Interfaces.Metadata.DTO.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Metadata
 {

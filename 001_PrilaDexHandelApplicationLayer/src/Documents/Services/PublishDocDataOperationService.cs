@@ -163,9 +163,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             PrilaDex.Handel.BusinessLayer.Entities.InventoryDocument delivery;
             // Only the first related delivery document is used, and it is loaded in a short-lived
             // context. The result may still be null if that id has no inventory document.
-            if (docsList.Any(a => a.DocumentTypeId == (int)PrilaDex.Handel.Interfaces.DTO.BaseDocumentTypes.DeliveryDoc))
+            if (docsList.Any(a => a.DocumentTypeId == (int)Tables.MG))
             {
-                var delId = docsList.First(a => a.DocumentTypeId == (int)PrilaDex.Handel.Interfaces.DTO.BaseDocumentTypes.DeliveryDoc).Id;
+                var delId = docsList.First(a => a.DocumentTypeId == (int)Tables.MG).Id;
                 using (var context = tradeDbContextFactory.Create())
                 {
                     delivery = context.InventoryDocuments.FirstOrDefault(x => x.Id == delId);

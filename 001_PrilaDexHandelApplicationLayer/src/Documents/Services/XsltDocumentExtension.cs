@@ -16,6 +16,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Xml.Xsl;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

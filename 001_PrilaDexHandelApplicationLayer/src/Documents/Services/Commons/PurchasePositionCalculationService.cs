@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -1,0 +1,5 @@
+// A namespace that using lines of the first commit import; the files that import it use none of
+// its types, so it is declared empty.
+namespace PrilaDex.Handel.Interfaces.DTO.KSeF.V3.KSEF.Carrier
+{
+}
