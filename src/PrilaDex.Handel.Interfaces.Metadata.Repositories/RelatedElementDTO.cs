@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
     public class RelatedElementDTO
     {
         public int DocumentId { get; set; }
-        public int Type { get; set; }
+        public RelatedElementType Type { get; set; }
         public string TypeName { get; set; }
         public string Details { get; set; }
         public bool InBuffer { get; set; }
