@@ -146,7 +146,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                     "JOIN [HM].[DocumentTypeMappings] dtm ON dtm.[TransformationTemplateId]=dtt.[Id] " +
                     "WHERE dtt.[TransformationType]=@transformationType AND dtm.[SourceTypeId]=@sourceTypeId AND dtm.[TargetTypeId]=@targetTypeId";
 
-                return context.Database.SqlQuery<DocumentTransformationTemplate>(sql, new SqlParameter("transformationType", SqlDbType.SmallInt) { Value = DocumentTransformationType.ChangeType }, new SqlParameter("sourceTypeId", sourceTypeId), new SqlParameter("targetTypeId", targetTypeId)).FirstOrDefault();
+                return context.Database.SqlQuery<DocumentTransformationTemplate>(sql, new SqlParameter("transformationType", SqlDbType.SmallInt) { Value = DocumentTransformationType.TypeChange }, new SqlParameter("sourceTypeId", sourceTypeId), new SqlParameter("targetTypeId", targetTypeId)).FirstOrDefault();
             }
         }
          
@@ -213,7 +213,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                     "JOIN [HM].[DocumentGenerationMappings] dgm ON dgm.[TransformationTemplateId]=dtt.[Id] " +
                     "WHERE dtt.[transformationType]=@transformationType AND dgm.[SourceType]=@sourceType AND dgm.[TargetType]=@targetType";
 
-                return context.Database.SqlQuery<DocumentTransformationTemplate>(sql, new SqlParameter("transformationType", SqlDbType.SmallInt) { Value = DocumentTransformationType.Generation }, new SqlParameter("sourceType", SqlDbType.SmallInt) { Value = sourceType }, new SqlParameter("targetType", SqlDbType.SmallInt) { Value = targetType }).ToList();
+                return context.Database.SqlQuery<DocumentTransformationTemplate>(sql, new SqlParameter("transformationType", SqlDbType.SmallInt) { Value = DocumentTransformationType.DocumentGeneration }, new SqlParameter("sourceType", SqlDbType.SmallInt) { Value = sourceType }, new SqlParameter("targetType", SqlDbType.SmallInt) { Value = targetType }).ToList();
             }
         }
 
