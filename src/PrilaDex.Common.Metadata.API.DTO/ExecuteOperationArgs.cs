@@ -14,11 +14,11 @@ namespace PrilaDex.Common.Metadata.API.DTO
             OperationParams = new Dictionary<string, object>();
         }
 
-        public ExecuteOperationArgs(string dataXPath, string operationName, object data = null, IDictionary<string, object> operationParams = null)
+        public ExecuteOperationArgs(string dataPath, string operationName, object operationParam = null, IDictionary<string, object> operationParams = null)
         {
-            DataXPath = dataXPath;
+            DataXPath = dataPath;
             OperationName = operationName;
-            Data = data;
+            Data = operationParam;
             OperationParams = operationParams != null ? new Dictionary<string, object>(operationParams) : new Dictionary<string, object>();
         }
 
@@ -56,6 +56,12 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return false;
         }
 
+        /// <summary>The parameter as it was set, or null.</summary>
+        public object GetParam(string name)
+        {
+            return name != null && OperationParams != null && OperationParams.TryGetValue(name, out var value) ? value : null;
+        }
+
         public T GetParam<T>(string name)
         {
             return GetParam(name, default(T));
@@ -72,11 +78,13 @@ namespace PrilaDex.Common.Metadata.API.DTO
             return GetParam(name, defaultValue);
         }
 
-        public void AddParam(string name, object value)
+        /// <summary>Sets a parameter; gives the arguments back, so that calls can follow one another.</summary>
+        public ExecuteOperationArgs AddParam(string name, object value)
         {
             if (OperationParams == null)
                 OperationParams = new Dictionary<string, object>();
             OperationParams[name] = value;
+            return this;
         }
 
         public virtual ExecuteOperationArgs Clone()

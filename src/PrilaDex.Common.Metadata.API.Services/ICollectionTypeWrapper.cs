@@ -12,6 +12,9 @@ namespace PrilaDex.Common.Metadata.API.Services
     {
         string ItemName { get; set; }
 
+        /// <summary>The element name of the items (ItemName).</summary>
+        string collectionElementName { get; }
+
         Type ItemType { get; set; }
 
         int Count { get; }
@@ -40,10 +43,13 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>Removes the item at the index and runs the list's RemoveItemsFromList operation.</summary>
         OperationResult RemoveItemsFromList(int index, ExecuteOperationArgs operationArgs);
 
-        /// <summary>The items as rows (a LightDataRow type, filling the named properties) or as DTOs (an IComplexTypeWrapper type).</summary>
-        IList<T> GetItems<T>(params string[] props) where T : class, new();
+        /// <summary>
+        /// The items as rows (a LightDataRow type, filling the named properties), as DTOs (an IComplexTypeWrapper type),
+        /// or, for any other type, the value of the one named field of each item.
+        /// </summary>
+        IList<T> GetItems<T>(params string[] props);
 
-        T GetItem<T>(int index, params string[] targetProps) where T : class, new();
+        T GetItem<T>(int index, params string[] targetProps);
 
         void SetItem(LightDataRow row, params string[] props);
 
@@ -65,6 +71,9 @@ namespace PrilaDex.Common.Metadata.API.Services
         T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
 
         int GetRowIndexByPath(string fieldPath);
+
+        /// <summary>True when the other list has as many items and each item has the same values in the named fields (all fields when none are named).</summary>
+        bool AreEqual(ICollectionTypeWrapper other, params string[] props);
 
         /// <summary>The Id fields of the items.</summary>
         IList<int> GetIdentifiers();

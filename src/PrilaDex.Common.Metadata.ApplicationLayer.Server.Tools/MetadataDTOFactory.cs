@@ -18,10 +18,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
     {
         private static readonly ConcurrentDictionary<string, Type> dtoTypes = new ConcurrentDictionary<string, Type>();
         private readonly Lazy<IMainDataOperationsService> dataOperationsService;
+        private readonly IServiceFactory serviceFactory;
 
-        public MetadataDTOFactory(Lazy<IMainDataOperationsService> dataOperationsService)
+        public MetadataDTOFactory(Lazy<IMainDataOperationsService> dataOperationsService, IServiceFactory serviceFactory = null)
         {
             this.dataOperationsService = dataOperationsService;
+            this.serviceFactory = serviceFactory;
         }
 
         public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false, bool dontCreateNestedPropertyValues = false) where T : class, IComplexTypeWrapper, new()
@@ -47,13 +49,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return Bind(dto, document ?? new XDocument(new XElement(dto.ElementName)));
         }
 
-        public T Empty<T>() where T : class, IComplexTypeWrapper, new()
+        public T Empty<T>() where T : class, IComplexTypeWrapper
         {
-            return Create<T>((string)null);
+            return (T)Empty(null, typeof(T));
         }
 
         /// <summary>An empty DTO of the given type, or, with no type, of the DTO class named like the element.</summary>
-        public IComplexTypeWrapper Empty(string elementName, Type type)
+        public IComplexTypeWrapper Empty(string elementName, Type type = null)
         {
             type = type ?? FindDtoType(elementName);
             if (type == null)
@@ -112,6 +114,8 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         private T Bind<T>(T dto, XDocument data) where T : IComplexTypeWrapper
         {
             dto.MetadataDTOFactory = this;
+            if (dto is ComplexTypeWrapper complex)
+                complex.ServiceFactory = serviceFactory;
             if (dto is TypeWrapper wrapper)
             {
                 wrapper.MetadataService = new DataAndUIMetadataWrapper(data)

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
+using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 
 namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
@@ -65,6 +67,21 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
         }
 
+        object IMetadataDTOWrapper.Value
+        {
+            get { return GetValueObject(); }
+        }
+
+        protected virtual object GetValueObject()
+        {
+            return GetElement(false)?.Value;
+        }
+
+        public int? Position
+        {
+            get { return Index > 0 ? Index : (int?)null; }
+        }
+
         public bool IsVisible
         {
             get { return GetUIState("IsVisible") as bool? ?? true; }
@@ -81,6 +98,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         {
             return !string.IsNullOrEmpty(fieldPath)
                 && DataAndUIMetadataWrapper.Normalize(fieldPath) == DataAndUIMetadataWrapper.Normalize(XPath);
+        }
+
+        public bool IsField(string fieldPath, bool ignoreIndexes)
+        {
+            if (!ignoreIndexes)
+                return IsField(fieldPath);
+            return !string.IsNullOrEmpty(fieldPath)
+                && fieldPath.RemoveElementIndexes().TrimEnd('/') == XPath.RemoveElementIndexes().TrimEnd('/');
         }
 
         public void SetAttribute(string name, object value)
@@ -116,6 +141,18 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public void AddMessage(string message, MessageSeverity severity)
         {
             MetadataService.Messages.Add(new DataFieldMessage(message, XPath, severity));
+        }
+
+        public void AddErrors(IEnumerable<string> messages)
+        {
+            foreach (var message in messages ?? Enumerable.Empty<string>())
+                AddError(message);
+        }
+
+        public void AddWarnings(IEnumerable<string> messages)
+        {
+            foreach (var message in messages ?? Enumerable.Empty<string>())
+                AddWarning(message);
         }
 
         public IMetadataDTOWrapper GetUIParentByType(UIMetadataNodes nodeType)

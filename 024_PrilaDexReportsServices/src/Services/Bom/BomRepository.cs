@@ -391,8 +391,8 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                         if (newBomItem != null)
                         {
-                            var query = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Defs.ParametersDefaultSourceSiteID);
-                            var query2 = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Defs.ParametersDefaultWorkUoM);
+                            var query = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Symfonia.MF.Reports.Common.Defs.ParametersDefaultSourceSiteID);
+                            var query2 = db.ProductionSysSettings.FirstOrDefault(c => c.Key == Symfonia.MF.Reports.Common.Defs.ParametersDefaultWorkUoM);
 
                             // The default source warehouse setting is required. Without it nothing
                             // is written and the placeholder line stays in the order.
@@ -538,7 +538,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
         /// Returns one row per (BOM line, warehouse) with the summed quantity of non-trashed issue
         /// documents for the order.
         /// </summary>
-        public List<GetCollectedQuantityResult> GetCollectedQuantities(int orderId)
+        public List<Utils.GetCollectedQuantityResult> GetCollectedQuantities(int orderId)
         {
             return Executor.ExecuteMethod(() =>
             {
@@ -562,7 +562,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                             doc.BOMLineID,
                             doc.InventoryID
                         })
-                        .Select(documents => new GetCollectedQuantityResult()
+                        .Select(documents => new Utils.GetCollectedQuantityResult()
                         {
                             InventoryId = documents.Key.InventoryID, 
                             BomItemId = documents.Key.BOMLineID,

@@ -34,7 +34,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
         private readonly IUserRepository _userRepository;
         private readonly ISettingsService _settingsService;
         private readonly ILanguageManager _languageManager;
-        private readonly IUserPermissionService _permissionService;
+        private readonly PrilaDex.Reports.Services.Interfaces.User.IUserPermissionService _permissionService;
         private readonly IOrderService _orderService;
         private readonly IDocumentService _documentsService;
         private readonly IUnitOfWork _unitOfWork;
@@ -44,7 +44,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
         /// </summary>
         public MethodExecutor<BomServiceMethod> Executor { get; } = new MethodExecutor<BomServiceMethod>();
 
-        public BomService(IBomRepository bomRepository, IInventoryService inventoryService, IOrderRepository orderRepository, IUserRepository userRepository, ISettingsService settingsService, ILanguageManager languageManager, IUserPermissionService permissionService, IOrderService orderService, IDocumentService documentsService, IUnitOfWork unitOfWork)
+        public BomService(IBomRepository bomRepository, IInventoryService inventoryService, IOrderRepository orderRepository, IUserRepository userRepository, ISettingsService settingsService, ILanguageManager languageManager, PrilaDex.Reports.Services.Interfaces.User.IUserPermissionService permissionService, IOrderService orderService, IDocumentService documentsService, IUnitOfWork unitOfWork)
         {
             _permissionService = permissionService;
             _orderService = orderService;
@@ -626,9 +626,9 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     using (var ctx = new ProductionDbContext())
                     {
 
-                        var blokada = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveries);
+                        var blokada = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveries);
 
-                        var blokada2 = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
+                        var blokada2 = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
 
 
                         // Group 1 and group 2 use their own "szablonPZF" entries only when the
@@ -701,8 +701,8 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     {
                         string data = null;
 
-                        var productionSetting = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveries);
-                        var productionSettingIntermediate = _settingsService.GetProductionSetting(Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
+                        var productionSetting = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveries);
+                        var productionSettingIntermediate = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersContinuousNumberingOfDeliveriesIntermediate);
 
                         // Uses the same section and key choice as SetLastDeliveryNumber, so Get
                         // and Set for one group always touch the same entry.

@@ -3,6 +3,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.DTO.Pricings;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.Pricing;
@@ -10,6 +11,9 @@ using PrilaDex.Handel.BusinessLayer;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using PositionCalculation = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.PositionCalculation;
 using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 

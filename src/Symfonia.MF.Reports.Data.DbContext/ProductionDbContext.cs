@@ -1,0 +1,58 @@
+using System.Data.Entity;
+using Symfonia.MF.Reports.Entities;
+
+namespace Symfonia.MF.Reports.Data.DbContext
+{
+    /// <summary>
+    /// The production tables (schema MF) of the chosen company database. The tables exist: the context
+    /// never creates or migrates them.
+    /// </summary>
+    public class ProductionDbContext : System.Data.Entity.DbContext
+    {
+        static ProductionDbContext()
+        {
+            System.Data.Entity.Database.SetInitializer<ProductionDbContext>(null);
+        }
+
+        /// <param name="configureForSaRequirements">Connects with the administrator's connection string
+        /// (<see cref="DatabaseConnectionSupplier.SAConnectionString"/>), else with the worker's.</param>
+        public ProductionDbContext(bool configureForSaRequirements = true)
+            : base(configureForSaRequirements ? DatabaseConnectionSupplier.SAConnectionString : DatabaseConnectionSupplier.ConnectionString)
+        {
+        }
+
+        public DbSet<ProductionMachine> ProductionMachines { get; set; }
+
+        public DbSet<ProductionMachineCenter> ProductionMachineCenters { get; set; }
+
+        public DbSet<ProductionWorker> ProductionWorkers { get; set; }
+
+        public DbSet<ProductionWorkerPermissions> ProductionWorkerPermissions { get; set; }
+
+        public DbSet<ProductionSysUserLock> ProductionSysUserLocks { get; set; }
+
+        public DbSet<ProductionInventoryItem> ProductionInventoryItems { get; set; }
+
+        public DbSet<ProductionOrder> ProductionOrders { get; set; }
+
+        public DbSet<ProductionReceipt> ProductionReceipts { get; set; }
+
+        public DbSet<ProductionOrderPlannedJob> ProductionOrderPlannedJobs { get; set; }
+
+        public DbSet<ProductionOrderStartedJob> ProductionOrderStartedJobs { get; set; }
+
+        public DbSet<ProductionOrderJob> ProductionOrderJobs { get; set; }
+
+        public DbSet<ProductionOrderOperation> ProductionOrderOperations { get; set; }
+
+        public DbSet<ProductionOrderRelation> ProductionOrderRelations { get; set; }
+
+        public DbSet<ProductionSysSetting> ProductionSysSettings { get; set; }
+
+        public DbSet<ProductionInventory> ProductionInventorys { get; set; }
+
+        public DbSet<ProductionProductLabel> ProductionProductLabels { get; set; }
+
+        public DbSet<ProductionOrderTrash> ProductionOrderTrashes { get; set; }
+    }
+}
