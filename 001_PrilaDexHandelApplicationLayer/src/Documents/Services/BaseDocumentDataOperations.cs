@@ -25,7 +25,6 @@ using PrilaDex.Common.Metadata.API.Services.Repositories;
 using PrilaDex.App.Interfaces.Enums;
 using System;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
-using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

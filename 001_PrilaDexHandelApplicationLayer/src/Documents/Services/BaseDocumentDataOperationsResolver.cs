@@ -12,7 +12,6 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using System.Diagnostics.CodeAnalysis;
-using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

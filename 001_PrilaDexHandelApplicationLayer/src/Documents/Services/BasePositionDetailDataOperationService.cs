@@ -23,7 +23,6 @@ using System.Linq;
 using System.Xml.Linq;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
-using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

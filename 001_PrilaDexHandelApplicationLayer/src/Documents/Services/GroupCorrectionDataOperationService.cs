@@ -12,7 +12,6 @@ using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IPro
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
 using System.Linq;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

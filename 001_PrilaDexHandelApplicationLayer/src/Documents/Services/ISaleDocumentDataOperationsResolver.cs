@@ -27,7 +27,6 @@ using Symfonia.PL.Common.eArchive.API.Interfaces;
 using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Unity;
 using PrilaDex.Company.Interfaces.Services;
-using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -9,7 +9,6 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
 using System.Linq;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
-using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -17,7 +17,6 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
 using InventoryDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.InventoryDocument;
-using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -21,7 +21,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
 	using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 	using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
-	using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 	public class SaleBaseDocumentBusinessService : TradeBaseDocumentBusinessService, ISaleBaseDocumentBusinessService
 	{

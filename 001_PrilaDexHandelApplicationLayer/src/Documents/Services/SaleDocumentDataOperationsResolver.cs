@@ -24,7 +24,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Handel.Dal.Repositories;
     using Symfonia.PL.Common.eArchive.API.Interfaces;
     using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
-    using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 
     /// <summary>
     /// Excluded from coverage because the class only stores what it receives and has no branches or

@@ -79,7 +79,6 @@ using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Symfonia.PL.Vindication.ApplicationLayer.Models.Census;
 using Symfonia.PL.Vindication.ApplicationLayer.Services;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
-using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

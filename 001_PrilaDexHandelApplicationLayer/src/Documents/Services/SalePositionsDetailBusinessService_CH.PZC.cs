@@ -14,7 +14,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
   using PrilaDex.Handel.Interfaces.Metadata.Repositories;
   using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
   using PrilaDex.Handel.Interfaces.Services.Documents;
-  using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 
   public class SalePositionsDetailBusinessService :ISalePositionsDetailBusinessService
   {

@@ -23,7 +23,6 @@ using PrilaDex.Handel.Interfaces.Repositories.Offers;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.Interfaces.Services;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -27,7 +27,6 @@ using PrilaDex.Handel.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.Services.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Documents;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

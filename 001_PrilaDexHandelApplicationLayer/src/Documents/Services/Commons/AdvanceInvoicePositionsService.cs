@@ -13,7 +13,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
     using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
     using PrilaDex.Handel.Interfaces.Repositories.Sales;
     using PrilaDex.Handel.Interfaces.Services.Documents;
-    using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
     /// <summary>
     /// Implementation of IAdvanceInvoicePositionsService.

@@ -27,7 +27,6 @@ using System.Linq;
 using System.Xml.Linq;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -22,7 +22,6 @@ using PrilaDex.Handel.Interfaces.Repositories.Inventories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 
 using static PrilaDex.Common.Metadata.API.Extensions.XPathExtensions;
-using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

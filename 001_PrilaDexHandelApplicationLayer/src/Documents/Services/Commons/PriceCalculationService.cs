@@ -15,7 +15,6 @@ using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using PositionCalculation = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.PositionCalculation;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -22,7 +22,6 @@ using PrilaDex.Common.Metadata.API;
 using PrilaDex.DocumentsSystem.Definitions.Enums;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.DocumentsSystem.Definitions.Dictionary;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

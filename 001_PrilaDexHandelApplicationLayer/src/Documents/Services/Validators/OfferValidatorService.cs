@@ -15,7 +15,6 @@ using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IPro
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

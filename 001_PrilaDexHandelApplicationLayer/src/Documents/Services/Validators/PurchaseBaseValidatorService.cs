@@ -20,7 +20,6 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

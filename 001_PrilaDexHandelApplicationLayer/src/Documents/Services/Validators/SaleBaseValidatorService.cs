@@ -18,7 +18,6 @@ using PrilaDex.Handel.BusinessLayer.Extensions;
 using PrilaDex.Handel.BusinessLayer.Helpers;
 using Symfonia.Common.Clasifications;
 using System;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

@@ -34,7 +34,6 @@ using PrilaDex.Handel.Interfaces.Repositories.Accounting;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Company.Interfaces.Services;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

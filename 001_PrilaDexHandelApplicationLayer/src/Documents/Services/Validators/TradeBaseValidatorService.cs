@@ -32,7 +32,6 @@ using System.Linq.Expressions;
 using PrilaDex.DocumentsSystem.Definitions.Enums;
 using PrilaDex.DocumentsSystem.Definitions.Dictionary;
 using PrilaDex.Handel.ApplicationLayer.Documents.Dictionaries;
-using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
 
