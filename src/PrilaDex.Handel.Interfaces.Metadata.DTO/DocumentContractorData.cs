@@ -36,6 +36,9 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         [XmlElement("TelThirdParty")]
         public virtual ISimpleTypeWrapper<string> TelThirdParty => GetProp(nameof(TelThirdParty), () => new SimpleTypeWrapper<string>());
 
+        [XmlElement("Address")]
+        public virtual Address Address => GetProp(nameof(Address), () => new Address());
+
         /// <summary>No contractor data: neither a name nor a NIP.</summary>
         public bool IsEmpty() => string.IsNullOrEmpty(Name.Value) && string.IsNullOrEmpty(NIP.Value);
 
