@@ -8,6 +8,9 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
 using PrilaDex.Handel.ApplicationLayer.Metadata;
+using PrilaDex.Subjects.Interfaces.Contractors.Services;
+using PrilaDex.Subjects.Interfaces.TaxPayer.DTO;
+using PrilaDex.Subjects.Interfaces.TaxPayer.Enums;
 using PrilaDex.Handel.ApplicationLayer.Services.KSeF;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities.Pricing;
@@ -23,6 +26,41 @@ namespace PrilaDex.Tests
     /// <summary>001's services deciding from the trade entities and enums that the repositories hand them.</summary>
     public class TradeEntitiesTests
     {
+        /// <summary>The public registries, an outside host: answers VIES with the given entry (or nothing).</summary>
+        private class Registries : IContractorsSynchronizationService, IContractorChecksUIService
+        {
+            public ViesInfoDTO Vies;
+            public TaxPayerRegistryResponse<TaxPayerDataDTO> GetContractorDataFromGUS(TaxPayerId taxPayerId) => null;
+            public TaxPayerRegistryResponse<TaxPayerDataDTO> GetContractorDataFromTaxPayerRegistry(TaxPayerId taxPayerId, DateTime date) => null;
+            public TaxPayerRegistryResponse<TaxPayerStatus> GetContractorStatusVatFromVatRegistry(string nip) => null;
+            public TaxPayerRegistryResponse<ViesInfoDTO> GetContractorStatusViesFromVatRegistry(string nip) =>
+                new TaxPayerRegistryResponse<ViesInfoDTO> { ResultData = Vies };
+            public TaxPayerRegistryResponse<TaxPayerDataDTO> CheckContractorStatusInTaxPayerRegistry(string nip, int contractorId) =>
+                new TaxPayerRegistryResponse<TaxPayerDataDTO> { ErrorCode = "503" };
+            public IList<BankAccountCheckResponse> CheckContractorsBankAccountsInTaxPayersRegistry(List<KeyValuePair<int, string>> contractorAccounts) => null;
+        }
+
+        [Fact]
+        public void ContractorStatusCheckTellsRegistryFailuresFromAnswers()
+        {
+            var registries = new Registries();
+            var checker = new ContractorStatusCheckerService(registries, registries);
+
+            var missing = checker.CheckStatusInVatVies("PL5260250995");
+            Assert.Equal(MessageSeverity.Error, missing.Severity);
+            Assert.Equal("Nie znaleziono danych kontrahenta w rejestrze podatników.", missing.Message);
+
+            registries.Vies = new ViesInfoDTO { Valid = false, RegisteredData = "ACME" };
+            var invalid = checker.CheckStatusInVatVies("PL5260250995");
+            Assert.Equal(MessageSeverity.Normal, invalid.Severity);
+            Assert.Contains("NIE MA aktywnego numeru", invalid.Message);
+            Assert.DoesNotContain("ACME", invalid.Message);
+
+            var kas = checker.CheckStatusInKas("5260250995", 7);
+            Assert.Equal(MessageSeverity.Warning, kas.Severity);
+            Assert.Contains("rejestrze podatników KAS.", kas.Message);
+        }
+
         [Theory]
         [InlineData("2.345", 0, "2.35")]
         [InlineData("1235", 3, "1240")]
