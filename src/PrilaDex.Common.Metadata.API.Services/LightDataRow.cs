@@ -19,6 +19,12 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>The list the row was read from or added to (a field, not a property, so that rows copy only their values).</summary>
         internal ICollectionTypeWrapper sourceList;
 
+        /// <summary>The list the row belongs to; its Parent is the DTO holding the list.</summary>
+        public ICollectionTypeWrapper _Parent
+        {
+            get { return sourceList; }
+        }
+
         /// <summary>The DTO of the list item this row stands for.</summary>
         public T GetXSourceRow<T>() where T : class, IComplexTypeWrapper, new()
         {

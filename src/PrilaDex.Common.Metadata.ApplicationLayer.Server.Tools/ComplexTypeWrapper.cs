@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
@@ -307,6 +308,23 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             }
             props[name] = prop;
             return prop;
+        }
+
+        /// <summary>The field of the property that the expression names (() => Property).</summary>
+        protected T GetProp<T>(Expression<Func<T>> property, Func<T> factory) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(PropertyName(property), null, null, factory);
+        }
+
+        protected T GetProp<T>(Expression<Func<T>> property, string itemName, Type itemType, Func<T> factory) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(PropertyName(property), itemName, itemType, factory);
+        }
+
+        private static string PropertyName<T>(Expression<Func<T>> property)
+        {
+            var body = property.Body is UnaryExpression unary ? unary.Operand : property.Body;
+            return ((MemberExpression)body).Member.Name;
         }
 
         /// <summary>
