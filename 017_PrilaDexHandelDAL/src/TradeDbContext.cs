@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using System.Data.Entity;
+using InteractivePreGeneratedViews;
 using System.Data.Entity.Infrastructure;
 using PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Entity;
 using PrilaDex.Common.SQL.DAL;

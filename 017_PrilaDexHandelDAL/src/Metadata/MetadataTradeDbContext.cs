@@ -1,5 +1,6 @@
 using System.Data.Common;
 using System.Data.Entity;
+using InteractivePreGeneratedViews;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Inventory;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Pricing;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
