@@ -21,5 +21,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Helpers
         public readonly static string[] RemoveSetsAndElementsProperties = BasePositionLight.Props;
 
         public readonly static string[] SortPositionProperties = BasePositionLight.Props;
+
+        public readonly static string[] ValidationProperties = BasePositionLight.Props;
     }
 }
