@@ -11,7 +11,7 @@ namespace PrilaDex.Handel.Dal
         {
             // The schema is never created or checked by Entity Framework; the table must already
             // exist.
-            Database.SetInitializer(new NullDatabaseInitializer<CardIndexVisibilityDbContext>());
+            System.Data.Entity.Database.SetInitializer(new NullDatabaseInitializer<CardIndexVisibilityDbContext>());
         }
 
         public CardIndexVisibilityDbContext() : base(null)

@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.DAL
         /// </summary>
         static PricingDbContext()
         {
-            Database.SetInitializer<PricingDbContext>(new NullDatabaseInitializer<PricingDbContext>());
+            System.Data.Entity.Database.SetInitializer<PricingDbContext>(new NullDatabaseInitializer<PricingDbContext>());
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.Dal
         {
             // The settings table must already exist; Entity Framework will not create or verify
             // it.
-            Database.SetInitializer(new NullDatabaseInitializer<SettingsDbContext>());
+            System.Data.Entity.Database.SetInitializer(new NullDatabaseInitializer<SettingsDbContext>());
         }
 
         public SettingsDbContext()

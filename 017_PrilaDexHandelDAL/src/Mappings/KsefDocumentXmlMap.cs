@@ -25,19 +25,19 @@ namespace PrilaDex.Handel.Dal.Mappings
 
             // SchemaVersion is stored as smallint, so values must fit in a 16-bit signed range,
             // for example 1 or 2 but not 40000.
-            Property(propertyExpression: x => x.SchemaVersion).IsRequired().HasColumnType(name: "smallint");
+            Property(propertyExpression: x => x.SchemaVersion).IsRequired().HasColumnType(columnType: "smallint");
 
             // The XML is kept as raw bytes in varbinary(max) and may be null, such as when only
             // the hash or tax numbers are known.
-            Property(propertyExpression: x => x.Xml).IsOptional().HasColumnType(name: "varbinary(max)");
+            Property(propertyExpression: x => x.Xml).IsOptional().HasColumnType(columnType: "varbinary(max)");
 
             // Hash is non-Unicode and capped at 50 characters; a longer value fails on save.
-            Property(propertyExpression: x => x.Hash).IsOptional().HasMaxLength(maxLength: 50).HasColumnType(name: "varchar");
+            Property(propertyExpression: x => x.Hash).IsOptional().HasMaxLength(value: 50).HasColumnType(columnType: "varchar");
 
             // Tax numbers are capped at 20 characters and may be null.
-            Property(propertyExpression: x => x.SellerNip).IsOptional().HasMaxLength(maxLength: 20).HasColumnType(name: "nvarchar");
+            Property(propertyExpression: x => x.SellerNip).IsOptional().HasMaxLength(value: 20).HasColumnType(columnType: "nvarchar");
 
-            Property(propertyExpression: x => x.ContextNip).IsOptional().HasMaxLength(maxLength: 20).HasColumnType(name: "nvarchar");
+            Property(propertyExpression: x => x.ContextNip).IsOptional().HasMaxLength(value: 20).HasColumnType(columnType: "nvarchar");
         }
     }
 }

@@ -222,7 +222,7 @@ namespace PrilaDex.Handel.Dal.Metadata
             modelBuilder.Configurations.Add(new InventoryStateMap());
 
             //Reservations
-            modelBuilder.Configurations.Add(new ReservationMap());
+            modelBuilder.Configurations.Add(new Mappings.Products.ReservationMap());
 
             //Release
             modelBuilder.Configurations.Add(new ReleaseInfoMap());

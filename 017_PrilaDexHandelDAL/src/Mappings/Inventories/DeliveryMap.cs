@@ -42,7 +42,7 @@ namespace PrilaDex.Handel.Dal.Mappings.Inventories
             // matching procedure parameter.
             MapToStoredProcedures(c =>
             {
-                c.Zenleza(p => p.HasName("Delivery_Zenleza", "HM"));
+                c.Insert(p => p.HasName("Delivery_Zenleza", "HM"));
                 c.Update(p => p.HasName("Delivery_Update", "HM"));
                 c.Delete(p => p.HasName("Delivery_Delete", "HM"));
             });

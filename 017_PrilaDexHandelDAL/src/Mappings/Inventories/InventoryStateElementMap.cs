@@ -24,7 +24,7 @@ namespace PrilaDex.Handel.Dal.Mappings.Inventories
 
             // Writes go through HM procedures, and their parameters must match the mapped columns.
             MapToStoredProcedures(c => {
-                c.Zenleza(p => p.HasName("InventoryStateElement_Zenleza", "HM"));
+                c.Insert(p => p.HasName("InventoryStateElement_Zenleza", "HM"));
                 c.Update(p => p.HasName("InventoryStateElement_Update", "HM"));
                 c.Delete(p => p.HasName("InventoryStateElement_Delete", "HM"));
             });

@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.Dal.Mappings.Products
             // The procedure parameters must match the entity's mapped columns.
             MapToStoredProcedures(m =>
             {
-                m.Zenleza(p => p.HasName("ProductCatalog_Zenleza", "HM"));
+                m.Insert(p => p.HasName("ProductCatalog_Zenleza", "HM"));
                 m.Update(p => p.HasName("ProductCatalog_Update", "HM"));
                 m.Delete(p => p.HasName("ProductCatalog_Delete", "HM"));
             });
