@@ -8,5 +8,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Documents
     public class WaybillDocument
     {
         public int Id { get; set; }
+        public string documentStatus { get; set; }
     }
 }

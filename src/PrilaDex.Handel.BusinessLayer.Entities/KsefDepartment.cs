@@ -9,5 +9,11 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public int STPostOfficeAddressesId { get; set; }
         public string KsefDepartmentValue { get; set; }
+        public string FirstNameThirdParty { get; set; }
+        public string SurnameThirdParty { get; set; }
+        public string TelThirdParty { get; set; }
+        public string EmailThirdParty { get; set; }
+        public string GLN { get; set; }
+        public string EORI { get; set; }
     }
 }
