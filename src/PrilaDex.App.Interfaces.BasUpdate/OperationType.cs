@@ -24,6 +24,7 @@ namespace PrilaDex.App.Interfaces.BasUpdate
         Replace = 14,
         UNKNOWN = Unknown,
         insert = Insert,
+        Append = Insert,
         UPDATE = Update,
         update = Update,
         Modify = Update,
