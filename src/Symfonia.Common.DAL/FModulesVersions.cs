@@ -86,8 +86,9 @@ namespace Symfonia.Common.DAL
                 "IF @@ROWCOUNT = 0 INSERT INTO SSCommon.STModulesVersions (Guid, Code, Name, CanDisable, LinkedModules, [Version], SystemVersion) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
                 module.Id, module.Code, module.Name, module.CanDisable, string.Join(";", module.LinkedModulesCodes), module.Version?.ToString(), SystemVersion?.ToString()));
 
-        public static IResult ReportModuleState(Guid moduleId, RegisteredModuleState state)
-            => Do(nameof(ReportModuleState), () => DALSql.Execute("UPDATE SSCommon.STModulesVersions SET State = @p1 WHERE Guid = @p0", moduleId, (int)state));
+        /// <summary>Records the state of the module whose identifier (its Guid as text) is given.</summary>
+        public static IResult ReportModuleState(string moduleId, RegisteredModuleState state)
+            => Do(nameof(ReportModuleState), () => DALSql.Execute("UPDATE SSCommon.STModulesVersions SET State = @p1 WHERE Guid = @p0", Guid.Parse(moduleId), (int)state));
 
         /// <summary>The system versions the registered modules were recorded with.</summary>
         public static IResult GetRegisteredSystemVersions(out List<Version> versions)

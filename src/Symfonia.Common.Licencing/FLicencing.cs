@@ -17,6 +17,28 @@ namespace Symfonia.Common.Licencing
         MakeLicenceChangeReverted, MakeLicenceExpiringReminder, MakeLicenceReleaseReverted, MakeLicenceWorkRevert
     }
 
+    /// <summary>
+    /// The kind of a licence. 016 names the kinds Licence*, 008 by the short names that stand
+    /// beside them for the same kinds; Trial and Proforma only 008 names.
+    /// </summary>
+    public enum KindOfLicence
+    {
+        LicenceNotSpecified = 0,
+        LicenceDemo = 1,
+        LicenceEducation = 2,
+        LicenceBeta = 3,
+        LicenceDeveloper = 4,
+        LicenceFinal = 5,
+        Proforma = 6,
+        LicenceFinalOld = 7,
+        Trial = 8,
+        Demo = LicenceDemo,
+        Educational = LicenceEducation,
+        Beta = LicenceBeta,
+        Developer = LicenceDeveloper,
+        Full = LicenceFinal
+    }
+
     public enum UserVerificationType
     {
         None,
@@ -31,8 +53,9 @@ namespace Symfonia.Common.Licencing
         string Prefix { get; }
         string LicenceNumber { get; }
         string ActivationCode { get; }
-        string HardKey { get; }
-        string Kind { get; }
+        /// <summary>Whether the licence is held on a hardware key.</summary>
+        bool HardKey { get; }
+        KindOfLicence Kind { get; }
         int UsersLimit { get; }
         /// <summary>The licence's limit of the application's measure (0 or less: none).</summary>
         int AppLimit { get; }
