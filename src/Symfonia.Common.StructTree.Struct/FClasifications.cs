@@ -22,6 +22,17 @@ namespace Symfonia.Common.StructTree.Struct
         Guid ElementKindUniqueId { get; }
     }
 
+    /// <summary>What a dimension's values are: plain values, or elements of a dictionary.</summary>
+    public enum DimensionTypes { Value, Dictionary }
+
+    /// <summary>The type of a dimension.</summary>
+    public class CDimensionType
+    {
+        public CDimensionType(DimensionTypes dimType) { DimType = dimType; }
+
+        public DimensionTypes DimType { get; }
+    }
+
     public class CDimension : IClasificationDimension
     {
         public CDimension(Guid uniqueId, string symbol, string name, Type clrType) : this(uniqueId, symbol, name, clrType, Guid.Empty, null) { }
@@ -44,6 +55,7 @@ namespace Symfonia.Common.StructTree.Struct
         public Type DimCLRType => ClrType;
         public object DefaultValue { get; }
         public Guid ElementKindUniqueId { get; }
+        public CDimensionType DimType => new CDimensionType(ElementKindUniqueId != Guid.Empty ? DimensionTypes.Dictionary : DimensionTypes.Value);
     }
 
     /// <summary>A definition of classifications: the dimensions they keep.</summary>
@@ -183,8 +195,14 @@ namespace Symfonia.Common.StructTree.Struct
     /// </summary>
     public static class FClasifications
     {
+        /// <summary>The column of the classified record's id: its Guid, or its int id where the record has no Guid.</summary>
         public const string ClasificationElementIdColumnName = "ElementId";
-        public const string ClasificationElementIntIdColumnName = "ElementIntId";
+
+        /// <summary>The schema of the classifications' tables of values.</summary>
+        public const string Schema = "SSCommon";
+
+        /// <summary>The suffix of the column that keeps the title of a dictionary dimension's element.</summary>
+        public const string DictionaryValueColumnSuffix = "_Val";
 
         public class ChangedClasificationDefEventArgs : EventArgs
         {
@@ -207,10 +225,11 @@ namespace Symfonia.Common.StructTree.Struct
         /// <summary>Prepares the tables of classifications.</summary>
         public static IResult Initialize() => Store.Do("FClasifications.Initialize", Ensure);
 
-        internal static string TableOf(Guid clasification) => "SSCommon.CL_" + clasification.ToString("N");
+        /// <summary>The table of a classification's values, in <see cref="Schema"/>.</summary>
+        internal static string TableOf(Guid clasification) => "CL_" + clasification.ToString("N");
 
-        /// <summary>The name of the column that keeps a dimension's values.</summary>
-        public static string DimColumnName(string symbol) => "dim_" + symbol;
+        /// <summary>The name of the column that keeps a dimension's values ("Kod klienta" gives CDim_Kod#klienta).</summary>
+        public static string DimColumnName(string symbol) => "CDim_" + symbol.Replace(" ", "#");
 
         public static IResult GetDimColumnName(string symbol, out string columnName)
         {
@@ -291,13 +310,14 @@ namespace Symfonia.Common.StructTree.Struct
 
         private static void EnsureDataTable(Guid clasification, IClasificationDef def)
         {
-            string table = TableOf(clasification);
-            string sql = "IF OBJECT_ID('" + table + "') IS NULL CREATE TABLE " + table + " (" + ClasificationElementIdColumnName + " uniqueidentifier NULL, " +
-                         ClasificationElementIntIdColumnName + " int NULL);";
+            string table = Schema + "." + TableOf(clasification);
+            string sql = "IF OBJECT_ID('" + table + "') IS NULL CREATE TABLE " + table + " (" + ClasificationElementIdColumnName + " sql_variant NOT NULL);";
             foreach (var d in def.ClasificationDimensions)
             {
                 string col = DimColumnName(d.Symbol).Replace("]", "]]");
                 sql += "IF COL_LENGTH('" + table + "', '" + col.Replace("'", "''") + "') IS NULL ALTER TABLE " + table + " ADD [" + col + "] " + SqlType(DimColumnDataType(d)) + " NULL;";
+                if (d.ElementKindUniqueId != Guid.Empty)
+                    sql += "IF COL_LENGTH('" + table + "', '" + (col + DictionaryValueColumnSuffix).Replace("'", "''") + "') IS NULL ALTER TABLE " + table + " ADD [" + col + DictionaryValueColumnSuffix + "] nvarchar(400) NULL;";
             }
             DALSql.Execute(sql);
         }
@@ -363,9 +383,8 @@ namespace Symfonia.Common.StructTree.Struct
             CResult.Verify(GetClasification(clasificationId, out IClasification c));
             if (c == null) throw new KeyNotFoundException("Nie znaleziono klasyfikacji " + clasificationId + ".");
             var t = new DataTable(c.Name ?? "Clasification");
-            t.ExtendedProperties["DbName"] = c.TableName;
+            t.ExtendedProperties["DbName"] = Schema + "." + c.TableName;
             t.Columns.Add(ClasificationElementIdColumnName, typeof(Guid));
-            t.Columns.Add(ClasificationElementIntIdColumnName, typeof(int));
             foreach (var d in c.ClasificationDef.ClasificationDimensions)
                 t.Columns.Add(DimColumnName(d.Symbol), Nullable.GetUnderlyingType(DimColumnDataType(d)) ?? DimColumnDataType(d));
             return t;
@@ -381,18 +400,28 @@ namespace Symfonia.Common.StructTree.Struct
             {
                 var dims = c.ClasificationDef.ClasificationDimensions;
                 var sets = new List<string>();
-                var args = new List<object> { recordId.GuidId == Guid.Empty ? (object)null : recordId.GuidId, recordId.IntId == 0 ? (object)null : recordId.IntId };
+                var args = new List<object> { recordId.GuidId != Guid.Empty ? (object)recordId.GuidId : recordId.IntId };
                 foreach (var v in values)
                 {
                     var d = dims.FirstOrDefault(x => x.Id.Equals(v.Key)) ?? throw new KeyNotFoundException("Wymiar " + v.Key + " nie należy do klasyfikacji.");
-                    sets.Add("[" + DimColumnName(d.Symbol).Replace("]", "]]") + "] = @p" + args.Count);
+                    string col = DimColumnName(d.Symbol).Replace("]", "]]");
+                    sets.Add("[" + col + "] = @p" + args.Count);
                     args.Add(v.Value);
+                    if (d.ElementKindUniqueId != Guid.Empty)
+                    {
+                        // A dictionary dimension keeps its element's id, and the element's title beside it.
+                        IElement element = null;
+                        if (v.Value is int elementId) CResult.Verify(FElements.GetElement(new CIdentifier(elementId, Guid.Empty), out element));
+                        sets.Add("[" + col + DictionaryValueColumnSuffix + "] = @p" + args.Count);
+                        args.Add(element?.Title);
+                    }
                 }
-                string where = recordId.GuidId != Guid.Empty ? ClasificationElementIdColumnName + " = @p0" : ClasificationElementIntIdColumnName + " = @p1";
-                string insertCols = string.Join(", ", new[] { ClasificationElementIdColumnName, ClasificationElementIntIdColumnName }.Concat(sets.Select(s => s.Substring(0, s.IndexOf(" =")))));
+                string table = Schema + "." + c.TableName;
+                string where = ClasificationElementIdColumnName + " = @p0";
+                string insertCols = string.Join(", ", new[] { ClasificationElementIdColumnName }.Concat(sets.Select(s => s.Substring(0, s.IndexOf(" =")))));
                 string insertVals = string.Join(", ", Enumerable.Range(0, args.Count).Select(i => "@p" + i));
-                DALSql.Execute((sets.Count > 0 ? "UPDATE " + c.TableName + " SET " + string.Join(", ", sets) + " WHERE " + where + ";" : "SELECT 0 WHERE 1=0;") +
-                               "IF NOT EXISTS (SELECT 1 FROM " + c.TableName + " WHERE " + where + ") INSERT INTO " + c.TableName + " (" + insertCols + ") VALUES (" + insertVals + ")",
+                DALSql.Execute((sets.Count > 0 ? "UPDATE " + table + " SET " + string.Join(", ", sets) + " WHERE " + where + ";" : "SELECT 0 WHERE 1=0;") +
+                               "IF NOT EXISTS (SELECT 1 FROM " + table + " WHERE " + where + ") INSERT INTO " + table + " (" + insertCols + ") VALUES (" + insertVals + ")",
                                args.ToArray());
             }));
             return result;
