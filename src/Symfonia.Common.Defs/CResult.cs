@@ -23,10 +23,11 @@ namespace Symfonia.Common.Defs
 
         public static CResult New(string name) => new CResult(name);
 
-        /// <summary>Throws a <see cref="BadResultException"/> when the result holds an error.</summary>
-        public static void Verify(IResult result)
+        /// <summary>Throws a <see cref="BadResultException"/> when the result holds an error; else hands it back.</summary>
+        public static IResult Verify(IResult result)
         {
             if (result != null && result.Error) throw new BadResultException(result);
+            return result;
         }
 
         public string Name { get; }

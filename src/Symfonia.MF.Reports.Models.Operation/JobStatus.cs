@@ -20,7 +20,8 @@ namespace Symfonia.MF.Reports.Models.Operation
         InProcess = InQueue,
         Modified = 2,
         Closed = 3,
-        Completed = 4
+        Completed = 4,
+        Finished = Completed
     }
 
     /// <summary>How an operation on the worker's list is coloured: by his job's status and his colleagues' jobs on it.</summary>

@@ -6,6 +6,10 @@ namespace Symfonia.MF.Reports.Models
         IssueDocument = 'L',
         IssueDocumentCorrection = 'M',
         IncomeDocument = 'J',
-        IncomeDocumentCorrection = 'K'
+        IncomeDocumentCorrection = 'K',
+        /// <summary>The receipt of the order's product (and of its scrap) is an income document.</summary>
+        ProductionIncome = IncomeDocument,
+        ProductReceipt = IncomeDocument,
+        ProductionIncomeCorrection = IncomeDocumentCorrection
     }
 }

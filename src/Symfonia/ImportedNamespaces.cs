@@ -218,7 +218,6 @@ namespace Symfonia.PL.Vindication.ApplicationLayer.Consts { }
 namespace Symfonia.PL.Vindication.ApplicationLayer.DTO { }
 namespace Symfonia.PL.Vindication.ApplicationLayer.Enums { }
 namespace Symfonia.PL.Vindication.ApplicationLayer.Helpers { }
-namespace Symfonia.PL.Vindication.ApplicationLayer.Interfaces { }
 namespace Symfonia.PL.Vindication.ApplicationLayer.Models.Census { }
 namespace Symfonia.PL.Vindication.ApplicationLayer.Services { }
 namespace Symfonia.PL.Vindication.ApplicationLayer.Services.GlobalConfirmation { }

@@ -1,4 +1,4 @@
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using Symfonia.MF.Reports.Models.Machine;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Operation;
