@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Symfonia.Common.Defs
 {
@@ -34,5 +35,12 @@ namespace Symfonia.Common.Defs
         bool RemoveWarning(params Exception[] warnings);
         string[] GetUsersInfos(string prefix);
         string ToStringShort();
+    }
+
+    public static class ResultExtensions
+    {
+        /// <summary>The errors of the result (and, when <paramref name="recursive"/>, of its subresults) of the given kind.</summary>
+        public static T[] GetErrors<T>(this IResult result, bool recursive) where T : Exception
+            => result.GetErrors(recursive, typeof(T)).OfType<T>().ToArray();
     }
 }

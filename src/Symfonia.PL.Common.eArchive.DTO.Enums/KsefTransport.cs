@@ -64,15 +64,3 @@ namespace Symfonia.PL.Common.eArchive.DTO.Enums
         TransportZwierzatMlodych, ŻywnośćPodobnaDoArtykulowOgrzewczych
     }
 }
-
-namespace Symfonia.PL.Common.eArchive.DTO.Enums
-{
-    /// <summary>How the carrier of a transport order is identified for tax (1: by NIP).</summary>
-    public enum CarrierTaxIdentifierType
-    {
-        NotProvided = 0,
-        Nip = 1,
-        VatEU = 2,
-        TaxIdentifierFromOutsideEU = 3
-    }
-}
