@@ -1,9 +1,17 @@
 using System;
+using System.Dynamic;
+using System.Linq;
+using Symfonia.Common.StructTree.Struct;
 
 namespace PrilaDex.Common.Metadata.API.DTO
 {
-    /// <summary>An element of a dictionary served to the forms (shortcut, title, activity).</summary>
-    public class DictionaryElement
+    /// <summary>
+    /// An element of a dictionary served to the forms (shortcut, title, activity) with the extended
+    /// attributes of its dictionary; read dynamically, an attribute is a member named like it with
+    /// '_' for '.' (kraj.czyUE as kraj_czyUE).
+    /// </summary>
+    [Serializable]
+    public class DictionaryElement : DynamicObject
     {
         public int Id { get; set; }
 
@@ -18,9 +26,19 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public bool IsActive { get; set; }
 
         public int Position { get; set; }
+
+        public IExAttribute[] ExtendedAttributes { get; set; }
+
+        public override bool TryGetMember(GetMemberBinder binder, out object result)
+        {
+            var attribute = ExtendedAttributes?.FirstOrDefault(a => a.Name == binder.Name || a.Name?.Replace('.', '_') == binder.Name);
+            result = attribute?.Value;
+            return attribute != null;
+        }
     }
 
     /// <summary>An element of a trade dictionary, with the attributes of the trade lists.</summary>
+    [Serializable]
     public class TradeDictionaryElement : DictionaryElement
     {
         public int DictionaryId { get; set; }
@@ -86,5 +104,8 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public string CommuneCode { get; set; }
 
         public string CommuneKind { get; set; }
+
+        /// <summary>The logged-on user may use the element (departments).</summary>
+        public bool UserHasAccess { get; set; }
     }
 }

@@ -9,8 +9,8 @@ namespace PrilaDex.Common.Metadata.API.Enums
         Changed,
         Modification,
         Updated,
-        Delete,
         Deleted,
+        Delete = Deleted,
         Removed,
         Missing
     }

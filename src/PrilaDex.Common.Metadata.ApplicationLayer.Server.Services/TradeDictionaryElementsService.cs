@@ -16,6 +16,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Services
             this.repositories = (repositories ?? Enumerable.Empty<ITradeDictionaryElementsRepository>()).ToList();
         }
 
+        public bool IsDictionaryServiced(string dictionaryShortcut)
+        {
+            return For(dictionaryShortcut) != null;
+        }
+
         public DictionaryElement GetElement(string dictionaryShortcut, int elementId)
         {
             return For(dictionaryShortcut)?.GetElement(dictionaryShortcut, elementId);

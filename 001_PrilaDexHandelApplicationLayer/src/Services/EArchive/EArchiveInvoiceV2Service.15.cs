@@ -52,7 +52,7 @@ using Symfonia.Common.Defs.Services.Dictionarie;
 using Symfonia.Common.Dictionaries.DTO.Queries;
 using Symfonia.Common.Dictionaries.DTO.Results;
 using Symfonia.Common.Dictionaries.Services;
-using DictionaryElement = PrilaDex.Common.Business.Interfaces.Dictionaries.DTO.DictionaryElement;
+using DictionaryElement = PrilaDex.Common.Metadata.API.DTO.DictionaryElement;
 using Guid = System.Guid;
 using PrilaDex.Common.Business.Interfaces.Enums;
 using PrilaDex.Common.Business.Validation;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using PrilaDex.Common.Business.Interfaces.Dictionaries.DTO;
+using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Events;
 
 namespace PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories

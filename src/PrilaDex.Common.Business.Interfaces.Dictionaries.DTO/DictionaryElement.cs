@@ -1,6 +1,0 @@
-namespace PrilaDex.Common.Business.Interfaces.Dictionaries.DTO
-{
-    public class DictionaryElement
-    {
-    }
-}
