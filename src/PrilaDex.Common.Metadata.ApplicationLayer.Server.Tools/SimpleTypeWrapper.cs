@@ -10,7 +10,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
     /// <summary>A field with one value, kept as the text of its element in the form data.</summary>
     public class SimpleTypeWrapper<T> : TypeWrapper, ISimpleTypeWrapper<T>
     {
-        public const string EventParamsName = "EventParams";
+        public const string EventParamsName = OperationConstants.Params.EventParams;
 
         public SimpleTypeWrapper()
         {

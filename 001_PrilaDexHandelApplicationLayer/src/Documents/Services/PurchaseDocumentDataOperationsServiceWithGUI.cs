@@ -11,6 +11,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Services;
 using System.Collections.Generic;
+using DataOperationDescriptions = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -23,6 +23,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using PrilaDex.Subjects.Interfaces.Contractors.DTO;
     using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
     using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
+    using OperationImplementationType = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
 
     /// <summary>
     /// Serwis operacji związany z BaseDocumentDataOperationsService.
