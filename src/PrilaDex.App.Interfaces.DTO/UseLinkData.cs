@@ -18,6 +18,7 @@ namespace PrilaDex.App.Interfaces.DTO
             Id = id;
             Items = items ?? (id > 0 ? new List<int> { id } : new List<int>());
             Amount = amount;
+            Mode = items == null ? UseLinkMode.Single : UseLinkMode.Multi;
         }
 
         /// <summary>The current row.</summary>
@@ -27,6 +28,11 @@ namespace PrilaDex.App.Interfaces.DTO
         public List<int> Items { get; }
 
         public decimal Amount { get; }
+
+        public UseLinkMode Mode { get; }
+
+        /// <summary>What a form serving the link returns besides rows (the edited data as XML).</summary>
+        public string CustomData { get; set; }
 
         /// <summary>True when no row is handed over.</summary>
         public bool Empty => Items.Count == 0;

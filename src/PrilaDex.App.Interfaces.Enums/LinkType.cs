@@ -1,5 +1,9 @@
 namespace PrilaDex.App.Interfaces.Enums
 {
+    /// <summary>
+    /// How a card index opened for a link hands its rows to the client; a form's own link type
+    /// counts on from ALL_BASE + 1.
+    /// </summary>
     public enum LinkType
     {
         ChangeCardIndex,
@@ -13,5 +17,10 @@ namespace PrilaDex.App.Interfaces.Enums
         SingleLink,
         UnKnown,
         UseSelectedRows,
+
+        /// <summary>The last of the base link types.</summary>
+        ALL_BASE = UseSelectedRows,
+
+        Multi = MultiLink,
     }
 }

@@ -179,8 +179,8 @@ namespace PrilaDex.Common.Wpf
                 // An owner is used only when it is a FrameworkElement; any other owner value is
                 // ignored and the box shows unowned.
                 return owner is FrameworkElement ?
-                    DXMessageBox.Show(owner as FrameworkElement, message, title, possibleResults, messageType, defaultResult) :
-                    DXMessageBox.Show(message, title, possibleResults, messageType, defaultResult);
+                    DXMessageBox.Show(owner as FrameworkElement, message, title, possibleResults.ToMessageBoxButton(), messageType.ToMessageBoxImage(), defaultResult.ToMessageBoxResult()).ToMessageResult() :
+                    DXMessageBox.Show(message, title, possibleResults.ToMessageBoxButton(), messageType.ToMessageBoxImage(), defaultResult.ToMessageBoxResult()).ToMessageResult();
             }
             finally
             {
