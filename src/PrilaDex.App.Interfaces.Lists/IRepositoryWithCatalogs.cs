@@ -7,5 +7,8 @@ namespace PrilaDex.App.Interfaces.Lists
     {
         /// <summary>Puts the items that the query selects into the catalog.</summary>
         void SetEntitiesCatalog(ICardIndexQueryFilter query, int catalogId);
+
+        /// <summary>Puts the items into the catalog.</summary>
+        void SetEntitiesCatalog(System.Collections.Generic.IEnumerable<int> ids, int catalogId);
     }
 }

@@ -1,12 +1,26 @@
+using System;
 using System.Data;
+using System.Linq;
 
 namespace PrilaDex.Common.Interfaces.CardIndex
 {
     /// <summary>
-    /// The data of a card index read as a table: the columns, the filter and the sort.
+    /// The data of a card index: its query with the filter in force, and the same read as a table
+    /// (the columns, the filter and the sort).
     /// </summary>
     public interface ICardIndexQueryableSource
     {
+        /// <summary>The query was replaced (the grid reloads).</summary>
+        event EventHandler QueryChanged;
+
+        IQueryable Query { get; }
+
+        /// <summary>The filter in force, as criteria text.</summary>
+        string FilterString { get; set; }
+
+        /// <summary>Called after FilterString was set.</summary>
+        void OnFilterStringChanged();
+
         DataTable GetDataTable(string[] columns, string where, string[] columnsToSort, bool[] columnsSortedDescending);
     }
 }

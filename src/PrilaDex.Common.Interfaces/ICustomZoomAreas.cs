@@ -1,6 +1,0 @@
-namespace PrilaDex.Common.Interfaces
-{
-    public interface ICustomZoomAreas
-    {
-    }
-}
