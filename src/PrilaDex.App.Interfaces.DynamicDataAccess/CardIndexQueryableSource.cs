@@ -1,6 +1,9 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using PrilaDex.Common.Interfaces.CardIndex;
+using PrilaDex.Common.SQL.DAL;
 
 namespace PrilaDex.App.Interfaces.DynamicDataAccess
 {
@@ -10,7 +13,7 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
     /// read from the database context that the repository gives. <typeparamref name="T"/> is the DTO
     /// of one row, whose public properties make the default columns.
     /// </summary>
-    public class CardIndexQueryableSource<T> : IDisposable
+    public class CardIndexQueryableSource<T> : ICardIndexQueryableSource<T>, IDisposable
     {
         protected readonly IDynamicDataRepository dynamicDataRepository;
         protected readonly IColumnDescriptionNavigator columnDescriptionNavigator;
@@ -63,6 +66,10 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
         /// <summary>The grid's filter; null when no filter is set.</summary>
         public string FilterString { get; set; }
 
+        public string DescriptionName => GridName;
+
+        public IColumnDynamicPropertyData[] ColumnDescriptions => gridDescription.ColumnDescriptions;
+
         /// <summary>The rows of the grid's table, from the context made for it on first use.</summary>
         public virtual IQueryable Query
         {
@@ -94,6 +101,40 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
         /// <summary>Called when the grid's filter changed.</summary>
         public virtual void OnFilterStringChanged()
         {
+        }
+
+        /// <summary>
+        /// Reads the columns of the grid's table straight from the database (no view model rows),
+        /// filtered by the SQL condition and sorted by the columns given.
+        /// </summary>
+        public DataTable GetDataTable(string[] columns, string where, string[] columnsToSort, bool[] columnsSortedDescending)
+        {
+            string table = string.Join(".", gridDescription.TableName.Split('.').Select(Quote));
+            string select = columns != null && columns.Length > 0 ? string.Join(", ", columns.Select(Quote)) : "*";
+            string sql = $"SELECT {select} FROM {table}";
+            if (!string.IsNullOrWhiteSpace(where))
+            {
+                sql += " WHERE " + where;
+            }
+
+            if (columnsToSort != null && columnsToSort.Length > 0)
+            {
+                sql += " ORDER BY " + string.Join(", ", columnsToSort.Select((c, i) =>
+                    Quote(c) + (columnsSortedDescending != null && i < columnsSortedDescending.Length && columnsSortedDescending[i] ? " DESC" : string.Empty)));
+            }
+
+            var result = new DataTable(GridName);
+            using (var adapter = new SqlDataAdapter(sql, ConnectionStringSupplier.ConnectionString))
+            {
+                adapter.Fill(result);
+            }
+
+            return result;
+        }
+
+        private static string Quote(string name)
+        {
+            return "[" + name.Trim('[', ']').Replace("]", "]]") + "]";
         }
 
         protected void FireQueryChanged()

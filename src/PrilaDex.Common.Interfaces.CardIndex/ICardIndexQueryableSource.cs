@@ -15,6 +15,11 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         IQueryable Query { get; }
 
+        /// <summary>The name the grid's description (table and columns) is read by.</summary>
+        string DescriptionName { get; }
+
+        PrilaDex.App.Interfaces.DynamicDataAccess.IColumnDynamicPropertyData[] ColumnDescriptions { get; }
+
         /// <summary>The filter in force, as criteria text.</summary>
         string FilterString { get; set; }
 
