@@ -8,6 +8,12 @@ namespace PrilaDex.Common.Business.Interfaces.ContactPersons.DTO
     /// </summary>
     public class ContractorContactPersonDTO
     {
+        /// <summary>The contractor the person belongs to; none for a person without a contractor.</summary>
+        public int? ContractorId { get; set; }
+
+        /// <summary>The user who supervises the person.</summary>
+        public int? SupervisorId { get; set; }
+
         public string FirstName { get; set; }
 
         public string SurName { get; set; }

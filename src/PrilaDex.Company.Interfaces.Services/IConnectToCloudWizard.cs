@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PrilaDex.Administration.Interfaces;
 
 namespace PrilaDex.Company.Interfaces.Services
 {

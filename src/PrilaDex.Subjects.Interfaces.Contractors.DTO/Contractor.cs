@@ -59,6 +59,14 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.DTO
 
         public int? PaymentFormId { get; set; }
 
+        /// <summary>Whether the contractor's trade credit limit is checked.</summary>
+        public bool IsLimitActive { get; set; }
+
+        public double LimitValue { get; set; }
+
+        /// <summary>The currency of the limit; empty for PLN.</summary>
+        public string LimitCurrency { get; set; }
+
         public ContractorContact Contact { get; set; }
 
         public Address DefaultAddress { get; set; }

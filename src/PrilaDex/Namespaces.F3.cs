@@ -35,6 +35,8 @@ namespace PrilaDex.Attachments.Api.Interfaces { }
 namespace PrilaDex.AttributesOperations { }
 namespace PrilaDex.Audytor.Client { }
 namespace PrilaDex.Audytor.Client.Models { }
+namespace PrilaDex.Interfaces.DataAccess { }
+namespace PrilaDex.Integration.HmfImportExportContract.Model { }
 namespace PrilaDex.Automation { }
 namespace PrilaDex.Automation.Defs { }
 namespace PrilaDex.Automation.MAPI { }
@@ -282,7 +284,6 @@ namespace PrilaDex.ElectronicTaxDeclarations.Services.Business { }
 namespace PrilaDex.ElectronicTaxDeclarations.Tools { }
 namespace PrilaDex.Functionality { }
 namespace PrilaDex.Gears { }
-namespace PrilaDex.Globals.UI.Common { }
 namespace PrilaDex.Hedra.Services { }
 namespace PrilaDex.IO { }
 namespace PrilaDex.Infrastructure.BusinessLayer.DAL { }

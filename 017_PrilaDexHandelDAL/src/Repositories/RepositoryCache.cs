@@ -82,7 +82,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 
 		public Func<List<T>> CachingFunc { get; set; }
 
-		public RepositoryCache(ILoginService loginService, IBasUpdateHelper basUpdateHelper)
+		public RepositoryCache(ILoginService loginService, IBasUpdateHelper basUpdateHelper = null)
 		{
 			this.loginService = loginService;
 			this.basUpdateHelper = basUpdateHelper;

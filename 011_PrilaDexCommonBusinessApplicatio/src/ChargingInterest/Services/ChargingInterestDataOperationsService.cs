@@ -107,7 +107,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             {
                 foreach (var sir in this.statutoryInterestRateRepository.GetStatutoryInterestRatetData((ChargingInterestSubject)chargingInterestSubject))
                 {
-                    var newItem = result.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.StatutoryInterestRate>();
+                    var newItem = result.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>();
                     newItem.Id.Value = sir.Id;
                     newItem.Date.Value = sir.Date;
                     newItem.Yearly.Value = sir.Yearly;
@@ -122,7 +122,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             {
                 foreach (var sir in this.statutoryInterestRateRepository.GetStatutoryInterestRatetData(ChargingInterestSubject.Legale))
                 {
-                    var newItem = result.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.StatutoryInterestRate>();
+                    var newItem = result.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>();
                     newItem.Id.Value = sir.Id;
                     newItem.Date.Value = sir.Date;
                     newItem.Yearly.Value = sir.Yearly;
@@ -180,7 +180,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             IEnumerable<int> selectedItems = operationArgs.GetParam<IEnumerable<int>>("SelectedItems", (IEnumerable<int>)null);
             if (operationArgs.OperationName == "AddItemToList")
             {
-                var newItem = data.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.StatutoryInterestRate>();
+                var newItem = data.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>();
                 // New rows start dated now and typed as compounded yearly. The Id is left at its
                 // default, so on save the row is treated as new.
                 newItem.Date.Value = DateTime.Now;
@@ -193,7 +193,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 // 1.
                 foreach (int x in ((IEnumerable<int>)selectedItems.OrderByDescending<int, int>((Func<int, int>)(x => x))).ToList<int>())
                 {
-                    int id = data.StatutoryInterestRatesData.Get<Interfaces.Metadata.DTO.StatutoryInterestRate>(x).Id.Value;
+                    int id = data.StatutoryInterestRatesData.Get<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>(x).Id.Value;
                     data.StatutoryInterestRatesData.Delete(x);
                 }
             }
@@ -209,12 +209,12 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 // Row 0 is read only to test whether the changed path names one of the rate
                 // columns. This throws if the list is empty, so it relies on at least one row
                 // existing when a field event arrives.
-                var statutoryInterestRateRow = result.StatutoryInterestRatesData.Get<Interfaces.Metadata.DTO.StatutoryInterestRate>(0);
+                var statutoryInterestRateRow = result.StatutoryInterestRatesData.Get<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>(0);
                 if(statutoryInterestRateRow.Date.IsField(eventOperationParams.FieldPath, true)|| statutoryInterestRateRow.Yearly.IsField(eventOperationParams.FieldPath, true)|| statutoryInterestRateRow.Daily.IsField(eventOperationParams.FieldPath, true)||statutoryInterestRateRow.InterestPeriodType.IsField(eventOperationParams.FieldPath, true))
                 {
                     // The row that actually changed is found from the event path, because the edit
                     // may be in any row, not just the first.
-                    statutoryInterestRateRow = result.StatutoryInterestRatesData.GetRowByPath<Interfaces.Metadata.DTO.StatutoryInterestRate>(eventOperationParams.FieldPath);
+                    statutoryInterestRateRow = result.StatutoryInterestRatesData.GetRowByPath<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>(eventOperationParams.FieldPath);
                     if (statutoryInterestRateRow.Yearly.IsField(eventOperationParams.FieldPath, true))
                     {
                         // A yearly edit overwrites the daily rate with yearly / 365, e.g. 11.25
@@ -240,7 +240,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             // Field checks come on top of the DTO's own validation. Errors are attached to fields
             // rather than thrown.
             value.Validate();
-            foreach (var item in value.StatutoryInterestRatesData.GetItems<Interfaces.Metadata.DTO.StatutoryInterestRate>().ToList<Interfaces.Metadata.DTO.StatutoryInterestRate>())
+            foreach (var item in value.StatutoryInterestRatesData.GetItems<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>().ToList<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>())
             {
                 Decimal result1;
                 if (!Decimal.TryParse(item.Yearly.Value.ToString(), out result1))
@@ -295,7 +295,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             }
             foreach (var dbStatutoryInterestRate in dbStatutoryInterestRateData)
             {
-                if (!data.StatutoryInterestRatesData.GetItems<Interfaces.Metadata.DTO.StatutoryInterestRate>().Any(x => x.Id.Value == dbStatutoryInterestRate.Id))
+                if (!data.StatutoryInterestRatesData.GetItems<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>().Any(x => x.Id.Value == dbStatutoryInterestRate.Id))
                 {
                     idsToDelete.Add(dbStatutoryInterestRate.Id);
                 }
@@ -306,7 +306,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
         private void UpdateStatutoryInterestRateData(Interfaces.Metadata.DTO.ChargingInterest data, object chargingInterestSubject)
         {
             var entitiesToSave = new List<StatutoryInterestRateEntity>();
-            foreach (var newStatutoryInterestRate in data.StatutoryInterestRatesData.GetItems<Interfaces.Metadata.DTO.StatutoryInterestRate>())
+            foreach (var newStatutoryInterestRate in data.StatutoryInterestRatesData.GetItems<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>())
             {
                 var entityToSave = new StatutoryInterestRateEntity();
                 entityToSave.Id = newStatutoryInterestRate.Id.Value;

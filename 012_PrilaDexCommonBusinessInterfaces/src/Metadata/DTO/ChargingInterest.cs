@@ -5,6 +5,7 @@ namespace PrilaDex.Common.Business.Interfaces.Metadata.DTO
     using PrilaDex.Common.Metadata.API.Services;
     using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
     using PrilaDex.Common.Business.Interfaces.ChargingInterest.Enums;
+    using PrilaDex.Common.Business.Interfaces.Metadata.DTO.Subjects;
     using System.Collections.Generic;
     
     public class ChargingInterest: ComplexTypeWrapper {

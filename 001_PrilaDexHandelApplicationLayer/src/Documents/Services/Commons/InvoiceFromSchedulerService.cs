@@ -12,6 +12,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.InvoiceTemplate;
 using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Dimensioning.Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
