@@ -123,7 +123,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
                 if (document?.HasKsefData != true)
                     return string.Empty;
 
-                var contextIdentifierType = KsefTaxPayerIdentifierType.onip;
+                var contextIdentifierType = KsefTaxPayerIdentifierType.Nip;
                 var contextIdentifier = document.ContextNip;
                 var sellerNip = document.SellerNip;
                 var invoiceHash = document.Hash;
