@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
-    public class Packaging : global::PrilaDex.Handel.BusinessLayer.Entities.Product, IProductVat
+    public class Packaging : global::PrilaDex.Handel.BusinessLayer.Entities.Product, IProductVat, IProductPriceEditPermissionsInfo
     {
         public int? VatRateId { get; set; }
         public string PKWiU { get; set; }
@@ -21,7 +21,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public decimal MinState { get; set; }
         public decimal MaxState { get; set; }
         public int Rounding { get; set; }
-        public bool IsPriceNegotiable { get; set; }
+        public short IsPriceNegotiable { get; set; }
         public decimal ConversionFactorKg { get; set; }
         public decimal ConversionFactorAUoMIntrastat { get; set; }
         public string AUoMIntrastat { get; set; }

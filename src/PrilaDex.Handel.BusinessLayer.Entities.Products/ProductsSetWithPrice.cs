@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
-    public class ProductsSetWithPrice : ProductSet, IProductVat
+    public class ProductsSetWithPrice : ProductSet, IProductVat, IProductPriceEditPermissionsInfo
     {
         public int? VatRateId { get; set; }
         public string PKWiU { get; set; }
@@ -16,7 +16,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public int AccountingParameterType { get; set; }
         public string FiscalName { get; set; }
         public int Rounding { get; set; }
-        public bool IsPriceNegotiable { get; set; }
+        public short IsPriceNegotiable { get; set; }
         public bool ReverseCharge { get; set; }
         public bool IsPriceCalculatedFromElements { get; set; }
         public bool IsConstant { get; set; }

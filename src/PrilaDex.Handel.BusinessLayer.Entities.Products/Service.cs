@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities.Products
 {
-    public class Service : global::PrilaDex.Handel.BusinessLayer.Entities.Product, IProductVat
+    public class Service : global::PrilaDex.Handel.BusinessLayer.Entities.Product, IProductVat, IProductPriceEditPermissionsInfo
     {
         public int? VatRateId { get; set; }
         public string PKWiU { get; set; }
@@ -19,7 +19,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Products
         public decimal ConversionFactorUoMDef { get; set; }
         public string DefaultUnitOfMeassure { get; set; }
         public int Rounding { get; set; }
-        public bool IsPriceNegotiable { get; set; }
+        public short IsPriceNegotiable { get; set; }
         public int? AgriculturalPromotionFundId { get; set; }
         public bool ReverseCharge { get; set; }
         public bool ApplyVat50Deduction { get; set; }

@@ -9,12 +9,12 @@ namespace PrilaDex.Handel.Dal.Entities
     /// </summary>
     public class UserInfo
     {
-        private IList<Handel.BusinessLayer.Entities.Department> departments = new List<Handel.BusinessLayer.Entities.Department>();
+        private IList<PrilaDex.Handel.BusinessLayer.Entities.Department> departments = new List<PrilaDex.Handel.BusinessLayer.Entities.Department>();
         /// <summary>
         /// The setter replaces the whole list rather than merging into it, and it accepts null,
         /// after which the getter returns null.
         /// </summary>
-        public IList<Handel.BusinessLayer.Entities.Department> Departments { get => this.departments; set => departments = value; }
+        public IList<PrilaDex.Handel.BusinessLayer.Entities.Department> Departments { get => this.departments; set => departments = value; }
         private IList<Inventory> inventories = new List<Inventory>();
         public IList<Inventory> Inventories { get => this.inventories; set => inventories = value; }
         private IList<CashRegistry> cashRegistries = new List<CashRegistry>();

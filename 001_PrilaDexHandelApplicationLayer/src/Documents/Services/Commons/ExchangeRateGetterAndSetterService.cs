@@ -191,7 +191,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 {
                     // Prices are converted only for sale documents tied to a foreign order. VAT is
                     // recalculated once inside this request.
-                    _salePositionCalculationService.ExecutePositionsRecalculate(new Interfaces.Services.Documents.PositionsRecalculateRequest()
+                    _salePositionCalculationService.ExecutePositionsRecalculate(new PrilaDex.Handel.Interfaces.Services.Documents.PositionsRecalculateRequest()
                     {
                         FieldPath = fieldPath,
                         Document = doc,
