@@ -101,6 +101,7 @@ namespace PrilaDex.Handel.Dal
         DbSet<InventoryStateElement> InventoryStateElements { get; set; }
 
         DbSet<Note> Notes { get; set; }
+        DbSet<DocumentNote> DocumentNotes { get; set; }
         DbSet<OfferDocumentKind> OfferDocumentKinds { get; set; }
         DbSet<OfferDocumentStatus> OfferStatuses { get; set; }
         DbSet<OfferDocumentStatusKind> OfferStatusKinds { get; set; }

@@ -172,6 +172,12 @@ namespace PrilaDex.Handel.Dal
 
 		public DbSet<Note> Notes { get; set; }
 
+		public DbSet<DocumentNote> DocumentNotes { get; set; }
+
+		public DbSet<SodCloudDocumentPreview> SodCloudDocumentPreview { get; set; }
+
+		public DbSet<SodCloudEvent> SodCloudEvents { get; set; }
+
 		public DbSet<City> Cities { get; set; }
 
 		public DbSet<StElements> STElements { get; set; }
@@ -514,6 +520,9 @@ namespace PrilaDex.Handel.Dal
 			modelBuilder.Configurations.Add(new ContractorDiscountsMap());
 			modelBuilder.Configurations.Add(new ContractorCatalogMap());
 			modelBuilder.Configurations.Add(new NoteMap());
+			modelBuilder.Configurations.Add(new DocumentNoteMap());
+			modelBuilder.Configurations.Add(new SodCloudDocumentPreviewMap());
+			modelBuilder.Configurations.Add(new SodCloudEventMap());
 			modelBuilder.Configurations.Add(new UserInfoMap());
 			modelBuilder.Configurations.Add(new CityMap());
 

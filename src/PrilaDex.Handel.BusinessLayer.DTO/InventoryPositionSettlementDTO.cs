@@ -5,7 +5,14 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.DTO
 {
+    /// <summary>
+    /// Settlement of an inventory position's operation, as GetInventoryPositionSettlement reads it
+    /// (the columns of its query).
+    /// </summary>
     public class InventoryPositionSettlementDTO
     {
+        public decimal Quantity { get; set; }
+        public decimal CompletedQuantity { get; set; }
+        public decimal RemainingQuantity { get; set; }
     }
 }

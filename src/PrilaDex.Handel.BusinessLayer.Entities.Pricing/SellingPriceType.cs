@@ -12,5 +12,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Pricing
         public string Symbol { get; set; }
         public bool IsActive { get; set; }
         public bool IsCardIndex { get; set; }
+        /// <summary>The price type this one is linked to; none when empty or not positive.</summary>
+        public int? LinkId { get; set; }
     }
 }

@@ -9,5 +9,12 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public int Khid { get; set; }
+        public string AddressName { get; set; }
+        public string Street { get; set; }
+        public string HouseNo { get; set; }
+        public string ApartmentNo { get; set; }
+        public string PostCode { get; set; }
+        public string Place { get; set; }
+        public string Country { get; set; }
     }
 }

@@ -148,7 +148,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                         // Any split other than AdvanceInvoice clears the declared amount and
                         // percentage, so stale values never feed a later switch back to
                         // AdvanceInvoice.
-                        if (advanceInvoiceParameters.AdvanceInvoicePaymentAmount.Value != (int)AdvanceInvoicePaymentAmount.AdvanceInvoice)
+                        if (advanceInvoiceParameters.AdvanceInvoicePaymentAmount.Value != (int)AdvanceInvoicePaymentAmount.DeclaredAmount)
                         {
                             ResetDeclaredValues(advanceInvoiceParameters);
                         }
@@ -183,7 +183,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                             // overwritten; other selected settings keep their stored values.
                             if (setting.Name == "AdvanceInvoicePaymentBreakdown")
                             {
-                                userSettings.UpdateProperty(setting.Key, (int)AdvanceInvoicePaymentAmount.AdvanceInvoice);
+                                userSettings.UpdateProperty(setting.Key, (int)AdvanceInvoicePaymentAmount.DeclaredAmount);
                             }
                         }
                     }
@@ -206,10 +206,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 // A single invoice covers the whole unsettled amount, so the remaining amount
                 // becomes 0.
-                case AdvanceInvoicePaymentAmount.SingleInvoice:
+                case AdvanceInvoicePaymentAmount.UnsettledAmount:
                     SetAdvanceInvoiceAmount(doc.UnsettledAmount.Value, doc);
                     break;
-                case AdvanceInvoicePaymentAmount.AdvanceInvoice:
+                case AdvanceInvoicePaymentAmount.DeclaredAmount:
                     SetAdvanceInvoiceAmount(doc.DeclaredAmount.Value, doc);
                     break;
             }

@@ -766,7 +766,7 @@ error """"";
             if ((
                     dateType == TypeOfDateOfPeriodicPrice.IssueDate && doc.IssueDate.IsField(fieldPath)
                 ) || (
-                    dateType == TypeOfDateOfPeriodicPrice.OperationDate && doc.OperationDate.IsField(fieldPath)
+                    dateType == TypeOfDateOfPeriodicPrice.SaleDate && doc.OperationDate.IsField(fieldPath)
                 ))
             {
                 // The periodic price lookup uses the same date kind the work parameters name: the
@@ -1047,7 +1047,7 @@ error """"";
         {
             // With automatic numbering, a buffer document cannot be renumbered by hand; issued
             // documents still can.
-            if (_workParametersRepository.DocumentNumerationKind() == DocumentNumerationKind.Automatic && !doc.IsIssued.Value)
+            if (_workParametersRepository.DocumentNumerationKind() == DocumentNumerationKind.Auto && !doc.IsIssued.Value)
             {
                 _popupUIService.ShowWarning(BaseDocumentMessages.AutomaticDocumentNumerationConfigWarningMessage);
                 return null;

@@ -823,7 +823,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 if (position.ReservationType.Value == 2)
                 {
                     var reservations = this.reservationRepository.GetPositionReservations(position.PositionId.Value, ReservableDocumentType.TradeDocumentPosition).Where(c => !c.IsAmmount);
-                    var issueReservations = this.reservationRepository.GetPositionReservations(deliverySettelment.OrderId, ReservableDocumentType.InventoryDocumentPosition).Where(c => !c.IsAmmount && c.Id == deliverySettelment.DeliverySettlementId);
+                    var issueReservations = this.reservationRepository.GetPositionReservations(deliverySettelment.OrderId, ReservableDocumentType.InventoryRelease).Where(c => !c.IsAmmount && c.Id == deliverySettelment.DeliverySettlementId);
 
                     // For type 2 the limit grows by what this position and that order's issue
                     // reservation already hold. A negative result falls back to the order limit.

@@ -738,11 +738,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             var articleReselected = parametersRepository.GetArticleReselected();
             switch (articleReselected)
             {
-                case ArticleReselected.IncreaseCurrentProductQuantity:
+                case ArticleReselected.SumQuantitiesExistingPositions:
                     setsFromDb = doubleProductInfo.SumQuantitiesExistingPositions(doc, singleSet.ToList(),
                         GetFieldPath(operationArgs), operationArgs, setProgress);
                     break;
-                case ArticleReselected.IncreaseOrAddProductDependingOnTradeDir:
+                case ArticleReselected.CheckAndRemoveDoubledProducts:
                     setsFromDb = CheckAndRemoveDoubledProducts(doc, setsFromDb, ref applyToAll, ref remove,
                         visibleApplyToAll);
                     break;
@@ -761,7 +761,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 productSetService.AddNewPositions(setsForAdd, doc, false, true, operationArgs, setProgress, elementsOfSetFromClipboard);
 
             }
-            else if (articleReselected == ArticleReselected.IncreaseOrAddProductDependingOnTradeDir
+            else if (articleReselected == ArticleReselected.CheckAndRemoveDoubledProducts
                      && remove && set.SetElementStatus == SetElementStatus.AtLeastOneElementHasEmptyProduct
                      && elementsOfSetFromClipboard.Any())
             {
@@ -871,10 +871,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     switch (articleReselection)
                     {
                         // usuwanie istniejących towarów z listy nie dotyczy usług nieindeksowanych (towary bez elementów kartotek)
-                        case ArticleReselected.NoAction:
+                        case ArticleReselected.AlwaysAdd:
                             AddNotExistingElement(operationArgs, doc, product, null, true);
                             break;
-                        case ArticleReselected.IncreaseCurrentProductQuantity:
+                        case ArticleReselected.SumQuantitiesExistingPositions:
                             // With quantity merging, the match is a non-catalogue set header with
                             // the same description and unit. Its quantity is increased and the row
                             // recalculated instead of adding a new one.
@@ -910,7 +910,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 AddNotExistingElement(operationArgs, doc, product, null, true);
                             }
                             break;
-                        case ArticleReselected.IncreaseOrAddProductDependingOnTradeDir:
+                        case ArticleReselected.CheckAndRemoveDoubledProducts:
                             var docPos = doc.DocumentPositions.GetItems<BasePositionLight>(BasePositionLight.Props);
                             // Pytaj o każdy towar z osobna (dlatego nie ma na wejście całego schowka)
                             if (docPos != null && parametersRepository.GetParameterById(1210).NumericValue == 1)
@@ -967,11 +967,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             switch (articleReselected)
             {
                 // nie stosuj do pozycji, która nie ma sumy już na dokumencie
-                case ArticleReselected.IncreaseCurrentProductQuantity:
+                case ArticleReselected.SumQuantitiesExistingPositions:
                     productsFromDb = doubleProductInfo.SumQuantitiesExistingPositions(doc, singleProduct.ToList(),
                         GetFieldPath(operationArgs), operationArgs, setProgress);
                     break;
-                case ArticleReselected.IncreaseOrAddProductDependingOnTradeDir:
+                case ArticleReselected.CheckAndRemoveDoubledProducts:
                     productsFromDb = CheckAndRemoveDoubledProducts(doc, productsFromDb, ref applyToAll, ref remove, visibleApplyToAll);
                     break;
                 default:
@@ -1071,10 +1071,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 switch (productReselectItem)
                 {
                     // usunięcie istniejących towarów z listy nie dotyczy usług nieindeksowanych (towary bez elementów kartotek)
-                    case ArticleReselected.NoAction:
+                    case ArticleReselected.AlwaysAdd:
                         AddNotExistingElement(operationArgs, doc, product, null, noProductsAllowed);
                         break;
-                    case ArticleReselected.IncreaseCurrentProductQuantity:
+                    case ArticleReselected.SumQuantitiesExistingPositions:
 
                         bool isElementOfSet = product.PositionType == PositionType.ElementOfSet;
 
@@ -1247,7 +1247,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                             }
                         }
                         break;
-                    case ArticleReselected.IncreaseOrAddProductDependingOnTradeDir:
+                    case ArticleReselected.CheckAndRemoveDoubledProducts:
                         var docPos = doc.DocumentPositions.GetItems<BasePositionLight>(BasePositionLight.Props);
                         if (docPos != null && parametersRepository.GetParameterById(1210).NumericValue == 1)
                         {
@@ -1554,13 +1554,13 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                                 // The guarded case must stay before the plain increase case: it
                                 // refuses to change the quantity of a set that is fully settled by
                                 // quantity before any merge is tried.
-                                case ArticleReselected.IncreaseCurrentProductQuantity when !productSetService.CanPasteSetFromCardIndex(doc, items, articleReselection):
+                                case ArticleReselected.SumQuantitiesExistingPositions when !productSetService.CanPasteSetFromCardIndex(doc, items, articleReselection):
                                     return Result.Error(operationArgs, "Nie można zmieniać ilości kompletu rozliczonego w całości ilościowo.");
-                                case ArticleReselected.IncreaseCurrentProductQuantity:
+                                case ArticleReselected.SumQuantitiesExistingPositions:
                                     items = doubleProductInfo.SumQuantitiesExistingPositions(doc, items, amount,
                                         GetFieldPath(operationArgs));
                                     break;
-                                case ArticleReselected.IncreaseOrAddProductDependingOnTradeDir:
+                                case ArticleReselected.CheckAndRemoveDoubledProducts:
                                     items = CheckAndRemoveDoubledProducts(doc, items);
                                     break;
                                 default:

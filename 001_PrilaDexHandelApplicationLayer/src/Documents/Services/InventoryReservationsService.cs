@@ -39,7 +39,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
         public override IList<ReservationEntity> GetPositionReservations(BaseDocument doc, BasePosition position)
         {
-            return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.InventoryDocument);
+            return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.InventoryRelease);
         }
         
         /// <summary>

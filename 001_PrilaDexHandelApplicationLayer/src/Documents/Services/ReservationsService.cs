@@ -59,11 +59,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
         public virtual IList<ReservationEntity> GetPositionReservations(BaseDocument doc, BasePosition position)
         {
-            if (position is SalePosition) return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.SalePosition);
-            if (position is ForeignOrderPosition) return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.ForeignOrderPosition);
+            if (position is SalePosition) return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.Sale);
+            if (position is ForeignOrderPosition) return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.ForeignOrder);
             var invDoc = doc as InventoryDocument;
             if (position is InventoryPosition && invDoc != null && invDoc.IsRelease.Value)
-                return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.ReleaseInventory);
+                return reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.InventoryRelease);
             return null;
         }
 
@@ -399,9 +399,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
                     if (position.ReservationType.Value == (int)ReservationType.WithDeliveriesIndication)
                     {
-                        var reservationDocumentType = position is SalePosition ? (int)ReservableDocumentType.SalePosition : position is InventoryPosition
-                                ? (int)ReservableDocumentType.ReleaseInventory
-                                : (int)ReservableDocumentType.ForeignOrderPosition;
+                        var reservationDocumentType = position is SalePosition ? (int)ReservableDocumentType.Sale : position is InventoryPosition
+                                ? (int)ReservableDocumentType.InventoryRelease
+                                : (int)ReservableDocumentType.ForeignOrder;
 
                         // The position's own delivery reservations and the order's matching
                         // binding reservation are added back, since both are released when
@@ -491,11 +491,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 // Maps an order base id to its reservable document type; any other id gives null,
                 // and callers that use .Value on the result will then throw.
                 case 16:
-                    return ReservableDocumentType.SalePosition;
+                    return ReservableDocumentType.Sale;
                 case 33:
-                    return ReservableDocumentType.ReleaseInventory;
+                    return ReservableDocumentType.InventoryRelease;
                 case 45:
-                    return ReservableDocumentType.ForeignOrderPosition;
+                    return ReservableDocumentType.ForeignOrder;
                 default:
                     return null;
             }
@@ -756,7 +756,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         {
             // The release inherits the reservations of its related sale position in that
             // inventory.
-            var reservations = reservationRepository.GetPositionReservations(inventoryPosition.TradePositionId.Value, ReservableDocumentType.SalePosition)
+            var reservations = reservationRepository.GetPositionReservations(inventoryPosition.TradePositionId.Value, ReservableDocumentType.Sale)
                 .Where(x => x.InventoryId == inventoryId).ToList();
 
             var tradePositionId = inventoryPosition.TradePositionId.Value;

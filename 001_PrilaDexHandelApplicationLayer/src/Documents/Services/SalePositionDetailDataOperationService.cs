@@ -520,7 +520,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
 				if (position.ReservationType.Value == (int)ProductReservationType.LotOrSeria)
 				{
-					var positionReservationsWithoutAmmount = this.reservationRepository.GetPositionReservations(position.PositionId.Value, ReservableDocumentType.SalePosition)
+					var positionReservationsWithoutAmmount = this.reservationRepository.GetPositionReservations(position.PositionId.Value, ReservableDocumentType.Sale)
 						.Where(c => !c.IsAmmount);
 
 					var otherPositionReservationsWithoutAmmount = this.reservationRepository.GetPositionReservations(deliverySettelment.OrderId, ReservableDocumentType.DeliverySettlement)

@@ -257,12 +257,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     {
       if (position is SalePosition)
       {
-        return this.reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.SalePosition);
+        return this.reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.Sale);
       }
 
       if (position is ForeignOrderPosition)
       {
-        return this.reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.ForeignOrderPosition);
+        return this.reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.ForeignOrder);
       }
 
       return null;
@@ -404,10 +404,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
               if (position.ReservationType.Value == 2)
               {
-                var positionReservations = this.reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.SalePosition)
+                var positionReservations = this.reservationRepository.GetPositionReservations(position.Id.Value, ReservableDocumentType.Sale)
                                                .Where(c => c.IsAmmount == false);
                 var foreignOrderPositionReservation =
-                  this.reservationRepository.GetPositionReservations(deliverySettelment.OrderId, ReservableDocumentType.ForeignOrderPosition)
+                  this.reservationRepository.GetPositionReservations(deliverySettelment.OrderId, ReservableDocumentType.ForeignOrder)
                             .Where(c => c.IsAmmount == false && c.Id == deliverySettelment.DeliverySettlementId);
 
                 // Non-amount reservations already held by this position and by the linked foreign

@@ -704,7 +704,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
 				change.IsChangeImportant = interpreter?.MarkAsModified(dataName, xPreviousState, changes, change, xToAdd) ?? true;
 				if (change.IsChangeImportant)
 				{
-					xToAdd.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.Added.GetDescription()));
+					xToAdd.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.Created.GetDescription()));
 				}
 			}
 
@@ -729,7 +729,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
 				//Pola dodatkowe znajdujące się w kolekcjach - oznaczam specjalnie te które zmieniły się wewnątrz kolekcji
 				if (change.IsPartOfCollection && xToChange.Parent?.Element(_HistoryElementStatus) == null)
 				{
-					xToChange.Parent?.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.LocalUpdated.GetDescription()));
+					xToChange.Parent?.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.Updated.GetDescription()));
 				}
 			}
 
@@ -752,7 +752,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
 				change.IsChangeImportant = interpreter?.MarkAsModified(dataName, xPreviousState, changes, change, xToAdd) ?? true;
 				if (change.IsChangeImportant)
 				{
-					xToAdd.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.Missing.GetDescription()));
+					xToAdd.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.Deleted.GetDescription()));
 				}
 			}
 
@@ -792,7 +792,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
 
 					MoveElementChildrens(xTarget, xElement);
 					if (xTarget.Element(_HistoryElementStatus) == null)
-						xTarget.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.NotModified.GetDescription()));
+						xTarget.Add(new XElement(_HistoryElementStatus, HistoryElementStatus.Unchanged.GetDescription()));
 					xElement.Remove();
 				}
 

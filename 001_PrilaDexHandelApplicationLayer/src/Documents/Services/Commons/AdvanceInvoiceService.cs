@@ -205,12 +205,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 case AdvanceInvoicePaymentBreakdown.NotSelected:
                     return;
-                case AdvanceInvoicePaymentBreakdown.ByVatRates:
+                case AdvanceInvoicePaymentBreakdown.BreakByVatRates:
                     CreatePositions_BreakByVatRates(doc, advanceInvoiceParameters);
                     return;
                 case AdvanceInvoicePaymentBreakdown.Manual:
                     return; // no calculations
-                case AdvanceInvoicePaymentBreakdown.Proportionally:
+                case AdvanceInvoicePaymentBreakdown.BreakProportionally:
                     CreatePositions_BreakProportionally(doc, advanceInvoiceParameters);
                     return;
                 default:

@@ -197,7 +197,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         {
             AdvanceInvoicePaymentBreakdown paymentBreakdown = (AdvanceInvoicePaymentBreakdown)correctionParameters.PaymentBreakdown.Value;
 
-            if (paymentBreakdown == AdvanceInvoicePaymentBreakdown.ByVAT
+            if (paymentBreakdown == AdvanceInvoicePaymentBreakdown.BreakByVatRates
                 || paymentBreakdown == AdvanceInvoicePaymentBreakdown.ByCurrency)
             {
                 var saleDocument = this.metadataDTOFactory.CreateFromData<SaleDocument>(data);
@@ -210,7 +210,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                     switch (paymentBreakdown)
                     {
-                        case AdvanceInvoicePaymentBreakdown.ByVAT:
+                        case AdvanceInvoicePaymentBreakdown.BreakByVatRates:
                             breakdownDTOs = this.relatedAdvanceInvoiceRepository.AdvanceInvoiceBreakdownByVAT(relatedForeignOrderId, correctedDocumentId, declaredAmount);
                             break;
                         case AdvanceInvoicePaymentBreakdown.ByCurrency:

@@ -226,10 +226,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     var res = posRes.FirstOrDefault(r => r.InventoryId.Value == productStock.InventoryId);
 
                     ReservableDocumentType type = salePositionDetail.IsForeignOrderPosition.Value
-                        ? ReservableDocumentType.ForeignOrderPosition
+                        ? ReservableDocumentType.ForeignOrder
                         : (salePositionDetail.IsInventoryPosition.Value 
-                            ? ReservableDocumentType.InventoryDocumentPosition
-                            : ReservableDocumentType.SalePosition);
+                            ? ReservableDocumentType.InventoryRelease
+                            : ReservableDocumentType.Sale);
                     // This is the line's own stored reservation amount for this product in this
                     // warehouse. It is only used in the first-element branch below.
                     decimal value = Convert.ToDecimal(
@@ -607,8 +607,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                         if (position.ReservationType.Value == (int)ReservationType.SalesReservation)
                         {
-                            ReservableDocumentType reservableDocumentType = position is SalePosition ? ReservableDocumentType.SalePosition :
-                                (position is InventoryPosition ? ReservableDocumentType.InventoryDocumentPosition : ReservableDocumentType.ForeignOrderPosition);
+                            ReservableDocumentType reservableDocumentType = position is SalePosition ? ReservableDocumentType.Sale :
+                                (position is InventoryPosition ? ReservableDocumentType.InventoryRelease : ReservableDocumentType.ForeignOrder);
 
                             var reservations = this.reservationRepository.GetPositionReservations(position.Id.Value, reservableDocumentType)
                                 .Where(c => !c.IsAmmount);
@@ -722,8 +722,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                             if (position.ReservationType.Value == (int)ReservationType.SalesReservation)
                             {
-                                ReservableDocumentType reservableDocumentType = position is SalePosition ? ReservableDocumentType.SalePosition :
-                                    (position is InventoryPosition ? ReservableDocumentType.InventoryDocumentPosition : ReservableDocumentType.ForeignOrderPosition);
+                                ReservableDocumentType reservableDocumentType = position is SalePosition ? ReservableDocumentType.Sale :
+                                    (position is InventoryPosition ? ReservableDocumentType.InventoryRelease : ReservableDocumentType.ForeignOrder);
 
                                 var reservations = this.reservationRepository.GetPositionReservations(position.Id.Value, reservableDocumentType)
                                     .Where(c => !c.IsAmmount);

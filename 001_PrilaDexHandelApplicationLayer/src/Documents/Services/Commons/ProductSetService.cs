@@ -1175,10 +1175,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         public bool IsPastedFromClipboardElementOfSetHaveParentOnDocument(BaseDocument doc, IClipboardPositionDTO productItem)
         {
 
-            if (doc is ForeignOrderDocument && productItem.PositionType == PositionType.SetElement)
+            if (doc is ForeignOrderDocument && productItem.PositionType == PositionType.ElementOfSet)
             {
                 IEnumerable<ForeignOrderPosition> itemsToCheck = doc.DocumentPositions.GetItems<ForeignOrderPosition>().Where(x => x.IsSet.Value == true
-                    && productItem.PositionType == PositionType.SetElement
+                    && productItem.PositionType == PositionType.ElementOfSet
                     && ((x.ProductId.Value == 0 && x.Description.Value == productItem.ParentDescription)
                         || (x.ProductId.Value != 0 && productItem.ParentProductId is not null && x.ProductId.Value == productItem.ParentProductId.Value)));
 
@@ -1197,7 +1197,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 // Elsewhere an element has a parent when any set header on the document carries
                 // the element's parent product id.
-                return productItem.ParentProductId is not null && doc.DocumentPositions.GetItems<BasePosition>().FirstOrDefault(x => x.IsSet.Value && productItem.PositionType == PositionType.SetElement && x.ProductId.Value == productItem.ParentProductId.Value) != null;
+                return productItem.ParentProductId is not null && doc.DocumentPositions.GetItems<BasePosition>().FirstOrDefault(x => x.IsSet.Value && productItem.PositionType == PositionType.ElementOfSet && x.ProductId.Value == productItem.ParentProductId.Value) != null;
             }
         }
 
@@ -1343,7 +1343,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                         // no-edit flag from a pasted element.
                         if (productItem.SetElementStatus == SetElementStatus.SetIsElement)
                         {
-                            if(productItem.PositionType == PositionType.SetElement && productItem.NoEditOfSet)
+                            if(productItem.PositionType == PositionType.ElementOfSet && productItem.NoEditOfSet)
                             {
                                 setElem.Item1.NoEditOfSet = true;
                             }
@@ -1370,7 +1370,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
 
                 else if (!(doc is PurchaseBaseDocument) 
-                    && productItem.PositionType == PositionType.SetElement 
+                    && productItem.PositionType == PositionType.ElementOfSet 
                     && productItem.ParentProductId is not null 
                     && isPastedFromClipboardElementOfSetHaveParentOnDocument)
                 {

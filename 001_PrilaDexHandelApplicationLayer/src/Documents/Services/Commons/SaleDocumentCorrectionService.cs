@@ -244,7 +244,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         private object CorrectPositions(object data, int correctedDocumentId, AdvanceInvoiceCorrectionParameters correctionParameters)
         {
             var paymentBreakdown = (AdvanceInvoicePaymentBreakdown)correctionParameters.PaymentBreakdown.Value;
-            if (paymentBreakdown == AdvanceInvoicePaymentBreakdown.VATRate || paymentBreakdown == AdvanceInvoicePaymentBreakdown.Position)
+            if (paymentBreakdown == AdvanceInvoicePaymentBreakdown.BreakByVatRates || paymentBreakdown == AdvanceInvoicePaymentBreakdown.Position)
             {
                 var saleDocument = metadataDTOFactory.CreateFromData<SaleDocument>(data);
 
@@ -256,7 +256,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     IEnumerable<AdvanceInvoiceBreakdownDTO> breakdownDTOs = null;
                     switch(paymentBreakdown)
                     {
-                        case AdvanceInvoicePaymentBreakdown.VATRate:
+                        case AdvanceInvoicePaymentBreakdown.BreakByVatRates:
                             breakdownDTOs = relatedAdvanceInvoiceRepository.AdvanceInvoiceBreakdownByVAT(foId, correctedDocumentId, totalDeclaredValue);
                             break;
                         case AdvanceInvoicePaymentBreakdown.Position:

@@ -1701,6 +1701,14 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // This value ignores the discount: price-list price times quantity.
             return priceRoundService.PriceRound((isGross ? position.PriceListPriceGross : position.PriceListPrice) * position.Quantity);
         }
+        public bool UpdateVatRegister(TradeBasePosition pos, TradeBaseDocument doc) => vatCalculationService.UpdateVatRegister(pos, doc);
+
+        public bool UpdateVatRegister(TradeBasePositionLight pos, TradeBaseDocument doc) => vatCalculationService.UpdateVatRegister(pos, doc);
+
+        public TradeBaseDocument CalculateNetVatGrossValues(TradeBaseDocument doc, int nodeId = 0, int positionVatRateId = 0) => vatCalculationService.CalculateNetVatGrossValues(doc, nodeId, positionVatRateId);
+
+        public TradeBaseDocument CalculateNetVatGrossValuesAllPositions(TradeBaseDocument doc) => vatCalculationService.CalculateNetVatGrossValuesAllPositions(doc);
+
         public void UpdateVatRegisterIncludingSets(SalePosition pos, SaleDocument doc)
         {
             vatCalculationService.UpdateVatRegister(pos, doc);

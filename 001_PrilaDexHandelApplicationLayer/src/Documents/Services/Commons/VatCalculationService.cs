@@ -86,7 +86,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons {
 		/// <returns>
 		/// Returns <paramref name="doc"/>, which body calculations are recalculated.
 		/// </returns>
-		public TradeBaseDocument CalculateNetVatGrossValues(TradeBaseDocument doc, int nodeId, int positionVatRateId, bool isVatRateManuallyModified = false) {
+		public TradeBaseDocument CalculateNetVatGrossValues(TradeBaseDocument doc, int nodeId = 0, int positionVatRateId = 0, bool isVatRateManuallyModified = false) {
             // If nodeId is 0, all the body positions need to be recalculated; if the document is a correction, also all the 
             // positions need to be taken into account because the calculation basis is the last version of the document for each correction
             // (not just the corrected document), as long as we are recalculating and not just summing which is the case for summative VAT
@@ -209,7 +209,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons {
         /// <returns>
         /// Returns <paramref name="doc"/>, which body positions calculations are recalculated.
         /// </returns>
-        public TradeBaseDocument RecalculateVatRatesSum(TradeBaseDocument doc, IList<TradeBasePositionLight> tradePositions) {
+        public TradeBaseDocument RecalculateVatRatesSum(TradeBaseDocument doc, IList<TradeBasePositionLight> tradePositions = null) {
 			using (new PerformanceMeterScope(
 				$"RecalculateVatRatesSum type={doc.DocumentTypeShortcut.Value}, docId={doc.Id.Value}")) 
 			{

@@ -71,7 +71,7 @@ namespace PrilaDex.Handel.Dal.Metadata.Repositories.Reservations
         {
             switch (reservableDocumentType)
             {
-                case ReservableDocumentType.OrderDocument:
+                case ReservableDocumentType.ForeignOrder:
                     return Tables.ZO;
                 case ReservableDocumentType.Availability:
                     return Tables.AvailabilityDocuments;

@@ -69,6 +69,15 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         void UpdateVatRegisterIncludingSets(SalePosition pos, SaleDocument doc);
 
         /// <summary>
+        /// VAT register and net/VAT/gross totals of a sale document, as the VAT calculation
+        /// service works them out; node id 0 (the default) recalculates all positions.
+        /// </summary>
+        bool UpdateVatRegister(TradeBasePosition pos, TradeBaseDocument doc);
+        bool UpdateVatRegister(TradeBasePositionLight pos, TradeBaseDocument doc);
+        TradeBaseDocument CalculateNetVatGrossValues(TradeBaseDocument doc, int nodeId = 0, int positionVatRateId = 0);
+        TradeBaseDocument CalculateNetVatGrossValuesAllPositions(TradeBaseDocument doc);
+
+        /// <summary>
         /// Przeliczanie pozycji na dokumencie handlowym
         /// </summary>
         /// <param name="fieldPath">Informacja o zmianie</param>

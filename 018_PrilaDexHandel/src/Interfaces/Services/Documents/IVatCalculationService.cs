@@ -11,15 +11,15 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         void UpdateFooterValues(TradeBaseDocument doc);
 
         /// <summary>
-        /// Recalculates amounts for the position with the given node id. isVatRateManuallyModified
-        /// defaults to false.
+        /// Recalculates amounts for the position with the given node id; node id 0 (the default)
+        /// recalculates all positions. isVatRateManuallyModified defaults to false.
         /// </summary>
-        TradeBaseDocument CalculateNetVatGrossValues(TradeBaseDocument doc, int nodeId,
-            int positionVatRateId, bool isVatRateManuallyModified = false);
+        TradeBaseDocument CalculateNetVatGrossValues(TradeBaseDocument doc, int nodeId = 0,
+            int positionVatRateId = 0, bool isVatRateManuallyModified = false);
 
         TradeBaseDocument CalculateNetVatGrossValuesAllPositions(TradeBaseDocument doc);
         TradeBaseDocument RecalculateVatRatesSum(TradeBaseDocument doc,
-            IList<TradeBasePositionLight> tradePositions);
+            IList<TradeBasePositionLight> tradePositions = null);
 
         /// <summary>
         /// The bool result reports the outcome of the register update for the position.
