@@ -38,6 +38,8 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         OnInit,
         Summation,
         EksploatacyjneObrotyAvansowe,
-        Quantity
+        Quantity,
+        AllPositions,
+        PercentDiscount
     }
 }

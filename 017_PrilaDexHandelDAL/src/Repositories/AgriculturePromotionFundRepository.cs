@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.Dal.Repositories
     /// <summary>
     /// Reads entries from the promotion fund dictionary.
     /// </summary>
-    public class AgriculturePromotionFundRepository : IAgriculturePromotionFundRepository
+    public partial class AgriculturePromotionFundRepository : IAgriculturePromotionFundRepository
     {
         /// <summary>
         /// Copies each dictionary element's shortcut, description and integer id. An empty

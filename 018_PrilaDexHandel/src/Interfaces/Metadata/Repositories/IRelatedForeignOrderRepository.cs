@@ -8,7 +8,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
         /// <summary>
         /// The position and sale document filters are optional and may be null.
         /// </summary>
-        IList<ReleatedForeignOrderPositionDto> GetRelatedForeignOrderPositions(int foreignOrderDocumentId, int? foreignOrderPositionId, int? saleDocumentId);
+        IList<ReleatedForeignOrderPositionDto> GetRelatedForeignOrderPositions(int foreignOrderDocumentId, int? foreignOrderPositionId, int? saleDocumentId = null);
         /// <summary>
         /// foreignOrder tells which side documentId belongs to.
         /// </summary>

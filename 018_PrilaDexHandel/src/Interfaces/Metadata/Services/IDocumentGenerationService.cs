@@ -10,7 +10,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Services
     /// </summary>
     public interface IDocumentGenerationService
     {
-        (OperationResult operationResult, TTarget newDocument) Generate<TTarget>(ExecuteOperationArgs operationArgs, BaseDocument sourceDocument, IList<int> selectedPositions, string transformName) where TTarget : BaseDocument;
+        (OperationResult Result, TTarget Document) Generate<TTarget>(ExecuteOperationArgs operationArgs, BaseDocument sourceDocument, IList<int> selectedPositions, string transformName) where TTarget : BaseDocument;
 
         (OperationResult operationResult, T newDocument) CopyDocument<T>(int docId, string transformName) where T:BaseDocument;
     }

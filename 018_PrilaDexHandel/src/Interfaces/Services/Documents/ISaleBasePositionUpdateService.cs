@@ -18,7 +18,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
 
         SaleBasePositionLight UpdateSaleBasePosition(SaleBasePositionLight position, SaleBaseDocument document, Product product, Product parentProduct = null);
         VatRate GetVatRateForNewPosition(SaleBaseDocument document);
-        int GetDomesticVatRateId(SaleBaseDocument doc, Product product);
+        int GetDomesticVatRateId(SaleBaseDocument doc, Product product = null);
         /// <summary>
         /// productVatRateId may be null. A rate id is still returned because the result is a
         /// non-nullable int.

@@ -48,7 +48,7 @@ namespace PrilaDex.Handel.Interfaces.Services.History
         /// <summary>
         /// Overload taking a document id instead of the DTO. T still fixes the document type.
         /// </summary>
-        void UpdateHistoryForExistingDocument<T>(int docId, object orginalXml, ChangeHistoryModificationType modificationType, ChangeHistoryModificationSource? modificationSource)
+        void UpdateHistoryForExistingDocument<T>(int docId, object orginalXml, ChangeHistoryModificationType modificationType, ChangeHistoryModificationSource? modificationSource = null)
             where T : BaseDocument;
 
         /// <summary>

@@ -1,10 +1,10 @@
-// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
+// Part of the trade document services (PrilaDex.Handel.Interfaces.Services.Documents) that no part of the first commit holds;
 // written from its callers (ISalePositionCalculationService.EfficientCalculation and the services
 // that build the request).
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 
-namespace PrilaDex.Handel.BusinessLayer.Entities
+namespace PrilaDex.Handel.Interfaces.Services.Documents
 {
     /// <summary>
     /// Arguments of one recalculation of a sale line: the document, the line (wrapper and/or light
