@@ -41,6 +41,8 @@ namespace Symfonia.Common.Subjects.BankingInfos
         public string SWIFT_BIC { get; set; }
         public bool Active { get; set; } = true;
         public bool VatAccount { get; set; }
+        /// <summary>Whether the account is served by electronic banking.</summary>
+        public bool Electronic { get; set; }
     }
 
     /// <summary>The bank accounts of a subject, one of them the main one.</summary>
