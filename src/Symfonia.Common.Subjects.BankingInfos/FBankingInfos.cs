@@ -32,6 +32,12 @@ namespace Symfonia.Common.Subjects.BankingInfos
             AccountNo = accountNo;
         }
 
+        public CAccount(string name, string bankName, string accountNo, string currency, string description) : this(name, bankName, accountNo)
+        {
+            Currency = currency;
+            Description = description;
+        }
+
         public IIdentifier Id { get; set; } = CIdentifier.Empty;
         public string AccountName { get; set; }
         public string BankName { get; set; }
