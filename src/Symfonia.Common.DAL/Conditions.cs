@@ -33,6 +33,16 @@ namespace Symfonia.Common.DAL
             Value = value;
         }
 
+        /// <summary>A condition on what <paramref name="expression"/> makes of the column (of <paramref name="column"/> when the expression names none).</summary>
+        public CCondition(CExpression expression, DataColumn column, SSOperationType operation, object value)
+            : this(SSLogic.Main, column, operation, value)
+        {
+            Expression = expression;
+        }
+
+        /// <summary>A group of conditions that stands among the main ones.</summary>
+        public CCondition(params ICondition[] group) : this(SSLogic.Main, group) { }
+
         public CCondition(SSLogic logic, params ICondition[] group)
         {
             Logic = logic;
@@ -43,11 +53,12 @@ namespace Symfonia.Common.DAL
         public DataColumn Column { get; }
         public SSOperationType Operation { get; }
         public object Value { get; }
+        public CExpression Expression { get; }
 
         public string ToSql(SqlCommand command)
         {
             if (_group != null) return DALMaker.JoinConditions(_group, command);
-            string col = DALMaker.ColumnName(Column);
+            string col = Expression != null ? Expression.ToSql(command, Column) : DALMaker.ColumnName(Column);
             switch (Operation)
             {
                 case SSOperationType.IsNull: return col + " IS NULL";
@@ -182,5 +193,78 @@ namespace Symfonia.Common.DAL
 
         public DataColumn Column { get; }
         public bool Descending { get; }
+    }
+
+    public enum ExpressionType
+    {
+        /// <summary>REPLACE(operand, what, with).</summary>
+        Replace,
+        /// <summary>The operand followed by the arguments.</summary>
+        Concat
+    }
+
+    /// <summary>A SQL function applied to a column (or to another expression) before it is compared.</summary>
+    public class CExpression
+    {
+        private readonly DataColumn _column;
+        private readonly CExpression _inner;
+
+        public CExpression(DataColumn column, ExpressionType type, params object[] arguments) : this(type, arguments) { _column = column; }
+
+        public CExpression(CExpression inner, ExpressionType type, params object[] arguments) : this(type, arguments) { _inner = inner; }
+
+        /// <summary>An expression on the column of the condition it stands in.</summary>
+        public CExpression(ExpressionType type, params object[] arguments)
+        {
+            Type = type;
+            Arguments = arguments ?? new object[0];
+        }
+
+        public ExpressionType Type { get; }
+        public object[] Arguments { get; }
+
+        /// <summary>The SQL text; its arguments go into <paramref name="command"/> as parameters.</summary>
+        public string ToSql(SqlCommand command, DataColumn conditionColumn)
+        {
+            string operand = _inner != null ? _inner.ToSql(command, conditionColumn) : DALMaker.ColumnName(_column ?? conditionColumn);
+            var args = Arguments.Select(a => DALMaker.AddParameter(command, a));
+            return Type == ExpressionType.Replace
+                ? "REPLACE(" + operand + ", " + string.Join(", ", args) + ")"
+                : "CONCAT(" + string.Join(", ", new[] { operand }.Concat(args)) + ")";
+        }
+    }
+
+    public enum AggregateType { Count, Sum, Min, Max, Avg }
+
+    /// <summary>A column of a read request that is read as an aggregate of the rows of its group.</summary>
+    public interface IAggregate
+    {
+        DataColumn Column { get; }
+        AggregateType Type { get; }
+    }
+
+    public class CAggregate : IAggregate
+    {
+        public CAggregate(DataColumn column, AggregateType type)
+        {
+            Column = column;
+            Type = type;
+        }
+
+        public DataColumn Column { get; }
+        public AggregateType Type { get; }
+    }
+
+    /// <summary>A column the rows of a read request are grouped by.</summary>
+    public interface IGrouppingColumn
+    {
+        DataColumn Column { get; }
+    }
+
+    public class CGrouppingColumn : IGrouppingColumn
+    {
+        public CGrouppingColumn(DataColumn column) { Column = column; }
+
+        public DataColumn Column { get; }
     }
 }

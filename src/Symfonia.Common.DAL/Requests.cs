@@ -57,9 +57,31 @@ namespace Symfonia.Common.DAL
             Joins = joins?.ToList() ?? new List<IJoinCriteria>();
         }
 
+        /// <summary>
+        /// A read of the table (of the first result column when no table is given): its conditions and those of the
+        /// joined read, the result columns, joins, order, aggregates of the grouped rows and the number of rows.
+        /// </summary>
+        public CDALRequest(DataTable table, IEnumerable<ICondition> conditions, IEnumerable<IResultColumn> resultColumns,
+            IEnumerable<IJoinCriteria> joins, IEnumerable<ICondition> joinedConditions, IEnumerable<IOrderedCol> orderBy = null,
+            IEnumerable<IAggregate> aggregates = null, IEnumerable<IGrouppingColumn> groupping = null, int? maxRows = null,
+            ResultSetModifiers resultModifier = ResultSetModifiers.None)
+            : this(table ?? resultColumns.First().Column.Table,
+                   (conditions ?? new ICondition[0]).Concat(joinedConditions ?? new ICondition[0]).ToArray())
+        {
+            ResultColumns = resultColumns?.ToList();
+            Joins = joins?.ToList();
+            OrderBy = orderBy?.ToList();
+            Aggregates = aggregates?.ToList();
+            Groupping = groupping?.ToList();
+            MaxRows = maxRows ?? -1;
+            ResultModifier = resultModifier;
+        }
+
         public string Command { get; }
         public DataTable Table { get; }
         public List<DALParameter> Parameters { get; }
+        public List<IAggregate> Aggregates { get; set; }
+        public List<IGrouppingColumn> Groupping { get; set; }
         public List<ICondition> Conditions { get; set; } = new List<ICondition>();
         public List<IResultColumn> ResultColumns { get; set; }
         public List<IJoinCriteria> Joins { get; set; }
@@ -83,7 +105,29 @@ namespace Symfonia.Common.DAL
             Conditions = conditions?.ToList() ?? new List<ICondition>();
         }
 
+        public CDALUpdateRequest(DataTable table, IUpdateItem[] items, params ICondition[] conditions)
+            : this(table, items.ToDictionary(i => i.Column, i => i.Value), conditions) { }
+
         public IDictionary<DataColumn, object> Values { get; }
+    }
+
+    /// <summary>A column an update request sets, with its new value.</summary>
+    public interface IUpdateItem
+    {
+        DataColumn Column { get; }
+        object Value { get; }
+    }
+
+    public class CUpdateColumn : IUpdateItem
+    {
+        public CUpdateColumn(DataColumn column, object value)
+        {
+            Column = column;
+            Value = value;
+        }
+
+        public DataColumn Column { get; }
+        public object Value { get; }
     }
 
     public interface IDALResult : IResult
@@ -189,8 +233,15 @@ namespace Symfonia.Common.DAL
             string top = request.MaxRows > 0 ? "TOP " + request.MaxRows + " " : string.Empty;
             string columns;
             string from = TableName(table);
+            var aggregates = request.Aggregates ?? new List<IAggregate>();
+            string Read(DataColumn c)
+            {
+                var a = aggregates.FirstOrDefault(x => x.Column == c);
+                return a == null ? ColumnName(c) : a.Type.ToString().ToUpperInvariant() + "(" + ColumnName(c) + ")";
+            }
             if (request.ResultColumns != null && request.ResultColumns.Count > 0)
-                columns = string.Join(", ", request.ResultColumns.Select(c => ColumnName(c.Column) + " AS [" + c.Alias + "]"));
+                columns = string.Join(", ", request.ResultColumns.Select(c => Read(c.Column) + " AS [" + c.Alias + "]")
+                    .Concat(aggregates.Where(a => request.ResultColumns.All(c => c.Column != a.Column)).Select(a => Read(a.Column) + " AS [" + a.Column.ColumnName + "]")));
             else if (table.Columns.Count > 0)
                 columns = string.Join(", ", table.Columns.Cast<DataColumn>().Select(ColumnName));
             else
@@ -202,6 +253,8 @@ namespace Symfonia.Common.DAL
                             + (j.JoinConditions != null && j.JoinConditions.Length > 0 ? " AND (" + JoinConditions(j.JoinConditions, cmd) + ")" : string.Empty);
             string distinct = (request.ResultModifier & ResultSetModifiers.DistinctRows) != 0 ? "DISTINCT " : string.Empty;
             cmd.CommandText = "SELECT " + distinct + top + columns + " FROM " + from + " WHERE " + JoinConditions(request.Conditions, cmd);
+            if (request.Groupping != null && request.Groupping.Count > 0)
+                cmd.CommandText += " GROUP BY " + string.Join(", ", request.Groupping.Select(g => ColumnName(g.Column)));
             if (request.OrderBy != null && request.OrderBy.Count > 0)
                 cmd.CommandText += " ORDER BY " + string.Join(", ", request.OrderBy.Select(o => ColumnName(o.Column) + (o.Descending ? " DESC" : "")));
             return cmd;
