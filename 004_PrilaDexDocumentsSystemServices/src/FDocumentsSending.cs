@@ -3533,7 +3533,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
                     if (sender != null)
                     {
-                        IDocument spec = FDocumentsLorvomex.GetConcreteDocument(document);
+                        IDocument spec = FDocumentsSymfonia.GetConcreteDocument(document);
                         ISendableDocument sendSpec = spec as ISendableDocument;
                         // The "already sent" and "already commissioned" questions apply only to
                         // senders that track commissioning. Other senders always register a new

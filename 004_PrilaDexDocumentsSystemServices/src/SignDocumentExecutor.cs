@@ -71,7 +71,7 @@ namespace PrilaDex.DocumentsSystem.Services
             {
                 // With no sign declaration, signing goes through the integrated broker without the
                 // per-document lock.
-                result.Add(FDocumentsLorvomex.SignDocument(data.Id, SigningSelection.SignUseIntegratedBroker));
+                result.Add(FDocumentsSymfonia.SignDocument(data.Id, SigningSelection.SignUseIntegratedBroker));
             }
             else
             {
@@ -100,7 +100,7 @@ namespace PrilaDex.DocumentsSystem.Services
                     if (doc == null)
                         throw new Exception("Nie istnieje dokument o podanym identyfikatorze!");
 
-                    result.Add(FDocumentsLorvomex.SignDocument(data.Id, sign, data.Selection));
+                    result.Add(FDocumentsSymfonia.SignDocument(data.Id, sign, data.Selection));
                 }
                 catch (Exception ex)
                 {

@@ -13,6 +13,18 @@ namespace Symfonia.Common.Defs
         Virtual = 8
     }
 
+    /// <summary>The kinds of <see cref="IIdentifier.Kind"/> under the names the element lists use.</summary>
+    public static class SSIDKind
+    {
+        public const IdentifierKind NoId = IdentifierKind.Undefined;
+        public const IdentifierKind ById = IdentifierKind.Int;
+    }
+
+    public static class SSElementsKinds
+    {
+        public const IdentifierKind None = IdentifierKind.Undefined;
+    }
+
     /// <summary>The identifier of a stored object: its integer key, its guid, or both.</summary>
     public interface IIdentifier : IEquatable<IIdentifier>
     {
