@@ -26,12 +26,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             this.serviceFactory = serviceFactory;
         }
 
-        public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false, bool dontCreateNestedPropertyValues = false) where T : class, IComplexTypeWrapper, new()
+        public T Create<T>(ExecuteOperationArgs operationArgs, bool addNewProperties = false, bool dontCreateNestedPropertyValues = false,
+            bool useDataIfPossible = false, bool lookInSession = false, bool forUpdate = false, bool doNotUseCachedConfig = false) where T : class, IComplexTypeWrapper, new()
         {
             return CreateFromData<T>(operationArgs?.Data, addNewProperties);
         }
 
-        public T Create<T>(string elementName, bool addNewProperties = false) where T : class, IComplexTypeWrapper, new()
+        public T Create<T>(string elementName, bool addNewProperties = false, bool useDataIfPossible = false, bool useFactoryDefault = false) where T : class, IComplexTypeWrapper, new()
         {
             var dto = new T();
             if (!string.IsNullOrEmpty(elementName))
