@@ -10,6 +10,8 @@ using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
+using DataXPathNames = PrilaDex.Handel.Interfaces.Consts.DataName;
+using Executions = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
 
 namespace PrilaDex.Handel.ApplicationLayer.Metadata
 {

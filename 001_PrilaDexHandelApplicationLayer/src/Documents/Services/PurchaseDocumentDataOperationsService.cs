@@ -18,6 +18,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 	using System.Collections.Generic;
 	using System.Linq;
 	using Unity;
+	using DataOperationNames = PrilaDex.Common.Metadata.API.DTO.Operations;
 
 	public class PurchaseDocumentDataOperationsService : TradeBaseDocumentDataOperations
 	{

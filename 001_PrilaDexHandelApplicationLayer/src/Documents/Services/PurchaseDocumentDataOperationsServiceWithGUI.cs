@@ -12,6 +12,8 @@ using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Services;
 using System.Collections.Generic;
 using DataOperationDescriptions = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
+using DataOperationNames = PrilaDex.Common.Metadata.API.DTO.Operations;
+using PurchaseDocumentMetadataNames = PrilaDex.Handel.Interfaces.Consts.DataName;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

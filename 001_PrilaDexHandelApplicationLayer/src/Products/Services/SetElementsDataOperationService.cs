@@ -5,6 +5,8 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using System.Collections.Generic;
 using System.Linq;
+using DataOperationNames = PrilaDex.Common.Metadata.API.DTO.Operations;
+using OperationArgsKeys = PrilaDex.Common.Metadata.API.DTO.OperationConstants.Params;
 
 namespace PrilaDex.Handel.ApplicationLayer.Products.Services
 {

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
+using DataOperationNames = PrilaDex.Common.Metadata.API.DTO.Operations;
+using OperationArgsKeys = PrilaDex.Common.Metadata.API.DTO.OperationConstants.Params;
 
 namespace PrilaDex.Handel.ApplicationLayer.Products.Services
 {
