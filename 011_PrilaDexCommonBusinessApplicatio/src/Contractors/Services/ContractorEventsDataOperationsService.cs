@@ -484,10 +484,10 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
             var country = contractor.MainAddress.Country.Value;
             if (!string.IsNullOrEmpty(country))
             {
-                // Looks the country up by shortcut in the "Kraje" dictionary, including hidden
-                // entries, and reads the "kraj.czyUE" attribute. An unknown country or a missing
+                // Looks the country up by shortcut in the "Kraje" dictionary, read with its
+                // extended attributes, and reads the "kraj.czyUE" attribute. An unknown country or a missing
                 // attribute counts as non-EU.
-                return (bool?)dictionaryElementsRepository.GetElements("Kraje", showHidden: true)
+                return (bool?)dictionaryElementsRepository.GetElements("Kraje", readExtendedAttributes: true)
                     ?.FirstOrDefault(x => x.Shortcut.Equals(country))
                     ?.ExtendedAttributes
                     ?.FirstOrDefault(x => x.Name == "kraj.czyUE")?.Value ?? false;
