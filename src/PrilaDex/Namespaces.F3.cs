@@ -55,7 +55,6 @@ namespace PrilaDex.Common.Application.i18n.Base { }
 namespace PrilaDex.Common.ApplicationLayer.Interfaces { }
 namespace PrilaDex.Common.ApplicationLayer.ViewModels { }
 namespace PrilaDex.Common.BaseObjects.Services { }
-namespace PrilaDex.Common.Business.Agent.Database.Models { }
 namespace PrilaDex.Common.Business.ApplicationLayer.MediatR { }
 namespace PrilaDex.Common.Business.ApplicationLayer.Services { }
 namespace PrilaDex.Common.Business.DictionaryElementsSource { }
