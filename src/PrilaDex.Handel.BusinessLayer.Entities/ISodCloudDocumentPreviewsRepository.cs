@@ -5,7 +5,21 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Entities
 {
+    /// <summary>
+    /// Stores the cloud previews of documents, keyed by document guid (017
+    /// SodCloudDocumentPreviewsRepository, 001 SodCloudDocumentPreviewsService).
+    /// </summary>
     public interface ISodCloudDocumentPreviewsRepository
     {
+        void Add(SodCloudDocumentPreview sodCloudDocumentPreview);
+
+        SodCloudDocumentPreview GetById(Guid documentGuid);
+
+        IList<SodCloudDocumentPreview> GetByList(IList<Guid> documentIds);
+
+        bool IsExist(Guid documentGuid);
+
+        /// <summary>False when nothing was removed.</summary>
+        bool Remove(Guid documentGuid);
     }
 }

@@ -1,6 +1,6 @@
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.Interfaces.Repositories;
-using Symfonia.PL.Common.eArchive.API.Interfaces;
+using PrilaDex.Common.Business.Interfaces.Services;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
