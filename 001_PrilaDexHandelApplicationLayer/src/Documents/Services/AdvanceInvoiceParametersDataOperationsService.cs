@@ -145,9 +145,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     }
                     else if (advanceInvoiceParameters.AdvanceInvoicePaymentAmount.IsField(eventParams.FieldPath))
                     {
-                        // Any split other than AdvanceInvoice clears the declared amount and
+                        // Any split other than DeclaredAmount clears the declared amount and
                         // percentage, so stale values never feed a later switch back to
-                        // AdvanceInvoice.
+                        // DeclaredAmount.
                         if (advanceInvoiceParameters.AdvanceInvoicePaymentAmount.Value != (int)AdvanceInvoicePaymentAmount.DeclaredAmount)
                         {
                             ResetDeclaredValues(advanceInvoiceParameters);
@@ -170,7 +170,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             {
                 var advanceInvoiceParameters = this.metadataDTOFactory.Create<AdvanceInvoiceParameters>(operationArgs);
                 // Only when there is no positive unsettled amount is the saved user setting for
-                // the payment split forced to AdvanceInvoice.
+                // the payment split forced to DeclaredAmount.
                 if (advanceInvoiceParameters.UnsettledAmount.Value <= 0)
                 {
                     var selectedSettings = operationArgs.GetParam<List<SettingDescriptor>>("SelectedItems");
@@ -197,7 +197,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         }
 
         /// <summary>
-        /// Split values other than SingleInvoice and AdvanceInvoice leave the advance and remaining
+        /// Split values other than UnsettledAmount and DeclaredAmount leave the advance and remaining
         /// amounts untouched.
         /// </summary>
         private void RefreshAdvanceInvoiceAmount(AdvanceInvoiceParameters doc)

@@ -734,7 +734,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
 			}
 
 			// Missing rows are put back last, after the value pass, so they do not take part in
-			// it. Each one is inserted after the element at its index and tagged Missing so the
+			// it. Each one is inserted after the element at its index and tagged Deleted so the
 			// view can show it as deleted.
 			foreach (var change in changes
 				         .Where(x => x.Type == XmlElementChangeType.Missing && x.IsCollectionValue).OrderBy(x => x.XPathIndex))
@@ -761,7 +761,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.History
 
 		/// <summary>
 		/// This takes apart xEntityData: collection rows move to the History paths, with
-		/// NotModified as the default status, and everything left is moved under the new root. The
+		/// Unchanged as the default status, and everything left is moved under the new root. The
 		/// input must not be used afterwards.
 		/// </summary>
 		private XDocument ConvertEntityDataToHistoryData(string historyDataName, XDocument xEntityData,
