@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.Interfaces.Services.History
         /// <param name="dataName">Entity data name (ProperyType).</param>
         /// <param name="historyId">Optional history record to select, when window is opened.</param>
         /// <returns>Whether there was at least one change history record for given entity.</returns>
-        bool ShowHistory(int entityId, string dataName, int? historyId);
+        bool ShowHistory(int entityId, string dataName, int? historyId = null);
 
         /// <summary>
         ///     Displays change history details window by a given change history record identifier.
