@@ -28,7 +28,7 @@ public class DisconnectCompanyService : IDisconnectCompanyService
             var result = new CResult("DisconnectCompany");
             // The unlink runs inside the disconnecting scope, which is disposed before the result
             // is returned.
-            using (new DatabaseUnlinkingScope())
+            using (new CompanyDisconnectingScope())
             {
                 result.Check(FCompany.UnlinkCompany(ConfiguredDatabaseInfo));
 
