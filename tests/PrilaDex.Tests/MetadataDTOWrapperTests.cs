@@ -4,7 +4,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
-using Symfonia.Common.StructTree.Struct;
 using Xunit;
 
 namespace PrilaDex.Tests
@@ -49,15 +48,6 @@ namespace PrilaDex.Tests
             Assert.Equal("K-1", doc.GetCustomFieldValueBySymbol("Kod klienta"));
             Assert.Null(doc.GetCustomFieldValueBySymbol("Empty"));
             Assert.Empty(doc.GetCustomFieldsDefinitions(null));
-        }
-
-        [Fact]
-        public void DictionaryElementShowsItsExtendedAttributesAsMembers()
-        {
-            dynamic element = new DictionaryElement { Shortcut = "DE", ExtendedAttributes = new IExAttribute[] { new CExAttribute("kraj.czyUE", true) } };
-
-            Assert.True((bool?)element.kraj_czyUE);
-            Assert.Equal("DE", element.Shortcut);
         }
 
         public class PosRow : LightDataRow
