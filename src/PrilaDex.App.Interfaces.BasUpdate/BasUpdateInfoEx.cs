@@ -43,9 +43,9 @@ namespace PrilaDex.App.Interfaces.BasUpdate
 
         public bool HasField(string field) => fields.ContainsKey(field);
 
-        public int? FieldToInt(string field)
+        public FieldInt FieldToInt(string field)
         {
-            return int.TryParse(this[field], NumberStyles.Integer, CultureInfo.InvariantCulture, out var value) ? value : (int?)null;
+            return new FieldInt(int.TryParse(this[field], NumberStyles.Integer, CultureInfo.InvariantCulture, out var value) ? value : (int?)null);
         }
 
         public double? FieldToDouble(string field)
@@ -71,6 +71,23 @@ namespace PrilaDex.App.Interfaces.BasUpdate
             public string Value { get; }
 
             public bool HasValue => Value != null;
+        }
+
+        /// <summary>The number in a field; Valid is false when the field did not come or is no number.</summary>
+        public struct FieldInt
+        {
+            private readonly int? value;
+
+            public FieldInt(int? value)
+            {
+                this.value = value;
+            }
+
+            public bool Valid => value.HasValue;
+
+            public int Value => value.Value;
+
+            public static implicit operator int?(FieldInt field) => field.value;
         }
     }
 }

@@ -8,6 +8,11 @@ namespace PrilaDex.Common.Business.Interfaces.ContactPersons.DTO
     /// </summary>
     public class ContractorContactPersonDTO
     {
+        public int Id { get; set; }
+
+        /// <summary>False for a person marked inactive.</summary>
+        public bool IsActive { get; set; }
+
         /// <summary>The contractor the person belongs to; none for a person without a contractor.</summary>
         public int? ContractorId { get; set; }
 

@@ -17,6 +17,9 @@ namespace PrilaDex.Common.Interfaces.Entities
 
         void SaveSetting(CommonUserSetting setting);
 
+        /// <summary>Saves several settings at once.</summary>
+        void SaveSettings(IList<CommonUserSetting> settings);
+
         void RemoveSetting(CommonUserSetting setting);
     }
 }

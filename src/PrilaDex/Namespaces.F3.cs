@@ -371,7 +371,6 @@ namespace PrilaDex.Subjects.Interfaces.BusinessLayer.DomainServices.Subjects { }
 namespace PrilaDex.Subjects.Interfaces.Contractors { }
 namespace PrilaDex.Subjects.Interfaces.Contractors.DTO { }
 namespace PrilaDex.Subjects.Interfaces.Contractors.Enum { }
-namespace PrilaDex.Subjects.Interfaces.Contractors.Permissions { }
 namespace PrilaDex.Subjects.Interfaces.Contractors.Repositories { }
 namespace PrilaDex.Subjects.Interfaces.Contractors.Services { }
 namespace PrilaDex.Subjects.Interfaces.DTO { }

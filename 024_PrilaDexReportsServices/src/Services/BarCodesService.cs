@@ -1,4 +1,3 @@
-using PrilaDex.Users.Interfaces.Services;
 using Symfonia.MF.Reports.Interface.IObsoleteRepository;
 using Symfonia.MF.Reports.Interface.IServices;
 using Symfonia.MF.Reports.Common;
