@@ -289,6 +289,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return GetProp(name, factory);
         }
 
+        /// <summary>A collection field registered under the given name with the type of its items.</summary>
+        protected T GetProp<T>(Func<T> factory, string name, Type itemType) where T : class, IMetadataDTOWrapper
+        {
+            return GetProp(name, null, itemType, factory);
+        }
+
         protected T GetProp<T>(string name, Func<T> factory) where T : class, IMetadataDTOWrapper
         {
             return GetProp(name, null, null, factory);

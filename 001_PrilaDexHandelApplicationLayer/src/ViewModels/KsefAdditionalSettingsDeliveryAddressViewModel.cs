@@ -1,6 +1,7 @@
 using DevExpress.Mvvm;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.Extensions;
+using PrilaDex.Common.Tools;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
 using Symfonia.PL.Common.eArchive.DTO.Enums;

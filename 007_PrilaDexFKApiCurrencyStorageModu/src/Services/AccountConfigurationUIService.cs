@@ -12,9 +12,9 @@ namespace PrilaDex.FK.Api.CurrencyStorageModule.Services
     public class AccountConfigurationUIService
     {
         private IShellNavigator2 shellNavigator;
-        private IServiceFactory serviceFactory;
+        private PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory;
 
-        public AccountConfigurationUIService(IServiceFactory serviceFactory, IShellNavigator2 shellNavigator)
+        public AccountConfigurationUIService(PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory, IShellNavigator2 shellNavigator)
         {
             this.serviceFactory = serviceFactory;
             this.shellNavigator = shellNavigator;

@@ -43,7 +43,7 @@ namespace PrilaDex.FK.Api.CurrencyStorageModule.ViewModel
         private readonly IITGService _itgService;
         private readonly IFkNavigator _fkNavigator;
         private readonly IShellNavigator2 _shellNavigator;
-        private readonly IServiceFactory _serviceFactory;
+        private readonly PrilaDex.Common.Metadata.API.Services.IServiceFactory _serviceFactory;
 
         private readonly CurrencyStorageDS _data;
         private readonly FElementsService _es;
@@ -119,7 +119,7 @@ namespace PrilaDex.FK.Api.CurrencyStorageModule.ViewModel
             IDateProvider dateProvider,
             IITGService itgService,
             IShellNavigator2 shellNavigator,
-            IServiceFactory serviceFactory,
+            PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory,
             IShowMessage showMessage,
             IFkNavigator fkNavigator)
         {

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
+using PrilaDex.Common.Tools;
 using PrilaDex.Common.Metadata.API.Metadata;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Services;

@@ -7,6 +7,7 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
+using PrilaDex.Common.Tools;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;

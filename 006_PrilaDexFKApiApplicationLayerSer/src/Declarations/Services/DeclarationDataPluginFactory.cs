@@ -10,12 +10,12 @@ namespace PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Services
     {
         #region Private Fields
 
-        private readonly IServiceFactory serviceFactory;
+        private readonly PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory;
         #endregion
 
         #region Constructors
 
-        public DeclarationDataPluginFactory(IServiceFactory serviceFactory)
+        public DeclarationDataPluginFactory(PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory)
         {
             this.serviceFactory = serviceFactory;
         }

@@ -8,6 +8,7 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Entities;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
+using PrilaDex.Common.Tools;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using System;

@@ -19,13 +19,13 @@ namespace PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v3
     /// </summary>
     public class CIT8E_3_DataPlugin : DeclarationDataPluginBase<CIT8E_3_Declaration>, IDeclarationDataPlugin
     {
-        private readonly IServiceFactory serviceFactory;
+        private readonly PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory;
         private readonly ICountryRepository countryRepository;
 
         public CIT8E_3_DataPlugin(IDeclarationDataRepository declarationDetailsRepository,
             IDeclarationsFillOutService detailedItemsFillOutService,
             IDeclarationsRepository declarationsRepository,
-            IServiceFactory serviceFactory,
+            PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory,
             ISpecialFieldsRepository specialFieldsRepository, ICountryRepository countryRepository)
             : base(declarationDetailsRepository, declarationsRepository, detailedItemsFillOutService,
                 specialFieldsRepository)

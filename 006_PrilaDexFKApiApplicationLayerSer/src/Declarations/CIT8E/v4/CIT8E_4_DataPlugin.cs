@@ -20,11 +20,11 @@ namespace PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4
 {
     public class CIT8E_4_DataPlugin : DeclarationDataPluginBase<CIT8E_4_Declaration>, IDeclarationDataPlugin
     {
-        private readonly IServiceFactory serviceFactory;
+        private readonly PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory;
         private readonly ICountryRepository countryRepository;
 
         public CIT8E_4_DataPlugin(IDeclarationDataRepository declarationDetailsRepository, IDeclarationsFillOutService detailedItemsFillOutService,
-            IDeclarationsRepository declarationsRepository, IServiceFactory serviceFactory, ISpecialFieldsRepository specialFieldsRepository, ICountryRepository countryRepository)
+            IDeclarationsRepository declarationsRepository, PrilaDex.Common.Metadata.API.Services.IServiceFactory serviceFactory, ISpecialFieldsRepository specialFieldsRepository, ICountryRepository countryRepository)
             : base(declarationDetailsRepository, declarationsRepository, detailedItemsFillOutService, specialFieldsRepository)
         {
             this.serviceFactory = serviceFactory;
