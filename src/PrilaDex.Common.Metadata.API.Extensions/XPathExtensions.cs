@@ -28,6 +28,11 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return Join(new object[] { Root }.Concat(Flatten(parts)).ToArray());
         }
 
+        public static string JoinWithRoot(params string[] parts)
+        {
+            return JoinWithRoot((object[])parts);
+        }
+
         public static string JoinWithRoot(this string first, params object[] rest)
         {
             return JoinWithRoot(new object[] { first }.Concat(rest ?? new object[0]).ToArray());

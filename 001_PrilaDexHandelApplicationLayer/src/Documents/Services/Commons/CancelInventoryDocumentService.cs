@@ -78,7 +78,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 			{
 				// The error names the document and its number so the user can find the blocking
 				// document.
-				return Result.Error(
+				return Result.Error<InventoryDocument>(
 					args,
 					InventoryDocumentMessages.CannotCancelDocumentWithInternalInvoice(
 						doc.Name.Value,
