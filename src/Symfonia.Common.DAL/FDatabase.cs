@@ -13,8 +13,21 @@ namespace Symfonia.Common.DAL
         string ServerName { get; }
         string DatabaseName { get; }
         string FirmName { get; }
-        string SystemVersion { get; }
+        Version SystemVersion { get; }
         bool IsDefault { get; }
+    }
+
+    /// <summary>The state of a configured company database.</summary>
+    public enum DatabaseStatus { OK, New, Archival, Failure }
+
+    /// <summary>A configured database with the details of the company it holds.</summary>
+    public interface IConfiguredDatabaseCompanyInfo : IConfiguredDatabaseInfo
+    {
+        string CompanyName { get; }
+        string CompanyFullName { get; }
+        string CompanyNIP { get; }
+        string ArchCompanyId { get; }
+        DatabaseStatus DataBaseStatus { get; }
     }
 
     public class CConfiguredDatabaseInfo : IConfiguredDatabaseInfo
@@ -32,7 +45,7 @@ namespace Symfonia.Common.DAL
         public string ServerName { get; }
         public string DatabaseName { get; }
         public string FirmName { get; }
-        public string SystemVersion { get; set; }
+        public Version SystemVersion { get; set; }
         public bool IsDefault { get; }
     }
 

@@ -8,18 +8,26 @@ using Symfonia.Common.Defs;
 namespace Symfonia.Common.StructTree.Struct
 {
     /// <summary>A dimension: a typed value that classifications keep for each classified record.</summary>
-    public interface IClasificationDimension : IIdentifiable
+    public interface IDimension : IIdentifiable
     {
         new IIdentifier Id { get; set; }
         Guid UniqueId { get; }
         string Symbol { get; }
         string Name { get; }
         Type ClrType { get; }
-        Type DimCLRType { get; }
         object DefaultValue { get; }
 
         /// <summary>The dictionary whose elements a dimension of elements takes (Guid.Empty otherwise).</summary>
         Guid ElementKindUniqueId { get; }
+
+        /// <summary>The dictionary whose elements a dimension of elements takes (null otherwise).</summary>
+        IIdentifier ElementKind { get; }
+    }
+
+    /// <summary>A dimension as a classification definition keeps it.</summary>
+    public interface IClasificationDimension : IDimension
+    {
+        Type DimCLRType { get; }
     }
 
     /// <summary>What a dimension's values are: plain values, or elements of a dictionary.</summary>
@@ -55,7 +63,20 @@ namespace Symfonia.Common.StructTree.Struct
         public Type DimCLRType => ClrType;
         public object DefaultValue { get; }
         public Guid ElementKindUniqueId { get; }
+        public IIdentifier ElementKind => ElementKindUniqueId != Guid.Empty ? new CIdentifier(ElementKindUniqueId) : null;
         public CDimensionType DimType => new CDimensionType(ElementKindUniqueId != Guid.Empty ? DimensionTypes.Dictionary : DimensionTypes.Value);
+    }
+
+    /// <summary>A dimension in a classification definition, at its place among the definition's dimensions.</summary>
+    public class CClasificationDimension : CDimension
+    {
+        public CClasificationDimension(IDimension dim)
+            : base(dim.UniqueId, dim.Symbol, dim.Name, dim.ClrType, dim.ElementKindUniqueId, dim.DefaultValue)
+        {
+            Id = dim.Id;
+        }
+
+        public int DimOrder { get; set; }
     }
 
     /// <summary>A definition of classifications: the dimensions they keep.</summary>
@@ -64,7 +85,7 @@ namespace Symfonia.Common.StructTree.Struct
         new IIdentifier Id { get; set; }
         string Name { get; }
         string Description { get; }
-        string Owner { get; }
+        string Application { get; }
         string Module { get; }
         Guid ParentGuid { get; }
         List<IClasificationDimension> ClasificationDimensions { get; }
@@ -72,12 +93,12 @@ namespace Symfonia.Common.StructTree.Struct
 
     public class CClasificationDef : IClasificationDef
     {
-        public CClasificationDef(IIdentifier id, string name, string description, string owner, string module, Guid parentGuid, IEnumerable<IClasificationDimension> dimensions)
+        public CClasificationDef(IIdentifier id, string name, string description, string application, string module, Guid parentGuid, IEnumerable<IClasificationDimension> dimensions)
         {
             Id = id;
             Name = name;
             Description = description;
-            Owner = owner;
+            Application = application;
             Module = module;
             ParentGuid = parentGuid;
             ClasificationDimensions = dimensions?.ToList() ?? new List<IClasificationDimension>();
@@ -86,7 +107,7 @@ namespace Symfonia.Common.StructTree.Struct
         public IIdentifier Id { get; set; }
         public string Name { get; }
         public string Description { get; }
-        public string Owner { get; }
+        public string Application { get; }
         public string Module { get; }
         public Guid ParentGuid { get; }
         public List<IClasificationDimension> ClasificationDimensions { get; }
@@ -152,7 +173,7 @@ namespace Symfonia.Common.StructTree.Struct
         }
 
         /// <summary>Inserts the dimension, or updates the one with its guid.</summary>
-        public static IResult Save(IClasificationDimension dim)
+        public static IResult Save(IDimension dim)
             => Store.Do("FDimensions.Save", () =>
             {
                 FClasifications.Ensure();
@@ -163,9 +184,9 @@ namespace Symfonia.Common.StructTree.Struct
                 dim.Id = new CIdentifier(Convert.ToInt32(id), dim.UniqueId);
             });
 
-        public static IResult GetDimension(IIdentifier id, out IClasificationDimension dim)
+        public static IResult GetDimension(IIdentifier id, out IDimension dim)
         {
-            IClasificationDimension found = null;
+            IDimension found = null;
             var result = Store.Do("FDimensions.GetDimension", () =>
             {
                 FClasifications.Ensure();
@@ -175,14 +196,13 @@ namespace Symfonia.Common.StructTree.Struct
             return result;
         }
 
-        /// <summary>All dimensions, by their unique id.</summary>
-        public static IResult GetAllDimensions(out Dictionary<Guid, IClasificationDimension> dimensions)
+        public static IResult GetAllDimensions(out List<IDimension> dimensions)
         {
-            var all = new Dictionary<Guid, IClasificationDimension>();
+            var all = new List<IDimension>();
             var result = Store.Do("FDimensions.GetAllDimensions", () =>
             {
                 FClasifications.Ensure();
-                foreach (var d in DALSql.Query(Select, Read)) all[d.UniqueId] = d;
+                all.AddRange(DALSql.Query(Select, Read));
             });
             dimensions = all;
             return result;
@@ -217,8 +237,8 @@ namespace Symfonia.Common.StructTree.Struct
             "IF OBJECT_ID('SSCommon.STDimensions') IS NULL CREATE TABLE SSCommon.STDimensions (Id int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL UNIQUE," +
             " Symbol nvarchar(100) NOT NULL, Name nvarchar(400) NULL, ClrType nvarchar(200) NOT NULL, ElementKindGuid uniqueidentifier NULL);" +
             "IF OBJECT_ID('SSCommon.STClasificationsDef') IS NULL CREATE TABLE SSCommon.STClasificationsDef (Id int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL UNIQUE," +
-            " Name nvarchar(400) NULL, Description nvarchar(1000) NULL, Owner nvarchar(100) NULL, Module nvarchar(100) NULL, ParentGuid uniqueidentifier NULL);" +
-            "IF OBJECT_ID('SSCommon.STClasificationDims') IS NULL CREATE TABLE SSCommon.STClasificationDims (ClasDefId int NOT NULL, DimensionId int NOT NULL, PRIMARY KEY (ClasDefId, DimensionId));" +
+            " Name nvarchar(400) NULL, Description nvarchar(1000) NULL, Application nvarchar(100) NULL, Module nvarchar(100) NULL, ParentGuid uniqueidentifier NULL);" +
+            "IF OBJECT_ID('SSCommon.STClasificationDims') IS NULL CREATE TABLE SSCommon.STClasificationDims (ClasDefId int NOT NULL, DimensionId int NOT NULL, DimOrder int NOT NULL, PRIMARY KEY (ClasDefId, DimensionId));" +
             "IF OBJECT_ID('SSCommon.STClasifications') IS NULL CREATE TABLE SSCommon.STClasifications (Id int IDENTITY PRIMARY KEY, Guid uniqueidentifier NOT NULL UNIQUE," +
             " ClasDefId int NOT NULL, Name nvarchar(400) NULL, Description nvarchar(1000) NULL, DataTypeName nvarchar(200) NULL, TypeTable nvarchar(200) NULL, Module nvarchar(100) NULL)");
 
@@ -255,13 +275,14 @@ namespace Symfonia.Common.StructTree.Struct
         private static IClasificationDef ReadDef(IDataRecord r)
         {
             int id = Convert.ToInt32(r["Id"]);
-            var dims = DALSql.Query(FDimensions.Select.Replace("FROM SSCommon.STDimensions ", "FROM SSCommon.STDimensions d JOIN SSCommon.STClasificationDims cd ON cd.DimensionId = d.Id ") +
-                                    "WHERE cd.ClasDefId = @p0", FDimensions.Read, id);
-            return new CClasificationDef(new CIdentifier(id, (Guid)r["Guid"]), r["Name"] as string, r["Description"] as string, r["Owner"] as string,
+            var dims = DALSql.Query(FDimensions.Select.Replace("SELECT ", "SELECT cd.DimOrder, ").Replace("FROM SSCommon.STDimensions ", "FROM SSCommon.STDimensions d JOIN SSCommon.STClasificationDims cd ON cd.DimensionId = d.Id ") +
+                                    "WHERE cd.ClasDefId = @p0 ORDER BY cd.DimOrder",
+                                    d => new CClasificationDimension(FDimensions.Read(d)) { DimOrder = Convert.ToInt32(d["DimOrder"]) }, id);
+            return new CClasificationDef(new CIdentifier(id, (Guid)r["Guid"]), r["Name"] as string, r["Description"] as string, r["Application"] as string,
                 r["Module"] as string, r["ParentGuid"] is Guid g ? g : Guid.Empty, dims);
         }
 
-        private const string SelectDef = "SELECT Id, Guid, Name, Description, Owner, Module, ParentGuid FROM SSCommon.STClasificationsDef ";
+        private const string SelectDef = "SELECT Id, Guid, Name, Description, Application, Module, ParentGuid FROM SSCommon.STClasificationsDef ";
 
         public static IResult GetClasificationDef(IIdentifier id, out IClasificationDef def)
         {
@@ -290,16 +311,19 @@ namespace Symfonia.Common.StructTree.Struct
             {
                 Ensure();
                 Guid guid = def.Id.GuidId != Guid.Empty ? def.Id.GuidId : Guid.NewGuid();
-                object id = DALSql.Scalar("UPDATE SSCommon.STClasificationsDef SET Name = @p1, Description = @p2, Owner = @p3, Module = @p4, ParentGuid = @p5 WHERE Guid = @p0;" +
-                    "IF @@ROWCOUNT = 0 INSERT INTO SSCommon.STClasificationsDef (Guid, Name, Description, Owner, Module, ParentGuid) VALUES (@p0, @p1, @p2, @p3, @p4, @p5);" +
+                object id = DALSql.Scalar("UPDATE SSCommon.STClasificationsDef SET Name = @p1, Description = @p2, Application = @p3, Module = @p4, ParentGuid = @p5 WHERE Guid = @p0;" +
+                    "IF @@ROWCOUNT = 0 INSERT INTO SSCommon.STClasificationsDef (Guid, Name, Description, Application, Module, ParentGuid) VALUES (@p0, @p1, @p2, @p3, @p4, @p5);" +
                     "SELECT Id FROM SSCommon.STClasificationsDef WHERE Guid = @p0",
-                    guid, def.Name, def.Description, def.Owner, def.Module, def.ParentGuid == Guid.Empty ? (object)null : def.ParentGuid);
+                    guid, def.Name, def.Description, def.Application, def.Module, def.ParentGuid == Guid.Empty ? (object)null : def.ParentGuid);
                 def.Id = new CIdentifier(Convert.ToInt32(id), guid);
-                foreach (var dim in def.ClasificationDimensions)
+                for (int i = 0; i < def.ClasificationDimensions.Count; i++)
                 {
+                    var dim = def.ClasificationDimensions[i];
                     if (dim.Id == null || dim.Id.IntId == 0) CResult.Verify(FDimensions.Save(dim));
-                    DALSql.Execute("IF NOT EXISTS (SELECT 1 FROM SSCommon.STClasificationDims WHERE ClasDefId = @p0 AND DimensionId = @p1) INSERT INTO SSCommon.STClasificationDims (ClasDefId, DimensionId) VALUES (@p0, @p1)",
-                        def.Id.IntId, dim.Id.IntId);
+                    int order = dim is CClasificationDimension cd ? cd.DimOrder : i;
+                    DALSql.Execute("UPDATE SSCommon.STClasificationDims SET DimOrder = @p2 WHERE ClasDefId = @p0 AND DimensionId = @p1;" +
+                        "IF @@ROWCOUNT = 0 INSERT INTO SSCommon.STClasificationDims (ClasDefId, DimensionId, DimOrder) VALUES (@p0, @p1, @p2)",
+                        def.Id.IntId, dim.Id.IntId, order);
                 }
                 foreach (var c in DALSql.Query("SELECT Guid FROM SSCommon.STClasifications WHERE ClasDefId = @p0", r => (Guid)r[0], def.Id.IntId))
                     EnsureDataTable(c, def);

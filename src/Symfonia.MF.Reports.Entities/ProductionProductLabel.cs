@@ -21,6 +21,7 @@ namespace Symfonia.MF.Reports.Entities
 
         public string Comment { get; set; }
 
-        public bool Active { get; set; }
+        [Column("Active")]
+        public bool IsActive { get; set; }
     }
 }

@@ -174,6 +174,10 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
         public decimal? KwotaPrzedKorektaFakturyZaliczkowej { get; set; }
         public decimal? KursWalutyKorektyFakturyZaliczkowej { get; set; }
 
+        /// <summary>The seller and the buyer as they stood on the corrected invoice (set only where they have changed since).</summary>
+        public PodmiotV3 Sprzedawca { get; set; }
+        public PodmiotV3 Nabywca { get; set; }
+
         /// <summary>An invoice that the correction corrects.</summary>
         [Serializable]
         public class DaneFaKorygowanejV3

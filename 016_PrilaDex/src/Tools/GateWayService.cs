@@ -30,7 +30,7 @@ namespace PrilaDex.Tools
                 // user who has already logged in is not asked again.
                 prepareRequest(myCache);
                 // The loop runs until the performer returns true; each proxy login prompt that
-                // ends in Retry starts another attempt, and any other outcome throws out of the
+                // ends in OK starts another attempt, and any other outcome throws out of the
                 // loop.
                 while (!done)
                 {
@@ -101,7 +101,7 @@ namespace PrilaDex.Tools
         }
 
         /// <summary>
-        /// Only a 407 reply followed by Retry with non-null credentials returns the cache; every
+        /// Only a 407 reply followed by OK with non-null credentials returns the cache; every
         /// other case rethrows the original exception.
         /// </summary>
         private CredentialCache _UpdateCreditalsByException(WebException exception)
@@ -109,7 +109,7 @@ namespace PrilaDex.Tools
             if (exception.Response != null && ((HttpWebResponse)exception.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
             {
                 NetworkCredential credentials = null;
-                if (Messenger.AskForCredentials(exception.Response.ResponseUri, out credentials) == MsgReturns.Retry && credentials != null)
+                if (Messenger.AskForCredentials(exception.Response.ResponseUri, out credentials) == MessengerResult.OK && credentials != null)
                     _UpdateCredentials(exception.Response.ResponseUri, credentials, ref myCache);
                 else throw exception;
             }

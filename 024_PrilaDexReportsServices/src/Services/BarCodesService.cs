@@ -1,6 +1,7 @@
 using PrilaDex.Users.Interfaces.Services;
 using Symfonia.MF.Reports.Interface.IObsoleteRepository;
 using Symfonia.MF.Reports.Interface.IServices;
+using ILoginService = Symfonia.MF.Reports.Interface.IServices.ILoginService;
 using Symfonia.MF.Reports.Common;
 using Symfonia.MF.Reports.Common.Language.MainManager;
 using Symfonia.MF.Reports.Interface.ILocator;
@@ -147,13 +148,13 @@ namespace PrilaDex.Reports.Services.Services
         /// reporting not active, then wrong password. Each one throws with a localized message, and
         /// the message text is what the worker sees.
         /// </summary>
-        public User GetUser(int id, string encodedPassword)
+        public Symfonia.MF.Reports.Models.User.User GetUser(int id, string encodedPassword)
         {
             return Executor.ExecuteMethod(() =>
             {
                 if (_databaseRepository.SelectedDatabase != null)
                 {
-                    User user;
+                    Symfonia.MF.Reports.Models.User.User user;
                     // A new context is used for each lookup, so the worker row is read fresh from
                     // the database and not from a cached context.
                     using var dbContext = new ProductionDbContext();

@@ -11,6 +11,7 @@ using Symfonia.MF.Reports.Common.Language.MainManager;
 using Symfonia.MF.Reports.Common.Navigation;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Entities;
+using ProductionProductLabel = Symfonia.MF.Reports.Entities.ProductionProductLabel;
 using Symfonia.MF.Reports.Interface.IDialogBox;
 using Symfonia.MF.Reports.Interface.IObsoleteRepository;
 using Symfonia.MF.Reports.Interface.ILocator;
