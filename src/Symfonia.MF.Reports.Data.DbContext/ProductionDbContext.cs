@@ -53,6 +53,8 @@ namespace Symfonia.MF.Reports.Data.DbContext
 
         public DbSet<ProductionProductLabel> ProductionProductLabels { get; set; }
 
+        public DbSet<ProductionDeliveryReservation> ProductionDeliveryReservations { get; set; }
+
         public DbSet<ProductionOrderTrash> ProductionOrderTrashes { get; set; }
     }
 }

@@ -138,6 +138,12 @@ namespace Symfonia.MF.Reports.Entities
 
         public string LineComment { get; set; }
 
+        /// <summary>The workstation planned for the operation.</summary>
+        public int? MachineID { get; set; }
+
+        [ForeignKey(nameof(MachineID))]
+        public ProductionMachine Machine { get; set; }
+
         public int OptimisticLockField { get; set; }
     }
 

@@ -10,6 +10,9 @@ namespace Symfonia.MF.Reports.Models.Machine
         public string Code { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>The name of the work center the workstation belongs to.</summary>
+        public string MachineCenterName { get; set; }
     }
 
     /// <summary>A group of workstations (a work center).</summary>

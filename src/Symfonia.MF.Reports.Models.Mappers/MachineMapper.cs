@@ -9,7 +9,7 @@ namespace Symfonia.MF.Reports.Models.Mappers
     public static class MachineMapper
     {
         public static Machine.Machine ToMachine(this ProductionMachine entity) =>
-            new Machine.Machine { ID = entity.ID, Code = entity.Code, Name = entity.Name };
+            new Machine.Machine { ID = entity.ID, Code = entity.Code, Name = entity.Name, MachineCenterName = entity.MachineCenter?.Name };
 
         public static MachineCenter ToMachineCenter(this ProductionMachineCenter entity) =>
             new MachineCenter

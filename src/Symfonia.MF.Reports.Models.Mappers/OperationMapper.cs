@@ -26,6 +26,7 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 UnitQTY = entity.UnitQTY,
                 OutputQTY = entity.OutputQTY,
                 LineComment = entity.LineComment,
+                Machine = entity.Machine?.ToMachine(),
                 OperationStatus = (OperationStatus)entity.OperationStatus
             };
 

@@ -13,6 +13,8 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 Code = entity.Code,
                 Name = entity.Name,
                 ReportPassword = entity.ReportPassword,
+                ReportActive = entity.ReportActive,
+                ReportPasswordEncode = entity.ReportPasswordEncode,
                 ERPUserID = entity.ERPUserID
             };
 

@@ -23,6 +23,9 @@ namespace Symfonia.MF.Reports.Models.Operation
 
         public string LineComment { get; set; }
 
+        /// <summary>The workstation planned for the operation.</summary>
+        public Machine.Machine Machine { get; set; }
+
         public OperationStatus OperationStatus { get; set; }
 
         /// <summary>How the terminal shows the operation (chosen, in progress ...); not stored.</summary>

@@ -14,6 +14,12 @@ namespace Symfonia.MF.Reports.Models.User
         /// <summary>The identifier the worker logs on with (typed or scanned).</summary>
         public string ReportPassword { get; set; }
 
+        /// <summary>Whether the worker may use the terminal.</summary>
+        public bool? ReportActive { get; set; }
+
+        /// <summary>The encoded identifier, compared with the one a scanned bar code carries.</summary>
+        public string ReportPasswordEncode { get; set; }
+
         /// <summary>The ERP (system) user the worker is linked to.</summary>
         public int? ERPUserID { get; set; }
 
