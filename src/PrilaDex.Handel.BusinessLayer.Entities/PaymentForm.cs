@@ -15,7 +15,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public short Flag { get; set; }
         public int Super { get; set; }
         public int SubTyp { get; set; }
-        public int Klient { get; set; }
+        public int? Klient { get; set; }
         public int Typplksef { get; set; }
     }
 }

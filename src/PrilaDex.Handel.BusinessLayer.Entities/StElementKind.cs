@@ -7,7 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
 {
     public class StElementKind
     {
-        public int? ElementKindId { get; set; }
+        public int ElementKindId { get; set; }
         public Guid Guid { get; set; }
         public string Name { get; set; }
         public int Owner { get; set; }

@@ -76,7 +76,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 		{
 			bool deleteResult = false;
 
-			OfferDocument offerDocument = _metadataDTOFactory.Value.Empty<OfferDocument>();
+			PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument offerDocument = _metadataDTOFactory.Value.Empty<PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument>();
 			// The offer is read through the metadata object first because its lock and issued flag
 			// are needed below.
 			if ( offerDocument.Read( id, null ).IsError )
@@ -132,7 +132,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 		}
 
 		/// <see cref="IOfferDocumentsRepository.GetById" />
-		public OfferDocument GetById( int id )
+		public PrilaDex.Handel.BusinessLayer.Entities.OfferDocument GetById( int id )
 		{
 			using ( ITradeDbContext context = _tradeDbContextFactory.Create() )
 			{

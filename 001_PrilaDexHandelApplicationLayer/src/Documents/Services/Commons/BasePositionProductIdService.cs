@@ -159,7 +159,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             productCountDTO.Name.Value = product.Name;
             productCountDTO.Count.Value = 1;
             // The dialog gets the extra quantity option only for sets without price.
-            bool isSetWithoutPriceWithExecuteQuantityDataVysible = product.Subtype == (int)ProductSubtype.PRODUCT_SET_WITHOUT_PRICE;
+            bool isSetWithoutPriceWithExecuteQuantityDataVysible = product.Subtype == (int)ProductSubtype.SetWithoutPrice;
             var result = productSetService.SetWithoutPriceConfigurationDialog(productCountDTO, isSetWithoutPriceWithExecuteQuantityDataVysible);
             if (result.OperationResult == MessageResult.OK)
             {
@@ -240,7 +240,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     var unitQuantity = element.elementQuantity;
                     // Services are never added as inventory-document positions.
                     if (doc is InventoryDocument &&
-                        setElementProduct.Subtype == (int)ProductSubtype.SERVICE)
+                        setElementProduct.Subtype == (int)ProductSubtype.Service)
                     {
                         continue;
                     }

@@ -1,6 +1,7 @@
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PriceKind = PrilaDex.Handel.BusinessLayer.Enums.PriceKind;
 using System;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons

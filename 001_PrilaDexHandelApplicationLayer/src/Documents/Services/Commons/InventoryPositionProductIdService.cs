@@ -8,6 +8,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Pricing;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using ProductSubtype = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.ProductSubtype;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -72,7 +73,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                 // A service is cleared from the position and the sequence breaks, so no
                 // reservation or value recalculation runs.
-                if (Product.Subtype == (int)ProductSubtype.SERVICE)
+                if (Product.Subtype == (int)ProductSubtype.Service)
                 {
                     popupUIService.ShowMessage(InventoryDocumentMessages.GetProductIsServiceMessage(Product.Shortcut));
                     position.ProductId.Value = 0;
@@ -81,7 +82,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     return Result;
                 }
 
-                if (Product.Subtype == (int)ProductSubtype.SET)
+                if (Product.Subtype == (int)ProductSubtype.SetWithPrice)
                 {
                     result = UpdateElementSetWithoutPrice(
                         operationArgs,
@@ -90,7 +91,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                         position,
                         Product);
                 }
-                else if (Product.Subtype == (int)ProductSubtype.PRODUCT_SET_WITHOUT_PRICE)
+                else if (Product.Subtype == (int)ProductSubtype.SetWithoutPrice)
                 {
                     // Assumes doc is an InventoryDocument; for any other type inventoryDoc is null
                     // and this throws.
