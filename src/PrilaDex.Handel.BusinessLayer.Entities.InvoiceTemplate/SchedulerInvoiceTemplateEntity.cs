@@ -9,7 +9,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.InvoiceTemplate
     public class SchedulerInvoiceTemplateEntity
     {
         public int Id { get; set; }
-        public int? DocId { get; set; }
+        public int DocId { get; set; }
         public DateTime? CreateDate { get; set; }
         public DateTime? SaleDate { get; set; }
         public int NewIdDk { get; set; }

@@ -9,7 +9,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
     {
         public int Id { get; set; }
         public int? ProductSetId { get; set; }
-        public int? ElementId { get; set; }
+        public int ElementId { get; set; }
         public double Count { get; set; }
     }
 }

@@ -361,7 +361,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 return new OperationResult(operationArgs, "Brak aktywnego wiersza", MessageSeverity.Error);
             }
 
-            var relDoc = doc.RelatedDocuments.GetItems<RelatedDocument>().ElementAt(currentRowIndex.Value);
+            var relDoc = doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>().ElementAt(currentRowIndex.Value);
             if (relDoc == null)
             {
                 return new OperationResult(operationArgs);

@@ -322,7 +322,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 		/// </summary>
 		private void NotifyRelatedOffers(ForeignOrderDocument doc)
 		{
-			foreach (var relatedDoc in from p in doc.RelatedDocuments.GetItems<RelatedDocument>()
+			foreach (var relatedDoc in from p in doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>()
 						  where p.DocumentType.Value == "Oferty"
 						  select p.Id.Value)
 			{
@@ -678,7 +678,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 			OfferDocument offer = metadataDTOFactory.Empty<OfferDocument>();
 			List<BasUpdateInfo> basUpdates = new List<BasUpdateInfo>();
 			basUpdates.AddRange(
-                (from p in doc.RelatedDocuments.GetItems<RelatedDocument>()
+                (from p in doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>()
                  where p.DocumentType.Value == "Oferty"
 				 select p.Id.Value).ToList().Select(p => new BasUpdateInfo
                 {

@@ -323,7 +323,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         private void ValidateInvoiceReceiptNip(SaleDocument doc)
         {
             var isVATInvoice = doc.BaseType.Value == (int)DocumentTypesEnum.Invoice; // jeżeli ma wartość Invoice to faktura VAT a więc nip musi być
-            RelatedDocument relatedReceipt = doc.GetRelatedReceipt();
+            PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument relatedReceipt = doc.GetRelatedReceipt();
             if (!isVATInvoice && (relatedReceipt == null))
                 return; // dokument nie jest fakturą VAT a więc nie ma sprawdzania NIP, a także faktura nie wystawiona na paragon.
 

@@ -140,7 +140,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
         private OperationResult<SaleDocument> CheckCorrectionDoc(ExecuteOperationArgs args, SaleDocument doc)
         {
-            var relatedDocs = doc.RelatedDocuments.GetItems<RelatedDocument>();
+            var relatedDocs = doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>();
             var isCorrected = relatedDocs.Any(d => d.DocumentType.Value == "Dokumenty korygujące");
             if (isCorrected)
             {

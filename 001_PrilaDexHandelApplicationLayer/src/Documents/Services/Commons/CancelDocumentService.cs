@@ -57,7 +57,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         /// </summary>
         protected OperationResult<BaseDocument> CheckCorrectionDoc(ExecuteOperationArgs args, BaseDocument doc)
         {
-            if (!doc.RelatedDocuments.GetItems<RelatedDocument>().Any(d => d.DocumentType.Value == "Dokumenty korygujące"))
+            if (!doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>().Any(d => d.DocumentType.Value == "Dokumenty korygujące"))
                 return Result.Ok(args, doc);
             return Result.Error<BaseDocument>(args, BaseDocumentMessages.CannotCancelCorrectedDocument(doc.Name.Value, doc.DocumentNumber.Value));
         }

@@ -186,8 +186,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // A release document takes its positions from the linked sales document, a receipt
             // from the linked purchase document; only the first matching link is used.
             var tradeDocumentId = isRelease
-                ? inventoryDocument.RelatedDocuments.GetItems<RelatedDocument>().FirstOrDefault(x => x.DocumentType.Value == "Dokumenty sprzedaży")?.Id.Value
-                : inventoryDocument.RelatedDocuments.GetItems<RelatedDocument>().FirstOrDefault(x => x.DocumentType.Value == "Dokumenty zakupu")?.Id.Value;
+                ? inventoryDocument.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>().FirstOrDefault(x => x.DocumentType.Value == "Dokumenty sprzedaży")?.Id.Value
+                : inventoryDocument.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>().FirstOrDefault(x => x.DocumentType.Value == "Dokumenty zakupu")?.Id.Value;
 
             if (!tradeDocumentId.HasValue)
             {
