@@ -7,6 +7,7 @@ using Contacts.ViewLayer.Offers;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.CardIndex;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
+using PrilaDex.Handel.Interfaces.Repositories.WorkParameters.Filters;
 using PrilaDex.Navigation.Interfaces;
 using System.Windows;
 using Unity;

@@ -25,6 +25,7 @@ using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.ViewModels.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.Interfaces.EventPubSubEvents;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -36,6 +37,7 @@ using Unity;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Core.Interfaces.Services.Inventories;
 using PrilaDex.Handel.Interfaces.Services.Reservations;
+using PrilaDex.Handel.Interfaces.Repositories.Settlements;
 
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels
 {

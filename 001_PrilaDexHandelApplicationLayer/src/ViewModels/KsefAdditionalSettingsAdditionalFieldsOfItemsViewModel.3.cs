@@ -4,6 +4,7 @@ using System.Linq;
 using PrilaDex.Common.Application.ViewModels;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.Repositories.RepositoryInterfaces;
 using PrilaDex.Handel.BusinessLayer.Services;
 using PrilaDex.Handel.Interfaces.DTO.AdditionalFields;
 

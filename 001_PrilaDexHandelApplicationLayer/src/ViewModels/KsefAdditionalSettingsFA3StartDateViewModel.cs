@@ -4,6 +4,7 @@ using PrilaDex.Common.Application.AdapterClasses;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.ExportData;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.Repositories;
 namespace PrilaDex.Handel.ApplicationLayer.ViewModels

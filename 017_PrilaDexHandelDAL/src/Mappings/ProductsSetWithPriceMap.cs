@@ -2,6 +2,7 @@ using System.Data.Entity.ModelConfiguration;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities.Products;
 using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Entities.Catalogs;
 using System.Linq.Expressions;
 
 namespace PrilaDex.Handel.Dal.Mappings

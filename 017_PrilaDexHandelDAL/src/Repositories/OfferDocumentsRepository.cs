@@ -16,6 +16,7 @@ using PrilaDex.Handel.Interfaces.DTO.Documents;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Enums.DbLocks;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
+using PrilaDex.Handel.Interfaces.RepositoryContexts;
 using PrilaDex.Handel.Interfaces.Repositories.Offers;
 using PrilaDex.Handel.Interfaces.Services.History;
 

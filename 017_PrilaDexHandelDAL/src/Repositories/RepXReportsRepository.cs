@@ -7,6 +7,7 @@ using PrilaDex.Common.Controls.Grids.Helpers;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Common.Tools;
 using PrilaDex.Handel.Interfaces.DTO.Reports;
+using PrilaDex.Handel.Interfaces.Metadata.Catalogs;
 using PrilaDex.Handel.Interfaces.Repositories.Reports;
 
 namespace PrilaDex.Handel.Dal.Repositories

@@ -13,6 +13,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Services;
 using IChangeDocCharacterService = PrilaDex.Handel.Interfaces.Metadata.Services.IChangeDocCharacterService;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.InternalHost;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;

@@ -12,6 +12,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Enums;
+using PrilaDex.Handel.BusinessLayer.IORec;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Enums;

@@ -6,6 +6,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.Interfaces.Services.ExtendedArticles;
 using System.Collections.Generic;
 using Unity.Attributes;using Unity.Resolution;
 

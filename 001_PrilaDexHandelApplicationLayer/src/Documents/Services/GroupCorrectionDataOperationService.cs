@@ -5,6 +5,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
+using PrilaDex.Handel.Interfaces.Metadata.DataTypes;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;

@@ -4,6 +4,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Metadata.Interfaces.Commons;
 using PrilaDex.Handel.ApplicationLayer.Validators.Interfaces;
+using PrilaDex.Handel.Core.Interfaces.Services.Warehouses;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Metadata.Services;

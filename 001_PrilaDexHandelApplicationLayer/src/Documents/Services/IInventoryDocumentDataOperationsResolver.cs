@@ -4,6 +4,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.DictionaryChanges;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
+using PrilaDex.Handel.BusinessLayer.Services.Warehouses;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;

@@ -3,6 +3,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.Interfaces.Services.Dimensions;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;

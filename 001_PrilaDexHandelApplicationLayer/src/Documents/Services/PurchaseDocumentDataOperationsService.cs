@@ -3,10 +3,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 	using PrilaDex.Common.Interfaces.UserSettings;
 	using PrilaDex.Common.Metadata.API.DTO;
 	using PrilaDex.Common.Metadata.API.Extensions;
+	using PrilaDex.Forte.Handel.Core.Data;
 	using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 	using PrilaDex.Handel.ApplicationLayer.Documents.Sections;
 	using PrilaDex.Handel.ApplicationLayer.Interfaces.Validators;
 	using PrilaDex.Handel.ApplicationLayer.Sections;
+	using PrilaDex.Handel.BusinessLayer.Tools.Resolvers;
 	using PrilaDex.Handel.Interfaces.DTO;
 	using PrilaDex.Handel.Interfaces.Extensions;
 	using PrilaDex.Handel.Interfaces.Metadata.DTO;

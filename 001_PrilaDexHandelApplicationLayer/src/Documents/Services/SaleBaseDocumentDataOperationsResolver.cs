@@ -9,6 +9,7 @@ using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Pricing;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
+using PrilaDex.Handel.Interfaces.Metadata.SystemOptions;
 using PrilaDex.Users.Interfaces.Services;
 using Symfonia.PL.Common.eArchive.API;
 using Symfonia.PL.Vindication.ApplicationLayer.Vindication.StateHoverPopup;

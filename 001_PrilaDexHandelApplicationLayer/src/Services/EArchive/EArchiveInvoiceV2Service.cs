@@ -8,6 +8,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.HmfInterop;
+using PrilaDex.Handel.Interfaces.Metadata.DAO;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Contractors;

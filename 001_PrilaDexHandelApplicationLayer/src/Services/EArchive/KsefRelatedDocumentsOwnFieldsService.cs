@@ -1,5 +1,6 @@
 using System;
 using PrilaDex.Handel.Interfaces.Repositories.Orders;
+using PrilaDex.Handel.Interfaces.Repositories.Warehouse;
 using System.Collections.Generic;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Inventories;

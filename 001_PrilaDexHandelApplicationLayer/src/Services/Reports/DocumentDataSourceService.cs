@@ -9,6 +9,7 @@ using PrilaDex.Handel.Interfaces.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.Interfaces.Services.HandelObjectInterfaces;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Company.Interfaces.Services;
 using System;

@@ -1,6 +1,7 @@
 using System.Data.Entity.Core.EntityClient;
 using System.Data.Entity.ModelConfiguration;
 using PrilaDex.Handel.BusinessLayer.Entities.Prices;
+using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Commerces;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using System.Data.Entity;
 

@@ -1,5 +1,6 @@
 using System.Data.Entity.ModelConfiguration;
 using PrilaDex.Handel.BusinessLayer.Entities.Reservations;
+using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Commerces;
 using System.Data.Entity;
 
 namespace PrilaDex.Handel.Dal.Mappings.Reservations

@@ -6,9 +6,11 @@ using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Tools;
 using PrilaDex.Handel.ApplicationLayer.Metadata;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using PrilaDex.Handel.Interfaces.Metadata.Services.ForeignOrders;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.Interfaces.Services.ForeignOrders;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System;
 using System.Linq;
@@ -18,6 +20,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
+using PrilaDex.Handel.Interfaces.Repositories.ForeignOrders;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons

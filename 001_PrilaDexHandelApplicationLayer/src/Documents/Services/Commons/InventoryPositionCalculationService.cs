@@ -6,6 +6,7 @@ using PrilaDex.Handel.Interfaces.Repositories.Pricing;
 using PrilaDex.Handel.BusinessLayer.Entities.Pricing;
 using System.Linq;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
+using PrilaDex.Handel.Interfaces.Metadata.ENUM;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

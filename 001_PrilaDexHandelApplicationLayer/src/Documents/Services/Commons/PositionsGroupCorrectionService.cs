@@ -8,6 +8,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Interfaces;
+using PrilaDex.Handel.BusinessLayer.Documents;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 

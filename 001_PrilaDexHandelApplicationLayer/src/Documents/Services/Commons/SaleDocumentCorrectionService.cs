@@ -11,12 +11,14 @@ using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.HmfInterop;
+using PrilaDex.Handel.Interfaces.MagazineOperations;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Repositories.Sales;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
+using PrilaDex.Handel.Interfaces.Services.Settlements;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

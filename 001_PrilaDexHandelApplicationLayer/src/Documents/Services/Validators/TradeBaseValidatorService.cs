@@ -9,6 +9,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
+using PrilaDex.Handel.Interfaces.Repositories.Warehouse;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;

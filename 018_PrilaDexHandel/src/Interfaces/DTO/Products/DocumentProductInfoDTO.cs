@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
+using PrilaDex.Handel.Interfaces.DTO.VatRates;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Common.Metadata.API.DTO;
 using System;

@@ -6,6 +6,10 @@ using PrilaDex.Dimensioning.Services.Model;
 using PrilaDex.Common.Metadata.API.Services;
 using static PrilaDex.Common.Metadata.API.Services.LightDataRow;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
+using PrilaDex.Handel.BusinessLayer.BackEnds;
+using PrilaDex.Handel.BusinessLayer.Bo.Backend;
+using PrilaDex.Handel.BusinessLayer.Holding;
+using PrilaDex.Handel.BusinessLayer.Trade;
 using PrilaDex.Subjects.Interfaces.Metadata.DTO;
 
 
