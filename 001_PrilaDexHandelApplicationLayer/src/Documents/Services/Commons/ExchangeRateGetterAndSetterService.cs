@@ -4,6 +4,7 @@ using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Tools;
+using PerformanceMeterScope = Symfonia.Common.Defs.PerformanceMeterScope;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

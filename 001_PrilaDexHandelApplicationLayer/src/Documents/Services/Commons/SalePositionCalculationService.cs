@@ -21,6 +21,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Tools;
+using PerformanceMeterScope = Symfonia.Common.Defs.PerformanceMeterScope;
 using Unity;
 using CurrencyRate = PrilaDex.Handel.Interfaces.DTO.Currency.CurrencyRate;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
