@@ -6,7 +6,7 @@ namespace PrilaDex.Common.Tools
     /// </summary>
     public static class MarkerHelper
     {
-        public const string EmptyMarker = ".pusty";
+        private const string EmptyMarker = ".pusty";
 
         public static string GetVisibleValue(string marker)
         {
