@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using PrilaDex.App.Interfaces.Lists;
+using PrilaDex.App.Interfaces.Navigation;
 using PrilaDex.Common.Interfaces.Entities;
 
 namespace PrilaDex.Common.Application.ViewModels.SideBars
@@ -68,6 +70,12 @@ namespace PrilaDex.Common.Application.ViewModels.SideBars
         /// <summary>Moves the rows that the filter selects into the catalog.</summary>
         public abstract void SetCatalog(ICardIndexQueryFilter filter, int catalogId);
 
+        /// <summary>
+        /// Opens the card index in a new window that shows the selected catalog, with the filter the
+        /// card index is shown with (none: null); nothing when no catalog is selected.
+        /// </summary>
+        public abstract void OpenNewWindowWithCatalog(IFilter activeFilter);
+
         /// <summary>Moves the rows into the catalog.</summary>
         public abstract void SetCatalog(int[] ids, int catalogId);
 
@@ -83,11 +91,15 @@ namespace PrilaDex.Common.Application.ViewModels.SideBars
     {
         private readonly ICardIndexCatalogRepository<T> catalogRepository;
         private readonly IRepositoryWithCatalogs<T> entitiesRepository;
+        private readonly Action<int, IFilter> openNewWindowWithCatalog;
 
-        public SideBarCatalogsViewModel(ICardIndexCatalogRepository<T> catalogRepository, IRepositoryWithCatalogs<T> entitiesRepository)
+        /// <param name="openNewWindowWithCatalog">Opens the card index's module's new window on the catalog (by id) with the filter.</param>
+        public SideBarCatalogsViewModel(ICardIndexCatalogRepository<T> catalogRepository, IRepositoryWithCatalogs<T> entitiesRepository,
+            Action<int, IFilter> openNewWindowWithCatalog = null)
         {
             this.catalogRepository = catalogRepository;
             this.entitiesRepository = entitiesRepository;
+            this.openNewWindowWithCatalog = openNewWindowWithCatalog;
 
             LoadCatalogs();
         }
@@ -105,6 +117,14 @@ namespace PrilaDex.Common.Application.ViewModels.SideBars
         public override void SetCatalog(int[] ids, int catalogId)
         {
             entitiesRepository.SetEntitiesCatalog(ids, catalogId);
+        }
+
+        public override void OpenNewWindowWithCatalog(IFilter activeFilter)
+        {
+            if (SelectedCatalog != null)
+            {
+                openNewWindowWithCatalog?.Invoke(SelectedCatalog.Id, activeFilter);
+            }
         }
 
         protected override void SaveCatalog(CardIndexCatalog catalog)

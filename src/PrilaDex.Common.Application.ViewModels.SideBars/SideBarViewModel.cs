@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using PrilaDex.App.Interfaces.Services;
+using PrilaDex.Common.Interfaces.CardIndex;
 using PrilaDex.Common.Wpf.ViewModel;
 
 namespace PrilaDex.Common.Application.ViewModels.SideBars
@@ -10,9 +11,12 @@ namespace PrilaDex.Common.Application.ViewModels.SideBars
     /// A side bar of a card index: it shares the card index's tab signals and drag name, shows its
     /// commands as buttons, and disposes the views registered with it when it is disposed.
     /// </summary>
-    public abstract class SideBarViewModel : ViewModelBase
+    public abstract class SideBarViewModel : ViewModelBase, IPluginNameProvider
     {
         private readonly List<IDisposable> disposables = new List<IDisposable>();
+
+        /// <summary>The name of the card index's panel that shows the side bar.</summary>
+        public string Name { get; set; }
 
         /// <summary>The signals of the card index's tab; set by the card index that shows the side bar.</summary>
         public EventPubSubManager SignalManager { get; set; }

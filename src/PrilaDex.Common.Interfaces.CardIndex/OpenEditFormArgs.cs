@@ -60,8 +60,8 @@ namespace PrilaDex.Common.Interfaces.CardIndex
             NamedParams[name] = value;
         }
 
-        /// <summary>Sets each of the values as a named parameter.</summary>
-        public void UpdateParams(IDictionary<string, object> values)
+        /// <summary>Sets each of the values as a named parameter; without values the parameters stay as the indexer set them.</summary>
+        public void UpdateParams(IDictionary<string, object> values = null)
         {
             if (values == null)
             {

@@ -454,12 +454,12 @@ namespace PrilaDex.PaymentNotificationSender.ViewModel
 				var ns = container.Resolve<IChargingInterestUIService>();
 				if (forCompany)
 					ns.ShowChargingInterestSettingsPopup("Stawki odsetek dla firm",
-						PrilaDex.Common.Business.Interfaces.Settings.Enums.ChargingInterestSubject.CompanyToCompany,
-						PrilaDex.Common.Business.Interfaces.Settings.Enums.ShowAdditionalSettings.No);
+						PrilaDex.Common.Business.Interfaces.Settings.Enums.ChargingInterestSubject.Company,
+						PrilaDex.Common.Business.Interfaces.Settings.Enums.ShowAdditionalSettings.Hide);
 				else
 					ns.ShowChargingInterestSettingsPopup("Stawki odsetek dla osób fizycznych",
-						PrilaDex.Common.Business.Interfaces.Settings.Enums.ChargingInterestSubject.CompanyToPerson,
-						PrilaDex.Common.Business.Interfaces.Settings.Enums.ShowAdditionalSettings.No);
+						PrilaDex.Common.Business.Interfaces.Settings.Enums.ChargingInterestSubject.NaturalPerson,
+						PrilaDex.Common.Business.Interfaces.Settings.Enums.ShowAdditionalSettings.Hide);
 			}
 			catch (Exception ex)
 			{

@@ -93,7 +93,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             operationArgs.OperationParams.TryGetValue("ShowAdditionalSettings", out showAdditionalSettings);
             if (showAdditionalSettings is ShowAdditionalSettings)
             {
-                if ((ShowAdditionalSettings)showAdditionalSettings == ShowAdditionalSettings.Yes)
+                if ((ShowAdditionalSettings)showAdditionalSettings == ShowAdditionalSettings.Show)
                 {
                     result.ShowAdditionalSettings.Value = true;
                 }
@@ -102,9 +102,9 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                     result.ShowAdditionalSettings.Value = false;
                 }
             }
-            // Only TradeCredit loads its own rates. Any other subject, and a missing one, falls
-            // back to the Legale rates.
-            if (chargingInterestSubject != null && (ChargingInterestSubject)chargingInterestSubject == ChargingInterestSubject.TradeCredit)
+            // Only Company loads its own rates. Any other subject, and a missing one, falls
+            // back to the NaturalPerson rates.
+            if (chargingInterestSubject != null && (ChargingInterestSubject)chargingInterestSubject == ChargingInterestSubject.Company)
             {
                 foreach (var sir in this.statutoryInterestRateRepository.GetStatutoryInterestRatetData((ChargingInterestSubject)chargingInterestSubject))
                 {
@@ -114,21 +114,21 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                     newItem.Yearly.Value = sir.Yearly;
                     newItem.Daily.Value = sir.Daily;
                     // The stored Int16 becomes the description text the form shows. Any value
-                    // other than YearlyCompaund is shown as YearlyNoncompaund.
-                    newItem.InterestPeriodType.Value = sir.InterestPeriodType == (Int16)InterestPeriodType.YearlyCompaund ? InterestPeriodType.YearlyCompaund.GetDescription() : InterestPeriodType.YearlyNoncompaund.GetDescription();
+                    // other than Yearly is shown as Daily.
+                    newItem.InterestPeriodType.Value = sir.InterestPeriodType == (Int16)InterestPeriodType.Yearly ? InterestPeriodType.Yearly.GetDescription() : InterestPeriodType.Daily.GetDescription();
                     newItem.InterestSubject.Value = sir.InterestSubject;
                 }
             }
             else
             {
-                foreach (var sir in this.statutoryInterestRateRepository.GetStatutoryInterestRatetData(ChargingInterestSubject.Legale))
+                foreach (var sir in this.statutoryInterestRateRepository.GetStatutoryInterestRatetData(ChargingInterestSubject.NaturalPerson))
                 {
                     var newItem = result.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>();
                     newItem.Id.Value = sir.Id;
                     newItem.Date.Value = sir.Date;
                     newItem.Yearly.Value = sir.Yearly;
                     newItem.Daily.Value = sir.Daily;
-                    newItem.InterestPeriodType.Value = sir.InterestPeriodType == (Int16)InterestPeriodType.YearlyCompaund ? InterestPeriodType.YearlyCompaund.GetDescription() : InterestPeriodType.YearlyNoncompaund.GetDescription();
+                    newItem.InterestPeriodType.Value = sir.InterestPeriodType == (Int16)InterestPeriodType.Yearly ? InterestPeriodType.Yearly.GetDescription() : InterestPeriodType.Daily.GetDescription();
                     newItem.InterestSubject.Value = sir.InterestSubject;
                 }
             }
@@ -137,7 +137,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             // the read with an exception, while a value that cannot be parsed quietly becomes 0.
             var chargingInterestSetting = commonUserSettingsRepository.ReadSettings(null, ChargingInterestAppName, ChargingInterestSettingName);
 
-            var paymentdate = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.SuggestedPaymentDate.GetDescription()).Select(y => y.Value).FirstOrDefault();
+            var paymentdate = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.PaymentDate.GetDescription()).Select(y => y.Value).FirstOrDefault();
             if (paymentdate != null)
             {
                 Int32 settingPaymentdate;
@@ -148,7 +148,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 throw new ChargingInterestSettingsException("Błąd odczytu ustawień naliczania odsetek  - podpowiadany termin płatności");
             }
 
-            var chargingInterestMethod = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.SuggestedChargingInterestMethod.GetDescription()).Select(y => y.Value).FirstOrDefault();
+            var chargingInterestMethod = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.InterestRateType.GetDescription()).Select(y => y.Value).FirstOrDefault();
             if (chargingInterestMethod != null)
             {
                 Int32 settingChargingInterestMethod;
@@ -159,7 +159,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 throw new ChargingInterestSettingsException("Błąd odczytu ustawień naliczania odsetek  - typ odsetek");
             }
 
-            var interestRate = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.SuggestedInterestRate.GetDescription()).Select(y => y.Value).FirstOrDefault();
+            var interestRate = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.InterestRate.GetDescription()).Select(y => y.Value).FirstOrDefault();
             if (interestRate != null)
             {
                 decimal settingInterestRate;
@@ -182,10 +182,10 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             if (operationArgs.OperationName == "AddItemToList")
             {
                 var newItem = data.StatutoryInterestRatesData.AddNew<Interfaces.Metadata.DTO.Subjects.StatutoryInterestRate>();
-                // New rows start dated now and typed as compounded yearly. The Id is left at its
+                // New rows start dated now and typed as Yearly. The Id is left at its
                 // default, so on save the row is treated as new.
                 newItem.Date.Value = DateTime.Now;
-                newItem.InterestPeriodType.Value = InterestPeriodType.YearlyCompaund.GetDescription();
+                newItem.InterestPeriodType.Value = InterestPeriodType.Yearly.GetDescription();
             }
             else if (operationArgs.OperationName == "RemoveItemsFromList" && selectedItems != null)
             {
@@ -316,7 +316,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 // The daily rate is stored rounded to 4 decimals, e.g. 0.030821 becomes 0.0308.
                 // The yearly rate is stored as entered.
                 entityToSave.Daily = Math.Round(newStatutoryInterestRate.Daily.Value, 4);
-                entityToSave.InterestPeriodType = (Int16)(newStatutoryInterestRate.InterestPeriodType.Value == InterestPeriodType.YearlyCompaund.GetDescription() ? (int)InterestPeriodType.YearlyCompaund : (int)InterestPeriodType.YearlyNoncompaund);
+                entityToSave.InterestPeriodType = (Int16)(newStatutoryInterestRate.InterestPeriodType.Value == InterestPeriodType.Yearly.GetDescription() ? (int)InterestPeriodType.Yearly : (int)InterestPeriodType.Daily);
                 entityToSave.InterestSubject = newStatutoryInterestRate.InterestSubject.Value;
                 entitiesToSave.Add(entityToSave);
             }
@@ -334,7 +334,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 new CommonUserSetting
                 {
                     App = this.ChargingInterestAppName,
-                    SettingKey = ChargingInterestSettings.SuggestedChargingInterestMethod.GetDescription(),
+                    SettingKey = ChargingInterestSettings.InterestRateType.GetDescription(),
                     Value = data.SuggestedChargingInterestMethod.Value.ToString(),
                     SettingName = this.ChargingInterestSettingName,
                     Irremovable = false,
@@ -343,7 +343,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 new CommonUserSetting
                 {
                     App = this.ChargingInterestAppName,
-                    SettingKey = ChargingInterestSettings.SuggestedInterestRate.GetDescription(),
+                    SettingKey = ChargingInterestSettings.InterestRate.GetDescription(),
                     Value = data.SuggestedInterestRate.Value.ToString(),
                     SettingName = this.ChargingInterestSettingName,
                     Irremovable = false,
@@ -352,7 +352,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
                 new CommonUserSetting
                 {
                     App = this.ChargingInterestAppName,
-                    SettingKey = ChargingInterestSettings.SuggestedPaymentDate.GetDescription(),
+                    SettingKey = ChargingInterestSettings.PaymentDate.GetDescription(),
                     Value = data.SuggestedPaymentDate.Value.ToString(),
                     SettingName = this.ChargingInterestSettingName,
                     Irremovable = false,
