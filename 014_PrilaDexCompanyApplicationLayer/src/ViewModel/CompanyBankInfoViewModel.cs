@@ -3,6 +3,7 @@ using PrilaDex.Company.ApplicationLayer.Properties;
 using PrilaDex.Company.Interfaces.DTO;
 using PrilaDex.Company.Interfaces.Services;
 using System.Collections.ObjectModel;
+using ViewModelBase = DevExpress.Mvvm.ViewModelBase;
 
 namespace PrilaDex.Company.ApplicationLayer.ViewModel
 {
