@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using Prism.Events;
@@ -177,13 +178,36 @@ namespace PrilaDex.Common.Application.ViewModels.CardIndex
                     .Any(g => g.Key == e.Key && g.Modifiers == e.KeyboardDevice.Modifiers));
         }
 
-        /// <summary>A side bar added to the card index shares its tab signals and drag name.</summary>
+        /// <summary>
+        /// A side bar added to the card index shares its tab signals and drag name; the filter chosen
+        /// in a filters side bar becomes the active filter of the other side bars.
+        /// </summary>
         private void SideBars_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             foreach (var sideBar in e.NewItems?.OfType<SideBarViewModel>() ?? Enumerable.Empty<SideBarViewModel>())
             {
                 sideBar.SignalManager = sideBar.SignalManager ?? SignalManager;
                 sideBar.DragDropTag = sideBar.DragDropTag ?? DragDropTag;
+                if (sideBar is SideBarFiltersViewModel filters)
+                {
+                    filters.PropertyChanged += FiltersSideBar_PropertyChanged;
+                }
+            }
+
+            foreach (var filters in e.OldItems?.OfType<SideBarFiltersViewModel>() ?? Enumerable.Empty<SideBarFiltersViewModel>())
+            {
+                filters.PropertyChanged -= FiltersSideBar_PropertyChanged;
+            }
+        }
+
+        private void FiltersSideBar_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (sender is SideBarFiltersViewModel filters && e.PropertyName == nameof(SideBarFiltersViewModel.SelectedFilter))
+            {
+                foreach (var sideBar in SideBars.OfType<SideBarViewModel>().Where(s => !ReferenceEquals(s, filters)))
+                {
+                    sideBar.ActiveFilter = filters.SelectedFilter;
+                }
             }
         }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Grid;
 using PrilaDex.App.Interfaces.Navigation;
-using PrilaDex.Common.Interfaces.CardIndex;
 
 namespace PrilaDex.Common.Application.ViewModels.SideBars
 {
@@ -13,7 +12,7 @@ namespace PrilaDex.Common.Application.ViewModels.SideBars
     /// The side bar of the saved filters of a card index: the selected filter is applied to the card
     /// index's grid, and the order the filters are dragged into is saved.
     /// </summary>
-    public class SideBarFiltersViewModel : SideBarViewModel, ICardIndexPlugin
+    public class SideBarFiltersViewModel : SideBarViewModel
     {
         private readonly Action<IList<IFilter>> saveFiltersOrder;
         private IFilter selectedFilter;
@@ -47,7 +46,11 @@ namespace PrilaDex.Common.Application.ViewModels.SideBars
             }
         }
 
-        public IFilter ActiveFilter => SelectedFilter;
+        public override IFilter ActiveFilter
+        {
+            get { return SelectedFilter; }
+            set { SelectedFilter = value; }
+        }
 
         /// <summary>The card index's grid (set by the view); the selected filter is applied to it.</summary>
         public DependencyObject GridControl
