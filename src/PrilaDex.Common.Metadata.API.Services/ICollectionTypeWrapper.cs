@@ -55,12 +55,12 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         void SetItems(IEnumerable<LightDataRow> rows, params string[] props);
 
-        void AddItem(LightDataRow row, params string[] props);
+        void AddItem(LightDataRow row, params string[] targetProps);
 
         void AddItems(IEnumerable<LightDataRow> rows, params string[] props);
 
         /// <summary>Appends an item of the DTO type with the row's values.</summary>
-        void AddItem<TLight, TItem>(TLight row, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
+        void AddItem<TLight, TItem>(TLight row, params string[] targetProps) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
 
         void AddItems<TLight, TItem>(IEnumerable<TLight> rows, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
 

@@ -184,13 +184,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         }
 
         /// <summary>Appends an item with the row's values; the row gets the item's index.</summary>
-        public void AddItem(LightDataRow row, params string[] props)
+        public void AddItem(LightDataRow row, params string[] targetProps)
         {
             var element = new XElement(ItemName);
             GetElement(true).Add(element);
             row._Index = Count - 1;
             row.sourceList = this;
-            WriteRow(element, row, props);
+            WriteRow(element, row, targetProps);
         }
 
         public void AddItems(IEnumerable<LightDataRow> rows, params string[] props)
@@ -199,11 +199,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 AddItem(row, props);
         }
 
-        public void AddItem<TLight, TItem>(TLight row, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
+        public void AddItem<TLight, TItem>(TLight row, params string[] targetProps) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
         {
             if (string.IsNullOrEmpty(ItemName))
                 ItemName = new TItem().ElementName;
-            AddItem(row, props);
+            AddItem(row, targetProps);
         }
 
         public void AddItems<TLight, TItem>(IEnumerable<TLight> rows, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()

@@ -57,7 +57,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public virtual ISimpleTypeWrapper<string> CarrierGln => GetProp(nameof(CarrierGln), () => new SimpleTypeWrapper<string>());
 
         [XmlElement("CarrierTaxIdentifierType")]
-        public virtual ISimpleTypeWrapper<int> CarrierTaxIdentifierType => GetProp(nameof(CarrierTaxIdentifierType), () => new SimpleTypeWrapper<int>());
+        public virtual IDictionaryTypeWrapper<int> CarrierTaxIdentifierType => GetProp(nameof(CarrierTaxIdentifierType), () => new DictionaryTypeWrapper<int>());
 
         [XmlElement("CarrierCountryCode")]
         public virtual ISimpleTypeWrapper<string> CarrierCountryCode => GetProp(nameof(CarrierCountryCode), () => new SimpleTypeWrapper<string>());

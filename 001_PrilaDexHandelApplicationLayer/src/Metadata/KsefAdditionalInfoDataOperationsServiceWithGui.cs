@@ -1165,7 +1165,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
             {
                 // EU membership is read from the "kraj.czyUE" extended attribute of the "Kraje"
                 // dictionary. An unknown code or a missing attribute counts as not EU.
-                return (_dictionaryElementsRepository.GetElements("Kraje", true)?.FirstOrDefault(x => x.Shortcut.Equals(country))?.ExtendedAttributes?.FirstOrDefault(x => x.Name == "kraj.czyUE")?.Value) ?? false;
+                return ((bool?)_dictionaryElementsRepository.GetElements("Kraje", true)?.FirstOrDefault(x => x.Shortcut.Equals(country))?.ExtendedAttributes?.FirstOrDefault(x => x.Name == "kraj.czyUE")?.Value) ?? false;
             }
             return false;
         }

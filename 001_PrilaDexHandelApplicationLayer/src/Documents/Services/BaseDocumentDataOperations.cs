@@ -26,6 +26,7 @@ using PrilaDex.Common.Metadata.API.Services.Repositories;
 using PrilaDex.App.Interfaces.Enums;
 using System;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
+using OperationTags = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

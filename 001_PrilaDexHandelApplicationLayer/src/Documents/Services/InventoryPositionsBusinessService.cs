@@ -20,7 +20,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         }
 
         public bool IsPositionValueValid(InventoryDocument doc, InventoryPosition position)
-            => IsPositionValueValid(doc, position.Value, position.PurchaseCost);
+            => IsPositionValueValid(doc, position.Value.Value, position.PurchaseCost.Value);
 
         public bool IsPositionValueValid(InventoryDocument doc, InventoryPositionLight position)
             => IsPositionValueValid(doc, position.Value, position.PurchaseCost);
@@ -28,7 +28,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         private bool IsPositionValueValid(InventoryDocument doc, decimal value, decimal? cost)
         {
             // Release documents skip the value check entirely.
-            if (doc.IsRelease)
+            if (doc.IsRelease.Value)
             {
                 return true;
             }
@@ -49,7 +49,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         }
 
         public bool TryChangePositionQuantity(InventoryDocument inventoryDocument, InventoryPosition position, out decimal maxAllowedQuantity)
-            => TryChangePositionQuantity(inventoryDocument.HasRelatedTradeDocuments, position.Id, position.EvidenceQuantity, out maxAllowedQuantity);
+            => TryChangePositionQuantity(inventoryDocument.HasRelatedTradeDocuments.Value, position.Id.Value, position.EvidenceQuantity.Value, out maxAllowedQuantity);
         public bool TryChangePositionQuantity(bool hasRelatedTradeDocuments, int positionId, decimal positionEvidenceQuantity, out decimal maxAllowedQuantity)
         {
             // Starts at the current quantity, so every early true return reports it unchanged.

@@ -64,12 +64,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 case "AddPayment":
                     // A payment may be added only outside edit mode, on an issued document that is
                     // not cancelled.
-                    return Result.CanExecute(operationArgs, () => !editMode && !doc.Canceled && doc.IsIssued);
+                    return Result.CanExecute(operationArgs, () => !editMode && !doc.Canceled.Value && doc.IsIssued.Value);
 
                 case "ShowSettlement":
                     // Settlements need an issued document outside edit mode; unlike adding a
                     // payment, cancelled documents are allowed.
-                    return Result.CanExecute(operationArgs, () => !editMode && doc.IsIssued);
+                    return Result.CanExecute(operationArgs, () => !editMode && doc.IsIssued.Value);
 
                 default:
                     return ExecuteOperationNotImplemented(operationArgs);
@@ -128,7 +128,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 return new OperationResult(operationArgs);
             }
 
-            relatedElementsViewer.OpenRelatedElement(payment.Id, RelatedElementType.PaymentDocument);
+            relatedElementsViewer.OpenRelatedElement(payment.Id.Value, RelatedElementType.PaymentDocument);
 
             return new OperationResult(operationArgs);
         }
@@ -139,7 +139,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             // The document table is passed as a short, together with the document id, to identify
             // the document.
-            hmfNavigator.AddPayment(doc.Id, (short)doc.GetDocumentTable());
+            hmfNavigator.AddPayment(doc.Id.Value, (short)doc.GetDocumentTable());
 
             return new OperationResult(operationArgs);
         }
@@ -147,7 +147,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         {
             var doc = CreateInstance(operationArgs);
 
-            hmfNavigator.ShowSettlement(doc.Id, (short)doc.GetDocumentTable());
+            hmfNavigator.ShowSettlement(doc.Id.Value, (short)doc.GetDocumentTable());
 
             return new OperationResult(operationArgs);
         }

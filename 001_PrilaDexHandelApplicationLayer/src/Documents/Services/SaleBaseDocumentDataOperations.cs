@@ -153,7 +153,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 case "AddItemToList":
                     // Attachments of a sale document can be added outside edit mode. Everything
                     // else added to a list needs edit mode.
-                    if (operationArgs.DataXPath.Equals(XPathExtensions.JoinWithRoot(SaleDocument.ElementName, Attachments.ElementName)))
+                    if (operationArgs.DataXPath.Equals(XPathExtensions.JoinWithRoot(nameof(SaleDocument), nameof(SaleDocument.Attachments))))
                     {
                         return Result.CanExecute(operationArgs);
                     }
@@ -332,7 +332,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             if (selectedItems.Count > 0)
             {
-                var changeDiscountData = this.metadataDTOFactory.Create<ChangeDiscount>(ChangeDiscount.ElementName, true);
+                var changeDiscountData = this.metadataDTOFactory.Create<ChangeDiscount>(nameof(ChangeDiscount), true);
                 // The dialog opens with a zero net discount and the sum of the selected positions'
                 // values taken from the price list.
                 changeDiscountData.Discount.Value = decimal.Zero;
@@ -342,8 +342,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 var callDataOperationsService = (ChangeDiscountDataOperationsService)this.serviceFactory.ConstructService(typeof(ChangeDiscountDataOperationsService));
                 var messageData = new PopupServiceArgs
                 {
-                    DataMetadata = this.dataMetadataService.GetDataMetadataXml(ChangeDiscount.ElementName),
-                    UiMetadata = this.uIMetadataRepository.GetUIMetadata(ChangeDiscount.ElementName),
+                    DataMetadata = this.dataMetadataService.GetDataMetadataXml(nameof(ChangeDiscount)),
+                    UiMetadata = this.uIMetadataRepository.GetUIMetadata(nameof(ChangeDiscount)),
                     InitialData = changeDiscountData.Xml,
                     PossibleButtons = PrilaDex.Common.Interfaces.PossibleResults.OKCancel,
                     DataOperationsService = callDataOperationsService,
@@ -756,8 +756,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             var baseOperations = base.GetOperations(dataXPath);
             var operations = new List<DataOperation>();
 
-            if (dataXPath == XPathExtensions.JoinWithRoot(ForeignOrderDocument.ElementName)
-                || dataXPath == XPathExtensions.JoinWithRoot(OfferDocument.ElementName))
+            if (dataXPath == XPathExtensions.JoinWithRoot(ForeignOrderDocument.RootXPath)
+                || dataXPath == XPathExtensions.JoinWithRoot(OfferDocument.RootXPath))
             {
                 operations.AddRange(
                 [
@@ -780,8 +780,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     },
                 ]);
             }
-            else if (dataXPath == XPathExtensions.JoinWithRoot(ForeignOrderDocument.ElementName, ForeignOrderDocument.DocumentPositionsElementName)
-                || dataXPath == XPathExtensions.JoinWithRoot(OfferDocument.ElementName, OfferDocument.DocumentPositionsElementName))
+            else if (dataXPath == XPathExtensions.JoinWithRoot(ForeignOrderDocument.RootXPath, ForeignOrderDocument.DocumentPositionsXPathSegment)
+                || dataXPath == XPathExtensions.JoinWithRoot(OfferDocument.RootXPath, OfferDocument.DocumentPositionsXPathSegment))
             {
                 operations.AddRange(
                 [
@@ -792,7 +792,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             // This is a separate check, not an else branch, so sale document paths are matched
             // independently of the foreign order and offer paths above.
-            if (dataXPath == XPathExtensions.JoinWithRoot(SaleDocument.ElementName))
+            if (dataXPath == XPathExtensions.JoinWithRoot(nameof(SaleDocument)))
             {
                 operations.AddRange(
                 [
@@ -811,7 +811,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     new DataOperation(dataXPath, "CopyItemsToClipboard", OperationImplementationType.BuildIn),
                 ]);
             }
-            else if (dataXPath == XPathExtensions.JoinWithRoot(SaleDocument.ElementName, SaleDocument.DocumentPositionsElementName))
+            else if (dataXPath == XPathExtensions.JoinWithRoot(nameof(SaleDocument), SaleDocument.DocumentPositionsXPathSegment))
             {
                 operations.AddRange(
                 [

@@ -158,7 +158,7 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services
             {
                 // A country that is missing from the dictionary, or has no EU attribute, hides
                 // VIES.
-                isViesVisible = this.dictionaryElementsRepository.GetElements("Kraje", true)?.FirstOrDefault(x => x.Shortcut.Equals(country))?
+                isViesVisible = (bool?)this.dictionaryElementsRepository.GetElements("Kraje", true)?.FirstOrDefault(x => x.Shortcut.Equals(country))?
                     .ExtendedAttributes?.FirstOrDefault(x => x.Name == "kraj.czyUE")?.Value ?? false;
                 isPayerVisible = country == "PL";
             }

@@ -9,6 +9,7 @@ using PrilaDex.Common.Metadata.API.Tools;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using ICustomFieldsService = PrilaDex.Handel.Interfaces.Metadata.Repositories.ICustomFieldsService;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;

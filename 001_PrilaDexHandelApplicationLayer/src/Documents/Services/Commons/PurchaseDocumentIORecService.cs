@@ -19,6 +19,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
+using ICustomFieldsService = PrilaDex.Handel.Interfaces.Metadata.Repositories.ICustomFieldsService;
 using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using System.IO;
 using PrilaDex.Handel.BusinessLayer.Entities;
