@@ -19,8 +19,11 @@ namespace PrilaDex.Common.Metadata.API.DTO
             get { return NewValue == null || NewValue is string text && text.Length == 0; }
         }
 
-        /// <summary>The same change with typed values; with convertNulls a missing value becomes the default of T.</summary>
-        public ExecuteEventOperationParams<T> CreateTyped<T>(bool convertNulls)
+        /// <summary>
+        /// The same change with typed values (null for a missing value); a value that cannot be read as T
+        /// throws with throwIfTypeNotMatch, else gives null.
+        /// </summary>
+        public ExecuteEventOperationParams<T> CreateTyped<T>(bool throwIfTypeNotMatch) where T : struct
         {
             return new ExecuteEventOperationParams<T>
             {
@@ -28,34 +31,37 @@ namespace PrilaDex.Common.Metadata.API.DTO
                 FieldPath = FieldPath,
                 OldValue = OldValue,
                 NewValue = NewValue,
-                OldTypedValue = ConvertValue<T>(OldValue, convertNulls),
-                NewTypedValue = ConvertValue<T>(NewValue, convertNulls)
+                OldTypedValue = ConvertValue<T>(OldValue, throwIfTypeNotMatch),
+                NewTypedValue = ConvertValue<T>(NewValue, throwIfTypeNotMatch)
             };
         }
 
-        private static T ConvertValue<T>(object value, bool convertNulls)
+        private static T? ConvertValue<T>(object value, bool throwIfTypeNotMatch) where T : struct
         {
             if (value is T typed)
                 return typed;
             if (value == null || value is string s && s.Length == 0)
+                return null;
+            try
             {
-                if (convertNulls || default(T) == null)
-                    return default(T);
-                throw new InvalidCastException("Brak wartości typu " + typeof(T).Name);
+                var target = typeof(T);
+                if (target.IsEnum)
+                    return (T)(value is string name ? Enum.Parse(target, name) : Enum.ToObject(target, value));
+                if (target == typeof(Guid))
+                    return (T)(object)Guid.Parse(value.ToString());
+                return (T)Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
             }
-            var target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            if (target.IsEnum)
-                return (T)(value is string name ? Enum.Parse(target, name) : Enum.ToObject(target, value));
-            if (target == typeof(Guid))
-                return (T)(object)Guid.Parse(value.ToString());
-            return (T)Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
+            catch (Exception exception) when (!throwIfTypeNotMatch && (exception is FormatException || exception is InvalidCastException || exception is OverflowException || exception is ArgumentException))
+            {
+                return null;
+            }
         }
     }
 
-    public class ExecuteEventOperationParams<T> : ExecuteEventOperationParams
+    public class ExecuteEventOperationParams<T> : ExecuteEventOperationParams where T : struct
     {
-        public T OldTypedValue { get; set; }
+        public T? OldTypedValue { get; set; }
 
-        public T NewTypedValue { get; set; }
+        public T? NewTypedValue { get; set; }
     }
 }

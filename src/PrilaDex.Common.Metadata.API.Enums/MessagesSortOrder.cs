@@ -7,6 +7,8 @@ namespace PrilaDex.Common.Metadata.API.Enums
         XPath,
         /// <summary>Newest first.</summary>
         ByDateDescending,
+        /// <summary>In the order the DTO declares its fields.</summary>
+        PropertiesDeclOrder,
         Desc = ByDateDescending
     }
 }

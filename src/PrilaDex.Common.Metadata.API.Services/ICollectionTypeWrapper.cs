@@ -35,7 +35,8 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         void DeleteAll();
 
-        void Move(int fromIndex, int toIndex);
+        /// <summary>Moves the item so that it stands at toIndex; false when either index is outside the list.</summary>
+        bool Move(int fromIndex, int toIndex);
 
         /// <summary>Appends an empty item and runs the list's AddItemToList operation; gives the result and the new item's XPath.</summary>
         (OperationResult result, string itemXPath) AddItemToList(ExecuteOperationArgs operationArgs);

@@ -8,7 +8,8 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>The value at the path as the given type (as text when no type is given), or null.</summary>
         object GetValueByXPath(object data, string xPath, Type type = null);
 
-        void SetValueByXPath(object data, string xPath, object value);
+        /// <summary>Writes the value at the path; false when it could not be written.</summary>
+        bool SetValueByXPath(object data, string xPath, object value);
 
         int GetNumberOfChildren(object data, string xPath);
     }

@@ -34,7 +34,7 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs);
 
-        OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams);
+        OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultValues);
 
         UIOperationResult GetResult(IComplexTypeWrapper dto, ExecuteUIOperationArgs operationArgs);
 

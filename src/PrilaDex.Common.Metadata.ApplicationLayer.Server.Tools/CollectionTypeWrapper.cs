@@ -142,9 +142,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return result;
         }
 
-        public void Move(int fromIndex, int toIndex)
+        /// <summary>Moves the item so that it stands at toIndex; false (nothing moved) when either index is outside the list.</summary>
+        public bool Move(int fromIndex, int toIndex)
         {
             var items = ItemElements();
+            if (fromIndex < 0 || fromIndex >= items.Count || toIndex < 0 || toIndex >= items.Count)
+                return false;
             var moved = items[fromIndex];
             moved.Remove();
             items.RemoveAt(fromIndex);
@@ -153,6 +156,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             else
                 items[toIndex].AddBeforeSelf(moved);
             MetadataService.MarkChanged();
+            return true;
         }
 
         public IList<T> GetItems<T>(params string[] props)

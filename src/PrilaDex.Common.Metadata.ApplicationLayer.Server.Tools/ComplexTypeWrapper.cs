@@ -185,15 +185,10 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return args;
         }
 
-        public OperationResult Update(Dictionary<string, object> operationParams = null)
+        /// <summary>Saves the record; with blockValidate through the UpdateWithoutValidation operation.</summary>
+        public OperationResult Update(Dictionary<string, object> operationParams = null, bool blockValidate = false)
         {
-            return Run(new ExecuteOperationArgs(XPath, CRUDOperations.Update, MetadataService.GetXmlData(), operationParams));
-        }
-
-        /// <summary>Saves the record; without validate through the UpdateWithoutValidation operation.</summary>
-        public OperationResult Update(Dictionary<string, object> operationParams, bool validate)
-        {
-            var operationName = validate ? Operations.Update : Operations.UpdateWithoutValidation;
+            var operationName = blockValidate ? Operations.UpdateWithoutValidation : CRUDOperations.Update;
             return Run(new ExecuteOperationArgs(XPath, operationName, MetadataService.GetXmlData(), operationParams));
         }
 

@@ -83,10 +83,10 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         }
 
         /// <summary>The DTO's form data as the result, with the messages raised on its fields.</summary>
-        public OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultParams)
+        public OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs, Dictionary<string, object> resultValues)
         {
             var service = dto?.MetadataService;
-            var result = new OperationResult(operationArgs, service?.GetXmlData(), resultParams);
+            var result = new OperationResult(operationArgs, service?.GetXmlData(), resultValues);
             if (service != null)
                 result.Messages.AddRange(service.Messages);
             return result;

@@ -35,15 +35,18 @@ namespace PrilaDex.Common.Metadata.XmlTools
             return Convert.ChangeType(text, target, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Writes the value into the element at xPath, creating the missing elements of a simple path; the data must be an XDocument or XElement to be changed in place.</summary>
-        public void SetValueByXPath(object data, string xPath, object value)
+        /// <summary>
+        /// Writes the value into the element at xPath, creating the missing elements of a simple path; the data must be an XDocument or XElement to be changed in place.
+        /// False when there is no data or no such element can be made.
+        /// </summary>
+        public bool SetValueByXPath(object data, string xPath, object value)
         {
             var document = data as XDocument ?? (data as XElement)?.Document ?? data.GetXDocument();
             if (document == null)
-                return;
+                return false;
             var element = document.XPathSelectElement(xPath) ?? Create(document, xPath);
             if (element == null)
-                return;
+                return false;
             switch (value)
             {
                 case null: element.Value = string.Empty; break;
@@ -52,6 +55,7 @@ namespace PrilaDex.Common.Metadata.XmlTools
                 case IFormattable f: element.Value = f.ToString(null, CultureInfo.InvariantCulture); break;
                 default: element.Value = value.ToString(); break;
             }
+            return true;
         }
 
         public int GetNumberOfChildren(object data, string xPath)
