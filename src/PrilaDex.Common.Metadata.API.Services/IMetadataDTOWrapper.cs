@@ -37,8 +37,11 @@ namespace PrilaDex.Common.Metadata.API.Services
         /// <summary>True when fieldPath names this field (an index [1] may be left out).</summary>
         bool IsField(string fieldPath);
 
-        /// <summary>As IsField; with ignoreIndexes the item indexes of both paths do not count (the same field of any item).</summary>
-        bool IsField(string fieldPath, bool ignoreIndexes);
+        /// <summary>
+        /// As IsField; with ignoreIndexes the item indexes of both paths do not count (the same field of any item);
+        /// unless strict, a path inside the field (its parts or attributes) counts as the field too.
+        /// </summary>
+        bool IsField(string fieldPath, bool ignoreIndexes = false, bool strict = true);
 
         void SetAttribute(string name, object value);
 

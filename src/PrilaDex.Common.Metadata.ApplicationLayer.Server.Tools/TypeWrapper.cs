@@ -100,12 +100,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 && DataAndUIMetadataWrapper.Normalize(fieldPath) == DataAndUIMetadataWrapper.Normalize(XPath);
         }
 
-        public bool IsField(string fieldPath, bool ignoreIndexes)
+        public bool IsField(string fieldPath, bool ignoreIndexes = false, bool strict = true)
         {
-            if (!ignoreIndexes)
-                return IsField(fieldPath);
-            return !string.IsNullOrEmpty(fieldPath)
-                && fieldPath.RemoveElementIndexes().TrimEnd('/') == XPath.RemoveElementIndexes().TrimEnd('/');
+            if (string.IsNullOrEmpty(fieldPath))
+                return false;
+            var own = ignoreIndexes ? XPath.RemoveElementIndexes().TrimEnd('/') : DataAndUIMetadataWrapper.Normalize(XPath);
+            var other = ignoreIndexes ? fieldPath.RemoveElementIndexes().TrimEnd('/') : DataAndUIMetadataWrapper.Normalize(fieldPath);
+            return other == own || !strict && other.StartsWith(own + "/", System.StringComparison.Ordinal);
         }
 
         public void SetAttribute(string name, object value)
