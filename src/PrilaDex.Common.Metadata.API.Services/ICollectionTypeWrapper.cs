@@ -35,7 +35,8 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         void DeleteAll();
 
-        void Move(int fromIndex, int toIndex);
+        /// <summary>Moves the item so that it stands at toIndex; false when either index is outside the list.</summary>
+        bool Move(int fromIndex, int toIndex);
 
         /// <summary>Appends an empty item and runs the list's AddItemToList operation; gives the result and the new item's XPath.</summary>
         (OperationResult result, string itemXPath) AddItemToList(ExecuteOperationArgs operationArgs);
@@ -55,12 +56,12 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         void SetItems(IEnumerable<LightDataRow> rows, params string[] props);
 
-        void AddItem(LightDataRow row, params string[] props);
+        void AddItem(LightDataRow row, params string[] targetProps);
 
         void AddItems(IEnumerable<LightDataRow> rows, params string[] props);
 
         /// <summary>Appends an item of the DTO type with the row's values.</summary>
-        void AddItem<TLight, TItem>(TLight row, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
+        void AddItem<TLight, TItem>(TLight row, params string[] targetProps) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
 
         void AddItems<TLight, TItem>(IEnumerable<TLight> rows, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new();
 

@@ -142,9 +142,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return result;
         }
 
-        public void Move(int fromIndex, int toIndex)
+        /// <summary>Moves the item so that it stands at toIndex; false (nothing moved) when either index is outside the list.</summary>
+        public bool Move(int fromIndex, int toIndex)
         {
             var items = ItemElements();
+            if (fromIndex < 0 || fromIndex >= items.Count || toIndex < 0 || toIndex >= items.Count)
+                return false;
             var moved = items[fromIndex];
             moved.Remove();
             items.RemoveAt(fromIndex);
@@ -153,6 +156,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             else
                 items[toIndex].AddBeforeSelf(moved);
             MetadataService.MarkChanged();
+            return true;
         }
 
         public IList<T> GetItems<T>(params string[] props)
@@ -184,13 +188,13 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         }
 
         /// <summary>Appends an item with the row's values; the row gets the item's index.</summary>
-        public void AddItem(LightDataRow row, params string[] props)
+        public void AddItem(LightDataRow row, params string[] targetProps)
         {
             var element = new XElement(ItemName);
             GetElement(true).Add(element);
             row._Index = Count - 1;
             row.sourceList = this;
-            WriteRow(element, row, props);
+            WriteRow(element, row, targetProps);
         }
 
         public void AddItems(IEnumerable<LightDataRow> rows, params string[] props)
@@ -199,11 +203,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 AddItem(row, props);
         }
 
-        public void AddItem<TLight, TItem>(TLight row, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
+        public void AddItem<TLight, TItem>(TLight row, params string[] targetProps) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
         {
             if (string.IsNullOrEmpty(ItemName))
                 ItemName = new TItem().ElementName;
-            AddItem(row, props);
+            AddItem(row, targetProps);
         }
 
         public void AddItems<TLight, TItem>(IEnumerable<TLight> rows, params string[] props) where TLight : LightDataRow where TItem : class, IComplexTypeWrapper, new()
