@@ -15,7 +15,7 @@ using PrilaDex.App.Interfaces;
 using System.Windows.Controls;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.App.Interfaces.Commands;
-using Companies.Interfaces.Services;
+using Accountancies.Companies.Interfaces.Services;
 
 namespace Accountancies.ApplicationServices.ViewModels
 {

@@ -1,0 +1,58 @@
+using System.Data.Entity;
+using Accountancies.BusinessServices.Entities;
+using PrilaDex.Common.SQL.DAL;
+
+namespace Accountancies.DAL
+{
+    /// <summary>
+    /// The program's own tables: configured modules and the users' reminders with their statuses.
+    /// A context opens DefaultConnectionString when one is set (the database upgrade sets the
+    /// administrator's), else the company database of ConnectionStringSupplier. The schema is made
+    /// by the migrations (AccDBUpgrade), never by the context itself.
+    /// </summary>
+    public class AccountanciesDbContext : DbContext
+    {
+        private static readonly object sync = new object();
+        private static string defaultConnectionString;
+
+        static AccountanciesDbContext()
+        {
+            System.Data.Entity.Database.SetInitializer<AccountanciesDbContext>(null);
+        }
+
+        public AccountanciesDbContext()
+            : base(DefaultConnectionString ?? ConnectionStringSupplier.ConnectionString)
+        {
+        }
+
+        protected AccountanciesDbContext(string connectionString)
+            : base(connectionString)
+        {
+        }
+
+        public static string DefaultConnectionString
+        {
+            get { lock (sync) { return defaultConnectionString; } }
+            set { lock (sync) { defaultConnectionString = value; } }
+        }
+
+        public static void ClearDefaultConnectionString()
+        {
+            DefaultConnectionString = null;
+        }
+
+        public DbSet<ApplicationModule> ApplicationModules { get; set; }
+
+        public DbSet<CustomAppointment> CustomAppointments { get; set; }
+
+        public DbSet<CustomAppointmentStatus> CustomAppointmentStatuses { get; set; }
+
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<ApplicationModule>().ToTable("AccApplicationModules");
+            modelBuilder.Entity<CustomAppointment>().ToTable("AccCustomAppointments");
+            var status = modelBuilder.Entity<CustomAppointmentStatus>().ToTable("AccCustomAppointmentStatuses");
+            status.Ignore(s => s.Color);
+        }
+    }
+}
