@@ -5,7 +5,7 @@ using Accountancies.BusinessServices.Enums;
 using Accountancies.Interfaces.ApplicationModules;
 using Accountancies.Interfaces.Services;
 using AccountanciesWebServiceERP;
-using Companies.Interfaces.Services;
+using Accountancies.Companies.Interfaces.Services;
 using Microsoft.Practices.Prism.Logging;
 using PrilaDex.Accountancies.ComponentERP.Data;
 using PrilaDex.Common.Interfaces.Cryptography;
@@ -316,7 +316,7 @@ namespace Accountancies.ApplicationServices.Services
     /// <summary>
     /// Product lines other than these three send an empty company type.
     /// </summary>
-    private string CommonDatabaseType => this.ProductLine == ModuleProductLineEnum.ERP ? "SageSymfoniaERP" : (this.ProductLine == ModuleProductLineEnum.Handel ? "Sage50c" : (this.ProductLine == ModuleProductLineEnum.KadryIPlace ? "SageKiP" : string.Empty));
+    private string CommonDatabaseType => this.ProductLine == ModuleProductLineEnum.Evnedor ? "SageSymfoniaERP" : (this.ProductLine == ModuleProductLineEnum.Symfonia3 ? "Sage50c" : (this.ProductLine == ModuleProductLineEnum.Kip ? "SageKiP" : string.Empty));
     /// <summary>
     /// Decided by the most recent Initialize or Exit completion. A later Exit, an unfinished
     /// Initialize or none at all means not initialized.

@@ -7,7 +7,7 @@ using Accountancies.Interfaces.ApplicationModules;
 using Accountancies.Interfaces.Repositories;
 using Accountancies.Interfaces.Services;
 using Companies.ApplicationServices.Services;
-using Companies.Interfaces.Services;
+using Accountancies.Companies.Interfaces.Services;
 using Microsoft.Practices.Prism.Logging;
 using PrilaDex.Accountancies.ComponentERP.Data;
 using PrilaDex.Common.Interfaces.Cryptography;
