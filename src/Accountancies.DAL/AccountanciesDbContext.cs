@@ -49,10 +49,13 @@ namespace Accountancies.DAL
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
+            // The scheduler's status class is no table of its own: its values are columns of the
+            // stored statuses.
+            modelBuilder.Ignore<DevExpress.Xpf.Scheduler.AppointmentStatus>();
             modelBuilder.Entity<ApplicationModule>().ToTable("AccApplicationModules");
             modelBuilder.Entity<CustomAppointment>().ToTable("AccCustomAppointments");
-            var status = modelBuilder.Entity<CustomAppointmentStatus>().ToTable("AccCustomAppointmentStatuses");
-            status.Ignore(s => s.Color);
+            // The colour (a struct) is not mapped; ColorText stores it.
+            modelBuilder.Entity<CustomAppointmentStatus>().ToTable("AccCustomAppointmentStatuses");
         }
     }
 }
