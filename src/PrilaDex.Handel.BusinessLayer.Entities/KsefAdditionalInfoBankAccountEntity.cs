@@ -9,6 +9,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? DocumentId { get; set; }
         public string BankAccountNumber { get; set; }
         public string BankName { get; set; }
+        public string SWIFT_BIC { get; set; }
         public int BankOwnAccount { get; set; }
         public string BankAccountDescription { get; set; }
         public int FactorBankAccount { get; set; }

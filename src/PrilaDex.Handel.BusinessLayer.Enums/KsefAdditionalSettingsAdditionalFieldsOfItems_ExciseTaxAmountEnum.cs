@@ -10,7 +10,8 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         Nie_przekazuj,
         Przekaż_dane_z_edytowanej_pozycji_sprzedaży,
         Przekaż_z_karty_towaru,
-        DocumentPositionOwnField,
-        ProductOwnField
+        // The settings screen keys the document-line fields by selector 1 and the product fields by 2.
+        DocumentPositionOwnField = Przekaż_dane_z_edytowanej_pozycji_sprzedaży,
+        ProductOwnField = Przekaż_z_karty_towaru
     }
 }

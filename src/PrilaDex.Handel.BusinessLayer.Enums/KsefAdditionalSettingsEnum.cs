@@ -13,11 +13,7 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         AdditionalFieldsOfItems,
         BuyerGlnFromCustomerField,
         BuyerEoriFromCustomerField,
-        GtinOfItem,
-        PkwiuOfItem,
-        CnOfItem,
         PkobOfItem,
-        IndexOfItem,
         ExciseTaxAmount,
         SellerGlnField,
         SellerEoriField,
@@ -55,12 +51,6 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         OwnInvoicingDocumentSelectedFooters,
         ForeginOrdersForRelatedDocuments,
         KsefFa3DateTime,
-        Dodatkowe_dane_towarowe_rozbudowane_GTIN,
-        Dodatkowe_dane_towarowe_rozbudowane_PKOB,
-        Dodatkowe_dane_towarowe_rozbudowane_PKWiU,
-        Dodatkowe_dane_towarowe_rozbudowane_Index,
-        Dodatkowe_dane_towarowe_rozbudowane_CN,
-        Dodatkowe_dane_towarowe_rozbudowane_Akcyza_wartość,
         PositionsDelivery,
         SendPercentDiscountsInCorrections,
         AddDocumentDescription,
@@ -77,6 +67,22 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         KsefBranchNameAccordingTo,
         KSEF_dodatkowe_informacje,
         KSEF_odczyt_numerow_obcych_zamowien_powiazanych_z_dokumentu,
-        KSEF_odczyt_rachunkow_bankowych_z_dokumentu_zakupowego_dostawcy
+        KSEF_odczyt_rachunkow_bankowych_z_dokumentu_zakupowego_dostawcy,
+        KSeFImportProcessing,
+        /// <summary>The V2 e-invoice service's name of the foreign orders setting.</summary>
+        ForeginOrdersRelatedDocuments = ForeginOrdersForRelatedDocuments,
+        // The items' additional-fields settings screen loads each setting under its first name and saves its
+        // chosen field under the second (KsefAdditionalSettingsAdditionalFieldsOfItemsViewModel): one setting.
+        GtinOfItem = Usługa_GTIN_AdditionalFields,
+        PkwiuOfItem = AdditionalFieldsOfItems_PKWiU,
+        CnOfItem = AdditionalFieldsOfItems_CN,
+        IndexOfItem = AdditionalFieldsOfItems,
+        // The e-invoice's items' additional data service reads the same settings under these names.
+        Dodatkowe_dane_towarowe_rozbudowane_GTIN = Usługa_GTIN_AdditionalFields,
+        Dodatkowe_dane_towarowe_rozbudowane_PKOB = PkobOfItem,
+        Dodatkowe_dane_towarowe_rozbudowane_PKWiU = AdditionalFieldsOfItems_PKWiU,
+        Dodatkowe_dane_towarowe_rozbudowane_Index = AdditionalFieldsOfItems,
+        Dodatkowe_dane_towarowe_rozbudowane_CN = AdditionalFieldsOfItems_CN,
+        Dodatkowe_dane_towarowe_rozbudowane_Akcyza_wartość = ExciseTaxAmount
     }
 }

@@ -646,16 +646,16 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                 KsefBankAccountSourceType? selectedBankAccountSource = bankAccount is not null ? (KsefBankAccountSourceType?)bankAccount.Source! : null;
                 switch (selectedBankAccountSource)
                 {
-                    case KsefBankAccountSourceType.FileStory:
+                    case KsefBankAccountSourceType.FromBankRegistry:
                         setting = KsefAdditionalSettingsBankAccountsEnum.BrakPobierania;
                         break;
-                    case KsefBankAccountSourceType.CashRegistry:
+                    case KsefBankAccountSourceType.FromDocumentCustomFields:
                         setting = KsefAdditionalSettingsBankAccountsEnum.RozrachunkoweZDokumentu;
                         break;
-                    case KsefBankAccountSourceType.Contractor:
+                    case KsefBankAccountSourceType.FromContractorCustomFields:
                         setting = KsefAdditionalSettingsBankAccountsEnum.OrniZWystawienia;
                         break;
-                    case KsefBankAccountSourceType.ContractorKsef:
+                    case KsefBankAccountSourceType.FromContractorMarkedBankAccount:
                         setting = KsefAdditionalSettingsBankAccountsEnum.MarkowyZKarty;
                         break;
                     default:
@@ -702,7 +702,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                             bankAccountName = orderDateString;
                         }
                     }
-                    return (bankAccountNumber, bankAccountName, null, KsefBankAccountSourceType.CashRegistry, KsefAdditionalSettingsBankAccountsEnum.RozrachunkoweZDokumentu, isStatusKsefDeny);
+                    return (bankAccountNumber, bankAccountName, null, KsefBankAccountSourceType.FromDocumentCustomFields, KsefAdditionalSettingsBankAccountsEnum.RozrachunkoweZDokumentu, isStatusKsefDeny);
                 }
             }
 
@@ -727,7 +727,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                 {
                     var (bankAccountNumber, bankAccountName) = _contractorBankAccountService.GetBankAccountNumberAndNameFromContractorOwnFields(contractorId.Value, ownFielBankNumberId.Value, ownFieldBankNameId.Value);
 
-                    return (bankAccountNumber, bankAccountName, null, KsefBankAccountSourceType.Contractor, KsefAdditionalSettingsBankAccountsEnum.OrniZWystawienia, isStatusKsefDeny);
+                    return (bankAccountNumber, bankAccountName, null, KsefBankAccountSourceType.FromContractorCustomFields, KsefAdditionalSettingsBankAccountsEnum.OrniZWystawienia, isStatusKsefDeny);
                 }
             }
 
@@ -752,7 +752,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                         return (null, null, null, null, null, isStatusKsefDeny);
                     }
 
-                    return (contractorBankAccount.AccountNo, contractorBankAccount.BankName, contractorBankAccount.Swift, KsefBankAccountSourceType.ContractorKsef, KsefAdditionalSettingsBankAccountsEnum.MarkowyZKarty, isStatusKsefDeny);
+                    return (contractorBankAccount.AccountNo, contractorBankAccount.BankName, contractorBankAccount.Swift, KsefBankAccountSourceType.FromContractorMarkedBankAccount, KsefAdditionalSettingsBankAccountsEnum.MarkowyZKarty, isStatusKsefDeny);
                 }
             }
 
@@ -897,7 +897,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
 
                 ksefAdditionalInfo.Charges.AddItem(new KsefSettlementLight()
                 {
-                    Source = (int)KsefInformationSource.UserAddedItem
+                    Source = (int)KsefSettlementSource.UserAdded
                 }, targetProps: KsefSettlementLight.Props);
             }
 
@@ -910,7 +910,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
 
                 ksefAdditionalInfo.Deductions.AddItem(new KsefSettlementLight()
                 {
-                    Source = (int)KsefInformationSource.UserAddedItem
+                    Source = (int)KsefSettlementSource.UserAdded
 
                 }, targetProps: KsefSettlementLight.Props);
             }
@@ -948,7 +948,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
 
                 ksefAdditionalInfo.BankAccounts.AddItem(new KsefBankAccountLight
                 {
-                    Source = (int)KsefBankAccountSourceType.UserAddedItem,
+                    Source = (int)KsefBankAccountSourceType.FromKSefDocumentWindow,
                     FactorBankAccount = false
 
                 }, targetProps: KsefBankAccountLight.Props);
@@ -963,7 +963,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
 
                 ksefAdditionalInfo.FactorBankAccounts.AddItem(new KsefBankAccountLight
                 {
-                    Source = (int)KsefBankAccountSourceType.UserAddedItem,
+                    Source = (int)KsefBankAccountSourceType.FromKSefDocumentWindow,
                     FactorBankAccount = true
 
                 }, targetProps: KsefBankAccountLight.Props);
@@ -1042,7 +1042,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                 if (path == ChargesXPath)
                 {
                     var item = ksefAdditionalInfo.Charges.GetItem<KsefSettlementLight>(index, targetProps: KsefSettlementLight.Props);
-                    if (item.Source == (int)KsefInformationSource.AutoAddedItem)
+                    if (item.Source == (int)KsefSettlementSource.SystemGenerated)
                     {
                         errors.Add(KsefAddtionalInfoMessages.AutoAddedItemsCannotBeRemovedMessage);
 
@@ -1056,7 +1056,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                 {
                     var item = ksefAdditionalInfo.Deductions.GetItem<KsefSettlementLight>(index, targetProps: KsefSettlementLight.Props);
 
-                    if (item.Source == (int)KsefInformationSource.AutoAddedItem)
+                    if (item.Source == (int)KsefSettlementSource.SystemGenerated)
                     {
                         errors.Add(KsefAddtionalInfoMessages.AutoAddedItemsCannotBeRemovedMessage);
                     }
@@ -1086,7 +1086,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
                 {
                     var item = ksefAdditionalInfo.BankAccounts.GetItem<KsefBankAccountLight>(index, targetProps: KsefBankAccountLight.Props);
 
-                    if (item.Source == (int)KsefBankAccountSourceType.UserAddedItem)
+                    if (item.Source == (int)KsefBankAccountSourceType.FromKSefDocumentWindow)
                     {
                         ksefAdditionalInfo.BankAccounts.Delete(index);
                     }

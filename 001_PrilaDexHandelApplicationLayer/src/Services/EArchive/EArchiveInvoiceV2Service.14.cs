@@ -40,7 +40,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
                         // Transport type 9 is handled as "other transport": only the free-text
                         // description is sent, cut to 50 characters, and no transport kind is set.
-                        if (tOrder.TransportType.Value == 9)
+                        if ((int)tOrder.TransportType.Value == 9)
                         {
                             transport.TransportInny = true;
                             transport.OpisInnegoTransportu = TrimString(tOrder.OtherTransportDescription, 50);
@@ -59,7 +59,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
                         // Cargo code 21 is handled the same way as transport type 9: free-text
                         // description cut to 50 characters, no cargo kind.
-                        if (tOrder.CargoDescription == 21)
+                        if ((int?)tOrder.CargoDescription == 21)
                         {
                             transport.OpisInnegoLadunku = TrimString(tOrder.OtherCargoDescription, 50);
                             transport.LadunekInny = true;

@@ -20,6 +20,7 @@ using PrilaDex.Utils.Extenders;
 using Symfonia.Common.Dictionaries;
 using Symfonia.PL.Common.eArchive.DTO;
 using Symfonia.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
 using Symfonia.PL.Vindication.ApplicationLayer.Services.GlobalConfirmation;
 using System;
 using System.Collections.Generic;

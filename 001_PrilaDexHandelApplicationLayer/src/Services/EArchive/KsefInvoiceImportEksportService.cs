@@ -459,7 +459,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
                 // In this mode the stored XML is returned as it is. Nothing is regenerated,
                 // compared, audited or saved.
-                if (xmlKsefUpdateMode is XmlKsefUpdateMode.OverrideAutomatically)
+                if (xmlKsefUpdateMode is XmlKsefUpdateMode.Protected)
                     return xmlContentFromDb;
 
                 xmlContent = CreateInvoiceXmlV3(documentId, documentBaseType, out sellerNip, out contextNip);
@@ -475,7 +475,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
                 // Only this mode asks the user. Any other mode that reaches this point falls
                 // through and saves the regenerated XML.
-                if (xmlKsefUpdateMode is XmlKsefUpdateMode.OverrideWithConfirmation)
+                if (xmlKsefUpdateMode is XmlKsefUpdateMode.AskBeforeUpdate)
                 {
                     // With no batch decision yet, the user is asked. The answer is written back to
                     // batchContext only when the user chose to apply it to the whole batch.
