@@ -5,11 +5,13 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Consts
 {
+    /// <summary>The bits of the footer setting's selector (the settings view reads 0x01, 0x02, 0x04, 0x08).</summary>
+    [Flags]
     public enum KsefAdditionalSettingsSaleDocumentFooterEnum
     {
-        IsDocumentNote,
-        IsDocumentDescription,
-        IsSelectedDocumentField,
-        IsUserText
+        IsDocumentNote = 0x01,
+        IsDocumentDescription = 0x02,
+        IsSelectedDocumentField = 0x04,
+        IsUserText = 0x08
     }
 }

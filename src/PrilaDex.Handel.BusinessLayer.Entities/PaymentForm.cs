@@ -16,6 +16,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int Super { get; set; }
         public int SubTyp { get; set; }
         public int? Klient { get; set; }
-        public int Typplksef { get; set; }
+        public int? Typplksef { get; set; }
     }
 }

@@ -10,5 +10,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? SaleDocumentId { get; set; }
         public int? SalePositionId { get; set; }
         public string DeliveryName { get; set; }
+        /// <summary>The Guid of the sale position the delivery belongs to (the e-invoice matches positions by it).</summary>
+        public Guid? Guid { get; set; }
     }
 }

@@ -29,6 +29,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
 using Symfonia.Common.Subjects.Contacts;
+using Symfonia.Common.Defs;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 
 namespace PrilaDex.Handel.ApplicationLayer.Metadata
@@ -175,7 +176,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
             var xmlGenerate = operationArgs.GetParam<bool?>(GenerateKSeFDocumentXmlParameterName, null);
             if (xmlGenerate.GetValueOrDefault())
             {
-                _ksefDocumentXmlRepository.Value.RemoveByDocumentId(ksefRelatedParties.DocumentId.Value, messageWhatIsDeleting: "podmioty powiązane KSeF");
+                _ksefDocumentXmlRepository.Value.RemoveByDocumentId(ksefRelatedParties.DocumentId.Value, operationCause: "podmioty powiązane KSeF");
             }
             return Result.Ok(operationArgs);
         }

@@ -14,6 +14,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FA3 = Symfonia.PL.Common.eArchive.DTO.FA3;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
+using Address = PrilaDex.Subjects.Interfaces.Contractors.DTO.Address;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
@@ -29,8 +32,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
             // Pobranie GLN i EORI
             var glnEori = _contractorGlnEoriService.GetGlnEoriForContractor(buyerId, isGlnEoriFromCustomFields);
-            var gln = glnEori.gln;
-            var eori = glnEori.eori;
+            var gln = glnEori.Gln;
+            var eori = glnEori.Eori;
 
             PodmiotV3 payment = new PodmiotV3
             {

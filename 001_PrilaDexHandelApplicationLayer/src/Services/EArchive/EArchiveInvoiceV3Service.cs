@@ -87,14 +87,14 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         /// this instance. Two documents processed at once on the same instance would overwrite each
         /// other's values.
         /// </summary>
-        object xDokument;
-        object xDokumentSpKorygowany;
+        dynamic xDokument;
+        dynamic xDokumentSpKorygowany;
         IDictionary<string, object> documentOwnFields;
          /// <summary>
          /// The factory is resolved anew on every access and is not cached, so each use sees
          /// whatever the resolver returns at that moment.
          /// </summary>
-         object xFactory {
+         dynamic xFactory {
             get {
                 return xFactoryResolver.GetXFactory();
             }
