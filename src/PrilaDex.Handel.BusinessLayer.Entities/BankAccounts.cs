@@ -16,7 +16,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Shortcut { get; set; }
         public bool Electronic { get; set; }
         public string BankName { get; set; }
-        public int AccountNumber { get; set; }
+        public string AccountNumber { get; set; }
         public string SWIFT { get; set; }
         public string Currency { get; set; }
     }

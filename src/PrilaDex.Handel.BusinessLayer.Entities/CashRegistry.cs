@@ -12,6 +12,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string Code { get; set; }
         public bool Active { get; set; }
         public int RegistryType { get; set; }
+        /// <summary>The bank account of a bank registry (the V1 e-invoice writes its number as the payment account).</summary>
+        public int BankAccountId { get; set; }
         public int? IdPaymentForm { get; set; }
         public int? DefaultIdPaymentForm { get; set; }
         public int? VatRegister { get; set; }

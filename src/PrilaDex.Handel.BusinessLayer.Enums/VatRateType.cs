@@ -17,6 +17,8 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         SpecialTreatment,
         Exempted,
         BrakStawki,
-        StawkaDowolna
+        StawkaDowolna,
+        /// <summary>The V1 e-invoice service's name of the rate not subject to VAT.</summary>
+        NoSubjectOfVat = NP
     }
 }

@@ -90,6 +90,8 @@ namespace Symfonia.PL.Common.eArchive.DTO
     public class Wiersz
     {
         public string UnikalnyNumer { get; set; }
+        /// <summary>The row's delivery date (P_6A), set when a sale's rows were delivered on different days.</summary>
+        public DateTime? DataDostawy { get; set; }
         public string Nazwa { get; set; }
         public string Indeks { get; set; }
         public string GTIN { get; set; }

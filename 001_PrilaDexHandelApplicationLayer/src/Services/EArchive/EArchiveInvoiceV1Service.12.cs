@@ -21,15 +21,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
     {
         #region Private Fields
 
-        private readonly IDepartmentRepository departmentRepository;
-        private readonly IRelatedDocumentsService relatedDocumentsService;
-        private readonly IWorkParametersRepository workParametersRepository;
-        private readonly IVatRatesRepository vatRatesRepository;
-        private readonly ICountryRepository countryRepository;
-        private readonly IContractorsRepository contractorsRepository;
 
-        private List<VatRate> vatRates;
-        private CompanyData companyData;
 
         #endregion Private Fields
 

@@ -13,9 +13,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 
     public partial class EArchiveInvoiceV1Service : IEArchiveInvoiceService
     {
-        private readonly ISaleDocumentRepository saleDocumentRepository;
-        private readonly ICompanyDataService companyDataService;
-        dynamic xDokumentSp;
 
         private void AssignCorrectedDocument(Faktura invoice, SaleDocumentDBO saleDocumentDTO)
         {

@@ -15,6 +15,8 @@ namespace PrilaDex.Handel.Interfaces.DBO.Documents
 
         public short OrdinalNumber { get; set; }
 
+        public int KsefPositionNumber { get; set; }
+
         public int? ContractorId { get; set; }
 
         public int? ProductId { get; set; }
