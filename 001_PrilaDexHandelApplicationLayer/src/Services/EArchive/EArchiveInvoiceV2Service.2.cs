@@ -19,17 +19,13 @@ using System.Text.RegularExpressions;
 using System.Globalization;
 using PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
+using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
     public partial class EArchiveInvoiceV2Service : IEArchiveInvoiceService
     {
-        private readonly IContractorsRepository contractorsRepository;
-        private readonly ICountryRepository countryRepository;
-        private readonly ITradeDbContextFactory tradeDbContextFactory;
-        private readonly IKsefAdditionalSettingsRepository _ksefAdditionalSettingsRepository;
-        readonly IDictionaryElementsRepository _dictionaryElementsRepository;
-        readonly IContractorGlnEoriService _contractorGlnEoriService;
 
         /// <summary>
         /// The tax prefix is taken from the EU NIP only for a VIES transaction, and the same prefix

@@ -76,6 +76,7 @@ using PrilaDex.Handel.ApplicationLayer.Services.EArchive.Validators;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.RelatedDocument.Interfaces.Entities;
 using Symfonia.PL.Common.eArchive.DTO.Vat.Invoice.Draft.Positions;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

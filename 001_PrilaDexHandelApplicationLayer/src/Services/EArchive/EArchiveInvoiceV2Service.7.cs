@@ -8,9 +8,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
 	public partial class EArchiveInvoiceV2Service : PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceService
 	{
-        private readonly IMetadataDTOFactory metadataDTOFactory;
-        private readonly PrilaDex.Handel.Interfaces.Services.Documents.IPriceRoundService _priceRoundService;
-        private dynamic xDokument;
 
         /// <summary>
         /// Fills invoice rows from the contract named by xDokument.idKontraktu; a document with no

@@ -30,6 +30,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
