@@ -20,6 +20,7 @@ using PrilaDex.Utils.Extenders;
 using Symfonia.Common.Dictionaries;
 using Symfonia.PL.Common.eArchive.DTO;
 using Symfonia.PL.Common.eArchive.DTO.FA3;
+using Symfonia.PL.Common.eArchive.DTO.Enums;
 using Symfonia.PL.Vindication.ApplicationLayer.Services.GlobalConfirmation;
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,7 @@ using System.Linq;
 using System.Windows.Documents;
 using Struct = Symfonia.Common.StructTree.Struct;
 using FormatResult = PrilaDex.Tools.Platform.FormatCoding.FormatResult;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {
