@@ -310,22 +310,22 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
             public List<AdresV3> WysylkaPrzez { get; set; }
             public AdresV3 WysylkaDo { get; set; }
         }
-    }
 
-    /// <summary>A contract named in the transaction conditions.</summary>
-    [Serializable]
-    public class UmowyV3
-    {
-        public DateTime? DataUmowy { get; set; }
-        public string NrUmowy { get; set; }
-    }
+        /// <summary>A contract named in the transaction conditions.</summary>
+        [Serializable]
+        public class UmowyV3
+        {
+            public DateTime? DataUmowy { get; set; }
+            public string NrUmowy { get; set; }
+        }
 
-    /// <summary>An order named in the transaction conditions.</summary>
-    [Serializable]
-    public class ZamowieniaV3
-    {
-        public DateTime? DataZamowienia { get; set; }
-        public string NrZamowienia { get; set; }
+        /// <summary>An order named in the transaction conditions.</summary>
+        [Serializable]
+        public class ZamowieniaV3
+        {
+            public DateTime? DataZamowienia { get; set; }
+            public string NrZamowienia { get; set; }
+        }
     }
 }
 

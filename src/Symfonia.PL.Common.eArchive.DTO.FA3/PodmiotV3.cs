@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotToV3;
-using Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base;
 
 namespace Symfonia.PL.Common.eArchive.DTO.FA3
 {
@@ -13,7 +12,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
     }
 
     /// <summary>A party (seller, buyer) of an FA(3) invoice.</summary>
-    public class PodmiotV3
+    public class PodmiotV3 : PodmiotV3Base
     {
         public string PrefixPodatnika { get; set; }
         public string NrEORI { get; set; }

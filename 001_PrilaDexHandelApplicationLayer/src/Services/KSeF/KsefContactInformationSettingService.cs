@@ -2,7 +2,7 @@ using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Services.KSeF;
 using Symfonia.PL.Common.eArchive.DTO.FA3;
-using Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base;
+using static Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.KSeF

@@ -1,5 +1,5 @@
 using Symfonia.PL.Common.eArchive.DTO.FA3;
-using Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base;
+using static Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base;
 using System.Collections.Generic;
 
 namespace PrilaDex.Handel.Interfaces.Services.KSeF
