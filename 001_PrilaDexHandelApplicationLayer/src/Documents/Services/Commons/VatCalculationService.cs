@@ -13,6 +13,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons {
     using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
     using PrilaDex.Handel.Interfaces.Services.Documents;
     using PrilaDex.Tools;
+    using PerformanceMeterScope = Symfonia.Common.Defs.PerformanceMeterScope;
 
     /// <summary>
     /// Service that calculates VAT value and NET value of BODY.
