@@ -56,5 +56,15 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<ProductionDeliveryReservation> ProductionDeliveryReservations { get; set; }
 
         public DbSet<ProductionOrderTrash> ProductionOrderTrashes { get; set; }
+
+        public DbSet<ProductionSite> ProductionSites { get; set; }
+
+        public DbSet<ProductionOrderBom> ProductionOrderBoms { get; set; }
+
+        public DbSet<VMFPanelsOrderBom> VMFPanelsOrderBoms { get; set; }
+
+        public DbSet<VExtItemsQTY> VExtItemsQTYs { get; set; }
+
+        public DbSet<DW> DWs { get; set; }
     }
 }

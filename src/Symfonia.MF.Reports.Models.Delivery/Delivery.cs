@@ -5,9 +5,9 @@ namespace Symfonia.MF.Reports.Models.Delivery
     {
         public int Id { get; set; }
 
-        public int? InventoryId { get; set; }
+        public int InventoryId { get; set; }
 
-        public int? ProductId { get; set; }
+        public int ProductId { get; set; }
 
         public decimal ProductState { get; set; }
     }
