@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.IO;
-using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Text;
 using Unity;
@@ -66,28 +65,6 @@ namespace Symfonia.Common.Defs
                 if (text == null) return;
                 text = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(text), Entropy, DataProtectionScope.LocalMachine));
             }
-        }
-    }
-
-    public static class FEmails
-    {
-        public static bool IsEmailValid(string email) => IsEmailValid(email, false);
-
-        /// <summary>Whether the text is one e-mail address (or, when <paramref name="allowList"/>, a list separated by ';' or ',').</summary>
-        public static bool IsEmailValid(string email, bool allowList)
-        {
-            if (string.IsNullOrWhiteSpace(email)) return false;
-            var parts = allowList ? email.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries) : new[] { email };
-            foreach (var p in parts)
-            {
-                try
-                {
-                    var a = new MailAddress(p.Trim());
-                    if (a.Address != p.Trim() || a.Host.IndexOf('.') < 0) return false;
-                }
-                catch (FormatException) { return false; }
-            }
-            return parts.Length > 0;
         }
     }
 }

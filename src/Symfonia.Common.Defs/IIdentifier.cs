@@ -13,6 +13,12 @@ namespace Symfonia.Common.Defs
         Virtual = 8
     }
 
+    public static class IdentifierKindExtensions
+    {
+        /// <summary>Whether the kind lacks the flag (an identifier not of that kind).</summary>
+        public static bool IsNot(this IdentifierKind kind, IdentifierKind flag) => (kind & flag) != flag;
+    }
+
     /// <summary>The kinds of <see cref="IIdentifier.Kind"/> under the names the element lists use.</summary>
     public static class SSIDKind
     {

@@ -552,7 +552,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                             bool exists = false;
                             // Only a document with an assigned Guid id is looked up. Any other id
                             // kind is treated as present without a lookup.
-                            if (Document.Id.Kind.IsNot(CIdentifier.IdentifierKind.AssignedGuid)) // jest to dokument wprowadzony ręcznie
+                            if (Document.Id.Kind.IsNot(IdentifierKind.AssignedGuid)) // jest to dokument wprowadzony ręcznie
                             {
                                 exists = true;
                             }
