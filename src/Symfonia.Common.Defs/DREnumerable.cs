@@ -34,6 +34,12 @@ namespace Symfonia.Common.Defs
 
         public DREnumerable(IEnumerable<T> items) { _items = items.ToList(); }
 
+        /// <summary>All the reader's rows, read on first use.</summary>
+        public DREnumerable(DALDataReader reader, Dictionary<string, string> columns)
+            : this(reader, columns, false, -1)
+        {
+        }
+
         public DREnumerable(DALDataReader reader, Dictionary<string, string> columns, bool readAll, int maxCount)
             : this(reader?.Reader, columns, readAll, maxCount)
         {
