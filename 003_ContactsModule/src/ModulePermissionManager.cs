@@ -1,5 +1,6 @@
 using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.OnlineLicencing.Interfaces;
+using PrilaDex.OnlineLicencing.Interfaces.Entities;
 using Microsoft.Practices.Unity;
 
 namespace Contacts.Module

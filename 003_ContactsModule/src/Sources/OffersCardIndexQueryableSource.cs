@@ -12,9 +12,9 @@ namespace Contacts.Module.Sources
     using Contacts.Interfaces.DTO;
     using System.Linq.Expressions;
     using Contacts.Interfaces.Managers;
-    using Contacts.Interfaces.Repositories;
+    using PrilaDex.Handel.Interfaces.Repositories.Departments;
     using System.Reflection;
-    using Contacts.Interfaces.Consts;
+    using Consts = PrilaDex.Handel.Interfaces.Consts.Clasifications;
 
     /// <summary>
     /// Card index source for offers, limited to the current user's departments and, when a filter

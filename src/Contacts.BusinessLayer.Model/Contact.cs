@@ -1,0 +1,13 @@
+namespace Contacts.BusinessLayer.Model
+{
+    /// <summary>
+    /// A contact of the Contact Manager (a person met, optionally of a contractor).
+    /// </summary>
+    public class Contact
+    {
+        public int ContactId { get; set; }
+
+        /// <summary>The contractor the contact belongs to; null for a contact with no contractor.</summary>
+        public int? ContractorId { get; set; }
+    }
+}
