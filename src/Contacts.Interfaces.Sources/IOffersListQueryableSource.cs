@@ -4,17 +4,12 @@ using PrilaDex.App.Interfaces.DynamicDataAccess;
 namespace Contacts.Interfaces.Sources
 {
     /// <summary>
-    /// Rows of the classic offers list with the columns of its grid, narrowed to the offers that hold
-    /// the article set by id and/or code.
+    /// Rows of the classic offers list with the columns of its grid.
     /// </summary>
     public interface IOffersListQueryableSource
     {
         IQueryable Query { get; }
 
         IColumnDynamicPropertyData[] ColumnDescriptions { get; }
-
-        int? ArticleId { get; set; }
-
-        string ArticleCode { get; set; }
     }
 }
