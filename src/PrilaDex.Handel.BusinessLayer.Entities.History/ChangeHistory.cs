@@ -9,8 +9,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.History
     {
         public int Id { get; set; }
         public string DataName { get; set; }
-        public string ModificationType { get; set; }
-        public string ModificationSource { get; set; }
+        public short ModificationType { get; set; }
+        public short? ModificationSource { get; set; }
         public int EntityId { get; set; }
         public string EntityName { get; set; }
         public string CreatedByUser { get; set; }

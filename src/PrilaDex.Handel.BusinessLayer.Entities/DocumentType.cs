@@ -23,7 +23,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public short DeadlineDays { get; set; }
         public int? AccountingSchemaId { get; set; }
         public string JpkV7Initial { get; set; }
-        public int? InRegisterDate { get; set; }
+        public PrilaDex.Handel.BusinessLayer.Enums.DocumentTypeInRegisterDateEnum? InRegisterDate { get; set; }
         public int? AssociatedDocId { get; set; }
         public int? AssociatedDocumentNumerationId { get; set; }
         public int? AssociatedDocId2 { get; set; }

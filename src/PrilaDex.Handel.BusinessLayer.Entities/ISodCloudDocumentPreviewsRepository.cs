@@ -18,8 +18,5 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         IList<SodCloudDocumentPreview> GetByList(IList<Guid> documentIds);
 
         bool IsExist(Guid documentGuid);
-
-        /// <summary>False when nothing was removed.</summary>
-        bool Remove(Guid documentGuid);
     }
 }

@@ -1,15 +1,16 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-using System;
-using System.Collections.Generic;
-
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
+    /// <summary>
+    /// Kind of a discount as the discount dialogs store it: 1 a percentage (capped at 100),
+    /// 2 an amount.
+    /// </summary>
     public enum DiscountKind
     {
-        Net,
-        Percent,
-        Amount,
-        Percentile
+        Net = 0,
+        Percent = 1,
+        Percentile = Percent,
+        Amount = 2
     }
 }

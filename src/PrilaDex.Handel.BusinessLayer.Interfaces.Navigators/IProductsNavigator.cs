@@ -7,5 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Interfaces.Navigators
 {
     public interface IProductsNavigator
     {
+        /// <summary>The product with this id (017 ProductRepository reads it with its VAT rate), null when unknown.</summary>
+        PrilaDex.Handel.BusinessLayer.Entities.Product GetProduct(int id);
     }
 }

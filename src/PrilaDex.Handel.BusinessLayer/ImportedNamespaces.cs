@@ -26,7 +26,6 @@ namespace PrilaDex.Forte.Dictionaries.Interfaces.Currencies { }
 namespace PrilaDex.Forte.Utilities { }
 namespace PrilaDex.Handel.BusinessLayer.BackEnds { }
 namespace PrilaDex.Handel.BusinessLayer.Bo.Backend { }
-namespace PrilaDex.Handel.BusinessLayer.Documents { }
 namespace PrilaDex.Handel.BusinessLayer.Entities.Catalogs { }
 namespace PrilaDex.Handel.BusinessLayer.Entities.EhrUnitItem { }
 namespace PrilaDex.Handel.BusinessLayer.Entities.Works { }

@@ -137,7 +137,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             if (pos.ConversionFactorUoM.Value == 0)
                 return 0;
 
-            return priceRoundService.RoundPrice(pos.Price.Value / pos.ConversionFactorUoM.Value, PriceRounding.Universal);
+            return priceRoundService.RoundPrice(pos.Price.Value / pos.ConversionFactorUoM.Value, PriceRounding.SixDecimalPlaces);
         }
 
         public void UpdateDeliveredQuantities(InventoryDocument document, InventoryPosition position)
@@ -197,7 +197,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             decimal totalEvidenceQuantity = deliveries.Sum(x => x.DeliveredQuantity.Value);
             foreach (var delivery in deliveries)
             {
-                delivery.DeliveredValue.Value = totalEvidenceQuantity != 0 ? priceRoundService.RoundPrice(delivery.DeliveredQuantity.Value * total / totalEvidenceQuantity, PriceRounding.Price) : 0;
+                delivery.DeliveredValue.Value = totalEvidenceQuantity != 0 ? priceRoundService.RoundPrice(delivery.DeliveredQuantity.Value * total / totalEvidenceQuantity, PriceRounding.TwoDecimalPlaces) : 0;
                 totalEvidenceQuantity -= delivery.DeliveredQuantity.Value;
                 total -= delivery.DeliveredValue.Value;
             }

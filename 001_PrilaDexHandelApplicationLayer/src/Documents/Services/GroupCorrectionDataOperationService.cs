@@ -13,6 +13,7 @@ using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IPro
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
 using System.Linq;
+using CorrectionType = PrilaDex.Handel.BusinessLayer.Documents.GroupCorrectionKind;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

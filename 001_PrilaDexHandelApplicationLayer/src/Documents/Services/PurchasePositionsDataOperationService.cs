@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using static PrilaDex.Common.Metadata.API.Extensions.XPathExtensions;
 using static PrilaDex.Handel.Interfaces.Metadata.DTO.PurchasePositionLight;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -24,6 +24,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
     using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
     using OperationImplementationType = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
+    using PriceType = PrilaDex.Handel.BusinessLayer.Enums.PriceKind;
+    using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
     /// <summary>
     /// Serwis operacji związany z BaseDocumentDataOperationsService.

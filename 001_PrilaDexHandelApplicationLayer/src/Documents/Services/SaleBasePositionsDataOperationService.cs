@@ -17,6 +17,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

@@ -17,6 +17,7 @@ using Symfonia.PL.Common.eArchive.DTO;
 using Symfonia.PL.Common.eArchive.DTO.FA3;
 using Symfonia.PL.Common.eArchive.Enums.FA3;
 using Symfonia.PL.Common.eArchive.DTO.FA2;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

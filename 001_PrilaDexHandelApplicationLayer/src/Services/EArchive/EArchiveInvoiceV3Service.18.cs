@@ -65,6 +65,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF.V3.KSEF.UnloadingTransactionCondi
 using PrilaDex.Handel.Interfaces.Services.KSeF.V3.KSEF.ProforminvoiceNumber;
 using PrilaDex.Handel.Interfaces.DTO.KSeF.V3.KSEF.ProformInvoiceNumber;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

@@ -27,6 +27,7 @@ using System.Linq;
 using System.Windows.Documents;
 using Struct = Symfonia.Common.StructTree.Struct;
 using FormatResult = PrilaDex.Tools.Platform.FormatCoding.FormatResult;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

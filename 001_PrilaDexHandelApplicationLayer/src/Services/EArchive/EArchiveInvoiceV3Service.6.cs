@@ -9,6 +9,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
 {

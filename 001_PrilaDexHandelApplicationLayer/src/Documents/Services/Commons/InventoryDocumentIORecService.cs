@@ -24,6 +24,7 @@ using DbContractors = PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using DbProducts = PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using DbMetadataRepositories = PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Core.Interfaces.DTO.Contractors;
+using Delivery = PrilaDex.Handel.Interfaces.Metadata.DTO.Delivery;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -11,6 +11,7 @@ using PrilaDex.Common.Interfaces;
 using PrilaDex.Handel.BusinessLayer.Documents;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Subjects.Interfaces.Contractors.Repositories;
+using DiscountKind = PrilaDex.Handel.BusinessLayer.Enums.DiscountKind;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

@@ -10,6 +10,7 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -265,7 +266,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // Net documents drop net-side prices and values from the set and gross documents drop
             // gross-side ones, so only the side this document keeps and the values derived from it
             // are compared and written.
-            var isNetDoc = doc.PriceKind.Value == PriceKind.Net;
+            var isNetDoc = doc.PriceKind.Value == (int)PriceKind.Net;
             var propertiesToRemove = new HashSet<string>();
             if (isNetDoc)
             {

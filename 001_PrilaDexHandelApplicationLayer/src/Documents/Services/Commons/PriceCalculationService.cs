@@ -7,6 +7,7 @@ using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IPro
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.Pricing;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
@@ -55,7 +56,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             PositionCalculation calculationAfterProductValueChanged = parametersRepository.CalculationAfterProductValueChanged();
             return (((int)doc.PriceKind.Value == (int)PriceKind.Net && position.Value.IsField(eventParams.FieldPath, true))
                                 || ((int)doc.PriceKind.Value == (int)PriceKind.Gross && position.ValueGross.IsField(eventParams.FieldPath, true)))
-                    && (calculationAfterProductValueChanged == PositionCalculation.Price
+                    && (calculationAfterProductValueChanged == PositionCalculation.ValueAfterQuantityChange
                    || isAdvanceInvoice);
         }
 

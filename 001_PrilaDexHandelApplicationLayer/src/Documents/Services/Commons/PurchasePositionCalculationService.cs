@@ -63,12 +63,12 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             if (priceKind == PriceKind.Net)
             {
                 priceGross = _priceRoundService.RoundPrice(
-                    _priceCalculationService.Net2Gross(priceNet, vatRate), PriceRounding.Cost);
+                    _priceCalculationService.Net2Gross(priceNet, vatRate), PriceRounding.FourDecimalPlaces);
             }
             else
             {
                 priceNet = _priceRoundService.RoundPrice(
-                    _priceCalculationService.Gross2Net(priceGross, vatRate), PriceRounding.Cost);
+                    _priceCalculationService.Gross2Net(priceGross, vatRate), PriceRounding.FourDecimalPlaces);
             }
 
             return (priceNet, priceGross);
@@ -157,7 +157,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             var vatRate = _vatRatesRepository.GetById(pos.VatRateId);
             // The gross price is always derived from the net price just set, whatever the
             // document's price kind. A missing VAT rate counts as 0%, making gross equal to net.
-            pos.PriceGross = _priceRoundService.RoundPrice(_priceCalculationService.Net2Gross(pos.Price, vatRate?.Value ?? 0), PriceRounding.Price);
+            pos.PriceGross = _priceRoundService.RoundPrice(_priceCalculationService.Net2Gross(pos.Price, vatRate?.Value ?? 0), PriceRounding.TwoDecimalPlaces);
         }
 
         public void InitPrice(PurchaseDocument doc, PurchasePosition pos)
@@ -204,9 +204,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // A price kind of 1 means the gross value is the input and the net value is derived
             // from it. Any other kind derives gross from net.
             if ((short)doc.PriceKind.Value == 1)
-                position.Value.Value = _priceRoundService.RoundPrice(_priceCalculationService.Gross2Net(position.ValueGross.Value, vatRate?.Value ?? 0), PriceRounding.Price);
+                position.Value.Value = _priceRoundService.RoundPrice(_priceCalculationService.Gross2Net(position.ValueGross.Value, vatRate?.Value ?? 0), PriceRounding.TwoDecimalPlaces);
             else
-                position.ValueGross.Value = _priceRoundService.RoundPrice(_priceCalculationService.Net2Gross(position.Value.Value, vatRate?.Value ?? 0), PriceRounding.Price);
+                position.ValueGross.Value = _priceRoundService.RoundPrice(_priceCalculationService.Net2Gross(position.Value.Value, vatRate?.Value ?? 0), PriceRounding.TwoDecimalPlaces);
 
             // Unit prices are worked back from the values just made to agree, so they follow a
             // value the user edited.
@@ -217,10 +217,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 // The ?? applies to the whole product, not to the rate alone. With a null exchange
                 // rate the product is null and 1 is rounded instead.
-                position.PricePLN.Value = _priceRoundService.RoundPrice(position.Price.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.Cost);
-                position.PriceGrossPLN.Value = _priceRoundService.RoundPrice(position.PriceGross.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.Cost);
-                position.ValuePLN.Value = _priceRoundService.RoundPrice(position.Value.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.Price);
-                position.ValueGrossPLN.Value = _priceRoundService.RoundPrice(position.ValueGross.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.Price);
+                position.PricePLN.Value = _priceRoundService.RoundPrice(position.Price.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.FourDecimalPlaces);
+                position.PriceGrossPLN.Value = _priceRoundService.RoundPrice(position.PriceGross.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.FourDecimalPlaces);
+                position.ValuePLN.Value = _priceRoundService.RoundPrice(position.Value.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.TwoDecimalPlaces);
+                position.ValueGrossPLN.Value = _priceRoundService.RoundPrice(position.ValueGross.Value * doc.ExchangeRate.Value ?? 1, PriceRounding.TwoDecimalPlaces);
             }
             else
             {
@@ -371,11 +371,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 // With Vat50 set, half of the home-currency VAT is added to the net cost. Example:
                 // net 100 at rate 4 with VAT 92 gives 400 + 46 = 446.
                 pomocnicza = pos.Vat50.Value
-                    ? pos.Value.Value * (doc.ExchangeRatePIT.Value ?? 1) + _priceRoundService.RoundPrice(pos.ValueVatPLN.Value / 2, PriceRounding.Price)
+                    ? pos.Value.Value * (doc.ExchangeRatePIT.Value ?? 1) + _priceRoundService.RoundPrice(pos.ValueVatPLN.Value / 2, PriceRounding.TwoDecimalPlaces)
                     : pos.Value.Value * (doc.ExchangeRatePIT.Value ?? 1);
             }
 
-            pomocnicza = _priceRoundService.RoundPrice(pomocnicza, PriceRounding.Price);
+            pomocnicza = _priceRoundService.RoundPrice(pomocnicza, PriceRounding.TwoDecimalPlaces);
             // A service line never has a negative cost, which is clamped to 0 before the validity
             // check.
             if (pos.IsService.Value && pomocnicza < decimal.Zero)

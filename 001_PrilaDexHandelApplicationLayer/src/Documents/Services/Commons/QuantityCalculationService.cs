@@ -1,3 +1,4 @@
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
@@ -32,7 +33,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
             PositionCalculation calculationAfterProductValueChanged = parametersRepository.CalculationAfterProductValueChanged();
             return (((int)doc.PriceKind.Value == (int)PriceKind.Net && position.Value.IsField(changedFieldPath, true)) || ((int)doc.PriceKind.Value == (int)PriceKind.Gross && position.ValueGross.IsField(changedFieldPath, true)))
-                    && calculationAfterProductValueChanged == PositionCalculation.Value && !isAdvanceInvoice;
+                    && calculationAfterProductValueChanged == PositionCalculation.QuantityAfterValueChange && !isAdvanceInvoice;
         }
 
         /// <summary>

@@ -227,10 +227,10 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             // Any parameter value other than these two leaves the position unchanged.
             switch (parametersRepository.CalculationAfterProductValueChanged())
             {
-                case PositionCalculation.ParameterQuantity:
+                case PositionCalculation.QuantityAfterValueChange:
                     CalculateQuantity(document, positionLight);
                     break; //ilość
-                case PositionCalculation.ParameterPrice:
+                case PositionCalculation.ValueAfterQuantityChange:
                     {
                         // With zero quantity the price cannot be derived, so the quantity is
                         // derived instead.
@@ -357,7 +357,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 // weight is the price-list price, gross or net to match the document.
                 decimal priceList = gross ? isCorrection & isDocumentCorrection ? element.PriceGross : element.PriceListPriceGross : element.PriceListPrice;
 
-                sum += priceRoundService.PriceRound(element.Quantity * priceList, PriceRounding.TwoDecimalPlaces);
+                sum += priceRoundService.PriceRound(element.Quantity * priceList, (short)PriceRounding.TwoDecimalPlaces);
                 count++;
             }
 
@@ -371,7 +371,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                 decimal value = 0;
                 decimal price = gross ? isCorrection & isDocumentCorrection ? element.PriceGross : element.PriceListPriceGross : element.PriceListPrice;
-                var priceCalculated = priceRoundService.PriceRound(element.Quantity * price, PriceRounding.TwoDecimalPlaces);
+                var priceCalculated = priceRoundService.PriceRound(element.Quantity * price, (short)PriceRounding.TwoDecimalPlaces);
                 // When only one element is left to process, it takes whatever remains. This keeps
                 // the element values adding up exactly to the set value, whatever rounding
                 // happened on the way.
@@ -385,11 +385,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     // If no element has a price-list value, the remainder is split evenly instead.
                     // For example, 100 over three elements gives 33.33 and 33.33, and the last
                     // element takes the remaining 33.34.
-                    value = priceRoundService.PriceRound(remainingValue / count, PriceRounding.TwoDecimalPlaces);
+                    value = priceRoundService.PriceRound(remainingValue / count, (short)PriceRounding.TwoDecimalPlaces);
                 }
                 else
                 {
-                    value = priceRoundService.PriceRound(priceCalculated * remainingValue / sum, PriceRounding.TwoDecimalPlaces);
+                    value = priceRoundService.PriceRound(priceCalculated * remainingValue / sum, (short)PriceRounding.TwoDecimalPlaces);
                 }
 
                 if (isAdvanceInvoice)
@@ -413,7 +413,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                     element.Discount = priceRoundService.PriceRound(CalculateDiscount(element.PriceGross, element.PriceListPriceGross));
                     element.Price = gross2netPrice(element.PriceGross, vatRate?.Value ?? 0);
-                    element.Value = priceRoundService.PriceRound(element.Quantity * element.Price, PriceRounding.TwoDecimalPlaces);
+                    element.Value = priceRoundService.PriceRound(element.Quantity * element.Price, (short)PriceRounding.TwoDecimalPlaces);
                 }
                 else
                 {
@@ -425,7 +425,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                     element.Discount = priceRoundService.PriceRound(CalculateDiscount(element.Price, element.PriceListPrice));
                     element.PriceGross = net2grossPrice(element.Price, vatRate?.Value ?? 0);
-                    element.ValueGross = priceRoundService.PriceRound(element.Quantity * element.PriceGross, PriceRounding.TwoDecimalPlaces);
+                    element.ValueGross = priceRoundService.PriceRound(element.Quantity * element.PriceGross, (short)PriceRounding.TwoDecimalPlaces);
                 }
 
                 // These three updates must stay together. Sum, remainder and count are the state
@@ -544,9 +544,9 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             else if (position.Value.IsField(fieldPath) || position.ValueGross.IsField(fieldPath))
             {
                 //Sprawdzenie parametru Sposób w otwieraniu dokumentu handlowego (dok. Sprzedaży) 
-                PositionCalculation param = document.IsAdvanceInvoice() ? PositionCalculation.ParameterPrice : parametersRepository.CalculationAfterProductValueChanged();
+                PositionCalculation param = document.IsAdvanceInvoice() ? PositionCalculation.ValueAfterQuantityChange : parametersRepository.CalculationAfterProductValueChanged();
 
-                if (param == PositionCalculation.ParameterQuantity)
+                if (param == PositionCalculation.QuantityAfterValueChange)
                 {
                     /*Na podstawie wartości, kursu i ceny przelicza ilość produktu zestawu*/
                     CalculateUnitQuantityWithPrice(document, positionProductSet, positionLight);
@@ -558,7 +558,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     var setElements = productSetHelperService.GetElementsOfSetLight(document, positionProductSet.NodeId);
                     CalculateProductSetPositionBasedOfElements(document, positionProductSet, setElements);
                 }
-                else if (param == PositionCalculation.ParameterPrice)
+                else if (param == PositionCalculation.ValueAfterQuantityChange)
                 {
                     if (positionLight.Quantity != 0)
                     {
@@ -624,7 +624,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 //Sprawdzenie parametru Sposób w otwieraniu dokumentu handlowego (dok. Sprzedaży) 
                 PositionCalculation param = parametersRepository.CalculationAfterProductValueChanged();
 
-                if (param == PositionCalculation.ParameterQuantity)
+                if (param == PositionCalculation.QuantityAfterValueChange)
                 {
                     /*Na podstawie wartości, kursu i ceny przelicza ilość produktu zestawu*/
                     CalculateUnitQuantityWithPrice(document, positionProductSet, positionLight);
@@ -633,7 +633,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                     CalculateProductSetBasedOfSet(document, positionProductSet);
                 }
-                else if (param == PositionCalculation.ParameterPrice)
+                else if (param == PositionCalculation.ValueAfterQuantityChange)
                 {
                     if (positionLight.Quantity != 0)
                     {
@@ -975,23 +975,23 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             }
             else if (result.Discount != 0 && isPriceRoundingInPositionEnabled)
             {
-                request.Position.Price = priceRoundService.PriceRound(request.Position.Price, PriceRounding.TwoDecimalPlaces);
-                request.Position.PriceGross = priceRoundService.PriceRound(request.Position.PriceGross, PriceRounding.TwoDecimalPlaces);
+                request.Position.Price = priceRoundService.PriceRound(request.Position.Price, (short)PriceRounding.TwoDecimalPlaces);
+                request.Position.PriceGross = priceRoundService.PriceRound(request.Position.PriceGross, (short)PriceRounding.TwoDecimalPlaces);
             }
 
             request.Position.Discount = result.Discount;
             // Values are quantity times the unrounded or rounded price. VAT is the difference
             // between gross and net, so net + VAT always equals gross.
-            request.Position.Value = priceRoundService.PriceRound(request.Position.Quantity * request.Position.Price, PriceRounding.TwoDecimalPlaces);
-            request.Position.ValueGross = priceRoundService.PriceRound(request.Position.Quantity * request.Position.PriceGross, PriceRounding.TwoDecimalPlaces);
+            request.Position.Value = priceRoundService.PriceRound(request.Position.Quantity * request.Position.Price, (short)PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueGross = priceRoundService.PriceRound(request.Position.Quantity * request.Position.PriceGross, (short)PriceRounding.TwoDecimalPlaces);
             // PLN amounts use the document's exchange rate. A document with no rate is treated as
             // rate 1.
-            request.Position.ValueGrossPLN = priceRoundService.PriceRound(request.Position.ValueGross * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
-            request.Position.ValueVat = priceRoundService.PriceRound(request.Position.ValueGross - request.Position.Value, PriceRounding.TwoDecimalPlaces);
-            request.Position.ValueVatPLN = priceRoundService.PriceRound(request.Position.ValueVat * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
-            request.Position.ValuePLN = priceRoundService.PriceRound(request.Position.Value * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
-            request.Position.PricePLN = priceRoundService.PriceRound(request.Position.Price * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
-            request.Position.PriceGrossPLN = priceRoundService.PriceRound(request.Position.PriceGross * documentCurrencyRate.Rate, PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueGrossPLN = priceRoundService.PriceRound(request.Position.ValueGross * documentCurrencyRate.Rate, (short)PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueVat = priceRoundService.PriceRound(request.Position.ValueGross - request.Position.Value, (short)PriceRounding.TwoDecimalPlaces);
+            request.Position.ValueVatPLN = priceRoundService.PriceRound(request.Position.ValueVat * documentCurrencyRate.Rate, (short)PriceRounding.TwoDecimalPlaces);
+            request.Position.ValuePLN = priceRoundService.PriceRound(request.Position.Value * documentCurrencyRate.Rate, (short)PriceRounding.TwoDecimalPlaces);
+            request.Position.PricePLN = priceRoundService.PriceRound(request.Position.Price * documentCurrencyRate.Rate, (short)PriceRounding.TwoDecimalPlaces);
+            request.Position.PriceGrossPLN = priceRoundService.PriceRound(request.Position.PriceGross * documentCurrencyRate.Rate, (short)PriceRounding.TwoDecimalPlaces);
 
             if (result.IsCustomPrice)
             {
@@ -1233,8 +1233,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
                                 positionLight.Price = priceRoundService.PriceRound(gross2netPrice(positionLight.PriceGross, vatRate?.Value ?? 0), positionLight.PriceRounding);
                                 positionLight.PricePLN = priceRoundService.PriceRound(gross2netPrice(positionLight.PriceGrossPLN, vatRate?.Value ?? 0), positionLight.PriceRounding);
-                                positionLight.Value = priceRoundService.PriceRound(positionLight.Quantity * positionLight.Price, PriceRounding.TwoDecimalPlaces);
-                                positionLight.ValuePLN = priceRoundService.PriceRound(positionLight.Quantity * positionLight.PricePLN, PriceRounding.TwoDecimalPlaces);
+                                positionLight.Value = priceRoundService.PriceRound(positionLight.Quantity * positionLight.Price, (short)PriceRounding.TwoDecimalPlaces);
+                                positionLight.ValuePLN = priceRoundService.PriceRound(positionLight.Quantity * positionLight.PricePLN, (short)PriceRounding.TwoDecimalPlaces);
                                 positionLight.ValueVat = positionLight.ValueGross - positionLight.Value;
                                 positionLight.ValueVatPLN = positionLight.ValueGrossPLN - positionLight.ValuePLN;
                             }
