@@ -5,15 +5,33 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
+    /// <summary>
+    /// A document's or position's reservation type (ReservationType field), with the ids of the 017
+    /// dictionary "ReservationTypes": 0 no reservation, 1 quantitative (warehouse rows),
+    /// 2 with the deliveries indicated (delivery rows). The callers' other names are the same values
+    /// (reached by using aliases as ProductReservationType, SalePositionReservationType,
+    /// ReservationTypeEnum and ReservationTypes).
+    /// </summary>
     public enum ReservationType
     {
-        SalesReservation,
-        None,
-        NotReserved,
-        DeliveryReservation,
-        NotReservation,
-        FromStock,
-        FromInventory,
-        FromDelivery
+        None = 0,
+        NotReserved = None,
+        NotReservation = None,
+        NoReservation = None,
+        NONE = None,
+        ReservNone = None,
+        FromStock = None,
+
+        Quantitative = 1,
+        QuantitativeReservation = Quantitative,
+        Ammount = Quantitative,
+        SalesReservation = Quantitative,
+        FromInventory = Quantitative,
+
+        WithDeliveriesIndication = 2,
+        LotOrSeria = WithDeliveriesIndication,
+        Deliveries = WithDeliveriesIndication,
+        DeliveryReservation = WithDeliveriesIndication,
+        FromDelivery = WithDeliveriesIndication
     }
 }

@@ -27,10 +27,35 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         public decimal ConversionFactorUoMDef { get; set; }
         public int SaleMethod { get; set; }
         public short Flag { get; set; }
-        public int Rounding { get; set; }
+        public short Rounding { get; set; }
         public bool IsActive { get; set; }
         public decimal Vat50 { get; set; }
         public bool NoEditOfSet { get; set; }
         public bool PriceOfSetCalculatedBasedOfElements { get; set; }
+
+        /// <summary>Only stock goods are reserved: services and sets never are.</summary>
+        public bool CanHasReservation =>
+            Subtype != (int)ProductSubtype.Service
+            && Subtype != (int)ProductSubtype.SetWithoutPrice
+            && Subtype != (int)ProductSubtype.SetWithPrice;
+
+        /// <summary>
+        /// The unit of the named unit type of the 017 dictionary "UnitTypes" (Ewidencyjna: the
+        /// evidence unit, Dodatkowa1/Dodatkowa2: the additional ones); any other name gives the default unit.
+        /// </summary>
+        public string GetUnit(string unitTypeName)
+        {
+            switch (unitTypeName)
+            {
+                case "Ewidencyjna":
+                    return UnitOfMeassure;
+                case "Dodatkowa1":
+                    return UnitOfMeassure1st;
+                case "Dodatkowa2":
+                    return UnitOfMeassure2nd;
+                default:
+                    return UnitOfMeassureDef;
+            }
+        }
     }
 }

@@ -3,13 +3,16 @@
 namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
 {
     /// <summary>
-    /// Values of Product.Subtype that the callers compare with: 1 is a service, 2 a set without
+    /// Values of Product.Subtype that the callers compare with: 0 is stock goods, 1 a service, 2 a set without
     /// price (its line is replaced by element lines), 3 a set with price (added as a whole set).
     /// </summary>
     public enum ProductSubtype
     {
+        Normal = 0,
         Service = 1,
         SetWithoutPrice = 2,
-        SetWithPrice = 3
+        Set = SetWithoutPrice,
+        SetWithPrice = 3,
+        Composite = SetWithPrice
     }
 }

@@ -193,7 +193,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public virtual int GetDeliveryAddressesContractorId() => ContractorId.Value ?? 0;
 
         /// <summary>True when the base type of the document is one of the given document types.</summary>
-        protected bool IsOfDocumentType(params DocumentTypeEnum[] documentTypes)
+        public bool IsOfDocumentType(params DocumentTypeEnum[] documentTypes)
         {
             return documentTypes.Any(t => BaseType.Value == (int)t);
         }

@@ -12,6 +12,13 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Product card in its metadata form; ProductLight is its plain-row form.</summary>
     public class Product : ComplexTypeWrapper
     {
+        /// <summary>Values of Type, the product subtypes the 017 mappings store (HM.Products.Subtype).</summary>
+        public const int TypeService = 1;
+        public const int TypeSet = 2;
+        public const int TypePack = 3;
+        public const int TypePackage = 5;
+        public const int TypeToPurchase = 6;
+
         [XmlElement("Id")]
         public virtual ISimpleTypeWrapper<int> Id => GetProp(nameof(Id), () => new SimpleTypeWrapper<int>());
 

@@ -17,6 +17,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
 using InventoryDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.InventoryDocument;
+using ReservationType = PrilaDex.Handel.BusinessLayer.Enums.ReservationType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

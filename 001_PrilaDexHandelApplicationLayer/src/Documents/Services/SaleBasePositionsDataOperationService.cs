@@ -457,7 +457,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // The price is derived from the value only when the work parameter chooses value-based
             // calculation, and only when the edited value is on the document's side: net value for
             // PriceKind 2, gross value for PriceKind 1.
-            return (doc.PriceKind.Value == 2 && position.Value.IsField(fieldPath) || doc.PriceKind.Value == 1 && position.ValueGross.IsField(fieldPath)) && calculationSetting == PositionCalculation.Value;
+            return (doc.PriceKind.Value == 2 && position.Value.IsField(fieldPath) || doc.PriceKind.Value == 1 && position.ValueGross.IsField(fieldPath)) && calculationSetting == PositionCalculation.ValueAfterQuantityChange;
         }
 
         private void RecalculateQuantity(SaleBaseDocument doc, SaleBasePosition position)

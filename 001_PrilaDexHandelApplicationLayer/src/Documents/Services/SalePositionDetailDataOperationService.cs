@@ -25,6 +25,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using Reservation = PrilaDex.Handel.Interfaces.Metadata.DTO.Reservation;
 using ReservationEntity = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations.Reservation;
+using ProductReservationType = PrilaDex.Handel.BusinessLayer.Enums.ReservationType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

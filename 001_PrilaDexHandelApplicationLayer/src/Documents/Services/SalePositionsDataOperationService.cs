@@ -24,6 +24,8 @@ using System.Linq;
 using System.Xml;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
+using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using SalePositionReservationType = PrilaDex.Handel.BusinessLayer.Enums.ReservationType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

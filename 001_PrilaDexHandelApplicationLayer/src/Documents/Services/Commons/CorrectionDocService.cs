@@ -18,6 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using ReservationTypes = PrilaDex.Handel.BusinessLayer.Enums.ReservationType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {

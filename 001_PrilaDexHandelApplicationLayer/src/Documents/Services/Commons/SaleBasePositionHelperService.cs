@@ -9,6 +9,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using ReservationTypeEnum = PrilaDex.Handel.BusinessLayer.Enums.ReservationType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
