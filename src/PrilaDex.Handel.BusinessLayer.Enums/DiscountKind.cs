@@ -4,13 +4,14 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
 {
     /// <summary>
     /// Kind of a discount as the discount dialogs store it: 1 a percentage (capped at 100),
-    /// 2 an amount.
+    /// 2 an amount (Value: the discount is taken from the value).
     /// </summary>
     public enum DiscountKind
     {
         Net = 0,
         Percent = 1,
         Percentile = Percent,
-        Amount = 2
+        Amount = 2,
+        Value = Amount
     }
 }

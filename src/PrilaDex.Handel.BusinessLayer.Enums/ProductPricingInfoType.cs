@@ -4,12 +4,14 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
 {
     /// <summary>
     /// The price type of a product's pricing row (HM.ProductPricingInfos, PriceType) that a purchase
-    /// position reads its purchase price from: in the home currency or in a foreign one. The
-    /// repository's own default type (6) is not one of these.
+    /// position reads its purchase price from (in the home currency or in a foreign one), and the
+    /// standard one, 6, that 017 ProductPricingInfoRepository reads when given no type (called
+    /// ProductPriceType by the profitability view, through a using alias).
     /// </summary>
     public enum ProductPricingInfoType : short
     {
         PurchasePrice = 1,
-        PurchasePriceForeign = 2
+        PurchasePriceForeign = 2,
+        Standard = 6
     }
 }

@@ -94,6 +94,10 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         [XmlElement("FkExported")]
         public virtual ISimpleTypeWrapper<bool> FkExported => GetProp(nameof(FkExported), () => new SimpleTypeWrapper<bool>());
 
+        /// <summary>The form's cancel command; its DescriptionValue attribute is the command's tooltip.</summary>
+        [XmlElement("CancelDoc")]
+        public virtual ISimpleTypeWrapper<string> CancelDoc => GetProp(nameof(CancelDoc), () => new SimpleTypeWrapper<string>());
+
         [XmlElement("IsCreatedFromForeignOrder")]
         public virtual ISimpleTypeWrapper<bool> IsCreatedFromForeignOrder => GetProp(nameof(IsCreatedFromForeignOrder), () => new SimpleTypeWrapper<bool>());
 
@@ -205,6 +209,12 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public virtual OperationResult New(Dictionary<string, object> operationParams = null)
         {
             return ExecuteOperation(CRUDOperations.New, new ExecuteOperationArgs(XPath, CRUDOperations.New, null, operationParams));
+        }
+
+        /// <summary>The line at the given index of the document's positions.</summary>
+        public T GetPosition<T>(int index) where T : class, IComplexTypeWrapper, new()
+        {
+            return DocumentPositions.Get<T>(index);
         }
 
         /// <summary>The last line of the document, or null when it has none.</summary>

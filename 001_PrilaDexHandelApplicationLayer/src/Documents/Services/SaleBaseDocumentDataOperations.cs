@@ -26,6 +26,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
     using OperationImplementationType = PrilaDex.Common.Metadata.API.DTO.DataOperations.Execution;
     using PriceType = PrilaDex.Handel.BusinessLayer.Enums.PriceKind;
     using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
+    using ProfitabilityDataDTO = PrilaDex.Handel.Interfaces.Repositories.Products.DataFilters.ProfitabilityDataDTO;
 
     /// <summary>
     /// Serwis operacji związany z BaseDocumentDataOperationsService.

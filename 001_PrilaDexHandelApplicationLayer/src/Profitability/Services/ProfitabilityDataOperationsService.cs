@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Unity;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
+using ProductPriceType = PrilaDex.Handel.BusinessLayer.Enums.ProductPricingInfoType;
 
 namespace PrilaDex.Handel.ApplicationLayer.Profitability.Services
 {

@@ -1,12 +1,11 @@
 // Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
 // written from its callers and from the Handel DAL mappings.
-using System;
-using System.Collections.Generic;
-
-namespace PrilaDex.Handel.BusinessLayer.Entities
+namespace PrilaDex.Handel.Dal.Entities
 {
+    /// <summary>A contractor's discount row (HM.ContractorDiscounts, one per contractor), a percentage.</summary>
     public class ContractorDiscount
     {
         public int ContractorId { get; set; }
+        public decimal Discount { get; set; }
     }
 }
