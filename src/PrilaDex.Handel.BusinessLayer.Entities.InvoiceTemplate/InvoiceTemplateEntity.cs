@@ -9,10 +9,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.InvoiceTemplate
     {
         public int Id { get; set; }
         public int IdDK { get; set; }
-        public DateTime? StartDate { get; set; }
-        public DateTime? ExpiredDate { get; set; }
-        public int Interval { get; set; }
-        public int SaleDateType { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime ExpiredDate { get; set; }
+        public PrilaDex.Handel.BusinessLayer.Enums.InvoiceTemplateIntervalEnum Interval { get; set; }
+        public PrilaDex.Handel.BusinessLayer.Enums.InvoiceTemplateSaleDateTypeEnum SaleDateType { get; set; }
         public DateTime? OtherSaleDate { get; set; }
     }
 }

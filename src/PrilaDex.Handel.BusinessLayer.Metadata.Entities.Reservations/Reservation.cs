@@ -17,7 +17,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Reservations
         public int InventoryId { get; set; }
         public DateTime? ReservationDate { get; set; }
         public DateTime? ExpirationDate { get; set; }
-        public decimal Amount { get; set; }
+        public double Amount { get; set; }
         public decimal RepossessedAmount { get; set; }
         public decimal Value { get; set; }
         public int DocumentId { get; set; }

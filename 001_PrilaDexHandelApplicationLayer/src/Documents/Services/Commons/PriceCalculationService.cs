@@ -16,6 +16,7 @@ using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using PositionCalculation = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.PositionCalculation;
+using PriceRepositoryDTO = PrilaDex.Handel.Interfaces.DTO.Pricings.PriceCalculationResult;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
