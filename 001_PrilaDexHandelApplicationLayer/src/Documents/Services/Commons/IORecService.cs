@@ -672,7 +672,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         private int SaveIoRecDoc_SaleDocument(IHmfDocumentGenerator ioRecDocument, SaleDocument saleDocument, bool showValidationMessages, int nOptimization = 0)
         {
             var docId = 0;
-            int.TryParse(ioRecDocument.GetField("id"), out docId);
+            int.TryParse((string)ioRecDocument.GetField("id"), out docId);
             if (docId != 0)
             {
                 // The sale document lock on this Id is released before the engine opens the
@@ -699,7 +699,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         private int SaveIoRecDoc_ForeignOrderDocument(IHmfDocumentGenerator ioRecDocument, int nOptimization)
         {
             var docId = 0;
-            int.TryParse(ioRecDocument.GetField("id"), out docId);
+            int.TryParse((string)ioRecDocument.GetField("id"), out docId);
             if (docId != 0)
             {
                 lockService.Release(ForeignOrderDocumentLock(docId));
