@@ -94,6 +94,10 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         [XmlElement("FkExported")]
         public virtual ISimpleTypeWrapper<bool> FkExported => GetProp(nameof(FkExported), () => new SimpleTypeWrapper<bool>());
 
+        /// <summary>The name a change-history entry gives the document: its number.</summary>
+        [XmlIgnore]
+        public virtual string HistoryEntryDocumentName => DocumentNumber.Value;
+
         /// <summary>The form's cancel command; its DescriptionValue attribute is the command's tooltip.</summary>
         [XmlElement("CancelDoc")]
         public virtual ISimpleTypeWrapper<string> CancelDoc => GetProp(nameof(CancelDoc), () => new SimpleTypeWrapper<string>());

@@ -5,6 +5,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
@@ -18,6 +19,12 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public const int TypePack = 3;
         public const int TypePackage = 5;
         public const int TypeToPurchase = 6;
+
+        /// <summary>The product's fields of the given names (those it has), in the order asked.</summary>
+        public IEnumerable<IMetadataDTOWrapper> GetFields(IEnumerable<string> names)
+        {
+            return names.Select(GetField).Where(field => field != null).ToList();
+        }
 
         [XmlElement("Id")]
         public virtual ISimpleTypeWrapper<int> Id => GetProp(nameof(Id), () => new SimpleTypeWrapper<int>());
