@@ -5,11 +5,12 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
     /// <summary>
     /// A document's VAT register method (its RegisterMethod field): 1 by the document type's date,
     /// 2 cash basis, where an unsettled document has no register date yet (or the operation date
-    /// plus 180 days in a register of type 181).
+    /// plus 180 days in a register of type 181), as the 017 dictionary "RegisterMethods" names them.
     /// </summary>
     public enum BookRegisterMethodEnum : short
     {
         AccrualBasis = 1,
         CashBasis = 2
     }
+
 }

@@ -8,6 +8,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.BusinessLayer.Enums;
 using System;
+using CommonDictionaries = PrilaDex.Handel.BusinessLayer.Consts.TradeDictionaries;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
