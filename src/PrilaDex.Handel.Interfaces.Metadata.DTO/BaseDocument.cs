@@ -94,6 +94,14 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         [XmlElement("FkExported")]
         public virtual ISimpleTypeWrapper<bool> FkExported => GetProp(nameof(FkExported), () => new SimpleTypeWrapper<bool>());
 
+        /// <summary>The name a change-history entry gives the document: its number.</summary>
+        [XmlIgnore]
+        public virtual string HistoryEntryDocumentName => DocumentNumber.Value;
+
+        /// <summary>The form's cancel command; its DescriptionValue attribute is the command's tooltip.</summary>
+        [XmlElement("CancelDoc")]
+        public virtual ISimpleTypeWrapper<string> CancelDoc => GetProp(nameof(CancelDoc), () => new SimpleTypeWrapper<string>());
+
         [XmlElement("IsCreatedFromForeignOrder")]
         public virtual ISimpleTypeWrapper<bool> IsCreatedFromForeignOrder => GetProp(nameof(IsCreatedFromForeignOrder), () => new SimpleTypeWrapper<bool>());
 
@@ -193,7 +201,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public virtual int GetDeliveryAddressesContractorId() => ContractorId.Value ?? 0;
 
         /// <summary>True when the base type of the document is one of the given document types.</summary>
-        protected bool IsOfDocumentType(params DocumentTypeEnum[] documentTypes)
+        public bool IsOfDocumentType(params DocumentTypeEnum[] documentTypes)
         {
             return documentTypes.Any(t => BaseType.Value == (int)t);
         }
@@ -205,6 +213,12 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public virtual OperationResult New(Dictionary<string, object> operationParams = null)
         {
             return ExecuteOperation(CRUDOperations.New, new ExecuteOperationArgs(XPath, CRUDOperations.New, null, operationParams));
+        }
+
+        /// <summary>The line at the given index of the document's positions.</summary>
+        public T GetPosition<T>(int index) where T : class, IComplexTypeWrapper, new()
+        {
+            return DocumentPositions.Get<T>(index);
         }
 
         /// <summary>The last line of the document, or null when it has none.</summary>

@@ -5,6 +5,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.DTO
@@ -12,6 +13,19 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Product card in its metadata form; ProductLight is its plain-row form.</summary>
     public class Product : ComplexTypeWrapper
     {
+        /// <summary>Values of Type, the product subtypes the 017 mappings store (HM.Products.Subtype).</summary>
+        public const int TypeService = 1;
+        public const int TypeSet = 2;
+        public const int TypePack = 3;
+        public const int TypePackage = 5;
+        public const int TypeToPurchase = 6;
+
+        /// <summary>The product's fields of the given names (those it has), in the order asked.</summary>
+        public IEnumerable<IMetadataDTOWrapper> GetFields(IEnumerable<string> names)
+        {
+            return names.Select(GetField).Where(field => field != null).ToList();
+        }
+
         [XmlElement("Id")]
         public virtual ISimpleTypeWrapper<int> Id => GetProp(nameof(Id), () => new SimpleTypeWrapper<int>());
 

@@ -7,6 +7,7 @@ using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IPro
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.Pricing;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.BusinessLayer;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Subjects.Interfaces.Contractors.DTO;
@@ -15,6 +16,7 @@ using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
 using Contractor = PrilaDex.Subjects.Interfaces.Contractors.DTO.Contractor;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 using PositionCalculation = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.PositionCalculation;
+using PriceRepositoryDTO = PrilaDex.Handel.Interfaces.DTO.Pricings.PriceCalculationResult;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -55,7 +57,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             PositionCalculation calculationAfterProductValueChanged = parametersRepository.CalculationAfterProductValueChanged();
             return (((int)doc.PriceKind.Value == (int)PriceKind.Net && position.Value.IsField(eventParams.FieldPath, true))
                                 || ((int)doc.PriceKind.Value == (int)PriceKind.Gross && position.ValueGross.IsField(eventParams.FieldPath, true)))
-                    && (calculationAfterProductValueChanged == PositionCalculation.Price
+                    && (calculationAfterProductValueChanged == PositionCalculation.ValueAfterQuantityChange
                    || isAdvanceInvoice);
         }
 
