@@ -16,7 +16,7 @@ using DevExpress.XtraEditors;
 using Microsoft.CSharp.RuntimeBinder;
 using PrilaDex.Common.SQL.DAL;
 using PrilaDex.Manufacturing.Common;
-using PrilaDex.Manufacturing.Common.GlobalIntegration;
+using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 using PrilaDex.Manufacturing.Core.Application;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Core.SystemObjects;
@@ -334,12 +334,12 @@ namespace PrilaDex.Manufacturing.Core
 
         public static bool CheckLockExists(string objectname = null)
         {
-            return PrilaDex.Manufacturing.Core.Services.SystemService.CheckObjectLockExists(Defs.DBSchema, objectname);
+            return PrilaDex.Manufacturing.Core.Services.SystemService.CheckObjectLockExists(Module.Defs.DBSchema, objectname);
         }
 
         public static bool CheckLockExistsWithOutKeyValue(string objectname = null, string withoutkeyvalue = null)
         {
-            return PrilaDex.Manufacturing.Core.Services.SystemService.CheckObjectLockExists(Defs.DBSchema, objectname, withoutkeyvalue);
+            return PrilaDex.Manufacturing.Core.Services.SystemService.CheckObjectLockExists(Module.Defs.DBSchema, objectname, withoutkeyvalue);
         }
 
         /// <summary>
@@ -454,7 +454,7 @@ namespace PrilaDex.Manufacturing.Core
             var _ProcessId = 0;
             try
             {
-                if (IntegrationService.GetXFactory() is Result.Success)
+                if (IntegrationService.GetXFactory() is Integration.Utils.Result.Success)
                 {
                     dynamic apiXFactory = IntegrationService.GetApiXFactory();
                     apiXFactory.Ping();
@@ -562,7 +562,7 @@ namespace PrilaDex.Manufacturing.Core
             var result = await Task.Factory.StartNew(() =>
             {
                 integrationResult = IntegrationService.InitalizeHMF(hmfVisibility);
-                if (integrationResult is Result.Error)
+                if (integrationResult is Integration.Utils.Result.Error)
                 {
                     if (showMessage)
                     {
@@ -579,13 +579,13 @@ namespace PrilaDex.Manufacturing.Core
                 return integrationResult;
             }).ConfigureAwait(true);
 
-            if (result is Result.Error)
+            if (result is Integration.Utils.Result.Error)
             {
                 string msg = "";
-                if ((result as Result.Error).Exception != null)
+                if ((result as Integration.Utils.Result.Error).Exception != null)
                 {
                     // Only the stack trace goes into the message, not the exception text.
-                    msg = (result as Result.Error).Exception.StackTrace;
+                    msg = (result as Integration.Utils.Result.Error).Exception.StackTrace;
                 }
 
                 if (showMessage)
@@ -1038,7 +1038,7 @@ namespace PrilaDex.Manufacturing.Core
         /// </summary>
         public static bool CanDocBuffor(string def)
         {
-            var tmp = GetSystemParameters(Defs.SETTINGS_MANUFACTURE_DOCTOBUFOR);
+            var tmp = GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_DOCTOBUFOR);
             if (tmp == null)
                 return false;
 

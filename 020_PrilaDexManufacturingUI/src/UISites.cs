@@ -32,7 +32,7 @@ using PrilaDex.Manufacturing.UI.Application;
 using PrilaDex.Common.Platform.Scripting.Base.Interfaces.Script;
 using PrilaDex.Manufacturing.Core.Services.Scripting.Builders;
 using PrilaDex.Manufacturing.Core.Common;
-using PrilaDex.Manufacturing.Common.GlobalIntegration;
+using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 
 namespace PrilaDex.Manufacturing.UI
 {

@@ -13,6 +13,9 @@ namespace DevExpress.Data
         NotLoadedObject() { }
     }
 
+    /// <summary>Keeps the rows an asynchronous server-mode source has loaded; named by the scripting references (typeof) only.</summary>
+    public class AsyncServerModeListSourceRowsKeeperEx { }
+
     public class SubstituteFilterEventArgs : EventArgs
     {
         public SubstituteFilterEventArgs(CriteriaOperator filter) { Filter = filter; }

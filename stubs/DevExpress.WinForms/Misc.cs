@@ -500,7 +500,11 @@ namespace DevExpress.Utils.Layout { internal static class Namespace { } }
 namespace DevExpress.Utils.Extensions { internal static class Namespace { } }
 namespace DevExpress.Utils.About { internal static class Namespace { } }
 namespace DevExpress.UserSkins { internal static class Namespace { } }
-namespace DevExpress.Printing.Core.Native { internal static class Namespace { } }
+namespace DevExpress.Printing.Core.Native
+{
+    /// <summary>Numbers the printing engine's bricks; named by the scripting references (typeof) only.</summary>
+    public class IdGenerator { }
+}
 namespace DevExpress.Charts.Utils { internal static class Namespace { } }
 namespace DevExpress.Docs { internal static class Namespace { } }
 namespace DevExpress.Compression

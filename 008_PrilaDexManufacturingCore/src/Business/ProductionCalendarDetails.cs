@@ -9,7 +9,7 @@ using PrilaDex.Common.Log.Extensions;
 using PrilaDex.Defs;
 using PrilaDex.Manufacturing.Core.BaseObjects;
 using PrilaDex.Manufacturing.Core.Enums;
-using PrilaDex.Manufacturing.Core.Module;
+using PrilaDex.Manufacturing.Module;
 using PrilaDex.Manufacturing.Core.Business;
 
 namespace PrilaDex.Manufacturing.Core.Business
@@ -82,8 +82,8 @@ namespace PrilaDex.Manufacturing.Core.Business
                 if (this.Calendar == null)
                     throw new RequiredPropertyValueMissing("Kalendarze", "ID");
 
-                // WeekDay.None counts as a missing day.
-                if (this.Day == WeekDay.None)
+                // An unset day (0, no WeekDay) counts as a missing day.
+                if (this.Day == default(WeekDay))
                     throw new RequiredPropertyValueMissing("Kalendarze", "Dzień");
 
                 // An interval must have positive length; equal start and end is rejected, and a

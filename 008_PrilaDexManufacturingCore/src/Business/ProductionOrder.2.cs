@@ -74,7 +74,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                         var maxQTYPrecision = 4;
                         // The precision comes from system parameters. If parsing fails, TryParse
                         // sets it to 0, not 4, so quantities round to whole units.
-                        int.TryParse((string)Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision), out maxQTYPrecision);
+                        int.TryParse((string)Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision), out maxQTYPrecision);
                         // Rounds away from zero at the chosen precision. For example, 0.3333 × 3
                         // at 2 places gives 1.00.
                         pob.QTYRequiredToGet = Math.Round(pob.UnitQTY * (qty), maxQTYPrecision, MidpointRounding.AwayFromZero);
@@ -115,7 +115,7 @@ namespace PrilaDex.Manufacturing.Core.Business
             try
             {
                 String sqlQuery = String.Empty;
-                if (receiptGroup == 1 && (bool)Globals.GetSystemParameters(Defs.ParametersContinuousNumberingOfDeliveriesIntermediate))
+                if (receiptGroup == 1 && (bool)Globals.GetSystemParameters(Module.Defs.ParametersContinuousNumberingOfDeliveriesIntermediate))
                 {
                     // On the first call the row is created with 0 and obj is not written. Only a
                     // later call stores the number.
@@ -130,7 +130,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                                 		where plik='firma.hm' and sekcja='szablonPZF' and klucz ='Semifinishedproduct'
                                 	end";
                 }
-                else if (receiptGroup == 2 && (bool)Globals.GetSystemParameters(Defs.ParametersContinuousNumberingOfDeliveries))
+                else if (receiptGroup == 2 && (bool)Globals.GetSystemParameters(Module.Defs.ParametersContinuousNumberingOfDeliveries))
                 {
                     sqlQuery = @"if not exists (select * from hm.INIFILE where plik='firma.hm' and sekcja='szablonPZF' and klucz ='Product')
                                 	begin
@@ -179,7 +179,7 @@ namespace PrilaDex.Manufacturing.Core.Business
             try
             {
                 String sqlQuery = String.Empty;
-                if (receiptGroup == 1 && (bool)Globals.GetSystemParameters(Defs.ParametersContinuousNumberingOfDeliveriesIntermediate))
+                if (receiptGroup == 1 && (bool)Globals.GetSystemParameters(Module.Defs.ParametersContinuousNumberingOfDeliveriesIntermediate))
                 {
                     sqlQuery = @"declare @result varchar(max);
                                   if not exists (select * from hm.INIFILE where plik='firma.hm' and sekcja='szablonPZF' and klucz ='Semifinishedproduct')
@@ -193,7 +193,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                                   	end
                                   select @result";
                 }
-                else if (receiptGroup == 2 && (bool)Globals.GetSystemParameters(Defs.ParametersContinuousNumberingOfDeliveries))
+                else if (receiptGroup == 2 && (bool)Globals.GetSystemParameters(Module.Defs.ParametersContinuousNumberingOfDeliveries))
                 {
                     sqlQuery = @"declare @result varchar(max);
                                   if not exists (select * from hm.INIFILE where plik='firma.hm' and sekcja='szablonPZF' and klucz ='Product')
@@ -261,13 +261,13 @@ namespace PrilaDex.Manufacturing.Core.Business
 
             //Ustawianie odpowiednich pól zwracanej linii do korekty
             ProductionStockDocType originalstockDocType;
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersGetDocTypeFromOrder))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersGetDocTypeFromOrder))
             {
                 originalstockDocType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), OrderType.InventoryDocOUT);
             }
             else
             {
-                originalstockDocType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Defs.ParametersDefaultInventoryDocTypeIssue));
+                originalstockDocType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultInventoryDocTypeIssue));
             }
 
             if (originalstockDocType == null)
@@ -311,13 +311,13 @@ namespace PrilaDex.Manufacturing.Core.Business
             // earlier calls and not stale cached lines.
             ProductionInventoryDocs.Reload();
             ProductionStockDocType stockDocType;
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersGetDocTypeFromOrder))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersGetDocTypeFromOrder))
             {
                 stockDocType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), OrderType.InventoryDocIN);
             }
             else
             {
-                stockDocType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Defs.ParametersDefaultInventoryDocTypeIncome));
+                stockDocType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultInventoryDocTypeIncome));
             }
 
             if (stockDocType == null)
@@ -373,11 +373,11 @@ namespace PrilaDex.Manufacturing.Core.Business
                     IDPozKoryg = doc.StockDocLineID,
                     OriginalQuantity = doc.QTY,
                     ToCorrectionQuantity = -doc.QTY,
-                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.True)
+                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.After)
                     {
                         CorrectionToLp = doc.DocLP,
-                        CorrectionType = CorrectionType.ChangeInPrice,
-                        IsAfterCorrection = IsAfterCorrection.True,
+                        CorrectionType = CorrectionType.Price,
+                        IsAfterCorrection = IsAfterCorrection.After,
                         Quantity = 0,
                         Value = Convert.ToDecimal(doc.QTYAfterCorrection) * ((CalcStockValue + CalcNonStockValue) / QTYProduced),
                         Price = (CalcStockValue + CalcNonStockValue) / QTYProduced,
@@ -386,7 +386,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                 };
                 doc_new.DocumentPositions.Add(posCorr);
 
-                var buf = Globals.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_INCOMECORRECTIONTOBUFOR);
+                var buf = Globals.CanDocBuffor(Module.Defs.SETTINGS_MANUFACTURE_INCOMECORRECTIONTOBUFOR);
                 try
                 {
                     var allScriptsResult = true;
@@ -412,7 +412,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                 if (result is Success)
                 {
                     var okResult = result as Success;
-                    var incomeInfo = okResult.ReturnValue as DocumentsResultsInfo.IncomeDocumentInfo;
+                    var incomeInfo = okResult.ReturnValue as Integration.Utils.Result.DocumentsResultsInfo.IncomeDocumentInfo;
 
                     if (incomeInfo != null)
                     {
@@ -504,13 +504,13 @@ namespace PrilaDex.Manufacturing.Core.Business
 
                 ProductionStockDocType docType;
 
-                if ((bool)Globals.GetSystemParameters(Defs.ParametersGetDocTypeFromOrder))
+                if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersGetDocTypeFromOrder))
                 {
                     docType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), OrderType.InventoryDocIN);
                 }
                 else
                 {
-                    docType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Defs.ParametersDefaultInventoryDocTypeIncome));
+                    docType = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultInventoryDocTypeIncome));
                 }
 
                 if (docType == null)
@@ -549,12 +549,12 @@ namespace PrilaDex.Manufacturing.Core.Business
                     IDPozKoryg = incomedoc.StockDocLineID,
                     OriginalQuantity = incomedoc.QTY,
                     ToCorrectionQuantity = incomedoc.QTYAfterCorrection.GetValueOrDefault(),
-                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.True)
+                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.After)
                     {
                         CorrectionToLp = incomedoc.DocLP,
-                        CorrectionType = CorrectionType.ChangeInQuantity,
+                        CorrectionType = CorrectionType.Quantity,
                         Quantity = -qtyFromDelivery,
-                        IsAfterCorrection = IsAfterCorrection.False,
+                        IsAfterCorrection = IsAfterCorrection.Before,
                         Price = 0,
                         UnitOfMeasure = Item.UoM
                     }
@@ -562,7 +562,7 @@ namespace PrilaDex.Manufacturing.Core.Business
 
                 doc.DocumentPositions.Add(posCorr);
 
-                var buf = Globals.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_INCOMECORRECTIONTOBUFOR);
+                var buf = Globals.CanDocBuffor(Module.Defs.SETTINGS_MANUFACTURE_INCOMECORRECTIONTOBUFOR);
 
                 // This uses the same integration call as the closing price correction, with the
                 // same "PZF" kind and buffer setting. It has no before-generation hooks.
@@ -570,7 +570,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                 if (result is Success)
                 {
                     var okResult = result as Success;
-                    var incomeInfo = okResult.ReturnValue as DocumentsResultsInfo.IncomeDocumentInfo;
+                    var incomeInfo = okResult.ReturnValue as Integration.Utils.Result.DocumentsResultsInfo.IncomeDocumentInfo;
                     if (incomeInfo != null)
                     {
                         GlobalIntegration.ChangeUserOnDocument(Globals.BISession.DBSAConnection, incomeInfo.StockDocumentId, Globals.BISession.UserInfo.CurrentUserData.UserID, "MG");

@@ -26,7 +26,7 @@ using System.Windows.Forms;
 using Symfonia.Common.Defs.Common;
 using Symfonia.Common.DAL.Datalayer;
 using System.Data.SqlClient;
-using PrilaDex.Manufacturing.Common.GlobalIntegration;
+using PrilaDex.Manufacturing.Common;
 using DevExpress.XtraEditors;
 
 namespace PrilaDex.Manufacturing.Core.Business
@@ -57,14 +57,14 @@ namespace PrilaDex.Manufacturing.Core.Business
 
             ProductionStockDocType trashdoctype = null;
             //Type doc from order
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersGetDocTypeFromOrder))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersGetDocTypeFromOrder))
             {
                 trashdoctype = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), OrderType.InventoryTrashDocIN);
             }
             //Self doc type 
             else
             {
-                trashdoctype = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Defs.ParametersDefaultInventoryDocTypeIncomeTrash));
+                trashdoctype = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultInventoryDocTypeIncomeTrash));
             }
 
             if (trashdoctype == null)
@@ -103,17 +103,17 @@ namespace PrilaDex.Manufacturing.Core.Business
                 IDPozKoryg = incomedoc.StockDocLineID,
                 OriginalQuantity = incomedoc.QTY,
                 ToCorrectionQuantity = incomedoc.QTYAfterCorrection.GetValueOrDefault(),
-                PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.AfterCorrection)
+                PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.After)
                 {
                     CorrectionToLp = incomedoc.DocLP,
-                    CorrectionType = Integration.Model.Enums.CorrectionType.Balance,
+                    CorrectionType = Integration.Model.Enums.CorrectionType.Quantity,
                     Quantity = -DeliveryQtyOnSourceDocument,
-                    IsAfterCorrection = Integration.Model.Enums.IsAfterCorrection.BeforeCorrection,                    
+                    IsAfterCorrection = Integration.Model.Enums.IsAfterCorrection.Before,                    
                     Price = 0,
                     UnitOfMeasure = incomedoc.Item.UoM
                 }
             });
-            bool createInBufor = Globals.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_TRASHCORRECTIONTOBUFOR);
+            bool createInBufor = Globals.CanDocBuffor(Module.Defs.SETTINGS_MANUFACTURE_TRASHCORRECTIONTOBUFOR);
             var result = GlobalIntegration.IntegrationService.CreateIncomeCorrectionDocument(Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), doc, ID, "PZF", DocNumber, incomedoc.StockDocID, createInBufor, 1 /*auto*/, "");
             // A success without income document info is still treated as a failure; unlike the
             // error branch, session changes are not dropped first.
@@ -169,14 +169,14 @@ namespace PrilaDex.Manufacturing.Core.Business
 
                 ProductionStockDocType doctype = null;
                 //Type doc from order
-                if ((bool)Globals.GetSystemParameters(Defs.ParametersGetDocTypeFromOrder))
+                if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersGetDocTypeFromOrder))
                 {
                     doctype = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), OrderType.InventoryDocIN);
                 }
                 //Self doc type 
                 else
                 {
-                    doctype = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Defs.ParametersDefaultInventoryDocTypeIncome));
+                    doctype = (ProductionStockDocType)Session.GetObjectByKey(typeof(ProductionStockDocType), (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultInventoryDocTypeIncome));
                 }
 
                 if (doctype == null)
@@ -222,11 +222,11 @@ namespace PrilaDex.Manufacturing.Core.Business
                 // document is created.
                 Script?.ChangeDeliveryNames(ref deliveryName, ref numberInfo);
 
-                var countryOfOriginString = Globals.GetSystemParameters(Defs.ParametersCountryOfOrigin)?.ToString();
+                var countryOfOriginString = Globals.GetSystemParameters(Module.Defs.ParametersCountryOfOrigin)?.ToString();
 
                 // A missing receipt falls back to all receipt groups.
                 var receiptFlaga = (int)(Receipt?.ReceiptGroup ?? ReceiptGroup.AllGroups);
-                bool createInBufor = Globals.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_INCOMETOBUFOR);
+                bool createInBufor = Globals.CanDocBuffor(Module.Defs.SETTINGS_MANUFACTURE_INCOMETOBUFOR);
                 var intresult = GlobalIntegration.IntegrationService.CreateIncomeDocument( Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), doc, ID,
                     DocNumber, numberInfo, "PZF", createInBufor, deliveryName, 0 /*auto*/, "",
                     receiptFlaga, countryOfOriginString);
@@ -247,7 +247,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                         result.IdsMZ.Add(retInfo.StockDocLineId);
 
                         //Tworzenie rezerwacji
-                        if (OrderType.LadderReservation != Enums.LadderReservation.NotClimb
+                        if (OrderType.LadderReservation != Enums.LadderReservation.NoResrvation
                             && Plan != null
                             && PlanDetail != null)
                         {
@@ -472,8 +472,8 @@ namespace PrilaDex.Manufacturing.Core.Business
 
                 // The lot size and planned quantity checks run only for orders with lot numbers
                 // enabled and when at least one of the two parameters is on.
-                if (((bool)Globals.GetSystemParameters(Defs.ParametersBlockIncomeOfMoreThanPlannedForLotSize)
-                    || (bool)Globals.GetSystemParameters(Defs.ParametersCompareIncomeQuantityWithPlannedQuantity))
+                if (((bool)Globals.GetSystemParameters(Module.Defs.ParametersBlockIncomeOfMoreThanPlannedForLotSize)
+                    || (bool)Globals.GetSystemParameters(Module.Defs.ParametersCompareIncomeQuantityWithPlannedQuantity))
                     && order != null && order.EnableLotNumbers.HasValue && order.EnableLotNumbers.Value)
                 {
                     // All relations are checked before any document is created, so one over the
@@ -491,11 +491,11 @@ namespace PrilaDex.Manufacturing.Core.Business
 
                         // Example: planned 100 for the lot, already received 80, receiving 30
                         // gives 110 and is refused.
-                        if ((bool)Globals.GetSystemParameters(Defs.ParametersBlockIncomeOfMoreThanPlannedForLotSize)
+                        if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersBlockIncomeOfMoreThanPlannedForLotSize)
                             && (rel.QuantityToIncome + incomeSum) > rel.PlannedIncomeQuantity)
                             throw new ValidationError("Ilość przyjęcia nie może być większa niż wielkość partii");
 
-                        if ((bool)Globals.GetSystemParameters(Defs.ParametersCompareIncomeQuantityWithPlannedQuantity)
+                        if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersCompareIncomeQuantityWithPlannedQuantity)
                             && (rel.QuantityToIncome + incomeSum) > order.QTYPlanned)
                             throw new ValidationError("Ilość przyjęcia nie może być większa niż ilość planowana na zleceniu");
                     }

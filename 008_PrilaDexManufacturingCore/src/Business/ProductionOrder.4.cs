@@ -264,11 +264,11 @@ namespace PrilaDex.Manufacturing.Core.Business
                                 BOMLineID = item.BOMLineID ?? default(int),
                                 OriginalQuantity = item.ParentDoc?.QTY ?? 0,
                                 ToCorrectionQuantity = item.ParentDoc?.QTYAfterCorrection ?? 0,
-                                PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.Istina)
+                                PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.After)
                                 {
                                     Id = item.StockDocLineID,
                                     CorrectionToLp = item.CorrectionToLP,
-                                    CorrectionType = Integration.Model.Enums.CorrectionType.Item1,
+                                    CorrectionType = Integration.Model.Enums.CorrectionType.Quantity,
                                     Quantity = item.QTY
                                 },
                                 UnitOfMeasure = item.Item.UoM,
@@ -283,7 +283,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                         var resultCreateDoc = IntegrationService.CreateIssueCorrectionDocument(Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), doc, ID, "PZF", DocNumber, groupKor.Key, correctionBuffer);
                         if (resultCreateDoc is Success successCreateDoc)
                         {
-                            if (successCreateDoc.ReturnValue is DocumentsResultsInfo.IssueDocumentInfo issueCreatedDoc)
+                            if (successCreateDoc.ReturnValue is Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo issueCreatedDoc)
                             {
                                 var listHMDocResultInfo = new List<HMDocResultInfo>();
                                 var hmDocResultInfo = new HMDocResultInfo();

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using PrilaDex.Manufacturing.Common.Extensions;
-using PrilaDex.Manufacturing.Common.GlobalIntegration;
+using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 using PrilaDex.Manufacturing.Core.Enums;
 using PrilaDex.Manufacturing.Core.Scripting;
 using PrilaDex.Manufacturing.Core.Services;
@@ -220,7 +220,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                         doc = true;
                         if (result2 is Success success)
                         {
-                            if (success.ReturnValue is DocumentsResultsInfo.IssueDocumentInfo generalinfo)
+                            if (success.ReturnValue is Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo generalinfo)
                             {
                                 List<HMDocResultInfo> docResult = new List<HMDocResultInfo>();
                                 HMDocResultInfo generalDocResultInfo = new HMDocResultInfo();
@@ -231,7 +231,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                                     // The user change is requested once per returned position,
                                     // each time for the same stock document. Any failure aborts
                                     // the whole issue.
-                                    bool result3 = IntegrationService.ChangeUserOnDocument(Globals.BISession.DBSAConnection, generalinfo.StockDocumentId,
+                                    bool result3 = ChangeUserOnDocument(Globals.BISession.DBSAConnection, generalinfo.StockDocumentId,
                                             Globals.BISession.UserInfo.CurrentUserData.UserID, "MG");
                                     if (!result3)
                                     {
@@ -405,8 +405,8 @@ namespace PrilaDex.Manufacturing.Core.Business
                 {
                     // The result of the user change is not checked here. Only a missing
                     // issue-document info aborts.
-                    if (success.ReturnValue is DocumentsResultsInfo.IssueDocumentInfo infoMagazine)
-                        IntegrationService.ChangeUserOnDocument(Globals.BISession.DBSAConnection, infoMagazine.StockDocumentId,
+                    if (success.ReturnValue is Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo infoMagazine)
+                        ChangeUserOnDocument(Globals.BISession.DBSAConnection, infoMagazine.StockDocumentId,
                             Globals.BISession.UserInfo.CurrentUserData.UserID, "MG");
                     else
                     {

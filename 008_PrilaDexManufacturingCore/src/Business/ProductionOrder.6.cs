@@ -125,7 +125,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                             BOMLineID = line.BOMLineID ?? 0,
                             OriginalQuantity = line.ParentDoc?.QTY ?? 0,
                             ToCorrectionQuantity = line.ParentDoc?.QTYAfterCorrection ?? 0,
-                            PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.no)
+                            PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.Before)
                             {
                                 Id = line.StockDocLineID,
                                 CorrectionToLp = line.CorrectionToLP,

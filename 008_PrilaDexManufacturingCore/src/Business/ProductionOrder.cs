@@ -10,7 +10,7 @@ using DevExpress.Xpo;
 using DevExpress.Persistent.BaseImpl;
 using PrilaDex.Manufacturing.Core.BaseObjects;
 using PrilaDex.Manufacturing.Core.Enums;
-using PrilaDex.Manufacturing.Core.Services.CustomEvents;
+using static PrilaDex.Manufacturing.Core.Services.CustomEvents;
 using PrilaDex.Manufacturing.Core.Helpers;
 using PrilaDex.Manufacturing.Integration.Services;
 using PrilaDex.Manufacturing.Core.Services;
@@ -142,7 +142,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                 {
                     // The same system parameter picks real or nominal values here and in
                     // OperationsValue. Changing it changes the closing price calculation too.
-                    if ((bool)Globals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NONSTOCALCTYPEREAL))
+                    if ((bool)Globals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NONSTOCALCTYPEREAL))
                     {
                         return Convert.ToDecimal(this.Evaluate("ProductionOrderCosts[].Sum(RealValue)"));
                     }
@@ -162,7 +162,7 @@ namespace PrilaDex.Manufacturing.Core.Business
             {
                 if (this.ProductionOrderOperations.Count > 0)
                 {
-                    if ((bool)Globals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NONSTOCALCTYPEREAL))
+                    if ((bool)Globals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NONSTOCALCTYPEREAL))
                     {
                         return Convert.ToDecimal(this.Evaluate("ProductionOrderOperations[].Sum(RealValue)"));
                     }
@@ -259,7 +259,7 @@ namespace PrilaDex.Manufacturing.Core.Business
 
             // Operations are refreshed from labour records on every save while this parameter is
             // on, so manual edits to operation quantities and times are overwritten.
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersFillOperationsFromLabour))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersFillOperationsFromLabour))
             {
                 this.UpdateOperations();
             }
@@ -368,7 +368,7 @@ namespace PrilaDex.Manufacturing.Core.Business
             ValidationMessage = "";
 
             // A Yes answer aborts finishing. No, or no open document message, lets it continue.
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersCheckIncomDocExists))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersCheckIncomDocExists))
             {
                 string tmpInMsg = Inventory.CheckIncomDocExists(ID);
 
@@ -412,7 +412,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                  where pj.OperationStatus = 20 and
                  oo.OrderID={0}", this.ID)) > 0)
                 {
-                    if ((bool)Globals.GetSystemParameters(Defs.ParametersCheckFinishedStartedJob))
+                    if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersCheckFinishedStartedJob))
                     {
                         ValidationMessage = "Istnieją otwarte karty pracy do zlecenia.";
                         return false;
@@ -436,10 +436,10 @@ namespace PrilaDex.Manufacturing.Core.Business
                 // still returns true.
                 try
                 {
-                    if ((bool)Globals.GetSystemParameters(Defs.ParametersSendMailAfterOrderClose))
+                    if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersSendMailAfterOrderClose))
                     {
                         // Recipients come from one parameter as a semicolon-separated list.
-                        string[] entry = Globals.GetSystemParameters(Defs.ParametersCloseOrderMailSentTo).ToString().Split(';');
+                        string[] entry = Globals.GetSystemParameters(Module.Defs.ParametersCloseOrderMailSentTo).ToString().Split(';');
                         string body = null;
                         body = string.Format("Produkt:{0} {1}{2}", ItemCode, ItemName, Environment.NewLine);
                         body = string.Format("{0}Ilość wyprodukowana: {1}{2}", body, QTYProduced, Environment.NewLine);
@@ -539,7 +539,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                             this.Receipt.QTYToMake = QTYProduced;
                             CalcStockValue = this.Receipt.SummaryStock;
                             CalcNonStockValue = this.Receipt.SummaryCostsFlex + this.Receipt.SummaryCostsConst + this.Receipt.SummaryOperation;
-                            if (!(bool)Globals.GetSystemParameters(Defs.ParametersDisableValueCorrections))
+                            if (!(bool)Globals.GetSystemParameters(Module.Defs.ParametersDisableValueCorrections))
                             {
                                 GenerateClosingCorrection();
                             }
@@ -552,7 +552,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                             ProductionInventoryDocs.Reload();
                             CalcStockValue = this.MaterialsValue;
                             CalcNonStockValue = 0;
-                            if (!(bool)Globals.GetSystemParameters(Defs.ParametersDisableValueCorrections))
+                            if (!(bool)Globals.GetSystemParameters(Module.Defs.ParametersDisableValueCorrections))
                             {
                                 GenerateClosingCorrection();
                             }
@@ -563,7 +563,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                             ProductionInventoryDocs.Reload();
                             CalcStockValue = this.MaterialsValue;
                             CalcNonStockValue = this.CostsValue + this.OperationsValue;
-                            if (!(bool)Globals.GetSystemParameters(Defs.ParametersDisableValueCorrections))
+                            if (!(bool)Globals.GetSystemParameters(Module.Defs.ParametersDisableValueCorrections))
                             {
                                 GenerateClosingCorrection();
                             }

@@ -19,12 +19,12 @@ namespace PrilaDex.Manufacturing.Core.Business
             base.AfterConstruction();
             // The parameter is read up to three times, and the cast to int throws if the stored
             // value is not boxed as an int.
-            if (Globals.GetSystemParameters(Defs.ParametersDefaultSourceSiteID) != null && (int)Globals.GetSystemParameters(Defs.ParametersDefaultSourceSiteID) > 0)
+            if (Globals.GetSystemParameters(Module.Defs.ParametersDefaultSourceSiteID) != null && (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultSourceSiteID) > 0)
             {
                 // Picks the default source warehouse from the system parameter only when it is set
                 // and positive; a value of zero or less leaves SourceSite empty, and Validate then
                 // blocks the save.
-                this.SourceSite = (ProductionSites)Session.GetObjectByKey(typeof(ProductionSites), (int)Globals.GetSystemParameters(Defs.ParametersDefaultSourceSiteID));
+                this.SourceSite = (ProductionSites)Session.GetObjectByKey(typeof(ProductionSites), (int)Globals.GetSystemParameters(Module.Defs.ParametersDefaultSourceSiteID));
             }
         }
 
@@ -179,7 +179,7 @@ $@"select isnull(sum(infoQty.QTYProduced),0) as Qty
                 // unboxing cast throws if the parameter is null. Example: with QTY 2, delivery
                 // price 10 and corrected price 12, the value is 20 when updates are disabled and
                 // 24 otherwise.
-                if ((bool)Globals.GetSystemParameters(Defs.ParametersDisableStockPriceUpdateOnOrderClose))
+                if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersDisableStockPriceUpdateOnOrderClose))
                     return selectitems.Sum(x => x.QTY * x.PriceDeliverys);
                 else
                 {

@@ -132,7 +132,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
             base.AfterConstruction();
             OperationDate = DateTime.Today;
             // The parameter must hold a bool, or the cast throws.
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
             {
                 DateStart = DateTime.Today;
                 DateEnd = DateTime.Today;
@@ -149,7 +149,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
 
             // Only documents with status Issued and kind Issue or IssueCorrection on this card's
             // order count. Order must be set while this parameter is on.
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersCheckIssueExistBeforeOperationStart))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersCheckIssueExistBeforeOperationStart))
             {
                 CriteriaOperator _filterCriteria = CriteriaOperator.Parse("[DocStatus] Is Not Null && [StockDocKind] Is Not Null && [Order.ID] Is Not Null");
 
@@ -177,7 +177,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
                 return false;
             }
 
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
             {
                 // An unset DateTime has year 1 and is caught here as a missing date.
                 if (DateStart.Year < 1750)
@@ -223,7 +223,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
             // Example: planned 100, other cards 60, this card 50 leaves 40, so the card is
             // rejected with "Pozostało 40". A null QTYMaked makes qtyAll null, which counts as 0,
             // and the check then passes.
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersCompareGoodQuantityWithPlannedQuantity))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersCompareGoodQuantityWithPlannedQuantity))
             {
                 decimal? qtyAll =
                     Order.ProductionOrderJobs
@@ -283,7 +283,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
             {
                 if (propertyName == "DateStart" | propertyName == "DateEnd")
                     {
-                        if ((bool)Globals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+                        if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
                         {
                             CalculateTimeSpan();
                         }
@@ -336,7 +336,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
             base.OnDeleting();
             // With this parameter on, removing a card also saves the operation's order.
             // Operation.Order must be set whenever Operation is.
-            if ((bool)Globals.GetSystemParameters(Defs.ParametersFillOperationsFromJobs))
+            if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersFillOperationsFromJobs))
             {
                 if (Operation != null)
                     Operation.Order.Save();

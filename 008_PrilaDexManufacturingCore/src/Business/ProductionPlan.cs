@@ -12,7 +12,7 @@ using PrilaDex.Manufacturing.Core.Enums;
 using PrilaDex.Manufacturing.Core.Helpers;
 using PrilaDex.Manufacturing.Core.Scripting;
 using PrilaDex.Manufacturing.Core.Services;
-using PrilaDex.Manufacturing.Core.Services.CustomEvents;
+using static PrilaDex.Manufacturing.Core.Services.CustomEvents;
 
 namespace PrilaDex.Manufacturing.Core.Business
 {
@@ -134,7 +134,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                 "",
                 DateTime.Today,
                 Manufacture.GetDefaultDueDateOther(PlanType, StartDate),
-                PlanningDemandType.Other,
+                PlanningDemandType.Manual,
                 PlanType.ManualItemPriority
                 );
         }

@@ -114,14 +114,14 @@ namespace PrilaDex.Manufacturing.Core.Business
 
       // The default site is set only when the parameter parses as an integer.
       int iDestSite = 0;
-      if( int.TryParse( Globals.GetSystemParameters( Defs.ParametersDefaultDestSiteID )?.ToString(), out iDestSite ) )
+      if( int.TryParse( Globals.GetSystemParameters( Module.Defs.ParametersDefaultDestSiteID )?.ToString(), out iDestSite ) )
         DestSite = ( ProductionSites )Session.GetObjectByKey( typeof( ProductionSites ), iDestSite, true );
 
-      ReceiptGroup = ( ReceiptGroup ) Globals.GetSystemParameters( Defs.ParametersDefaultReceipGroup );
-      PriceCalculateType = ( PriceCalculateType ) Globals.GetSystemParameters( Defs.ParametersDefaultPriceCalculateMethod );
-      WorkUnit = ( string ) Globals.GetSystemParameters( Defs.ParametersDefaultWorkUoM );
+      ReceiptGroup = ( ReceiptGroup ) Globals.GetSystemParameters( Module.Defs.ParametersDefaultReceipGroup );
+      PriceCalculateType = ( PriceCalculateType ) Globals.GetSystemParameters( Module.Defs.ParametersDefaultPriceCalculateMethod );
+      WorkUnit = ( string ) Globals.GetSystemParameters( Module.Defs.ParametersDefaultWorkUoM );
       Status = ReceiptStatus.Working;
-      MaterialFlushMethod = ( MaterialFlushMethod ) Convert.ToInt32( Globals.GetSystemParameters( Defs.ReceiptDefaultMaterialFlushMethod ) );
+      MaterialFlushMethod = ( MaterialFlushMethod ) Convert.ToInt32( Globals.GetSystemParameters( Module.Defs.ReceiptDefaultMaterialFlushMethod ) );
     }
     #endregion Konstruktor + przeciązona logika
 
@@ -944,7 +944,7 @@ namespace PrilaDex.Manufacturing.Core.Business
     {
       Status = ReceiptStatus.Canceled;
 
-      if( this.Item.DefaultReceipt == this )
+      if( this.Item.DefaultReceipt == this.ID )
       {
         this.Item.DefaultReceipt = null;
       }

@@ -49,7 +49,7 @@ namespace PrilaDex.Manufacturing.Core.Business
         {
             base.AfterConstruction();
             Int32 systParamID = 0;
-            int.TryParse(Globals.GetSystemParameters(Defs.ParametersDefaultSourceSiteID)?.ToString(), out systParamID);
+            int.TryParse(Globals.GetSystemParameters(Module.Defs.ParametersDefaultSourceSiteID)?.ToString(), out systParamID);
             SourceSite = (ProductionSites)Session.GetObjectByKey(typeof(ProductionSites), systParamID, true);
         }
 

@@ -20,10 +20,10 @@ namespace PrilaDex.Manufacturing.Core.Helpers
             {
                 // A missing or non-numeric port parameter throws here and ends up in the catch
                 // below.
-                int port = Convert.ToInt32(Common.Globals.GetSystemParameters(Defs.ParametersSMTPPort));
-                string host = Common.Globals.GetSystemParameters(Defs.ParametersSMTPHost).ToString();
-                string smtpPassword = Common.Globals.GetSystemParameters(Defs.ParametersSMTPPassword).ToString();
-                string smtpLogin = Common.Globals.GetSystemParameters(Defs.ParametersSMTPUser).ToString();
+                int port = Convert.ToInt32(Core.Globals.GetSystemParameters(Module.Defs.ParametersSMTPPort));
+                string host = Core.Globals.GetSystemParameters(Module.Defs.ParametersSMTPHost).ToString();
+                string smtpPassword = Core.Globals.GetSystemParameters(Module.Defs.ParametersSMTPPassword).ToString();
+                string smtpLogin = Core.Globals.GetSystemParameters(Module.Defs.ParametersSMTPUser).ToString();
 
                 using (var smtp = new SmtpClient(host, port))
                 {

@@ -24,11 +24,11 @@ namespace PrilaDex.Manufacturing.Core.Services
                 // local licence switches are not consulted.
                 if (FTemporaryOnlineLicencing.Settings.Online)
                 {
-                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Defs.ModuleCode + "", "API_scripting");
+                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Module.Defs.ModuleCode + "", "API_scripting");
                 }
                 else
                 {
-                    FLicencing.GetRegisteredLicenceByPrefix(Defs.ModuleCode + Defs.ModulePrefix, out licence);
+                    FLicencing.GetRegisteredLicenceByPrefix(Module.Defs.ModuleCode + Module.Defs.ModulePrefix, out licence);
                     if (licence != null)
                     {
                         // Offline, scripting maps to switch 4, window controls to 3, schedule to 2
@@ -47,11 +47,11 @@ namespace PrilaDex.Manufacturing.Core.Services
             {
                 if (FTemporaryOnlineLicencing.Settings.Online)
                 {
-                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Defs.ModuleCode + "", "API_WindowControls");
+                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Module.Defs.ModuleCode + "", "API_WindowControls");
                 }
                 else
                 {
-                    FLicencing.GetRegisteredLicenceByPrefix(Defs.ModuleCode + Defs.ModulePrefix, out licence);
+                    FLicencing.GetRegisteredLicenceByPrefix(Module.Defs.ModuleCode + Module.Defs.ModulePrefix, out licence);
                     if (licence != null)
                     {
                         if (licence.Przelacznik3) return true;
@@ -68,11 +68,11 @@ namespace PrilaDex.Manufacturing.Core.Services
             {
                 if (FTemporaryOnlineLicencing.Settings.Online)
                 {
-                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Defs.ModuleCode + "", "Harmonogr");
+                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Module.Defs.ModuleCode + "", "Harmonogr");
                 }
                 else
                 {
-                    FLicencing.GetRegisteredLicenceByPrefix(Defs.ModuleCode + Defs.ModulePrefix, out licence);
+                    FLicencing.GetRegisteredLicenceByPrefix(Module.Defs.ModuleCode + Module.Defs.ModulePrefix, out licence);
                     if (licence != null)
                     {
                         if (licence.Przelacznik2) return true;
@@ -89,11 +89,11 @@ namespace PrilaDex.Manufacturing.Core.Services
             {
                 if (FTemporaryOnlineLicencing.Settings.Online)
                 {
-                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Defs.ModuleCode + "", "KreatRap");
+                    return FOnlineLicencing.IsModuleFunctionalityAvailable(Module.Defs.ModuleCode + "", "KreatRap");
                 }
                 else
                 {
-                    FLicencing.GetRegisteredLicenceByPrefix(Defs.ModuleCode + Defs.ModulePrefix, out licence);
+                    FLicencing.GetRegisteredLicenceByPrefix(Module.Defs.ModuleCode + Module.Defs.ModulePrefix, out licence);
                     if (licence != null)
                     {
                         if (licence.Przelacznik1) return true;
@@ -113,7 +113,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             {
                 if (FTemporaryOnlineLicencing.Settings.Online)
                 {
-                    var license = FOnlineLicencing.GetModuleLicence(Defs.ModuleCode);
+                    var license = FOnlineLicencing.GetModuleLicence(Module.Defs.ModuleCode);
                     if (license == null) return default(KindOfLicence);
                     // Maps the kind strings of the online licence onto the enum. Matching is exact
                     // and case-sensitive, and any string not listed falls through to the default.
@@ -131,7 +131,7 @@ namespace PrilaDex.Manufacturing.Core.Services
                 }
                 else
                 {
-                    FLicencing.GetRegisteredLicenceByPrefix(Defs.ModuleCode + Defs.ModulePrefix, out licence);
+                    FLicencing.GetRegisteredLicenceByPrefix(Module.Defs.ModuleCode + Module.Defs.ModulePrefix, out licence);
                     if (licence != null)
                     {
                         return licence.Kind;

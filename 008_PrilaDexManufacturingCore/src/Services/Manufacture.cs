@@ -49,12 +49,12 @@ namespace PrilaDex.Manufacturing.Core.Services
 
         static public System.Collections.Generic.ICollection<AdditionalLookupData> GetAdditionalAttributes_1(Session session)
         {
-           return   GetAdditionalAttributes_0(session, Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1QUERY);
+           return   GetAdditionalAttributes_0(session, Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1QUERY);
         }
 
         static public System.Collections.Generic.ICollection<AdditionalLookupData> GetAdditionalAttributes_2(Session session)
         {
-            return GetAdditionalAttributes_0(session, Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2QUERY);
+            return GetAdditionalAttributes_0(session, Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2QUERY);
         }
 
        

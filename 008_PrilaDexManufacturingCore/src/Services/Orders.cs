@@ -355,7 +355,7 @@ namespace PrilaDex.Manufacturing.Core.Services
                                         // The system parameter decides whether a job stores a
                                         // start/end time span or a date plus a number of hours;
                                         // the matching nullable values must be set on the card.
-                                        if ((bool)Globals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+                                        if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
                                         {
                                             jobentry.DateStart = job.DateFrom.Value;
                                             jobentry.DateEnd = job.DateTo.Value;

@@ -37,7 +37,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             if (ordertypeid == null || ordertypeid <= 0)
             {
                 ordertype = uow.GetObjectByKey(typeof (ProductionOrderType),
-                                                    Globals.GetSystemParameters(Defs.ParametersDefaultReceiptOrder)) as ProductionOrderType;
+                                                    Globals.GetSystemParameters(Module.Defs.ParametersDefaultReceiptOrder)) as ProductionOrderType;
                
             }
             else
@@ -72,7 +72,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             // If the precision parameter is missing or not a number, TryParse sets the value to 0,
             // so the default of 4 holds only when parsing succeeds.
             int measure_default_precision = 4;
-            int.TryParse((string)Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision), out measure_default_precision);
+            int.TryParse((string)Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision), out measure_default_precision);
             // Lines are copied in LP order; LP is copied as well, because the operation loop below
             // finds order lines by LP.
             foreach (ProductionReceiptBOM b in receipt.ProductionReceiptBOMs.OrderBy(x => x.LP))

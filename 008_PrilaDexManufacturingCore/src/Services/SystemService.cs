@@ -70,7 +70,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             if (report != null) report.Visible = enabled;
 
 
-            ProductionSysSettings setting = (ProductionSysSettings)u.GetObjectByKey(typeof(ProductionSysSettings), Defs.ParametersSolverParametersExtended);
+            ProductionSysSettings setting = (ProductionSysSettings)u.GetObjectByKey(typeof(ProductionSysSettings), Module.Defs.ParametersSolverParametersExtended);
             if (setting != null) setting.Visible = enabled;
 
             u.CommitChanges();
@@ -111,7 +111,7 @@ namespace PrilaDex.Manufacturing.Core.Services
                 bool canExecute = false;
                 IOperation operation;
                 // Only the first matching right entry is used.
-                FEKOperations.GetOperation(Defs.ModuleCode + SystemRights[0].RightID, out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + SystemRights[0].RightID, out operation);
                 if (operation != null && FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out canExecute, operation.Id).Success)
                 {
                     if (canExecute) return (ControlRights)SystemRights[0].RightType;

@@ -25,7 +25,7 @@ namespace PrilaDex.Manufacturing.Core.SystemObjects
         /// Public non-persistent field holding the UI control built for this filter at run time; it
         /// is never saved.
         /// </summary>
-        public object FilterControl;
+        public dynamic FilterControl;
 
         /// <summary>
         /// Kept so the default value query runs in the same session that loaded the filter.

@@ -19,7 +19,7 @@ namespace PrilaDex.Manufacturing.Integration.Services
         /// </summary>
         public Result.IResult CreateIncomeDocument(string connectionString, InventoryDocument inventoryDocument, int orderId, string orderNumber, DocumentNumberInfo documentNumberInfo, string module, bool bufor = false, string deliveryName = null, int isTrash = 0, string description = "", int receiptGroup = 0)
         {
-            var param = new CreateDocumentParam(InventoryDocumentType.Income, inventoryDocument, new IntegrationOrder { Id = orderId, OrderNumber = orderNumber }, documentNumberInfo, bufor, deliveryName: deliveryName);
+            var param = new CreateDocumentParam(InventoryDocumentType.Income, inventoryDocument, new IntegrationOrder { Id = orderId, OrderNumber = orderNumber }, documentNumberInfo, bufor, deliveryNumber: deliveryName);
             // Only an Error result stops creation; any other validation result lets the document
             // be built.
             switch (ValidateDocumentCreation(param))

@@ -50,7 +50,7 @@ namespace PrilaDex.Manufacturing.Integration.Services
             // destination site and the getRelatedMM callback are passed to CreateDocumentParam
             // instead.
             var createInventoryDocumentParam = new CreateDocumentParam(InventoryDocumentType.MM, inventoryDocument,
-                                                                        new IntegrationOrder(), bufor: bufor, destinationSiteCode: destinationSiteCode, getRelatedMM: getRelatedMM);
+                                                                        new IntegrationOrder(), bufor: bufor, destinationSiteCode: destinationSiteCode, getRelatedMm: getRelatedMM);
 
             // No order id is given here, so CreateDocument falls back to its own default for it.
             return CreateDocument(connectionString, createInventoryDocumentParam, module: module, documentType: inventoryDocument.DocumentType);

@@ -67,7 +67,7 @@ namespace PrilaDex.Manufacturing.Integration.Services
             }
             else
             {
-                throw new ObjectNotFoundException("HmfProcessNotFound");
+                throw new System.Data.Entity.Core.ObjectNotFoundException("HmfProcessNotFound");
             }
 
         }

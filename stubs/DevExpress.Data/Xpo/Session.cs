@@ -201,7 +201,17 @@ namespace DevExpress.Xpo
         public void Delete(ICollection objects) { foreach (var o in objects.Cast<object>().ToList()) Delete(o); }
 
         /// <summary>Writes the objects (and new objects they refer to) to the store, calling OnSaving/OnSaved.</summary>
+        int flushing;
+        /// <summary>True while CommitChanges writes the changed objects (their OnSaving/OnSaved run).</summary>
+        public bool IsObjectsSaving => flushing > 0;
+
         internal void Flush(List<XPBaseObject> objects)
+        {
+            flushing++;
+            try { FlushObjects(objects); } finally { flushing--; }
+        }
+
+        void FlushObjects(List<XPBaseObject> objects)
         {
             var done = new HashSet<XPBaseObject>();
             for (var pending = objects.ToList(); pending.Count > 0; pending = toSave.Where(x => !done.Contains(x)).ToList())

@@ -36,6 +36,7 @@ namespace DevExpress.Xpo
         [NonPersistent, Browsable(false)] public virtual XPClassInfo ClassInfo => session.Dictionary.GetClassInfo(GetType());
         [NonPersistent, Browsable(false)] public bool IsLoading => loading || session.Materializing;
         [NonPersistent, Browsable(false)] public bool IsDeleted => isDeleted;
+        [NonPersistent, Browsable(false)] public bool IsSaving => session.IsObjectsSaving;
         [NonPersistent, Browsable(false)] public object This => this;
 
         public virtual void AfterConstruction() { }

@@ -1,4 +1,4 @@
-using PrilaDex.Manufacturing.Common.GlobalIntegration;
+using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 using PrilaDex.Manufacturing.Integration.Macros;
 using PrilaDex.Manufacturing.Integration.Model;
 using Symfonia.MF.Reports.Common;

@@ -19,7 +19,7 @@ using PrilaDex.Reports.Services.Interfaces.Orders;
 using PrilaDex.Reports.Services.Interfaces.Settings;
 using PrilaDex.Reports.Services.Interfaces.User;
 using PrilaDex.Reports.Services.Interfaces.ViewModels;
-using PrilaDex.Manufacturing.Common.GlobalIntegration;
+using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 using System;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
