@@ -144,13 +144,13 @@ namespace PrilaDex.Manufacturing.UI
         /// </summary>
         public override void AfterSaveDefaultLayout(string layoutName)
         {
-            string SubDirectory = Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
+            string SubDirectory = Module.Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
             SaveFormLayout(this, SubDirectory + "\\" + layoutName + "_Form.xml");
         }
 
         public override void AfterSaveLayout(string layoutName)
         {
-            string SubDirectory = Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
+            string SubDirectory = Module.Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
 
             string fileName = SubDirectory + "\\" + layoutName + "_Form.xml";
             SaveFormLayout(this, fileName);
@@ -162,7 +162,7 @@ namespace PrilaDex.Manufacturing.UI
         {
             if (layoutName != null)
             {
-                string SubDirectory = Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
+                string SubDirectory = Module.Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
 
                 string s = SubDirectory + "\\" + layoutName.ToString() + "_Form.xml";
 
@@ -175,9 +175,9 @@ namespace PrilaDex.Manufacturing.UI
         /// </summary>
         public override void AfterRestoreLayout(string layoutName)
         {
-            if (File.Exists(Defs.ViewLayoutsDirectoryPathPZF + "\\Form_" + ListID + ".xml"))
+            if (File.Exists(Module.Defs.ViewLayoutsDirectoryPathPZF + "\\Form_" + ListID + ".xml"))
             {
-                File.Delete(Defs.ViewLayoutsDirectoryPathPZF + "\\Form_" + ListID + ".xml");
+                File.Delete(Module.Defs.ViewLayoutsDirectoryPathPZF + "\\Form_" + ListID + ".xml");
             }
         }
 
@@ -186,7 +186,7 @@ namespace PrilaDex.Manufacturing.UI
         /// </summary>
         public override void AfterDeleteLayout(string layoutName)
         {
-            string SubDirectory = Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
+            string SubDirectory = Module.Defs.ViewLayoutsDirectoryPathPZF + "\\" + ListID;
             if (File.Exists(SubDirectory + "\\" + layoutName + "_Form.xml"))
             {
                 File.Delete(SubDirectory + "\\" + layoutName + "_Form.xml");

@@ -268,7 +268,7 @@ namespace PrilaDex.Manufacturing.UI
                 {
                     // The plan is checked in the database before opening. If it no longer exists,
                     // its row is removed locally without a reload.
-                    if (Core.Services.SystemService.CheckObjectExists(Defs.DBSchema, "ProductionPlan", KeyFieldValue))
+                    if (Core.Services.SystemService.CheckObjectExists(Module.Defs.DBSchema, "ProductionPlan", KeyFieldValue))
                     {
                         UIGlobals.ManufactureMain.SwitchForm(typeof(frmPlanning), new string[] { KeyFieldValue.ToString() });
                     }

@@ -152,7 +152,7 @@ namespace PrilaDex.Manufacturing.UI
         /// </summary>
         public void UIMM_Load(object sender, EventArgs e)
         {
-            cmbDestinationSiteID.EditValue = (int)UIGlobals.GetSystemParameters(Defs.ParametersTemporarySiteForTransfer);
+            cmbDestinationSiteID.EditValue = (int)UIGlobals.GetSystemParameters(Module.Defs.ParametersTemporarySiteForTransfer);
         }
         /// <summary>
         /// Returns true only when the stock link buffer is empty. Generation is blocked while
@@ -254,13 +254,13 @@ namespace PrilaDex.Manufacturing.UI
                             // This returns before anything goes to the integration. Documents
                             // already created in muow stay uncommitted, and the finally block
                             // still stops the progress indicator.
-                            if (UIGlobals.GetSystemParameters(Defs.ParametersInventoryTransferDocType) == null)
+                            if (UIGlobals.GetSystemParameters(Module.Defs.ParametersInventoryTransferDocType) == null)
                             {
                                 DevExpress.XtraEditors.XtraMessageBox.Show("Brak zdefiniowanego typu dokumentu przesunięcia");
                                 return;
                             }
 
-                            doc.DocExtType = ((ProductionStockDocType)muow.GetObjectByKey(typeof(ProductionStockDocType), UIGlobals.GetSystemParameters(Defs.ParametersInventoryTransferDocType)))
+                            doc.DocExtType = ((ProductionStockDocType)muow.GetObjectByKey(typeof(ProductionStockDocType), UIGlobals.GetSystemParameters(Module.Defs.ParametersInventoryTransferDocType)))
                                 .Code;
 
                             doc.QTY = t.QTYToMove;
@@ -284,7 +284,7 @@ namespace PrilaDex.Manufacturing.UI
                     documentModel.InventoryCode =
                             ((ProductionSites)muow.GetObjectByKey(typeof(ProductionSites), cmbSourceSiteID.EditValue)).SiteCode;
                     documentModel.ReceivedBy = Globals.BISession.UserInfo.CurrentUserData.UserName;
-                    documentModel.DocumentType = ((ProductionStockDocType)muow.GetObjectByKey(typeof(ProductionStockDocType), UIGlobals.GetSystemParameters(Defs.ParametersInventoryTransferDocType)))
+                    documentModel.DocumentType = ((ProductionStockDocType)muow.GetObjectByKey(typeof(ProductionStockDocType), UIGlobals.GetSystemParameters(Module.Defs.ParametersInventoryTransferDocType)))
                             .Code;
 
                     foreach (var tuple in docsAndDeliveries)

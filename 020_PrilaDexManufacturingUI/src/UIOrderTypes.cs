@@ -230,7 +230,7 @@ namespace PrilaDex.Manufacturing.UI
             uiColumn.VisibleIndex = 7;
 
             // Stock document type columns appear only when this system parameter is on.
-            if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersGetDocTypeFromOrder))
+            if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersGetDocTypeFromOrder))
             {
                 uiColumn = oManager.AddColumn("InventoryDocIN", "Przyjęcie z prod.", new XPCollection<ProductionStockDocType>(mUnitOfWork, new OperandProperty("Kind") == new OperandValue(74)), "ID", "Code");
                 uiColumn.VisibleIndex = 8;

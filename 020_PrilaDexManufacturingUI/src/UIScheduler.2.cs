@@ -232,28 +232,28 @@ namespace PrilaDex.Manufacturing.UI
 
             // A missing or non-numeric system parameter makes the conversion throw, and the
             // hard-coded default is used instead. The same pattern applies to each weight below.
-            try { this.ucGantt1.gantt1.SolverOptions.ConnLengthInGroupMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_CONN_LENGTH_IN_GROUP_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.ConnLengthInGroupMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_CONN_LENGTH_IN_GROUP_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.ConnLengthInGroupMultiplyer = 10; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.ConnLengthToOtherGroupMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_CONN_LENGTH_TO_OTHER_GROUP_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.ConnLengthToOtherGroupMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_CONN_LENGTH_TO_OTHER_GROUP_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.ConnLengthToOtherGroupMultiplyer = 2; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.DurationDaysMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_DURATION_DAYS_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.DurationDaysMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_DURATION_DAYS_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.DurationDaysMultiplyer = 1; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.TotalDistanceMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_TOTAL_DISTANCE_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.TotalDistanceMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_TOTAL_DISTANCE_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.TotalDistanceMultiplyer = 1; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.ResourceOverlapsMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_RESOURCE_OVERLAPS_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.ResourceOverlapsMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_RESOURCE_OVERLAPS_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.ResourceOverlapsMultiplyer = 1; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.HappinessMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_RESOURCE_ALLOCATION_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.HappinessMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_RESOURCE_ALLOCATION_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.HappinessMultiplyer = 1; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.PriorityMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_OPERATIONS_PRIORITY_MULTIPLIER)); }
+            try { this.ucGantt1.gantt1.SolverOptions.PriorityMultiplyer = Convert.ToDecimal(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_OPERATIONS_PRIORITY_MULTIPLIER)); }
             catch { this.ucGantt1.gantt1.SolverOptions.PriorityMultiplyer = 1; }
 
-            try { this.ucGantt1.gantt1.SolverOptions.ShowSolverParameters = Convert.ToBoolean(Core.Globals.GetSystemParameters(Defs.MANUFACTURE_SOLVER_PARAMETERS_EXTENDED)); }
+            try { this.ucGantt1.gantt1.SolverOptions.ShowSolverParameters = Convert.ToBoolean(Core.Globals.GetSystemParameters(Module.Defs.MANUFACTURE_SOLVER_PARAMETERS_EXTENDED)); }
             catch { this.ucGantt1.gantt1.SolverOptions.ShowSolverParameters = false; }
         }
         private bool HasUncompletelyAssignedResources(KS.Gantt.Gantt gantt)

@@ -596,15 +596,15 @@ namespace PrilaDex.Manufacturing.UI
 		public override void AfterRestoreLayout(string layoutName)
 		{
 			// Delete old layout, no need to keep it
-			if(System.IO.File.Exists(Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml"))
+			if(System.IO.File.Exists(Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml"))
 			{
-				System.IO.File.Delete(Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml");
+				System.IO.File.Delete(Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml");
 			}
 		}
 		
 		public override void AfterDeleteLayout(string layoutName = null)
 		{
-			string path = Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
+			string path = Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
 
 			// Per-layout file example: layout "A" with control "dxucGantt" maps to
 			// "<dir>\<ListID>\A_dxucGantt.xml".
@@ -616,14 +616,14 @@ namespace PrilaDex.Manufacturing.UI
 
 		public override void AfterSaveLayout(string layoutName)
 		{
-			string path = Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
+			string path = Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
 
 			dxucGantt.ganttControl1.SaveLayoutToXml(path+"\\"+layoutName+"_"+dxucGantt.Name+".xml", opts);
 		}
 
 		public override void AfterSaveDefaultLayout(string layoutName)
 		{
-			string path = Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
+			string path = Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
 
 			dxucGantt.ganttControl1.SaveLayoutToXml(path+"\\"+layoutName+"_"+dxucGantt.Name+".xml", opts);
 		}
@@ -633,14 +633,14 @@ namespace PrilaDex.Manufacturing.UI
 			// A null layout name falls back to the old shared file, if it still exists.
 			if(layoutName == null)
 			{
-				if(System.IO.File.Exists(Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml"))
+				if(System.IO.File.Exists(Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml"))
 				{
-					this.dxucGantt.ganttControl1.RestoreLayoutFromXml(Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml", opts);
+					this.dxucGantt.ganttControl1.RestoreLayoutFromXml(Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+"dxGantt.xml", opts);
 				}
 			}
 			else
 			{
-				string path = Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
+				string path = Module.Defs.ViewLayoutsDirectoryPathPZF+"\\"+ListID;
 
 				if(System.IO.File.Exists(path+"\\"+layoutName+"_"+dxucGantt.Name+".xml"))
 				{

@@ -425,7 +425,7 @@ namespace PrilaDex.Manufacturing.UI
                                 ProductId = doc.Item.HMID,
                                 ProductCode = doc.Item.ItemCode,
                                 UnitOfMeasure = doc.Item.UoM,
-                                PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.No)
+                                PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.Before)
                                 {
                                     CorrectionToLp = doc.CorrectionToLP,
                                     CorrectionType = Integration.Model.Enums.CorrectionType.Quantity,
@@ -507,7 +507,7 @@ namespace PrilaDex.Manufacturing.UI
             // Reuses the variable declared in the Issue case. C# switch sections share one scope.
             wg = (int?)doc?.Order?.Receipt?.ReceiptGroup ?? 0;
 
-            result = PrilaDex.Manufacturing.Common.GlobalIntegration.IntegrationService.CreateIncomeDocument(Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), incomeDocument, doc.Order.ID, doc.Order.DocNumber, numberInfo, "PZF", Globals.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_TRANSFERTOBUFOR), type, 0, "", wg, "");
+            result = PrilaDex.Manufacturing.Common.GlobalIntegration.IntegrationService.CreateIncomeDocument(Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), incomeDocument, doc.Order.ID, doc.Order.DocNumber, numberInfo, "PZF", Globals.CanDocBuffor(Module.Defs.SETTINGS_MANUFACTURE_TRANSFERTOBUFOR), type, 0, "", wg, "");
             if (result is Integration.Utils.Result.Success success2)
             {
                 // Filled only when the payload is IncomeDocumentInfo. Otherwise the After hook
@@ -556,11 +556,11 @@ namespace PrilaDex.Manufacturing.UI
             };
             // The correction is sent as the quantity after correction, not as a difference, with
             // zero price. Casting QTYAfterCorrection throws if it has no value.
-            incomeCorrectionDocument.DocumentPositions.Add(new InventoryDocumentPosition { ProductId = doc.Item.HMID, UnitOfMeasure = doc.Item.UoM, Price = decimal.Zero, PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.Yes) { CorrectionToLp = doc.CorrectionToLP, CorrectionType = doc.CorrectionType, Quantity = (decimal)doc.QTYAfterCorrection, IsAfterCorrection = Integration.Model.Enums.IsAfterCorrection.No, Price = decimal.Zero, UnitOfMeasure = doc.Item.UoM } });
+            incomeCorrectionDocument.DocumentPositions.Add(new InventoryDocumentPosition { ProductId = doc.Item.HMID, UnitOfMeasure = doc.Item.UoM, Price = decimal.Zero, PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.After) { CorrectionToLp = doc.CorrectionToLP, CorrectionType = doc.CorrectionType, Quantity = (decimal)doc.QTYAfterCorrection, IsAfterCorrection = Integration.Model.Enums.IsAfterCorrection.Before, Price = decimal.Zero, UnitOfMeasure = doc.Item.UoM } });
 
             // Whether the correction goes to the buffer depends on its own setting, separate from
             // the one used for income documents.
-            result = PrilaDex.Manufacturing.Common.GlobalIntegration.IntegrationService.CreateIncomeCorrectionDocument(Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), incomeCorrectionDocument, doc.Order.ID, "PZF", doc.Order.DocNumber, doc.CorrectionToID, Globals.CanDocBuffor(Defs.SETTINGS_MANUFACTURE_INCOMECORRECTIONTOBUFOR), 0, "");
+            result = PrilaDex.Manufacturing.Common.GlobalIntegration.IntegrationService.CreateIncomeCorrectionDocument(Globals.SqlConnectionToConnectionString(Globals.BISession.DBSAConnection), incomeCorrectionDocument, doc.Order.ID, "PZF", doc.Order.DocNumber, doc.CorrectionToID, Globals.CanDocBuffor(Module.Defs.SETTINGS_MANUFACTURE_INCOMECORRECTIONTOBUFOR), 0, "");
 
             if (result is Integration.Utils.Result.Success success3)
             {

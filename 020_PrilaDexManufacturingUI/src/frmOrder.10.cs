@@ -209,7 +209,7 @@ namespace PrilaDex.Manufacturing.UI
 
                         // The lot-size limit applies only when the system parameter is on and a
                         // lot size is set. A LotSize of 0 means there is no limit.
-                        if ((bool)Globals.GetSystemParameters(Defs.ParametersBlockIncomeOfMoreThanPlannedForLotSize)
+                        if ((bool)Globals.GetSystemParameters(Module.Defs.ParametersBlockIncomeOfMoreThanPlannedForLotSize)
                             &&
                            docQTY > ((ProductionOrder)MainObject).Receipt.LotSize
                             && ((ProductionOrder)MainObject).Receipt.LotSize != 0)
@@ -222,7 +222,7 @@ namespace PrilaDex.Manufacturing.UI
                         // hold must not exceed the plan. For example, with 100 planned, 60
                         // produced, 30 authorized and 15 typed, the difference is -5, so the
                         // receipt is refused and the message shows 10 remaining.
-                        if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersCompareIncomeQuantityWithPlannedQuantity))
+                        if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersCompareIncomeQuantityWithPlannedQuantity))
                         {
                             var criteria = CriteriaOperator.Parse($"[DocStatus] == {(int)StockDocStatus.Authorized} && [StockDocKind] == {(int)StockDocKind.Transfer_in} && [Order.ID] = {((ProductionOrder)MainObject).ID}");
                             var collection = new XPCollection<ProductionInventoryDoc>(uow, criteria);
@@ -340,7 +340,7 @@ namespace PrilaDex.Manufacturing.UI
                         string query = @"select count(*) as [COUNT] from hm.mg where subtyp in(76,77) and bufor=0 and ProductionOrderID = {0} ";
                         if (!((int)session.ExecuteScalar(String.Format(query, ((ProductionOrder)MainObject).ID)) > 0))
                         {
-                            FEKOperations.GetOperation(Defs.ModuleCode + "OrderClosePermission", out var operation);
+                            FEKOperations.GetOperation(Module.Defs.ModuleCode + "OrderClosePermission", out var operation);
                             if (operation != null)
                                 FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out closeGranted, operation.Id);
                         }
@@ -398,7 +398,7 @@ namespace PrilaDex.Manufacturing.UI
                     // (denied when the operation is undefined) and an order that uses
                     // traceability.
                     case ButtonID.IssueTraceability:
-                        FEKOperations.GetOperation(Defs.ModuleCode + "OrderTraceability", out var traceabilityOperation);
+                        FEKOperations.GetOperation(Module.Defs.ModuleCode + "OrderTraceability", out var traceabilityOperation);
                         bool traceabilityGranted = false;
                         if (traceabilityOperation != null)
                             FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out traceabilityGranted, traceabilityOperation.Id);
@@ -773,7 +773,7 @@ namespace PrilaDex.Manufacturing.UI
 
                         // When operations are filled from jobs, they are rebuilt after the
                         // removal.
-                        if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersFillOperationsFromJobs))
+                        if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersFillOperationsFromJobs))
                             ((ProductionOrder)MainObject).UpdateOperations();
                         break;
                     #endregion
@@ -889,7 +889,7 @@ namespace PrilaDex.Manufacturing.UI
                     // per operation, only the selected lines are used. Otherwise every line is
                     // used.
                     case ButtonID.FillMaterialsToGet:
-                        var bomDetailsSetting = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS);
+                        var bomDetailsSetting = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS);
                         if (bomDetailsSetting is bool && (bool)bomDetailsSetting)
                         {
                             if (gvMaterials.GetSelectedRows().Length > 0)
@@ -954,7 +954,7 @@ namespace PrilaDex.Manufacturing.UI
                                 if (QTYToPlan <= Decimal.Zero)
                                     return;
 
-                                var bomDetailsSettingQty = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS);
+                                var bomDetailsSettingQty = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS);
                                 if (bomDetailsSettingQty is bool && (bool)bomDetailsSettingQty)
                                 {
                                     if (gvMaterials.GetSelectedRows().Length > 0)
@@ -1015,7 +1015,7 @@ namespace PrilaDex.Manufacturing.UI
                                 if (QTYToReturn <= Decimal.Zero)
                                     return;
 
-                                var bomDetailsSettingQty = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS);
+                                var bomDetailsSettingQty = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS);
                                 if (bomDetailsSettingQty is bool && (bool)bomDetailsSettingQty)
                                 {
                                     if (gvMaterials.GetSelectedRows().Length > 0)
@@ -1470,7 +1470,7 @@ namespace PrilaDex.Manufacturing.UI
                                         "", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                                     break;
 
-                                if (Convert.ToBoolean(Globals.GetSystemParameters(Defs.FillPlannedQtyForFullyReplacedReplacements)))
+                                if (Convert.ToBoolean(Globals.GetSystemParameters(Module.Defs.FillPlannedQtyForFullyReplacedReplacements)))
                                 {
                                     newBom.QTYPlanned = suggestedQty;
                                     // The unit quantity is the planned substitute quantity per
@@ -1506,7 +1506,7 @@ namespace PrilaDex.Manufacturing.UI
                                     // When the original line is kept, the substitute's planned
                                     // quantity set above is cleared, so both lines are not planned
                                     // in full.
-                                    if (Convert.ToBoolean(Globals.GetSystemParameters(Defs.FillPlannedQtyForFullyReplacedReplacements)))
+                                    if (Convert.ToBoolean(Globals.GetSystemParameters(Module.Defs.FillPlannedQtyForFullyReplacedReplacements)))
                                     {
                                         newBom.QTYPlanned = 0;
                                     }
@@ -1596,7 +1596,7 @@ namespace PrilaDex.Manufacturing.UI
                     case ButtonID.SendToCooperants:
                         try
                         {
-                            FEKOperations.GetOperation(Defs.ModuleCode + "OrderSendToCooperants", out var cooperantOrder);
+                            FEKOperations.GetOperation(Module.Defs.ModuleCode + "OrderSendToCooperants", out var cooperantOrder);
                             bool granted = false;
                             if (cooperantOrder != null)
                                 FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out granted, cooperantOrder.Id);

@@ -125,7 +125,7 @@ namespace PrilaDex.Manufacturing.UI
             // false and the user gets the "no rights" message unless they are an administrator.
             if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.Product)
             {
-                FEKOperations.GetOperation(Defs.ModuleCode + "RECEIPT_LIST_PRODUCTS", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "RECEIPT_LIST_PRODUCTS", out operation);
                 // When the operation is not found, access stays false.
                 if (operation !=null)
                     FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out accessGranted, new Symfonia.Common.Defs.IIdentifier[1]
@@ -133,14 +133,14 @@ namespace PrilaDex.Manufacturing.UI
             }
             else if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.Semiproduct)
             {
-                FEKOperations.GetOperation(Defs.ModuleCode + "RECEIPT_LIST_SEMIPRODUCTS", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "RECEIPT_LIST_SEMIPRODUCTS", out operation);
                 if (operation != null)
                     FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out accessGranted, new Symfonia.Common.Defs.IIdentifier[1]
                   { operation.Id });
             }
             else if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.All)
             {
-                FEKOperations.GetOperation(Defs.ModuleCode + "RECEIPT_LIST_ALL", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "RECEIPT_LIST_ALL", out operation);
                 if (operation != null)
                     FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out accessGranted, new Symfonia.Common.Defs.IIdentifier[1]
                   { operation.Id });
@@ -167,7 +167,7 @@ namespace PrilaDex.Manufacturing.UI
                 return (string)null;
             IOperation operation;
             bool accessGranted = false;
-            FEKOperations.GetOperation(Defs.ModuleCode + "PLANNING_LIST", out operation);
+            FEKOperations.GetOperation(Module.Defs.ModuleCode + "PLANNING_LIST", out operation);
             if (operation != null)
                 FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out accessGranted, new Symfonia.Common.Defs.IIdentifier[1]
               { operation.Id });

@@ -110,7 +110,7 @@ namespace PrilaDex.Manufacturing.UI
             }
             // With detailed worker time enabled, work hours come from the detail entries and
             // cannot be typed in the jobs grid. The cast throws if the parameter is not a bool.
-            if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+            if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
             {
                 gvJobs.Columns["Workhours"].OptionsColumn.ReadOnly = true;
             }
@@ -127,7 +127,7 @@ namespace PrilaDex.Manufacturing.UI
             // Checkbox multi-selection of materials needs the system parameter to be a bool set to
             // true. The flush method must also be something other than Issue. Otherwise selection
             // falls back to single rows.
-            if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS) is bool result && result && ((ProductionOrder)MainObject).MaterialFlushMethod != Core.Enums.MaterialFlushMethod.Issue)
+            if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS) is bool result && result && ((ProductionOrder)MainObject).MaterialFlushMethod != Core.Enums.MaterialFlushMethod.Issue)
             {
                 gvMaterials.OptionsSelection.MultiSelect = true;
                 gvMaterials.OptionsSelection.ShowCheckBoxSelectorInGroupRow = DefaultBoolean.True;

@@ -30,12 +30,12 @@ namespace PrilaDex.Manufacturing.UI
                 // Each fixed field is shown only when its setting exists and is not empty; the
                 // setting text becomes the caption. Each setting is read several times, once for
                 // each use.
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalString1 = AdditionalFieldsGroup.AddItem();
                     // PrepareCaption gets the item by reference, so it may change the item as well
                     // as returning the caption text.
-                    itemadditionalString1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString(), ref itemadditionalString1);
+                    itemadditionalString1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString(), ref itemadditionalString1);
                     itemadditionalString1.Name = "itemadditionalString1";
 
                     TextEdit txtBarCode = new TextEdit();
@@ -45,10 +45,10 @@ namespace PrilaDex.Manufacturing.UI
                     BindControl(txtBarCode, "AdditionalString1", ControlState.ReadOnlyIfIncomplate, NumericType.AdditionalString);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalString2 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalString2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString(), ref itemadditionalString2);
+                    itemadditionalString2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString(), ref itemadditionalString2);
                     itemadditionalString2.Name = "itemadditionalString2";
 
                     TextEdit txtBarCode = new TextEdit();
@@ -56,10 +56,10 @@ namespace PrilaDex.Manufacturing.UI
                     BindControl(txtBarCode, "AdditionalString2", ControlState.ReadOnlyIfIncomplate, NumericType.AdditionalString);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDDATE1) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDDATE1).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDDATE1) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDDATE1).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalDate1 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalDate1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDDATE1).ToString(), ref itemadditionalDate1);
+                    itemadditionalDate1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDDATE1).ToString(), ref itemadditionalDate1);
                     itemadditionalDate1.Name = "itemadditionalDate1";
 
                     DateEdit txtBarCode = new DateEdit();
@@ -67,10 +67,10 @@ namespace PrilaDex.Manufacturing.UI
                     BindControl(txtBarCode, "AdditionalDate", ControlState.ReadOnlyIfIncomplate, NumericType.AdditionalString);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDDATE2) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDDATE2).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDDATE2) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDDATE2).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalDate2 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalDate2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDDATE2).ToString(), ref itemadditionalDate2);
+                    itemadditionalDate2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDDATE2).ToString(), ref itemadditionalDate2);
                     itemadditionalDate2.Name = "itemadditionalDate2";
 
                     DateEdit txtBarCode = new DateEdit();
@@ -78,34 +78,34 @@ namespace PrilaDex.Manufacturing.UI
                     BindControl(txtBarCode, "AdditionalDate2", ControlState.ReadOnlyIfIncomplate, NumericType.AdditionalString);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalCheck1 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalCheck1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1).ToString(), ref itemadditionalCheck1);
+                    itemadditionalCheck1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1).ToString(), ref itemadditionalCheck1);
                     itemadditionalCheck1.Name = "itemadditionalCheck1";
 
                     // The check box repeats the setting text as its own caption, next to the
                     // layout item's caption.
-                    CheckEdit txtBarCode = new CheckEdit { Text = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1).ToString() };
+                    CheckEdit txtBarCode = new CheckEdit { Text = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL1).ToString() };
                     itemadditionalCheck1.Control = txtBarCode;
                     BindControl(txtBarCode, "AdditionalBool1", ControlState.ReadOnlyIfIncomplate);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalCheck2 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalCheck2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2).ToString(), ref itemadditionalCheck2);
+                    itemadditionalCheck2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2).ToString(), ref itemadditionalCheck2);
                     itemadditionalCheck2.Name = "itemadditionalCheck2";
 
-                    CheckEdit txtBarCode = new CheckEdit { Text = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2).ToString() };
+                    CheckEdit txtBarCode = new CheckEdit { Text = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDBOOL2).ToString() };
                     itemadditionalCheck2.Control = txtBarCode;
                     BindControl(txtBarCode, "AdditionalBool2", ControlState.ReadOnlyIfIncomplate);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDNUM1) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDNUM1).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDNUM1) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDNUM1).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalNum1 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalNum1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDNUM1).ToString(), ref itemadditionalNum1);
+                    itemadditionalNum1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDNUM1).ToString(), ref itemadditionalNum1);
                     itemadditionalNum1.Name = "itemadditionalNum1";
 
                     DevExpress.XtraEditors.CalcEdit txtNum = new DevExpress.XtraEditors.CalcEdit { };
@@ -113,10 +113,10 @@ namespace PrilaDex.Manufacturing.UI
                     BindControl(txtNum, "AdditionalNum1", ControlState.ReadOnlyIfIncomplate);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDNUM2) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDNUM2).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDNUM2) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDNUM2).ToString().Length > 0)
                 {
                     LayoutControlItem itemadditionalNum2 = AdditionalFieldsGroup.AddItem();
-                    itemadditionalNum2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDNUM2).ToString(), ref itemadditionalNum2);
+                    itemadditionalNum2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDNUM2).ToString(), ref itemadditionalNum2);
                     itemadditionalNum2.Name = "itemadditionalNum2";
 
                     DevExpress.XtraEditors.CalcEdit txtNum = new DevExpress.XtraEditors.CalcEdit { };
@@ -124,7 +124,7 @@ namespace PrilaDex.Manufacturing.UI
                     BindControl(txtNum, "AdditionalNum2", ControlState.ReadOnlyIfIncomplate);
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString().Length > 0)
                 {
                     // Each list field has its own try block, so a failing attribute source shows
                     // an error for this field only and the remaining fields are still built. Items
@@ -137,7 +137,7 @@ namespace PrilaDex.Manufacturing.UI
                         clearReportCriteriaButton.Click += ClearButton_Click;
                             
                         LayoutControlItem itemadditionalCmb1 = AdditionalFieldsGroup.AddItem();
-                        itemadditionalCmb1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString(), ref itemadditionalCmb1);
+                        itemadditionalCmb1.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString(), ref itemadditionalCmb1);
                         itemadditionalCmb1.Name = "itemadditionalCmb1";
 
                         DevExpress.XtraEditors.LookUpEdit txtCmb = new DevExpress.XtraEditors.LookUpEdit { };
@@ -165,14 +165,14 @@ namespace PrilaDex.Manufacturing.UI
                     }
                 }
 
-                if (UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2) != null && UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString().Length > 0)
+                if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2) != null && UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString().Length > 0)
                 {
                     try
                     {
                         var clearReportCriteriaButton = new ClearButton { Tag = "cmb2" }; //this one will clear the right-side edit control's value 
                         clearReportCriteriaButton.Click += ClearButton_Click;
                         LayoutControlItem itemadditionalCmb2 = AdditionalFieldsGroup.AddItem();
-                        itemadditionalCmb2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString(), ref itemadditionalCmb2);
+                        itemadditionalCmb2.Text = AdditionalFieldService.PrepareCaption(UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString(), ref itemadditionalCmb2);
                         itemadditionalCmb2.Name = "itemadditionalCmb2";
 
                         DevExpress.XtraEditors.LookUpEdit txtCmb = new DevExpress.XtraEditors.LookUpEdit { };

@@ -98,7 +98,7 @@ namespace PrilaDex.Manufacturing.UI
             // Precision comes from a system parameter; if it is missing or not an integer TryParse
             // leaves 0, so the fallback resets it to 4. Example: a parameter of "2" gives mask
             // "n2" and a calc editor precision of 2.
-            bool convertResult = int.TryParse((string)Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision), out maskPrecision);
+            bool convertResult = int.TryParse((string)Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision), out maskPrecision);
             if (!convertResult)
                 maskPrecision = 4;
             col = AddColumn(ref gvMaterials, typeof(ProductionOrderBOM), "QTYPlanned", "Plan", UIColumnPresentationType.CalcEdit, true, false, $"n{maskPrecision}", 80);
@@ -423,7 +423,7 @@ namespace PrilaDex.Manufacturing.UI
             {
                 if (Licence.IsWindowControlsRegistered)
                 {
-                    if (VeryfyPermissions.CheckPermissions(Session.UserId, Defs.ModuleCode + "API_WindowControls"))
+                    if (VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                     {
                         foreach (var apiattr in ApiCollection.GetApi(typeof(ProductionOrderBOM)))
                         {

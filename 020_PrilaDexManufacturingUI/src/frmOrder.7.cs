@@ -136,7 +136,7 @@ namespace PrilaDex.Manufacturing.UI
             try
             {
                 if (Licence.IsWindowControlsRegistered &&
-                    VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, Defs.ModuleCode + "API_WindowControls"))
+                    VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
                     foreach (ApiAttribute api in ApiCollection.GetApi(typeof(ProductionOrderCost)))
                     {
@@ -251,7 +251,7 @@ namespace PrilaDex.Manufacturing.UI
             try
             {
                 if (Licence.IsWindowControlsRegistered &&
-                    VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, Defs.ModuleCode + "API_WindowControls"))
+                    VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
                     foreach (ApiAttribute api in ApiCollection.GetApi(typeof(ProductionOrderTrash)))
                     {

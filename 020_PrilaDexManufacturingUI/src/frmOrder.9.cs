@@ -69,7 +69,7 @@ namespace PrilaDex.Manufacturing.UI
         tabbedControlGroupPositions.SelectedTabPage = layoutControlOrderParams;
 
         IOperation operation;
-        FEKOperations.GetOperation($"{Defs.ModuleCode}AttachmentsView", out operation);
+        FEKOperations.GetOperation($"{Module.Defs.ModuleCode}AttachmentsView", out operation);
         // If the operation is not registered, no access check runs and granted keeps whatever
         // value it already had.
         if (operation != null)

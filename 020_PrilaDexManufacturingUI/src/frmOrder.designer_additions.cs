@@ -55,7 +55,7 @@ namespace PrilaDex.Manufacturing.UI
             (column.ColumnEdit as RepositoryItemLookUpEdit).Columns.Add(new LookUpColumnInfo { FieldName = "Operation.OperationName", Caption = "Nazwa", Width = 200 });
             (column.ColumnEdit as RepositoryItemLookUpEdit).Columns.Add(new LookUpColumnInfo { FieldName = "Description", Caption = "Opis", Width = 200 });
             //dodatkowe informacje jeżeli mamy ustawiony szczegółowy wykaz czasu pracy
-            if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+            if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
             {
                 // With detailed worker time enabled, a job shows its start and end date-time;
                 // otherwise it shows only a single operation date.
@@ -75,7 +75,7 @@ namespace PrilaDex.Manufacturing.UI
             column = AddColumn(ref this.gvJobs, typeof(ProductionOrderJob), "Workhours", "Czas[rbg]",
                                              PrilaDex.Manufacturing.UI.Enums.UIColumnPresentationType.Number, false, false, "n2", 80, true);
             //jeżeli mamy szczegółowy wykaz czasu pracy to nie możemy edytować
-            if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersJobsUseDetailedWorkerTime))
+            if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersJobsUseDetailedWorkerTime))
             {
                 // Under detailed worker time the hours column is read-only, because its value
                 // comes from the start and end times and is not typed in.
@@ -104,7 +104,7 @@ namespace PrilaDex.Manufacturing.UI
                 // Custom actions are added only when window controls are licensed and the current
                 // user holds the module's API_WindowControls permission. Any exception in this
                 // block is swallowed, so the jobs grid still binds without the extra menu.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, Defs.ModuleCode + "API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
                     foreach (PrilaDex.Manufacturing.Api.ApiAttribute atr in PrilaDex.Manufacturing.Api.ApiCollection.GetApi(typeof(ProductionOrderJob)))
                     {

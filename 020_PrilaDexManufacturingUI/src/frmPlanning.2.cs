@@ -91,7 +91,7 @@ namespace PrilaDex.Manufacturing.UI {
 
             // The system parameter is cast to string before parsing; if it is missing or not an
             // integer, calculator columns fall back to 4 decimal places.
-            if (!int.TryParse((string)Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision),
+            if (!int.TryParse((string)Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision),
                 out var globaPrecision)) globaPrecision = 4;
 
             column = AddColumn(ref gvReceiptMaterials,

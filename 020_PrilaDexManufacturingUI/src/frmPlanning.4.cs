@@ -220,7 +220,7 @@ namespace PrilaDex.Manufacturing.UI
             // Stock figures are rounded to the system work precision, defaulting to 4 when the
             // parameter is missing or not an integer; for example 12.345678 is shown as 12.3457.
             int workPrecision = 4;
-            bool result = int.TryParse(Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision), out workPrecision);
+            bool result = int.TryParse(Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision), out workPrecision);
             if (!result) workPrecision = 4;
 
             this.txtCurrentStock.EditValue = Decimal.Round(planDetail.CurrentStock, workPrecision);

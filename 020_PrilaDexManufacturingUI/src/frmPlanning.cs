@@ -337,7 +337,7 @@ namespace PrilaDex.Manufacturing.UI
                             // is still added.
                             try
                             {
-                                colGrouping.Caption = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString();
+                                colGrouping.Caption = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString();
 
                             }
                             catch
@@ -356,7 +356,7 @@ namespace PrilaDex.Manufacturing.UI
                             colGrouping.Name = colGrouping.FieldName;
                             try
                             {
-                                colGrouping.Caption = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString();
+                                colGrouping.Caption = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString();
 
                             }
                             catch
@@ -379,7 +379,7 @@ namespace PrilaDex.Manufacturing.UI
                                 colGrouping = treeListProducts.Columns.Add();
                                 colGrouping.FieldName = nameof(ProductionPlanDetail.AdditionalAttributeValue);
                                 colGrouping.Name = colGrouping.FieldName;
-                                colGrouping.Caption = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString();
+                                colGrouping.Caption = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString();
 
                                 colGrouping.Width = 110;
                                 var colAdditionalAttrEdit = new RepositoryItemLookUpEdit();
@@ -407,7 +407,7 @@ namespace PrilaDex.Manufacturing.UI
                                 colGrouping.FieldName = nameof(ProductionPlanDetail.AdditionalAttributeValue);
                                 colGrouping.Name = colGrouping.FieldName;
 
-                                colGrouping.Caption = UIGlobals.GetSystemParameters(Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString();
+                                colGrouping.Caption = UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString();
 
                                 colGrouping.Width = 110;
                                 var colAdditionalAttrEdit = new RepositoryItemLookUpEdit();
@@ -470,7 +470,7 @@ namespace PrilaDex.Manufacturing.UI
             {
                 if (Licence.IsWindowControlsRegistered
                     && PrilaDex.Manufacturing.Common.Services.Permissions.VeryfyPermissions.CheckPermissions(
-                        PrilaDex.Modules.Forte.Manufacturing.Session.UserId, $"{Defs.ModuleCode}API_WindowControls"))
+                        PrilaDex.Modules.Forte.Manufacturing.Session.UserId, $"{Module.Defs.ModuleCode}API_WindowControls"))
                 {
                     ApiCollection collection = ApiCollection.GetApi(typeof(ProductionPlanDetail));
                     foreach (ApiAttribute type in collection)

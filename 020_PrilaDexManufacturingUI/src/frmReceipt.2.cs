@@ -324,7 +324,7 @@ namespace PrilaDex.Manufacturing.UI
 
             // The setting is applied only when the stored parameter is a bool. Otherwise the up
             // and down buttons keep their designer visibility.
-            if (UIGlobals.GetSystemParameters(Defs.ReceiptMoveOperationsSettings) is bool param)
+            if (UIGlobals.GetSystemParameters(Module.Defs.ReceiptMoveOperationsSettings) is bool param)
             {
                 onlyBOM = (bool)param;
 
@@ -364,7 +364,7 @@ namespace PrilaDex.Manufacturing.UI
                 IOperation operation;
                 // Both permission flags start false in the constructor. If the operation is not
                 // defined, the check is skipped and the tab or group stays hidden.
-                FEKOperations.GetOperation(Defs.ModuleCode + "AttachmentsView", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "AttachmentsView", out operation);
                 if (operation != null)
                 {
                     FOPermissions.VerifyAccess(Session.UserId, out _attachmentsPermission, new Symfonia.Common.Defs.IIdentifier[]
@@ -381,7 +381,7 @@ namespace PrilaDex.Manufacturing.UI
 
 
                 IOperation operationCalculation;
-                FEKOperations.GetOperation(Defs.ModuleCode + "ReceiptCalculation", out operationCalculation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "ReceiptCalculation", out operationCalculation);
                 if (operationCalculation != null)
                 {
                     FOPermissions.VerifyAccess(Session.UserId, out _calculationPermission, new Symfonia.Common.Defs.IIdentifier[]

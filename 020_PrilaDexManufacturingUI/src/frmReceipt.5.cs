@@ -74,7 +74,7 @@ namespace PrilaDex.Manufacturing.UI
 
             // With the tools dictionary on, tools are picked from a lookup keyed by ID. Otherwise
             // they are free text.
-            if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersUseToolsDictionary))
+            if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersUseToolsDictionary))
             {
                 myColumn = AddColumn(ref gvOperations, itemType, "ToolID!Key", "Narzędzia", UIColumnPresentationType.ObjectLookUpEdit, false, false, null, 120, Manufacture.GetTools(uow), "ID", "Name");
                 ((RepositoryItemLookUpEdit)myColumn.ColumnEdit).Buttons.Add(new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Ellipsis));
@@ -92,7 +92,7 @@ namespace PrilaDex.Manufacturing.UI
             {
                 // Custom row actions appear only with a registered licence and the user's
                 // API_WindowControls permission.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Defs.ModuleCode + "API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
                     foreach (var item in ApiCollection.GetApi(typeof(ProductionReceiptOperation)))
                     {
@@ -168,7 +168,7 @@ namespace PrilaDex.Manufacturing.UI
 
             myColumn = AddColumn(ref gvMaterials, typeof(ProductionReceiptBOM), "DefaultReceipt!Key", "Technologia", UIColumnPresentationType.String, false);
             int iDecimal = 4;
-            Boolean parsedOK = Int32.TryParse((string)(Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision)), out iDecimal);
+            Boolean parsedOK = Int32.TryParse((string)(Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision)), out iDecimal);
             // TryParse sets iDecimal to 0 when it fails, so the fallback has to be reassigned
             // here.
             if (!parsedOK) iDecimal = 4;
@@ -294,7 +294,7 @@ namespace PrilaDex.Manufacturing.UI
 
             // This is the same tools switch as in BindOperations, so both grids follow one
             // setting.
-            if ((bool)UIGlobals.GetSystemParameters(Defs.ParametersUseToolsDictionary))
+            if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersUseToolsDictionary))
             {
                 myColumn = AddColumn(ref gvMaterials, typeof(ProductionReceiptBOM), "ToolID!Key", "Narzędzia", UIColumnPresentationType.ObjectLookUpEdit, false, false, null, 120, Manufacture.GetTools(uow), "ID", "Name");
                 ((RepositoryItemLookUpEdit)myColumn.ColumnEdit).Buttons.Add(new EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Ellipsis));
@@ -315,7 +315,7 @@ namespace PrilaDex.Manufacturing.UI
 
             try
             {
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Defs.ModuleCode + "API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
                     foreach (var item in ApiCollection.GetApi(typeof(ProductionReceiptBOM)))
                     {
@@ -359,7 +359,7 @@ namespace PrilaDex.Manufacturing.UI
             if (e.Column.FieldName == "ItemQTY" && decimal.TryParse(e.Value.ToString(), out decimalValue))
             {
                 int iDecimal;
-                Boolean parsedOK = Int32.TryParse((string)(Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision)), out iDecimal);
+                Boolean parsedOK = Int32.TryParse((string)(Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision)), out iDecimal);
                 if (!parsedOK) iDecimal = 4;
                 if (iDecimal == 4) iDecimal = iDecimal + 1;
                 e.DisplayText = decimalValue.ToString("n" + iDecimal.ToString());
@@ -381,7 +381,7 @@ namespace PrilaDex.Manufacturing.UI
                 var str = e.Value?.ToString();
 
                 int iDecimal = 4;
-                Boolean parsedOK = Int32.TryParse((string)(Globals.GetSystemParameters(Defs.ParametersDefaultWorkPrecision)), out iDecimal);
+                Boolean parsedOK = Int32.TryParse((string)(Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision)), out iDecimal);
                 if (!parsedOK) iDecimal = 4;
                 // Only ItemQTY follows the widen-4-to-5 rule used for its editor and display text.
                 if (view.FocusedColumn.FieldName == "ItemQTY") if (iDecimal == 4) iDecimal = iDecimal + 1;

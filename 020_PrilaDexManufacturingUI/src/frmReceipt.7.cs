@@ -251,7 +251,7 @@ namespace PrilaDex.Manufacturing.UI
                                         // the item uses lot numbers and the system parameter is
                                         // set.
                                         decimal lotSize = MainObject.LotSize <= 0 ? 1 : MainObject.LotSize;
-                                        if (MainObject.Item.EnableLotNumbers && (bool)Globals.GetSystemParameters(Defs.ParametersNoOrderCreationIfLotSizeIsIndivisible) && value % lotSize != 0)
+                                        if (MainObject.Item.EnableLotNumbers && (bool)Globals.GetSystemParameters(Module.Defs.ParametersNoOrderCreationIfLotSizeIsIndivisible) && value % lotSize != 0)
                                         {
                                             XtraMessageBox.Show("Ilość zlecona musi być podzielna przez wielkość partii dla WG");
                                             // This break leaves the switch from inside the try, so

@@ -503,7 +503,7 @@ namespace PrilaDex.Manufacturing.UI
                     }
                 }
 
-                string uom = (string)Globals.GetSystemParameters(Defs.ParametersDefaultWorkUoM);
+                string uom = (string)Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkUoM);
                 decimal value = SecondsToUnit(sum, uom);
                 e.TotalValue = string.Format("{0:N2} {1}", value, uom);
             }

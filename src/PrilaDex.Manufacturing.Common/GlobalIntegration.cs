@@ -21,6 +21,9 @@ namespace PrilaDex.Manufacturing.Common
         /// <summary>Base of a reservation's position in HM.RZ when it reserves for a sales-order line (HM.ZP).</summary>
         private const int ReservationPositionBaseSalesOrderLine = 30;
 
+        /// <summary>Kind (HM.PW.typ) of the rows that tie a delivery to a reservation (HM.PW.idmg = HM.RZ.id).</summary>
+        private const int ReservationDeliveryLink = 26;
+
         /// <summary>Tables of the documents whose author can be changed, by the kind the callers pass.</summary>
         private static readonly Dictionary<string, string> DocumentTables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
@@ -101,7 +104,9 @@ namespace PrilaDex.Manufacturing.Common
                 @"select rz.id, pw.iddw, h.SalesOrderLineID, h.QtyReservation, h.StockDocLineID
                   from mf.ProductionHistorySalesOrderReservation h
                   cross apply (select top 1 id from HM.RZ where idpozrz = h.SalesOrderLineID and bazapozrz = @base order by id desc) rz
-                  cross apply (select top 1 iddw from HM.PW where idmg = h.StockDocLineID and iddw is not null order by id) pw
+                  cross apply (select top 1 pr.iddw from HM.PW pr
+                               join HM.PW pl on pl.iddw = pr.iddw and pl.idmg = h.StockDocLineID and pl.typ <> @reservationLink
+                               where pr.idmg = rz.id and pr.typ = @reservationLink order by pr.iddw) pw
                   where h.StockDocLineID = @stockLine and h.QtyReservation > 0";
             return Execute(connection, sql, c =>
             {
@@ -117,7 +122,7 @@ namespace PrilaDex.Manufacturing.Common
                             IdMz = Convert.ToInt32(r[4])
                         });
                 return list;
-            }, ("@stockLine", stockDocLineId), ("@base", ReservationPositionBaseSalesOrderLine));
+            }, ("@stockLine", stockDocLineId), ("@base", ReservationPositionBaseSalesOrderLine), ("@reservationLink", ReservationDeliveryLink));
         }
 
         /// <summary>Sets the quantity reserved from stock line stockDocLineId (0 after the reservations were released).</summary>
@@ -125,6 +130,49 @@ namespace PrilaDex.Manufacturing.Common
         {
             Execute(connection, "update mf.ProductionHistorySalesOrderReservation set QtyReservation=@qty where StockDocLineID=@stockLine",
                 c => c.ExecuteNonQuery(), ("@qty", quantity), ("@stockLine", stockDocLineId));
+        }
+
+        /// <summary>
+        /// Reservations made from stock line stockDocLineId, one per sales-order line: the reservation
+        /// (HM.RZ id), the sales-order line and the quantity production recorded for it.
+        /// </summary>
+        public static List<ReservationSalesOrder> GetIdsRzResrvationFromProduction(SqlConnection connection, int stockDocLineId)
+        {
+            const string sql =
+                @"select rz.id, h.SalesOrderLineID, h.QtyReservation
+                  from mf.ProductionHistorySalesOrderReservation h
+                  cross apply (select top 1 id from HM.RZ where idpozrz = h.SalesOrderLineID and bazapozrz = @base order by id desc) rz
+                  where h.StockDocLineID = @stockLine";
+            return Execute(connection, sql, c =>
+            {
+                var list = new List<ReservationSalesOrder>();
+                using (var r = c.ExecuteReader())
+                    while (r.Read())
+                        list.Add(new ReservationSalesOrder { Id = Convert.ToInt32(r[0]), IdZP = Convert.ToInt32(r[1]), Qty = Convert.ToDecimal(r[2]) });
+                return list;
+            }, ("@stockLine", stockDocLineId), ("@base", ReservationPositionBaseSalesOrderLine));
+        }
+
+        /// <summary>Deliveries that reservation reservationId (HM.RZ) holds, with the reserved quantities.</summary>
+        public static List<ReservationDelivery> GetDeliveryReservation(SqlConnection connection, int reservationId)
+        {
+            return Execute(connection,
+                "select pw.iddw, sum(pw.ilosc) from HM.PW pw where pw.idmg=@rz and pw.typ=@reservationLink group by pw.iddw having sum(pw.ilosc) > 0 order by pw.iddw",
+                c =>
+                {
+                    var list = new List<ReservationDelivery>();
+                    using (var r = c.ExecuteReader())
+                        while (r.Read())
+                            list.Add(new ReservationDelivery { IdDW = Convert.ToInt32(r[0]), Qty = Convert.ToDouble(r[1]) });
+                    return list;
+                }, ("@rz", reservationId), ("@reservationLink", ReservationDeliveryLink));
+        }
+
+        /// <summary>Sets the quantity reserved from stock line stockDocLineId for one sales-order line.</summary>
+        public static void UpdateHistoryAboutReservationWithIdRz(SqlConnection connection, int stockDocLineId, int salesOrderLineId, decimal quantity)
+        {
+            Execute(connection, "update mf.ProductionHistorySalesOrderReservation set QtyReservation=@qty where StockDocLineID=@stockLine and SalesOrderLineID=@line",
+                c => c.ExecuteNonQuery(), ("@qty", quantity), ("@stockLine", stockDocLineId), ("@line", salesOrderLineId));
         }
 
         private static int ToId(object value) => value == null || value == DBNull.Value ? -1 : Convert.ToInt32(value);

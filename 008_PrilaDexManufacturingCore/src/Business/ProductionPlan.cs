@@ -72,7 +72,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                     break;
                 case PlanningStartType.BeginOfWeek:
                     // The default start of week planning is the first day of next week.
-                    this.StartDate = Manufacture.GetFirstDayOfWeek(DateTime.Today.AddDays(7));
+                    this.StartDate = Services.Manufacture.GetFirstDayOfWeek(DateTime.Today.AddDays(7));
                     break;
                 default:
                     // The default for other planning types is the first day of next month.
@@ -133,7 +133,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                 null,
                 "",
                 DateTime.Today,
-                Manufacture.GetDefaultDueDateOther(PlanType, StartDate),
+                Services.Manufacture.GetDefaultDueDateOther(PlanType, StartDate),
                 PlanningDemandType.Manual,
                 PlanType.ManualItemPriority
                 );
@@ -177,9 +177,9 @@ namespace PrilaDex.Manufacturing.Core.Business
             // The type-based default due dates are applied first, and the duedate argument is used
             // only when that default is null.
             if (demandtype == PlanningDemandType.Order)
-                demand.DueDate = Manufacture.GetDefaultDueDateOrders(PlanType, StartDate);
+                demand.DueDate = Services.Manufacture.GetDefaultDueDateOrders(PlanType, StartDate);
             if (demandtype != PlanningDemandType.Order)
-                demand.DueDate = Manufacture.GetDefaultDueDateOther(PlanType, StartDate);
+                demand.DueDate = Services.Manufacture.GetDefaultDueDateOther(PlanType, StartDate);
             if (demand.DueDate == null && duedate != null)
                 demand.DueDate = duedate;
             demand.DemandType = demandtype;
@@ -299,7 +299,7 @@ namespace PrilaDex.Manufacturing.Core.Business
                                 item.Receipt,
                                 DueDateYear = (groupByDueDate) ? (item.DueDate != null) ? item.DueDate.Value.Year : 0 : 0,
                                 DueDateMonth = (groupByMonth) ? (item.DueDate != null) ? item.DueDate.Value.Month : 0 : 0,
-                                DueDateWeek = (groupByWeek) ? (item.DueDate != null) ? Manufacture.GetWeekOfYear(item.DueDate.Value) : 0 : 0,
+                                DueDateWeek = (groupByWeek) ? (item.DueDate != null) ? Services.Manufacture.GetWeekOfYear(item.DueDate.Value) : 0 : 0,
                                 DueDateDay = (groupByDay) ? (item.DueDate != null) ? item.DueDate.Value.Date.Ticks : 0 : 0,
                                 AdditionalAttributeValue = (groupByAttribute) ? item.AdditionalAttributeValue : "",
                                 item.Item,
@@ -360,13 +360,13 @@ namespace PrilaDex.Manufacturing.Core.Business
                                     {
                                         // Weekly and monthly groups move the due date to the end
                                         // of the week or month.
-                                        pd.DueDate = Manufacture.GetLastDayOfWeek((DateTime)list[i].DueDate);
+                                        pd.DueDate = Services.Manufacture.GetLastDayOfWeek((DateTime)list[i].DueDate);
                                     }
                                     break;
                                 case PlanningDueDateGroupingType.Monthly:
                                     if (list[i].DueDate != null)
                                     {
-                                        pd.DueDate = Manufacture.GetLastDateOFMonth((DateTime)list[i].DueDate);
+                                        pd.DueDate = Services.Manufacture.GetLastDateOFMonth((DateTime)list[i].DueDate);
                                     }
                                     break;
                                 default:

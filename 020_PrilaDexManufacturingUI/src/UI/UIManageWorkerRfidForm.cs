@@ -58,11 +58,11 @@ namespace PrilaDex.Manufacturing.UI.UI
             ShowCurrentWorker();
 
 
-            var RFIDLength = Globals.BISession.DBSystemSession.ExecuteScalar("SELECT TOP 1 [Value] FROM mf.ProductionPanelSettings where [Name] = @settingName", new[] { "settingName" }, new object[] { Defs.RFID_Length });
+            var RFIDLength = Globals.BISession.DBSystemSession.ExecuteScalar("SELECT TOP 1 [Value] FROM mf.ProductionPanelSettings where [Name] = @settingName", new[] { "settingName" }, new object[] { Module.Defs.RFID_Length });
             if (RFIDLength != null && int.TryParse(RFIDLength.ToString(), out int lengthTemp))
                 rfidLengthSetting = lengthTemp;
 
-            var RFIDPrefix = Globals.BISession.DBSystemSession.ExecuteScalar("SELECT TOP 1 [Value] FROM mf.ProductionPanelSettings where [Name] = @settingName", new[] { "settingName" }, new object[] { Defs.RFID_Prefix });
+            var RFIDPrefix = Globals.BISession.DBSystemSession.ExecuteScalar("SELECT TOP 1 [Value] FROM mf.ProductionPanelSettings where [Name] = @settingName", new[] { "settingName" }, new object[] { Module.Defs.RFID_Prefix });
             if (RFIDPrefix != null && !string.IsNullOrEmpty(RFIDPrefix.ToString()))
                 rfidPrefixSetting = RFIDPrefix.ToString();
 

@@ -395,7 +395,7 @@ namespace PrilaDex.Manufacturing.UI.UI
             if (!UIGlobals.UISession.UserInfo.CurrentUserData.IsAdmin)
             {
                 IOperation operation;
-                FEKOperations.GetOperation(Defs.ModuleCode + "AttachmentsAdd", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "AttachmentsAdd", out operation);
                 if (operation != null)
                 {
                     FOPermissions.VerifyAccess(Modules.Forte.Manufacturing.Session.UserId, out needControl, new IIdentifier[] { operation.Id });
@@ -406,7 +406,7 @@ namespace PrilaDex.Manufacturing.UI.UI
 
                 }
 
-                FEKOperations.GetOperation(Defs.ModuleCode + "AttachmentsRemove", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "AttachmentsRemove", out operation);
                 if (operation != null)
                 {
                     FOPermissions.VerifyAccess(Modules.Forte.Manufacturing.Session.UserId, out needControl, new IIdentifier[] { operation.Id });
@@ -416,7 +416,7 @@ namespace PrilaDex.Manufacturing.UI.UI
                     }
 
                 }
-                FEKOperations.GetOperation(Defs.ModuleCode + "AttachmentsEdit", out operation);
+                FEKOperations.GetOperation(Module.Defs.ModuleCode + "AttachmentsEdit", out operation);
                 if (operation != null)
                 {
                     FOPermissions.VerifyAccess(Modules.Forte.Manufacturing.Session.UserId, out needControl, new IIdentifier[] { operation.Id });

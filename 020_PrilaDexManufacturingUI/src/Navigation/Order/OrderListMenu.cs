@@ -98,7 +98,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Order
                 // Custom actions need both the registered window-controls licence and the user's
                 // API permission. The permission code is the module code followed by
                 // "API_WindowControls". If either check fails, no ToolbarAPI group is added.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Defs.ModuleCode + "API_" + "WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_" + "WindowControls"))
                 {
                     var apiList = ApiCollection.GetApi(typeof(ProductionOrder));
                     foreach (var item in apiList)
@@ -209,7 +209,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Order
             
             try
             {
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Defs.ModuleCode + "API_" + "WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_" + "WindowControls"))
                 {
                     var apiList = ApiCollection.GetApi(typeof(ProductionOrder));
                     foreach (var item in apiList)
@@ -307,7 +307,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Order
 
             try
             {
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Defs.ModuleCode + "API_" + "WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_" + "WindowControls"))
                 {
                     var apiList = ApiCollection.GetApi(typeof(ProductionOrder));
                     foreach (var item in apiList)

@@ -29,7 +29,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Plan
             {
                 // Buttons are added only with the window-controls licence and the module's
                 // API_WindowControls permission. Errors are swallowed.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Defs.ModuleCode}API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Module.Defs.ModuleCode}API_WindowControls"))
                 {
                     // The BarName selects the entity. Names other than the two handled get
                     // nothing.

@@ -160,7 +160,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Receipt
             {
                 // Extension buttons appear only when the window-controls licence is registered and
                 // the user holds the module's API_WindowControls permission.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Defs.ModuleCode}API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Module.Defs.ModuleCode}API_WindowControls"))
                 {
                     var apiWindowControls = ApiCollection.GetApi(typeof(ProductionReceipt));
                     foreach (ApiAttribute api in apiWindowControls)

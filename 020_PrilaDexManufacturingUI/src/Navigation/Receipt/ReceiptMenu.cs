@@ -69,7 +69,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Receipt
                 printSetDropDown.Alignment = BarItemLinkAlignment.Right;
                 // The production-sets drop-down needs both the scripting licence and the module's
                 // API_scripting permission. Otherwise it stays but is hidden.
-                if (!Licence.IsScriptingRegistered || !VeryfyPermissions.CheckPermissions(Session.UserId, $"{Defs.ModuleCode}API_scripting"))
+                if (!Licence.IsScriptingRegistered || !VeryfyPermissions.CheckPermissions(Session.UserId, $"{Module.Defs.ModuleCode}API_scripting"))
                 {
                     printSetDropDown.Visibility = BarItemVisibility.Never;
                 }
@@ -98,7 +98,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Receipt
             {
                 // Card-level extension actions use the same licence and permission gate as the
                 // list screen.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Defs.ModuleCode}API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Module.Defs.ModuleCode}API_WindowControls"))
                 {
                     var apiWindowControls = ApiCollection.GetApi(typeof(ProductionReceipt));
                     foreach (ApiAttribute api in apiWindowControls)
@@ -143,7 +143,7 @@ namespace PrilaDex.Manufacturing.UI.Navigation.Receipt
             {
                 // One gate covers all five tab bars below. Without the licence or permission, none
                 // of them get extension buttons.
-                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Defs.ModuleCode}API_WindowControls"))
+                if (Licence.IsWindowControlsRegistered && VeryfyPermissions.CheckPermissions(Session.UserId, $"{Module.Defs.ModuleCode}API_WindowControls"))
                 {
                     var apiWindowControls = ApiCollection.GetApi(typeof(ProductionReceiptOperation));
                     foreach (ApiAttribute api in apiWindowControls)
