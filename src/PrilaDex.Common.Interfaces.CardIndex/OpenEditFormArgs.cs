@@ -44,6 +44,9 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         public string FieldPath { get; set; }
 
+        /// <summary>Where the form should be shown (a new form for a document just created ...).</summary>
+        public PreferredViewVisibility PreferredVisibility { get; set; }
+
         public IDictionary<string, object> NamedParams { get; } = new Dictionary<string, object>();
 
         public IList<object> Args => args;

@@ -733,7 +733,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
       {
         operations.AddRange(new[]
                     {
-                        new DataOperation(dataXPath, "ValueChanged") { ExecutionPriority = ValueChangedExecutionPriority + 1 },
+                        new DataOperation(dataXPath, "ValueChanged") { ExecutionPriority = BaseDocumentDataOperationsServiceWithGUI.ValueChangedExecutionPriority + 1 },
                         new DataOperation(dataXPath, "Update"),
                         new DataOperation(dataXPath, "QueryLock"),
                         new DataOperation(dataXPath, "AddItemToList", tags),

@@ -670,7 +670,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 resList.AddRange(new[]
                 {
 					// dodatkowo do z BaseDocumentDataOperationsService
-					new DataOperation(dataXPath, DataOperationNames.ValueChanged){ExecutionPriority = ValueChangedExecutionPriority + 1},
+					new DataOperation(dataXPath, DataOperationNames.ValueChanged){ExecutionPriority = BaseDocumentDataOperationsServiceWithGUI.ValueChangedExecutionPriority + 1},
                     new DataOperation(dataXPath, DataOperationNames.ReadExt),
                     new DataOperation(dataXPath, DataOperationNames.Update),
                     new DataOperation(dataXPath, DataOperationNames.Issue, buildInOrUI){UpdateRecordBeforeExecution = true},

@@ -765,7 +765,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                     {
                         // This ValueChanged runs one step away from the standard ValueChanged
                         // priority, so its handling is ordered relative to the base one.
-                        ExecutionPriority = ValueChangedExecutionPriority+1
+                        ExecutionPriority = BaseDocumentDataOperationsServiceWithGUI.ValueChangedExecutionPriority+1
                     },
                     new DataOperation(dataXPath, "ChangeDiscount", OperationImplementationType.BuildIn),
                     new DataOperation(dataXPath, "AddItemToList", OperationImplementationType.BuildIn),
@@ -798,7 +798,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 [
                     new DataOperation(dataXPath, "ValueChanged", OperationImplementationType.BuildIn)
                     {
-                        ExecutionPriority = ValueChangedExecutionPriority+1
+                        ExecutionPriority = BaseDocumentDataOperationsServiceWithGUI.ValueChangedExecutionPriority+1
                     },
                     new DataOperation(dataXPath, "ChangeDiscount", OperationImplementationType.BuildIn),
                     new DataOperation(dataXPath, "PositionCorrection", OperationImplementationType.BuildIn),
