@@ -47,22 +47,22 @@ namespace PrilaDex.Common.Controls
 
         public MessageResult ShowMessage(string message, object owner = null)
         {
-            return ShowMessage(message, Resources.Message, owner);
+            return ShowMessage(message, Properties.Resources.Message, owner);
         }
 
         public MessageResult ShowError(string message, object owner = null)
         {
-            return ShowError(message, Resources.Error, owner);
+            return ShowError(message, Properties.Resources.Error, owner);
         }
 
         public MessageResult ShowWarning(string message, object owner = null)
         {
-            return ShowWarning(message, Resources.Warning, owner);
+            return ShowWarning(message, Properties.Resources.Warning, owner);
         }
 
         public MessageResult ShowQuestion(string message, object owner = null)
         {
-            return ShowQuestion(message, Resources.Question, owner);
+            return ShowQuestion(message, Properties.Resources.Question, owner);
         }
 
         public MessageResult ShowMessage(string message, string title, object owner = null )

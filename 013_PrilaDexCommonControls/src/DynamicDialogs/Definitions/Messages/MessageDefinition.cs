@@ -124,7 +124,7 @@ namespace PrilaDex.Common.Controls.DynamicDialogs.Definitions.Messages
                 Text = "",
                 Margin = new Thickness(0, 0, 20, 0),
                 TextWrapping = TextWrapping.Wrap,
-                TextAlignment = TextAlignment.Left,
+                TextAlignment = System.Windows.TextAlignment.Left,
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center
             };

@@ -102,7 +102,7 @@ namespace PrilaDex.Common.Controls.DynamicDialogs.Definitions.Summary
             {
                 Text = "",
                 TextWrapping = TextWrapping.Wrap,
-                TextAlignment = TextAlignment.Left,
+                TextAlignment = System.Windows.TextAlignment.Left,
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center,
                 Margin = new Thickness(20, 0, 10, 0)
