@@ -16,6 +16,7 @@ namespace DevExpress.XtraEditors
     public class XtraForm : Form
     {
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     public class XtraUserControl : UserControl { }

@@ -56,9 +56,9 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             g.Click += (s, e) => { if (Shown) Click?.Invoke(this, e); };
             g.DoubleClick += (s, e) => { if (Shown) DoubleClick?.Invoke(this, e is MouseEventArgs m ? m : new MouseEventArgs(Control.MouseButtons, 2, g.PointToClient(Control.MousePosition).X, g.PointToClient(Control.MousePosition).Y, 0)); };
-            g.MouseDown += (s, e) => { if (Shown) MouseDown?.Invoke(this, e); };
+            g.MouseDown += (s, e) => { if (Shown) MouseDown?.Invoke(this, new DevExpress.Utils.DXMouseEventArgs(e)); };
             g.MouseUp += (s, e) => { if (Shown) MouseUp?.Invoke(this, e); };
-            g.MouseMove += (s, e) => { if (Shown) MouseMove?.Invoke(this, e); };
+            g.MouseMove += (s, e) => { if (Shown) MouseMove?.Invoke(this, new DevExpress.Utils.DXMouseEventArgs(e)); };
             g.KeyDown += (s, e) => { if (Shown) KeyDown?.Invoke(this, e); };
             g.KeyPress += (s, e) => { if (Shown) KeyPress?.Invoke(this, e); };
             g.GotFocus += (s, e) => { if (Shown) GotFocus?.Invoke(this, e); };
@@ -128,7 +128,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public enum FilterMode { Default, Extended, Smart }
     public enum GridEditingMode { Default, Inplace, EditForm, EditFormInplace, EditFormInplaceHideCurrentRow }
-    public enum GridFindPanelLocation { Default, Panel, GroupPanel }
 
     public class ColumnViewOptionsFind
     {

@@ -20,6 +20,9 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace DevExpress.XtraGrid
 {
+    /// <summary>Where a grid view shows its find panel.</summary>
+    public enum GridFindPanelLocation { Default, Panel, GroupPanel }
+
     public enum ColumnSortMode { Default, Value, DisplayText, Custom }
     public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
 

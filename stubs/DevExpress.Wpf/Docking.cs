@@ -106,6 +106,12 @@ namespace DevExpress.Xpf.Docking
     public class AutoHideGroup : LayoutGroup
     {
     }
+
+    /// <summary>Chooses, for an item added to the manager, the name of the layout group that takes it.</summary>
+    public interface ILayoutAdapter
+    {
+        string Resolve(DockLayoutManager owner, object item);
+    }
 }
 
 namespace DevExpress.Xpf.Docking.Base

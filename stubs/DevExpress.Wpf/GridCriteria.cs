@@ -18,6 +18,11 @@ namespace DevExpress.Xpf.Grid
             set => FilterString = CriteriaOperator.ToString(value);
         }
 
+        private Core.FilteringUI.FilteringUIContext filteringContext;
+
+        /// <summary>What a filter editor edits: this grid's columns and filter.</summary>
+        public Core.FilteringUI.FilteringUIContext FilteringContext => filteringContext ?? (filteringContext = new Core.FilteringUI.FilteringUIContext(this));
+
         /// <summary>Lets handlers put another criteria in place of the filter before the rows are filtered.</summary>
         public event System.EventHandler<DevExpress.Data.SubstituteFilterEventArgs> SubstituteFilter;
 

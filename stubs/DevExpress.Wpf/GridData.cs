@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Data;
 
 namespace DevExpress.Xpf.Data
 {
@@ -16,6 +17,14 @@ namespace DevExpress.Xpf.Data
         public int VisibleCount => Owner?.VisibleRowCount ?? 0;
         public object GetRow(int rowHandle) => Owner?.GetRow(rowHandle);
         public bool IsRowLoaded(int rowHandle) => Owner?.IsValidRowHandle(rowHandle) ?? false;
+
+        /// <summary>Reads the rows again from the grid's source, and has the shown view sort and group them again.</summary>
+        public void DoRefresh()
+        {
+            if (Owner == null) return;
+            Owner.RefreshData();
+            if (Owner.ItemsSource is IEnumerable source) System.Windows.Data.CollectionViewSource.GetDefaultView(source)?.Refresh();
+        }
     }
 
     public abstract class DataProviderBase
@@ -164,14 +173,81 @@ namespace DevExpress.Xpf.Core.ServerMode
         public static readonly DependencyProperty QueryableSourceProperty = DependencyProperty.Register(nameof(QueryableSource), typeof(IQueryable), typeof(EntityServerModeDataSource));
         public IQueryable QueryableSource { get => (IQueryable)GetValue(QueryableSourceProperty); set => SetValue(QueryableSourceProperty, value); }
         public string KeyExpression { get; set; }
-        public object Data => QueryableSource;
+        /// <summary>The rows of the queryable, read each time the list is asked for (null when there is no queryable).</summary>
+        public System.ComponentModel.IListSource Data => QueryableSource == null ? null : new QueryableListSource(QueryableSource);
+
+        private sealed class QueryableListSource : System.ComponentModel.IListSource
+        {
+            private readonly IQueryable queryable;
+            public QueryableListSource(IQueryable queryable) { this.queryable = queryable; }
+            public bool ContainsListCollection => false;
+            public IList GetList() => queryable.Cast<object>().ToList();
+        }
     }
 
-    public class EntityInstantFeedbackDataSource : DependencyObject
+    /// <summary>
+    /// Hands the grid the rows of an IQueryable, read when Data is first asked for (the grid binds it
+    /// asynchronously) and again after Refresh. Before each read, GetQueryable lets handlers put
+    /// another queryable or key expression in place.
+    /// </summary>
+    public class EntityInstantFeedbackDataSource : DependencyObject, System.ComponentModel.INotifyPropertyChanged, IDisposable
     {
-        public static readonly DependencyProperty QueryableSourceProperty = DependencyProperty.Register(nameof(QueryableSource), typeof(IQueryable), typeof(EntityInstantFeedbackDataSource));
+        public static readonly DependencyProperty QueryableSourceProperty = DependencyProperty.Register(nameof(QueryableSource), typeof(IQueryable), typeof(EntityInstantFeedbackDataSource),
+            new PropertyMetadata(null, (d, e) => ((EntityInstantFeedbackDataSource)d).OnQueryableSourceChanged((IQueryable)e.NewValue)));
+
+        private readonly object sync = new object();
+        // Kept apart from the dependency property: Data is read off the UI thread.
+        private IQueryable queryable;
+        private IList rows;
+        private bool disposed;
+
         public IQueryable QueryableSource { get => (IQueryable)GetValue(QueryableSourceProperty); set => SetValue(QueryableSourceProperty, value); }
         public string KeyExpression { get; set; }
-        public object Data => QueryableSource;
+
+        /// <summary>The rows of the queryable (null when there is none or the source is disposed).</summary>
+        public object Data
+        {
+            get
+            {
+                lock (sync)
+                {
+                    if (rows == null && !disposed) rows = Load();
+                    return rows;
+                }
+            }
+        }
+
+        public event EventHandler<GetQueryableEventArgs> GetQueryable;
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        private IList Load()
+        {
+            var e = new GetQueryableEventArgs { QueryableSource = queryable, KeyExpression = KeyExpression };
+            GetQueryable?.Invoke(this, e);
+            KeyExpression = e.KeyExpression;
+            return e.QueryableSource?.Cast<object>().ToList();
+        }
+
+        private void OnQueryableSourceChanged(IQueryable value)
+        {
+            lock (sync) queryable = value;
+            Refresh();
+        }
+
+        /// <summary>Drops the rows read, so that the grid reads them again.</summary>
+        public void Refresh()
+        {
+            lock (sync) rows = null;
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(Data)));
+        }
+
+        public BindingExpressionBase SetBinding(DependencyProperty dp, BindingBase binding) => BindingOperations.SetBinding(this, dp, binding);
+
+        public void Dispose()
+        {
+            BindingOperations.ClearAllBindings(this);
+            lock (sync) { disposed = true; rows = null; queryable = null; }
+            GetQueryable = null;
+        }
     }
 }

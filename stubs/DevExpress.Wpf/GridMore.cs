@@ -24,6 +24,7 @@ namespace DevExpress.Xpf.Grid
     public interface IDataViewHitInfo
     {
         int RowHandle { get; }
+        bool InRow { get; }
     }
 
     public class TableViewHitInfo : IDataViewHitInfo
@@ -97,6 +98,8 @@ namespace DevExpress.Xpf.Grid
         public RowData(object row, int rowHandle) { Row = row; RowHandle = rowHandle; }
         public object Row { get; }
         public int RowHandle { get; }
+        /// <summary>Whether the row was among the grid's selected items when this data was taken.</summary>
+        public bool IsSelected { get; internal set; }
     }
 
     public class FilterEditorEventArgs : RoutedEventArgs
@@ -141,7 +144,7 @@ namespace DevExpress.Xpf.Core.FilteringUI
     {
         Custom, Equal, NotEqual, Less, LessOrEqual, Greater, GreaterOrEqual, Between, NotBetween, Contains, NotContains, BeginsWith, EndsWith,
         Like, NotLike, IsNull, IsNotNull, AnyOf, NoneOf, ContainsYears, IsYesterday, IsLastWeek, IsToday, IsTomorrow, IsNextWeek, IsBeyondThisYear,
-        IsPriorThisYear, IsEarlierThisYear, IsEarlierThisMonth, IsEarlierThisWeek, IsLaterThisWeek, IsLaterThisMonth, IsLaterThisYear
+        IsPriorThisYear, IsEarlierThisYear, IsEarlierThisMonth, IsEarlierThisWeek, IsLaterThisWeek, IsLaterThisMonth, IsLaterThisYear, DateBetween
     }
 
     public enum ExcelStyleFilterElementOperatorType { Custom, Equal, NotEqual, Between, Contains, BeginsWith, EndsWith, Blanks, NonBlanks, DatePeriod }

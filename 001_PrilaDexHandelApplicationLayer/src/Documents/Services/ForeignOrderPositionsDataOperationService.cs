@@ -8,7 +8,7 @@ using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.Interfaces.Services.ExtendedArticles;
 using System.Collections.Generic;
-using Unity.Attributes;using Unity.Resolution;
+using Unity;using Unity.Resolution;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {

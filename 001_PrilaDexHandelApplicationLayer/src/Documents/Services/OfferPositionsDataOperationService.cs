@@ -6,7 +6,7 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.Documents;
 using System.Collections.Generic;
-using Unity.Attributes;using Unity.Resolution;
+using Unity;using Unity.Resolution;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
