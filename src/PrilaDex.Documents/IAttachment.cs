@@ -1,0 +1,87 @@
+using System.IO;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Załącznik dokumentu lub typu dokumentów: nazwa, treść i jej rodzaj.
+    /// </summary>
+    public interface IAttachment
+    {
+        IIdentifier Id { get; }
+        string Name { get; set; }
+        string Description { get; set; }
+        Stream Content { get; set; }
+        long Size { get; }
+        AttachmentType Type { get; set; }
+        AttachmentContentType ContentType { get; set; }
+        AttachmentContentFormat ContentFormat { get; set; }
+    }
+
+    /// <summary>
+    /// Rodzaj załącznika (rola w dokumencie).
+    /// </summary>
+    public enum AttachmentType
+    {
+        Unknown,
+        Main,
+        Data,
+        Visualisation,
+        Electronic,
+        File,
+        ImportableFile,
+        SourceFile,
+        Resource,
+        Link,
+        Internal,
+        More
+    }
+
+    /// <summary>
+    /// Typ treści załącznika: element słownika typów treści, wskazany identyfikatorem.
+    /// </summary>
+    public class AttachmentContentType
+    {
+        public AttachmentContentType(IIdentifier id)
+        {
+            Id = id;
+        }
+
+        public IIdentifier Id { get; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as AttachmentContentType;
+            return other != null && Equals(Id, other.Id);
+        }
+
+        public override int GetHashCode()
+        {
+            return Id == null ? 0 : Id.GetHashCode();
+        }
+    }
+
+    /// <summary>
+    /// Format treści załącznika: element słownika formatów, wskazany identyfikatorem.
+    /// </summary>
+    public class AttachmentContentFormat
+    {
+        public AttachmentContentFormat(IIdentifier id)
+        {
+            Id = id;
+        }
+
+        public IIdentifier Id { get; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as AttachmentContentFormat;
+            return other != null && Equals(Id, other.Id);
+        }
+
+        public override int GetHashCode()
+        {
+            return Id == null ? 0 : Id.GetHashCode();
+        }
+    }
+}

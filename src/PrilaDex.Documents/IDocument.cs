@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Dokument systemu dokumentów: identyfikator, typ, numer, data wystawienia, załączniki i podmioty.
+    /// </summary>
+    public interface IDocument
+    {
+        IIdentifier Id { get; }
+        IIdentifier TypeId { get; }
+        IDocumentsType DocumentsType { get; }
+        string Number { get; set; }
+        DateTime IssueDate { get; set; }
+        string Description { get; set; }
+        Guid? PoohDocumentUUID { get; set; }
+        List<IAttachment> Attachments { get; }
+        List<IDocumentSubject> Subjects { get; }
+        void AddAttachment(IAttachment attachment);
+        void RemoveAttachment(IAttachment attachment);
+        void AddSubject(IDocumentSubject subject);
+    }
+
+    /// <summary>
+    /// Dokument zakupu (faktura obca): papierowy lub elektroniczny, z weryfikacją podpisu.
+    /// </summary>
+    public interface IPurchaseDocument : IDocument
+    {
+        bool IsElectronic { get; set; }
+        bool IsVerified { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany.
+    /// </summary>
+    public interface ISaleDocument : IDocument
+    {
+        bool IsElectronic { get; set; }
+        bool IsSigned { get; }
+        bool IsSent { get; }
+    }
+
+    /// <summary>
+    /// Dostawca dokumentów danego typu: tworzy dokument wyspecjalizowany z ogólnego, aktualizuje go z XML.
+    /// </summary>
+    public interface IDocumentProvider
+    {
+        IDocument CreateDocument(IDocument document);
+        IResult PreprocessDocument(IDocument document);
+        IResult UpdateDocument(IDocument document, System.Xml.XmlReader reader);
+    }
+}

@@ -1,0 +1,40 @@
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Podmiot dokumentu (kontrahent, firma, pracownik, urząd ...) w danej roli.
+    /// </summary>
+    public interface IDocumentSubject
+    {
+        IIdentifier Id { get; }
+        SubjectKind Kind { get; }
+        DocumentSubjectRole Role { get; set; }
+    }
+
+    /// <summary>
+    /// Rodzaj podmiotu dokumentu.
+    /// </summary>
+    public enum SubjectKind
+    {
+        Contractor,
+        ContractorSubject,
+        Company,
+        Person,
+        Employee,
+        TaxOffice
+    }
+
+    /// <summary>
+    /// Rola podmiotu w dokumencie: element słownika ról, wskazany identyfikatorem.
+    /// </summary>
+    public class DocumentSubjectRole
+    {
+        public DocumentSubjectRole(IIdentifier id)
+        {
+            Id = id;
+        }
+
+        public IIdentifier Id { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.DocumentsSystem
+{
+    public interface IDocumentsSystemPlugin
+    {
+    }
+}
