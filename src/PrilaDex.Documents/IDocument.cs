@@ -30,16 +30,38 @@ namespace PrilaDex.Documents
     {
         bool IsElectronic { get; set; }
         bool IsVerified { get; set; }
+        IAttachment OriginalDocument { get; set; }
+        IAttachment InvoiceData { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument podpisywany podpisem elektronicznym: treści do podpisu (PDF, XML), treść podpisana i podpisujący.
+    /// </summary>
+    public interface ISignableDocument : IDocument
+    {
+        bool IsSigned { get; set; }
+        IIdentifier SignedById { get; set; }
+        IAttachment SignablePdfContent { get; set; }
+        IAttachment SignableXmlContent { get; set; }
+        IAttachment SignedContent { get; set; }
     }
 
     /// <summary>
     /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany.
     /// </summary>
-    public interface ISaleDocument : IDocument
+    public interface ISaleDocument : ISignableDocument
     {
         bool IsElectronic { get; set; }
-        bool IsSigned { get; }
         bool IsSent { get; }
+        IAttachment InvoiceData { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument nierozpoznany: importowany plik, którego typu nie ustalono.
+    /// </summary>
+    public interface IUnknownDocument : IDocument
+    {
+        IAttachment UnknownFile { get; set; }
     }
 
     /// <summary>

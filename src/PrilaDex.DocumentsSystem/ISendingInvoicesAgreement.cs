@@ -7,7 +7,7 @@ namespace PrilaDex.DocumentsSystem
     /// <summary>
     /// Umowa (zgoda) na przesyłanie faktur elektronicznych z kontrahentem: okres, kierunek, źródło, odbiorca i treść do podpisu.
     /// </summary>
-    public interface ISendingInvoicesAgreement : IDocument
+    public interface ISendingInvoicesAgreement : ISignableDocument
     {
         DateTime? ValidFromDate { get; set; }
         DateTime? ValidToDate { get; set; }
@@ -19,9 +19,6 @@ namespace PrilaDex.DocumentsSystem
         bool IsActive { get; set; }
         bool IsObjection { get; set; }
         bool IsConfirmed { get; set; }
-        bool IsSigned { get; set; }
         bool IsSent { get; set; }
-        IAttachment SignablePdfContent { get; set; }
-        IAttachment SignedContent { get; }
     }
 }

@@ -1,6 +1,28 @@
+using System;
+using PrilaDex.Documents;
+using Symfonia.Common.Defs;
+
 namespace PrilaDex.DocumentsSystem
 {
-    public interface ITaxDeclaration2
+    /// <summary>
+    /// Deklaracja podatkowa z obsługą wysyłki elektronicznej: stan (podpisana, wysłana, potwierdzona, odrzucona),
+    /// błąd bramki, treść oryginalna, UPO i dane wysyłki do e-Deklaracji.
+    /// </summary>
+    public interface ITaxDeclaration2 : ITaxDeclaration
     {
+        bool IsValid { get; }
+        bool IsSigned { get; }
+        bool IsSent { get; set; }
+        bool IsConfirmed { get; set; }
+        bool IsRejected { get; set; }
+        int ErrorCode { get; set; }
+        string ErrorDescription { get; set; }
+        IIdentifier InternalStateId { get; set; }
+        IAttachment OriginalContent { get; }
+        IAttachment Upo { get; }
+        Guid? EDeclarationGuid { get; set; }
+        DateTime? EDeclarationSentDate { get; set; }
+        DateTime? EDeclarationIsSendingDateLastTry { get; set; }
+        DateTime? EDeclarationIsGettingStatusesDateLastTry { get; set; }
     }
 }

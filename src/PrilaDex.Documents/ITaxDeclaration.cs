@@ -1,0 +1,23 @@
+using System;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Deklaracja podatkowa jako dokument: formularz, urząd, okres, podatnik i płatnik.
+    /// </summary>
+    public interface ITaxDeclaration : IDocument
+    {
+        string FormCode { get; set; }
+        short FormVariant { get; set; }
+        string TaxOfficeCode { get; set; }
+        DateTime? FromDate { get; set; }
+        DateTime? ToDate { get; set; }
+        int Year { get; set; }
+        short? Month { get; set; }
+        short? Quarter { get; set; }
+        string ForPeriod { get; set; }
+        IDocumentSubject TaxPayer { get; set; }
+        IDocumentSubject TaxRemitter { get; set; }
+    }
+}
