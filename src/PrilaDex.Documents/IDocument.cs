@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Dokument systemu dokumentów: identyfikator, typ, numer, data wystawienia, załączniki i podmioty.
+    /// </summary>
+    public interface IDocument
+    {
+        IIdentifier Id { get; }
+        IIdentifier TypeId { get; }
+        IDocumentsType DocumentsType { get; }
+        string Number { get; set; }
+        DateTime IssueDate { get; set; }
+        string Description { get; set; }
+        Guid? PoohDocumentUUID { get; set; }
+        List<IAttachment> Attachments { get; }
+        List<IDocumentSubject> Subjects { get; }
+        void AddAttachment(IAttachment attachment);
+        void RemoveAttachment(IAttachment attachment);
+        void AddSubject(IDocumentSubject subject);
+    }
+
+    /// <summary>
+    /// Dokument zakupu (faktura obca): papierowy lub elektroniczny, z weryfikacją podpisu.
+    /// </summary>
+    public interface IPurchaseDocument : IDocument
+    {
+        bool IsElectronic { get; set; }
+        bool IsVerified { get; set; }
+        IAttachment OriginalDocument { get; set; }
+        IAttachment InvoiceData { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument podpisywany podpisem elektronicznym: treści do podpisu (PDF, XML), treść podpisana i podpisujący.
+    /// </summary>
+    public interface ISignableDocument : IDocument
+    {
+        bool IsSigned { get; set; }
+        IIdentifier SignedById { get; set; }
+        IAttachment SignablePdfContent { get; set; }
+        IAttachment SignableXmlContent { get; set; }
+        IAttachment SignedContent { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany.
+    /// </summary>
+    public interface ISaleDocument : ISignableDocument
+    {
+        bool IsElectronic { get; set; }
+        bool IsSent { get; }
+        IAttachment InvoiceData { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument nierozpoznany: importowany plik, którego typu nie ustalono.
+    /// </summary>
+    public interface IUnknownDocument : IDocument
+    {
+        IAttachment UnknownFile { get; set; }
+    }
+
+    /// <summary>
+    /// Dostawca dokumentów danego typu: tworzy dokument wyspecjalizowany z ogólnego, aktualizuje go z XML.
+    /// </summary>
+    public interface IDocumentProvider
+    {
+        IDocument CreateDocument(IDocument document);
+        IResult PreprocessDocument(IDocument document);
+        IResult UpdateDocument(IDocument document, System.Xml.XmlReader reader);
+    }
+}
