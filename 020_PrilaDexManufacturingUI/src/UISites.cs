@@ -31,7 +31,6 @@ using PrilaDex.Manufacturing.Resources.Globalization;
 using PrilaDex.Manufacturing.UI.Application;
 using PrilaDex.Common.Platform.Scripting.Base.Interfaces.Script;
 using PrilaDex.Manufacturing.Core.Services.Scripting.Builders;
-using PrilaDex.Manufacturing.Core.Common;
 using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 
 namespace PrilaDex.Manufacturing.UI

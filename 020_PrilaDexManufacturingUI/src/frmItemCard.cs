@@ -9,7 +9,6 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
 using PrilaDex.Common.Platform.Scripting.Base;
-using PrilaDex.Manufacturing.Common.DevExpress;
 using PrilaDex.Manufacturing.Common.Interfaces;
 using PrilaDex.Manufacturing.Common.Logger;
 using PrilaDex.Manufacturing.Common.Services.AdditionalField;

@@ -34,7 +34,6 @@ using PrilaDex.Manufacturing.UI.DataCollectors.UIDataCollector;
 using PrilaDex.Manufacturing.UI.DataCollectors.UIDataCollector.ExcelColumn;
 using PrilaDex.Manufacturing.UI.DataCollectors.UIDataCollector.ExcelColumnList;
 using PrilaDex.Manufacturing.UI.Enums;
-using PrilaDex.Manufacturing.UI.Integration;
 using PrilaDex.Manufacturing.UI.Management;
 using PrilaDex.Manufacturing.UI.Management.Forms;
 using PrilaDex.Manufacturing.UI.Navigation;

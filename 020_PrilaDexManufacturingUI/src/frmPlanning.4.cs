@@ -43,8 +43,6 @@ using KS.Gantt;
 using System.Drawing;
 using PrilaDex.Manufacturing.UI.UI.EditorHelpers;
 using DevExpress.XtraGrid.Views.Base;
-using PrilaDex.Manufacturing.Core.Integration.Defs;
-using PrilaDex.Manufacturing.Core.Integration.SageSymfonia;
 using PrilaDex.Manufacturing.Integration.Types;
 using PrilaDex.Manufacturing.Integration.Core;
 using PrilaDex.Manufacturing.Core.Scripting;

@@ -3,8 +3,6 @@ using DevExpress.XtraCharts;
 using PrilaDex.Manufacturing.UI.Enums;
 using PrilaDex.Manufacturing.UI.Interface;
 using PrilaDex.Manufacturing.UI.Navigation;
-using PrilaDex.Manufacturing.UI.Resources;
-using PrilaDex.Manufacturing.UI.Services;
 using PrilaDex.Manufacturing.UI.UI;
 using PrilaDex.Manufacturing.UI.UI.Formatting;
 using PrilaDex.Manufacturing.UI.UITemplates;

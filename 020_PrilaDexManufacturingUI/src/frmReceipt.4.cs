@@ -16,8 +16,6 @@ using PrilaDex.Manufacturing.Module;
 using PrilaDex.Manufacturing.Resources.Properties;
 using PrilaDex.Manufacturing.UI.BackendLogic.PromoShow;
 using PrilaDex.Manufacturing.UI.HelperModules;
-using PrilaDex.Manufacturing.UI.Modules.Manufacture.Common;
-using PrilaDex.Manufacturing.UI.Modules.Manufacture.Dialogs;
 using PrilaDex.Manufacturing.UI.Templates;
 using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Modules.Forte.Manufacturing;

@@ -29,7 +29,6 @@ using PrilaDex.Manufacturing.Core.Business.Forte;
 using PrilaDex.Manufacturing.Core.Client;
 using PrilaDex.Manufacturing.Core.ClientImpl;
 using PrilaDex.Manufacturing.Core.Client.Defs;
-using PrilaDex.Manufacturing.Core.Common;
 using PrilaDex.Manufacturing.Core.Constraints;
 using PrilaDex.Manufacturing.Core.Enums;
 using PrilaDex.Manufacturing.Core.Persistent;

@@ -14,8 +14,6 @@ using PrilaDex.Common.Platform.Scripting.Base;
 using PrilaDex.Manufacturing.Core.BusinessObjects;
 using PrilaDex.Manufacturing.Core.Data.Interface;
 using PrilaDex.Manufacturing.Resources;
-using PrilaDex.Manufacturing.UI.Common;
-using PrilaDex.Manufacturing.UI.DevExpress;
 using Symfonia.Sfera.Businesslogic.BaseData;
 using Symfonia.Sfera.Datalogic.BaseData;
 using Symfonia.Common.DevExpress.LookUpEdit;

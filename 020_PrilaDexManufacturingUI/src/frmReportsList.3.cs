@@ -14,7 +14,6 @@ using PrilaDex.Manufacturing.Resources;
 using PrilaDex.Manufacturing.Common;
 using PrilaDex.Manufacturing.UI.UITemplates;
 
-using PrilaDex.Manufacturing.UI.Common.UIActions;
 
 namespace PrilaDex.Manufacturing.UI
 {

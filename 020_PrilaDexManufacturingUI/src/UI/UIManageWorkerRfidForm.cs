@@ -6,7 +6,6 @@ using System.Linq;
 using DevExpress.Xpo;
 using DevExpress.XtraPrinting;
 using PrilaDex.Manufacturing.Core;
-using PrilaDex.Manufacturing.Core.Common;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Module;
 using PrilaDex.Manufacturing.UIBase;
