@@ -63,10 +63,10 @@ namespace PrilaDex.Manufacturing.Api
         public Type ApiType { get; internal set; }
 
         /// <summary>The actions of the API class, each knowing its class (ApiType) and method.</summary>
-        public Action[] GetActions()
+        public List<Action> GetActions()
         {
             if (ApiType == null)
-                return new Action[0];
+                return new List<Action>();
             var actions = new List<Action>();
             foreach (var method in ApiType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
@@ -79,7 +79,7 @@ namespace PrilaDex.Manufacturing.Api
                     actions.Add(action);
                 }
             }
-            return actions.ToArray();
+            return actions;
         }
     }
 

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using DevExpress.Data;
+using DevExpress.Xpo;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+using PrilaDex.Manufacturing.Core.Enums;
+using PrilaDex.Manufacturing.UI.Enums;
+
+namespace PrilaDex.Manufacturing.UI.UITemplates
+{
+    /// <summary>A dictionary column as SetBindings describes it; made into a grid column when the grid is set.</summary>
+    public class UIDictColumn
+    {
+        public string FieldName { get; set; }
+        public string Caption { get; set; }
+        public UIColumnPresentationType PresentationType { get; set; }
+        public int VisibleIndex { get; set; } = -1;
+        public bool ColumnReadOnly { get; set; }
+        public bool ColumnVisible { get; set; } = true;
+        public int ColumnWidth { get; set; }
+        /// <summary>Maximum text length (0 = the XPO Size of the field).</summary>
+        public int ColumnFieldSize { get; set; }
+        public string ColumnEditMask { get; set; }
+        public SummaryItemType SumaryType { get; set; } = SummaryItemType.None;
+        public string SumaryDisplayFormat { get; set; }
+        /// <summary>List of a lookup column; its key and shown members.</summary>
+        public object ColumnLookupData { get; set; }
+        public string LookupValueMember { get; set; }
+        public string LookupDisplayMember { get; set; }
+        /// <summary>A lookup column gets a Delete button that clears its value (ColComboClick is told).</summary>
+        public bool ColumnLookupShowDelete { get; set; }
+        /// <summary>A lookup column whose list is left empty until it is opened.</summary>
+        public bool ColumnLookupLoadEmpty { get; set; }
+        public event ButtonPressedEventHandler ColComboClick;
+
+        internal void RaiseComboClick(object sender, ButtonPressedEventArgs e) => ColComboClick?.Invoke(sender, e);
+    }
+
+    /// <summary>
+    /// Runs a dictionary window: builds the grid's columns from the described ones, shows the
+    /// collection, and does the ribbon's New, Delete, Save, Cancel and Refresh on the window's unit
+    /// of work, asking BeforeMenuButtonClick first and telling AfterMenuButtonClick after.
+    /// </summary>
+    public class UIManagerDict
+    {
+        public delegate void BeforeMenuButtonClickEventHandler(int buttonID, ref bool cancel);
+        public delegate void AfterMenuButtonClickEventHandler(int buttonID, bool cancel);
+        public delegate void StateChangeForMenuEventHandler(ObjectState state, ref bool cancel);
+
+        public event BeforeMenuButtonClickEventHandler BeforeMenuButtonClick;
+        public event AfterMenuButtonClickEventHandler AfterMenuButtonClick;
+        public event StateChangeForMenuEventHandler StateChangeForMenu;
+
+        private readonly List<UIDictColumn> columns = new List<UIDictColumn>();
+        private GridControl grid;
+        private RibbonControl ribbon;
+
+        public UIManagerDict(Type mainObjectType, UnitOfWork unitOfWork)
+        {
+            MainObjectType = mainObjectType;
+            UnitOfWork = unitOfWork;
+        }
+
+        public Type MainObjectType { get; }
+
+        public UnitOfWork UnitOfWork { get; }
+
+        public XPCollection GridDatasourceCollection { get; set; }
+
+        public UIDictColumn AddColumn(string fieldName, string caption, UIColumnPresentationType presentationType = UIColumnPresentationType.String)
+        {
+            var column = new UIDictColumn { FieldName = fieldName, Caption = caption, PresentationType = presentationType, VisibleIndex = columns.Count };
+            columns.Add(column);
+            return column;
+        }
+
+        /// <summary>Setting the grid makes its columns and shows GridDatasourceCollection in it.</summary>
+        public GridControl Grid
+        {
+            get => grid;
+            set
+            {
+                grid = value;
+                if (grid == null) return;
+                var view = (GridView)grid.MainView;
+                view.Columns.Clear();
+                foreach (var c in columns)
+                    view.Columns.Add(MakeColumn(c));
+                grid.DataSource = GridDatasourceCollection;
+            }
+        }
+
+        /// <summary>The ribbon whose buttons (Tag = ButtonID) the manager runs.</summary>
+        public RibbonControl RibbonControlDoc
+        {
+            get => ribbon;
+            set
+            {
+                if (ribbon != null) ribbon.ItemClick -= Ribbon_ItemClick;
+                ribbon = value;
+                if (ribbon != null) ribbon.ItemClick += Ribbon_ItemClick;
+            }
+        }
+
+        private GridColumn MakeColumn(UIDictColumn c)
+        {
+            var column = new GridColumn { FieldName = c.FieldName, Caption = c.Caption, Visible = c.ColumnVisible };
+            if (c.ColumnWidth > 0) column.Width = c.ColumnWidth;
+            column.OptionsColumn.ReadOnly = c.ColumnReadOnly;
+            column.OptionsColumn.AllowEdit = !c.ColumnReadOnly;
+            if (c.ColumnLookupData != null || !string.IsNullOrEmpty(c.LookupValueMember))
+            {
+                var lookup = new RepositoryItemLookUpEdit
+                {
+                    DataSource = c.ColumnLookupLoadEmpty ? null : c.ColumnLookupData,
+                    ValueMember = c.LookupValueMember ?? "Key",
+                    DisplayMember = c.LookupDisplayMember ?? "Value",
+                };
+                if (c.ColumnLookupShowDelete)
+                {
+                    lookup.Buttons.Add(new EditorButton(ButtonPredefines.Delete));
+                    lookup.ButtonClick += c.RaiseComboClick;
+                }
+                column.ColumnEdit = lookup;
+            }
+            else if (c.PresentationType == UIColumnPresentationType.CheckBox || c.PresentationType == UIColumnPresentationType.CheckBoxDate || c.PresentationType == UIColumnPresentationType.CheckBoxTimeEdit)
+            {
+                column.ColumnEdit = new RepositoryItemCheckEdit();
+            }
+            else
+            {
+                var text = new RepositoryItemTextEdit();
+                if (c.ColumnFieldSize > 0) text.MaxLength = c.ColumnFieldSize;
+                if (!string.IsNullOrEmpty(c.ColumnEditMask)) text.Mask.EditMask = c.ColumnEditMask;
+                column.ColumnEdit = text;
+            }
+            if (c.SumaryType != SummaryItemType.None)
+                column.Summary.Add(c.SumaryType, c.FieldName, c.SumaryDisplayFormat ?? "{0}");
+            column.VisibleIndex = c.ColumnVisible ? c.VisibleIndex : -1;
+            return column;
+        }
+
+        private void Ribbon_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            if (e.Item?.Tag is Resources.ButtonID id)
+                MenuButton((int)id);
+        }
+
+        /// <summary>Runs a dictionary button on the unit of work.</summary>
+        public void MenuButton(int buttonID)
+        {
+            bool cancel = false;
+            BeforeMenuButtonClick?.Invoke(buttonID, ref cancel);
+            if (!cancel)
+            {
+                var view = grid?.MainView as GridView;
+                switch ((Resources.ButtonID)buttonID)
+                {
+                    case Resources.ButtonID.New:
+                        ChangeState(ObjectState.Editing, ref cancel);
+                        if (!cancel && GridDatasourceCollection != null)
+                            GridDatasourceCollection.Add(Activator.CreateInstance(MainObjectType, UnitOfWork));
+                        break;
+                    case Resources.ButtonID.Delete:
+                        if (view != null && view.GetRow(view.FocusedRowHandle) is object row)
+                        {
+                            ChangeState(ObjectState.Editing, ref cancel);
+                            if (!cancel) UnitOfWork.Delete(row);
+                        }
+                        break;
+                    case Resources.ButtonID.Save:
+                        UnitOfWork.CommitChanges();
+                        ChangeState(ObjectState.Normal, ref cancel);
+                        break;
+                    case Resources.ButtonID.Cancel:
+                        UnitOfWork.DropChanges();
+                        GridDatasourceCollection?.Reload();
+                        ChangeState(ObjectState.Normal, ref cancel);
+                        break;
+                    case Resources.ButtonID.Refresh:
+                        GridDatasourceCollection?.Reload();
+                        break;
+                }
+                grid?.RefreshDataSource();
+            }
+            AfterMenuButtonClick?.Invoke(buttonID, cancel);
+        }
+
+        private void ChangeState(ObjectState state, ref bool cancel)
+        {
+            StateChangeForMenu?.Invoke(state, ref cancel);
+        }
+    }
+}
