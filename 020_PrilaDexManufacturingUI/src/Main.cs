@@ -5,7 +5,7 @@ using DevExpress.XtraNavBar;
 using DevExpress.XtraEditors;
 using PrilaDex.Manufacturing.Core.AccessModules;
 using PrilaDex.Manufacturing.Api.DC.Collections;
-using PrilaDex.Manufacturing.Core.Globals;
+using static PrilaDex.Manufacturing.Core.Globals;
 using PrilaDex.Manufacturing.Core.Enums;
 using PrilaDex.Manufacturing.Api.DC;
 using PrilaDex.Manufacturing.Core;

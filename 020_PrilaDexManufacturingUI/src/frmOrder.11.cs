@@ -11,7 +11,7 @@ using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Customization;
 using PrilaDex.Manufacturing.Api.Reports;
 using PrilaDex.Manufacturing.Core;
-using PrilaDex.Manufacturing.Core.Globals;
+using static PrilaDex.Manufacturing.Core.Globals;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Business.Commodities;
 using PrilaDex.Manufacturing.Core.Business.InventoryHandling;

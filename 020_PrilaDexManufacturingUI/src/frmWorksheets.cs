@@ -2,7 +2,7 @@ using DevExpress.Xpo;
 using Prism.Unity;
 using Unity;
 using PrilaDex.Common.Platform.Scripting.Base.Attributes;
-using PrilaDex.Manufacturing.Core.Globals;
+using static PrilaDex.Manufacturing.Core.Globals;
 using PrilaDex.Manufacturing.Core.Scripting;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Core.Services.Contracts;
