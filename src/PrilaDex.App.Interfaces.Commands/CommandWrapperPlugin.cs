@@ -32,6 +32,15 @@ namespace PrilaDex.App.Interfaces.Commands
 
         public ICommand WrappedCommand { get; }
 
+        private string stateParameterName;
+
+        /// <summary>The name of the state a toggle button follows: only ToggleButtonStateEvent messages naming it change its State.</summary>
+        public string StateParameterName
+        {
+            get { return stateParameterName; }
+            set { stateParameterName = value; FirePropertyChanged(nameof(StateParameterName)); }
+        }
+
         public override event EventHandler CanExecuteChanged
         {
             add { WrappedCommand.CanExecuteChanged += value; }

@@ -49,6 +49,9 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
         bool UseTextFilterMode { get; }
 
         bool? IncludeInSerachPanel { get; }
+
+        /// <summary>Decorations of this column's cells, applied after the grid's row decorations.</summary>
+        System.Collections.Generic.IEnumerable<GridDecorationDTO> ColumnDecorations { get; }
     }
 
     /// <summary>
@@ -95,5 +98,7 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
         public bool UseTextFilterMode { get; set; }
 
         public bool? IncludeInSerachPanel { get; set; }
+
+        public System.Collections.Generic.IEnumerable<GridDecorationDTO> ColumnDecorations { get; set; }
     }
 }

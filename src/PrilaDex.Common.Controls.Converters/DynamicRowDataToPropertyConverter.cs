@@ -28,7 +28,7 @@ namespace PrilaDex.Common.Controls.Converters
             throw new NotSupportedException();
         }
 
-        private static object GetFieldValue(object row, string fieldName)
+        internal static object GetFieldValue(object row, string fieldName)
         {
             if (row == null || row == DependencyProperty.UnsetValue || string.IsNullOrEmpty(fieldName))
                 return null;

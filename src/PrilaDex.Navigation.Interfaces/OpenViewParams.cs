@@ -36,5 +36,8 @@ namespace PrilaDex.Navigation.Interfaces
         public object FilterCriteria { get; set; }
 
         public App.Interfaces.Enums.WindowLayoutType WindowLayoutType { get; set; }
+
+        /// <summary>The view is embedded in another view's layout: its host keeps the layout size and restores only the zoom.</summary>
+        public bool EmbeddedControl { get; set; }
     }
 }

@@ -21,7 +21,6 @@ namespace PrilaDex.App.Interfaces.Links { }
 namespace PrilaDex.App.Interfaces.Lists { }
 namespace PrilaDex.App.Interfaces.Navigation { }
 namespace PrilaDex.App.Interfaces.Operations { }
-namespace PrilaDex.App.Interfaces.QuerySources { }
 namespace PrilaDex.App.Interfaces.Repositories { }
 namespace PrilaDex.App.Interfaces.Services { }
 namespace PrilaDex.App.Interfaces.Settings { }
