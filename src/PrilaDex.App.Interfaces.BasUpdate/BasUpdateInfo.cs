@@ -15,7 +15,7 @@ namespace PrilaDex.App.Interfaces.BasUpdate
         public int RecordId { get; set; }
 
         /// <summary>The records of a change of several records.</summary>
-        public List<int> ListID { get; set; }
+        public List<Symfonia.Common.Defs.IIdentifier> ListID { get; set; }
 
         public int YearId { get; set; }
 

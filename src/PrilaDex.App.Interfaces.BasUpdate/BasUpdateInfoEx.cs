@@ -30,7 +30,7 @@ namespace PrilaDex.App.Interfaces.BasUpdate
 
         public int RecordId => Info.RecordId;
 
-        public List<int> ListID => Info.ListID;
+        public List<Symfonia.Common.Defs.IIdentifier> ListID => Info.ListID;
 
         public int YearId => Info.YearId;
 

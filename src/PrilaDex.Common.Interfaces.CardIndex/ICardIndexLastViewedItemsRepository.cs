@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace PrilaDex.Common.Interfaces.CardIndex
@@ -10,5 +11,8 @@ namespace PrilaDex.Common.Interfaces.CardIndex
         bool HasLastViewedItems();
 
         Task SaveLastViewedItemsAsync(string cardIndexName, int itemId);
+
+        /// <summary>The ids of the items of the card index that the user viewed last.</summary>
+        IList<int> GetLastViewedItems(string cardIndexName);
     }
 }

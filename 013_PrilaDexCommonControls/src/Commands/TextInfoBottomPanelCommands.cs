@@ -5,6 +5,7 @@ using PrilaDex.App.Interfaces.Commands;
 using PrilaDex.App.Interfaces.Enums;
 using PrilaDex.Common.Controls.Views;
 using Symfonia.Common.Defs;
+using Unity;
 
 namespace PrilaDex.Common.Controls.Commands
 {

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
 
-namespace PrilaDex.Common.Controls.Converters
+namespace PrilaDex.Common.SQL.DAL.DynamicDataAccess
 {
     /// <summary>
     /// Runs a query (the binding is asynchronous, so off the UI thread) and hands the grid a list
