@@ -70,6 +70,9 @@ namespace PrilaDex.App.Interfaces.DynamicDataAccess
 
         public IColumnDynamicPropertyData[] ColumnDescriptions => gridDescription.ColumnDescriptions;
 
+        public IColumnDynamicPropertyData[] DimensionsColumnDescriptions =>
+            (ColumnDescriptions ?? new IColumnDynamicPropertyData[0]).Where(c => c.FieldName != null && c.FieldName.Contains(".")).ToArray();
+
         /// <summary>The rows of the grid's table, from the context made for it on first use.</summary>
         public virtual IQueryable Query
         {

@@ -42,8 +42,17 @@ namespace PrilaDex.App.Interfaces.Lists
                 return string.Empty;
             }
 
-            string where = IsSelection ? IdentifierColumnName + Filter.Substring(1) : Filter;
-            return $"SELECT {IdentifierColumnName} FROM {TableName} WHERE {where}";
+            return $"SELECT {IdentifierColumnName} FROM {TableName} WHERE {PrepareWhere()}";
+        }
+
+        public string PrepareWhere()
+        {
+            if (string.IsNullOrEmpty(Filter))
+            {
+                return string.Empty;
+            }
+
+            return IsSelection ? IdentifierColumnName + Filter.Substring(1) : Filter;
         }
 
         private string PrepareSqlSubquery(string idColumnName, string source)

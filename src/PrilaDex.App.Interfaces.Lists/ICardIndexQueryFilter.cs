@@ -16,5 +16,8 @@ namespace PrilaDex.App.Interfaces.Lists
 
         /// <summary>A query that reads the identifiers of the rows; empty for no rows.</summary>
         string PrepareSqlQueryForIdentifiers();
+
+        /// <summary>The condition on the card index's own table that picks the rows; empty for every row.</summary>
+        string PrepareWhere();
     }
 }

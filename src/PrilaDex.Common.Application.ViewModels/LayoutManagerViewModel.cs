@@ -24,6 +24,7 @@ namespace PrilaDex.Common.Application.ViewModels
         private string settingKey;
         private string selectedGridLayout;
         private bool showFilterRow;
+        private bool isFilterToggleSwitchVisible = true;
 
         public LayoutManagerViewModel(ILayoutSettingsService layoutSettingsService, IShowMessage showMessage)
         {
@@ -68,6 +69,17 @@ namespace PrilaDex.Common.Application.ViewModels
                 showFilterRow = value;
                 OnPropertyChanged();
                 FilterRowParameterChanged?.Invoke(value);
+            }
+        }
+
+        /// <summary>Whether the view offers the filter row switch; lists without a filter row hide it.</summary>
+        public bool IsFilterToggleSwitchVisible
+        {
+            get => isFilterToggleSwitchVisible;
+            set
+            {
+                isFilterToggleSwitchVisible = value;
+                OnPropertyChanged();
             }
         }
 

@@ -20,6 +20,9 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         PrilaDex.App.Interfaces.DynamicDataAccess.IColumnDynamicPropertyData[] ColumnDescriptions { get; }
 
+        /// <summary>The columns read from joined tables under an alias ("alias.Field"): the dimensions of the card index.</summary>
+        PrilaDex.App.Interfaces.DynamicDataAccess.IColumnDynamicPropertyData[] DimensionsColumnDescriptions { get; }
+
         /// <summary>The filter in force, as criteria text.</summary>
         string FilterString { get; set; }
 
