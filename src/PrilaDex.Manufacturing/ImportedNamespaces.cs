@@ -121,4 +121,3 @@ namespace PrilaDex.Manufacturing.Integration.Types { }
 namespace PrilaDex.Manufacturing.Integration.WCF { }
 namespace PrilaDex.Manufacturing.Module.Entities.Tab { }
 namespace PrilaDex.Manufacturing.Module.Utils { }
-namespace PrilaDex.Manufacturing.Core.ErpTables { }

@@ -5,7 +5,7 @@ using PrilaDex.Manufacturing.Core.Enums;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Integration.Model;
 using PrilaDex.Manufacturing.Integration.Utils.Result;
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;

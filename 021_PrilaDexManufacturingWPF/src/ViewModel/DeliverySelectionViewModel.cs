@@ -8,7 +8,7 @@ using DevExpress.Xpo;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Module;
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using PrilaDex.Reports.DAL;
 using PrilaDex.Reports.Model;
 using PrilaDex.Reports.Common.AsyncCommand;

@@ -2,7 +2,7 @@ using PrilaDex.Manufacturing.Core;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Services.Scripting;
 using PrilaDex.Manufacturing.WPF.Utils.Scripting.Interfaces;
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 
 namespace PrilaDex.Reports.Services.Converters
 {

@@ -1,4 +1,4 @@
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 
 namespace PrilaDex.Reports.Services.Interfaces
 {

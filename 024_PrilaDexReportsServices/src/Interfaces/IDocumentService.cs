@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
 using System.Linq.Expressions;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Model.Documentation;
 using PrilaDex.Reports.Model.Documentation.Operations;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Models.Attachment;
 
 namespace PrilaDex.Reports.Services.Interfaces
 {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq.Expressions;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.DataLayer.Job;
-using PrilaDex.Reports.Model.Interfaces;
-using PrilaDex.Reports.Model.Operations;
-using PrilaDex.Reports.Model.Order;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Machine;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Order;
 using PrilaDex.Reports.Services.Services.Machines;
 
 namespace PrilaDex.Reports.Services.Interfaces

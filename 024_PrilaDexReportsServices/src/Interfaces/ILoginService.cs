@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Models;
 
 namespace PrilaDex.Reports.Services.Interfaces
 {
@@ -8,7 +8,7 @@ namespace PrilaDex.Reports.Services.Interfaces
         /// <summary>
         /// Returns whether the password was accepted for the user.
         /// </summary>
-        bool Login(Model.User user, string password);
+        bool Login(Symfonia.MF.Reports.Models.User.User user, string password);
         /// <summary>
         /// Asynchronous, unlike Login.
         /// </summary>

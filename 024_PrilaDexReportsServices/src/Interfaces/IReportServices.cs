@@ -1,5 +1,5 @@
 using System;
-using PrilaDex.Reports.Model.DataLayer.Job;
+using Symfonia.MF.Reports.Models.Operation;
 
 namespace PrilaDex.Reports.Services.Interfaces
 {

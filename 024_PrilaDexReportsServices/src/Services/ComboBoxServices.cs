@@ -1,4 +1,4 @@
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using PrilaDex.Reports.Services.Interfaces;
 using PrilaDex.Reports.Services.Interfaces.Settings;
 using System.Windows;

@@ -1,9 +1,9 @@
-using PrilaDex.Reports.Common;
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Model.Documentation;
 using PrilaDex.Reports.Model.Documentation.Operations;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Reports.Services.Interfaces;
 using PrilaDex.Reports.Services.Interfaces.Orders;
 using System;
@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using System.Linq.Expressions;
+using Symfonia.MF.Reports.Models.Attachment;
 
 namespace PrilaDex.Reports.Services.Services
 {

@@ -1,7 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Input;
-using PrilaDex.Reports.Keyboard.Interfaces;
+using PrilaDex.Reports.Services.Interfaces.Keyboards;
 using Symfonia.MF.Reports.Common;
 using Symfonia.MF.Reports.Common.Language.MainManager;
 using Symfonia.MF.Reports.Common.Navigation;
@@ -41,7 +41,7 @@ public class NavigationService : ObservableObject, Symfonia.MF.Reports.Interface
     /// <summary>
     /// NumericKeyboards field
     /// </summary>
-    private readonly PrilaDex.Reports.Keyboard.Interfaces.INumericKeyboardServices _numericKeyboardServices;
+    private readonly PrilaDex.Reports.Services.Interfaces.Keyboards.INumericKeyboardServices _numericKeyboardServices;
 
     /// <summary>
     /// OrderRepository field
@@ -89,7 +89,7 @@ public class NavigationService : ObservableObject, Symfonia.MF.Reports.Interface
     /// <param name="languageManager">LanguageManager</param>
     /// <param name="settingsService">SettingsService</param>
     /// <param name="cleanerService">CleanerService</param>
-    public NavigationService(Symfonia.MF.Reports.Interface.ILocator.IViewsLocator views, PrilaDex.Reports.Keyboard.Interfaces.INumericKeyboardServices numericKeyboardServices, Symfonia.MF.Reports.Interface.IServices.IDocumentService documentService, Symfonia.MF.Reports.Interface.IDialogBox.IDialogService dialogService, Symfonia.MF.Reports.Interface.IObsoleteRepository.IOrderRepository orderRepository, Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager, Symfonia.MF.Reports.Interface.IServices.ISettingsService settingsService, PrilaDex.Reports.Services.Interfaces.ICleanerService cleanerService, Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository)
+    public NavigationService(Symfonia.MF.Reports.Interface.ILocator.IViewsLocator views, PrilaDex.Reports.Services.Interfaces.Keyboards.INumericKeyboardServices numericKeyboardServices, Symfonia.MF.Reports.Interface.IServices.IDocumentService documentService, Symfonia.MF.Reports.Interface.IDialogBox.IDialogService dialogService, Symfonia.MF.Reports.Interface.IObsoleteRepository.IOrderRepository orderRepository, Symfonia.MF.Reports.Common.Language.MainManager.ILanguageManager languageManager, Symfonia.MF.Reports.Interface.IServices.ISettingsService settingsService, PrilaDex.Reports.Services.Interfaces.ICleanerService cleanerService, Symfonia.MF.Reports.Interface.IObsoleteRepository.IUserRepository userRepository)
     {
         _views = views;
         _numericKeyboardServices = numericKeyboardServices;

@@ -1,5 +1,5 @@
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.Model.DataLayer.Job;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Models.Operation;
 using PrilaDex.Reports.Model.Notes;
 using PrilaDex.Reports.Services.Interfaces;
 using System;

@@ -1,9 +1,10 @@
 using System.Collections.ObjectModel;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Bom;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Bom;
 using PrilaDex.Reports.Model.DTO;
 using PrilaDex.Reports.Model.InventoryState;
-using PrilaDex.Reports.Model.Order;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Document;
 
 namespace PrilaDex.Reports.Services.Interfaces.Bom
 {
@@ -36,7 +37,7 @@ namespace PrilaDex.Reports.Services.Interfaces.Bom
         /// <summary>
         /// Despite its name the method returns the collection directly, not a task.
         /// </summary>
-        ObservableCollection<InventoryDocumentDTO> GetIssueDocummentsForOrderAsync(Model.Order.Order orderRepositorySelectedOrder);
+        ObservableCollection<InventoryDocumentDTO> GetIssueDocummentsForOrderAsync(Symfonia.MF.Reports.Models.Order.Order orderRepositorySelectedOrder);
 
         /// <summary>
         /// Null means no quantity could be determined for the item in that inventory.

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Bom;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Bom;
 using PrilaDex.Reports.Model.DTO;
 using PrilaDex.Reports.Model.InventoryDocuments;
-using PrilaDex.Reports.Model.Order;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Models.Document;
+using Symfonia.MF.Reports.Models.Delivery;
 
 namespace PrilaDex.Reports.Services.Interfaces.Bom
 {
@@ -29,11 +31,11 @@ namespace PrilaDex.Reports.Services.Interfaces.Bom
         /// </summary>
         void FillBomItemDeliveries(BomItem selectedItem, bool forSelected = false);
         void ShowAttachProductDialog(int orderId, int productId);
-        ObservableCollection<InventoryDocumentDTO> GetIncomeDocumentToCorrection(Model.Order.Order selectedOrder);
+        ObservableCollection<InventoryDocumentDTO> GetIncomeDocumentToCorrection(Symfonia.MF.Reports.Models.Order.Order selectedOrder);
         /// <summary>
         /// Filters income documents of the order by a serial number type code.
         /// </summary>
-        IEnumerable<InventoryDocumentDTO> GetIncomeDocumentByTypeSerialNumber(Model.Order.Order selectedOrder, int typeSerialNumbers);
+        IEnumerable<InventoryDocumentDTO> GetIncomeDocumentByTypeSerialNumber(Symfonia.MF.Reports.Models.Order.Order selectedOrder, int typeSerialNumbers);
         /// <summary>
         /// Updates the given documents in place with quantities after correction.
         /// </summary>
@@ -48,7 +50,7 @@ namespace PrilaDex.Reports.Services.Interfaces.Bom
         /// was found.
         /// </summary>
         bool GetDocumentCorrectionType(InventoryDocumentType inventoryDocumentType, ref InventoryDocumentType incomeDocCorrectionType);
-        bool AreIssueDocumentsExists(Model.Order.Order selectedOrder);
+        bool AreIssueDocumentsExists(Symfonia.MF.Reports.Models.Order.Order selectedOrder);
         /// <summary>
         /// One overload looks up documents for a single trash item, the other for the whole order.
         /// </summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Models;
 using Symfonia.Common.DAL;
 
 namespace PrilaDex.Reports.Services.Interfaces.Database
@@ -11,9 +11,9 @@ namespace PrilaDex.Reports.Services.Interfaces.Database
     /// </summary>
     public interface IDatabaseRepository
     {
-        Model.Database SelectedDatabase { get; set; }
+        Symfonia.MF.Reports.Models.Utils.Database SelectedDatabase { get; set; }
 
-        ObservableCollection<Model.Database> Databases { get; set; }
+        ObservableCollection<Symfonia.MF.Reports.Models.Utils.Database> Databases { get; set; }
         /// <summary>
         /// Gives the context for the selected database.
         /// </summary>
@@ -28,7 +28,7 @@ namespace PrilaDex.Reports.Services.Interfaces.Database
         /// <summary>
         /// Switches the context to another database.
         /// </summary>
-        void SetDbContext(Model.Database databaseRepositorySelectedDatabase);
+        void SetDbContext(Symfonia.MF.Reports.Models.Utils.Database databaseRepositorySelectedDatabase);
 
         void GetLastDatabase();
 
@@ -42,6 +42,6 @@ namespace PrilaDex.Reports.Services.Interfaces.Database
         /// <summary>
         /// Adds the converted entries to the given result collection.
         /// </summary>
-        void FillDatabases(IEnumerable<IConfiguredDatabaseInfo> pmfDatabases, ICollection<Model.Database> result);
+        void FillDatabases(IEnumerable<IConfiguredDatabaseInfo> pmfDatabases, ICollection<Symfonia.MF.Reports.Models.Utils.Database> result);
     }
 }

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Bom;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Bom;
+using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Models.Site;
 
 namespace PrilaDex.Reports.Services.Interfaces.Inventory
 {

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
-using PrilaDex.Reports.Model.Operations;
+using Symfonia.MF.Reports.Models.Operation;
 using PrilaDex.Reports.Services.Services.Machines;
+using Symfonia.MF.Reports.Models.Machine;
 
 namespace PrilaDex.Reports.Services.Interfaces.Machines
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
-using PrilaDex.Reports.Model.DataLayer.Job;
-using PrilaDex.Reports.Model.Operations;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Machine;
 
 namespace PrilaDex.Reports.Services.Interfaces.Manager
 {

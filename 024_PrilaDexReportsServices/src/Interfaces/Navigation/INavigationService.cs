@@ -1,8 +1,8 @@
 using System.Threading.Tasks;
 using PrilaDex.Reports.Common.AsyncCommand;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Utils;
-using PrilaDex.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Common.Navigation;
 
 namespace PrilaDex.Reports.Services.Interfaces.Navigation
 {

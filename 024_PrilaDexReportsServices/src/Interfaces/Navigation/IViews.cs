@@ -1,5 +1,5 @@
 using System.Windows;
-using PrilaDex.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Common.Navigation;
 
 namespace PrilaDex.Reports.Services.Interfaces.Navigation
 {

@@ -1,4 +1,5 @@
-using PrilaDex.Reports.Model.Order;
+using Symfonia.MF.Reports.Models.Order;
+using Symfonia.MF.Reports.Models.Operation;
 
 namespace PrilaDex.Reports.Services.Interfaces.Orders
 {
@@ -7,7 +8,7 @@ namespace PrilaDex.Reports.Services.Interfaces.Orders
     /// </summary>
     public interface IOrderRepository
     {
-        Model.Order.Order SelectedOrder { get; set; }
+        Symfonia.MF.Reports.Models.Order.Order SelectedOrder { get; set; }
 
         OrderOperation SelectedOperation { get; set; }
     }

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using PrilaDex.Reports.Model.Operations;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Entities;
 
 namespace PrilaDex.Reports.Services.Interfaces.ProductsRepository
 {

@@ -1,6 +1,6 @@
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Model.ProductionSettings;
-using PrilaDex.Reports.Model.Settings;
+using Symfonia.MF.Reports.Models.Settings;
 
 namespace PrilaDex.Reports.Services.Interfaces.Settings
 {

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.WorkerPermissions;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.User;
 
 namespace PrilaDex.Reports.Services.Interfaces.User
 {
     public interface IUserRepository
     {
-        Model.User SelectedUser { get; set; }
+        Symfonia.MF.Reports.Models.User.User SelectedUser { get; set; }
 
-        ICollection<Model.User> GetUsers();
+        ICollection<Symfonia.MF.Reports.Models.User.User> GetUsers();
 
         WorkerPermissions GetWorkerPermissions(int selectedUserId);
 

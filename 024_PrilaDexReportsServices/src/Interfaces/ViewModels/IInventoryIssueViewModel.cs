@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using PrilaDex.Reports.Common.Language.MainManager;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Bom;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Bom;
 using PrilaDex.Reports.Model.ErpObjects;
 using PrilaDex.Reports.Services.Interfaces.Orders;
 using PrilaDex.Reports.Services.Interfaces.Views;
+using Symfonia.MF.Reports.Models.Delivery;
 
 namespace PrilaDex.Reports.Services.Interfaces.ViewModels
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using PrilaDex.Reports.Common.AsyncCommand;
-using PrilaDex.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Common.Navigation;
 
 namespace PrilaDex.Reports.Services.Interfaces.ViewModels
 {

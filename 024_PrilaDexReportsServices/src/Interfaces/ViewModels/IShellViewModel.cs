@@ -1,10 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using PrilaDex.Reports.Common.Navigation;
-using PrilaDex.Reports.DialogBox.Interface;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Interface.IDialogBox;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Reports.Services.Interfaces.Api.Navigator;
 using PrilaDex.Reports.Services.Interfaces.Database;
 using PrilaDex.Reports.Services.Interfaces.Navigation;

@@ -21,6 +21,7 @@ using Symfonia.MF.Reports.Models.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static PrilaDex.Manufacturing.Core.ErpTables;
 
 namespace PrilaDex.Reports.Services.Services.Bom
 {

@@ -14,6 +14,8 @@ using Symfonia.MF.Reports.Models.Document;
 using Symfonia.MF.Reports.Models.Order;
 using Symfonia.MF.Reports.Models.Trash;
 using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Models;
+using static PrilaDex.Manufacturing.Core.ErpTables;
 
 namespace PrilaDex.Reports.Services.Services.Bom;
 

@@ -210,7 +210,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                             // The setting decides whether the correction is created as a draft
                             // document in the buffer.
-                            var correctionsToBuffor = _settingsService.CanDocBuffor(Common.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
+                            var correctionsToBuffor = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_ISSUECORRECTIONTOBUFOR);
                             var results = GlobalIntegration.IntegrationService.CreateIssueCorrectionDocument(
                                 Symfonia.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString,inventoryDocument,
                                 _orderRepository.SelectedOrder.ID,

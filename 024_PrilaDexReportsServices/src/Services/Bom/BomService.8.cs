@@ -21,6 +21,7 @@ using PrilaDex.Manufacturing.Integration.Model.Enums;
 using PrilaDex.Manufacturing.Integration.Model.Reservation;
 using PrilaDex.Manufacturing.Integration.Utils.Result.DocumentsResultsInfo;
 using System.Security.Cryptography;
+using static PrilaDex.Manufacturing.Core.ErpTables;
 
 namespace PrilaDex.Reports.Services.Services.Bom
 {

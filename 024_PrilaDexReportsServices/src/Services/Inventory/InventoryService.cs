@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Bom;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Bom;
 using PrilaDex.Reports.Model.ErpObjects;
-using PrilaDex.Reports.Model.Operations;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Reports.Services.Interfaces.Inventory;
+using Symfonia.MF.Reports.Models.Site;
 
 namespace PrilaDex.Reports.Services.Services.Inventory
 {

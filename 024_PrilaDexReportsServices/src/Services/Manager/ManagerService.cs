@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using PrilaDex.Reports.DAL.DbContext;
+using Symfonia.MF.Reports.Data.DbContext;
 using PrilaDex.Reports.Services.Interfaces.Database;
 using PrilaDex.Reports.Services.Interfaces.Machines;
 using PrilaDex.Reports.Services.Interfaces.Manager;
-using PrilaDex.Reports.Model.DataLayer.Job;
-using PrilaDex.Reports.Model.Operations;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Operation;
+using Symfonia.MF.Reports.Models.Machine;
 
 namespace PrilaDex.Reports.Services.Services.Manager
 {

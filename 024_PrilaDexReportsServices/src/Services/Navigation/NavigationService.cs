@@ -1,15 +1,15 @@
 using CommonServiceLocator;
 using GalaSoft.MvvmLight.Messaging;
-using PrilaDex.Reports.Common;
+using Symfonia.MF.Reports.Common;
 using PrilaDex.Reports.Common.AsyncCommand;
-using PrilaDex.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Common.Language.MainManager;
 using PrilaDex.Reports.DialogBox;
 using PrilaDex.Reports.DialogBox.Enum;
-using PrilaDex.Reports.DialogBox.Interface;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Interface.IDialogBox;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Model.Messages;
-using PrilaDex.Reports.Model.Utils;
-using PrilaDex.Reports.Model.WorkerPermissions;
+using Symfonia.MF.Reports.Models.Utils;
+using Symfonia.MF.Reports.Models.User;
 using PrilaDex.Reports.Services.Interfaces;
 using PrilaDex.Reports.Services.Interfaces.Api.Navigator;
 using PrilaDex.Reports.Services.Interfaces.Database;
@@ -23,7 +23,7 @@ using static PrilaDex.Manufacturing.Common.GlobalIntegration;
 using System;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
-using PrilaDex.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Common.Navigation;
 using PrilaDex.Manufacturing.Core;
 
 namespace PrilaDex.Reports.Services.Services.Navigation

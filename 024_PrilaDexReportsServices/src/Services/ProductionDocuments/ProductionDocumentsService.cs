@@ -1,8 +1,8 @@
-using PrilaDex.Reports.Common;
-using PrilaDex.Reports.Common.Language.MainManager;
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.DialogBox.Interface;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Language.MainManager;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Interface.IDialogBox;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Model.ErpObjects;
 using PrilaDex.Reports.Services.Interfaces.Orders;
 using PrilaDex.Reports.Services.Interfaces.ProductionDocuments;

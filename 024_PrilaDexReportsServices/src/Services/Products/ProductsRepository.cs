@@ -1,11 +1,12 @@
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.Model.Operations;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Models.Operation;
 using PrilaDex.Reports.Services.Interfaces.ProductsRepository;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
+using Symfonia.MF.Reports.Entities;
 
 namespace PrilaDex.Reports.Services.Services.Products
 {

@@ -1,8 +1,9 @@
 using System;
 using System.Windows;
-using PrilaDex.Reports.Model;
-using PrilaDex.Reports.Model.Settings;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Settings;
 using PrilaDex.Reports.Services.Interfaces.Database;
+using Symfonia.MF.Reports.Interface.IData;
 
 namespace PrilaDex.Reports.Services.Services.Settings
 {

@@ -1,7 +1,7 @@
-using PrilaDex.Reports.DAL.DbContext;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Data.DbContext;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Model.ProductionSettings;
-using PrilaDex.Reports.Model.Settings;
+using Symfonia.MF.Reports.Models.Settings;
 using PrilaDex.Reports.Services.Interfaces.Settings;
 using System;
 using System.Linq;

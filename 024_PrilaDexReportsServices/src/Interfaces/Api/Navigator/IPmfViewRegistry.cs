@@ -1,6 +1,6 @@
 using System;
-using PrilaDex.Reports.Common.Navigation;
-using PrilaDex.Reports.Model.Utils;
+using Symfonia.MF.Reports.Common.Navigation;
+using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Reports.Services.Interfaces.Navigation;
 
 namespace PrilaDex.Reports.Services.Interfaces.Api.Navigator
