@@ -22,6 +22,7 @@ using PrilaDex.OnlineLicencing.Interfaces;
 using PrilaDex.Users.Interfaces.Services;
 using Symfonia.Common.Defs;
 using IModule = Prism.Modularity.IModule;
+using IModuleLicenceCodeProvider = PrilaDex.Handel.Interfaces.IModuleLicenceCodeProvider;
 using Symfonia.Common.Dictionaries;
 using Symfonia.Common.StructTree.Struct;
 using Symfonia.Common.Users;

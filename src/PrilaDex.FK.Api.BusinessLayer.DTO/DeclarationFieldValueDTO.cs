@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.BusinessLayer.DTO
+{
+    public class DeclarationFieldValueDTO
+    {
+    }
+}

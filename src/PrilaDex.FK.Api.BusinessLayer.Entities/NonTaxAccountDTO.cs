@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Entities
+{
+    public class NonTaxAccountDTO
+    {
+    }
+}

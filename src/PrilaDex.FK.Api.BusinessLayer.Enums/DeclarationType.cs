@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Enums
+{
+    public enum DeclarationType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.Interfaces.DTO
+{
+    public class DeclarationPatternFieldDTO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.Interfaces.Enums
+{
+    public enum AccountingArrangementType
+    {
+    }
+}

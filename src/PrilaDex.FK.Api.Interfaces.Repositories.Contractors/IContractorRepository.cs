@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.Interfaces.Repositories.Contractors
+{
+    public interface IContractorRepository
+    {
+    }
+}

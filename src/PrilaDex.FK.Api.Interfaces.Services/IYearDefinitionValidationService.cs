@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.Interfaces.Services
+{
+    public interface IYearDefinitionValidationService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.Interfaces
+{
+    public interface IDateProvider
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PrilaDex.FK.Api.ViewLayer.Interfaces.Services
+{
+    public interface ICheckErrorsUIService
+    {
+    }
+}
