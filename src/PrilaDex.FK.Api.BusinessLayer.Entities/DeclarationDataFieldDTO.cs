@@ -1,6 +1,14 @@
+using System;
+
 namespace PrilaDex.FK.Api.BusinessLayer.Entities
 {
+    /// <summary>One stored field of a declaration: its number on the form and its typed value.</summary>
     public class DeclarationDataFieldDTO
     {
+        public int FieldNumber { get; set; }
+        public string StringValue { get; set; }
+        public decimal? AmountValue { get; set; }
+        public int? IntegerValue { get; set; }
+        public DateTime? DateValue { get; set; }
     }
 }
