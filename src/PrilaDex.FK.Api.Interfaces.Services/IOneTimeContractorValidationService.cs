@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.FK.Api.BusinessLayer.DTO;
+using PrilaDex.FK.Api.BusinessLayer.Enums;
+
 namespace PrilaDex.FK.Api.Interfaces.Services
 {
     public interface IOneTimeContractorValidationService
     {
+        List<DataFieldMessage> OneTimeContractorExsistingValidation(DocumentDTO documentsCopiedToAnotherYear, YearIterator yearIterator, string newYearName);
     }
 }

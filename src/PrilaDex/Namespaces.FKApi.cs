@@ -1,6 +1,5 @@
 // Namespaces under PrilaDex.FK.Api that the parts' using lines name and that hold none of the types they use.
 namespace PrilaDex.FK.Api.Interfaces.Metadata.DTO { }
-namespace PrilaDex.FK.Api.Interfaces.Models { }
 namespace PrilaDex.FK.Api.Interfaces.Models.Keys { }
 namespace PrilaDex.FK.Api.Interfaces.Messages { }
 namespace PrilaDex.FK.Api.Interfaces.DAL { }
