@@ -1,6 +1,12 @@
 namespace PrilaDex.FK.Api.BusinessLayer.DTO
 {
-    public class EDPDeclarationValidationResult
+    /// <summary>Outcome of checking EDP entries against a declaration field.</summary>
+    public enum EDPDeclarationValidationResult
     {
+        Success,
+        EDPWarn,
+        EDPNotApplicable,
+        EDPNoDeclaration,
+        EDPNoWinterFunctionality
     }
 }

@@ -1,6 +1,9 @@
+using PrilaDex.App.Interfaces.BasUpdate;
+
 namespace PrilaDex.FK.Api.Interfaces.Services
 {
     public interface IBasUpdateService
     {
+        void OnBasUpdateUklady(BasUpdateInfoEx infoEx);
     }
 }
