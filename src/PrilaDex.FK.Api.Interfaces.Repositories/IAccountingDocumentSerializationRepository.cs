@@ -2,5 +2,6 @@ namespace PrilaDex.FK.Api.Interfaces.Repositories
 {
     public interface IAccountingDocumentSerializationRepository
     {
+        void ExportDocumentsToXMLFile(string xmlDocString, string filePath);
     }
 }
