@@ -1,0 +1,7 @@
+namespace PrilaDex.FK.Api.Interfaces.Repositories
+{
+    public interface IAccountingDocumentSerializationRepository
+    {
+        void ExportDocumentsToXMLFile(string xmlDocString, string filePath);
+    }
+}
