@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using Symfonia.MF.Reports.Models.AdditionalField;
+using PrilaDex.Manufacturing.Common.Interfaces;
 using Symfonia.MF.Reports.Models.Order;
 using Symfonia.MF.Reports.Models.Trash;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Symfonia.MF.Reports.Entities;
-using Symfonia.MF.Reports.Models.AdditionalField;
+using PrilaDex.Manufacturing.Common.Interfaces;
 using Symfonia.MF.Reports.Models.Operation;
 
 namespace Symfonia.MF.Reports.Models.Order

@@ -132,7 +132,6 @@ namespace Symfonia.MF.Reports.Interface.IRepository.ErpFieldsConfiguration.ErpFi
 namespace Symfonia.MF.Reports.Interface.IServices { }
 namespace Symfonia.MF.Reports.Interface.IViewModel { }
 namespace Symfonia.MF.Reports.Models { }
-namespace Symfonia.MF.Reports.Models.AdditionalField { }
 namespace Symfonia.MF.Reports.Models.Attachment { }
 namespace Symfonia.MF.Reports.Models.BaseManager { }
 namespace Symfonia.MF.Reports.Models.Bom { }
