@@ -6,10 +6,16 @@ namespace PrilaDex.App.Interfaces.Lists
     /// </summary>
     public class DragDropData
     {
-        public DragDropData(string name, object data)
+        public DragDropData(string name, int[] ids)
         {
             Name = name;
-            Data = data;
+            Data = ids;
+        }
+
+        public DragDropData(string name, ICardIndexQueryFilter filter)
+        {
+            Name = name;
+            Data = filter;
         }
 
         public string Name { get; }

@@ -14,7 +14,7 @@ namespace PrilaDex.Common.Controls.Helpers
     public static class CleanupHelper
     {
         /// <summary>Clears the command-parameter bindings of every input binding, then the collection.</summary>
-        public static void ClearInputBindings(InputBindingCollection inputBindings)
+        public static void ClearInputBindings(this InputBindingCollection inputBindings)
         {
             if (inputBindings == null)
                 return;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 
@@ -10,7 +12,7 @@ namespace PrilaDex.Common.Controls.Helpers
     public static class VisualTreeHelpers
     {
         /// <summary>First descendant of type T (depth first); with a name, only one of that Name.</summary>
-        public static T FindChild<T>(DependencyObject parent, string childName = null) where T : DependencyObject
+        public static T FindChild<T>(this DependencyObject parent, string childName = null) where T : DependencyObject
         {
             if (parent == null)
                 return null;
@@ -56,6 +58,29 @@ namespace PrilaDex.Common.Controls.Helpers
                 current = GetParent(current);
             }
             return null;
+        }
+
+        /// <summary>Nearest element of type T up the tree (the element itself first when includeSelf), or null.</summary>
+        public static T WalkUp<T>(this DependencyObject element, bool includeSelf) where T : DependencyObject =>
+            includeSelf && element is T self ? self : FindAncestor<T>(element);
+
+        /// <summary>Every element of type T below the element (and the element itself when includeSelf), depth first.</summary>
+        public static IEnumerable<T> GetDescendants<T>(this DependencyObject element, bool includeSelf) where T : DependencyObject
+        {
+            var seen = new HashSet<DependencyObject>();
+            var stack = new Stack<DependencyObject>();
+            if (element != null) stack.Push(element);
+            while (stack.Count > 0)
+            {
+                var current = stack.Pop();
+                if (!seen.Add(current)) continue;
+                if (current is T typed && (includeSelf || current != element)) yield return typed;
+                var children = new List<DependencyObject>();
+                if (current is Visual || current is System.Windows.Media.Media3D.Visual3D)
+                    for (int i = 0; i < VisualTreeHelper.GetChildrenCount(current); i++) children.Add(VisualTreeHelper.GetChild(current, i));
+                children.AddRange(LogicalTreeHelper.GetChildren(current).OfType<DependencyObject>());
+                for (int i = children.Count - 1; i >= 0; i--) stack.Push(children[i]);
+            }
         }
 
         private static DependencyObject GetParent(DependencyObject element)

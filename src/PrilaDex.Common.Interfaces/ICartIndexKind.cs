@@ -10,5 +10,8 @@ namespace PrilaDex.Common.Interfaces
         short DocumentBaseType { get; }
 
         string DocumentType { get; }
+
+        /// <summary>The short name of the kind shown on its card.</summary>
+        string CardName { get; }
     }
 }

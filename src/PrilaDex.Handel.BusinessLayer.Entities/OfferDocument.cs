@@ -13,5 +13,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int Id { get; set; }
         public int? CatalogId { get; set; }
         public void SetCatalogId(int catalogId) => CatalogId = catalogId;
+        public int? ContactId { get; set; }
+        public string DocumentNumerationShortcut { get; set; }
+        public DateTime? IssueDate { get; set; }
     }
 }

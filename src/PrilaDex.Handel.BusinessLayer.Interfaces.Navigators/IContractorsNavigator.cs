@@ -9,5 +9,6 @@ namespace PrilaDex.Handel.BusinessLayer.Interfaces.Navigators
     public interface IContractorsNavigator
     {
         Contractor GetContractor(int id);
+        Contractor GetContractorByShortcut(string shortcut);
     }
 }

@@ -12,6 +12,20 @@ namespace DevExpress.Export
     public enum ExportType { Default, DataAware, WYSIWYG }
     public enum ClipboardMode { Default, PlainText, Formatted }
 
+    /// <summary>A column of an export: its field and the type of its values.</summary>
+    public interface IColumn
+    {
+        string FieldName { get; }
+        Type ColumnType { get; }
+    }
+
+    /// <summary>The cell being exported, with its column.</summary>
+    public class CustomizeCellEventArgsExtended : DevExpress.XtraPrinting.CustomizeCellEventArgs
+    {
+        public CustomizeCellEventArgsExtended(IColumn column) { Column = column; ColumnFieldName = column?.FieldName; }
+        public IColumn Column { get; }
+    }
+
 }
 
 namespace DevExpress.Export.Xl

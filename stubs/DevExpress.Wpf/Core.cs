@@ -119,6 +119,17 @@ namespace DevExpress.Xpf.Core.Serialization
 
 namespace DevExpress.Xpf.Core.Native
 {
-    // The parts import this namespace but use none of its types.
-    internal static class NamespaceAnchor { }
+    /// <summary>Images embedded in the core assembly.</summary>
+    public static class ImageHelper
+    {
+        /// <summary>The image of the core assembly's resource whose name ends with the path (folders as dots); null when the assembly holds none.</summary>
+        public static System.Windows.Media.ImageSource CreateImageFromCoreEmbeddedResource(string path)
+        {
+            var assembly = typeof(ImageHelper).Assembly;
+            var name = System.Linq.Enumerable.FirstOrDefault(assembly.GetManifestResourceNames(), n => n.EndsWith(path, System.StringComparison.OrdinalIgnoreCase));
+            if (name == null) return null;
+            using (var stream = assembly.GetManifestResourceStream(name))
+                return System.Windows.Media.Imaging.BitmapFrame.Create(stream, System.Windows.Media.Imaging.BitmapCreateOptions.None, System.Windows.Media.Imaging.BitmapCacheOption.OnLoad);
+        }
+    }
 }

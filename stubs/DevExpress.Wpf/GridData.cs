@@ -155,7 +155,24 @@ namespace DevExpress.Xpf.Grid.Native
 
     public class SelectionStrategyCheckBoxRow : SelectionStrategyRowBase
     {
-        public SelectionStrategyCheckBoxRow(TableView view) : base(view) { }
+        protected TableView view;
+
+        public SelectionStrategyCheckBoxRow(TableView view) : base(view) { this.view = view; }
+
+        /// <summary>The rows the grid shows.</summary>
+        protected int TotalRowCount => Grid?.VisibleRowCount ?? 0;
+
+        /// <summary>The count of selected rows as last cached.</summary>
+        protected int SelectedRowCount { get; private set; }
+
+        /// <summary>Counts the selected rows again.</summary>
+        protected void UpdateCachedSelection() => SelectedRowCount = Grid?.GetSelectedRowHandles().Length ?? 0;
+
+        protected override void SetIsRowSelectedInternal(int rowHandle, bool isSelected)
+        {
+            base.SetIsRowSelectedInternal(rowHandle, isSelected);
+            UpdateCachedSelection();
+        }
     }
 }
 

@@ -33,6 +33,8 @@ namespace DevExpress.Xpf.Grid
         public int RowHandle { get; }
         public GridColumn Column { get; }
         public bool InRow => RowHandle != DataControlBase.InvalidRowHandle;
+        /// <summary>Over a cell: a row and a column.</summary>
+        public bool InRowCell => InRow && Column != null;
     }
 
     public class CurrentItemChangedEventArgs : RoutedEventArgs
@@ -130,8 +132,13 @@ namespace DevExpress.Xpf.Editors.Filtering
 
 namespace DevExpress.Xpf.Editors.Helpers
 {
-    // The parts import this namespace but use none of its types.
-    internal static class NamespaceAnchor { }
+    /// <summary>Reads the modifier keys of a keyboard event.</summary>
+    public static class ModifierKeysHelper
+    {
+        public static bool IsShiftPressed(System.Windows.Input.ModifierKeys modifiers) => (modifiers & System.Windows.Input.ModifierKeys.Shift) != 0;
+        public static bool IsCtrlPressed(System.Windows.Input.ModifierKeys modifiers) => (modifiers & System.Windows.Input.ModifierKeys.Control) != 0;
+        public static bool IsAltPressed(System.Windows.Input.ModifierKeys modifiers) => (modifiers & System.Windows.Input.ModifierKeys.Alt) != 0;
+    }
 }
 
 namespace DevExpress.Xpf.Core.FilteringUI

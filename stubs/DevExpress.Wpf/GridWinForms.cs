@@ -27,12 +27,17 @@ namespace DevExpress.Xpf.Grid
         public void ExportToXlsx(Stream stream, XlsxExportOptions options) => ExportToXlsx(stream);
         public void ExportToXlsx(string filePath, XlsxExportOptions options) => ExportToXlsx(filePath);
 
+        // Quoted (inner quotes doubled); with QuoteStringsWithSeparators only a value holding the separator or a quote.
+        private static string Csv(string v, CsvExportOptions options) =>
+            options is CsvExportOptionsEx ex && ex.QuoteStringsWithSeparators && !v.Contains(options.Separator) && !v.Contains("\"")
+                ? v : "\"" + v.Replace("\"", "\"\"") + "\"";
+
         /// <summary>Writes the visible rows as text separated by the options' separator, in their encoding.</summary>
         public void ExportToCsv(Stream stream, CsvExportOptions options)
         {
             var writer = new StreamWriter(stream, options.Encoding);
             foreach (var row in ExportTable())
-                writer.WriteLine(string.Join(options.Separator, row.Select(v => "\"" + System.Convert.ToString(v).Replace("\"", "\"\"") + "\"")));
+                writer.WriteLine(string.Join(options.Separator, row.Select(v => Csv(System.Convert.ToString(v), options))));
             writer.Flush();
         }
     }

@@ -6,6 +6,7 @@ using Symfonia.Common.StructTree.Struct;
 using System.Collections.Generic;
 using System.Linq;
 using DataChangeType = PrilaDex.Common.Metadata.API.Events.DataChangeType;
+using ClasificationsConsts = PrilaDex.Handel.Interfaces.Consts.Clasifications;
 
 namespace PrilaDex.Common.Business.ApplicationLayer.Server.Classifications
 {

@@ -268,7 +268,7 @@ namespace PrilaDex.Common.Controls.Views
 			}));
 
 			//Wygenerować od razu operatory dat
-			var _ = DateFilterHelper.CreateDateOperators(true);
+			DateFilterHelper.CreateDateOperators(true);
 
 			if (lastViewedItemsRepository != null && lastViewedItemsRepository.HasLastViewedItems())
 			{

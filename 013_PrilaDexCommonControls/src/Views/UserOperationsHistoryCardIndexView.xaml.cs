@@ -30,7 +30,7 @@ namespace PrilaDex.Common.Controls.Views
                 {
                     Source = new Uri("pack://application:,,,/PrilaDex;component/DataTemplates/SideBarsDataTemplates.xaml")
                 },
-                showMessageService, previewFocusAction: null, postViewTableFilters: null, searchColumnFilter);
+                showMessageService, searchColumnFilter: searchColumnFilter);
             this.Loaded += OnLoaded;
         }
 

@@ -51,7 +51,7 @@ namespace PrilaDex.Handel.Dal.Repositories
         {
             // The navigator gets the current Id, so a positive Id updates that catalog and a
             // non-positive Id creates one.
-            int id = this.hmfNavigator.SaveContractorCatalog(catalog.Name, catalog.ParentId, catalog.Id);
+            int id = this.hmfNavigator.SaveContractorCatalog(catalog.Name, catalog.ParentId ?? 0, catalog.Id);
 
             // Only new catalogs receive the generated id, so an existing catalog keeps its Id even
             // if the navigator returns another value.

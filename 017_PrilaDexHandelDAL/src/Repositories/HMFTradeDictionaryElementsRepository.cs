@@ -1352,7 +1352,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                     .Select(elem => new TradeDictionaryElement()
                     {
                         Id = elem.Id,
-                        Position = elem.ParentId,
+                        Position = elem.ParentId ?? 0,
                         Title = elem.Name,
                         IsActive = true
                     })
@@ -1871,7 +1871,7 @@ namespace PrilaDex.Handel.Dal.Repositories
                     Id = b.Id,
                     Shortcut = b.AccountNo,
                     Title = b.IsInTaxPayerRegistry ? "zweryfikowany" : "niezweryfikowany",
-                    Date = b.VerificationDate,
+                    Date = b.VerificationDate ?? default,
                     IsDefault = b.IsDefault
                 })
                 .ToList();

@@ -14,6 +14,7 @@ using System.Windows.Threading;
 using DevExpress.Mvvm;
 using Microsoft.Win32;
 using PrilaDex.Common.Controls.Dialogs;
+using MessageResult = PrilaDex.Common.Interfaces.MessageResult;
 using DevExpress.Xpf.Editors;
 
 namespace PrilaDex.PaymentNotificationSender.View {

@@ -22,6 +22,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using PrilaDex.Common.Business.Interfaces.ChargingInterest;
+using MessageResult = PrilaDex.Common.Interfaces.MessageResult;
 
 namespace PrilaDex.PaymentNotificationSender.ViewModel
 {

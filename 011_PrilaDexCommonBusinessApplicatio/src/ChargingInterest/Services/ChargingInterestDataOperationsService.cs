@@ -377,13 +377,13 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
             // fixes Add before Remove.
             string[] displayMode = new string[2] { "BuildIn", "WithUI" };
             string toolbarDataXPath = XPathExtensions.Join("Form", "Toolbar");
-            dataOperationList.Add(new DataOperation(dataXPath, "Read", (object)null));
-            dataOperationList.Add((DataOperation)new UIDataOperationExt(dataXPath, "AddItemToList", "Dodaj", "AddIcon", toolbarDataXPath, (object)displayMode) { DisplayOrder = 1 });
-            dataOperationList.Add((DataOperation)new UIDataOperationExt(dataXPath, "RemoveItemsFromList", "Usuń", "TrashIcon2", toolbarDataXPath, (object)displayMode) { DisplayOrder = 2 });
-            dataOperationList.Add(new DataOperation(dataXPath, "Update", (object)null));
-            dataOperationList.Add(new DataOperation(dataXPath, "Undo", (object)null));
-            dataOperationList.Add(new DataOperation(dataXPath, "Validation", (object)null));
-            dataOperationList.Add(new DataOperation(dataXPath, "ValueChanged", (object)null));
+            dataOperationList.Add(new DataOperation(dataXPath, "Read", null));
+            dataOperationList.Add((DataOperation)new UIDataOperationExt(dataXPath, "AddItemToList", "Dodaj", "AddIcon", toolbarDataXPath, displayMode) { DisplayOrder = 1 });
+            dataOperationList.Add((DataOperation)new UIDataOperationExt(dataXPath, "RemoveItemsFromList", "Usuń", "TrashIcon2", toolbarDataXPath, displayMode) { DisplayOrder = 2 });
+            dataOperationList.Add(new DataOperation(dataXPath, "Update", null));
+            dataOperationList.Add(new DataOperation(dataXPath, "Undo", null));
+            dataOperationList.Add(new DataOperation(dataXPath, "Validation", null));
+            dataOperationList.Add(new DataOperation(dataXPath, "ValueChanged", null));
             return (IList<DataOperation>)dataOperationList;
         }
 
