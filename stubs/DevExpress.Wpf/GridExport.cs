@@ -11,14 +11,14 @@ namespace DevExpress.Xpf.Grid
 {
     public abstract partial class DataViewBase
     {
-        internal object[][] ExportTable()
+        internal object[][] ExportTable(Func<GridColumn, object, object> cell = null)
         {
             var columns = VisibleColumns.ToList();
             var table = new[] { columns.Select(c => (object)Convert.ToString(c.HeaderCaption)).ToArray() }.ToList();
             for (int i = 0; i < (DataControl?.VisibleRowCount ?? 0); i++)
             {
                 var h = DataControl.GetRowHandleByVisibleIndex(i);
-                table.Add(columns.Select(c => DataControl.GetCellValue(h, c.FieldName)).ToArray());
+                table.Add(columns.Select(c => cell == null ? DataControl.GetCellValue(h, c.FieldName) : cell(c, DataControl.GetCellValue(h, c.FieldName))).ToArray());
             }
             return table.ToArray();
         }
@@ -45,14 +45,15 @@ namespace DevExpress.Xpf.Grid
             || v is long || v is ulong || v is float || v is double || v is decimal;
 
         /// <summary>Numbers are written as numbers, everything else as inline text.</summary>
-        public void ExportToXlsx(Stream stream)
+        public void ExportToXlsx(Stream stream) => ExportToXlsx(stream, ExportTable());
+
+        private void ExportToXlsx(Stream stream, object[][] table)
         {
             XNamespace ns = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
             XNamespace r = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
             const string officeDoc = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument";
             const string worksheet = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet";
             string Col(int i) => i < 26 ? ((char)('A' + i)).ToString() : Col(i / 26 - 1) + (char)('A' + i % 26);
-            var table = ExportTable();
             var sheetXml = new XElement(ns + "worksheet", new XElement(ns + "sheetData", table.Select((row, y) => new XElement(ns + "row", new XAttribute("r", y + 1),
                 row.Select((v, x) => IsNumber(v)
                     ? new XElement(ns + "c", new XAttribute("r", Col(x) + (y + 1)), new XElement(ns + "v", Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)))

@@ -24,8 +24,33 @@ namespace DevExpress.Xpf.Grid
 
     public abstract partial class DataViewBase
     {
-        public void ExportToXlsx(Stream stream, XlsxExportOptions options) => ExportToXlsx(stream);
-        public void ExportToXlsx(string filePath, XlsxExportOptions options) => ExportToXlsx(filePath);
+        /// <summary>With XlsxExportOptionsEx each data cell is offered to its CustomizeCell handlers first, which may put another value.</summary>
+        public void ExportToXlsx(Stream stream, XlsxExportOptions options)
+        {
+            if (!(options is XlsxExportOptionsEx ex))
+            {
+                ExportToXlsx(stream);
+                return;
+            }
+            ExportToXlsx(stream, ExportTable((column, value) =>
+            {
+                var e = new DevExpress.Export.CustomizeCellEventArgsExtended(new ExportColumn(column)) { Value = value };
+                ex.RaiseCustomizeCell(e);
+                return e.Value;
+            }));
+        }
+
+        public void ExportToXlsx(string filePath, XlsxExportOptions options)
+        {
+            using (var stream = File.Create(filePath)) ExportToXlsx(stream, options);
+        }
+
+        private sealed class ExportColumn : DevExpress.Export.IColumn
+        {
+            public ExportColumn(GridColumn column) { FieldName = column.FieldName; ColumnType = column.FieldType; }
+            public string FieldName { get; }
+            public System.Type ColumnType { get; }
+        }
 
         // Quoted (inner quotes doubled); with QuoteStringsWithSeparators only a value holding the separator or a quote.
         private static string Csv(string v, CsvExportOptions options) =>
