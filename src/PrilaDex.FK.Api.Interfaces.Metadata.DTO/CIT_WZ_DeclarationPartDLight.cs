@@ -1,0 +1,13 @@
+using PrilaDex.Common.Metadata.API.Services;
+using System;
+
+namespace PrilaDex.FK.Api.Interfaces.Metadata.DTO
+{
+    /// <summary>Plain-row form of a part D row of CIT/WZ.</summary>
+    public class CIT_WZ_DeclarationPartDLight : LightDataRow
+    {
+        public int Id { get; set; }
+        public double WzValue { get; set; }
+        public double SettlementValueAfterYear { get; set; }
+    }
+}
