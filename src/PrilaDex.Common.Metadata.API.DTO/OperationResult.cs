@@ -172,13 +172,15 @@ namespace PrilaDex.Common.Metadata.API.DTO
         /// Takes the messages, values and flags of another result; its changed fields are also
         /// written into this result's data.
         /// </summary>
-        public void Merge(OperationResult other, IDataToValuesService dataToValuesService)
+        /// <returns>This result.</returns>
+        public OperationResult Merge(OperationResult other, IDataToValuesService dataToValuesService)
         {
             MergePartialResults(other);
             if (other?.ChangedData == null || ResultData == null || dataToValuesService == null)
-                return;
+                return this;
             foreach (var change in other.ChangedData)
                 dataToValuesService.SetValueByXPath(ResultData, change.Key, change.Value);
+            return this;
         }
 
         /// <summary>Takes the messages, values, changed fields and flags of a partial result; null is ignored.</summary>

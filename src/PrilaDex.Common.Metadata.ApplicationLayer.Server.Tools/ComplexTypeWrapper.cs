@@ -85,12 +85,6 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             return !readFailed && GetElement(false) != null;
         }
 
-        /// <summary>True once a field of the form was written after its data was taken.</summary>
-        public bool IsChanged
-        {
-            get { return MetadataService.IsChanged; }
-        }
-
         /// <summary>Validates the DTO and gives the messages raised on it.</summary>
         public DataValidationResult DoValidate(ExecuteOperationArgs operationArgs)
         {

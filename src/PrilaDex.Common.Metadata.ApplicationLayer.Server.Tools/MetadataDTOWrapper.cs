@@ -20,6 +20,12 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
     /// </summary>
     public abstract class MetadataDTOWrapper : TypeWrapper
     {
+        /// <summary>True once a field of the form was written after its data was taken.</summary>
+        public bool IsChanged
+        {
+            get { return MetadataService.IsChanged; }
+        }
+
         public const string CustomFieldPrefix = "CF_";
         public const string CustomFieldsDefinitionIdName = "CustomFieldsDefinitionId";
 

@@ -10,5 +10,9 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
         public decimal? AmountValue { get; set; }
         public int? IntegerValue { get; set; }
         public DateTime? DateValue { get; set; }
+        /// <summary>The value of a choice (check) field: the number of the option ticked.</summary>
+        public int CheckValue { get; set; }
+        /// <summary>Extra data of the field; for list fields, the XML of one row.</summary>
+        public string ExtendedFields { get; set; }
     }
 }

@@ -4,6 +4,9 @@ namespace PrilaDex.FK.Api.Interfaces.Enums
     public enum AccountingArrangementType
     {
         Balance = 0,
-        RZiS = 1
+        RZiS = 1,
+        /// <summary>The same kinds under the names JPK_KR_PD_Service uses.</summary>
+        Bilance = Balance,
+        RachunekWynikow = RZiS
     }
 }

@@ -8,7 +8,7 @@ namespace PrilaDex.FK.Api.Interfaces.Repositories
     /// <summary>Reads and writes rows of one FK table mapped to T.</summary>
     public interface IGenericRepository<T> where T : class
     {
-        IEnumerable<T> Read(Expression<Func<T, bool>> filter = null, Func<IQueryable<T>, IOrderedQueryable<T>> orderBy = null);
+        List<T> Read(Expression<Func<T, bool>> filter = null, Func<IQueryable<T>, IOrderedQueryable<T>> orderBy = null);
         T ReadByPK(params object[] keyValues);
         void Create(IList<T> entities);
         void Update(IList<T> entities);
