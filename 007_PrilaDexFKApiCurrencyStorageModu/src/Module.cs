@@ -346,7 +346,7 @@ namespace PrilaDex.FK.Api.CurrencyStorageModule
 
         private void SaveTelemetryTrack(string message)
         {
-            var telemetryService = container.Resolve<Common.Interfaces.ITelemetryService>();
+            var telemetryService = container.Resolve<PrilaDex.Common.Interfaces.ITelemetryService>();
 
             IDictionary<string, string> properties = new Dictionary<string, string>
                 {
