@@ -182,7 +182,7 @@ namespace PrilaDex.FK.Api.CurrencyStorageModule.Helpers
         /// Inverse of the BO parser. Example: EUR 100.5 and USD -20 give "EUR:100.5;USD:-20",
         /// formatted in the current culture, so the decimal separator must agree with the parser's.
         /// </summary>
-        internal static object GetBOConfigString(IEnumerable<BODataModel> boData)
+        internal static string GetBOConfigString(IEnumerable<BODataModel> boData)
         {
             string result = "";
             foreach(var item in boData)

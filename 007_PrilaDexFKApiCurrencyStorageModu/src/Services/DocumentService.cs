@@ -221,7 +221,7 @@ namespace PrilaDex.FK.Api.CurrencyStorageModule.Services
                 document.Grupa.Rozbicie = -1;
 
                 List<RecordDTO> booking = new List<RecordDTO>();
-                booking.Add(groupedRecords.Where(x => x.Side == AccountSide.Debet).FirstOrDefault());
+                booking.Add(groupedRecords.Where(x => x.Side == AccountSide.Debit).FirstOrDefault());
                 booking.Add(groupedRecords.Where(x => x.Side == AccountSide.Credit).FirstOrDefault());
 
                 // A group with no debit or no credit record stops the whole preparation.
