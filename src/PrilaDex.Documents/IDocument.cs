@@ -47,12 +47,20 @@ namespace PrilaDex.Documents
     }
 
     /// <summary>
-    /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany.
+    /// Dokument wysyłany do odbiorcy: czy został już wysłany.
     /// </summary>
-    public interface ISaleDocument : ISignableDocument
+    public interface ISendableDocument : IDocument
+    {
+        bool IsSent { get; }
+    }
+
+    /// <summary>
+    /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany, anulowany.
+    /// </summary>
+    public interface ISaleDocument : ISignableDocument, ISendableDocument
     {
         bool IsElectronic { get; set; }
-        bool IsSent { get; }
+        bool IsCanceled { get; }
         IAttachment InvoiceData { get; set; }
     }
 

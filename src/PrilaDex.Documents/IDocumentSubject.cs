@@ -26,6 +26,22 @@ namespace PrilaDex.Documents
     }
 
     /// <summary>
+    /// Rodzaje podmiotów, które typ dokumentów dopuszcza (suma rodzajów).
+    /// </summary>
+    [System.Flags]
+    public enum SubjectKinds
+    {
+        None = 0,
+        Contractor = 1,
+        ContractorSubject = 2,
+        Company = 4,
+        Person = 8,
+        Employee = 16,
+        TaxOffice = 32,
+        AllKinds = Contractor | ContractorSubject | Company | Person | Employee | TaxOffice
+    }
+
+    /// <summary>
     /// Rola podmiotu w dokumencie: element słownika ról, wskazany identyfikatorem.
     /// </summary>
     public class DocumentSubjectRole
