@@ -301,7 +301,7 @@ namespace PrilaDex.DocumentsSystem.Services
     public abstract class ContractorAgreementFilter : BaseListedDetailedElementFeatureFilterValue
     {
         protected ContractorAgreementFilter(IListedDetailedElementFeature parentFeature, bool? isObjection)
-            : base(parentFeature, ListedDetailedElementFeatureFilterType.Equal, new List<object>())
+            : base(parentFeature, ListedDetailedElementFeatureFilterType.equal, new List<object>())
         {
             if (isObjection.HasValue)
             {

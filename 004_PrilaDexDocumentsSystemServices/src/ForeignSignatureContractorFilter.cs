@@ -10,7 +10,7 @@ namespace PrilaDex.DocumentsSystem.Services;
 public class ForeignSignatureContractorFilter : BaseListedDetailedElementFeatureFilterValue
 {
     public ForeignSignatureContractorFilter(Guid contractorId) : 
-            base(new SignatureContractorFeature(), ListedDetailedElementFeatureFilterType.Equal, new List<object>())
+            base(new SignatureContractorFeature(), ListedDetailedElementFeatureFilterType.equal, new List<object>())
     {
         ((List<object>)FilerValue).Add(contractorId);
     }

@@ -12,7 +12,7 @@ namespace PrilaDex.DocumentsSystem.Services
     public class OwnSignaturePersonFilter : BaseListedDetailedElementFeatureFilterValue
     {
         public OwnSignaturePersonFilter(Guid personId) :
-        base(new SignaturePersonFeature(true), ListedDetailedElementFeatureFilterType.Equals, new List<object>())
+        base(new SignaturePersonFeature(true), ListedDetailedElementFeatureFilterType.equal, new List<object>())
         {
             // The filter values start empty and the Guid is added here, so there is exactly one
             // value to match.
@@ -28,7 +28,7 @@ namespace PrilaDex.DocumentsSystem.Services
     public class OwnDefaultSignaturePersonFilter : BaseListedDetailedElementFeatureFilterValue
     {
         public OwnDefaultSignaturePersonFilter(bool fixedValue) :
-        base(new SignatureDefaultFeature(fixedValue), ListedDetailedElementFeatureFilterType.Equals, new List<object>() { true })
+        base(new SignatureDefaultFeature(fixedValue), ListedDetailedElementFeatureFilterType.equal, new List<object>() { true })
         {
         }
 
@@ -41,7 +41,7 @@ namespace PrilaDex.DocumentsSystem.Services
     public class OwnActiveSignatureFilter : BaseListedDetailedElementFeatureFilterValue
     {
         public OwnActiveSignatureFilter(bool fixedValue) :
-        base(new SignatureActiveFeature(fixedValue), ListedDetailedElementFeatureFilterType.Equals, new List<object>() { true })
+        base(new SignatureActiveFeature(fixedValue), ListedDetailedElementFeatureFilterType.equal, new List<object>() { true })
         {
         }
 

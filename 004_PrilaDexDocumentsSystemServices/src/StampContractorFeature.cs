@@ -57,7 +57,7 @@ namespace PrilaDex.DocumentsSystem.Services
     public class ForeignStampContractorFilter : BaseListedDetailedElementFeatureFilterValue
     {
         public ForeignStampContractorFilter(Guid contractorId)
-            : base(new StampContractorFeature(), ListedDetailedElementFeatureFilterType.Equals, new List<object>())
+            : base(new StampContractorFeature(), ListedDetailedElementFeatureFilterType.equal, new List<object>())
         {
             // Exactly one value is compared: the contractor's Guid.
             FilerValue.Add(contractorId);
@@ -70,7 +70,7 @@ namespace PrilaDex.DocumentsSystem.Services
     public class OwnActiveStampFilter : BaseListedDetailedElementFeatureFilterValue
     {
         public OwnActiveStampFilter(bool fixedValue) :
-        base(new StampActiveFeature(fixedValue), ListedDetailedElementFeatureFilterType.Equals, new List<object>() { true })
+        base(new StampActiveFeature(fixedValue), ListedDetailedElementFeatureFilterType.equal, new List<object>() { true })
         {
         }
     }
