@@ -22,7 +22,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using PrilaDex.Company.ApplicationLayer.Cache;
+using PrilaDex.Administration.ApplicationLayer.Cache;
 
 namespace PrilaDex.Company.ApplicationLayer
 {

@@ -37,7 +37,7 @@ namespace PrilaDex.Company.ViewLayer
 
             // A null dialog result counts as cancel, same as false, so nothing is returned unless
             // the user confirmed.
-            bool? result = navigator.ShowDialog(currencyView, Resources.CurrenciesDialogHeader);
+            bool? result = navigator.ShowDialog(currencyView, Properties.Resources.CurrenciesDialogHeader);
 
             if (result.GetValueOrDefault())
             {
@@ -51,7 +51,7 @@ namespace PrilaDex.Company.ViewLayer
         {
             CompanyAddRangeView companyAddRange = container.Resolve<CompanyAddRangeView>();
 
-            bool? result = navigator.ShowDialog(companyAddRange, Resources.AddRangeDialogHeader);
+            bool? result = navigator.ShowDialog(companyAddRange, Properties.Resources.AddRangeDialogHeader);
 
             if (result.GetValueOrDefault())
             {
@@ -72,7 +72,7 @@ namespace PrilaDex.Company.ViewLayer
         {
             BankAccountSelectionView selectionView = container.Resolve<BankAccountSelectionView>();
 
-            if (navigator.ShowDialog(selectionView, Resources.BankAccountSelectionViewTitle).GetValueOrDefault())
+            if (navigator.ShowDialog(selectionView, Properties.Resources.BankAccountSelectionViewTitle).GetValueOrDefault())
             {
                 BankAccount selectedAccount = selectionView.SelectedBankAccount;
                 // Dereferences companyData.BankAccounts on the add path, so the list must be
@@ -124,7 +124,7 @@ namespace PrilaDex.Company.ViewLayer
                 {
                     result = false;
 
-                    MessageBox.Show(string.Join(System.Environment.NewLine, validationResult.Select(ex => ex.Message).ToArray()), Resources.DataValidationLabel, MessageBoxButton.OK, MessageBoxImage.Hand);
+                    MessageBox.Show(string.Join(System.Environment.NewLine, validationResult.Select(ex => ex.Message).ToArray()), Properties.Resources.DataValidationLabel, MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
             }
 

@@ -89,6 +89,13 @@ namespace Symfonia.Common.Defs
             return this;
         }
 
+        /// <summary>Drops the messages added to this result and to its subresults (errors stay).</summary>
+        public void ClearUsersInfos()
+        {
+            _infos.Clear();
+            foreach (var sub in _subresults.OfType<CResult>()) sub.ClearUsersInfos();
+        }
+
         public IResult AddInfo(string info)
         {
             if (!string.IsNullOrEmpty(info)) _infos.Add(info);
@@ -146,7 +153,7 @@ namespace Symfonia.Common.Defs
             return removed;
         }
 
-        public string[] GetUsersInfos(string prefix) => UsersInfos.Select(i => (prefix ?? string.Empty) + i).ToArray();
+        public string[] GetUsersInfos(string prefix = null) => UsersInfos.Select(i => (prefix ?? string.Empty) + i).ToArray();
 
         public string ToStringShort() => string.Join(Environment.NewLine, UsersInfos.Where(i => !string.IsNullOrEmpty(i)));
 

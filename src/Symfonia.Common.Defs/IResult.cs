@@ -33,7 +33,7 @@ namespace Symfonia.Common.Defs
         Exception[] GetWarnings(bool recursive, Type type);
         bool RemoveError(params Exception[] errors);
         bool RemoveWarning(params Exception[] warnings);
-        string[] GetUsersInfos(string prefix);
+        string[] GetUsersInfos(string prefix = null);
         string ToStringShort();
     }
 

@@ -190,6 +190,10 @@ namespace Symfonia.Common.Subjects.Company
                 using (var connection = new System.Data.SqlClient.SqlConnection(adminParameters.BuildConnectionString(true)))
                     connection.Open();
                 if (result.Check(DALFInitialization.InitializeMainDALPlugins(userParameters)).Error) return result;
+                if (firstJoin)
+                    result.Check(FDALPluginForteAppsDRUT.SaveMainPluginParameters(
+                        new CConfiguredDatabaseInfo(userParameters.GetHoldedStringValue("SQLServer"), userParameters.GetHoldedStringValue("Database"), null),
+                        userParameters, FDALPluginForteAppsDRUT.EncryptSymmetric));
                 using (DALFInitialization.OpenConnection()) { }
                 if (FApplication.State >= ApplicationState.Runned) result.Check(FApplication.FirmLogOn());
             }

@@ -289,6 +289,8 @@ namespace DevExpress.Mvvm
         /// <summary>The chosen file.</summary>
         System.IO.FileInfo File { get; }
         bool ShowDialog();
+        /// <summary>Shows the dialog opened in the given folder.</summary>
+        bool ShowDialog(string directoryName);
     }
 
     public interface IOpenFileDialogService : IFileDialogServiceBase

@@ -36,9 +36,11 @@ namespace DevExpress.Mvvm.UI
         public string Title { get; set; }
         public FileInfo File { get; private set; }
 
-        public bool ShowDialog()
+        public bool ShowDialog() => ShowDialog(null);
+
+        public bool ShowDialog(string directoryName)
         {
-            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = Filter ?? string.Empty, FilterIndex = FilterIndex, Title = Title ?? string.Empty };
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = Filter ?? string.Empty, FilterIndex = FilterIndex, Title = Title ?? string.Empty, InitialDirectory = directoryName ?? string.Empty };
             if (dialog.ShowDialog() != true) return false;
             File = new FileInfo(dialog.FileName);
             return true;
@@ -54,9 +56,11 @@ namespace DevExpress.Mvvm.UI
         public string DefaultFileName { get; set; }
         public FileInfo File { get; private set; }
 
-        public bool ShowDialog()
+        public bool ShowDialog() => ShowDialog(null);
+
+        public bool ShowDialog(string directoryName)
         {
-            var dialog = new Microsoft.Win32.SaveFileDialog { Filter = Filter ?? string.Empty, FilterIndex = FilterIndex, Title = Title ?? string.Empty,
+            var dialog = new Microsoft.Win32.SaveFileDialog { Filter = Filter ?? string.Empty, FilterIndex = FilterIndex, Title = Title ?? string.Empty, InitialDirectory = directoryName ?? string.Empty,
                 DefaultExt = DefaultExt ?? string.Empty, FileName = DefaultFileName ?? string.Empty };
             if (dialog.ShowDialog() != true) return false;
             File = new FileInfo(dialog.FileName);

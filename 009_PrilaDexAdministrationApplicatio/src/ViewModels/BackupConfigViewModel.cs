@@ -251,7 +251,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // Invalid characters are replaced before validation, so a typed name can still become
             // a valid file name rather than being rejected.
             this.BackupName = EscapeInvalidCharsFromFileName(this.BackupName);
-            RaisePropertyChanged(x => x.BackupName);
+            this.RaisePropertyChanged(x => x.BackupName);
 
             ForceShowErrors(true);
             if (errors.BackupNameError || errors.PassError)

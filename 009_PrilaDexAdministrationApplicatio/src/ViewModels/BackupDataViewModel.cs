@@ -232,7 +232,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 					// Other screens are told to reload their company list only after a successful
 					// creation.
 					RefreshCompanyList Mess = new RefreshCompanyList(Model);
-					Messenger.Default.Send<RefreshCompanyList>(Mess);
+					DevExpress.Mvvm.Messenger.Default.Send<RefreshCompanyList>(Mess);
 				}
 				return true;
 			};

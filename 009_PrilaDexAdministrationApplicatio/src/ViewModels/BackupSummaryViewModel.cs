@@ -111,10 +111,10 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 
 		public void PDFGenerator()
 		{
-			PDFSaveDialog.Title = Resources.SaveAs;
-			PDFSaveDialog.DefaultExt = Resources.SummarySaveDialogExtension;
-			PDFSaveDialog.DefaultFileName = Resources.ResultSummary;
-			PDFSaveDialog.Filter = Resources.SummaryOpenSaveDialogFilter;
+			PDFSaveDialog.Title = Properties.Resources.SaveAs;
+			PDFSaveDialog.DefaultExt = Properties.Resources.SummarySaveDialogExtension;
+			PDFSaveDialog.DefaultFileName = Properties.Resources.ResultSummary;
+			PDFSaveDialog.Filter = Properties.Resources.SummaryOpenSaveDialogFilter;
 			PDFSaveDialog.FilterIndex = 1;
 			if (!PDFSaveDialog.ShowDialog())
 			{

@@ -114,12 +114,12 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 if (selectedCompanies.Count == 1)
                 {
                     CInfo = selectedCompanies[0];
-                    DisconnectedCompanyMessage = Resources.DisconnectMessageCompany;
+                    DisconnectedCompanyMessage = Properties.Resources.DisconnectMessageCompany;
                 }
                 else
                 {
-                    ToolTipOnDisableRemove = Resources.DisconnectingCompanyTooltip;
-                    DisconnectedCompanyMessage = Resources.DisconnectMessageCompanies;
+                    ToolTipOnDisableRemove = Properties.Resources.DisconnectingCompanyTooltip;
+                    DisconnectedCompanyMessage = Properties.Resources.DisconnectMessageCompanies;
                 }
 
                 administrationStateManager = container.Resolve<IAdministrationStateManager>();
@@ -129,7 +129,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 if (CInfo.Status != CompanyStatus.RemovingCompany)
                 {
                     CanDeleteCompany = false;
-                    ToolTipOnDisableRemove = Resources.DisconnectingCompanyTooltip;
+                    ToolTipOnDisableRemove = Properties.Resources.DisconnectingCompanyTooltip;
                 }
                 else
                 {
@@ -174,7 +174,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 }
             }
             var msg = new DisconnectCompaniesResult(disconnected, notDisconnected, false);
-            Messenger.Default.Send(msg);
+            DevExpress.Mvvm.Messenger.Default.Send(msg);
             // Only the result of the last company in the loop reaches OnDisconnectSucceed. With an
             // empty selection it is false.
             DisconnectSucced(result);
@@ -273,7 +273,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                             }
                             else
                             {
-                                compUIService.ShowErrorDialog(Resources.DisconectAndDeleteCompanySQLAdministrationRightError);
+                                compUIService.ShowErrorDialog(Properties.Resources.DisconectAndDeleteCompanySQLAdministrationRightError);
                             }
                         }
                     }
@@ -304,7 +304,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 {
                     // Reached only when the check explicitly returned false. A null result stays
                     // silent.
-                    compUIService.ShowErrorDialog(Resources.DbManagementError);
+                    compUIService.ShowErrorDialog(Properties.Resources.DbManagementError);
                 }
             }
             catch (Exception ex)
@@ -316,7 +316,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 // Runs in finally, so a result message with the delete flag true is always sent,
                 // even after an exception or when nothing was done.
                 var msg = new DisconnectCompaniesResult(disconnected, notDisconnected, true);
-                Messenger.Default.Send(msg);
+                DevExpress.Mvvm.Messenger.Default.Send(msg);
             }
         }
 

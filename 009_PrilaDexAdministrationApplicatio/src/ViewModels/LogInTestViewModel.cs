@@ -116,7 +116,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         {
             if (String.IsNullOrEmpty(UserName))
             {
-                companyUIService.ShowErrorDialog(Resources.UserNameEmpty);
+                companyUIService.ShowErrorDialog(Properties.Resources.UserNameEmpty);
                 return;
             }
 
@@ -213,7 +213,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         public void Cancel()
         {
             var message = new CloseWindowWithoutLogin(false);
-            Messenger.Default.Send(message);
+            DevExpress.Mvvm.Messenger.Default.Send(message);
 
             DialogResult = false;
         }

@@ -22,7 +22,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         {
             LineSpan = 3;
             LogParametersModel = logModel;
-            TooltipPasswordPolicy = Resources.ServerPasswordPolicy;
+            TooltipPasswordPolicy = Properties.Resources.ServerPasswordPolicy;
         }
 
         public virtual bool HasErrors { get; set; }
@@ -204,7 +204,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         {
             bool error = AdmAndUsrChecked &&
                            string.IsNullOrEmpty(DBAdminName);
-            DBAdminNameError = error ? Resources.UserNameEmpty : string.Empty;
+            DBAdminNameError = error ? Properties.Resources.UserNameEmpty : string.Empty;
             this.RaisePropertyChanged((x) => DBAdminName);
             return error;
         }
@@ -213,7 +213,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         {
             bool error = AdmAndUsrChecked &&
                            string.IsNullOrEmpty(DBUserName);
-            DBUserNameError = error ? Resources.UserNameEmpty : string.Empty;
+            DBUserNameError = error ? Properties.Resources.UserNameEmpty : string.Empty;
             this.RaisePropertyChanged((x) => DBUserName);
             return error;
         }
@@ -224,7 +224,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // count as equal, so two empty fields pass.
             bool error = AdmAndUsrChecked && !DBAdminOld &&
                            !(DBAdminPassword ?? string.Empty).Equals(DBAdminPasswordRepeat ?? string.Empty);
-            DBAdminPasswordRepeatError = error ? Resources.PasswordCheck : string.Empty;
+            DBAdminPasswordRepeatError = error ? Properties.Resources.PasswordCheck : string.Empty;
             this.RaisePropertyChanged((x) => DBAdminPasswordRepeat);
             return error;
         }
@@ -233,7 +233,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         {
             bool error = AdmAndUsrChecked && !DBUserOld &&
                            !(DBUserPassword ?? string.Empty).Equals(DBUserPasswordRepeat ?? string.Empty);
-            DBUserPasswordRepeatError = error ? Resources.PasswordCheck : string.Empty;
+            DBUserPasswordRepeatError = error ? Properties.Resources.PasswordCheck : string.Empty;
             this.RaisePropertyChanged((x) => DBUserPasswordRepeat);
             return error;
         }
@@ -400,7 +400,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                     AdmAndUsrChecked = true;
                     this.RaisePropertyChanged(x => AdmAndUsrChecked);
                 }
-                DBAdminNameError = Resources.UserNameAndPasswordError;
+                DBAdminNameError = Properties.Resources.UserNameAndPasswordError;
                 this.RaisePropertyChanged((x) => DBAdminName);
                 result = true;
             }
@@ -427,7 +427,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                     AdmAndUsrChecked = true;
                     this.RaisePropertyChanged(x => AdmAndUsrChecked);
                 }
-                DBUserNameError = Resources.UserNameAndPasswordError;
+                DBUserNameError = Properties.Resources.UserNameAndPasswordError;
                 this.RaisePropertyChanged((x) => DBUserName);
                 result = true;
             }
@@ -500,16 +500,16 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         private bool DBAdminError(string serverName)
         {
             // Returns true when the server rejects the entered admin credentials.
-            return !DBAdministrator.TestConnection(serverName, DBAdminName, DBAdminPassword);
+            return !DBAdministrator.TestConnection(serverName, DBAdminName, DBAdminPassword, false);
         }
 
         private bool CheckUserConnection(string serverName, string userName, string userPassword)
         {
-            return !DBAdministrator.TestConnection(serverName, userName, userPassword);
+            return !DBAdministrator.TestConnection(serverName, userName, userPassword, false);
         }
         private bool DBUserError(string serverName)
         {
-            return !DBAdministrator.TestConnection(serverName, DBUserName, DBUserPassword);
+            return !DBAdministrator.TestConnection(serverName, DBUserName, DBUserPassword, false);
         }
     }
 }

@@ -81,7 +81,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 
 
             CopyName = backupName;
-            TooltipString = Resources.RestoreCompanyToExistingTooltip;
+            TooltipString = Properties.Resources.RestoreCompanyToExistingTooltip;
 
             // On a local server, Windows authentication is the fixed default. The server's default
             // backup location replaces the directory passed in.
@@ -140,7 +140,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         {
             bool error = string.IsNullOrEmpty(CopyName);
             // An empty error string clears the message shown for the field.
-            CopyNameError = error ? Resources.CopyNameEmpty : string.Empty;
+            CopyNameError = error ? Properties.Resources.CopyNameEmpty : string.Empty;
             this.RaisePropertyChanged(x => x.CopyName);
             return error;
         }
@@ -151,7 +151,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // authentication an empty name is accepted.
             bool error = !WindowsAuthentication && string.IsNullOrEmpty(UserName);
            
-            SetUserNameError(error ? Resources.UserNameEmpty : string.Empty);
+            SetUserNameError(error ? Properties.Resources.UserNameEmpty : string.Empty);
             return error;
         }
 
@@ -254,7 +254,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 
             // The backup is checked against the same server, credentials and database that the
             // restore will use.
-            CResult op = DBAdministrator.VerifyBackup(dbaSource.ServerName, UserName, UserPassword, windowsAuthentication: WindowsAuthentication, CopyName, DBName: dbaSource.DBName);
+            CResult op = DBAdministrator.VerifyBackup(dbaSource.ServerName, UserName, UserPassword, windowsAuthentication: WindowsAuthentication, CopyName, databaseName: dbaSource.DBName);
             if (!op.Success)
             { 
                 ValidationByPropertyAttribute.SetError(this, el => el.CopyName, op.ToStringShort());
@@ -286,7 +286,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // once the user has seen the result.
             Task.Factory.StartNew(() =>
             {
-                CResult res = DBAdministrator.RestoreDatabase(dbaSource.ServerName, UserName, UserPassword, windowsAuthentication: WindowsAuthentication, CopyName, DBName: dbaSource.DBName, true);
+                CResult res = DBAdministrator.RestoreDatabase(dbaSource.ServerName, UserName, UserPassword, windowsAuthentication: WindowsAuthentication, CopyName, databaseName: dbaSource.DBName, true);
                 if (res.Success)
                 {
                     // The order is fixed: restore, clear the user infos, rejoin the company, then
@@ -356,7 +356,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             {
                 if (!DBAdministrator.TestConnection(dbaSource.ServerName, UserName, UserPassword, WindowsAuthentication))
                 {
-                    UserNameError = Resources.UserNameAndPasswordError;
+                    UserNameError = Properties.Resources.UserNameAndPasswordError;
                     this.RaisePropertyChanged(x => x.UserName);
                 }
                 else

@@ -213,7 +213,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // Returns true when there is an error, as do the other validators; an empty or null
             // name counts as an error.
             bool result = string.IsNullOrEmpty(ServerName);
-            ServerNameError = result ? Resources.ServerNameEmpty : string.Empty;
+            ServerNameError = result ? Properties.Resources.ServerNameEmpty : string.Empty;
             this.RaisePropertyChanged(x => x.ServerName);
             // For host names containing "database.windows.net" the logging checkbox is hidden; the
             // check is case-insensitive and a null name counts as empty.
@@ -227,20 +227,20 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // The database name is required only while the field is shown, so on Edit, Demo and
             // Uninstall pages an empty name is never an error.
             bool result = DatabaseVisibility && string.IsNullOrEmpty(DatabaseName);
-            DatabaseNameError = result ? Resources.DatabaseNameEmpty : string.Empty;
+            DatabaseNameError = result ? Properties.Resources.DatabaseNameEmpty : string.Empty;
             // Any character outside ASCII letters, digits, underscore and Polish letters,
             // including a space, fails. This check needs DatabaseName to be non-null, which holds
             // when the field is visible and the empty check passed.
             if (!result && new Regex("[^a-zA-Z0-9_ąćęłńóśźżĄĆĘŁŃÓŚŹŻ]").IsMatch(DatabaseName))
             {
                 result = true;
-                DatabaseNameError = Resources.DatabaseNameWrong;
+                DatabaseNameError = Properties.Resources.DatabaseNameWrong;
             }
             // Names over 123 characters are rejected; exactly 123 passes.
             if(!result && DatabaseName.Length > 123)
             {
                 result = true;
-                DatabaseNameError = Resources.DatabaseMaxLength;
+                DatabaseNameError = Properties.Resources.DatabaseMaxLength;
             }
             this.RaisePropertyChanged(x => x.DatabaseName);
             return result;
@@ -252,7 +252,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // selected (LoggingChecked false) and the name is not being set by
             // SetLoggingParameters.
             bool result = SettingsChecked && !LoggingChecked && string.IsNullOrEmpty(UserName) && !userNameChangedInCode;
-            UserNameError = result ? Resources.UserNameEmpty : string.Empty;
+            UserNameError = result ? Properties.Resources.UserNameEmpty : string.Empty;
             this.RaisePropertyChanged(x => x.UserName);
             return result;
         }
@@ -516,7 +516,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             {
                 // Błąd połączenia z serwerem. Treść wzięta z IServerDataSaver.
                 ValidationByPropertyAttribute.SetError(this, x => x.ServerName,
-                    Resources.ServerConnectionError);
+                    Properties.Resources.ServerConnectionError);
             }
             else
             {
@@ -542,7 +542,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 
                             if (DatabaseError())
                             {
-                                DatabaseNameError = Resources.DatabaseNameExists;
+                                DatabaseNameError = Properties.Resources.DatabaseNameExists;
                                 error = true;
                             }
                             DBAdministrator.GetAllDatabases = false;
@@ -657,7 +657,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                         if (exc != default(DALPluginParameterIncorrectException) &&
                             !string.IsNullOrWhiteSpace(exc.ParamName) && exc.ParamName == "SQLServer")
                         {
-                            ServerNameError = Resources.ServerNameError;
+                            ServerNameError = Properties.Resources.ServerNameError;
                             return true;
                         }
 
@@ -670,7 +670,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                             if (exc.ParamName == "UserName" || exc.ParamName == "SAUser")
                             {
                                 LoggingChecked = false;
-                                UserNameError = Resources.UserNameAndPasswordError;
+                                UserNameError = Properties.Resources.UserNameAndPasswordError;
                                 return true;
                             }
                         }
@@ -738,38 +738,38 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 case ServerDataType.Add:
                     DatabaseVisibility = true;
                     BottomPanelVisibility = true;
-                    DbInfoString = Resources.NewCompanyDbInfo;
-                    TitleString = Resources.NewCompanyPageTitle;
-                    InfoString = Resources.NewCompanyServerInfo;
-                    TooltipString = Resources.NewCompanyTooltip;
-                    myTitle = Resources.Database;
+                    DbInfoString = Properties.Resources.NewCompanyDbInfo;
+                    TitleString = Properties.Resources.NewCompanyPageTitle;
+                    InfoString = Properties.Resources.NewCompanyServerInfo;
+                    TooltipString = Properties.Resources.NewCompanyTooltip;
+                    myTitle = Properties.Resources.Database;
                     break;
                 case ServerDataType.Edit:
                     DatabaseVisibility = false;
                     BottomPanelVisibility = false;
-                    DbInfoString = Resources.NewCompanyDbInfo;
-                    TitleString = Resources.ServerChooseString;
-                    InfoString = Resources.AddCompanyPageInfo;
-                    TooltipString = Resources.AddCompanyTooltip;
-                    myTitle = Resources.MSSQLServer;
+                    DbInfoString = Properties.Resources.NewCompanyDbInfo;
+                    TitleString = Properties.Resources.ServerChooseString;
+                    InfoString = Properties.Resources.AddCompanyPageInfo;
+                    TooltipString = Properties.Resources.AddCompanyTooltip;
+                    myTitle = Properties.Resources.MSSQLServer;
                     break;
                 case ServerDataType.Unistall:
                     DatabaseVisibility = false;
                     BottomPanelVisibility = false;
-                    DbInfoString = Resources.NewCompanyDbInfo;
-                    TitleString = Resources.ServerChooseString;
-                    InfoString = Resources.NewCompanyServerInfo;
-                    TooltipString = Resources.NewCompanyTooltip;
-                    myTitle = Resources.MSSQLServer;
+                    DbInfoString = Properties.Resources.NewCompanyDbInfo;
+                    TitleString = Properties.Resources.ServerChooseString;
+                    InfoString = Properties.Resources.NewCompanyServerInfo;
+                    TooltipString = Properties.Resources.NewCompanyTooltip;
+                    myTitle = Properties.Resources.MSSQLServer;
                     break;
                 case ServerDataType.Demo:
                     DatabaseVisibility = false;
                     BottomPanelVisibility = false;
-                    DbInfoString = Resources.NewCompanyDbInfo;
-                    TitleString = Resources.ServerChooseString;
-                    InfoString = Resources.DemoPageInfo;
-                    TooltipString = Resources.NewCompanyTooltip;
-                    myTitle = Resources.MSSQLServer;
+                    DbInfoString = Properties.Resources.NewCompanyDbInfo;
+                    TitleString = Properties.Resources.ServerChooseString;
+                    InfoString = Properties.Resources.DemoPageInfo;
+                    TooltipString = Properties.Resources.NewCompanyTooltip;
+                    myTitle = Properties.Resources.MSSQLServer;
                     break;
             }
         }
@@ -786,12 +786,12 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             // The popup is cancelled now and opened again by the background work once the list is
             // filled.
             args.Cancel = true;
-            StartLongOperation(Resources.ServerListLoading,
+            StartLongOperation(Properties.Resources.ServerListLoading,
                 () =>
                 {
                     ObservableCollection<string> servers = DBAdministrator.GetSqlServerInstancesColl(false);
                     string pcName = Environment.MachineName;
-                    string defInstanceName = Resources.DbInstanceName;
+                    string defInstanceName = Properties.Resources.DbInstanceName;
                     int defInstanceIndex = -1;
 
                     if (servers.Count > 0)

@@ -57,7 +57,7 @@ namespace PrilaDex.Company.ApplicationLayer.Services
 
             if (company == null)
             {
-                message = Resources.InvalidCompanyErrorMessage;
+                message = Properties.Resources.InvalidCompanyErrorMessage;
 
                 return false;
             }
@@ -73,7 +73,7 @@ namespace PrilaDex.Company.ApplicationLayer.Services
                     foreach (Exception exception in exceptions)
                         if (((ObjectValidationException)exception).PropertyName == "Name")
                         {
-                            message = Resources.AddRangeErrorMessage;
+                            message = Properties.Resources.AddRangeErrorMessage;
 
                             return false;
                         }
@@ -201,7 +201,7 @@ namespace PrilaDex.Company.ApplicationLayer.Services
             // The message is set only when editing is blocked.
             if (FOnlineLicencing.IsDemoLicenceSafe())
             {
-                message = Resources.CanNotModifyCompanyDataWhenDemoLicence;
+                message = Properties.Resources.CanNotModifyCompanyDataWhenDemoLicence;
 
                 return false;
             }

@@ -167,8 +167,8 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
             // Any format or SWIFT problem asks the user; answering No cancels the save without
             // raising Saved.
             if (this.HasError(x => x.AccountNo) || this.HasError(x => x.Swift_Bic))
-                if (MessageBoxResult.No == MessageBox.Show(Resources.TheBankAccountDetailsMayBeIncorrectQuestion,
-                     Resources.DataCorrectnessValidationLabel, 
+                if (MessageBoxResult.No == MessageBox.Show(Properties.Resources.TheBankAccountDetailsMayBeIncorrectQuestion,
+                     Properties.Resources.DataCorrectnessValidationLabel, 
                     MessageBoxButton.YesNo, MessageBoxImage.Question))
                     result = false;
 
@@ -282,7 +282,7 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
             // A VAT account must be in PLN; both Currency and IsVatAccount report this error so
             // either field shows it.
             if (isVatAccount && currency != FBankingInfos.PlnShorcut)
-                return string.Format(Resources.InvalidCurrencyRelativeVatAccountFormatErrorMessage, FBankingInfos.PlnShorcut);
+                return string.Format(Properties.Resources.InvalidCurrencyRelativeVatAccountFormatErrorMessage, FBankingInfos.PlnShorcut);
 
             return null;
         }

@@ -21,7 +21,7 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
         /// <summary>
         /// The header is read from localized resources on each access.
         /// </summary>
-        public string HeaderInfo => Resources.CompanyBankInfoWindowHeader;
+        public string HeaderInfo => Properties.Resources.CompanyBankInfoWindowHeader;
 
         public ObservableCollection<BankAccount> CompanyBankInfos
         {

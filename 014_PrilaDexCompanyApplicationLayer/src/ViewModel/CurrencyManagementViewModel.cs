@@ -80,7 +80,7 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, Resources.ErrorLabel, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, Properties.Resources.ErrorLabel, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

@@ -642,7 +642,7 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
                 // The NIP is checked first. In sub-unit mode it is the parent NIP, otherwise the
                 // company NIP. An empty NIP passes this check and is left for the verifier to
                 // reject.
-                if (IsNipValid(IsSubUnitIdentifiedByInternalId ? ParentNip :Nip) == Resources.InvalidNipMessage)
+                if (IsNipValid(IsSubUnitIdentifiedByInternalId ? ParentNip :Nip) == Properties.Resources.InvalidNipMessage)
                 {
                     throw new ArgumentException();
                 }
@@ -713,7 +713,7 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
             catch (Exception exp)
             {
                 ArchCompanyIdValidationNeeded = true;
-                _showMessage.ShowError(exp.Message, Resources.FillFormErrorMssg);
+                _showMessage.ShowError(exp.Message, Properties.Resources.FillFormErrorMssg);
             }
             finally
             {
@@ -788,11 +788,11 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
                         FPersons.CheckNIP(nip, out isNIP);
                         if (!isNIP)
                         {
-                            message = Resources.InvalidNipMessage;
+                            message = Properties.Resources.InvalidNipMessage;
                         }
                     }
                     else
-                        message = Resources.InvalidNipMessage;
+                        message = Properties.Resources.InvalidNipMessage;
                 }
             }
 
