@@ -8,5 +8,6 @@ namespace PrilaDex.App.Interfaces
         Unknown,
         FKF,
         FKPRO,
+        Payroll,
     }
 }

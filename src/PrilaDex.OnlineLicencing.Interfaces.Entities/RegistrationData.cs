@@ -12,6 +12,17 @@ namespace PrilaDex.OnlineLicencing.Interfaces.Entities
         public LicencesToRegister LicencesToRegister { get; set; } = new LicencesToRegister();
 
         public RegistrationApplicationInfo ApplicationInfo { get; set; }
+
+        /// <summary>The company the licences are registered to.</summary>
+        public RegistrationCompanyData CompanyData { get; set; }
+    }
+
+    /// <summary>The company that licences are registered to.</summary>
+    public class RegistrationCompanyData
+    {
+        public string Name { get; set; }
+
+        public string NIP { get; set; }
     }
 
     /// <summary>

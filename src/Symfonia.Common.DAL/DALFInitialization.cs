@@ -67,7 +67,12 @@ namespace Symfonia.Common.DAL
             var result = new CResult("DALFInitialization.InitializeMainDALPlugins");
             try
             {
-                Parameters = parameters ?? throw new ArgumentNullException(nameof(parameters));
+                if (parameters == null) throw new ArgumentNullException(nameof(parameters));
+                if (string.IsNullOrWhiteSpace(parameters.GetHoldedStringValue("SQLServer")))
+                    throw new DALPluginParameterIncorrectException("SQLServer", "Nie podano serwera SQL.");
+                if (!parameters.GetHoldedBoolValue("Integrated") && string.IsNullOrWhiteSpace(parameters.GetHoldedStringValue("UserName")))
+                    throw new DALPluginParameterIncorrectException("UserName", "Nie podano użytkownika serwera SQL.");
+                Parameters = parameters;
                 ConnectionString = parameters.BuildConnectionString(false);
                 SAConnectionString = parameters.BuildConnectionString(true);
             }

@@ -71,6 +71,14 @@ namespace Symfonia.Common.DAL
             {
                 using (var connection = DALFInitialization.OpenSAConnection()) action(connection);
             }
+            catch (SqlException e) when (e.Number == 18456)
+            {
+                result.Add(new DALPluginParameterIncorrectException(DALFInitialization.Parameters != null && DALFInitialization.Parameters.GetHoldedBoolValue("SAIntegrated") ? "SQLServer" : "SAUser", e.Message, e));
+            }
+            catch (SqlException e) when (e.Number == 53 || e.Number == -1 || e.Number == 2 || e.Number == 26)
+            {
+                result.Add(new DALPluginParameterIncorrectException("SQLServer", e.Message, e));
+            }
             catch (Exception e) { result.Add(e); }
             return result;
         }
@@ -106,7 +114,7 @@ namespace Symfonia.Common.DAL
             {
                 string version = Convert.ToString(Scalar(c, "SELECT SERVERPROPERTY('ProductVersion')"));
                 if (!CheckIfSqlServerIsSupported(version))
-                    throw new NotSupportedException("Nieobsługiwana wersja serwera SQL: " + version + ".");
+                    throw new DALNotSupportedServerVersionException("Nieobsługiwana wersja serwera SQL: " + version + ".");
                 string collation = Convert.ToString(Scalar(c, "SELECT SERVERPROPERTY('Collation')"));
                 if (!collation.StartsWith("Polish", StringComparison.OrdinalIgnoreCase))
                     throw new NotSupportedException("Serwer SQL ma nieobsługiwane sortowanie: " + collation + ".");

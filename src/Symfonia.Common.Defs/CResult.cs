@@ -118,6 +118,15 @@ namespace Symfonia.Common.Defs
 
         public void Verify() => Verify(this);
 
+        /// <summary>A result is true when it holds no error.</summary>
+        public static bool operator true(CResult result) => result != null && result.Success;
+
+        public static bool operator false(CResult result) => result == null || result.Error;
+
+        public static bool operator !(CResult result) => result == null || result.Error;
+
+        public T[] GetErrors<T>(bool recursive) where T : Exception => GetErrors(recursive, typeof(T)).OfType<T>().ToArray();
+
         public Exception[] GetErrors() => GetErrors(true);
 
         public Exception[] GetErrors(bool recursive) => GetErrors(recursive, typeof(Exception));

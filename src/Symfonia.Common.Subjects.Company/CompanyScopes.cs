@@ -36,6 +36,12 @@ namespace Symfonia.Common.Subjects.Company
             get { lock (_lock) return _token; }
         }
 
+        /// <summary>Gives up the company change in progress: its token is dropped.</summary>
+        public static void Cancel()
+        {
+            lock (_lock) _token = null;
+        }
+
         public void Dispose()
         {
             if (_disposed) return;

@@ -161,10 +161,10 @@ namespace Symfonia.Common.Subjects.Company
         {
             var result = new CResult("FCompany.ValidateCompany");
             if (company == null) return result.Add(new ArgumentNullException(nameof(company)));
-            if (string.IsNullOrWhiteSpace(company.Name)) result.Add(new ArgumentException("Nie podano nazwy firmy."));
-            if (string.IsNullOrWhiteSpace(company.NIP)) result.Add(new ArgumentException("Nie podano numeru NIP firmy."));
+            if (string.IsNullOrWhiteSpace(company.Name)) result.Add(new ObjectValidationException("Name", "Nie podano nazwy firmy."));
+            if (string.IsNullOrWhiteSpace(company.NIP)) result.Add(new ObjectValidationException("NIP", "Nie podano numeru NIP firmy."));
             var a = company.Contact?.MainPostOfficeAddress;
-            if (a == null || string.IsNullOrWhiteSpace(a.Place) || string.IsNullOrWhiteSpace(a.PostCode)) result.Add(new ArgumentException("Nie podano adresu firmy."));
+            if (a == null || string.IsNullOrWhiteSpace(a.Place) || string.IsNullOrWhiteSpace(a.PostCode)) result.Add(new ObjectValidationException("Address", "Nie podano adresu firmy."));
             return result;
         }
 

@@ -130,6 +130,41 @@ namespace Symfonia.Common.Users
                 if (!ok) throw new UnauthorizedAccessException("Niepoprawny login lub hasło.");
             });
 
+        /// <summary>The same check, done on the database of the given open connection.</summary>
+        public static IResult TryUser(System.Data.SqlClient.SqlConnection connection, string login, CUserPassword password, bool integrated)
+        {
+            var result = new CResult("FUsers.TryUser");
+            try
+            {
+                IUser user;
+                using (var cmd = new System.Data.SqlClient.SqlCommand(Select + "WHERE LoginName = @p0", connection))
+                {
+                    cmd.Parameters.AddWithValue("@p0", login ?? string.Empty);
+                    using (var reader = cmd.ExecuteReader())
+                        user = reader.Read() ? CUser.Read(reader) : null;
+                }
+
+                if (user == null) throw new UsersUserNotFoundException(login);
+                if (user.Disabled) throw new UnauthorizedAccessException("Konto użytkownika '" + login + "' jest zablokowane.");
+                bool ok;
+                if (integrated)
+                    ok = user.Authentication == UserAuthenticationMode.Windows && string.Equals(login, Environment.UserDomainName + "\\" + Environment.UserName, StringComparison.OrdinalIgnoreCase);
+                else
+                {
+                    using (var cmd = new System.Data.SqlClient.SqlCommand("SELECT Salt, Hash FROM SSCommon.STUserPasswords WHERE UserId = @p0", connection))
+                    {
+                        cmd.Parameters.AddWithValue("@p0", user.Id.IntId);
+                        using (var reader = cmd.ExecuteReader())
+                            ok = reader.Read() ? ((byte[])reader[1]).SequenceEqual(password.Hash((byte[])reader[0])) : password.Password.Length == 0;
+                    }
+                }
+
+                if (!ok) throw new UnauthorizedAccessException("Niepoprawny login lub hasło.");
+            }
+            catch (Exception e) { result.Add(e); }
+            return result;
+        }
+
         /// <summary>The same check, done on the database the given connection parameters name.</summary>
         public static IResult TryUser(DALPluginParameterHolderList connection, string login, CUserPassword password, bool integrated)
         {

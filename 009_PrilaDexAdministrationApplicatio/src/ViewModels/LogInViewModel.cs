@@ -257,7 +257,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         private bool IsSage50STF()
         {
             return applicationInfo.ModuleCode.Equals("STF")
-                   && ((IProductLineInfo)applicationInfo).ProductLine == ProductLine.Payroll;
+                   && ((IProductLineInfo)applicationInfo).ProductLine == ProductLineType.Payroll;
         }
     }
 }

@@ -12,6 +12,7 @@ using DevExpress.Xpf.Editors;
 using PrilaDex.Administration.BusinessLayer.Models;
 using PrilaDex.Administration.Interfaces;
 using PrilaDex.Administration.Interfaces.Models;
+using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.Common.Styles.Generic;
 using PrilaDex.Common.Styles.Generic.Services;
 using PrilaDex.Common.Styles.Generic.Validations;
@@ -609,14 +610,14 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
                 // Na SS variable $(DBNAME) nie działało - dlatego SetMSSQLServerDALPluginParameters.
                 result.Add(DALFInitialization.InitializeMainDALPlugins(
                     DBAdministrator.SetMSSQLServerDALPluginParameters(
-                        serverName: ServerName,
-                        dbName: null,
-                        useSageDatabase: false,
-                        useNewLoggingIn: LoggingChecked,
+                        server: ServerName,
+                        database: null,
+                        createDatabase: false,
+                        saUserIntegrated: LoggingChecked,
                         userName: UserName,
                         userPassword: UserPassword,
-                        integratedSecurityUseAsAuthentication: LoggingChecked,
-                        saLogin: UserName, saPassword: UserPassword)
+                        userIntegrated: LoggingChecked,
+                        saUserName: UserName, saUserPassword: UserPassword)
                 ));
             }
 

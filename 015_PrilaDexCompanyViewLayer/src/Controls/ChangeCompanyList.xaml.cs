@@ -3,6 +3,7 @@ using PrilaDex.App.Interfaces;
 using PrilaDex.Common.Controls;
 using PrilaDex.Common.Tools;
 using PrilaDex.Common.Wpf.Helpers;
+using PrilaDex.Company.ApplicationLayer;
 using PrilaDex.Company.ApplicationLayer.ViewModel;
 using PrilaDex.Company.ViewLayer.Properties;
 using System;

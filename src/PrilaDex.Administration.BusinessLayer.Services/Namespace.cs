@@ -1,0 +1,2 @@
+// A namespace that 009 CompanyDataViewModel imports and that holds no type the parts call.
+namespace PrilaDex.Administration.BusinessLayer.Services { }
