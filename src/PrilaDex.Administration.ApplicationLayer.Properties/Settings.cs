@@ -59,15 +59,6 @@ namespace PrilaDex.Administration.ApplicationLayer.Properties
             set => this[nameof(DefaultCompanyInfo)] = value;
         }
 
-        /// <summary>The company last logged on to (JSON of the company).</summary>
-        [UserScopedSetting]
-        [DefaultSettingValue("")]
-        public string LastCompany
-        {
-            get => (string)this[nameof(LastCompany)];
-            set => this[nameof(LastCompany)] = value;
-        }
-
         [UserScopedSetting]
         [DefaultSettingValue("False")]
         public bool SkipCompanyList
