@@ -89,6 +89,13 @@ namespace Symfonia.Common.Defs
             return this;
         }
 
+        /// <summary>Drops the messages added to this result and to its subresults (errors stay).</summary>
+        public void ClearUsersInfos()
+        {
+            _infos.Clear();
+            foreach (var sub in _subresults.OfType<CResult>()) sub.ClearUsersInfos();
+        }
+
         public IResult AddInfo(string info)
         {
             if (!string.IsNullOrEmpty(info)) _infos.Add(info);
@@ -110,6 +117,15 @@ namespace Symfonia.Common.Defs
         }
 
         public void Verify() => Verify(this);
+
+        /// <summary>A result is true when it holds no error.</summary>
+        public static bool operator true(CResult result) => result != null && result.Success;
+
+        public static bool operator false(CResult result) => result == null || result.Error;
+
+        public static bool operator !(CResult result) => result == null || result.Error;
+
+        public T[] GetErrors<T>(bool recursive) where T : Exception => GetErrors(recursive, typeof(T)).OfType<T>().ToArray();
 
         public Exception[] GetErrors() => GetErrors(true);
 
@@ -146,7 +162,7 @@ namespace Symfonia.Common.Defs
             return removed;
         }
 
-        public string[] GetUsersInfos(string prefix) => UsersInfos.Select(i => (prefix ?? string.Empty) + i).ToArray();
+        public string[] GetUsersInfos(string prefix = null) => UsersInfos.Select(i => (prefix ?? string.Empty) + i).ToArray();
 
         public string ToStringShort() => string.Join(Environment.NewLine, UsersInfos.Where(i => !string.IsNullOrEmpty(i)));
 

@@ -161,10 +161,10 @@ namespace Symfonia.Common.Subjects.Company
         {
             var result = new CResult("FCompany.ValidateCompany");
             if (company == null) return result.Add(new ArgumentNullException(nameof(company)));
-            if (string.IsNullOrWhiteSpace(company.Name)) result.Add(new ArgumentException("Nie podano nazwy firmy."));
-            if (string.IsNullOrWhiteSpace(company.NIP)) result.Add(new ArgumentException("Nie podano numeru NIP firmy."));
+            if (string.IsNullOrWhiteSpace(company.Name)) result.Add(new ObjectValidationException("Name", "Nie podano nazwy firmy."));
+            if (string.IsNullOrWhiteSpace(company.NIP)) result.Add(new ObjectValidationException("NIP", "Nie podano numeru NIP firmy."));
             var a = company.Contact?.MainPostOfficeAddress;
-            if (a == null || string.IsNullOrWhiteSpace(a.Place) || string.IsNullOrWhiteSpace(a.PostCode)) result.Add(new ArgumentException("Nie podano adresu firmy."));
+            if (a == null || string.IsNullOrWhiteSpace(a.Place) || string.IsNullOrWhiteSpace(a.PostCode)) result.Add(new ObjectValidationException("Address", "Nie podano adresu firmy."));
             return result;
         }
 
@@ -190,6 +190,10 @@ namespace Symfonia.Common.Subjects.Company
                 using (var connection = new System.Data.SqlClient.SqlConnection(adminParameters.BuildConnectionString(true)))
                     connection.Open();
                 if (result.Check(DALFInitialization.InitializeMainDALPlugins(userParameters)).Error) return result;
+                if (firstJoin)
+                    result.Check(FDALPluginForteAppsDRUT.SaveMainPluginParameters(
+                        new CConfiguredDatabaseInfo(userParameters.GetHoldedStringValue("SQLServer"), userParameters.GetHoldedStringValue("Database"), null),
+                        userParameters, FDALPluginForteAppsDRUT.EncryptSymmetric));
                 using (DALFInitialization.OpenConnection()) { }
                 if (FApplication.State >= ApplicationState.Runned) result.Check(FApplication.FirmLogOn());
             }
