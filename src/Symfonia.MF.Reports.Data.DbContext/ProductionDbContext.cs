@@ -1,5 +1,9 @@
 using System.Data.Entity;
 using Symfonia.MF.Reports.Entities;
+using Symfonia.MF.Reports.Models.Documentation;
+using Symfonia.MF.Reports.Models.Documentation.Operations;
+using Symfonia.MF.Reports.Models.Notes;
+using Symfonia.MF.Reports.Models.Settings;
 
 namespace Symfonia.MF.Reports.Data.DbContext
 {
@@ -66,5 +70,29 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<VExtItemsQTY> VExtItemsQTYs { get; set; }
 
         public DbSet<DW> DWs { get; set; }
+
+        public DbSet<ProductsView> Products { get; set; }
+
+        public DbSet<WorkerNote> Notes { get; set; }
+
+        public DbSet<ProductionNotesOperation> ProductionNotesOperations { get; set; }
+
+        public DbSet<Setting> Settings { get; set; }
+
+        public DbSet<ReceiptDocument> ReceiptDocumentation { get; set; }
+
+        public DbSet<OrderDocument> OrderDocumentation { get; set; }
+
+        public DbSet<OperationDocument> OperationDocuments { get; set; }
+
+        public DbSet<OrderOperationDocument> OrderOperationDocuments { get; set; }
+
+        public DbSet<ReceiptOperationDocument> ReceiptOperationDocuments { get; set; }
+
+        /// <summary>The finished (reported) jobs: <see cref="ProductionOrderJob"/>.</summary>
+        public DbSet<ProductionOrderJob> FinishedJobs => Set<ProductionOrderJob>();
+
+        /// <summary>The production settings: <see cref="ProductionSysSettings"/>.</summary>
+        public DbSet<ProductionSysSetting> ProductionSettings => Set<ProductionSysSetting>();
     }
 }

@@ -22,6 +22,7 @@ namespace Symfonia.MF.Reports.Models.Mappers
                     OrderStatus = (OrderStatus)entity.ProductionOrder.OrderStatus
                 },
                 OperationId = entity.OperationID,
+                Operation = entity.ProductionOperation,
                 UoM = entity.UoM,
                 UnitQTY = entity.UnitQTY,
                 OutputQTY = entity.OutputQTY,

@@ -12,6 +12,9 @@ namespace Symfonia.MF.Reports.Models.Operation
         /// <summary>The operation of the dictionary that this line of the order does.</summary>
         public int? OperationId { get; set; }
 
+        /// <summary>That operation of the dictionary (code and name), when loaded.</summary>
+        public Entities.ProductionOperation Operation { get; set; }
+
         public string UoM { get; set; }
 
         /// <summary>The quantity of the operation for a unit of the product; 0 when the operation makes <see cref="OutputQTY"/> a unit.</summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Commons.Annotations;
+using JetBrains.Annotations;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.WPF.ViewModel;
 using PrilaDex.Manufacturing.WPF.Views;

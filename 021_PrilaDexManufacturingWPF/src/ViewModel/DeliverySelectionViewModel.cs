@@ -9,8 +9,8 @@ using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Module;
 using Symfonia.MF.Reports.Common;
-using PrilaDex.Reports.DAL;
-using PrilaDex.Reports.Model;
+using Symfonia.MF.Reports.Data;
+using Symfonia.MF.Reports.Models;
 using PrilaDex.Reports.Common.AsyncCommand;
 using System.Threading.Tasks;
 

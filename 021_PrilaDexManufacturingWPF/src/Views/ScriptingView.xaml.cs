@@ -17,7 +17,7 @@ namespace PrilaDex.Manufacturing.WPF.Views
 {
     public partial class ScriptingView
     {
-        public ScriptingView([Commons.Annotations.NotNull] object dataContext)
+        public ScriptingView([JetBrains.Annotations.NotNull] object dataContext)
         {
             // The wait form is shown only when none is visible, so one opened by a caller is not
             // replaced.

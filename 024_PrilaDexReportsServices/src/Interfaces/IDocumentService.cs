@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
 using System.Linq.Expressions;
 using Symfonia.MF.Reports.Models;
-using PrilaDex.Reports.Model.Documentation;
-using PrilaDex.Reports.Model.Documentation.Operations;
+using Symfonia.MF.Reports.Models.Documentation;
+using Symfonia.MF.Reports.Models.Documentation.Operations;
 using Symfonia.MF.Reports.Models.Utils;
 using Symfonia.MF.Reports.Models.Attachment;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using PrilaDex.Reports.Model.Notes;
+using Symfonia.MF.Reports.Models.Notes;
 
 namespace PrilaDex.Reports.Services.Interfaces
 {

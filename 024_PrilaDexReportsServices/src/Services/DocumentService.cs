@@ -1,8 +1,8 @@
 using Symfonia.MF.Reports.Common;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Models;
-using PrilaDex.Reports.Model.Documentation;
-using PrilaDex.Reports.Model.Documentation.Operations;
+using Symfonia.MF.Reports.Models.Documentation;
+using Symfonia.MF.Reports.Models.Documentation.Operations;
 using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Reports.Services.Interfaces;
 using PrilaDex.Reports.Services.Interfaces.Orders;

@@ -1,6 +1,6 @@
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Models.Operation;
-using PrilaDex.Reports.Model.Notes;
+using Symfonia.MF.Reports.Models.Notes;
 using PrilaDex.Reports.Services.Interfaces;
 using System;
 using System.Collections.Generic;

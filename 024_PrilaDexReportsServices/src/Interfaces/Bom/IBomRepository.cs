@@ -1,8 +1,7 @@
 using System.Collections.ObjectModel;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Bom;
-using PrilaDex.Reports.Model.DTO;
-using PrilaDex.Reports.Model.InventoryState;
+using Symfonia.MF.Reports.Models.Delivery;
 using Symfonia.MF.Reports.Models.Order;
 using Symfonia.MF.Reports.Models.Document;
 

@@ -3,6 +3,7 @@ using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Bom;
 using Symfonia.MF.Reports.Models.Utils;
 using Symfonia.MF.Reports.Models.Site;
+using PrilaDex.Manufacturing.Integration.Utils.Result;
 
 namespace PrilaDex.Reports.Services.Interfaces.Inventory
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Bom;
 using Symfonia.MF.Reports.Models.Order;
+using TrashItem = Symfonia.MF.Reports.Models.Trash.Trash;
 
 namespace PrilaDex.Reports.Services.Interfaces.Orders
 {

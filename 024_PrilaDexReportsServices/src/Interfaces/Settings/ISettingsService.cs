@@ -1,5 +1,5 @@
 using Symfonia.MF.Reports.Models;
-using PrilaDex.Reports.Model.ProductionSettings;
+using ProductionSetting = Symfonia.MF.Reports.Entities.ProductionSysSetting;
 using Symfonia.MF.Reports.Models.Settings;
 
 namespace PrilaDex.Reports.Services.Interfaces.Settings

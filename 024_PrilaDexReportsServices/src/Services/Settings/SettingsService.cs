@@ -1,11 +1,11 @@
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Models;
-using PrilaDex.Reports.Model.ProductionSettings;
+using ProductionSetting = Symfonia.MF.Reports.Entities.ProductionSysSetting;
 using Symfonia.MF.Reports.Models.Settings;
 using PrilaDex.Reports.Services.Interfaces.Settings;
 using System;
 using System.Linq;
-using static PrilaDex.Reports.Model.ProductionBegin;
+using static Symfonia.MF.Reports.Models.ProductionBegin;
 
 namespace PrilaDex.Reports.Services.Services.Settings
 {
