@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using PrilaDex.Common.Platform.Scripting.CodeEditor.Document;
 using PrilaDex.Common.Platform.Scripting.CodeEditor.Highlighting;
 
 namespace PrilaDex.Common.Platform.Scripting.CodeEditor
@@ -23,6 +24,32 @@ namespace PrilaDex.Common.Platform.Scripting.CodeEditor
             FontFamily = new FontFamily("Consolas, Courier New");
             HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
             VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            TextArea = new TextArea(this);
+            TextChanged += (s, e) => { if (_document != null) _document.Text = Text; };
+        }
+
+        private TextDocument _document;
+
+        /// <summary>The area the text is edited in, with the layer drawn behind it.</summary>
+        public TextArea TextArea { get; }
+
+        /// <summary>The document shown and edited; the editor and the document keep the same text.</summary>
+        public TextDocument Document
+        {
+            get => _document ?? (Document = new TextDocument(Text));
+            set
+            {
+                if (_document != null) _document.TextChanged -= DocumentTextChanged;
+                _document = value;
+                if (_document == null) return;
+                _document.TextChanged += DocumentTextChanged;
+                Text = _document.Text;
+            }
+        }
+
+        private void DocumentTextChanged(object sender, System.EventArgs e)
+        {
+            if (Text != _document.Text) Text = _document.Text;
         }
 
         public IHighlightingDefinition SyntaxHighlighting

@@ -8,5 +8,7 @@ namespace PrilaDex.Common.Platform.Scripting.CodeIntellisense
     /// </summary>
     public class CodeTextEditor : TextEditor
     {
+        /// <summary>What completion in this editor works from.</summary>
+        public CSharpCompletion Completion { get; set; }
     }
 }

@@ -53,6 +53,7 @@ namespace Symfonia.MF.Reports.Models.DialogBox
 
     public enum Technology
     {
-        Touch
+        Touch,
+        VirtualKeyboard
     }
 }

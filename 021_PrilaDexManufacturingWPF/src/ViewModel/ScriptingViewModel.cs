@@ -17,7 +17,7 @@ using PrilaDex.Reports.Common.AsyncCommand;
 using PrilaDex.Common.Platform.Scripting.Base.Interfaces.Script;
 using DevExpress.Xpf.Core;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
+using Prism.Ioc;
 using PrilaDex.Common.Platform.Scripting.Base.Interfaces.CodeChecker;
 using PrilaDex.Common.Platform.Scripting.CodeEditor.Document;
 using PrilaDex.Common.Platform.Scripting.Base.ViewModel;

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Symfonia.MF.Reports.Common.Language.MainManager;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Bom;
-using PrilaDex.Reports.Model.ErpObjects;
 using PrilaDex.Reports.Services.Interfaces.Orders;
 using PrilaDex.Reports.Services.Interfaces.Views;
 using Symfonia.MF.Reports.Models.Delivery;
