@@ -17,7 +17,9 @@ namespace PrilaDex.Common.Platform.Scripting.CodeEditor.Rendering
         {
             Editor = editor;
             IsHitTestVisible = false;
-            editor.Loaded += (s, e) => AdornerLayer.GetAdornerLayer(editor)?.Add(this);
+            // Loaded comes again each time the editor is shown (a tab chosen again); the layer is
+            // joined once.
+            editor.Loaded += (s, e) => { if (VisualParent == null) AdornerLayer.GetAdornerLayer(editor)?.Add(this); };
         }
 
         public TextEditor Editor { get; }

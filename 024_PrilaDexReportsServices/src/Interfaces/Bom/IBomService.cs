@@ -4,12 +4,13 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Bom;
-using PrilaDex.Reports.Model.DTO;
-using PrilaDex.Reports.Model.InventoryDocuments;
+using InventoryDocumentType = PrilaDex.Manufacturing.Core.ErpTables.VExtStockDocTypes;
+using Symfonia.MF.Reports.Common.Enums;
 using Symfonia.MF.Reports.Models.Order;
 using Symfonia.MF.Reports.Models.Utils;
 using Symfonia.MF.Reports.Models.Document;
 using Symfonia.MF.Reports.Models.Delivery;
+using TrashItem = Symfonia.MF.Reports.Models.Trash.Trash;
 
 namespace PrilaDex.Reports.Services.Interfaces.Bom
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using PrilaDex.Reports.Model.ErpObjects;
+using InventoryDocument = Symfonia.MF.Reports.Entities.ProductionInventory;
 
 namespace PrilaDex.Reports.Services.Interfaces.ProductionDocuments
 {

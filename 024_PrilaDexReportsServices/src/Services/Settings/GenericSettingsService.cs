@@ -3,7 +3,7 @@ using System.Windows;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Settings;
 using PrilaDex.Reports.Services.Interfaces.Database;
-using Symfonia.MF.Reports.Interface.IData;
+using IUnitOfWork = Symfonia.MF.Reports.Data.DbContext.ProductionDbContext;
 
 namespace PrilaDex.Reports.Services.Services.Settings
 {
