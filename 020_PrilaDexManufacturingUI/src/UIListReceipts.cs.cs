@@ -850,7 +850,7 @@ namespace PrilaDex.Manufacturing.UI
           new DevExpress.Xpo.DB.QueryParameterCollection(new DevExpress.Data.Filtering.OperandValue(_ReceiptCode))) != 0);
 
         //Dialog z prośbą o wprowadzenie kodu karty
-        if (Core.Classes.CommonFunctions.InputBox("Kod karty", "Kod archiwalnej karty", ref _ReceiptCode, "") == DialogResult.OK)
+        if (Application.CommonFunctions.InputBox("Kod karty", "Kod archiwalnej karty", ref _ReceiptCode, "") == DialogResult.OK)
         {
           // The user may edit the proposed code. Uniqueness was only checked for the proposal, but
           // emptiness and the 50-character limit are checked again here.
@@ -928,7 +928,7 @@ namespace PrilaDex.Manufacturing.UI
           _ReceiptCode = cProductionReceipt.ReceiptCode + "_1";
         }
 
-        if (Core.Classes.CommonFunctions.InputBox("Kod karty", "Podaj kod dla nowej karty", ref _ReceiptCode, "") == DialogResult.OK)
+        if (Application.CommonFunctions.InputBox("Kod karty", "Podaj kod dla nowej karty", ref _ReceiptCode, "") == DialogResult.OK)
         {
           if (String.IsNullOrEmpty(_ReceiptCode))
           {

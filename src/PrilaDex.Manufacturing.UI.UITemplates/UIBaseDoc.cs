@@ -10,18 +10,17 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public UIBaseDoc()
         {
             BarManagerDoc = new BarManager { Form = this };
-            BarManagerDoc.ItemClick += (s, e) => MenuItemClick(e.Item);
+            BarManagerDoc.ItemClick += (s, e) => MenuItemClick(e);
         }
 
         public BarManager BarManagerDoc { get; }
 
-        /// <summary>Runs the bar item's button (its Tag holds the ButtonID).</summary>
-        private void MenuItemClick(BarItem item)
+        /// <summary>Runs the bar item's button (the ButtonID it was made with, else its Tag); the click is the item key.</summary>
+        private void MenuItemClick(ItemClickEventArgs e)
         {
-            if (item?.Tag is Resources.ButtonID id)
-                MenuButton((int)id, item);
-            else if (item?.Tag is int number)
-                MenuButton(number, item);
+            var id = Navigation.BarMenuManager.ButtonIDOf(e.Item);
+            if (id.HasValue)
+                MenuButton((int)id.Value, e);
         }
 
         /// <summary>Enables or disables every bar item; with grids also the registered grids.</summary>
@@ -49,11 +48,22 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             Controls.Add(RibbonControlDoc);
             RibbonControlDoc.ItemClick += (s, e) =>
             {
-                if (e.Item?.Tag is Resources.ButtonID id)
-                    MenuButton((int)id, e);
+                var id = Navigation.BarMenuManager.ButtonIDOf(e.Item);
+                if (id.HasValue)
+                    MenuButton((int)id.Value, e);
             };
         }
 
         public RibbonControl RibbonControlDoc { get; }
+
+        /// <summary>Name of the window's saved layouts (their folder under the layouts directory).</summary>
+        public string ListID { get; set; }
+
+        /// <summary>Told after the window's layout of that name was saved, loaded, restored or deleted.</summary>
+        public virtual void AfterSaveDefaultLayout(string layoutName) { }
+        public virtual void AfterSaveLayout(string layoutName) { }
+        public virtual void AfterLoadLayout(string layoutName) { }
+        public virtual void AfterRestoreLayout(string layoutName) { }
+        public virtual void AfterDeleteLayout(string layoutName) { }
     }
 }

@@ -36,6 +36,9 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         /// <summary>The window's own unit of work: its edits are saved or dropped together.</summary>
         public UnitOfWork mUnitOfWork { get; set; } = new UnitOfWork(XpoDefault.DataLayer);
 
+        /// <summary>The window's unit of work under the name the designer files give it.</summary>
+        public UnitOfWork uow { get => mUnitOfWork; set => mUnitOfWork = value; }
+
         /// <summary>The object (document, plan, schedule ...) the window shows.</summary>
         public dynamic MainObject { get; set; }
 

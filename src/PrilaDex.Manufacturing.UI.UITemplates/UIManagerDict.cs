@@ -148,7 +148,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
 
         private void Ribbon_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (e.Item?.Tag is Resources.ButtonID id)
+            if (Navigation.BarMenuManager.ButtonIDOf(e.Item) is Resources.ButtonID id)
                 MenuButton((int)id);
         }
 

@@ -88,7 +88,6 @@ namespace PrilaDex.Manufacturing.Core.Client.Defs { }
 namespace PrilaDex.Manufacturing.Core.ClientImpl { }
 namespace PrilaDex.Manufacturing.Core.Controllers.Printing { }
 namespace PrilaDex.Manufacturing.Core.Controllers.Settings { }
-namespace PrilaDex.Manufacturing.Core.CustomEventArgs { }
 namespace PrilaDex.Manufacturing.Core.DataTypes { }
 namespace PrilaDex.Manufacturing.Core.Dictionaries { }
 namespace PrilaDex.Manufacturing.Core.EventObject { }

@@ -22,12 +22,6 @@ namespace DevExpress.XtraTreeList
     public enum TreeListMenuType { User, Column, Footer, Node }
     public enum HitInfoType { None, Empty, Cell, Column, Button, RowIndicator, Row }
 
-    public interface IVirtualTreeListData
-    {
-        void VirtualTreeGetChildNodes(VirtualTreeGetChildNodesInfo info);
-        void VirtualTreeGetCellValue(VirtualTreeGetCellValueInfo info);
-        void VirtualTreeSetCellValue(VirtualTreeSetCellValueInfo info);
-    }
 
     public class VirtualTreeGetChildNodesInfo
     {
@@ -129,6 +123,14 @@ namespace DevExpress.XtraTreeList
     /// <summary>The tree list: nodes built from the data source; node text is the visible columns' values.</summary>
     public class TreeList : TreeView, ISupportInitialize
     {
+        /// <summary>A data source that gives its children and cell values itself (a virtual tree).</summary>
+        public interface IVirtualTreeListData
+        {
+            void VirtualTreeGetChildNodes(VirtualTreeGetChildNodesInfo info);
+            void VirtualTreeGetCellValue(VirtualTreeGetCellValueInfo info);
+            void VirtualTreeSetCellValue(VirtualTreeSetCellValueInfo info);
+        }
+
         object dataSource;
         readonly Dictionary<TreeListColumn, string> filters = new Dictionary<TreeListColumn, string>();
         int nextId;
@@ -215,7 +217,7 @@ namespace DevExpress.XtraTreeList
             BeginUpdate();
             base.Nodes.Clear();
             nextId = 0;
-            if (dataSource is IVirtualTreeListData v) AddVirtual(v, base.Nodes, 0);
+            if (dataSource is TreeList.IVirtualTreeListData v) AddVirtual(v, base.Nodes, 0);
             else if (dataSource != null)
             {
                 var rows = ListBindingHelper.GetList(dataSource, string.IsNullOrEmpty(DataMember) ? null : DataMember) is IEnumerable e ? e.Cast<object>().ToList() : new List<object>();
@@ -235,7 +237,7 @@ namespace DevExpress.XtraTreeList
             if (focused != null) FocusedNode = GetNodeList().FirstOrDefault(n => n.DataRecord == focused);
         }
 
-        void AddVirtual(IVirtualTreeListData data, TreeNodeCollection into, int depth)
+        void AddVirtual(TreeList.IVirtualTreeListData data, TreeNodeCollection into, int depth)
         {
             var info = new VirtualTreeGetChildNodesInfo(data);
             data.VirtualTreeGetChildNodes(info);
@@ -243,7 +245,7 @@ namespace DevExpress.XtraTreeList
             {
                 var n = new TreeListNode(this, child) { Id = nextId++ };
                 into.Add(n);
-                if (depth < 100 && child is IVirtualTreeListData c) AddVirtual(c, n.BaseNodes, depth + 1);
+                if (depth < 100 && child is TreeList.IVirtualTreeListData c) AddVirtual(c, n.BaseNodes, depth + 1);
             }
         }
 
@@ -252,7 +254,7 @@ namespace DevExpress.XtraTreeList
 
         internal object CellValue(TreeListNode node, TreeListColumn column)
         {
-            if (node.DataRecord is IVirtualTreeListData v) { var i = new VirtualTreeGetCellValueInfo(v, column); v.VirtualTreeGetCellValue(i); return i.CellData; }
+            if (node.DataRecord is TreeList.IVirtualTreeListData v) { var i = new VirtualTreeGetCellValueInfo(v, column); v.VirtualTreeGetCellValue(i); return i.CellData; }
             if (node.DataRecord is object[] values) { var idx = Columns.IndexOf(column); return idx >= 0 && idx < values.Length ? values[idx] : null; }
             return Field(node.DataRecord, column.FieldName);
         }
@@ -384,7 +386,7 @@ namespace DevExpress.XtraTreeList.Nodes
         public string GetDisplayText(string fieldName) => Convert.ToString(GetValue(fieldName));
         public void SetValue(TreeListColumn column, object value)
         {
-            if (DataRecord is IVirtualTreeListData v) v.VirtualTreeSetCellValue(new VirtualTreeSetCellValueInfo(v, column, GetValue(column), value));
+            if (DataRecord is TreeList.IVirtualTreeListData v) v.VirtualTreeSetCellValue(new VirtualTreeSetCellValueInfo(v, column, GetValue(column), value));
             else if (DataRecord is object[] values) { var i = owner.Columns.IndexOf(column); if (i >= 0 && i < values.Length) values[i] = value; }
             else TypeDescriptor.GetProperties(DataRecord).Find(column.FieldName, true)?.SetValue(DataRecord, value);
             Text = owner.TextOf(this);

@@ -69,7 +69,7 @@ namespace DevExpress.Xpo
 
     public enum PersistentCriteriaEvaluationBehavior { BeforeTransaction, InTransaction }
 
-    public class Session : IDisposable
+    public class Session : IDisposable, System.ComponentModel.ISupportInitialize
     {
         readonly Dictionary<(XPClassInfo, object), XPBaseObject> identity = new Dictionary<(XPClassInfo, object), XPBaseObject>();
         readonly List<XPBaseObject> toSave = new List<XPBaseObject>();
@@ -493,6 +493,11 @@ namespace DevExpress.Xpo
         public SelectedData ExecuteQuery(string sql) => Query(Command(sql, null, null), false);
         public SelectedData ExecuteQuery(string sql, QueryParameterCollection parameters) => Query(Command(sql, parameters), false);
         public SelectedData ExecuteQuery(string sql, string[] parameterNames, object[] parameterValues) => Query(Command(sql, parameterNames, parameterValues), false);
+        /// <summary>Values bound in order to the parameters @p0, @p1 ... of the SQL.</summary>
+        public SelectedData ExecuteQuery(string sql, object[] parameterValues) => Query(Command(sql, null, parameterValues), false);
+        /// <summary>A session placed on a form by the designer: nothing to do while the form initializes.</summary>
+        public void BeginInit() { }
+        public void EndInit() { }
         public SelectedData ExecuteQueryWithMetadata(string sql) => Query(Command(sql, null, null), true);
         /// <summary>Runs the SQL and makes an object of T from each row: columns go to members of the same name, else by position.</summary>
         public ICollection<T> GetObjectsFromQuery<T>(string sql)

@@ -1,3 +1,5 @@
+using PrilaDex.Manufacturing.Resources;
+using PrilaDex.Modules.Forte.Manufacturing;
 using System;
 namespace PrilaDex.Manufacturing.UI.Menu.Plan
 {
@@ -105,9 +107,9 @@ namespace PrilaDex.Manufacturing.UI.Menu.Plan
                 {
                     // An exception in the API block is swallowed here, so the groups added above
                     // survive it.
-                    if (Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
+                    if (Core.Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                     {
-                        foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(Business.ProductionSchedule)))
+                        foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(Core.Business.ProductionSchedule)))
                         {
                             foreach (Api.Action action in api.GetActions())
                             {
@@ -117,7 +119,7 @@ namespace PrilaDex.Manufacturing.UI.Menu.Plan
                                 if (action.Mode.HasFlag(Api.ApiActionMode.Button) == false)
                                     continue;
 
-                                action.LookUpType = typeof(Business.ProductionSchedule);
+                                action.LookUpType = typeof(Core.Business.ProductionSchedule);
 
                                 // GetGroup is called again for every action and its result is
                                 // added to the page each time, so the number of group adds grows

@@ -1,3 +1,5 @@
+using PrilaDex.Manufacturing.Resources;
+using PrilaDex.Modules.Forte.Manufacturing;
 using System;
 namespace PrilaDex.Manufacturing.UI.Menu.Plan
 {
@@ -75,9 +77,9 @@ namespace PrilaDex.Manufacturing.UI.Menu.Plan
 
                 try
                 {
-                    if (Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
+                    if (Core.Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                     {
-                        foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(Business.ProductionSchedule)))
+                        foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(Core.Business.ProductionSchedule)))
                         {
                             foreach (Api.Action action in api.GetActions())
                             {
@@ -86,7 +88,7 @@ namespace PrilaDex.Manufacturing.UI.Menu.Plan
 
                                 if (action.Mode.HasFlag(Api.ApiActionMode.Button))
                                 {
-                                    action.LookUpType = typeof(Business.ProductionSchedule);
+                                    action.LookUpType = typeof(Core.Business.ProductionSchedule);
 
                                     rbg = PrilaDex.Manufacturing.UI.Navigation.BarMenuManager.GetGroup(ref ribbonControl, "ToolbarAPI") as DevExpress.XtraBars.Ribbon.RibbonPageGroup;
 

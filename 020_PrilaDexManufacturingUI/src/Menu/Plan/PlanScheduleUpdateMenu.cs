@@ -1,3 +1,5 @@
+using PrilaDex.Manufacturing.Resources;
+using PrilaDex.Modules.Forte.Manufacturing;
 namespace PrilaDex.Manufacturing.UI.Menu.Plan
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using PrilaDex.Manufacturing.Resources;
+using PrilaDex.Modules.Forte.Manufacturing;
 using PrilaDex.Manufacturing.Core.Models;
 namespace PrilaDex.Manufacturing.UI.Menu.Receipt
 {
@@ -37,7 +39,7 @@ namespace PrilaDex.Manufacturing.UI.Menu.Receipt
             {
                 // The extra buttons need the licence flag and the API_WindowControls permission
                 // together.
-                if (Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
+                if (Core.Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
                     foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(ProductionReceiptToReplaceDetails)))
                     {

@@ -1,3 +1,5 @@
+using PrilaDex.Manufacturing.Resources;
+using PrilaDex.Modules.Forte.Manufacturing;
 namespace PrilaDex.Manufacturing.UI.Menu.Worker
 {
     /// <summary>
@@ -52,9 +54,9 @@ namespace PrilaDex.Manufacturing.UI.Menu.Worker
                 // API buttons need both a registered window-controls licence and the module's
                 // API_WindowControls permission; if either check fails, only the fixed buttons
                 // appear.
-                if (Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
+                if (Core.Services.Licence.IsWindowControlsRegistered && Common.Services.Permissions.VeryfyPermissions.CheckPermissions(Session.UserId, Module.Defs.ModuleCode + "API_WindowControls"))
                 {
-                    foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(Business.ProductionWorker)))
+                    foreach (Api.ApiAttribute api in Api.ApiCollection.GetApi(typeof(Core.Business.ProductionWorker)))
                     {
                         foreach (Api.Action action in api.GetActions())
                         {
@@ -66,7 +68,7 @@ namespace PrilaDex.Manufacturing.UI.Menu.Worker
                             // The business type is written back into the shared action object
                             // before the button is made, so the button's handler knows which
                             // record type it works on.
-                            action.LookUpType = typeof(Business.ProductionWorker);
+                            action.LookUpType = typeof(Core.Business.ProductionWorker);
 
                             // In this menu only Button-mode actions are added; Menu-mode actions
                             // are skipped.

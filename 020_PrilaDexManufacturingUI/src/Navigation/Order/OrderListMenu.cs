@@ -14,7 +14,6 @@ using PrilaDex.Manufacturing.UI.MessageDialogs;
 using PrilaDex.Modules.Forte.Manufacturing;
 using Session = PrilaDex.Modules.Forte.Manufacturing.Session;
 using Action = PrilaDex.Manufacturing.Api.Action;
-using ProductionOrderItem = PrilaDex.Manufacturing.Core.Business.ProductionOrderItem;
 using PrilaDex.Manufacturing.UI.Application;
 
 namespace PrilaDex.Manufacturing.UI.Navigation.Order

@@ -6,6 +6,7 @@ using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Resources;
 using PrilaDex.Modules.Forte.Manufacturing;
 using x = PrilaDex.Manufacturing.Module;
+using Action = PrilaDex.Manufacturing.Api.Action;
 using System.Collections.Generic;
 
 namespace PrilaDex.Manufacturing.UI.Navigation.Order
