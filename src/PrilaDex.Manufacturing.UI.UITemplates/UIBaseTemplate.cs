@@ -36,6 +36,9 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         /// <summary>The window's own unit of work: its edits are saved or dropped together.</summary>
         public UnitOfWork mUnitOfWork { get; set; } = new UnitOfWork(XpoDefault.DataLayer);
 
+        /// <summary>Identifier of the open window (e.g. the document number and the printout): the same window is not opened twice.</summary>
+        public string ID { get; set; }
+
         /// <summary>The window's unit of work under the name the designer files give it.</summary>
         public UnitOfWork uow { get => mUnitOfWork; set => mUnitOfWork = value; }
 

@@ -206,6 +206,22 @@ namespace DevExpress.XtraRichEdit
             if (documentFormat == DocumentFormat.Rtf) try { Rtf = Encoding.UTF8.GetString(raw); return; } catch (ArgumentException) { }
             Text = documentFormat == DocumentFormat.PlainText || documentFormat == DocumentFormat.Undefined ? Encoding.UTF8.GetString(raw) : "";
         }
+        /// <summary>Loads a file, its format told by the file's extension.</summary>
+        public void LoadDocument(string fileName)
+        {
+            DocumentFormat f;
+            switch (Path.GetExtension(fileName).ToUpperInvariant())
+            {
+                case ".RTF": f = DocumentFormat.Rtf; break;
+                case ".TXT": case ".INI": case ".XML": case ".CSV": case ".LOG": f = DocumentFormat.PlainText; break;
+                case ".HTM": case ".HTML": f = DocumentFormat.Html; break;
+                case ".DOCX": f = DocumentFormat.OpenXml; break;
+                case ".DOC": f = DocumentFormat.Doc; break;
+                case ".ODT": f = DocumentFormat.OpenDocument; break;
+                default: f = DocumentFormat.Undefined; break;
+            }
+            using (var stream = File.OpenRead(fileName)) LoadDocument(stream, f);
+        }
         /// <summary>Opens the document text for printing.</summary>
         public void ShowPrintPreview() { var d = new PrintPreviewDialog(); var doc = new System.Drawing.Printing.PrintDocument(); doc.PrintPage += (s, e) => e.Graphics.DrawString(Text, Font, Brushes.Black, e.MarginBounds); d.Document = doc; d.ShowDialog(); }
         public void SaveDocument(Stream stream, DocumentFormat documentFormat)
@@ -301,6 +317,9 @@ namespace DevExpress.XtraSpreadsheet
         public SpreadsheetOptions Options { get; } = new SpreadsheetOptions();
         public void ShowRibbonPrintPreview() { }
         public byte[] SaveDocument(DevExpress.Spreadsheet.DocumentFormat format) { using (var ms = new MemoryStream()) { SaveDocument(ms, format); return ms.ToArray(); } }
+        /// <summary>Loads a workbook whose format is not told (rows of ';'-separated cells are read).</summary>
+        public void LoadDocument(Stream stream) => LoadDocument(stream, DevExpress.Spreadsheet.DocumentFormat.Undefined);
+        public void LoadDocument(string fileName) { using (var stream = File.OpenRead(fileName)) LoadDocument(stream, DevExpress.Spreadsheet.DocumentFormat.Undefined); }
         public void LoadDocument(Stream stream, DevExpress.Spreadsheet.DocumentFormat format)
         {
             Document.Rows.Clear();

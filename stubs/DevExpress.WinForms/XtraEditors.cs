@@ -17,6 +17,19 @@ namespace DevExpress.XtraEditors
     {
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+        /// <summary>The form's icon options: ShowIcon and Icon act on the form's own.</summary>
+        public FormIconOptions IconOptions { get; }
+        public XtraForm() { IconOptions = new FormIconOptions(this); }
+    }
+
+    public class FormIconOptions
+    {
+        readonly Form form;
+        public FormIconOptions(Form form) { this.form = form; }
+        public bool ShowIcon { get => form.ShowIcon; set => form.ShowIcon = value; }
+        public System.Drawing.Icon Icon { get => form.Icon; set => form.Icon = value; }
+        public System.Drawing.Image Image { get; set; }
+        public System.Drawing.Image LargeImage { get; set; }
     }
 
     public class XtraUserControl : UserControl { }
