@@ -19,7 +19,6 @@ using PrilaDex.Manufacturing.UI.HelperModules;
 using PrilaDex.Manufacturing.UI.Templates;
 using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Modules.Forte.Manufacturing;
-using SilverMvp;
 
 namespace PrilaDex.Manufacturing.UI
 {

@@ -47,7 +47,6 @@ namespace PrilaDex.Manufacturing.UI.Extensions { }
 namespace PrilaDex.Manufacturing.UI.Forms { }
 namespace PrilaDex.Manufacturing.UI.Grids.Documents { }
 namespace PrilaDex.Manufacturing.UI.HelperModules { }
-namespace PrilaDex.Manufacturing.UI.Helpers { }
 namespace PrilaDex.Manufacturing.UI.History { }
 namespace PrilaDex.Manufacturing.UI.Interface { }
 namespace PrilaDex.Manufacturing.UI.Legacy.UI { }
