@@ -15,6 +15,9 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
 
         public BarManager BarManagerDoc { get; }
 
+        /// <summary>A document asks the module to show a further printout window (the sender).</summary>
+        public static event System.EventHandler ShowAdditionalPrintout;
+
         /// <summary>Runs the bar item's button (the ButtonID it was made with, else its Tag); the click is the item key.</summary>
         private void MenuItemClick(ItemClickEventArgs e)
         {
