@@ -10,6 +10,11 @@ namespace PrilaDex.Manufacturing.UI.UI
     /// </summary>
     public class UIErrorMessage : XtraForm
     {
+        /// <summary>An error ("Błąd", the caption the other callers give it) with its details.</summary>
+        public UIErrorMessage(string message, string details) : this(message, details, "Błąd", MessageBoxIcon.Error)
+        {
+        }
+
         public UIErrorMessage(string message, string details, string caption, MessageBoxIcon icon)
         {
             Message = message ?? string.Empty;

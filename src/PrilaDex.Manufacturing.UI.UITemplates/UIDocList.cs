@@ -18,6 +18,9 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
 
         public UIDocList()
         {
+            gvList = new DevExpress.XtraGrid.Views.Grid.GridView();
+            grdList = new DevExpress.XtraGrid.GridControl { Dock = DockStyle.Fill, MainView = gvList };
+            Controls.Add(grdList);
             RibbonControlDoc = new RibbonControl { Dock = DockStyle.Top };
             Controls.Add(RibbonControlDoc);
             RibbonControlDoc.ItemClick += (s, e) =>
@@ -30,6 +33,13 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         }
 
         public RibbonControl RibbonControlDoc { get; }
+
+        /// <summary>The list's grid and its view.</summary>
+        public DevExpress.XtraGrid.GridControl grdList { get; }
+        public DevExpress.XtraGrid.Views.Grid.GridView gvList { get; }
+
+        /// <summary>Value of the field in the list's focused row (null without one).</summary>
+        public object GetFieldValue(string fieldName) => gvList.FocusedRowHandle < 0 ? null : gvList.GetFocusedRowCellValue(fieldName);
 
         /// <summary>Name of the list: the folder of its saved layouts under the layouts directory.</summary>
         public string ListID { get; set; }
