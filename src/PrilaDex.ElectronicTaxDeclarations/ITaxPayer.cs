@@ -1,0 +1,26 @@
+namespace PrilaDex.ElectronicTaxDeclarations
+{
+    /// <summary>Role of a subject named on a tax form.</summary>
+    public enum TaxPayerRole
+    {
+        TaxPayer,
+        TaxRemitter
+    }
+
+    /// <summary>Kind of a subject named on a tax form.</summary>
+    public enum TaxPayerKind
+    {
+        NaturalPerson,
+        Entity
+    }
+
+    /// <summary>
+    /// A taxpayer or tax remitter read from a tax form or JPK file: its role on the form and whether
+    /// it is a natural person or an entity.
+    /// </summary>
+    public interface ITaxPayer
+    {
+        TaxPayerRole Role { get; }
+        TaxPayerKind Kind { get; }
+    }
+}
