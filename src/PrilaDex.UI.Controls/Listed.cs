@@ -38,7 +38,13 @@ namespace PrilaDex.UI.Controls
                 MultiSelect = false
             };
             _list.DoubleClick += List_DoubleClick;
-            _list.SelectedIndexChanged += (s, e) => UpdateActionsState();
+            _list.SelectedIndexChanged += (s, e) =>
+            {
+                UpdateActionsState();
+                var handler = SelectionChanged;
+                if (handler != null)
+                    handler(this, EventArgs.Empty);
+            };
 
             _toolStrip = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Visible = false };
 
@@ -55,6 +61,9 @@ namespace PrilaDex.UI.Controls
 
         /// <summary>Raised on a double click on a row, with the row's element.</summary>
         public event NotifyEventHandler<ListedEventArgs> DoubleClickSelection;
+
+        /// <summary>Raised when the selected rows change.</summary>
+        internal event EventHandler SelectionChanged;
 
         /// <summary>Whether the list can be saved for Excel from its context menu.</summary>
         public bool AllowExport2Excel { get; set; }
