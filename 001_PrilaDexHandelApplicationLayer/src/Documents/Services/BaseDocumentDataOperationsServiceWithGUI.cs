@@ -17,6 +17,7 @@ using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.DBO.Documents;
 using PrilaDex.Handel.Interfaces.Enums;
 using PrilaDex.Handel.Interfaces.HmfInterop;
+using IXFactoryResolver = PrilaDex.Handel.Interfaces.HmfInterop.IXFactoryResolver;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Handel.Interfaces.Repositories.Offers;

@@ -21,6 +21,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Core.Interfaces.Repositories.SystemSale;
 using PrilaDex.Handel.Core.Interfaces.Services;
 using PrilaDex.Handel.Interfaces.HmfInterop;
+using IXFactoryResolver = PrilaDex.Handel.Interfaces.HmfInterop.IXFactoryResolver;
 using PrilaDex.Handel.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
