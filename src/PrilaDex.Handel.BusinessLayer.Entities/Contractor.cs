@@ -53,7 +53,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int CatalogId { get; set; }
         public string ContractorType { get; set; }
         /// <summary>The contractor's discount (its HM.ContractorDiscounts row).</summary>
-        public decimal Discount { get; set; }
+        public double Discount { get; set; }
         /// <summary>Balances from HM.ContractorLiabilitiesAndReceivables.</summary>
         public double Liabilities { get; set; }
         public double Receivables { get; set; }

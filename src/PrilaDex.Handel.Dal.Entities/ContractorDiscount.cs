@@ -6,6 +6,6 @@ namespace PrilaDex.Handel.Dal.Entities
     public class ContractorDiscount
     {
         public int ContractorId { get; set; }
-        public decimal Discount { get; set; }
+        public double Discount { get; set; }
     }
 }

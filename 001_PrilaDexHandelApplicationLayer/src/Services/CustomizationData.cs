@@ -181,7 +181,7 @@ namespace {Namespace}
             {
                 var def = defs[i];
                 stringBuilder.AppendLine($"// definicja '{def.Name}'");
-                stringBuilder.AppendLine($@"public class {ClassName}_{i} : {nameof(EArchive.KSeFCustomizationBase)} {{");
+                stringBuilder.AppendLine($@"public class {ClassName}_{i} : {nameof(KSeF.KSeFCustomizationBase)} {{");
 
                 stringBuilder.AppendLine();
                 // The single constructor takes IServiceFactory, which is why Create passes the

@@ -44,7 +44,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
             types.Add(typeof(PurchaseDocument));
             types.Add(typeof(Product));
             types.Add(typeof(Contractor));
-            types.Add(typeof(EArchive.KSeFCustomizationBase));
+            types.Add(typeof(KSeF.KSeFCustomizationBase));
             types.Add(typeof(PrilaDex.Common.Metadata.API.Services.IServiceFactory));
             types.Add(typeof(IAdditionalFieldsRepository));
             types.Add(typeof(ITradeDbContextFactory));
