@@ -25,7 +25,7 @@ namespace PrilaDex.App.Interfaces.DTO
         public int Id { get; }
 
         /// <summary>The rows handed over.</summary>
-        public List<int> Items { get; }
+        public IList<int> Items { get; }
 
         public decimal Amount { get; }
 

@@ -12,12 +12,12 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public short DocumentBaseType { get; set; }
         public string DocumentType { get; set; }
         public string DocumentSeries { get; set; }
-        public int? PaymentRegistryId { get; set; }
-        public int? PaymentFormId { get; set; }
-        public int? PriceTypeId { get; set; }
-        public short PriceKind { get; set; }
-        public string Currency { get; set; }
+        public int PaymentRegistryId { get; set; }
+        public int PaymentFormId { get; set; }
+        public int PriceTypeId { get; set; }
+        public int PriceKind { get; set; }
+        public int Currency { get; set; }
         public string Marker { get; set; }
-        public int? DepartmentId { get; set; }
+        public int DepartmentId { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         public int? CatalogId { get; set; }
         public string Shortcut { get; set; }
         public string Name { get; set; }
-        public int Subtype { get; set; }
+        public short Subtype { get; set; }
         public bool SplitPayment { get; set; }
         public int? VatRateId { get; set; }
         public string UnitOfMeassure { get; set; }
@@ -25,7 +25,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         public decimal ConversionFactorUoM2nd { get; set; }
         public string UnitOfMeassureDef { get; set; }
         public decimal ConversionFactorUoMDef { get; set; }
-        public int SaleMethod { get; set; }
+        public short SaleMethod { get; set; }
         public short Flag { get; set; }
         public short Rounding { get; set; }
         public bool IsActive { get; set; }

@@ -23,7 +23,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public virtual ISimpleTypeWrapper<DateTime> ExpirationDate => GetProp(nameof(ExpirationDate), () => new SimpleTypeWrapper<DateTime>());
 
         [XmlElement("OfferStatusId")]
-        public virtual IDictionaryTypeWrapper<int> OfferStatusId => GetProp(nameof(OfferStatusId), () => new DictionaryTypeWrapper<int>());
+        public virtual IDictionaryTypeWrapper<int?> OfferStatusId => GetProp(nameof(OfferStatusId), () => new DictionaryTypeWrapper<int?>());
 
         /// <summary>Tags of the offer, comma separated.</summary>
         [XmlElement("Tags")]

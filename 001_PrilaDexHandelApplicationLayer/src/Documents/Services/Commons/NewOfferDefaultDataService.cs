@@ -1,6 +1,7 @@
 using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.BusinessLayer.Entities;
+using PrilaDex.Handel.BusinessLayer.Enums;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
