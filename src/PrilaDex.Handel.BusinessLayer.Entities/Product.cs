@@ -31,6 +31,8 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? ModifiedBy { get; set; }
         public DateTime? ModificationDate { get; set; }
         public string JPK_V7 { get; set; }
+        /// <summary>The product's CN (combined nomenclature) code, the HM.Products PCN column.</summary>
+        public string PCN { get; set; }
         public virtual ICollection<Price> Prices { get; set; } = new List<Price>();
         public virtual ICollection<CurrencyPriceParameter> CurrencyPriceParameters { get; set; } = new List<CurrencyPriceParameter>();
         public ProductFlatView ProductFlatView => new ProductFlatView
