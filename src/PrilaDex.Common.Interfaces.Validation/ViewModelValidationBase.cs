@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -183,6 +184,30 @@ namespace PrilaDex.Common.Interfaces.Validation
             }
 
             base.Dispose(disposing);
+        }
+
+        /// <summary>Marks the form dirty whenever rows are added to, removed from or moved in the collection.</summary>
+        protected void TrackIsObservableCollectionDirty(INotifyCollectionChanged collection)
+        {
+            if (collection != null)
+            {
+                collection.CollectionChanged -= TrackedCollectionChanged;
+                collection.CollectionChanged += TrackedCollectionChanged;
+            }
+        }
+
+        /// <summary>Stops marking the form dirty on changes of the collection.</summary>
+        protected void UntrackIsObservableCollectionDirty(INotifyCollectionChanged collection)
+        {
+            if (collection != null)
+            {
+                collection.CollectionChanged -= TrackedCollectionChanged;
+            }
+        }
+
+        private void TrackedCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            IsDirty = true;
         }
     }
 }
