@@ -261,6 +261,23 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             Set((LightDataRow)row, props);
         }
 
+        /// <summary>True when the other DTO holds the same values in the named fields (a field missing on both sides counts as equal).</summary>
+        public bool AreEqual(ComplexTypeWrapper other, params string[] props)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            var mine = GetElement(false);
+            var theirs = other.GetElement(false);
+            foreach (var name in props ?? new string[0])
+            {
+                if ((mine?.Element(name)?.Value ?? string.Empty) != (theirs?.Element(name)?.Value ?? string.Empty))
+                    return false;
+            }
+            return true;
+        }
+
         /// <summary>Copies the data of another DTO of the same kind into this one.</summary>
         public void CopyFrom(ComplexTypeWrapper source)
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
