@@ -1,38 +1,47 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace PrilaDex.Common.Metadata.API.DTO
 {
     /// <summary>
-    /// A user's customization of one area (a data XPath): its name, the usings its code needs, its
-    /// functions' code and the company (tax id) it was designed for, if any.
+    /// One stored programmatic customization of a customizable area (its data XPath): the user's usings, the
+    /// code of its functions (the first is the body of the entry method) and the shared code placed beside it in
+    /// the generated class. DesignTargetId is the tax number (NIP) of the company the customization was designed
+    /// for; empty when it was designed for none in particular.
     /// </summary>
     public class CustomizationDefinition
     {
+        public int Id { get; set; }
+
         public string Name { get; set; }
 
-        /// <summary>The tax id (NIP) of the company the definition was designed for; empty when any.</summary>
+        public string DataXPath { get; set; }
+
+        public bool IsActive { get; set; }
+
         public string DesignTargetId { get; set; }
 
-        /// <summary>The using lines the definition's code adds.</summary>
         public string UsingsCode { get; set; }
+
+        public string SharedCode { get; set; }
 
         public List<CustomizationFunction> Functions { get; set; } = new List<CustomizationFunction>();
 
         /// <summary>
-        /// Two tax ids are the same when their digits are (separators, spaces and a country prefix
-        /// aside); an empty one matches nothing.
+        /// Two tax numbers are the same when their digits are (separators, spaces and a country prefix such as
+        /// "PL" ignored); an empty number equals nothing.
         /// </summary>
         public static bool AreNipsEqual(string nip1, string nip2)
         {
-            string Digits(string nip) => new string((nip ?? string.Empty).Where(char.IsDigit).ToArray());
-            var first = Digits(nip1);
-            return first.Length > 0 && string.Equals(first, Digits(nip2), StringComparison.Ordinal);
+            var digits1 = Digits(nip1);
+            var digits2 = Digits(nip2);
+            return digits1.Length > 0 && digits1 == digits2;
         }
+
+        private static string Digits(string nip) => new string((nip ?? string.Empty).Where(char.IsDigit).ToArray());
     }
 
-    /// <summary>One function of a customization: its name and code.</summary>
+    /// <summary>A function of a customization definition: its name and its code.</summary>
     public class CustomizationFunction
     {
         public string Name { get; set; }
