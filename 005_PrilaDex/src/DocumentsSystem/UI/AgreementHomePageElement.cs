@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using DocumentsHierarchy.Dictionaries;
-using DocumentsHierarchy.Types;
-using DocumentsHierarchy.Types.Others;
-using DocumentsHierarchy.Types.Own;
-using DocumentsHierarchy.Features;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Others;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Features;
 using PrilaDex.UI.Controls;
 using PrilaDex.UI;
 using Symfonia.Common.StructTree;

@@ -6,10 +6,10 @@ using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.BO;
 using PrilaDex.DocumentsSystem.Definitions;
-using DocumentsHierarchy.Features;
-using DocumentsHierarchy.Groups;
-using DocumentsHierarchy.Types;
-using DocumentsHierarchy.Dictionaries;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Features;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Groups;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.UI

@@ -7,8 +7,8 @@ using Symfonia.Common.Defs;
 using Symfonia.Common.StructTree.Struct;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.ElectronicTaxDeclarations;
-using DocumentsHierarchy.Dictionaries.StatusTypes;
-using DocumentsHierarchy.Dimensions;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.StatusTypes;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions;
 
 namespace PrilaDex.DocumentsSystem.UI
 {

@@ -38,7 +38,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
             InitializeComponent();
             // Without the acceptance right the box stays unchecked and disabled. With it, the
             // auto-accept parameter forces the box checked and locked; otherwise the user chooses.
-            if (!SecurityManager.GetCurrentUserOperationRight(PrilaDex.DocumentsRepository.UI.PermissionData.RDF_Permission_DocumentAcceptation))
+            if (!SecurityManager.GetCurrentUserOperationRight(PrilaDex.DocumentsSystem.PermissionData.RDF_Permission_DocumentAcceptation))
                 chbAccept.Enabled = false;
             else
             {

@@ -160,7 +160,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                         if (FRoles.HasAdminRole().Error)
                         {
                             bool permissionExists = false;
-                            Guid permGuid = new Guid(PrilaDex.DocumentsSystem.Definitions.PermissionData.EDF_Permission_ForeignSignAccess);
+                            Guid permGuid = new Guid(PrilaDex.DocumentsSystem.PermissionData.EDF_Permission_ForeignSignAccess);
                             foreach (IIdentifier oper in operations)
                             {
                                 if (oper.GuidId.Equals(permGuid))
@@ -342,7 +342,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                 // Signatures of another user are hidden when the current user lacks the
                 // foreign-signature right; ids are compared by their integer part here, while
                 // EditUser compares Guid parts.
-                if (loggedUserID.IntId != user.Id.IntId && SecurityManager.CheckCurrentUserOperationRight(PrilaDex.DocumentsSystem.Definitions.PermissionData.EDF_Permission_ForeignSignAccess).Error)
+                if (loggedUserID.IntId != user.Id.IntId && SecurityManager.CheckCurrentUserOperationRight(PrilaDex.DocumentsSystem.PermissionData.EDF_Permission_ForeignSignAccess).Error)
                 {
                     ctrlSignatures.Visible = false;
                     lblOthersSignaturesHidden.Visible = true;

@@ -9,7 +9,7 @@ using Symfonia.Common.Defs;
 using System.IO;
 using PrilaDex.DocumentsRepository.Sources.Agreement;
 using PrilaDex.DocumentsSystem.UI.Plugins;
-using DocumentsHierarchy.Dictionaries;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using PrilaDex.DocumentsSystem.Definitions;
 using PrilaDex.DocumentsRepository.AdministrationBO;
 using PrilaDex.Documents;

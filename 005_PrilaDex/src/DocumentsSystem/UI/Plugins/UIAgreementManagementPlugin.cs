@@ -20,8 +20,8 @@ using PrilaDex.DocumentsSystem.Definitions;
 using Symfonia.Common.Licencing;
 using PrilaDex.Documents;
 using System.Threading;
-using DocumentsHierarchy;
-using DocumentsHierarchy.Dictionaries;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using PrilaDex.DocumentsSystem.Definitions.UIPlugins;
 
 namespace PrilaDex.DocumentsSystem.UI.Plugins

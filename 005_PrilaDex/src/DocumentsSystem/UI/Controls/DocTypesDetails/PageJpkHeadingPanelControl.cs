@@ -36,7 +36,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls.DocTypesDetails
 			{
 				// The purpose is filled in by hand because it has no binding; any value not listed
 				// here leaves the previous text in place.
-				switch (declaration.SubmittingPurpose)
+				switch ((FormSubmittingPurpose)declaration.SubmittingPurpose)
 				{
 					case FormSubmittingPurpose.Unknown:
 						jpkSubmittingPurposeTextBox.Text = String.Empty;
