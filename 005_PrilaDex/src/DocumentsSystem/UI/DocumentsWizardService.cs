@@ -5,7 +5,7 @@ using System.Security.Cryptography.X509Certificates;
 using PrilaDex;
 using System.Windows.Forms;
 using Symfonia.Common.Defs;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.Documents;
 using PrilaDex.UI.Forms;
 using PrilaDex.Security.Signatures;

@@ -5,7 +5,7 @@ using System.Drawing;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.BO;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Features;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Groups;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types;

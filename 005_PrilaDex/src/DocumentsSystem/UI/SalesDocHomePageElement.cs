@@ -6,7 +6,7 @@ using Symfonia.Common.Defs;
 using PrilaDex.Tools;
 using PrilaDex.UI;
 using PrilaDex.DocumentsSystem.Common;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
 
 namespace PrilaDex.DocumentsSystem.UI

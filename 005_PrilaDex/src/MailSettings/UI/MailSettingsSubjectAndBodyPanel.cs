@@ -6,7 +6,7 @@ using Symfonia.Common.Subjects;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Defs;
-using PrilaDex.DocumentsRepository.Definitions;
+using PrilaDex.DocumentsRepository;
 using PrilaDex.Tools;
 
 namespace PrilaDex.MailSettings.UI

@@ -4,7 +4,7 @@ using PrilaDex.Definitions;
 using Symfonia.Common.Defs;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using Symfonia.Common.UI.Controls.Interfaces;
 using PrilaDex.Tools;
 using PrilaDex.UI;

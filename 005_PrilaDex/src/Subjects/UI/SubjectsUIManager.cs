@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using PrilaDex.Defs;
-using PrilaDex.DocumentsRepository.Definitions;
+using PrilaDex.DocumentsRepository;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.Subjects.UI.Controls;

@@ -18,7 +18,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
 	using PrilaDex.Automation.Service;
 	using PrilaDex.Defs;
 	using PrilaDex.DocumentsSystem.BO;
-	using PrilaDex.DocumentsSystem.Definitions;
+	using PrilaDex.DocumentsSystem;
 	using PrilaDex.DocumentsSystem.UI.___temp_stare_edk_;
 	using PrilaDex.ElectronicTaxDeclarations;
 	using PrilaDex.ElectronicTaxDeclarations.Definitions;
@@ -38,7 +38,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
 	using Symfonia.Common.Subjects.Employees;
 	using Symfonia.Common.Subjects.Person;
 
-    using DocumentsHierarchy = PrilaDex.DocumentsSystem.Definitions.Hierarchy;
+    using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 	/// <summary>
 	/// Kontrolka okna szczegółów deklaracji

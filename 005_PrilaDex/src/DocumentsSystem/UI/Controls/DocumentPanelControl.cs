@@ -5,7 +5,7 @@ using PrilaDex.Documents;
 using PrilaDex.Documents.UI;
 using PrilaDex.UI.Presentation;
 using PrilaDex.UI;
-using DocumentsHierarchy = PrilaDex.DocumentsRepository.Definitions.DocumentsRepositoryHierarchy;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.DocumentsSystem.UI.temp.documentssystem;
 using System.Drawing;
 using PrilaDex.Documents.Services;

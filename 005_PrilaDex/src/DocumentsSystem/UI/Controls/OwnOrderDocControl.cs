@@ -1,5 +1,5 @@
 using PrilaDex.Documents.UI;
-using PrilaDex.DocumentsRepository.Definitions;
+using PrilaDex.DocumentsRepository;
 namespace PrilaDex.DocumentsSystem.UI.Controls;
 
 /// <summary>

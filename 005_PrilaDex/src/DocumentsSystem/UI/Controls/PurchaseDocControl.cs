@@ -1,6 +1,6 @@
 using PrilaDex.Documents.UI;
 using PrilaDex.DocumentsRepository.BO;
-using PrilaDex.DocumentsRepository.Definitions;
+using PrilaDex.DocumentsRepository;
 
 namespace PrilaDex.DocumentsSystem.UI.Controls;
 
@@ -91,11 +91,11 @@ public class PurchaseDocControl : DocumentTabControl
 
         // In the FKBuffer or AccountPosted status, accounting data can be neither edited nor
         // deleted; in any other status it stays editable.
-        if (purchaseDocument.InternalStateId.GuidId == PrilaDex.DocumentsRepository.Definitions.DocumentsHierarchy.Dictionaries.Statuses.Elements.FKBuffer.Guid ||
-            purchaseDocument.InternalStateId.GuidId == PrilaDex.DocumentsRepository.Definitions.DocumentsHierarchy.Dictionaries.Statuses.Elements.AccountPosted.Guid)
+        if (purchaseDocument.InternalStateId.GuidId == PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.FKBuffer.Guid ||
+            purchaseDocument.InternalStateId.GuidId == PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.AccountPosted.Guid)
         {
-            attachments.DeleteLockedContentTypes.Add(PrilaDex.DocumentsRepository.Definitions.DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.AccountingData.Guid);
-            attachments.EditLockedContentTypes.Add(PrilaDex.DocumentsRepository.Definitions.DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.AccountingData.Guid);
+            attachments.DeleteLockedContentTypes.Add(PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.AccountingData.Guid);
+            attachments.EditLockedContentTypes.Add(PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.AccountingData.Guid);
 
         }
         // Original-document and document-data locks apply in every status.

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Symfonia.Common.Defs;
 
 using PrilaDex.DocumentsSystem.Services.Facades;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using Symfonia.Common.Users;
 using static Symfonia.Common.Users.DSDefPermissions;
 using Symfonia.Common.Users.UI.Properties;

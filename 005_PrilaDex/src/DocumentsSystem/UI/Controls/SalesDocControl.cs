@@ -1,6 +1,6 @@
 using DevExpress.XtraEditors;
 using PrilaDex.Defs;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.Documents;
 using PrilaDex.Documents.UI;

@@ -1,5 +1,5 @@
 using PrilaDex.Defs;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.Documents;
 using PrilaDex.Documents.UI;

@@ -10,7 +10,7 @@ using System.IO;
 using PrilaDex.DocumentsRepository.Sources.Agreement;
 using PrilaDex.DocumentsSystem.UI.Plugins;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsRepository.AdministrationBO;
 using PrilaDex.Documents;
 using PrilaDex.Tools;

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using Symfonia.Common.Defs;
 using PrilaDex.Documents;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.UI;
 

@@ -16,7 +16,7 @@ using Symfonia.Common.Users.UI;
 using Symfonia.Common.Users.UI.Subjects;
 using Symfonia.Common.UI.Controls;
 using System.IO;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using Symfonia.Common.Licencing;
 using PrilaDex.Documents;
 using System.Threading;

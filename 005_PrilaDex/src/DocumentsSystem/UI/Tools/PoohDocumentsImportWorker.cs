@@ -20,7 +20,7 @@ using PrilaDex.UI.Common;
 using PrilaDex.UI.Labels;
 using PrilaDex.Defs;
 
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.UI;
 using PrilaDex.DocumentsSystem.UI.Controls;
 using PrilaDex.DocumentsSystem.BO;

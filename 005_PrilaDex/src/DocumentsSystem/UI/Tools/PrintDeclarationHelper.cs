@@ -6,7 +6,7 @@ using PrilaDex.Defs;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsRepository.BO;
 using PrilaDex.DocumentsSystem.BO;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.Pooh;
 using PrilaDex.DocumentsSystem.Services.Types;

@@ -6,7 +6,7 @@ using PrilaDex.UI;
 
 using PrilaDex.ElectronicTaxDeclarations.Documents.UI;
 using PrilaDex.DocumentsSystem.UI.Controls;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using Symfonia.Common.Defs;
 using PrilaDex.Tools;
 
