@@ -16,12 +16,12 @@ using Symfonia.Common.Users.UI;
 using Symfonia.Common.Users.UI.Subjects;
 using Symfonia.Common.UI.Controls;
 using System.IO;
-using PrilaDex.DocumentsSystem.Definitions;
+using PrilaDex.DocumentsSystem;
 using Symfonia.Common.Licencing;
 using PrilaDex.Documents;
 using System.Threading;
-using DocumentsHierarchy;
-using DocumentsHierarchy.Dictionaries;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy;
+using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using PrilaDex.DocumentsSystem.Definitions.UIPlugins;
 
 namespace PrilaDex.DocumentsSystem.UI.Plugins
