@@ -28,6 +28,19 @@ namespace PrilaDex
         /// <summary>
         /// Harmonogramowanie produkcji.
         /// </summary>
-        ManufacturingScheduling
+        ManufacturingScheduling,
+        // Members below are used by parts 004/005; values follow the existing ones.
+        Undefined,
+        None,
+        Basic,
+        Documents,
+        ElectronicInvoices,
+        ClientServer,
+        Autorization,
+        FDMSymfoniaBasic,
+        ASInvoice,
+        SalesInvoice,
+        BasicModule,
+        e_FacturesModule
     }
 }

@@ -20,6 +20,9 @@ namespace PrilaDex
         listWithTitle,
         listWithShortcut,
         listWithTitleLike,
-        listWithShortcutLike
+        listWithShortcutLike,
+        // Fixed-list (combo box) features of part 004; ContractorService reads the same kind as Enum.
+        Fixed,
+        Enum = Fixed
     }
 }
