@@ -1,6 +1,5 @@
 using System.IO;
-using PrilaDex.DocumentsRepository.Definitions;
-using PrilaDex.DocumentsSystem.Services.DataSet.DataSetTemplates;
+using static PrilaDex.DocumentsSystem.Services.DataSet.DataSetTemplates;
 using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.Services {

@@ -5,10 +5,7 @@ using System.Data;
 using System.Linq;
 using Symfonia.Common.DAL;
 using Symfonia.Common.Defs;
-using PrilaDex.DocumentsRepository.Definitions;
-using PrilaDex.DocumentsRepository.Services;
 using PrilaDex.DocumentsSystem.Services.DataSet;
-using PrilaDex.DocumentsSystem.Services.Extensions;
 using PrilaDex.DocumentsSystem.Services.Resources;
 using PrilaDex.Tools;
 
