@@ -85,7 +85,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 editorDoc.Xml = serviceResult.ResultData;
                 // Only the first selected candidate counts; with no selection, or a null id, the
                 // result is 0.
-                selectedId = editorDoc.Candidates.GetItems<CorrectedDocumentCandidateLight>(CorrectedDocumentCandidateLight.Props).Where(x => x.IsSelected).Select(x => x.Id).FirstOrDefault() ?? 0;
+                selectedId = editorDoc.Candidates.GetItems<CorrectedDocumentCandidateLight>(CorrectedDocumentCandidateLight.Props).Where(x => x.IsSelected).Select(x => x.Id).FirstOrDefault();
             }
             else
             {

@@ -86,8 +86,6 @@ using Symfonia.Common.Subjects.EntityProviders;
 using Symfonia.PL.Common.eArchive.DTO.V2.Corrections;
 using Symfonia.PL.Common.eArchive.DTO.V2.TZwrotV2;
 using Symfonia.PL.Vindication.ApplicationLayer.Enums;
-using DocumentTypeCodeEnum = PrilaDex.Handel.Interfaces.Consts.DocumentTypeCodeEnum;
-using SettingAttributeValueId = PrilaDex.Handel.Interfaces.Options.SettingAttributeValueId;
 using PrilaDex.Hedra.Services;
 using static PrilaDex.Handel.Interfaces.Consts.Clasifications;
 

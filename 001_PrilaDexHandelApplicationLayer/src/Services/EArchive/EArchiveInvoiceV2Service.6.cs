@@ -7,8 +7,6 @@ using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Company.Interfaces.DTO;
 using PrilaDex.Company.Interfaces.Services;
-using PrilaDex.Company.Metadata.Enums;
-using PrilaDex.Company.Metadata.ModelCollections;
 using PrilaDex.Forte.Handel.DAL;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.Core.Interfaces.Repositories.CompositeResults;

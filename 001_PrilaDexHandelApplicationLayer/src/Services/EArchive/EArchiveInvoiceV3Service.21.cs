@@ -7,7 +7,6 @@ using PrilaDex.Common.Metadata.API.Metadata;
 using PrilaDex.Common.Metadata.API.Repositories;
 using PrilaDex.Company.Interfaces.DTO.Company;
 using PrilaDex.Company.Interfaces.Repositories.DB;
-using PrilaDex.DocumentsSystem.Definitions.Metadata;
 using PrilaDex.Forte.Dictionaries.Interfaces;
 using PrilaDex.Forte.Dictionaries.Interfaces.Countries;
 using PrilaDex.Forte.Dictionaries.Interfaces.Currencies;

@@ -3,7 +3,6 @@ using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Company.Interfaces;
-using PrilaDex.DocumentsSystem.Definitions.Metadata.DTO;
 using PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive;
 using PrilaDex.Handel.ApplicationLayer.Repositories;
 using PrilaDex.Handel.BusinessLayer.Data;
