@@ -9,8 +9,6 @@ using AutoMapper.QueryableExtensions;
 using PrilaDex.Common.ManualMapping;
 using PrilaDex.Common.Platform.Scripting.Interface;
 using PrilaDex.Common.Tools;
-using PrilaDex.Company.BusinessLayer.Entities.Companies;
-using PrilaDex.Company.Interfaces.BusinessLayer.DomainServices.Companies;
 using PrilaDex.Forte.Utilities;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Entities.Works;
