@@ -5,7 +5,6 @@ using PrilaDex.Common.Business.ApplicationLayer.MediatR;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Users.API.DTO;
 using PrilaDex.Document.FormCommands;
-using PrilaDex.DocumentsSystem.Definitions.DTO.Commands;
 using PrilaDex.Handel.ApplicationLayer.FormCommands.DetailForm;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Helpers;

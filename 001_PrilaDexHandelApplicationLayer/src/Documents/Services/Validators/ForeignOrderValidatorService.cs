@@ -19,9 +19,7 @@ using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.Common.Metadata.API;
-using PrilaDex.DocumentsSystem.Definitions.Enums;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;
-using PrilaDex.DocumentsSystem.Definitions.Dictionary;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {

@@ -1,5 +1,6 @@
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Data;
+using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Handel.ApplicationLayer.Consts;

@@ -30,11 +30,10 @@ using Symfonia.Common.Clasifications.Basic;
 using Symfonia.Common.Clasifications.CRM;
 using Symfonia.Common.Clasifications.Trade;
 using System.Linq.Expressions;
-using PrilaDex.DocumentsSystem.Definitions.Enums;
-using PrilaDex.DocumentsSystem.Definitions.Dictionary;
 using PrilaDex.Handel.ApplicationLayer.Documents.Dictionaries;
 using OfferDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.OfferDocument;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
 {
