@@ -10,6 +10,7 @@ using PrilaDex.Common.Wpf.Controls.Common.Navigation;
 using PrilaDex.Common.Wpf.Controls.Metadata.Screens.XmlDataViewer;
 using PrilaDex.Company.Interfaces.Repositories;
 using PrilaDex.Company.Interfaces.Services;
+using PrilaDex.DocumentsSystem.Client.Repositories;
 using PrilaDex.Handel.ApplicationLayer.Constants;
 using PrilaDex.Handel.ApplicationLayer.Extensions;
 using PrilaDex.Handel.ApplicationLayer.Interfaces;

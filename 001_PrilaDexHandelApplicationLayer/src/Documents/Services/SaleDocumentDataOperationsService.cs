@@ -22,6 +22,7 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Common.Metadata.ServiceLayer.Client.Tools;
 using PrilaDex.Common.Tools;
 using PrilaDex.CommonDocuments.Client.API.Services.ValuesToFormService;
+using PrilaDex.DocumentsSystem.Definitions.DTO;
 using PrilaDex.LockService.Interfaces;
 using System;
 using System.Collections.Generic;
