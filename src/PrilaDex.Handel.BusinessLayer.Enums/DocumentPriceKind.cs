@@ -2,10 +2,10 @@
 // written from its callers.
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
-    /// <summary>A trade document's price kind (PriceKind) as the document services compare it: 0 net, 1 gross.</summary>
+    /// <summary>A trade document's price kind (its PriceKind field) as the document services compare it: the stored numbers of PriceKind.</summary>
     public enum DocumentPriceKind
     {
-        Net = 0,
-        Gross = 1
+        Net = PriceKind.Net,
+        Gross = PriceKind.Gross
     }
 }
