@@ -9,9 +9,6 @@ using Symfonia.Common.Defs;
 
 namespace PrilaDex.Documents.UI
 {
-    /// <summary>Asks the handlers whether a change of a document may be made; a handler refuses it by cancelling.</summary>
-    public delegate void DocumentPermissions(object source, CancelDocumentOperationEventArgs e);
-
     /// <summary>
     /// The attachments page of a document: lists the document's attachments (less the hidden content
     /// types), opens or saves one, adds a file, replaces one's file and deletes some. Each change is

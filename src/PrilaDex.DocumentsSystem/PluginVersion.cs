@@ -44,5 +44,8 @@ namespace PrilaDex.DocumentsSystem
         {
             return Version.ToString();
         }
+
+        /// <summary>The version number itself, as the plugin lists show it.</summary>
+        public Version CurrentVersion => Version;
     }
 }

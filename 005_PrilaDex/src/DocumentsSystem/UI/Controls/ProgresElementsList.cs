@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using PrilaDex.DocumentsSystem.Definitions.UI;
 
 namespace PrilaDex.DocumentsSystem.UI.Controls
 {
