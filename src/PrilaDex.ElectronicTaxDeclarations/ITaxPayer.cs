@@ -4,7 +4,11 @@ namespace PrilaDex.ElectronicTaxDeclarations
     public enum TaxPayerRole
     {
         TaxPayer,
-        TaxRemitter
+        TaxRemitter,
+        /// <summary>Neither role (the declaration view's subject of another role).</summary>
+        None,
+        /// <summary>The declaration view's name for TaxPayer.</summary>
+        Taxpayer = TaxPayer
     }
 
     /// <summary>Kind of a subject named on a tax form.</summary>
