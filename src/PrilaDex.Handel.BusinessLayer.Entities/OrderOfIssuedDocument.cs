@@ -10,5 +10,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int Id { get; set; }
         public int Iddk { get; set; }
         public int Typdk { get; set; }
+        /// <summary>The place of the document among those issued on one day (column SortOrder of HM.HW).</summary>
+        public int SortOrder { get; set; }
     }
 }

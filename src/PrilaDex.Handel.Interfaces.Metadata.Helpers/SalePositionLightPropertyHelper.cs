@@ -1,3 +1,4 @@
+using System.Linq;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Helpers
@@ -18,6 +19,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Helpers
 
         public readonly static string[] UpdatePositionsChangesProperties = SalePositionLight.Props;
 
-        public readonly static string[] KsefVatNPZeroForVatSummary = SalePositionLight.Props;
+        // The e-invoice's VAT summary also reads whether a line falls under a VAT procedure (ProcedureVat), a
+        // field read here only.
+        public readonly static string[] KsefVatNPZeroForVatSummary = SalePositionLight.Props.Concat(new[] { "ProcedureVat" }).ToArray();
     }
 }

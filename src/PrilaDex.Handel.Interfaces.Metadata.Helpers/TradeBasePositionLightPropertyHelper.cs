@@ -1,3 +1,4 @@
+using System.Linq;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 
 namespace PrilaDex.Handel.Interfaces.Metadata.Helpers
@@ -12,6 +13,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Helpers
 
         public readonly static string[] CalculationProperties = TradeBasePositionLight.Props;
 
-        public readonly static string[] KsefVatNPZeroForVatSummary = TradeBasePositionLight.Props;
+        // The e-invoice's VAT summary also reads whether a line falls under a VAT procedure (ProcedureVat), a
+        // field read here only.
+        public readonly static string[] KsefVatNPZeroForVatSummary = TradeBasePositionLight.Props.Concat(new[] { "ProcedureVat" }).ToArray();
     }
 }

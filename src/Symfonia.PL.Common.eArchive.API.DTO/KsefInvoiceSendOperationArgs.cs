@@ -24,4 +24,15 @@ namespace Symfonia.PL.Common.eArchive.API.DTO
         public List<KsefInvoiceSendOperationArgs> DocumentList { get; }
         public InvoiceBoundEnumType InvoiceBoundType { get; }
     }
+
+    /// <summary>The arguments of sending products to the SOD cloud.</summary>
+    public class SodCloudProductSendOperationArgs
+    {
+        public SodCloudProductSendOperationArgs(IEnumerable<SodProductDTO> products)
+        {
+            ProductList = products?.ToList() ?? new List<SodProductDTO>();
+        }
+
+        public List<SodProductDTO> ProductList { get; }
+    }
 }

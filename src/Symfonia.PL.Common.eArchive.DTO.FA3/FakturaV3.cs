@@ -85,7 +85,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
     public class WierszV3
     {
         public string UnikalnyNumer { get; set; }
-        public long Lp { get; set; }
+        public long? Lp { get; set; }
         public string Nazwa { get; set; }
         public string Indeks { get; set; }
         public string GTIN { get; set; }
@@ -226,7 +226,7 @@ namespace Symfonia.PL.Common.eArchive.DTO.FA3
     [Serializable]
     public class StopkaV3
     {
-        public List<string> Informacje { get; set; }
+        public List<string> Informacje { get; set; } = new List<string>();
         public List<StopkaRejestrV3> Rejestry { get; set; }
     }
 

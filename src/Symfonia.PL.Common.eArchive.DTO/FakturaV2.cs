@@ -235,6 +235,10 @@ namespace Symfonia.PL.Common.eArchive.DTO
         public string OkresFaKorygowanej { get; set; }
         public List<DaneFaKorygowanejV2> FaKorygowana { get; set; } = new List<DaneFaKorygowanejV2>();
 
+        /// <summary>The seller and the buyer as they stood on the corrected invoice (set only where they have changed since).</summary>
+        public PodmiotV2 Sprzedawca { get; set; }
+        public PodmiotV2 Nabywca { get; set; }
+
         /// <summary>An invoice that the correction corrects.</summary>
         [Serializable]
         public class DaneFaKorygowanejV2
@@ -245,10 +249,11 @@ namespace Symfonia.PL.Common.eArchive.DTO
         }
     }
 
-    /// <summary>The footer of an FA(2) invoice: the seller's registers.</summary>
+    /// <summary>The footer of an FA(2) invoice: free-text information lines and the seller's registers.</summary>
     [Serializable]
     public class StopkaV2
     {
+        public List<string> Informacje { get; set; } = new List<string>();
         public List<StopkaRejestrV2> Rejestry { get; set; }
     }
 

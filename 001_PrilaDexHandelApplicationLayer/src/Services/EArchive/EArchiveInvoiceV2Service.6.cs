@@ -281,7 +281,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                 // include the corrected order's lines.
                 invoice.Zamowienie = new ZamowienieV2
                 {
-                    Wartosc = _priceRoundService.RoundPrice(relatedForeignOrder.ValueGross.Value, PriceRounding.RoundPrice),
+                    Wartosc = _priceRoundService.RoundPrice(relatedForeignOrder.ValueGross.Value, PriceRounding.TwoDecimalPlaces),
                     Wiersze = new List<ZamowienieV2.ZamowienieWierszV2>()
                 };
                 // On a correction the lines of the order tied to the corrected invoice are added
@@ -303,7 +303,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             {
                 invoice.Zamowienie = new ZamowienieV2
                 {
-                    Wartosc = _priceRoundService.RoundPrice(relatedForeignOrder.ValueGross.Value, PriceRounding.RoundPrice),
+                    Wartosc = _priceRoundService.RoundPrice(relatedForeignOrder.ValueGross.Value, PriceRounding.TwoDecimalPlaces),
                     Wiersze = GetForeignOrderPositions(relatedForeignOrder, saleDocument)
                 };
             }

@@ -54,7 +54,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                     {
                         invoice.Zamowienie = new ZamowienieV2
                         {
-                            Wartosc = _priceRoundService.RoundPrice((decimal)contractRef.ValueGross, PrilaDex.Handel.Interfaces.Services.Documents.PriceRounding.Default),
+                            Wartosc = _priceRoundService.RoundPrice((decimal)contractRef.ValueGross.Value, PrilaDex.Handel.Interfaces.Services.Documents.PriceRounding.TwoDecimalPlaces),
                             Wiersze = GetContractPositions(contractRef)
                         };
                     }

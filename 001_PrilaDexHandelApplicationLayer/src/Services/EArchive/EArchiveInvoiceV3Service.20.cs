@@ -111,7 +111,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
         {
             if (tradeBaseDocument is SaleDocument && tradeBaseDocument.ContractorId.Value != null)
             {
-                Contractor contractor = contractorsRepository.GetContractor((Guid)tradeBaseDocument.ContractorId.Value);
+                Contractor contractor = contractorsRepository.GetContractor((int)tradeBaseDocument.ContractorId.Value);
 
                 if (contractor != null)
                 {
@@ -271,7 +271,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
             // does not add them.
             if (tradeBaseDocument.ReceiverId.Value != null)
             {
-                var receiver = contractorsRepository.GetContractor((Guid)tradeBaseDocument.ReceiverId.Value);
+                var receiver = contractorsRepository.GetContractor((int)tradeBaseDocument.ReceiverId.Value);
                 thirdParty.NrKlienta = GetClientNumber(receiver);
 
                 var contractorCorrespondenceAddress = _ksefCorrespondenceAddressService.ShouldSendCorrespondenceAddressForThirdParty() ? GetCorrespondenceAddressForContractor(receiver) : null;

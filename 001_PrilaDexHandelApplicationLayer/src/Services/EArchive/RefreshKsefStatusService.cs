@@ -234,7 +234,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services.EArchive
                 var ksefStatus = MapKsefStatusSafe(status.KSeFStatus);
                 _invoiceStatusService.SetInvoiceStatus(
                     documentInfo.Id,
-                    status.Id.Updated(guid),
+                    status.Id,
                     status.KsefDate,
                     status.KsefNumber,
                     ksefStatus);

@@ -86,6 +86,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO {
         public DateTime Date { get; set; }
         public int CharacterId { get; set; }
         public bool InBuffer { get; set; }
+        public KsefTransferredValueType FA3TypPrzekazanejWartosci => GetXSourceRow<RelatedDocumentKsefData>()?.FA3TypPrzekazanejWartosci;
         /// <summary>
         /// Property names used to map this row onto the RelatedDocument wrapper. They must stay in
         /// step with the auto-properties above and with the keys the wrapper passes to GetProp. A

@@ -25,6 +25,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 		public int VatRegister { get; set; }
 		public bool OO { get; set; }
 		public bool IsVatModifiedManually { get; set; }
+		public bool ProcedureVat { get; set; }
 		/// <summary>
 		/// Merges this class's own column names with the base row's, so a list built from Props
 		/// covers inherited fields too.
