@@ -10,7 +10,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int Id { get; set; }
         public int Iddk { get; set; }
         public int Typdk { get; set; }
-        /// <summary>The place of the document among those issued on one day (column SortOrder of HM.HW).</summary>
+        /// <summary>The document's place in the order of issue (column SortOrder of HM.HW, mapped by name).</summary>
         public int SortOrder { get; set; }
     }
 }
