@@ -7,7 +7,7 @@ namespace PrilaDex.Handel.BusinessLayer.Consts
 {
     /// <summary>The bits of the footer setting's selector (the settings view reads 0x01, 0x02, 0x04, 0x08).</summary>
     [Flags]
-    public enum KsefAdditionalSettingsSaleDocumentFooterEnum
+    public enum KsefAdditionalSettingsSaleDocumentFooterEnum : byte
     {
         IsDocumentNote = 0x01,
         IsDocumentDescription = 0x02,
