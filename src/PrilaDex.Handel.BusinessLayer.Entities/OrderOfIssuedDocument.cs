@@ -10,5 +10,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int Id { get; set; }
         public int Iddk { get; set; }
         public int Typdk { get; set; }
+        /// <summary>The document's place in the order of issue (column SortOrder of HM.HW, mapped by name).</summary>
+        public int SortOrder { get; set; }
     }
 }
