@@ -46,5 +46,8 @@ namespace PrilaDex.Common.Tools
             secure.MakeReadOnly();
             return secure;
         }
+
+        /// <summary>The same as <see cref="ConvertToSecureString"/>, by the name the cloud settings use.</summary>
+        public static SecureString ToSecureString(this string text) => ConvertToSecureString(text);
     }
 }

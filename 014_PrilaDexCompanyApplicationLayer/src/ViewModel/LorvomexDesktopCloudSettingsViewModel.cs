@@ -24,6 +24,8 @@ using PrilaDex.Common.Business.Interfaces.Agent;
 using PrilaDex.Common.Business.Interfaces.MDns.Dtos;
 using PrilaDex.Database.Interfaces;
 using PrilaDex.Common.Business.Agent.Database.Models;
+using PrilaDex.Common.Tools;
+using MessageResult = PrilaDex.Common.Interfaces.MessageResult;
 
 namespace PrilaDex.Company.ApplicationLayer.ViewModel
 {

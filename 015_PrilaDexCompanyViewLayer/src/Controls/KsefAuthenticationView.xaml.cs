@@ -5,6 +5,7 @@ using PrilaDex.Company.ApplicationLayer.ViewModel;
 using Symfonia.Authorization.Application.Interfaces;
 using Symfonia.Authorization.Presentation.Controls;
 using Symfonia.Common.Defs;
+using SymfoniaDesktopCloudSettingsViewModel = PrilaDex.Company.ApplicationLayer.ViewModel.LorvomexDesktopCloudSettingsViewModel;
 
 namespace PrilaDex.Company.ViewLayer.Controls
 {
