@@ -7,6 +7,6 @@ namespace Accountancies.Companies.Interfaces.Services
         /// <summary>
         /// The stored e-Audytor organization administrator login; null when none is stored.
         /// </summary>
-        NetworkCredential AudytorOrganizationSuperUserCredential { get; }
+        NetworkCredential AudytorOrganizationSuperUserCredential { get; set; }
     }
 }

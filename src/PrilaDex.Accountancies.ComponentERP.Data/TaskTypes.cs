@@ -1,0 +1,15 @@
+namespace PrilaDex.Accountancies.ComponentERP.Data
+{
+    /// <summary>
+    /// The work an administration helper is asked to do.
+    /// </summary>
+    public enum TaskTypes
+    {
+        Initialize,
+        Exit,
+        ConvertCompanyDataBase,
+        CreateAccAdminUser,
+        CompanyResponse,
+        JoinedCompanies
+    }
+}
