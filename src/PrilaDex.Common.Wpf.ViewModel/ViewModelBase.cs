@@ -56,5 +56,10 @@ namespace PrilaDex.Common.Wpf.ViewModel
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>Called when the frame that shows the view model closes; derived view models release what they hold.</summary>
+        public virtual void ClosingFrame()
+        {
+        }
     }
 }

@@ -624,7 +624,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Metadata
             var ksefSettings = _ksefAdditionalSettingsRepository.GetBySettingType(KsefAdditionalSettingsEnum.KSEF_odczyt_rachunkow_bankowych_z_dokumentu_zakupowego_dostawcy);
             // This line assumes the setting row and its selector exist. A missing row throws here,
             // before any document is read.
-            KsefAdditionalSettingsBankAccountsEnum? setting = (KsefAdditionalSettingsBankAccountsEnum)ksefSettings!.SettingSelector!.Value;
+            KsefAdditionalSettingsBankAccountsEnum? setting = (KsefAdditionalSettingsBankAccountsEnum)ksefSettings!.SettingSelector;
 
             var document = _metadataDTOFactory.Empty<SaleDocument>();
             document.Read(ksefAdditionalInfo.DocumentId.Value);

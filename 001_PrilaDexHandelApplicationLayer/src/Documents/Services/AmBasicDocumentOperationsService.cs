@@ -265,7 +265,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 					// The procedure for a product change gets the position's index in place of the
 					// flag passed by the other calls.
 					int elementIndex = documentAllocator.GetDocumentPositionIndex(doc.DocumentPositions, eventParams.FieldPath);
-					return amBasicDocumentService.RunReportProc("OnTwChanged", operationArgs, doc, elementIndex);
+					return amBasicDocumentService.RunReportProc("OnTwChanged", operationArgs, doc, new[] { elementIndex });
 				}
 			}
 			return Result.Ok(operationArgs);

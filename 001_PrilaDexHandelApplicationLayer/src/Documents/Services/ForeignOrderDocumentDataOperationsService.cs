@@ -306,7 +306,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 				{
 					return operationResult2;
 				}
-				OperationResult operationResult3 = amBasicDocumentService.RunReportProc("OnAfterInsert", operationArgs, doc, throwExceptionOnError: false);
+				OperationResult operationResult3 = amBasicDocumentService.RunReportProc("OnAfterInsert", operationArgs, doc, bUpdateDoc: false);
 				result.Merge(operationResult3, dataToValuesService);
 				OperationResult operationResult4 = doc.ExecuteOperation("Lock", operationArgs.Clone());
 				if (operationResult4.IsError)

@@ -8,6 +8,7 @@ using PrilaDex.Handel.Interfaces.Metadata.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using static PrilaDex.Handel.Interfaces.Metadata.Constants.DTONames;
+using PrilaDex.Handel.Interfaces.Metadata.Constants;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.Base;
 using PrilaDex.Common.Interfaces.CardIndex;
@@ -46,7 +47,7 @@ using PrilaDex.Handel.ApplicationLayer.Documents;
 using PrilaDex.Common.Metadata.API.Interfaces;
 using PrilaDex.Common.Dictionaries.API.Repositories;
 using PrilaDex.Common.Metadata.API.Tools;
-
+using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Services.ContractorAccount;
 using PrilaDex.Handel.Metadata.ApplicationLayer.DtoMappers;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server;

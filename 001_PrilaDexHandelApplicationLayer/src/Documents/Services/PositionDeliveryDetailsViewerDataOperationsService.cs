@@ -190,8 +190,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 delivery.InventoryId.Value = dataModel.InventoryId.Value;
                 delivery.ProductId.Value = dataModel.ProductId.Value;
                 // A number is drawn even for a delivery that may later be removed;
-                // isRelatedToTrade is always false for deliveries added here.
-                delivery.Number.Value = deliveryNumerationService.GetNextDeliveryNumber(delivery.ProductId.Value, isRelatedToTrade: false);             
+                // isUniqueDeliveryNumeration is always false for deliveries added here.
+                delivery.Number.Value = deliveryNumerationService.GetNextDeliveryNumber(delivery.ProductId.Value, isUniqueDeliveryNumeration: false);             
                 delivery.Price.Value = price;
             }
             else

@@ -14,5 +14,7 @@ namespace PrilaDex.Handel.Interfaces.Repositories
         InventoryDocument = 2,
         PurchaseDocument = 3,
         OfferDocument = 4,
+        /// <summary>A trade document of the DK table (sale or purchase), checked as a sale document is.</summary>
+        Document = SaleDocument,
     }
 }

@@ -9,6 +9,7 @@ using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.Model.Enums;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -63,7 +64,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         {
             var correctedSaleDocumentTypeSymbol = doc.DocumentTypeShortcut.Value;
             var correctionDocumentType =
-                advanceInvoiceService.GetAdvanceInvoiceCorrectionDocumentType(doc.BaseType.Value.Value, correctedSaleDocumentTypeSymbol);
+                advanceInvoiceService.GetAdvanceInvoiceCorrectionDocumentType(doc.BaseType.Value, correctedSaleDocumentTypeSymbol);
 
             // Both a missing correction document type and a type without a register stop the
             // process before anything is locked or shown.

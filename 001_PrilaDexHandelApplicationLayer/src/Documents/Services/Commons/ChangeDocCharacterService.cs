@@ -180,7 +180,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
 		private void SetDocumentMainProperties(DocumentType targetType, BaseDocument doc)
 		{
-			doc.BaseType.Value = (short?)targetType.Type;
+			doc.BaseType.Value = (short)targetType.Type;
 			doc.DocumentTypeShortcut.Value = targetType.Code;
 			doc.Name.Value = targetType.Name;
 

@@ -108,7 +108,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 // The last argument of the bool pair is !IsIssued, so an unissued document gets a
                 // number generated for a draft. A missing contractor is passed as 0.
-                GetDocAndSerieNoResult docAndSerieNoResult = documentNumberRepository.GetDocAndSerieNo(0, documentType.Id, document.DocumentNumerationShortcut.Value, this.loginService.CurrentUser.Id, contractorId, document.DepartmentId.Value, document.Currency.Value, !document.IsIssued.Value, document.IssueDate.Value, GenerationTypeEnum.Automatic, 0);
+                GetDocAndSerieNoResult docAndSerieNoResult = documentNumberRepository.GetDocAndSerieNo(0, documentType.Id, document.DocumentNumerationShortcut.Value, this.loginService.CurrentUser.Id, contractorId, document.DepartmentId.Value, document.Currency.Value, !document.IsIssued.Value, document.IssueDate.Value, (int)document.GetDocumentTable(), 0);
                 document.SeriesNo.Value = docAndSerieNoResult.SeriesNo;
                 document.DocumentNumber.Value = docAndSerieNoResult.DocumentNumber;
             }

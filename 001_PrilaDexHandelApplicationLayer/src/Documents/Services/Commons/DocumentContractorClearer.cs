@@ -31,7 +31,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
       }
       if (baseDoc is SaleDocument document)
       {
-        RelatedDocument relatedReceipt = document.GetRelatedReceipt();
+        PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument relatedReceipt = document.GetRelatedReceipt();
         if (relatedReceipt == null)
         {
           return true;

@@ -13,6 +13,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Enums = PrilaDex.Common.Metadata.API.Enums;
 using CommonInterfaces = PrilaDex.Common.Interfaces;
+using PrilaDex.Common.Business.Interfaces.Metadata.DTO;
+using IMarkerSelectionService = PrilaDex.Common.Business.Interfaces.Common.IMarkerSelectionService<PrilaDex.Handel.Interfaces.DTO.Offer.HmOfferCardIndexDTO>;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -104,7 +106,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 Title = "Ustawienie znacznika dla wybranych dokumentów",
                 Width = 360,
                 Height = 100,
-                WindowType = Enums.WindowType.Document,
+                WindowType = PrilaDex.Common.Metadata.API.Enums.WindowType.Document,
                 IsSingleInstanceWindow = false
             };
             return presentationArgs;

@@ -6,14 +6,14 @@ using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using System.Collections.Generic;
 using PurchaseDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.PurchaseDocument;
+using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
     /// <summary>
-    /// Maps the reverse-charge flag of a line onto its tax category, VAT rate and register. Only
-    /// the purchase side is exposed here; the sale helpers are private.
+    /// Maps the reverse-charge flag of a line onto its tax category, VAT rate and register.
     /// </summary>
-    public class OOSetterService : IOOSetterService
+    public partial class OOSetterService : IOOSetterService
     {
         private readonly IVatRatesRepository vatRatesRepository;
         private readonly IDocumentTypeRepository documentTypeRepository;

@@ -291,7 +291,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             {
                 // Sale positions go through the quantity recalculation variant. The two fixed
                 // flags are passed unchanged for every product change.
-                salePositionCalculationService.EfficientCalculation(saleDoc, salePos, RecalculateVariant.Quantity, fieldPath, true, false, isMultilink: isMultilink);
+                salePositionCalculationService.EfficientCalculation(saleDoc, salePos, RecalculateVariant.Quantity, fieldPath, true, false, multilink: isMultilink);
             }
             else if (position is InventoryPosition invPos && document is InventoryDocument invDoc)
             {

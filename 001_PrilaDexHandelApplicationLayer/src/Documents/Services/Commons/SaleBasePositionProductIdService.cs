@@ -353,7 +353,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                     var position = newPosition.XSourceRow as SaleBasePosition;
                     positionUpdaterService.UpdatePosition(position, doc, newPosition.Product);
                     salePositionCalculationService.EfficientCalculation(doc, position, RecalculateVariant.OtherChanges, fieldPath,
-                        true, growIfNeedCalculationPropertyAccessIndoces: false);
+                        true, discount: false);
 
                     reservationsService.RecalculateReservations(doc, newPosition.XSourceRow, operationArgs);
                 }

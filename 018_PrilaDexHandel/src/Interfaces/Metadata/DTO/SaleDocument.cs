@@ -425,5 +425,11 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
             // exists, so a settlement that is fully covered by advances can total zero.
             return ForeignOrderWithAdvanceInvoiceExists.Value;
         }
+
+        [XmlElement("IsFinalAdvanceInvoice")]
+        public virtual ISimpleTypeWrapper<bool> IsFinalAdvanceInvoice
+        {
+            get { return GetProp(() => IsFinalAdvanceInvoice, () => new SimpleTypeWrapper<bool>()); }
+        }
     }
 }

@@ -66,7 +66,10 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         Auto = 1,
         SemiAuto = 2,
-        Maual = 4
+        Maual = 4,
+        NoNumber = 0,
+        Preliminary = 8,
+        Abbreviated = 16
     }
 
     /// <summary>

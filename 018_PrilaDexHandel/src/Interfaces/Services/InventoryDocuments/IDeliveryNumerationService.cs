@@ -11,7 +11,7 @@ namespace PrilaDex.Handel.Interfaces.Services.InventoryDocuments
         /// <summary>
         /// The next number depends on whether delivery numeration is unique.
         /// </summary>
-        int GetNextDeliveryNumber(int productId, bool isUniqueDeliveryNumeration);
+        int GetNextDeliveryNumber(int productId, bool isUniqueDeliveryNumeration = false);
 
         string GetDeliveryName(Delivery delivery, string template, bool isUniqueDeliveryNumeration = false);
         string GetDeliveryName(DeliveryLight delivery, string template, bool isUniqueDeliveryNumeration = false);
