@@ -24,6 +24,7 @@ namespace PrilaDex.Common.Metadata.API.Enums
         CustomWindow,
         MetadataWindow,
         LayoutControlWindow,
-        DevExpress
+        DevExpress,
+        Document
     }
 }

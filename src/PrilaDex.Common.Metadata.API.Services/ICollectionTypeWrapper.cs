@@ -71,7 +71,7 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new();
 
-        int GetRowIndexByPath(string fieldPath);
+        int? GetRowIndexByPath(string fieldPath);
 
         /// <summary>True when the other list has as many items and each item has the same values in the named fields (all fields when none are named).</summary>
         bool AreEqual(ICollectionTypeWrapper other, params string[] props);

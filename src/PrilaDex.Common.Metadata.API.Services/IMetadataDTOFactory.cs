@@ -30,7 +30,7 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         IComplexTypeWrapper Empty(string elementName, Type type = null);
 
-        T Clone<T>(T source) where T : class, IComplexTypeWrapper, new();
+        T Clone<T>(IComplexTypeWrapper source) where T : class, IComplexTypeWrapper, new();
 
         OperationResult GetResult(IComplexTypeWrapper dto, ExecuteOperationArgs operationArgs);
 

@@ -230,11 +230,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         public T GetRowByPath<T>(string fieldPath) where T : class, IComplexTypeWrapper, new()
         {
             var index = GetRowIndexByPath(fieldPath);
-            return index < 0 ? null : Get<T>(index);
+            return index < 0 ? null : Get<T>(index.Value);
         }
 
         /// <summary>The 0-based index of the item holding the field at fieldPath, or -1.</summary>
-        public int GetRowIndexByPath(string fieldPath)
+        public int? GetRowIndexByPath(string fieldPath)
         {
             var own = DataAndUIMetadataWrapper.Normalize(XPath) + "/" + ItemName;
             var path = fieldPath ?? string.Empty;

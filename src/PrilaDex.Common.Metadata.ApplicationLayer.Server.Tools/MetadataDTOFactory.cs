@@ -68,7 +68,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
         }
 
         /// <summary>A DTO over a copy of the source's data.</summary>
-        public T Clone<T>(T source) where T : class, IComplexTypeWrapper, new()
+        public T Clone<T>(IComplexTypeWrapper source) where T : class, IComplexTypeWrapper, new()
         {
             if (source == null)
                 return null;

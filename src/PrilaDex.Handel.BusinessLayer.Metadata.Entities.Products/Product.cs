@@ -29,7 +29,7 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         public short Flag { get; set; }
         public short Rounding { get; set; }
         public bool IsActive { get; set; }
-        public decimal Vat50 { get; set; }
+        public bool Vat50 { get; set; }
         public bool NoEditOfSet { get; set; }
         public bool PriceOfSetCalculatedBasedOfElements { get; set; }
 

@@ -14,6 +14,9 @@ namespace PrilaDex.Subjects.Interfaces.Contractors.Repositories
 
         IList<Contractor> GetContractors(IList<int> ids);
 
+        /// <summary>The contractor of the tax number (NIP); null when there is none.</summary>
+        Contractor GetContractor(string nip, bool activeOnly, bool withAddresses = false);
+
         /// <summary>Raised after the repository changed contractors.</summary>
         event Action<ContractorChangedEventArgs> ContractorDataChanged;
     }

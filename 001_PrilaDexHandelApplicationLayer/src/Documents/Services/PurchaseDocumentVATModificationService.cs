@@ -421,7 +421,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             if(baseDoc is PurchaseDocument purchaseDoc)
             {
                 // The clone is changed so the caller's document keeps its manual values.
-                PurchaseDocument docWithoutModification = metadataDTOFactory.Clone<PurchaseDocument>(purchaseDoc);
+                PurchaseDocument docWithoutModification = metadataDTOFactory.Clone<PurchaseDocument>(baseDoc);
                 var positions = docWithoutModification.DocumentPositions.GetItems<PurchasePositionLight>(PurchasePositionLight.Props);
                 var vatRates = docWithoutModification.VatRates.GetItems<VatRateLight>(VatRateLight.Props);
 

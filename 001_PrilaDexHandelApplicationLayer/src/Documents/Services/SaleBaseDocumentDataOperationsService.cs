@@ -264,7 +264,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         private OperationResult UpdatePriceType(ExecuteOperationArgs operationArgs)
         {
             SaleBaseDocument doc = metadataDTOFactory.Create<SaleBaseDocument>(operationArgs);
-            DocumentsKinds docKind = documentsKindsRepository.GetDocumentKindForSaleDocument(doc.KindId.Value).FirstOrDefault();
+            var docKind = documentsKindsRepository.GetDocumentKindForSaleDocument(doc.KindId.Value);
 
             var docType = documentTypeRepository.GetByDocumentCode((string)doc.DocumentTypeShortcut.Value);
 

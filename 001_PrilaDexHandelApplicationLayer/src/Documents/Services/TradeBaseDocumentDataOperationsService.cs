@@ -259,7 +259,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             TradeBaseDocument doc)
         {
             // Only the first document kind returned for the sale document's kind is used.
-            var docKind = documentsKindsRepository.GetDocumentKindForSaleDocument(doc.KindId.Value).FirstOrDefault();
+            var docKind = documentsKindsRepository.GetDocumentKindForSaleDocument(doc.KindId.Value);
             // The registry list is read once and used by all three sources.
             var registryList = cashRegistryRepository.GetAll();
             if (docKind != null)

@@ -11,6 +11,10 @@ namespace PrilaDex.Common.Business.Interfaces.ContactPersons.Enums
         All = 1,
 
         [Description("Dokumenty sprzedaży")]
-        Sale = 2
+        Sale = 2,
+
+        Customer = 3,
+
+        FileHub = 4
     }
 }

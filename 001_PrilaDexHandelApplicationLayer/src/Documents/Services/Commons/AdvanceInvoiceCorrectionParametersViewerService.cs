@@ -64,7 +64,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
         {
             var correctedSaleDocumentTypeSymbol = doc.DocumentTypeShortcut.Value;
             var correctionDocumentType =
-                advanceInvoiceService.GetAdvanceInvoiceCorrectionDocumentType(doc.BaseType.Value, correctedSaleDocumentTypeSymbol);
+                advanceInvoiceService.GetAdvanceInvoiceCorrectionDocumentType((PrilaDex.Handel.BusinessLayer.Enums.DocumentTypeEnum)doc.BaseType.Value, correctedSaleDocumentTypeSymbol);
 
             // Both a missing correction document type and a type without a register stop the
             // process before anything is locked or shown.

@@ -157,7 +157,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 				RecalculateVariant.RecalculateSummary,
 				fieldPath,
 				true,
-				contractorDiscount);
+				newDiscount: contractorDiscount);
 
 			salePositionsDetailBusinessService.RecalculateReservations(doc, position, operationArgs);
 
@@ -283,7 +283,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 		{
 			using (new WaitCursor())
 			{
-				var addedSaleBasePositions = new List<NewPosition>();
+				var addedSaleBasePositions = new List<INewPosition>();
 
 				foreach (var productElement in productElements)
 				{
@@ -327,7 +327,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 					if (salePosition is SalePosition salePos && doc is SaleDocument saleDoc)
 						salePositionCalculationService.UpdateVatRegister(salePos, saleDoc);
 
-					salePositionCalculationService.EfficientCalculation(doc, salePosition, RecalculateVariant.RecalculateSummary, fieldPath, true, null);
+					salePositionCalculationService.EfficientCalculation(doc, salePosition, RecalculateVariant.RecalculateSummary, fieldPath, true, newDiscount: null);
 					salePositionsDetailBusinessService.RecalculateReservations(doc, salePosition, operationArgs);
 				}
 			}

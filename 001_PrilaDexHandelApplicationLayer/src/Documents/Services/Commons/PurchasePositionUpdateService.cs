@@ -37,7 +37,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 
         public PurchasePosition UpdatePurchasePosition(PurchasePosition position, PurchaseDocument document, Product product, Product parentProduct = null)
         {
-            PurchasePosition purchasePosition = UpdatePosition(position, document, product, parentProduct);
+            PurchasePosition purchasePosition = (PurchasePosition)UpdatePosition(position, document, product, parentProduct);
             SetForeignCode(purchasePosition, document);
 
             // Writes to the passed position, not the returned one; the two differ if
@@ -68,7 +68,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             Product product,
             Product parentProduct = null)
         {
-            PurchasePositionLight purchasePositionLight = UpdatePosition(position, document, product, parentProduct);
+            PurchasePositionLight purchasePositionLight = (PurchasePositionLight)UpdatePosition(position, document, product, parentProduct);
             SetForeignCode(purchasePositionLight, document);
 
             purchasePositionLight.VatRateId = vatCalculationService.GetVatRateIdForPosition(document, product.VatRateId);

@@ -28,7 +28,7 @@ using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
-    public class SalePositionCalculationService : ISalePositionCalculationService
+    public partial class SalePositionCalculationService : ISalePositionCalculationService
     {
         private readonly IVatRatesRepository vatRatesRepository;
         private readonly IWorkParametersRepository parametersRepository;

@@ -6,6 +6,7 @@ using PrilaDex.Handel.ApplicationLayer.Validators.Interfaces;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Products;
+using PrilaDex.Handel.Interfaces.Entities;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
@@ -78,7 +79,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
             // number so the line can be found.
             if (pos.VatRegister == RejestrVATType.Unknown)
             {
-                pos.AddError(PurchaseDocumentMessages.PositionHasEmptyVatRegisterError(pos.UserOrdinalNumber));
+                pos.GetXSourceRow<PurchasePosition>().AddError(PurchaseDocumentMessages.PositionHasEmptyVatRegisterError(pos.UserOrdinalNumber));
             }
         }
 

@@ -110,9 +110,9 @@ namespace PrilaDex.Handel.Interfaces.Repositories.Sales
         IList<DocumentReservationSettlementDBO> GetCartPositionReservations(Guid positionGuid);
 
         /// <summary>
-        /// typKh gives the contractor type.
+        /// typKh gives the contractor type (0, the contractor of a trade document, when not given).
         /// </summary>
-        GetContractorSettlementsResult GetContractorSettlements(int ContractorId, int typKh);
+        GetContractorSettlementsResult GetContractorSettlements(int ContractorId, int typKh = 0);
 
         int GetCorrectionFromBuff(int docId);
 

@@ -40,7 +40,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// <param name="selectedPosition">Wybrana pozcyca dokumentu</param>
         /// <param name="offset">Korekta wartości pozycji</param>
         /// <returns>Utworzony wiersz korekty</returns>
-        SalePositionLight CreateCorrectionPosition(SaleDocument doc, SalePositionLight selectedPosition, int offset);
+        SalePositionLight CreateCorrectionPosition(SaleDocument doc, SalePositionLight selectedPosition, int offset = 0);
 
         /// <summary>
         /// Sprawdza czy zostały wykonane korekty dla wiersza waluty w dokumencie

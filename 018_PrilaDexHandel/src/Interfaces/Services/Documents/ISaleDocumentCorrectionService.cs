@@ -20,7 +20,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// offset is passed as given and shifts the new correction position relative to the
         /// selected position.
         /// </summary>
-        SalePositionLight CreateCorrectionPosition(SaleDocument doc, SalePositionLight selectedPosition, int offset);
+        SalePositionLight CreateCorrectionPosition(SaleDocument doc, SalePositionLight selectedPosition, int offset = 0);
 
         /// <summary>
         /// Sprawdza czy dla zadanego dokumentu istnieją takie korekty walutowe w których kurs korekty jest taki sam jak obecny kurs waluty

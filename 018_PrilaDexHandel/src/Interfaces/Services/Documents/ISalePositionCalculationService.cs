@@ -38,7 +38,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// Nalezy używac metody z request. Zostanie usunięta w PA543
         /// </summary>
         [System.Obsolete("Należy używać metody z jednym argumentem request")]
-        SaleBaseDocument EfficientCalculation(SaleBaseDocument doc, SaleBasePosition position, RecalculateVariant calculation, string fieldPath, bool prices, bool discount, decimal? newDiscount = null, bool multilink = false, int nodeId = 0, SaleBasePositionLight positionLight = null);
+        SaleBaseDocument EfficientCalculation(SaleBaseDocument doc, SaleBasePosition position, RecalculateVariant calculation, string fieldPath, bool prices = false, bool discount = false, decimal? newDiscount = null, bool multilink = false, int nodeId = 0, SaleBasePositionLight positionLight = null);
         /// <summary>
         /// Preferred form of EfficientCalculation. The obsolete overload above has many positional
         /// and optional parameters, which this request object replaces.
@@ -98,5 +98,10 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
         /// </summary>
         /// <param name="doc">Faktura końcowa</param>
         void ReCalculateSettlementOfAdvanceInvoices(SaleDocument doc);
+
+        /// <summary>
+        /// Przelicznik jednostki miary towaru na jednostkę ewidencyjną.
+        /// </summary>
+        decimal GetConversionFactorUoM(int productId, string unitOfMeasurement, string evidenceUnitOfMeasurement, decimal conversionFactorUoM = 0);
     }
 }
