@@ -9,6 +9,10 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 {
     public class Payment : ComplexTypeWrapper
     {
+        /// <summary>Item name of a payment in a document's Payments and its document-number field.</summary>
+        public const string RootXPath = "Payment";
+        public const string DocumentNumberXPathSegment = "DocumentNumber";
+
         [XmlElement(nameof(Id))]
         public virtual ISimpleTypeWrapper<int> Id => GetProp<SimpleTypeWrapper<int>>(nameof(Id), () => new SimpleTypeWrapper<int>());
         [XmlElement(nameof(Date))]

@@ -1,4 +1,3 @@
-using Common.MVVM;
 using PrilaDex.Handel.ApplicationLayer.Metadata.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;

@@ -426,6 +426,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
             return ForeignOrderWithAdvanceInvoiceExists.Value;
         }
 
+        public const string RootXPath = "SaleDocument";
+
         [XmlElement("IsFinalAdvanceInvoice")]
         public virtual ISimpleTypeWrapper<bool> IsFinalAdvanceInvoice
         {
