@@ -45,6 +45,7 @@ namespace PrilaDex.Common.Wpf.ViewModel
         public void Dispose()
         {
             Dispose(true);
+            IsDisposed = true;
             GC.SuppressFinalize(this);
         }
 
@@ -61,5 +62,8 @@ namespace PrilaDex.Common.Wpf.ViewModel
         public virtual void ClosingFrame()
         {
         }
+
+        /// <summary>Whether Dispose has run (derived view models release what they hold once).</summary>
+        public bool IsDisposed { get; private set; }
     }
 }

@@ -16,6 +16,7 @@ using PrilaDex.Common.Wpf.Attributes;
 using PrilaDex.Common.Wpf.ViewModel;
 using PrilaDex.Handel.ApplicationLayer.Events;
 using PrilaDex.Handel.ApplicationLayer.Validation.Attributes;
+using PrilaDex.Handel.Core.Enums;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Orders;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.DTO;
