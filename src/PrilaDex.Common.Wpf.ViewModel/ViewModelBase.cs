@@ -45,6 +45,7 @@ namespace PrilaDex.Common.Wpf.ViewModel
         public void Dispose()
         {
             Dispose(true);
+            IsDisposed = true;
             GC.SuppressFinalize(this);
         }
 
@@ -56,5 +57,13 @@ namespace PrilaDex.Common.Wpf.ViewModel
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>Called when the frame that shows the view model closes; derived view models release what they hold.</summary>
+        public virtual void ClosingFrame()
+        {
+        }
+
+        /// <summary>Whether Dispose has run (derived view models release what they hold once).</summary>
+        public bool IsDisposed { get; private set; }
     }
 }

@@ -1,4 +1,3 @@
-using Common.MVVM;
 using PrilaDex.Handel.ApplicationLayer.Metadata.Interfaces;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories;
@@ -31,7 +30,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
       }
       if (baseDoc is SaleDocument document)
       {
-        RelatedDocument relatedReceipt = document.GetRelatedReceipt();
+        PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument relatedReceipt = document.GetRelatedReceipt();
         if (relatedReceipt == null)
         {
           return true;

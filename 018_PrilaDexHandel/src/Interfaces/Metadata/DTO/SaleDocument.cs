@@ -425,5 +425,13 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
             // exists, so a settlement that is fully covered by advances can total zero.
             return ForeignOrderWithAdvanceInvoiceExists.Value;
         }
+
+        public const string RootXPath = "SaleDocument";
+
+        [XmlElement("IsFinalAdvanceInvoice")]
+        public virtual ISimpleTypeWrapper<bool> IsFinalAdvanceInvoice
+        {
+            get { return GetProp(() => IsFinalAdvanceInvoice, () => new SimpleTypeWrapper<bool>()); }
+        }
     }
 }
