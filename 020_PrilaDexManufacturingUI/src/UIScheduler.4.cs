@@ -20,7 +20,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Xpo;
 using PrilaDex.Manufacturing.Common.Request;
-using RVResources = PrilaDex.Manufacturing.Resources.ManufacturingReportsResources;
 
 namespace PrilaDex.Manufacturing.UI
 {

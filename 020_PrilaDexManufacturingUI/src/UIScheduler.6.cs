@@ -30,7 +30,6 @@ using Manufacture = PrilaDex.Manufacturing;
 using Manufacture_UI = PrilaDex.Manufacturing.UI;
 using Manufacture_Menu_WMS = PrilaDex.Manufacturing.UI.Menu.WMS;
 using Manufacture_Menu_Plan = PrilaDex.Manufacturing.UI.Menu.Plan;
-using Manufacture_Menu_Api = PrilaDex.Manufacturing.UI.Menu.Api;
 using Defs = Symfonia.Common.Defs;
 using Manufacture_Defs = PrilaDex.Manufacturing.Module.Defs;
 using Manufacture_Reports_WMS = PrilaDex.Manufacturing.Reports.WMS;
@@ -48,7 +47,7 @@ using System.Text.RegularExpressions;
 
 namespace PrilaDex.Manufacturing.UI
 {
-    public partial class UIScheduler : UI.UITemplates.UIBaseRibbonDoc
+    public partial class UIScheduler : UITemplates.UIBaseRibbonDoc
     {
         private string Gantt_ItemTooltip(object sender, GanttItemEventArgs e)
         {

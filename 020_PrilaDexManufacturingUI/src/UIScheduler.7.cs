@@ -331,7 +331,7 @@ namespace PrilaDex.Manufacturing.UI
         /// The name is used both as key and as text, so names must be unique; a null skill or
         /// calendar is simply not set.
         /// </summary>
-        private void createResources(Gantt gantt, string name, Granularities granularity, KS.Gantt.Calendars.Calendar rescalendar, string skill)
+        private void createResources(Gantt gantt, string name, Granularities granularity, KS.Gantt.Calendars.Calendar rescalendar = null, string skill = null)
         {
             KS.Gantt.ResourceItem resitem = new KS.Gantt.ResourceItem(granularity);
             resitem.ResourceType = ResourceTypes.Work;

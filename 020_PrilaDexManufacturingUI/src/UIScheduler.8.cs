@@ -13,7 +13,7 @@ namespace PrilaDex.Manufacturing.UI
 {
     public partial class UIScheduler : UIBaseRibbonDoc
     {
-        private TaskItem createTaskSimple(Gantt gantt, string taskname, TaskItem predecesor, Granularities granularity, int workhours, string resKey, int maxentity, GroupItem group, string calkey, TaskItem.TaskStates taskstatus)
+        private TaskItem createTaskSimple(Gantt gantt, string taskname, TaskItem predecesor, Granularities granularity, int workhours, string resKey, int maxentity, GroupItem group, string calkey = "", TaskItem.TaskStates taskstatus = default)
         {
             TimeSpan ts = new TimeSpan();
             // Layout is suspended while the task is built and added, and resumed at the end after

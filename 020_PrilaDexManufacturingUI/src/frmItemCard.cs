@@ -33,6 +33,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Unity;
+using ProductionItemGroups = PrilaDex.Manufacturing.Core.Business.ProductionInventoryItemGroup;
 
 namespace PrilaDex.Manufacturing.UI
 {

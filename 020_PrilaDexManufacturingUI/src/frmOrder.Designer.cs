@@ -20,7 +20,6 @@ namespace PrilaDex.Manufacturing.UI
 {
     partial class frmOrder
     {
-        public IOrderScript Script { get; set; }
 
         #region Other events
         public void RebuildIndexCost()

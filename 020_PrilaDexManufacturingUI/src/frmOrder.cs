@@ -229,7 +229,6 @@ namespace PrilaDex.Manufacturing.UI
         public DevExpress.XtraGrid.StyleFormatCondition styleConditionStoCkDocAfterCorrection = new DevExpress.XtraGrid.StyleFormatCondition();
         public DevExpress.XtraGrid.StyleFormatCondition styleConditionStockDocCancelled = new DevExpress.XtraGrid.StyleFormatCondition();
         public bool granted = false;
-        public System.ComponentModel.IContainer components = null;
 
 
 

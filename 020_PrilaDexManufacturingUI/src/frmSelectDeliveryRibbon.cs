@@ -214,10 +214,10 @@ namespace PrilaDex.Manufacturing.UI
             switch (frmType)
             {
                 case 1:
-                    Menu.Delivery.DeliveryMenu.MenuIssueDeliveryList(RibbonControlDoc);
+                    Manufacturing.UI.Menu.Delivery.DeliveryMenu.MenuIssueDeliveryList(RibbonControlDoc);
                     break;
                 case 2:
-                    Menu.Delivery.DeliveryMenu.MenuSelectDeliveryList(RibbonControlDoc);
+                    Manufacturing.UI.Menu.Delivery.DeliveryMenu.MenuSelectDeliveryList(RibbonControlDoc);
                     break;
             }
 
@@ -473,14 +473,14 @@ WHERE(SSCommon.STClasifications.TypeName = N'dostawy magazynowe')");
                             {
                                 DevExpress.XtraEditors.XtraMessageBox.Show("Uwaga wybrana dostawa jest z datą większą '" + Convert.ToDateTime(gvDeliveries.GetRowCellValue(gvDeliveries.FocusedRowHandle, "DeliveryDate")).ToString("yyyy-MM-dd") + "' niż data obecna.", "Informacja", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
-                            var itemQty = Convert.ToDecimal(gvDeliveries.GetRowCellValue(gvDeliveries.FocusedRowHandle, "QTYAvailable"));
-                            if (Math.Round(itemQty, 4) > Math.Round(QtyToGetLeft, 4))
+                            var focusedQty = Convert.ToDecimal(gvDeliveries.GetRowCellValue(gvDeliveries.FocusedRowHandle, "QTYAvailable"));
+                            if (Math.Round(focusedQty, 4) > Math.Round(QtyToGetLeft, 4))
                             {
                                 gvDeliveries.SetRowCellValue(gvDeliveries.FocusedRowHandle, "QTYToGet", Math.Round(QtyToGetLeft, 4));
                             }
                             else
                             {
-                                gvDeliveries.SetRowCellValue(gvDeliveries.FocusedRowHandle, "QTYToGet", Math.Round(itemQty, 4));
+                                gvDeliveries.SetRowCellValue(gvDeliveries.FocusedRowHandle, "QTYToGet", Math.Round(focusedQty, 4));
                             }
 
                             deliveries.FirstOrDefault(x => x.ID == (int)gvDeliveries.GetRowCellValue(gvDeliveries.FocusedRowHandle, "ID")).Selection = true;

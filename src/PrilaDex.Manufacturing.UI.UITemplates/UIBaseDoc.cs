@@ -57,7 +57,8 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             };
         }
 
-        public RibbonControl RibbonControlDoc { get; }
+        /// <summary>The window's ribbon; a field, as the menu builders take it by reference.</summary>
+        public RibbonControl RibbonControlDoc;
 
         /// <summary>Name of the window's saved layouts (their folder under the layouts directory).</summary>
         public string ListID { get; set; }
@@ -68,5 +69,11 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public virtual void AfterLoadLayout(string layoutName) { }
         public virtual void AfterRestoreLayout(string layoutName) { }
         public virtual void AfterDeleteLayout(string layoutName) { }
+
+        /// <summary>A ribbon window whose layouts are kept under the list ID.</summary>
+        public UIBaseRibbonDoc(string listId) : this()
+        {
+            ListID = listId;
+        }
     }
 }

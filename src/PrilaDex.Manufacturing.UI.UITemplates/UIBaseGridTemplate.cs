@@ -260,5 +260,14 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             SizeCache.Add(key, size);
             return size;
         }
+
+        /// <summary>Writes the layout of every registered grid view to the layouts directory, in the window's folder (view name .xml).</summary>
+        public void SaveLayoutToXml()
+        {
+            var folder = System.IO.Path.Combine(Module.Defs.ViewLayoutsDirectoryPathPZF, Name);
+            System.IO.Directory.CreateDirectory(folder);
+            foreach (var view in gridViews)
+                view.SaveLayoutToXml(System.IO.Path.Combine(folder, view.Name + ".xml"));
+        }
     }
 }

@@ -176,6 +176,8 @@ namespace DevExpress.XtraBars
             base.Show(t);
             if (t is ToolStripButton b) b.Checked = down;
         }
+        /// <summary>The border drawn round the item's editor.</summary>
+        public DevExpress.XtraEditors.Controls.BorderStyles Border { get; set; }
     }
 
     /// <summary>A sub menu of items.</summary>

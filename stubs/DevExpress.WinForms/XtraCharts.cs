@@ -132,6 +132,10 @@ namespace DevExpress.XtraCharts
         protected override void InsertItem(int index, Series item) { item.Chart = chart; base.InsertItem(index, item); chart.Invalidate(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); chart.Invalidate(); }
         protected override void ClearItems() { base.ClearItems(); chart.Invalidate(); }
+        int updates;
+        /// <summary>Holds back repainting while the series are filled; EndUpdate repaints once.</summary>
+        public void BeginUpdate() => updates++;
+        public void EndUpdate() { if (updates > 0) updates--; if (updates == 0) chart.Invalidate(); }
     }
 
     public class ChartTitle
@@ -190,6 +194,8 @@ namespace DevExpress.XtraCharts
         public SeriesViewBase View { get; set; }
         public SeriesLabelBase Label { get; set; }
         public string ArgumentDataMember { get; set; }
+        /// <summary>The data member that gives the value of each point of the series made from the data source.</summary>
+        public string ValueDataMembersSerializable { get; set; }
     }
 
     /// <summary>The chart: paints the points of its series as bars, side by side, with titles and a legend.</summary>
@@ -222,7 +228,7 @@ namespace DevExpress.XtraCharts
                 TextRenderer.DrawText(g, t.Text, f, new Rectangle(0, top, Width, f.Height + 4), ForeColor, TextFormatFlags.HorizontalCenter);
                 top += f.Height + 4;
             }
-            var series = Series.Where(s => s.Visible).ToList();
+            var series = Series.Where(s => s.Visible).Concat(TemplateSeries()).ToList();
             var points = series.Select(s => s.ShownPoints().ToList()).ToList();
             var args = points.SelectMany(p => p.Select(x => Convert.ToString(x.Argument))).Distinct().ToList();
             var max = points.SelectMany(p => p.Select(x => x.Values.FirstOrDefault())).DefaultIfEmpty(0).Max();
@@ -246,6 +252,18 @@ namespace DevExpress.XtraCharts
             {
                 using (var brush = new SolidBrush(palette[si % palette.Length])) g.FillRectangle(brush, area.Right + 10, area.Top + si * 18, 10, 10);
                 TextRenderer.DrawText(g, series[si].Name, Font, new Point(area.Right + 24, area.Top + si * 18 - 2), ForeColor);
+            }
+        }
+        /// <summary>The data member whose values split the data source's rows into series made after SeriesTemplate.</summary>
+        public string SeriesDataMember { get; set; }
+        /// <summary>One series a distinct value of SeriesDataMember, with the template's argument and value members.</summary>
+        IEnumerable<Series> TemplateSeries()
+        {
+            if (string.IsNullOrEmpty(SeriesDataMember) || DataSource == null || !(ListBindingHelper.GetList(DataSource) is IEnumerable rows)) yield break;
+            foreach (var g in rows.Cast<object>().GroupBy(r => Convert.ToString(DevExpress.XtraEditors.Repository.RepositoryItemLookUpEditBase.Field(r, SeriesDataMember))))
+            {
+                var s = new Series { Name = g.Key, ArgumentDataMember = SeriesTemplate.ArgumentDataMember, ValueDataMembersSerializable = SeriesTemplate.ValueDataMembersSerializable, View = SeriesTemplate.View, Label = SeriesTemplate.Label, DataSource = g.ToList() };
+                yield return s;
             }
         }
     }

@@ -383,7 +383,7 @@ namespace DevExpress.XtraEditors.Repository
         public PictureSizeMode SizeMode { get; set; }
         public PictureStoreMode PictureStoreMode { get; set; }
         public bool ShowMenu { get; set; } = true;
-        public bool ShowZoomSubMenu { get; set; }
+        public DevExpress.Utils.DefaultBoolean ShowZoomSubMenu { get; set; }
         public override string GetDisplayText(object editValue) => "";
         protected override BaseEdit NewEditor() => new PictureEdit();
     }

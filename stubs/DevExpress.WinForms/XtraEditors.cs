@@ -127,6 +127,8 @@ namespace DevExpress.XtraEditors
             base.OnCreateControl();
             if (base.Image == null && ImageOptions.Image != null) base.Image = ImageOptions.Image;
         }
+        /// <summary>The layout control whose look the button takes.</summary>
+        public object StyleController { get; set; }
     }
 
     public class CheckButton : CheckBox

@@ -85,8 +85,27 @@ namespace DevExpress.XtraGrid.Views.Base
         public void ShowRibbonPrintPreview() => grid?.ShowRibbonPrintPreview();
         public void ShowPrintPreview() => grid?.ShowRibbonPrintPreview();
         public void Print() => grid?.ShowRibbonPrintPreview();
-        public void SaveLayoutToXml(string path) { }
-        public void RestoreLayoutFromXml(string path) { }
+        /// <summary>Writes the columns' layout (field, visibility, order, width) to an XML file.</summary>
+        public void SaveLayoutToXml(string path)
+        {
+            if (!(this is ColumnView cv)) return;
+            new System.Xml.Linq.XElement("GridLayout", cv.Columns.Cast<GridColumn>().Select(c => new System.Xml.Linq.XElement("Column",
+                new System.Xml.Linq.XAttribute("FieldName", c.FieldName), new System.Xml.Linq.XAttribute("Visible", c.Visible),
+                new System.Xml.Linq.XAttribute("VisibleIndex", c.VisibleIndex), new System.Xml.Linq.XAttribute("Width", c.Width)))).Save(path);
+        }
+        /// <summary>Puts the columns back as SaveLayoutToXml wrote them; a missing file changes nothing.</summary>
+        public void RestoreLayoutFromXml(string path)
+        {
+            if (!(this is ColumnView cv) || !System.IO.File.Exists(path)) return;
+            foreach (var x in System.Xml.Linq.XElement.Load(path).Elements("Column"))
+            {
+                var c = cv.Columns.Cast<GridColumn>().FirstOrDefault(k => k.FieldName == (string)x.Attribute("FieldName"));
+                if (c == null) continue;
+                c.Width = (int)x.Attribute("Width");
+                c.Visible = (bool)x.Attribute("Visible");
+                if (c.Visible) c.VisibleIndex = (int)x.Attribute("VisibleIndex");
+            }
+        }
     }
 
     public class ColumnViewOptionsBehavior

@@ -103,6 +103,7 @@ namespace DevExpress.XtraLayout
         public Size MinSize { get; set; }
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
+        public TextAlignModeItem TextAlignMode { get; set; }
     }
 
     public class SimpleSeparator : BaseLayoutItem { }
@@ -115,6 +116,7 @@ namespace DevExpress.XtraLayout
         public Size MinSize { get; set; }
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
+        public TextAlignModeItem TextAlignMode { get; set; }
     }
 
     public class LayoutGroupItemCollection : Collection<BaseLayoutItem>

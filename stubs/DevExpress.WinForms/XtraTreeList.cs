@@ -16,6 +16,14 @@ using DevExpress.XtraTreeList.Nodes;
 
 namespace DevExpress.XtraTreeList
 {
+    /// <summary>The selected nodes of a tree list (its focused node); SelectNode focuses a node.</summary>
+    public class TreeListMultiSelection : List<TreeListNode>
+    {
+        readonly TreeList tree;
+        public TreeListMultiSelection(TreeList tree) { this.tree = tree; if (tree.FocusedNode != null) Add(tree.FocusedNode); }
+        public void SelectNode(TreeListNode node) { tree.FocusedNode = node; Clear(); if (node != null) Add(node); }
+    }
+
     public enum ShowFilterPanelMode { Default, ShowAlways, Never }
     public enum LineStyle { None, Percent50, Dark, Light, Solid, Large, Wide }
     public enum FilterMode { Default, Standard, Smart, Extended, ParentBranch, EntireBranch, Matches }
@@ -197,7 +205,7 @@ namespace DevExpress.XtraTreeList
         public void SetFocusedNode(TreeListNode node) => FocusedNode = node;
         public object GetDataRecordByNode(TreeListNode node) => node?.DataRecord;
         public List<TreeListNode> GetNodeList() { var l = new List<TreeListNode>(); void Walk(TreeNodeCollection c) { foreach (TreeNode n in c) { if (n is TreeListNode t) l.Add(t); Walk(n.Nodes); } } Walk(base.Nodes); return l; }
-        public List<TreeListNode> Selection => FocusedNode == null ? new List<TreeListNode>() : new List<TreeListNode> { FocusedNode };
+        public TreeListMultiSelection Selection => new TreeListMultiSelection(this);
         public void BeginInit() { }
         public void EndInit() { }
         public void PostEditor() { }

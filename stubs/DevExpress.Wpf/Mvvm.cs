@@ -340,6 +340,13 @@ namespace DevExpress.Mvvm.Native
 {
     // The parts import this namespace but use none of its types.
     internal static class NamespaceAnchor { }
+
+    /// <summary>Sequence helpers of the MVVM library: the element with the least or greatest key.</summary>
+    public static class SequenceExtensions
+    {
+        public static T MinBy<T, TKey>(this System.Collections.Generic.IEnumerable<T> source, System.Func<T, TKey> key) => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(source, key));
+        public static T MaxBy<T, TKey>(this System.Collections.Generic.IEnumerable<T> source, System.Func<T, TKey> key) => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderByDescending(source, key));
+    }
 }
 
 namespace DevExpress.Mvvm.Internal

@@ -554,6 +554,8 @@ namespace DevExpress.Xpo
         {
             Disconnect();
         }
+        /// <summary>A LINQ query over the session's objects of T.</summary>
+        public XPQuery<T> Query<T>() => new XPQuery<T>(this);
     }
 
     public class UnitOfWork : Session

@@ -233,6 +233,8 @@ namespace DevExpress.Xpo
         bool ICollection<T>.IsReadOnly => false;
         public new IEnumerator<T> GetEnumerator() => View.Cast<T>().ToList().GetEnumerator();
         IEnumerator<T> IEnumerable<T>.GetEnumerator() => GetEnumerator();
+        /// <summary>The collection's objects in their order.</summary>
+        public IList<T> Objects => this.ToList();
     }
 
     public enum XPCollectionChangedType { BeforeAdd, AfterAdd, BeforeRemove, AfterRemove }

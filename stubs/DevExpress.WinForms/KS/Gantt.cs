@@ -19,11 +19,27 @@ namespace KS.Gantt
     public enum TaskRelationModes { Auto, Apply, Relative }
     public enum ResourceTypes { Work, Worker, Machine }
 
+    /// <summary>How one part of an item is filled or outlined: its colour, and a hatch or gradient.</summary>
+    public class FillStyle
+    {
+        public FillStyle(Color color) { Color = color; }
+        public Color Color { get; set; }
+        public bool Hatch { get; set; }
+        public System.Drawing.Drawing2D.HatchStyle HatchStyle { get; set; } = System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal;
+        public bool Gradient { get; set; }
+        public Brush CreateBrush(Rectangle r)
+        {
+            if (Hatch) return new System.Drawing.Drawing2D.HatchBrush(HatchStyle, Color, Color.White);
+            if (Gradient && r.Width > 0 && r.Height > 0) return new System.Drawing.Drawing2D.LinearGradientBrush(r, Color.White, Color, 90f);
+            return new SolidBrush(Color);
+        }
+    }
+
     public class FormatStyle
     {
-        public Color BackgroundStyle { get; set; } = Color.SteelBlue;
-        public Color BorderStyle { get; set; } = Color.Black;
-        public Color PercentBarFillStyle { get; set; } = Color.LightGreen;
+        public FillStyle BackgroundStyle { get; set; } = new FillStyle(Color.SteelBlue);
+        public FillStyle BorderStyle { get; set; } = new FillStyle(Color.Black);
+        public FillStyle PercentBarFillStyle { get; set; } = new FillStyle(Color.LightGreen);
     }
 
     /// <summary>Base of the gantt's items: key, texts, dates, user properties and the parent group.</summary>
@@ -60,6 +76,15 @@ namespace KS.Gantt
         public void SetProperty(string name, object value) => properties[name] = value;
         public void BeginEdit() { }
         public void EndEdit() => GanttControl?.Invalidate();
+        /// <summary>Ends an edit; with recalculate the task's dates are made consistent first.</summary>
+        public void EndEdit(bool recalculate) { if (recalculate) (this as TaskItem)?.Recalculate(); EndEdit(); }
+        /// <summary>Ends an edit; with shift mode Shift the tasks that depend on this one are moved after it.</summary>
+        public void EndEdit(bool recalculate, TaskShiftModes shiftMode, bool keepDuration)
+        {
+            if (recalculate) (this as TaskItem)?.Recalculate();
+            if (shiftMode == TaskShiftModes.Shift) GanttControl?.AutoMoveItems();
+            EndEdit();
+        }
     }
 
     public class TaskRelation
@@ -152,6 +177,7 @@ namespace KS.Gantt
         public bool CanAssignResource(ResourceItem resource) => Works.Count == 0 || Works.Any(w => w.Skill == null || resource.Skills.Contains(w.Skill));
         public void SetStartDateKeepDuration(DateTime start) { var d = Duration; StartDate = start; EndDate = start + d; }
         public void Recalculate() { if (EndDate < StartDate) EndDate = StartDate; }
+        public void Recalculate(bool withDependencies) { Recalculate(); if (withDependencies) GanttControl?.AutoMoveItems(); }
     }
 
     /// <summary>A group of tasks (or of groups).</summary>
@@ -230,6 +256,7 @@ namespace KS.Gantt
         public bool ContainsKey(string key) => this.Any(i => i.Key == key);
         public void FinalizeDeSerialization(Gantt gantt) { Owner = gantt; foreach (var i in this) i.GanttControl = gantt; }
         public void Recalculate() { foreach (var t in this.OfType<TaskItem>()) t.Recalculate(); }
+        public void Recalculate(bool withDependencies) { Recalculate(); if (withDependencies) Owner?.AutoMoveItems(); }
         public bool AssignDefaultFormatStyleOnAdd { get; set; } = true;
         protected override void InsertItem(int index, T item) { item.GanttControl = Owner; base.InsertItem(index, item); Owner?.Invalidate(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); Owner?.Invalidate(); }
@@ -256,15 +283,16 @@ namespace KS.Gantt
     public class SolverOptions
     {
         public DateTime MinStartDate { get; set; }
-        public int StatusFilter { get; set; }
+        /// <summary>Which task states the solver takes (by the state's index).</summary>
+        public bool[] StatusFilter { get; } = new bool[5];
         public bool ShowSolverParameters { get; set; }
-        public double TotalDistanceMultiplyer { get; set; }
-        public double ResourceOverlapsMultiplyer { get; set; }
-        public double PriorityMultiplyer { get; set; }
-        public double HappinessMultiplyer { get; set; }
-        public double DurationDaysMultiplyer { get; set; }
-        public double ConnLengthToOtherGroupMultiplyer { get; set; }
-        public double ConnLengthInGroupMultiplyer { get; set; }
+        public decimal TotalDistanceMultiplyer { get; set; }
+        public decimal ResourceOverlapsMultiplyer { get; set; }
+        public decimal PriorityMultiplyer { get; set; }
+        public decimal HappinessMultiplyer { get; set; }
+        public decimal DurationDaysMultiplyer { get; set; }
+        public decimal ConnLengthToOtherGroupMultiplyer { get; set; }
+        public decimal ConnLengthInGroupMultiplyer { get; set; }
     }
 
     public class GanttItemEventArgs : EventArgs
@@ -293,9 +321,6 @@ namespace KS.Gantt
         public Graphics Graphics { get; }
         public Rectangle Bounds { get; }
     }
-    public delegate void ItemClickEventHandler(object sender, GanttItemMouseEventArgs e);
-    public delegate void ItemDoubleClickEventHandler(object sender, GanttItemMouseEventArgs e);
-    public delegate void ItemTooltipEventHandler(object sender, GanttItemEventArgs e);
 
     /// <summary>The gantt chart: its items in rows, drawn as bars between MinDate and MaxDate.</summary>
     public class Gantt : UserControl
@@ -309,6 +334,10 @@ namespace KS.Gantt
         public delegate void BeforeRemoveItemFromGroupEventHandler(object sender, GanttItemTargetCancelEventArgs e);
         public delegate void BeforeMovingItemsEventHandler(object sender, GanttCancelEventArgs e);
         public delegate void BeforeDrawItemEventHandler(object sender, GanttItemDrawEventArgs e);
+        public delegate void ItemClickEventHandler(object sender, GanttItemMouseEventArgs e);
+        public delegate void ItemDoubleClickEventHandler(object sender, GanttItemMouseEventArgs e);
+        /// <summary>Gives the tooltip text of an item.</summary>
+        public delegate string ItemTooltipEventHandler(object sender, GanttItemEventArgs e);
 
         int layoutSuspended;
         public Gantt()
@@ -335,7 +364,9 @@ namespace KS.Gantt
         public Granularities Granularity { get => Project.Granularity; set => Project.Granularity = value; }
         public SolverOptions SolverOptions { get; } = new SolverOptions();
         public ViewModes ViewMode { get; set; }
-        public ResourceBarDrawModes ResourceBars { get; set; }
+        public ResourceBarDrawModes ResourceBarDrawMode { get; set; }
+        /// <summary>The bars of the resources view, made by CreateResourceBars: one row a resource with its tasks.</summary>
+        public List<GanttItem> ResourceBars { get; } = new List<GanttItem>();
         public ResourceViewFilters ResourceViewFilter { get; set; }
         public ItemTextDisplayModes ItemTextDisplay { get; set; }
         public TooltipDisplayOptions BarTooltips { get; set; }
@@ -353,8 +384,10 @@ namespace KS.Gantt
         public bool ShowIcons { get; set; }
         public bool RandomBarColors { get; set; }
         public bool GridLines { get; set; } = true;
-        public string ItemTooltip { get; set; }
-        public FormatStyle WeekendFormatStyle { get; } = new FormatStyle { BackgroundStyle = Color.WhiteSmoke };
+        public event ItemTooltipEventHandler ItemTooltip;
+        readonly ToolTip tooltip = new ToolTip();
+        GanttItem tooltipItem;
+        public FormatStyle WeekendFormatStyle { get; } = new FormatStyle { BackgroundStyle = new FillStyle(Color.WhiteSmoke) };
         public GanttLayoutLogic LayoutLogic => new GanttLayoutLogic(this);
         public GanttPrinting Printing => new GanttPrinting(this);
         public GanttItem LastSelectedItem { get; set; }
@@ -436,12 +469,36 @@ namespace KS.Gantt
         public void RecalculateTasks() { Tasks.Recalculate(); FixConsistency(); Invalidate(); }
         public void RecalculateTasks(bool all) => RecalculateTasks();
         public void UpdateResourceAllocations() { }
-        public void CreateResourceBars() { }
+        public void CreateResourceBars()
+        {
+            ResourceBars.Clear();
+            foreach (var r in Resources)
+            {
+                ResourceBars.Add(r);
+                ResourceBars.AddRange(Tasks.Where(t => t.Resources.ContainsResource(r)));
+            }
+        }
         public void Undo() => UndoRedoCalled?.Invoke(this, EventArgs.Empty);
         public void Redo() => UndoRedoCalled?.Invoke(this, EventArgs.Empty);
         public void ShowSearchDialog() { }
         public string SerializeDataXML() => string.Join(Environment.NewLine, AllItems().Select(i => i.Key + ";" + i.Text + ";" + i.StartDate.ToString("o") + ";" + i.EndDate.ToString("o")));
         public void DeSerializeDataXML(string xml) { }
+        /// <summary>Writes the items (key, text, start, end, one a line) to a file.</summary>
+        public void SerializeDataXML(string fileName) => System.IO.File.WriteAllText(fileName, SerializeDataXML());
+        /// <summary>Reads the dates of the items kept under the same keys from a file written by SerializeDataXML; with clear, the tasks not in the file are removed.</summary>
+        public void DeSerializeDataXML(string fileName, bool clear)
+        {
+            var rows = System.IO.File.ReadAllLines(fileName).Select(l => l.Split(';')).Where(f => f.Length >= 4).ToDictionary(f => f[0]);
+            if (clear) foreach (var t in Tasks.Where(t => !rows.ContainsKey(t.Key)).ToList()) Tasks.Remove(t);
+            foreach (var i in AllItems())
+                if (rows.TryGetValue(i.Key, out var f))
+                {
+                    i.StartDate = DateTime.Parse(f[2], null, System.Globalization.DateTimeStyles.RoundtripKind);
+                    i.EndDate = DateTime.Parse(f[3], null, System.Globalization.DateTimeStyles.RoundtripKind);
+                }
+            SetModified();
+            Invalidate();
+        }
 
         protected override void OnMouseClick(MouseEventArgs e)
         {
@@ -451,6 +508,15 @@ namespace KS.Gantt
             SelectNone();
             SelectGanttItem(item);
             ItemClick?.Invoke(this, new GanttItemMouseEventArgs(item, e));
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            var item = ItemAt(e.Location);
+            if (item == tooltipItem) return;
+            tooltipItem = item;
+            tooltip.SetToolTip(this, item == null || ItemTooltip == null ? null : ItemTooltip(this, new GanttItemEventArgs(item)));
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
@@ -484,7 +550,7 @@ namespace KS.Gantt
             {
                 var x = LabelWidth + (int)((d - MinDate).TotalDays / span * w);
                 if (d.DayOfWeek == DayOfWeek.Saturday || d.DayOfWeek == DayOfWeek.Sunday)
-                    using (var b = new SolidBrush(WeekendFormatStyle.BackgroundStyle)) g.FillRectangle(b, x, RowHeight, (int)(w / span) + 1, Height);
+                    { var wr = new Rectangle(x, RowHeight, (int)(w / span) + 1, Height); using (var b = WeekendFormatStyle.BackgroundStyle.CreateBrush(wr)) g.FillRectangle(b, wr); }
                 if (GridLines) g.DrawLine(Pens.Gainsboro, x, 0, x, Height);
                 TextRenderer.DrawText(g, d.ToString("dd.MM"), Font, new Point(x + 2, 4), ForeColor);
             }
@@ -495,8 +561,10 @@ namespace KS.Gantt
                 BeforeDrawItem?.Invoke(this, a);
                 if (a.Cancel) continue;
                 TextRenderer.DrawText(g, i.Text ?? i.Caption ?? i.Key, Font, new Rectangle(2, r.Top - 2, LabelWidth - 4, RowHeight), ForeColor, TextFormatFlags.EndEllipsis);
-                using (var b = new SolidBrush(i.FormatStyle.BackgroundStyle)) g.FillRectangle(b, r);
-                using (var p = new Pen(i.Selected ? Color.Red : i.FormatStyle.BorderStyle, i.Selected ? 2 : 1)) g.DrawRectangle(p, r);
+                using (var b = i.FormatStyle.BackgroundStyle.CreateBrush(r)) g.FillRectangle(b, r);
+                if (i is TaskItem t && t.PercentDone > 0)
+                    using (var b = i.FormatStyle.PercentBarFillStyle.CreateBrush(r)) g.FillRectangle(b, r.X, r.Y + r.Height / 3, (int)(r.Width * Math.Min(1, t.PercentDone)), r.Height / 3);
+                using (var p = new Pen(i.Selected ? Color.Red : i.FormatStyle.BorderStyle.Color, i.Selected ? 2 : 1)) g.DrawRectangle(p, r);
             }
         }
     }
@@ -565,9 +633,9 @@ namespace KS.Gantt.Calendars
         public void AddException(CalendarException exception) => Exceptions.Add(exception);
         public CalendarException FindException(DateTime day) => Exceptions.FirstOrDefault(x => x.Day.Date == day.Date);
         /// <summary>The working hours between two moments by this calendar.</summary>
-        public double WorkingHoursInRange(DateTime from, DateTime to)
+        public TimeSpan WorkingHoursInRange(DateTime from, DateTime to)
         {
-            double total = 0;
+            var total = TimeSpan.Zero;
             for (var d = from.Date; d <= to; d = d.AddDays(1))
             {
                 var ex = FindException(d);
@@ -577,7 +645,7 @@ namespace KS.Gantt.Calendars
                     var s = d.AddHours(h.Start); var e = d.AddHours(h.End);
                     if (s < from) s = from;
                     if (e > to) e = to;
-                    if (e > s) total += (e - s).TotalHours;
+                    if (e > s) total += e - s;
                 }
             }
             return total;
