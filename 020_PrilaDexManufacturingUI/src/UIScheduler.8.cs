@@ -162,7 +162,7 @@ namespace PrilaDex.Manufacturing.UI
         private void LoadGanttData_obecna_z_zielonym(Gantt gantt)
         {
             scheduleSettings = (Core.SystemObjects.ProductionSysPlanningSettings)uow.GetObjectByKey(typeof(Core.SystemObjects.ProductionSysPlanningSettings), "MAIN", true);
-            Granularities granul = scheduleSettings.Granularity;
+            Granularities granul = (Granularities)scheduleSettings.Granularity;
             gantt.Granularity = granul;
             clsProject project = new clsProject();
 
@@ -200,7 +200,7 @@ namespace PrilaDex.Manufacturing.UI
                     // Days other than Sunday are passed through as DayOfWeek, so this relies on
                     // the other WeekDay values matching DayOfWeek by number. Sunday is mapped
                     // explicitly because its value differs.
-                    DayOfWeek day = calday.Day == Core.Enums.WeekDay.Sunday ? DayOfWeek.Sunday : calday.Day;
+                    DayOfWeek day = calday.Day == Core.Enums.WeekDay.Sunday ? DayOfWeek.Sunday : (DayOfWeek)calday.Day;
                     calendar.SetWorkingDay(day, true);
                     // Now for every working day - set the working hours
                     double start = calday.StartTime.Hour + (double)calday.StartTime.Minute / 100;
@@ -338,7 +338,7 @@ namespace PrilaDex.Manufacturing.UI
                     );
                 foreach (Core.Business.ProductionCalendarDetails calday in calds)
                 {
-                    DayOfWeek day = calday.Day == Core.Enums.WeekDay.Sunday ? DayOfWeek.Sunday : calday.Day;
+                    DayOfWeek day = calday.Day == Core.Enums.WeekDay.Sunday ? DayOfWeek.Sunday : (DayOfWeek)calday.Day;
                     calendar.SetWorkingDay(day, true);
                     // Teraz dla kazdego dnia roboczego ustaw przedzial czasowy
                     double start = calday.StartTime.Hour + (double)calday.StartTime.Minute / 100;

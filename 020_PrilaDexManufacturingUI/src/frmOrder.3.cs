@@ -25,6 +25,7 @@ using Symfonia.Common.Reports.Base;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmOrder : UIBaseDoc
     {
         #region BindHeader

@@ -18,6 +18,7 @@ using PrilaDex.Manufacturing.Common.Services.AdditionalField;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmOrder : UIBaseDoc
     {
 		   public void BindAdditionalFields()

@@ -3,6 +3,7 @@ using PrilaDex.Manufacturing.UI.Enums;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     /// <summary>
     /// Zlecenie produkcyjne v2.0
     /// </summary>

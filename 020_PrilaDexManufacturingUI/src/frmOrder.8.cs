@@ -61,6 +61,7 @@ using PrilaDex.Manufacturing.UI.UI.WPF.Form.TaskBoard;
 using PrilaDex.Manufacturing.UI.UI.WPF.ScheduleGantt;
 using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Modules.Forte.Manufacturing;
+using PrilaDex.Manufacturing.UI.Application;
 
 #endregion
 

@@ -23,7 +23,6 @@ using Symfonia.Common.Users;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using IOperationResult = PrilaDex.Manufacturing.Core.OperationResult;
 
 namespace PrilaDex.Manufacturing.UI
 {

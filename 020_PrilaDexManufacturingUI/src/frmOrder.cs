@@ -34,10 +34,10 @@ using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Manufacturing.WPF;
 using PrilaDex.Manufacturing.WPF.Reports.OrderAcceptance;
 using PrilaDex.Manufacturing.Resources.UIBase;
-using static PrilaDex.Manufacturing.UI.UICommon.UIHelper;
 #endregion
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmOrder: UIBaseDoc
     {
         public DevExpress.XtraBars.PopupMenu gvOperationsPopupmenu;

@@ -23,6 +23,7 @@ using DevExpress.XtraBars;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmOrder : UIBaseDoc
     {
         #region Metody panelu Pracownicy

@@ -1,5 +1,6 @@
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     using System;
     using DevExpress.XtraEditors.Controls;
     using DevExpress.XtraEditors.Repository;

@@ -54,6 +54,7 @@ using PrilaDex.Manufacturing.UI.Helpers;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmPlanning : UIBaseDoc
     {
         #region Obsługa zdarzeń

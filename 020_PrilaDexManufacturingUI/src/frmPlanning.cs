@@ -32,6 +32,7 @@ using PrilaDex.Manufacturing.Common.Services.Permissions;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmPlanning : UIBaseDoc
     {
         /// <summary>

@@ -19,9 +19,14 @@ using PrilaDex.Manufacturing.UI.HelperModules;
 using PrilaDex.Manufacturing.UI.Templates;
 using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Modules.Forte.Manufacturing;
+using InventorySites = PrilaDex.Manufacturing.Core.Business.ProductionSites;
+using UoMs = PrilaDex.Manufacturing.Core.Business.ProductionUoM;
+using UnitOfMesaureModel = PrilaDex.Manufacturing.Core.Business.ProductionTimeUoM;
+using Departments = PrilaDex.Manufacturing.Core.Business.ProductionDepartment;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmReceipt : UIBaseDoc
     {
         /// <summary>

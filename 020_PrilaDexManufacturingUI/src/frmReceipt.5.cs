@@ -26,6 +26,7 @@ using System.Windows.Forms;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmReceipt : UIBaseDoc
     {
         /// <summary>

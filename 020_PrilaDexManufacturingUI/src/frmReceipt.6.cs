@@ -53,7 +53,7 @@ namespace PrilaDex.Manufacturing.UI
             column = AddColumn(ref gvCosts, typeof(ProductionReceiptCost), "QTY", "Ilość", UIColumnPresentationType.Float, false, false, "n5", 90, false);
             (column.ColumnEdit as DevExpress.XtraEditors.Repository.RepositoryItemCalcEdit).Precision = 5;
 
-            column = AddColumn(ref gvCosts, typeof(ProductionReceiptCost), "UoM", "JM", UIColumnPresentationType.Lookup, false, false, null, 60, Services.Inventory.GetUoMs(null), "UoMCode", "Name");
+            column = AddColumn(ref gvCosts, typeof(ProductionReceiptCost), "UoM", "JM", UIColumnPresentationType.Lookup, false, false, null, 60, Core.Services.Inventory.GetUoMs(null), "UoMCode", "Name");
             // ItemValue is displayed with two decimals, and its calculator precision is set to
             // match.
             column = AddColumn(ref gvCosts, typeof(ProductionReceiptCost), "ItemValue", "Wartość", UIColumnPresentationType.Float, true, true, "n2", 120, false);
@@ -113,9 +113,9 @@ namespace PrilaDex.Manufacturing.UI
             column = AddColumn(ref gvTrash, typeof(ProductionReceiptTrash), "ItemQTY", "Ilość", UIColumnPresentationType.Float, false, true, "n5", 80, false);
             column = AddColumn(ref gvTrash, typeof(ProductionReceiptTrash), "ItemPrice", "Cena", UIColumnPresentationType.Float, false, false, "n5", 80, false);
             column = AddColumn(ref gvTrash, typeof(ProductionReceiptTrash), "ItemValue", "Wartość", UIColumnPresentationType.Float, true, true, "n2", 80, false);
-            column = AddColumn(ref gvTrash, typeof(ProductionReceiptTrash), "ItemUoM", "JM", UIColumnPresentationType.Lookup, true, false, null, 60, Services.Inventory.GetUoMs(null), "UoMCode", "Name");
+            column = AddColumn(ref gvTrash, typeof(ProductionReceiptTrash), "ItemUoM", "JM", UIColumnPresentationType.Lookup, true, false, null, 60, Core.Services.Inventory.GetUoMs(null), "UoMCode", "Name");
 
-            var umSite = Services.Inventory.GetInventorySites(null);
+            var umSite = Core.Services.Inventory.GetInventorySites(null);
             // The code and description columns are both bound to DestSite!Key, showing two views
             // of one value. Distinct Names keep the columns apart, and the description column is
             // hidden by default.

@@ -64,6 +64,7 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Forms;
 using static DevExpress.Data.DataControllerBase;
+using DevExpress.Utils;
 
 namespace PrilaDex.Manufacturing.UI
 {

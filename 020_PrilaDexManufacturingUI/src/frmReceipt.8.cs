@@ -24,6 +24,7 @@ using PrilaDex.Manufacturing.UI.UI;
 
 namespace PrilaDex.Manufacturing.UI
 {
+    using Manufacture = PrilaDex.Manufacturing.Core.Services.Manufacture;
     public partial class frmReceipt : UITemplates.UIBaseDoc
     {
         public void BarButtonItemAttachments_ItemClick(object sender, ItemClickEventArgs e)

@@ -1,6 +1,8 @@
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors;
 
 namespace PrilaDex.Manufacturing.UI.UITemplates
 {
@@ -39,6 +41,32 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public void EnableAllToolbarsPlanning(bool enabled, bool withGrids)
         {
             EnableAllToolbars(enabled, withGrids);
+        }
+
+        /// <summary>
+        /// Binds an editor to an additional field (definition fieldId) of the document: to the Value of the
+        /// document's record of that field, which the document adds (AddAdditionalField) when it has none yet.
+        /// The caption becomes the editor's tooltip; a read-only window leaves the editor read-only.
+        /// </summary>
+        public void BindControlAditionalFields(Control control, int fieldId, string caption, PrilaDex.Manufacturing.Core.Enums.ControlState state)
+        {
+            object document = MainObject;
+            if (control == null || document == null) return;
+            var records = document.GetType().GetProperties()
+                .Where(p => p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(DevExpress.Xpo.XPCollection<>)
+                    && p.PropertyType.GetGenericArguments()[0].GetProperty("AdditionalFieldsID") != null)
+                .Select(p => (System.Collections.IEnumerable)p.GetValue(document))
+                .FirstOrDefault();
+            if (records == null) return;
+            object record = records.Cast<dynamic>().FirstOrDefault(r => r.AdditionalFieldsID != null && (int)r.AdditionalFieldsID.ID == fieldId)
+                ?? ((dynamic)document).AddAdditionalField(fieldId);
+            control.DataBindings.Clear();
+            control.DataBindings.Add(control is BaseEdit ? "EditValue" : "Text", record, "Value", true, DataSourceUpdateMode.OnPropertyChanged);
+            if (control is BaseEdit edit)
+            {
+                edit.ToolTip = caption;
+                if (FormReadOnly) edit.Properties.ReadOnly = true;
+            }
         }
     }
 

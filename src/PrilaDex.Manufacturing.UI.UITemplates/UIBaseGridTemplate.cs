@@ -56,6 +56,8 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             {
                 view.OptionsBehavior.Editable = enabled && !FormReadOnly;
             }
+            foreach (var tree in treeLists)
+                tree.OptionsBehavior.Editable = enabled && !FormReadOnly;
         }
 
         /// <summary>
@@ -269,5 +271,42 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             foreach (var view in gridViews)
                 view.SaveLayoutToXml(System.IO.Path.Combine(folder, view.Name + ".xml"));
         }
+
+        private readonly List<DevExpress.XtraTreeList.TreeList> treeLists = new List<DevExpress.XtraTreeList.TreeList>();
+
+        /// <summary>Registers a tree list whose editing follows EnableAllGrids, as AddGridView a grid.</summary>
+        public void AddTreeList(DevExpress.XtraTreeList.TreeList treeList)
+        {
+            if (treeList != null && !treeLists.Contains(treeList))
+            {
+                treeLists.Add(treeList);
+                treeList.OptionsBehavior.Editable = !FormReadOnly;
+            }
+        }
+
+        /// <summary>Shows again the data of every registered grid view and tree list (after changes were cancelled ...).</summary>
+        public void RefreshGrids()
+        {
+            foreach (var view in gridViews)
+                view.RefreshData();
+            foreach (var tree in treeLists)
+                tree.RefreshDataSource();
+        }
+
+        /// <summary>Holds back the registered grid views from repainting while many rows change; UnFreezeGrids shows them again.</summary>
+        public void FreezeGrids()
+        {
+            foreach (var view in gridViews)
+                view.BeginUpdate();
+        }
+
+        public void UnFreezeGrids()
+        {
+            foreach (var view in gridViews)
+                view.EndUpdate();
+        }
+
+        /// <summary>Set by a window while it loads its object, so that its change handlers leave the object alone.</summary>
+        public bool IsLoading { get; set; }
     }
 }

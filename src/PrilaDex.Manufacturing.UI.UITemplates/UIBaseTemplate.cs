@@ -121,6 +121,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         /// <summary>Drops the window's changes and loads its object again.</summary>
         public virtual void CancelChanges()
         {
+            OnBeginCancelDataChanges?.Invoke();
             ChangesCancelled = true;
             try
             {
@@ -192,5 +193,8 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
                 mUnitOfWork?.Dispose();
             base.Dispose(disposing);
         }
+
+        /// <summary>Raised before the window's changes are dropped (CancelChanges), as OnEndCancelDataChanges after.</summary>
+        public event OnEndCancelDataChangesEventHandler OnBeginCancelDataChanges;
     }
 }

@@ -457,6 +457,9 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButtonImageOptions ImageOptions { get; } = new EditorButtonImageOptions();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int Index { get; internal set; }
+        /// <summary>Raised (the button being the sender) when the button is clicked in its editor.</summary>
+        public event EventHandler Click;
+        internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     }
 
     public class EditorButtonImageOptions

@@ -431,6 +431,7 @@ namespace DevExpress.XtraEditors
             ButtonPressed?.Invoke(this, a);
             ButtonClick?.Invoke(this, a);
             Properties.RaiseButtonClick(this, a);
+            button.RaiseClick();
         }
     }
 

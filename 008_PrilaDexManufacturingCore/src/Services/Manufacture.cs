@@ -95,7 +95,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return xpc;
         }
 
-        static public XPBaseCollection GetMachines(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetMachines(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionMachine>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);
@@ -104,7 +104,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return xpc;
         }
 
-        static public XPBaseCollection GetMachineCenters(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetMachineCenters(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionMachineCenter>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);
@@ -112,7 +112,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return xpc;
         }
 
-        static public XPBaseCollection GetTools(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetTools(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionTool>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);

@@ -12,7 +12,14 @@ namespace DevExpress.Xpo
     public interface IXPObject { }
 
     [NonPersistent]
-    public abstract class XPBaseObject : IXPObject, INotifyPropertyChanged
+    /// <summary>The base of the persistent objects: what every persistent object can do.</summary>
+    public abstract class PersistentBase
+    {
+        /// <summary>Reads the object's values again from the data store.</summary>
+        public abstract void Reload();
+    }
+
+    public abstract class XPBaseObject : PersistentBase, IXPObject, INotifyPropertyChanged
     {
         Session session;
         internal bool loading, isNew, isDeleted;
@@ -127,7 +134,7 @@ namespace DevExpress.Xpo
 
         public virtual void Save() => Session.Save(this);
         public virtual void Delete() => Session.Delete(this);
-        public void Reload() => Session.Reload(this);
+        public override void Reload() => Session.Reload(this);
     }
 
     [NonPersistent, DeferredDeletion, OptimisticLocking]

@@ -235,6 +235,8 @@ namespace DevExpress.Xpo
         IEnumerator<T> IEnumerable<T>.GetEnumerator() => GetEnumerator();
         /// <summary>The collection's objects in their order.</summary>
         public IList<T> Objects => this.ToList();
+        /// <summary>A collection of the given objects (another collection's), kept apart from the data store.</summary>
+        public XPCollection(Session session, IEnumerable originalCollection) : this(session, originalCollection.Cast<T>()) { }
     }
 
     public enum XPCollectionChangedType { BeforeAdd, AfterAdd, BeforeRemove, AfterRemove }

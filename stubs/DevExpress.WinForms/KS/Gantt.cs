@@ -14,7 +14,8 @@ using KS.Gantt.Calendars;
 namespace KS.Gantt
 {
     public enum GanttItemType { Task, Group }
-    public enum Granularities { Minutes15, QuarterHour, HalfHour, Hour, Day, Weeks }
+    /// <summary>Time slots a day: the planning settings' granularity (Hour 24, HalfHour 48, QuarterHour 96) is cast to it.</summary>
+    public enum Granularities { Weeks = 0, Day = 1, Hour = 24, HalfHour = 48, QuarterHour = 96, Minutes15 = 96 }
     public enum TaskRelationTypes { FinishToStart, FinishStart, StartToStart, FinishToFinish, StartToFinish }
     public enum TaskRelationModes { Auto, Apply, Relative }
     public enum ResourceTypes { Work, Worker, Machine }
