@@ -383,7 +383,7 @@ namespace DevExpress.XtraEditors.Repository
         public PictureSizeMode SizeMode { get; set; }
         public PictureStoreMode PictureStoreMode { get; set; }
         public bool ShowMenu { get; set; } = true;
-        public bool ShowZoomSubMenu { get; set; }
+        public DevExpress.Utils.DefaultBoolean ShowZoomSubMenu { get; set; }
         public override string GetDisplayText(object editValue) => "";
         protected override BaseEdit NewEditor() => new PictureEdit();
     }
@@ -457,6 +457,9 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButtonImageOptions ImageOptions { get; } = new EditorButtonImageOptions();
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int Index { get; internal set; }
+        /// <summary>Raised (the button being the sender) when the button is clicked in its editor.</summary>
+        public event EventHandler Click;
+        internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     }
 
     public class EditorButtonImageOptions

@@ -127,6 +127,8 @@ namespace DevExpress.XtraEditors
             base.OnCreateControl();
             if (base.Image == null && ImageOptions.Image != null) base.Image = ImageOptions.Image;
         }
+        /// <summary>The layout control whose look the button takes.</summary>
+        public object StyleController { get; set; }
     }
 
     public class CheckButton : CheckBox
@@ -429,6 +431,7 @@ namespace DevExpress.XtraEditors
             ButtonPressed?.Invoke(this, a);
             ButtonClick?.Invoke(this, a);
             Properties.RaiseButtonClick(this, a);
+            button.RaiseClick();
         }
     }
 
