@@ -60,5 +60,14 @@ namespace Symfonia.Common.Defs
         public static bool operator !=(CIdentifier a, CIdentifier b) => !(a == b);
 
         public override string ToString() => GuidId != Guid.Empty ? GuidId.ToString("B") : IntId.ToString();
+
+        /// <summary>0 for equal identifiers (as <see cref="Equals(IIdentifier)"/>); else by guid when both have one, else by integer key.</summary>
+        public int CompareTo(IIdentifier other)
+        {
+            if (other is null) return 1;
+            if (Equals(other)) return 0;
+            if (GuidId != Guid.Empty && other.GuidId != Guid.Empty) return GuidId.CompareTo(other.GuidId);
+            return IntId.CompareTo(other.IntId);
+        }
     }
 }

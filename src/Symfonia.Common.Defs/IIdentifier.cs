@@ -32,7 +32,7 @@ namespace Symfonia.Common.Defs
     }
 
     /// <summary>The identifier of a stored object: its integer key, its guid, or both.</summary>
-    public interface IIdentifier : IEquatable<IIdentifier>
+    public interface IIdentifier : IEquatable<IIdentifier>, IComparable<IIdentifier>
     {
         int IntId { get; set; }
         Guid GuidId { get; set; }

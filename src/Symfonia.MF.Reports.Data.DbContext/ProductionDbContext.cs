@@ -1,4 +1,7 @@
 using System.Data.Entity;
+using System.Linq;
+using Symfonia.MF.Reports.Models;
+using Symfonia.MF.Reports.Models.Site;
 using Symfonia.MF.Reports.Entities;
 using Symfonia.MF.Reports.Models.Documentation;
 using Symfonia.MF.Reports.Models.Documentation.Operations;
@@ -94,5 +97,16 @@ namespace Symfonia.MF.Reports.Data.DbContext
 
         /// <summary>The production settings: <see cref="ProductionSysSettings"/>.</summary>
         public DbSet<ProductionSysSetting> ProductionSettings => Set<ProductionSysSetting>();
+
+        /// <summary>The ERP's table HM.KH (warehouses, departments ..., told apart by Type).</summary>
+        public DbSet<ErpWarehouse> KH { get; set; }
+
+        public DbSet<ProductionInventoryItemGroup> ProductionInventoryItemGroups { get; set; }
+
+        /// <summary>The production sites as the terminal's sites, with the ERP's warehouse of each.</summary>
+        public IQueryable<Site> Sites => ProductionSites.Select(s => new Site { Id = s.Id, Code = s.KH.Code, Name = s.KH.Name ?? s.Description, KH = s.KH });
+
+        /// <summary>The stock of each product in each warehouse (<see cref="VExtItemsQTYs"/>).</summary>
+        public IQueryable<InventoryState> InventoryStates => VExtItemsQTYs.Select(e => new InventoryState { InventoryID = e.SiteID, ItemID = e.ItemID, State = e.QTY });
     }
 }

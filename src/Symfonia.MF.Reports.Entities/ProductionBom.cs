@@ -35,6 +35,10 @@ namespace Symfonia.MF.Reports.Entities
 
         [Column("nazwa")]
         public string Name { get; set; }
+
+        /// <summary>The kind of the row (105 a warehouse, 108 a department ...).</summary>
+        [Column("typ")]
+        public int Type { get; set; }
     }
 
     /// <summary>A delivery (lot) of a product in a warehouse, as the ERP keeps it, with the quantity left of it.</summary>

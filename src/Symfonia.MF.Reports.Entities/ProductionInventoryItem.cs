@@ -86,6 +86,11 @@ namespace Symfonia.MF.Reports.Entities
 
         public int? ReceiptID { get; set; }
 
+        [ForeignKey(nameof(ReceiptID))]
+        public ProductionReceipt Receipt { get; set; }
+
+        public string Comments { get; set; }
+
         /// <summary>The product the order makes.</summary>
         public int? ItemID { get; set; }
 
@@ -104,6 +109,26 @@ namespace Symfonia.MF.Reports.Entities
     {
         [Column("ID")]
         public int Id { get; set; }
+
+        public string DocNumber { get; set; }
+
+        [InverseProperty(nameof(ProductionPlanDemand.ProductionPlan))]
+        public ICollection<ProductionPlanDemand> Demands { get; set; } = new List<ProductionPlanDemand>();
+    }
+
+    /// <summary>A demand of a production plan; a demand of a sales order keeps the order's line.</summary>
+    [Table("ProductionPlanDemand", Schema = "MF")]
+    public class ProductionPlanDemand
+    {
+        [Column("ID")]
+        public int Id { get; set; }
+
+        public int? PlanID { get; set; }
+
+        [ForeignKey(nameof(PlanID))]
+        public ProductionPlan ProductionPlan { get; set; }
+
+        public int? SalesOrderLineID { get; set; }
     }
 
     /// <summary>A type of production orders; a type of a department is for that department's workers.</summary>
@@ -127,6 +152,8 @@ namespace Symfonia.MF.Reports.Entities
 
         /// <summary>The decimal places of the recipe's quantities.</summary>
         public int QTYPrecision { get; set; }
+
+        public string Comments { get; set; }
     }
 
     /// <summary>An additional field of the production module (its caption and kind).</summary>

@@ -25,5 +25,47 @@ namespace Symfonia.MF.Reports.Entities
         public decimal UoMAdd1Converter { get; set; }
 
         public decimal UoMAdd2Converter { get; set; }
+
+        public string ItemCode { get; set; }
+
+        public string ItemName { get; set; }
+
+        public string Barcode { get; set; }
+
+        public decimal? Length { get; set; }
+
+        public decimal? Width { get; set; }
+
+        public decimal? Height { get; set; }
+
+        public decimal? Weight { get; set; }
+
+        public decimal? Volume { get; set; }
+
+        public int? DeliveryDays { get; set; }
+
+        [Column("ItemGroupID")]
+        public int? ItemGroupId { get; set; }
+
+        /// <summary>The product's group (its code, name and default label).</summary>
+        [ForeignKey(nameof(ItemGroupId))]
+        public ProductionInventoryItemGroup ItemGroup { get; set; }
+    }
+
+    /// <summary>A group of products, with the label printed for its products by default.</summary>
+    [Table("ProductionInventoryItemGroup", Schema = "MF")]
+    public class ProductionInventoryItemGroup
+    {
+        [Key, Column("ID")]
+        public int Id { get; set; }
+
+        public string Code { get; set; }
+
+        public string Name { get; set; }
+
+        public int? DefaultProductLabelId { get; set; }
+
+        [ForeignKey(nameof(DefaultProductLabelId))]
+        public ProductionProductLabel DefaultProductLabel { get; set; }
     }
 }

@@ -23,5 +23,23 @@ namespace Symfonia.MF.Reports.Models.Delivery
         public string ProdOrders { get; set; }
 
         public int? SalesOrderLineId { get; set; }
+
+        /// <summary>The delivery's key: <see cref="DeliveryID"/>.</summary>
+        public int? Id { get => DeliveryID; set => DeliveryID = value ?? 0; }
+
+        /// <summary>The delivery's code and number, as the ERP keeps them.</summary>
+        public string Code { get; set; }
+
+        public string Number { get; set; }
+
+        public int? InventoryId { get; set; }
+
+        /// <summary>The quantity of the delivery released to the document line.</summary>
+        public decimal? ReleasedQuantity { get; set; }
+
+        /// <summary>The document line the delivery is listed under.</summary>
+        public Document.InventoryDocumentDTO Document { get; set; }
+
+        public bool IsSelected { get; set; }
     }
 }

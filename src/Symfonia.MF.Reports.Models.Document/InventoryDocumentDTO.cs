@@ -9,7 +9,7 @@ namespace Symfonia.MF.Reports.Models.Document
     {
         public int ID { get; set; }
 
-        public DateTime DocumentDate { get; set; }
+        public DateTime? DocumentDate { get; set; }
 
         public string DocumentNumber { get; set; }
 
@@ -51,5 +51,10 @@ namespace Symfonia.MF.Reports.Models.Document
         public string ExternalCode { get; set; }
 
         public ObservableCollection<DeliveryDTO> Deliveries { get; set; }
+
+        /// <summary>Whether the line may be chosen on the screen, and whether it is.</summary>
+        public bool IsEnabled { get; set; } = true;
+
+        public bool IsSelected { get; set; }
     }
 }

@@ -38,7 +38,15 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 AdditionalBool2 = entity.AdditionalBool2,
                 AdditionalCmbValue1 = entity.AdditionalCmbValue1,
                 AdditionalCmbValue2 = entity.AdditionalCmbValue2,
-                AdditionalFields = entity.AdditionalFields
+                AdditionalFields = entity.AdditionalFields,
+                Plan = entity.ProductionPlan == null ? null : new Plan.Plan
+                {
+                    Id = entity.ProductionPlan.Id,
+                    Number = entity.ProductionPlan.DocNumber,
+                    PlanDemands = entity.ProductionPlan.Demands.Select(d => new Plan.PlanDemand { Id = d.Id, SalesOrderLineId = d.SalesOrderLineID }).ToList()
+                },
+                Receipt = entity.Receipt,
+                Comments = entity.Comments
             };
 
         public static Trash.Trash ToTrash(this ProductionOrderTrash entity) =>

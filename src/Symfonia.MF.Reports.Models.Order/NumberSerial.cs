@@ -12,5 +12,8 @@ namespace Symfonia.MF.Reports.Models.Order
         public decimal QtyPlanned { get; set; }
 
         public decimal QtyMaked { get; set; }
+
+        /// <summary>Whether the number is chosen on the screen.</summary>
+        public bool IsSelected { get; set; }
     }
 }

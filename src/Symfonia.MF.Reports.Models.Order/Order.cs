@@ -84,6 +84,14 @@ namespace Symfonia.MF.Reports.Models.Order
         public ICollection<OrderOperation> OrderOperations { get; set; } = new ObservableCollection<OrderOperation>();
 
         public ObservableCollection<BomItem> BomItems { get; set; }
+
+        /// <summary>The plan the order was made from.</summary>
+        public Plan.Plan Plan { get; set; }
+
+        /// <summary>The recipe the order is made by.</summary>
+        public ProductionReceipt Receipt { get; set; }
+
+        public string Comments { get; set; }
     }
 
     /// <summary>The status of a production order, as stored with it.</summary>

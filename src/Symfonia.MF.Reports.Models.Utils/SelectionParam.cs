@@ -42,5 +42,13 @@ namespace Symfonia.MF.Reports.Models.Utils
         public string Name { get; }
 
         public object Value { get; }
+
+        /// <summary>Whether the choice is the default one (the screen marks it).</summary>
+        public bool IsDefault { get; }
+
+        public SelectionItem(string name, object value, bool isDefault) : this(name, value)
+        {
+            IsDefault = isDefault;
+        }
     }
 }

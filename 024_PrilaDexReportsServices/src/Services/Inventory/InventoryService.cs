@@ -5,7 +5,7 @@ using System.Linq;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Models;
 using Symfonia.MF.Reports.Models.Bom;
-using PrilaDex.Reports.Model.ErpObjects;
+using PrilaDex.Manufacturing.Integration.Utils.Result;
 using Symfonia.MF.Reports.Models.Operation;
 using Symfonia.MF.Reports.Models.Utils;
 using PrilaDex.Reports.Services.Interfaces.Inventory;

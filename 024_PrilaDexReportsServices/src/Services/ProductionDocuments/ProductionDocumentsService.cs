@@ -3,7 +3,7 @@ using Symfonia.MF.Reports.Common.Language.MainManager;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Interface.IDialogBox;
 using Symfonia.MF.Reports.Models;
-using PrilaDex.Reports.Model.ErpObjects;
+using InventoryDocument = Symfonia.MF.Reports.Entities.ProductionInventory;
 using PrilaDex.Reports.Services.Interfaces.Orders;
 using PrilaDex.Reports.Services.Interfaces.ProductionDocuments;
 using PrilaDex.Reports.Services.Interfaces.User;
