@@ -8,12 +8,12 @@ namespace PrilaDex.Common.Interfaces.CardIndex
     /// </summary>
     public class CardIndexMenuOperation
     {
-        public CardIndexMenuOperation(string path, object image, ICommand command, int order)
+        public CardIndexMenuOperation(string path, object image, ICommand command, double order)
             : this(path, image, command, 0, path, order)
         {
         }
 
-        public CardIndexMenuOperation(string path, object image, ICommand command, int kind, string name, int order)
+        public CardIndexMenuOperation(string path, object image, ICommand command, int kind, string name, double order)
         {
             Path = path;
             Image = image;
@@ -33,6 +33,6 @@ namespace PrilaDex.Common.Interfaces.CardIndex
 
         public string Name { get; }
 
-        public int Order { get; }
+        public double Order { get; }
     }
 }
