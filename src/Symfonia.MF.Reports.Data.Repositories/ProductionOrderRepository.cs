@@ -14,8 +14,9 @@ namespace Symfonia.MF.Reports.Data.Repositories
         public ProductionOrder GetOrderWithAllDependencies(int orderId) =>
             Set.Include(x => x.ProductionOrderOperations.Select(o => o.ProductionOperation))
                 .Include(x => x.ProductionOrderType)
-                .Include(x => x.ProductionPlan)
-                .Include(x => x.ProductView)
+                .Include(x => x.ProductionPlan.Demands)
+                .Include(x => x.Receipt)
+                .Include(x => x.ProductView.ItemGroup)
                 .Include(x => x.AdditionalFields.Select(f => f.AdditionalField))
                 .FirstOrDefault(x => x.Id == orderId);
 
