@@ -6,7 +6,6 @@ using DevExpress.Xpo;
 using DevExpress.Data.Filtering;
 using PrilaDex.Manufacturing.Core.Login;
 using UI = PrilaDex.Manufacturing.UI.UI;
-using Resources = PrilaDex.Manufacturing.UI.Properties.Resources;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Manufacturing.Core.Services;

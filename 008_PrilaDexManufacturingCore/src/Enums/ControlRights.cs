@@ -8,6 +8,12 @@ namespace PrilaDex.Manufacturing.Core.Enums
 		ControlRightNone = 0,
 		ControlRightWrite = 1,
 		ControlRightReadOnly = 2,
-		ControlRightHidden = 3
+		ControlRightHidden = 3,
+		// The names the front end (020) compares GetRight's result with.
+		NoAccess = ControlRightNone, Undefined = ControlRightNone,
+		Edit = ControlRightWrite, Write = ControlRightWrite, ReadWrite = ControlRightWrite,
+		Full = ControlRightWrite, Allow = ControlRightWrite, Enable = ControlRightWrite, Use = ControlRightWrite, fromUserRight = ControlRightWrite,
+		ReadOnly = ControlRightReadOnly, Readonly = ControlRightReadOnly,
+		Hidden = ControlRightHidden, HiddenValues = ControlRightHidden
 	}
 }

@@ -8,6 +8,9 @@ namespace PrilaDex.Manufacturing.Core.Enums
 		Field = 0,
 		Button,
 		Menu,
-		ControlGroup
+		ControlGroup,
+		// The names the front end (020) asks GetRight with.
+		Form,
+		Window = Form, Control = Button, BarItems = Menu, BusinessObject = Field
 	}
 }

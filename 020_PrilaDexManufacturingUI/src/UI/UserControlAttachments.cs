@@ -15,8 +15,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.EditForm.Helpers.Layout;
 using DevExpress.XtraLayout.Helpers;
 using DevExpress.XtraNavBar;
-using KolejkiOptima;
-using Optima;
 using PrilaDex.Manufacturing.Core.Application;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Enums;

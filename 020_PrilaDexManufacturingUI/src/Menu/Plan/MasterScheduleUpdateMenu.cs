@@ -1,3 +1,4 @@
+using PrilaDex.Manufacturing.Resources;
 namespace PrilaDex.Manufacturing.UI.Menu.Plan
 {
     /// <summary>
@@ -45,8 +46,8 @@ namespace PrilaDex.Manufacturing.UI.Menu.Plan
                         case ButtonID.Scheduler3:
                             // Optymalizuj appears only in edit mode and only for users with Full
                             // rights on the UIScheduler ButtonCalculate control.
-                            Enums.ControlRights right = Services.SystemService.GetRight(Enums.RightObjectType.Control, "UIScheduler", "ButtonCalculate");
-                            barItem.Visibility = !bReadOnlyMode && right == Enums.ControlRights.Full ? DevExpress.XtraBars.BarItemVisibility.Always : DevExpress.XtraBars.BarItemVisibility.Never;
+                            Core.Enums.ControlRights right = Core.Services.SystemService.GetRight(Core.Enums.RightObjectType.Control, "UIScheduler", "ButtonCalculate");
+                            barItem.Visibility = !bReadOnlyMode && right == Core.Enums.ControlRights.Full ? DevExpress.XtraBars.BarItemVisibility.Always : DevExpress.XtraBars.BarItemVisibility.Never;
                             barItem.Enabled = true;
 
                             break;
