@@ -93,7 +93,7 @@ namespace PrilaDex.Manufacturing.UI
                     frmType = typeof(UIListReceipts);
                     // Receipt lists take the same group twice; Undefined is used here for the list
                     // of all receipts.
-                    _params = new string[] { ReceiptGroup.Undefined.ToString(), ReceiptGroup.Undefined.ToString() };
+                    _params = new string[] { ReceiptGroup.AllGroups.ToString(), ReceiptGroup.AllGroups.ToString() };
                     break;
                 case "CARDS_OPERATIONS":
                     frmType = typeof(UIOperations);
@@ -127,8 +127,8 @@ namespace PrilaDex.Manufacturing.UI
                     // Order lists take the status twice, then a list key that differs per status,
                     // e.g. Open gives "Open", "Open", "MANUFACTURE_ORDERS_OPEN".
                     _params = new string[] {
-                        ProductionOrderStatus.Undefined.ToString(),
-                        ProductionOrderStatus.Undefined.ToString(),
+                        ProductionOrderStatus.All.ToString(),
+                        ProductionOrderStatus.All.ToString(),
                         "MANUFACTURE_ORDERS_ALL"
                     };
                     break;
@@ -143,8 +143,8 @@ namespace PrilaDex.Manufacturing.UI
                 case "ORDER_LIST_INPROGRESS":
                     frmType = typeof(UIListOrders);
                     _params = new string[] {
-                        ProductionOrderStatus.Inprogress.ToString(),
-                        ProductionOrderStatus.Inprogress.ToString(),
+                        ProductionOrderStatus.InProgress.ToString(),
+                        ProductionOrderStatus.InProgress.ToString(),
                         "MANUFACTURE_ORDERS_INPROGRESS"
                     };
                     break;
@@ -183,7 +183,7 @@ namespace PrilaDex.Manufacturing.UI
                     
                 case "RECEIPT_LIST_SEMIPRODUCTS":
                     frmType = typeof(UIListReceipts);
-                    _params = new string[] { ReceiptGroup.SemiProduct.ToString(), ReceiptGroup.SemiProduct.ToString() };
+                    _params = new string[] { ReceiptGroup.SemiProducts.ToString(), ReceiptGroup.SemiProducts.ToString() };
                     break;
                 case "SETTINGS_MACHINES":
                     frmType = typeof(UIMachines);

@@ -99,9 +99,9 @@ namespace PrilaDex.Manufacturing.UI
 					Text = "Zlecenia w toku";
 					DocStatus = ProductionOrderStatus.InProgress;
 					break;
-				case ProductionOrderStatus.Completed:
+				case ProductionOrderStatus.Finished:
 					Text = "Zlecenia zakończone";
-					DocStatus = ProductionOrderStatus.Completed;
+					DocStatus = ProductionOrderStatus.Finished;
 					break;
 				case ProductionOrderStatus.Closed:
 					Text = "Zlecenia zamknięte";
@@ -294,7 +294,7 @@ namespace PrilaDex.Manufacturing.UI
 			// view share the general menu.
 			switch (OrderStatus)
 			{
-				case ProductionOrderStatus.Completed:
+				case ProductionOrderStatus.Finished:
 					OrderListMenu.MenuListFinishedOrdersInitialize(RibbonControlDoc, false);
 					break;
 				case ProductionOrderStatus.Closed:
@@ -940,7 +940,7 @@ namespace PrilaDex.Manufacturing.UI
 				try
 				{
 					UIGlobals.UISession.UpdateProgress($"Zlecenie {order.DocNumber} ({currentNumber}/{ordersOB.Count})");
-					if (order.OrderStatus == ProductionOrderStatus.Completed &&
+					if (order.OrderStatus == ProductionOrderStatus.Finished &&
 					    !Globals.CheckLockExists(order.ClassInfo.TableName, order.ID.ToString()))
 					{
 						var existsPending =

@@ -77,10 +77,10 @@ namespace PrilaDex.Manufacturing.UI
 
       switch (_receiptGroup)
       {
-        case PrilaDex.Manufacturing.Core.Enums.ReceiptGroup.ProductHalf:
+        case PrilaDex.Manufacturing.Core.Enums.ReceiptGroup.SemiProducts:
           Text = "Lista technologii: półprodukty";
           break;
-        case PrilaDex.Manufacturing.Core.Enums.ReceiptGroup.ProductFinished:
+        case PrilaDex.Manufacturing.Core.Enums.ReceiptGroup.Products:
           Text = "Lista technologii: wyroby gotowe";
           break;
         default:

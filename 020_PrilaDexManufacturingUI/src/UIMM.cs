@@ -264,7 +264,7 @@ namespace PrilaDex.Manufacturing.UI
                                 .Code;
 
                             doc.QTY = t.QTYToMove;
-                            doc.DocStatus = StockDocStatus.Draft;
+                            doc.DocStatus = StockDocStatus.Awaiting;
                             doc.UoM = t.UoM;
                             doc.Item = t.Item;
 

@@ -379,7 +379,7 @@ namespace PrilaDex.Manufacturing.UI
                                 doc.DocDate = DateTime.Now;
                                 doc.StockDocLineID = documentInfo.StockDocLineId;
                                 doc.StockDocID = documentInfo.StockDocumentId;
-                                doc.DocStatus = StockDocStatus.Booked;
+                                doc.DocStatus = StockDocStatus.Issued;
                                 doc.ItemPrice = doc.ItemPrice;
                                 doc.DocLineValue = doc.DocLineValue;
                                 doc.DocLP = documentInfo.DocumentLp;
@@ -446,7 +446,7 @@ namespace PrilaDex.Manufacturing.UI
                                 doc.DocDate = DateTime.Now;
                                 doc.StockDocLineID = documentInfo1.StockDocLineId;
                                 doc.StockDocID = documentInfo1.StockDocumentId;
-                                doc.DocStatus = StockDocStatus.Booked;
+                                doc.DocStatus = StockDocStatus.Issued;
                                 // After a correction is booked, the stored unit price is reset to
                                 // zero.
                                 doc.ItemPrice = decimal.Zero;

@@ -577,7 +577,7 @@ namespace PrilaDex.Manufacturing.UI
         public override void ConfigureMenu()
         {
             //przejście do metody statycznej konfigurującej menu okna
-            Menu.Worker.WorkerMenu.MenuWorkerInitialize(RibbonControlDoc, this.Name);
+            Manufacturing.UI.Menu.Worker.WorkerMenu.MenuWorkerInitialize(RibbonControlDoc, this.Name);
 
             //obiekt zarządzający obsługą
             oManager.RibbonControlDoc = RibbonControlDoc;

@@ -1,6 +1,8 @@
 // Identifiers of the manufacturing program's menu and ribbon buttons (BarItem.Tag, MenuButtonClick).
 // The members are the ones the parts name; their numbers are chosen here (Empty = 0, then in name order),
-// since no stored value or table shows them: they only have to be distinct.
+// since no stored value or table shows them: they only have to be distinct. Three Polish names are the
+// same buttons as their English ones (a window enables Podglad and handles PreviewButton; a dictionary's
+// checks on Zapisz/UsunWybrane stand before its manager's Save/Delete).
 namespace PrilaDex.Manufacturing.Resources
 {
     public enum ButtonID
@@ -184,7 +186,7 @@ namespace PrilaDex.Manufacturing.Resources
         PlanOperacje = 176,
         PlanPozycjeMagazynowe = 177,
         PlikiPowiazane = 178,
-        Podglad = 179,
+        Podglad = PreviewButton,
         PositionCorrections = 180,
         PreferenceSetting = 181,
         PreviewButton = 182,
@@ -272,13 +274,13 @@ namespace PrilaDex.Manufacturing.Resources
         UpdateMachineRoute = 264,
         UserGroupsSettings = 265,
         UserScript = 266,
-        UsunWybrane = 267,
+        UsunWybrane = Delete,
         Valorize = 268,
         VisibleActiveDocument = 269,
         WorkSheetGrid = 270,
         ZakladkaPlanPolprodukyBilansPrzycisk = 271,
         ZakladkaPlanPrzycisk = 272,
-        Zapisz = 273,
+        Zapisz = Save,
         Zatwierdz = 274,
         b_CLASSIC_STOCK_LINK_STATUS = 275,
         b_RIB_MATERIAL_TRANSFER_EXECUTE = 276,

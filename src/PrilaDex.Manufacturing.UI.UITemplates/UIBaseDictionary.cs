@@ -18,7 +18,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public event MenuButtonClickEventHandler MenuButtonClick;
 
         /// <summary>The column being set up (SetBindings: oManager.AddColumn then its settings).</summary>
-        protected UIDictColumn uiColumn;
+        protected UIColumn uiColumn;
 
         public UIBaseDictionary()
         {

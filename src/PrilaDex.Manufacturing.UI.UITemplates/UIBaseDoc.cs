@@ -68,5 +68,11 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public virtual void AfterLoadLayout(string layoutName) { }
         public virtual void AfterRestoreLayout(string layoutName) { }
         public virtual void AfterDeleteLayout(string layoutName) { }
+
+        /// <summary>A window whose layouts are saved under that name.</summary>
+        public UIBaseRibbonDoc(string listID) : this()
+        {
+            ListID = listID;
+        }
     }
 }

@@ -1,6 +1,11 @@
+using System.Linq;
 using System.Windows.Forms;
+using DevExpress.Xpo;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraEditors.Repository;
+using PrilaDex.Manufacturing.Core.BaseObjects;
+using PrilaDex.Manufacturing.Core.SystemObjects;
 
 namespace PrilaDex.Manufacturing.UI.UITemplates
 {
@@ -48,7 +53,14 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public virtual void DoLoadData()
         {
             BeforeDoLoadData();
-            DataSourceCollection?.Reload();
+            if (List != null)
+            {
+                List.ListQueryCondition = Condition;
+                List.DoLoad();
+                grdList.DataSource = List.ListDefinition.IsServerDataSource ? (object)List.XpServerCollectionSource : List.BaseCollectionSource;
+            }
+            else
+                DataSourceCollection?.Reload();
             AfterDoLoadData();
         }
 
@@ -90,6 +102,92 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             form.Bounds = new System.Drawing.Rectangle((int)x.Attribute("Left"), (int)x.Attribute("Top"), (int)x.Attribute("Width"), (int)x.Attribute("Height"));
             if (System.Enum.TryParse((string)x.Attribute("WindowState"), out FormWindowState state))
                 form.WindowState = state;
+        }
+    
+
+        private readonly bool autoLoad = true;
+
+        /// <summary>
+        /// A window over the configured list of that ID (ProductionSysList): its columns come from the
+        /// list's fields, its rows from the list's view; they are loaded on opening when autoLoad and the
+        /// list's ListAutoLoad allow it, else by the refresh button.
+        /// </summary>
+        public UIDocList(string listID, bool autoLoad = true) : this()
+        {
+            ListID = listID;
+            this.autoLoad = autoLoad;
+        }
+
+        /// <summary>The list's definition and rows.</summary>
+        public DocList List { get; private set; }
+
+        /// <summary>The window is opened to choose rows (from another window), not to work on them.</summary>
+        public bool DictionaryMode { get; set; }
+
+        /// <summary>Condition on the list's view that BeforeDoLoadData sets; the filters' values are added to it.</summary>
+        public string Condition { get; set; }
+
+        /// <summary>Reads the list's definition and makes the grid's columns from its fields.</summary>
+        public override void DoLoadObject()
+        {
+            if (string.IsNullOrEmpty(ListID)) return;
+            List = new DocList(new UnitOfWork(mUnitOfWork.DataLayer));
+            List.GetListDefinition(ListID);
+            gvList.Columns.Clear();
+            foreach (ProductionSysListField field in List.ListDefinition.ProductionSysListFieldsCollection.OrderBy(f => f.Sequence))
+            {
+                var column = gvList.Columns.AddField(field.FieldName);
+                column.Caption = field.Caption;
+                if (field.Width > 0) column.Width = field.Width;
+                if (!string.IsNullOrEmpty(field.FormatString))
+                {
+                    column.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Custom;
+                    column.DisplayFormat.FormatString = field.FormatString;
+                }
+                column.OptionsColumn.AllowEdit = false;
+                column.Visible = field.FieldVisible;
+            }
+            if (autoLoad && List.ListDefinition.ListAutoLoad)
+                DoLoadData();
+        }
+
+        /// <summary>
+        /// Puts an editor for each visible filter of the list (a text, number, date, check box or a
+        /// choice from the filter's query) into the ribbon's filter group ("ToolbarFI"), with its
+        /// default value; the list's condition takes their values at the next load.
+        /// </summary>
+        public void ConfigureMenuFilters()
+        {
+            if (List?.ListDefinition == null) return;
+            var group = RibbonControlDoc.Pages.SelectMany(p => p.Groups).FirstOrDefault(g => g.Name == "ToolbarFI");
+            if (group == null) return;
+            foreach (ProductionSysListFilter filter in List.ListDefinition.ProductionSysListFiltersCollection)
+            {
+                if (!filter.Visible) continue;
+                RepositoryItem edit;
+                switch (filter.FieldType)
+                {
+                    case ProductionSysListFilter.FilterTypeLookup:
+                        edit = new RepositoryItemLookUpEdit { DataSource = Core.Services.Lists.GetFiltersData(List.ListDefinition.Session, filter.FieldDatasource), ValueMember = "ID", DisplayMember = "Value" };
+                        break;
+                    case ProductionSysListFilter.FilterTypeCheckbox:
+                        edit = new RepositoryItemCheckEdit();
+                        break;
+                    case ProductionSysListFilter.ControlTypeDate:
+                        edit = new RepositoryItemDateEdit();
+                        break;
+                    default:
+                        edit = new RepositoryItemTextEdit();
+                        break;
+                }
+                Navigation.BarMenuManager.MenuRibbonStaticTextCreate(group, filter.Caption);
+                var item = new BarEditItem { Name = ListID + "_" + filter.ID, Edit = edit, EditValue = filter.GetDefaultValue };
+                if (filter.FieldWidth > 0) item.EditWidth = filter.FieldWidth;
+                RibbonControlDoc.Items.Add(item);
+                group.ItemLinks.Add(item);
+                filter.FilterControl = item;
+            }
+            group.Visible = true;
         }
     }
 }

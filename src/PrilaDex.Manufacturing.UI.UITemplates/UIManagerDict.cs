@@ -15,8 +15,10 @@ using PrilaDex.Manufacturing.UI.Enums;
 namespace PrilaDex.Manufacturing.UI.UITemplates
 {
     /// <summary>A dictionary column as SetBindings describes it; made into a grid column when the grid is set.</summary>
-    public class UIDictColumn
+    public class UIColumn
     {
+        public delegate void ColComboClickEventHandler(object sender, ButtonPressedEventArgs e);
+
         public string FieldName { get; set; }
         public string Caption { get; set; }
         public UIColumnPresentationType PresentationType { get; set; }
@@ -37,7 +39,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public bool ColumnLookupShowDelete { get; set; }
         /// <summary>A lookup column whose list is left empty until it is opened.</summary>
         public bool ColumnLookupLoadEmpty { get; set; }
-        public event ButtonPressedEventHandler ColComboClick;
+        public event ColComboClickEventHandler ColComboClick;
 
         internal void RaiseComboClick(object sender, ButtonPressedEventArgs e) => ColComboClick?.Invoke(sender, e);
     }
@@ -57,7 +59,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public event AfterMenuButtonClickEventHandler AfterMenuButtonClick;
         public event StateChangeForMenuEventHandler StateChangeForMenu;
 
-        private readonly List<UIDictColumn> columns = new List<UIDictColumn>();
+        private readonly List<UIColumn> columns = new List<UIColumn>();
         private GridControl grid;
         private RibbonControl ribbon;
 
@@ -73,9 +75,9 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
 
         public XPCollection GridDatasourceCollection { get; set; }
 
-        public UIDictColumn AddColumn(string fieldName, string caption, UIColumnPresentationType presentationType = UIColumnPresentationType.String)
+        public UIColumn AddColumn(string fieldName, string caption, UIColumnPresentationType presentationType = UIColumnPresentationType.String)
         {
-            var column = new UIDictColumn { FieldName = fieldName, Caption = caption, PresentationType = presentationType, VisibleIndex = columns.Count };
+            var column = new UIColumn { FieldName = fieldName, Caption = caption, PresentationType = presentationType, VisibleIndex = columns.Count };
             columns.Add(column);
             return column;
         }
@@ -92,6 +94,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
                 view.Columns.Clear();
                 foreach (var c in columns)
                     view.Columns.Add(MakeColumn(c));
+                AfterGridViewColumnsConfigured?.Invoke(this, view);
                 grid.DataSource = GridDatasourceCollection;
             }
         }
@@ -108,7 +111,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             }
         }
 
-        private GridColumn MakeColumn(UIDictColumn c)
+        private GridColumn MakeColumn(UIColumn c)
         {
             var column = new GridColumn { FieldName = c.FieldName, Caption = c.Caption, Visible = c.ColumnVisible };
             if (c.ColumnWidth > 0) column.Width = c.ColumnWidth;
@@ -175,6 +178,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
                         }
                         break;
                     case Resources.ButtonID.Save:
+                        if (GridHasErrors) { cancel = true; break; }
                         UnitOfWork.CommitChanges();
                         ChangeState(ObjectState.Normal, ref cancel);
                         break;
@@ -186,6 +190,9 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
                     case Resources.ButtonID.Refresh:
                         GridDatasourceCollection?.Reload();
                         break;
+                    default:
+                        OtherMenuButtonClick?.Invoke(buttonID, view?.GetRow(view.FocusedRowHandle));
+                        break;
                 }
                 grid?.RefreshDataSource();
             }
@@ -196,5 +203,33 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         {
             StateChangeForMenu?.Invoke(state, ref cancel);
         }
+
+        /// <summary>A lookup column of that list (its key and shown members).</summary>
+        public UIColumn AddColumn(string fieldName, string caption, object lookupData, string valueMember, string displayMember)
+        {
+            var column = AddColumn(fieldName, caption, UIColumnPresentationType.ColumnLookupEdit);
+            column.ColumnLookupData = lookupData;
+            column.LookupValueMember = string.IsNullOrEmpty(valueMember) ? null : valueMember;
+            column.LookupDisplayMember = string.IsNullOrEmpty(displayMember) ? null : displayMember;
+            return column;
+        }
+
+        /// <summary>A column of that kind whose lookup list is given later (its key and shown members).</summary>
+        public UIColumn AddColumn(string fieldName, string caption, UIColumnPresentationType presentationType, string valueMember, string displayMember)
+        {
+            var column = AddColumn(fieldName, caption, presentationType);
+            column.LookupValueMember = string.IsNullOrEmpty(valueMember) ? null : valueMember;
+            column.LookupDisplayMember = string.IsNullOrEmpty(displayMember) ? null : displayMember;
+            return column;
+        }
+
+        /// <summary>Set by the window's row validation while the grid holds an error: Save is refused then.</summary>
+        public bool GridHasErrors { get; set; }
+
+        /// <summary>Told the buttons the manager does not run itself, with the focused row.</summary>
+        public event UIBaseTemplate.OtherMenuButtonClickEventHandler OtherMenuButtonClick;
+
+        /// <summary>Told when the grid's columns have been made (the view they are in).</summary>
+        public event EventHandler<GridView> AfterGridViewColumnsConfigured;
     }
 }

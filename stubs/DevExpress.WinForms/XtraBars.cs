@@ -210,6 +210,7 @@ namespace DevExpress.XtraBars
         object editValue;
         public RepositoryItem Edit { get; set; }
         public int EditWidth { get; set; } = 100;
+        public int Width { get => EditWidth; set => EditWidth = value; }
         public object EditValue { get => editValue; set { if (Equals(editValue, value)) return; editValue = value; foreach (var e in editors) e.EditValue = value; EditValueChanged?.Invoke(this, EventArgs.Empty); } }
         public event EventHandler EditValueChanged;
         public event EventHandler ShowingEditor;

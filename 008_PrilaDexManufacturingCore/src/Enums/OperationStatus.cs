@@ -21,5 +21,10 @@ namespace PrilaDex.Manufacturing.Core.Enums
 
 		[EnumDescription("Zakończona")]
 		Done = 4,
+		// The names the front end (020) gives a started and a finished operation.
+		[EnumDescription("Rozpoczęta")]
+		Started = Running,
+		[EnumDescription("Zakończona")]
+		Finished = Done,
 	}
 }

@@ -632,7 +632,7 @@ namespace PrilaDex.Manufacturing.UI.UIDictionaries
         /// </summary>
         public override void ConfigureMenu()
         {
-            Menu.MenuPrintsMenage(this.RibbonControlDoc);
+            Navigation.Menu.MenuPrintsMenage(this.RibbonControlDoc);
             this.oManager.RibbonControlDoc = RibbonControlDoc;
             this.AfterMenuButtonClick += new UIBaseDictionary.AfterMenuButtonClickEventHandler(this.UIProducts_AfterMenuButtonClick);
         }
