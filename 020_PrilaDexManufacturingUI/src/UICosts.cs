@@ -8,6 +8,7 @@ using PrilaDex.Manufacturing.Core.Login;
 using UI = PrilaDex.Manufacturing.UI.UI;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.UI.UITemplates;
+using PrilaDex.Manufacturing.UI.Enums;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.UI.UI;
 using PrilaDex.Manufacturing.Resources;

@@ -60,6 +60,7 @@ using PrilaDex.Manufacturing.WPF.Views;
 using PrilaDex.Manufacturing.WPF.Views.Scripting;
 using Symfonia.Common.Defs;
 using Symfonia.Common.Users;
+using ProductionListOrdersScriptBuilder = PrilaDex.Manufacturing.Core.Services.Scripting.Builders.MFListOrdersScriptBuilder;
 
 namespace PrilaDex.Manufacturing.UI
 {

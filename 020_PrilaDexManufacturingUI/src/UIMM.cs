@@ -270,7 +270,7 @@ namespace PrilaDex.Manufacturing.UI
 
                             doc.Site = (ProductionSites)muow.GetObjectByKey(typeof(ProductionSites), cmbSourceSiteID.EditValue);
                             doc.DestSite = (ProductionSites)muow.GetObjectByKey(typeof(ProductionSites), cmbDestinationSiteID.EditValue);
-                            doc.StockDocKind = StockDocKind.MG;
+                            doc.StockDocKind = StockDocKind.Transfer;
                             doc.DocLP = iLp;
 
                             // Efemeryczne, nie idą do bazy tylko do integratora
@@ -316,7 +316,7 @@ namespace PrilaDex.Manufacturing.UI
                     // without committing.
                     if (result is Success success)
                     {
-                        var innerModel = success.ReturnValue as DocumentsResultsInfo.IssueDocumentInfo;
+                        var innerModel = success.ReturnValue as Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo;
 
                         if (innerModel != null)
                         {

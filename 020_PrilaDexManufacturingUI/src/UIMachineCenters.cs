@@ -160,7 +160,7 @@ namespace PrilaDex.Manufacturing.UI
 
             // This is a lookup column. It stores the Department key and displays the department
             // Name, matched on ID against Manufacture.GetDepartments().
-            uiColumn = oManager.AddColumn("Department!Key", "Wydział", Manufacture.GetDepartments(), "ID", "Name");
+            uiColumn = oManager.AddColumn("Department!Key", "Wydział", Core.Services.Manufacture.GetDepartments(), "ID", "Name");
             if (DictionaryMode) uiColumn.ColumnReadOnly = true;
             uiColumn.VisibleIndex = 2;
 

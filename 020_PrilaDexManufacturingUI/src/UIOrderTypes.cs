@@ -219,7 +219,7 @@ namespace PrilaDex.Manufacturing.UI
             uiColumn.VisibleIndex = 4;
             uiColumn = oManager.AddColumn("SufixYear", "Rok", Enums.UIColumnPresentationType.CheckBox);
             uiColumn.VisibleIndex = 5;
-            uiColumn = oManager.AddColumn("Department!Key", "Wydział", Manufacture.GetDepartments(null), "ID", "Name");
+            uiColumn = oManager.AddColumn("Department!Key", "Wydział", Core.Services.Manufacture.GetDepartments(null), "ID", "Name");
             uiColumn.ColumnLookupShowDelete = true;
             uiColumn.ColComboClick += new UIColumn.ColComboClickEventHandler(ChoiceClearGroupID);
             uiColumn.VisibleIndex = 6;

@@ -190,15 +190,15 @@ namespace PrilaDex.Manufacturing.UI
         {
             // The centre combo returns the whole object (ValueMember "This"). The machine and
             // worker combos return IDs.
-            cmbMachineCenters.Properties.DataSource = Manufacture.GetMachineCenters(uow);
+            cmbMachineCenters.Properties.DataSource = Core.Services.Manufacture.GetMachineCenters(uow);
             cmbMachineCenters.Properties.DisplayMember = "Name";
             cmbMachineCenters.Properties.ValueMember = "This";
             cmbMachineCenters.Properties.BestFitMode = DevExpress.XtraEditors.Controls.BestFitMode.BestFitResizePopup;
-            cmbMachines.Properties.DataSource = Manufacture.GetMachines(uow);
+            cmbMachines.Properties.DataSource = Core.Services.Manufacture.GetMachines(uow);
             cmbMachines.Properties.DisplayMember = "Name";
             cmbMachines.Properties.ValueMember = "ID";
             cmbMachines.Properties.BestFitMode = DevExpress.XtraEditors.Controls.BestFitMode.BestFitResizePopup;
-            cmbWorkers.Properties.DataSource = Manufacture.GetWorkers(uow);
+            cmbWorkers.Properties.DataSource = Core.Services.Manufacture.GetWorkers(uow);
             cmbWorkers.Properties.DisplayMember = "Name";
             cmbWorkers.Properties.ValueMember = "ID";
             WorkerService.DisplayStylesWorkerList(cmbWorkers.Properties);

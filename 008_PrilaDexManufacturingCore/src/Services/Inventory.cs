@@ -83,7 +83,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return (decimal)session.ExecuteScalar(string.Format("select isnull(MF.GetItemQTYSUM({0}),0)", itemID));            
         }
 
-        static public XPBaseCollection GetInventorySites(CriteriaOperator filter)
+        static public XPBaseCollection GetInventorySites(CriteriaOperator filter = null)
         {
             // Built on the system session rather than one passed in, so its objects belong to that
             // session.
@@ -101,7 +101,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return xpc;
         }
 
-        static public XPBaseCollection GetUoMs(CriteriaOperator filter)
+        static public XPBaseCollection GetUoMs(CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionUoM>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction,

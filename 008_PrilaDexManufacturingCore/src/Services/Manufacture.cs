@@ -66,7 +66,7 @@ namespace PrilaDex.Manufacturing.Core.Services
         }
 
 
-        static public XPBaseCollection GetWorkers(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetWorkers(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionWorker>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);
@@ -87,7 +87,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return new DevExpress.Xpo.XPCollection<ProductionDepartment>(DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, Globals.BISession.DBSystemSession, filter).ToList<ProductionDepartment>();
         }
 
-        static public XPBaseCollection GetDepartments(CriteriaOperator filter)
+        static public XPBaseCollection GetDepartments(CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionDepartment>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction,
@@ -95,7 +95,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return xpc;
         }
 
-        static public XPBaseCollection GetMachines(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetMachines(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionMachine>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);
@@ -104,7 +104,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return xpc;
         }
 
-        static public XPBaseCollection GetMachineCenters(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetMachineCenters(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionMachineCenter>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);

@@ -71,7 +71,7 @@ namespace PrilaDex.Manufacturing.Core.Services
         /// </summary>
         /// <param name="sourceorderid">ID of the order to be cloned</param>
         /// <param name="qty">Optional quantity for the new order</param>
-        public static ProductionOrder CloneOrder(int sourceorderid, decimal? qty)
+        public static ProductionOrder CloneOrder(int sourceorderid, decimal? qty = null)
         {
             // The clone runs in its own unit of work, so nothing is written until the single
             // commit at the end.

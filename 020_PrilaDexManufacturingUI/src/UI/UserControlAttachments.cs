@@ -479,7 +479,7 @@ namespace PrilaDex.Manufacturing.UI.UI
                 }
                 if (mainObject.GetType().Name == "ProductionReceipt")
                 {
-                    if ((mainObject as ProductionReceipt).Status == ListStatus.ListCompleted)
+                    if ((mainObject as ProductionReceipt).Status == ReceiptStatus.Aproved)
                     {
                         btnSetDefaultPicture.Enabled = false;
                         return;
@@ -487,7 +487,7 @@ namespace PrilaDex.Manufacturing.UI.UI
                 }
                 if (mainObject.GetType().Name == "ProductionReceiptOperation")
                 {
-                    if ((mainObject as ProductionReceiptOperation).Receipt.Status == ListStatus.ListCompleted)
+                    if ((mainObject as ProductionReceiptOperation).Receipt.Status == ReceiptStatus.Aproved)
                     {
                         btnSetDefaultPicture.Enabled = false;
                         return;
