@@ -61,5 +61,21 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
             if (oManager != null && oManager.Grid == null)
                 oManager.Grid = DictGrid;
         }
+
+        /// <summary>The column takes at most that many characters (its text editor's length).</summary>
+        protected void SetLengthMaskToTextGridColumn(DevExpress.XtraGrid.Columns.GridColumn column, int length)
+        {
+            var edit = column.ColumnEdit as DevExpress.XtraEditors.Repository.RepositoryItemTextEdit ?? new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit();
+            edit.MaxLength = length;
+            column.ColumnEdit = edit;
+        }
+
+        /// <summary>Shows the grid's filter row and lets every column be filtered.</summary>
+        protected void TornOnFilteringForAllColumns()
+        {
+            DictView.OptionsView.ShowAutoFilterRow = true;
+            foreach (DevExpress.XtraGrid.Columns.GridColumn column in DictView.Columns)
+                column.OptionsFilter.AllowFilter = true;
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace PrilaDex.Manufacturing.Core.Printing
         public String DateTime;
         public ParameterType Type;
 
-        public enum ParameterType:int { DateType,StandardType,ComplexType};    
+        public enum ParameterType:int { DateType,StandardType,ComplexType, Date = DateType, Option = StandardType, GridBind = ComplexType};    
  
         public ReportParameters()
         {
