@@ -91,7 +91,7 @@ namespace PrilaDex.Manufacturing.UI
                 // list of goods receipts
                 case "RECEIPT_LIST_ALL":
                     frmType = typeof(UIListReceipts);
-                    // Receipt lists take the same group twice; Undefined is used here for the list
+                    // Receipt lists take the same group twice; AllGroups is used here for the list
                     // of all receipts.
                     _params = new string[] { ReceiptGroup.AllGroups.ToString(), ReceiptGroup.AllGroups.ToString() };
                     break;
