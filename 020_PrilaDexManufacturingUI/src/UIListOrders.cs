@@ -60,6 +60,7 @@ using PrilaDex.Manufacturing.WPF.Views;
 using PrilaDex.Manufacturing.WPF.Views.Scripting;
 using Symfonia.Common.Defs;
 using Symfonia.Common.Users;
+using ProductionListOrdersScriptBuilder = PrilaDex.Manufacturing.Core.Services.Scripting.Builders.MFListOrdersScriptBuilder;
 
 namespace PrilaDex.Manufacturing.UI
 {
@@ -99,9 +100,9 @@ namespace PrilaDex.Manufacturing.UI
 					Text = "Zlecenia w toku";
 					DocStatus = ProductionOrderStatus.InProgress;
 					break;
-				case ProductionOrderStatus.Completed:
+				case ProductionOrderStatus.Finished:
 					Text = "Zlecenia zakończone";
-					DocStatus = ProductionOrderStatus.Completed;
+					DocStatus = ProductionOrderStatus.Finished;
 					break;
 				case ProductionOrderStatus.Closed:
 					Text = "Zlecenia zamknięte";
@@ -294,7 +295,7 @@ namespace PrilaDex.Manufacturing.UI
 			// view share the general menu.
 			switch (OrderStatus)
 			{
-				case ProductionOrderStatus.Completed:
+				case ProductionOrderStatus.Finished:
 					OrderListMenu.MenuListFinishedOrdersInitialize(RibbonControlDoc, false);
 					break;
 				case ProductionOrderStatus.Closed:
@@ -940,7 +941,7 @@ namespace PrilaDex.Manufacturing.UI
 				try
 				{
 					UIGlobals.UISession.UpdateProgress($"Zlecenie {order.DocNumber} ({currentNumber}/{ordersOB.Count})");
-					if (order.OrderStatus == ProductionOrderStatus.Completed &&
+					if (order.OrderStatus == ProductionOrderStatus.Finished &&
 					    !Globals.CheckLockExists(order.ClassInfo.TableName, order.ID.ToString()))
 					{
 						var existsPending =

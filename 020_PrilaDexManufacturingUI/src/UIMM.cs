@@ -264,13 +264,13 @@ namespace PrilaDex.Manufacturing.UI
                                 .Code;
 
                             doc.QTY = t.QTYToMove;
-                            doc.DocStatus = StockDocStatus.Draft;
+                            doc.DocStatus = StockDocStatus.Awaiting;
                             doc.UoM = t.UoM;
                             doc.Item = t.Item;
 
                             doc.Site = (ProductionSites)muow.GetObjectByKey(typeof(ProductionSites), cmbSourceSiteID.EditValue);
                             doc.DestSite = (ProductionSites)muow.GetObjectByKey(typeof(ProductionSites), cmbDestinationSiteID.EditValue);
-                            doc.StockDocKind = StockDocKind.MG;
+                            doc.StockDocKind = StockDocKind.Transfer;
                             doc.DocLP = iLp;
 
                             // Efemeryczne, nie idą do bazy tylko do integratora
@@ -316,7 +316,7 @@ namespace PrilaDex.Manufacturing.UI
                     // without committing.
                     if (result is Success success)
                     {
-                        var innerModel = success.ReturnValue as DocumentsResultsInfo.IssueDocumentInfo;
+                        var innerModel = success.ReturnValue as Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo;
 
                         if (innerModel != null)
                         {

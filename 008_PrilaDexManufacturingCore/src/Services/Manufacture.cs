@@ -66,7 +66,7 @@ namespace PrilaDex.Manufacturing.Core.Services
         }
 
 
-        static public XPBaseCollection GetWorkers(Session session, CriteriaOperator filter)
+        static public XPBaseCollection GetWorkers(Session session, CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionWorker>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, session, filter);
@@ -87,7 +87,7 @@ namespace PrilaDex.Manufacturing.Core.Services
             return new DevExpress.Xpo.XPCollection<ProductionDepartment>(DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction, Globals.BISession.DBSystemSession, filter).ToList<ProductionDepartment>();
         }
 
-        static public XPBaseCollection GetDepartments(CriteriaOperator filter)
+        static public XPBaseCollection GetDepartments(CriteriaOperator filter = null)
         {
             var xpc = new DevExpress.Xpo.XPCollection<ProductionDepartment>(
                 DevExpress.Xpo.PersistentCriteriaEvaluationBehavior.BeforeTransaction,
