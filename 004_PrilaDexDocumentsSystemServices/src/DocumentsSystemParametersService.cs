@@ -1,6 +1,5 @@
 using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem.Services.DataSet;
-using PrilaDex.DocumentsSystem.Services.Documents;
 using PrilaDex.eTaxDeclarations.Services;
 using PrilaDex.PayrollSocialSecurity.Services;
 using PrilaDex.SecuritySignatures;
@@ -11,7 +10,7 @@ using Symfonia.Common.Users;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using static PrilaDex.DocumentsSystem.Services.DocumentsSystemParameters;
+//TMP using static PrilaDex.DocumentsSystem.Services.DocumentsSystemParameters;
 namespace PrilaDex.DocumentsSystem.Services
 {
     public static class DocumentsSystemParametersService

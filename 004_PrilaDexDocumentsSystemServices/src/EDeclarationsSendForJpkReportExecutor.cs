@@ -208,7 +208,7 @@ namespace PrilaDex.DocumentsSystem.Services
             }
         }
 
-        private static async Task<SendElectronicDeclarations.DocumentCreated> SendFileAsync(
+        private static async System.Threading.Tasks.Task<SendElectronicDeclarations.DocumentCreated> SendFileAsync(
             ISendElectronicDeclarations sendElectronicDeclarations, IJpkReport jpkReport, string accessToken)
         {
             try

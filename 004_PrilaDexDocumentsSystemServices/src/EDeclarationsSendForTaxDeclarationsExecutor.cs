@@ -183,7 +183,7 @@ namespace PrilaDex.DocumentsSystem.Services
             }
         }
 
-        private static async Task<SendElectronicDeclarations.DocumentCreated> SendFileAsync(
+        private static async System.Threading.Tasks.Task<SendElectronicDeclarations.DocumentCreated> SendFileAsync(
             ISendElectronicDeclarations sendElectronicDeclarations, ITaxDeclaration2 taxDeclaration, string accessToken)
         {
             try

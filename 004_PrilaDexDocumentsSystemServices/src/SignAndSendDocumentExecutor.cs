@@ -23,7 +23,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// Tworzy kroki zadania: podpis dokumentu, a po jego wykonaniu wysłanie
         /// </summary>
         /// <param name="task">Zadanie</param>
-        protected override void _CreateSteps(Task<SignAndSendDocumentData> task)
+        protected override void _CreateSteps(PrilaDex.Automation.Task<SignAndSendDocumentData> task)
         {
 
             // wykonuje podpis

@@ -53,18 +53,58 @@ namespace Symfonia.Common.Defs
             private static readonly byte[] Entropy = Encoding.UTF8.GetBytes("Symfonia.Common.Defs.FCrypt");
 
             /// <summary>Replaces the text with its encrypted form (Base64).</summary>
-            public static void EncryptString(ref string text)
+            public static CryptResult EncryptString(ref string text)
             {
-                if (text == null) return;
-                text = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(text), Entropy, DataProtectionScope.LocalMachine));
+                CryptResult result = new CryptResult("FCrypt.Symmetric.EncryptString");
+                if (text == null) return result;
+                try
+                {
+                    text = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(text), Entropy, DataProtectionScope.LocalMachine));
+                }
+                catch (Exception e) { result.Fail(e, "Nie udało się zaszyfrować danych."); }
+                return result;
             }
 
             /// <summary>Replaces the encrypted text (from <see cref="EncryptString"/>) with the plain one.</summary>
-            public static void DecryptString(ref string text)
+            /// <remarks>Text that cannot be decrypted is left as it is; the result then fails and tells the user why.</remarks>
+            public static CryptResult DecryptString(ref string text)
             {
-                if (text == null) return;
-                text = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(text), Entropy, DataProtectionScope.LocalMachine));
+                CryptResult result = new CryptResult("FCrypt.Symmetric.DecryptString");
+                if (text == null) return result;
+                try
+                {
+                    text = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(text), Entropy, DataProtectionScope.LocalMachine));
+                }
+                catch (Exception e) { result.Fail(e, "Nie udało się odszyfrować danych."); }
+                return result;
             }
+        }
+    }
+
+    /// <summary>A message for the user carried by a result; added to another result it stands there as a warning.</summary>
+    public interface ISCTUserInfo
+    {
+        string Message { get; }
+    }
+
+    public class SCTUserInfo : SCTWarning, ISCTUserInfo
+    {
+        public SCTUserInfo(string message) : base(message) { }
+    }
+
+    /// <summary>The result of an encryption: on failure it holds the error and the message for the user.</summary>
+    public class CryptResult : CResult
+    {
+        private readonly System.Collections.Generic.List<ISCTUserInfo> _userInfos = new System.Collections.Generic.List<ISCTUserInfo>();
+
+        public CryptResult(string name) : base(name) { }
+
+        public ISCTUserInfo[] SCTUserInfos => _userInfos.ToArray();
+
+        internal void Fail(Exception error, string userInfo)
+        {
+            Add(error);
+            _userInfos.Add(new SCTUserInfo(userInfo));
         }
     }
 }
