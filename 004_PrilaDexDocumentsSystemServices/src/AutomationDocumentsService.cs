@@ -1,7 +1,6 @@
 using Microsoft.Practices.Prism.Logging;
 using PrilaDex.Automation;
 using PrilaDex.Automation.Service;
-using PrilaDex.Documents.Defs;
 using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem.EDeclarations;
 using PrilaDex.DocumentsSystem.Services.Automation;

@@ -881,7 +881,7 @@ namespace PrilaDex.DocumentsSystem.Services
             return new ContractorElementType(false, true);
         }
 
-        public static Symfonia.Common.Defs.IResult GetContractors(out List<PrilaDex.DocumentsSystem.Services.IRepositoryContractor> contractors,
+        public static Symfonia.Common.Defs.IResult GetContractors(out List<PrilaDex.DocumentsSystem.IRepositoryContractor> contractors,
             List<IListedDetailedElementFeatureGroupValue> filters)
 		{
 			Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("ContractorService.GetContractors");

@@ -10,7 +10,7 @@ using Symfonia.Common.Users;
 using System;
 using System.Collections.Generic;
 using System.Data;
-//TMP using static PrilaDex.DocumentsSystem.Services.DocumentsSystemParameters;
+using static PrilaDex.DocumentsSystem.Services.DocumentsSystemParameters;
 namespace PrilaDex.DocumentsSystem.Services
 {
     public static class DocumentsSystemParametersService
@@ -104,7 +104,7 @@ namespace PrilaDex.DocumentsSystem.Services
             CResult res = new CResult($"FFirmParameters.{nameof(CheckElectronicInvoicesUsage)}");
             try
             {
-                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicInvoices))
+                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicInvoices, false, true))
                     .Error)
                     return res;
             }
@@ -122,7 +122,7 @@ namespace PrilaDex.DocumentsSystem.Services
             {
                 // The licence check comes first, so the document limit is only checked once the
                 // e-invoice feature is allowed.
-                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicInvoices, defaultValue: true))
+                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicInvoices, true, false))
                     .Error)
                     return res;
                 if (res.Check(FDocuments.CheckDocumentLimit(documentsTypeGuid))
@@ -143,7 +143,7 @@ namespace PrilaDex.DocumentsSystem.Services
             {
                 // Same licence check as the one above but with no error shown, for callers that
                 // only need to know whether the licence exists.
-                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicInvoices, defaultValue: true, showError: false))
+                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicInvoices, true, false))
                     .Error)
                     return res;
             }
@@ -158,7 +158,7 @@ namespace PrilaDex.DocumentsSystem.Services
             CResult res = new CResult($"FFirmParameters.{nameof(CheckElectronicTaxDeclarationsUsage)}");
             try
             {
-                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicTaxDeclarations))
+                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicTaxDeclarations, false, true))
                     .Error)
                     return res;
             }
@@ -175,7 +175,7 @@ namespace PrilaDex.DocumentsSystem.Services
             {
                 // Silent variant of the tax return licence check; the result name reuses the Usage
                 // method's name, so log entries from both look alike.
-                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicTaxDeclarations, defaultValue: true, showError: false))
+                if (res.Check(ParametersService.CheckFuncionalityLicencing(ApplicationFuncionality.ElectronicTaxDeclarations, true, false))
                     .Error)
                     return res;
             }
