@@ -41,6 +41,15 @@ namespace PrilaDex
         ASInvoice,
         SalesInvoice,
         BasicModule,
-        e_FacturesModule
+        e_FacturesModule,
+        DocumentsSystemBasic,
+        EDFAdministrate,
+        FastInvoices,
+        PersonalDynamicSignature,
+        BankAccountOperationsPermission,
+        // Names part 005 uses for the functionalities above.
+        ElectronicTaxDeclaration = ElectronicTaxDeclarations,
+        eDokumenty = ElectronicDocuments,
+        DocumentsBanks = ElectronicTransfers
     }
 }

@@ -8,7 +8,10 @@ namespace PrilaDex
         OK,
         Yes,
         No,
-        Cancel
+        Cancel,
+        // Names parts 005 use for the same answers.
+        MrNo = No,
+        ResultYes = Yes
     }
 
     public enum MessengerButtons

@@ -7,6 +7,11 @@ namespace PrilaDex
     {
         Disabled,
         Simple,
-        Full
+        Full,
+        // Members below are the names parts 004/005 use; names for the same refresh share its value.
+        PartialRefresh = Simple,
+        List,
+        ListToRefresh = List,
+        Self
     }
 }
