@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using PrilaDex.Common.Styles.Generic.Services;
@@ -155,6 +156,43 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
                 IsBusy = false;
                 BusyMessage = null;
             });
+        }
+
+        /// <summary>The wizard shows the page: the page prepares itself.</summary>
+        internal void OnShown()
+        {
+            Initialize();
+        }
+
+        /// <summary>
+        /// Next was pressed and the page let it (DoGoNext): the page writes what was entered, then runs
+        /// its background work; <paramref name="goOn"/> is called when that work answers true, or at once
+        /// when the page has none.
+        /// </summary>
+        internal void OnNext(Action goOn)
+        {
+            Save();
+            Func<bool> func = null;
+            NextBackgroundOperation(ref func, message => BusyMessage = message);
+            if (func == null)
+            {
+                goOn();
+                return;
+            }
+
+            IsBusy = true;
+            var scheduler = SynchronizationContext.Current != null
+                ? TaskScheduler.FromCurrentSynchronizationContext()
+                : TaskScheduler.Current;
+            Task.Run(func).ContinueWith(task =>
+            {
+                IsBusy = false;
+                BusyMessage = null;
+                if (task.Status == TaskStatus.RanToCompletion && task.Result)
+                {
+                    goOn();
+                }
+            }, scheduler);
         }
 
         protected void GoToNextPage()

@@ -53,6 +53,7 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
                 {
                     currentPage.IsCurrent = true;
                     currentPage.IsVisited = true;
+                    currentPage.OnShown();
                 }
             }
         }
@@ -104,7 +105,10 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
         {
         }
 
-        /// <summary>Goes to the next visible page when the current page lets it.</summary>
+        /// <summary>
+        /// Goes to the next visible page when the current page lets it, after the page has saved what was
+        /// entered and its background work answered true.
+        /// </summary>
         public void GoNext()
         {
             if (CurrentPage == null || !CurrentPage.CanGoNext || !CurrentPage.DoGoNext())
@@ -112,11 +116,15 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
                 return;
             }
 
-            var next = VisiblePages.SkipWhile(p => p != CurrentPage).Skip(1).FirstOrDefault();
-            if (next != null)
+            var page = CurrentPage;
+            page.OnNext(() =>
             {
-                CurrentPage = next;
-            }
+                var next = VisiblePages.SkipWhile(p => p != page).Skip(1).FirstOrDefault();
+                if (next != null)
+                {
+                    CurrentPage = next;
+                }
+            });
         }
 
         private void AddPage(WizardPageViewModel page)
