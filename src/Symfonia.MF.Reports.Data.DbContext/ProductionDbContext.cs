@@ -7,6 +7,7 @@ using Symfonia.MF.Reports.Models.Documentation;
 using Symfonia.MF.Reports.Models.Documentation.Operations;
 using Symfonia.MF.Reports.Models.Notes;
 using Symfonia.MF.Reports.Models.Settings;
+using PrilaDex.Reports.Model.ErpObjects;
 
 namespace Symfonia.MF.Reports.Data.DbContext
 {
@@ -108,5 +109,15 @@ namespace Symfonia.MF.Reports.Data.DbContext
 
         /// <summary>The stock of each product in each warehouse (<see cref="VExtItemsQTYs"/>).</summary>
         public IQueryable<InventoryState> InventoryStates => VExtItemsQTYs.Select(e => new InventoryState { InventoryID = e.SiteID, ItemID = e.ItemID, State = e.QTY });
+
+        /// <summary>The users of the programs (SSCommon.STUsers).</summary>
+        public DbSet<StUser> StUsers { get; set; }
+
+        /// <summary>The ERP's relationships (HM.ZZ): users' rights and default contexts.</summary>
+        public DbSet<HmRelationship> HmRelationships { get; set; }
+
+        public DbSet<UserInvnetoryPermission> UserInvnetoryPermissions { get; set; }
+
+        public DbSet<UserDeparmentPermission> UserDeparmentPermissions { get; set; }
     }
 }

@@ -39,6 +39,9 @@ namespace Symfonia.MF.Reports.Entities
         /// <summary>The kind of the row (105 a warehouse, 108 a department ...).</summary>
         [Column("typ")]
         public int Type { get; set; }
+
+        [Column("flag")]
+        public short Flag { get; set; }
     }
 
     /// <summary>A delivery (lot) of a product in a warehouse, as the ERP keeps it, with the quantity left of it.</summary>

@@ -55,6 +55,16 @@ namespace PrilaDex.Handel.Interfaces.Enums
         ZW = 46,
         ZZ = 26,
         PeriodicSaleReports = 17,
-        KsefAdditionalInfo = 160
+        KsefAdditionalInfo = 160,
+        AvailabilityDocuments = 161,
+        TransferOrderDocuments = 162,
+        // Names the tag owners take with nameof; kept off the codes (16, 33, 34, 22, 667, 159) so that
+        // Enum.GetName of a code, which GetSqlTableName reads, stays the code.
+        SaleDocument = 1016,
+        InventoryDocument = 1033,
+        PurchaseDocument = 1034,
+        Product = 1022,
+        Offer = 1667,
+        PricesList = 1159
     }
 }

@@ -29,6 +29,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
     {
         Sale,
         ForeignOrder,
-        InventoryRelease
+        InventoryRelease,
+        Availability,
+        TransferOrder
     }
 }
