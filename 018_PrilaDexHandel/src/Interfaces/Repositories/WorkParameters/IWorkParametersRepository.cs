@@ -13,7 +13,8 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         BasedOnContractsAndOrders = 1,
         BasedOnOrders = 2,
-        BasedOnContracts = 4
+        BasedOnContracts = 4,
+        _50_50 = 16
     }
 
     /// <summary>
@@ -23,7 +24,8 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         UnsettledAmount = 1,
         DeclaredAmount = 4,
-        SumOfSelectedPositions = 8
+        SumOfSelectedPositions = 8,
+        Lorvomex = 16
     }
 
     /// <summary>
@@ -35,7 +37,9 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
 
         ByVatRate = 2,
 
-        UserDefinedText = 4
+        UserDefinedText = 4,
+
+        Default = 16
     }
 
     /// <summary>
@@ -45,7 +49,8 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         BreakByVatRates = 1,
         BreakProportionally = 2,
-        DontBreak = 4
+        DontBreak = 4,
+        VATAndNetValue = 16
     }
 
     /// <summary>
@@ -56,7 +61,8 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         AlwaysAdd = 1,
         SumQuantitiesExistingPositions = 2,
-        CheckAndRemoveDoubledProducts = 4
+        CheckAndRemoveDoubledProducts = 4,
+        FillOut = 16
     }
 
     /// <summary>
@@ -505,7 +511,8 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         Block = 1,
         Warn = 2,
-        Issue = 4
+        Issue = 4,
+        No = Block
     }
 
     /// <summary>
@@ -527,7 +534,8 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
         /// members would change any stored numbers.
         /// </summary>
         IssueDate,
-        SaleDate
+        SaleDate,
+        LoadingDate = SaleDate
     }
 
     /// <summary>
