@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Inventories
         public int Id { get; set; }
         public double AmountInStore { get; set; }
         public double AmountToSale { get; set; }
-        public decimal Value { get; set; }
+        public double Value { get; set; }
         public int InventoryId { get; set; }
         public virtual global::PrilaDex.Handel.BusinessLayer.Entities.Product Product { get; set; }
         public virtual Inventory Inventory { get; set; }
