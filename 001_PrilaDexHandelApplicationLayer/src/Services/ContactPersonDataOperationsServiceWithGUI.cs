@@ -100,7 +100,7 @@ public class ContactPersonDataOperationsServiceWithGUI : IDataOperationsService
     private OperationResult ExecuteCreateOffer(ContactPerson dto, ExecuteOperationArgs operationArgs)
     {
         // Id is assumed set here because CanExecuteOperation allowed this only for a non-zero Id.
-        _contactOfferService.CreateNewOfferDocument(contactPersonId: dto.Id!.Value);
+        _contactOfferService.CreateNewOfferDocument(contactId: dto.Id!.Value);
 
         return new OperationResult(operationArgs);
     }
