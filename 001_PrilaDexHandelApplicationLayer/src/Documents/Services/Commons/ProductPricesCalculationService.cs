@@ -355,8 +355,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 // recalculation reads it and is told, through its XPath, that it changed.
                 pricesCalculation.SuggestedBasePriceNetto.Value = suggestedBasePriceNetto;
                 var productCalculationDto = _productPricesCalculationDataOperationService.ConvertCalculationToDTO(pricesCalculation);
-                _productBusinessService.RecalculateSalePrices(dtoObj: productCalculationDto,
-                    changedPropertyPath: pricesCalculation.SuggestedBasePriceNetto.XPath);
+                _productBusinessService.RecalculateSalePrices(product: productCalculationDto,
+                    changedField: pricesCalculation.SuggestedBasePriceNetto.XPath);
                 // Copies the recalculated sale prices back into the calculation shown in the
                 // popup.
                 _productPricesCalculationDataOperationService.UpdateCalculationFromDTO(pricesCalculation,productCalculationDto);
