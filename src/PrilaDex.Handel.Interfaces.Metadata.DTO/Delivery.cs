@@ -59,5 +59,9 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         /// <summary>The stock document that brought the delivery in.</summary>
         [XmlElement("InventoryDocumentId")]
         public virtual ISimpleTypeWrapper<int> InventoryDocumentId => GetProp(nameof(InventoryDocumentId), () => new SimpleTypeWrapper<int>());
+
+        /// <summary>The delivery as a reservation row shows it: its name (the receiving document's number, or the
+        /// quantity-reservation label of a row without a delivery).</summary>
+        public virtual ISimpleTypeWrapper<string> Value => Name;
     }
 }

@@ -17,6 +17,12 @@ namespace PrilaDex.Handel.Interfaces.DTO.Positions
     {
         Default = 0,
         SetWithoutPositions,
-        SetWithSelectedPositions
+        SetWithSelectedPositions,
+        // The statuses the set copy and paste of 001 gives a copied line (kept in memory with the clipboard).
+        AllElementsHasEqualQuantity = 3,
+        AtLeastOneElementHasEmptyProduct = 4,
+        SetIsElement = 5,
+        SetIsElementOfSet = 6,
+        None = Default
     }
 }

@@ -314,6 +314,14 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO {
                 item.Delivery.Set<DeliveryLight>((reservationDelivery?.Delivery), ReservationDeliveryProps);
             return item;
         }
+        /// <summary>The warehouse, id, date and price of the reserved delivery: those of the nested Delivery.</summary>
+        public virtual PrilaDex.Common.Metadata.API.Services.ISimpleTypeWrapper<int> InventoryId => Delivery.InventoryId;
+        public virtual PrilaDex.Common.Metadata.API.Services.ISimpleTypeWrapper<int> DeliveryId => Delivery.Id;
+        public virtual PrilaDex.Common.Metadata.API.Services.ISimpleTypeWrapper<System.DateTime> Date => Delivery.Date;
+        public virtual PrilaDex.Common.Metadata.API.Services.ISimpleTypeWrapper<decimal> Price => Delivery.Price;
+        /// <summary>Shortcut of the delivery's country of origin, as shown in the reservation list.</summary>
+        [System.Xml.Serialization.XmlElement("Country")]
+        public virtual PrilaDex.Common.Metadata.API.Services.ISimpleTypeWrapper<string> Country => GetProp<PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools.SimpleTypeWrapper<string>>("Country", () => new PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools.SimpleTypeWrapper<string>());
     }
     /// <summary>
     /// Flat row form of ReservationDelivery, used as the source when rows are added through
