@@ -75,7 +75,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
                     }
 
                     // If OpenForm returns false, control falls through to Failed.
-                    if (CardIndexFormsNavigator.OpenForm(argsEdit))
+                    if (CardIndexFormsNavigator.OpenForm(argsEdit).FormOpened)
                         return NewDocumentStatus.OK;
                 }
                 else
@@ -156,7 +156,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
 
                             // A form that fails to open gives Failed, so the caller may show the
                             // menu instead.
-                            if (CardIndexFormsNavigator.OpenForm(argsEdit))
+                            if (CardIndexFormsNavigator.OpenForm(argsEdit).FormOpened)
                                 return NewDocumentStatus.OK; 
                         }
                         else
