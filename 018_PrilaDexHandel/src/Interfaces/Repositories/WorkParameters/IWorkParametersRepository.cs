@@ -45,7 +45,14 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
     {
         BreakByVatRates = 1,
         BreakProportionally = 2,
-        DontBreak = 4
+        DontBreak = 4,
+        // The names 001's advance invoice and correction services use: none chosen yet, the split left to
+        // the user (no positions are computed, as with DontBreak), and the split by positions that the
+        // correction services send to the same breakdown query as the proportional one.
+        NotSelected = 0,
+        Manual = DontBreak,
+        Position = BreakProportionally,
+        ByCurrency = BreakProportionally
     }
 
     /// <summary>
