@@ -12,7 +12,7 @@ namespace PrilaDex.Handel.Interfaces.Services.Documents
     /// </summary>
     public interface ISalePositionCalculationService
     {
-        void CalculateProductSet(SaleBaseDocument document, SaleBasePosition position, SaleBasePositionLight positionLight, RecalculateVariant calculation, string fieldPath, bool recalculatePrices);
+        void CalculateProductSet(SaleBaseDocument document, SaleBasePosition position, SaleBasePositionLight positionLight, RecalculateVariant calculation = RecalculateVariant.Normal, string fieldPath = null, bool recalculatePrices = false);
         void CalculateProductElementOfSet(SaleBaseDocument document, SaleBasePosition position, SaleBasePositionLight positionLight, RecalculateVariant calculation, string fieldPath, bool recalculatePrices, bool recalculateDiscount);
         void RecalculateSelectedProductSetPositionBasedOfElements(SaleBaseDocument doc, List<int> selectedProductSetIds);
 
