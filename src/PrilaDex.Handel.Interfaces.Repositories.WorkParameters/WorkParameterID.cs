@@ -1,14 +1,17 @@
+using PrilaDex.Handel.Interfaces.Consts;
+
 namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
 {
     /// <summary>
-    /// Ids of the work parameters that the repository reads by name (the other ones it reads by number).
+    /// The names under which the work-parameters repository reads some of the ids that
+    /// <see cref="WorkParametersIds"/> holds.
     /// </summary>
     public static class WorkParameterID
     {
-        public const int ContractorLimitOverstepping = 2483;
-        public const int CalculationAfterProductValueChanged = 2484;
-        public const int BlockDocumentIssueWithMarginServicePositions = 2485;
-        public const int InvoiceToForeignOrderQuantitySuggestionMethod = 2486;
-        public const int XmlKsefUpdateMode = 2487;
+        public const int ContractorLimitOverstepping = WorkParametersIds.TypeOfMessageWhenContractorLimitIsExceeded;
+        public const int CalculationAfterProductValueChanged = WorkParametersIds.CalculationAfterProductValueChanged;
+        public const int BlockDocumentIssueWithMarginServicePositions = WorkParametersIds.BlockDocumentIssueWithMarginServicePositions;
+        public const int InvoiceToForeignOrderQuantitySuggestionMethod = WorkParametersIds.InvoiceToForeignOrderProductQuantity;
+        public const int XmlKsefUpdateMode = WorkParametersIds.XmlKsefUpdateMode;
     }
 }
