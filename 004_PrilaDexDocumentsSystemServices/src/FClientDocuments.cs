@@ -4,7 +4,7 @@ using System.Data;
 using System.Xml;
 using System.Xml.Linq;
 using PrilaDex.Documents;
-using PrilaDex.Documents.DataSetDocuments;
+using static PrilaDex.Documents.DataSetDocuments;
 using static PrilaDex.DocumentsSystem.Services.DataSet.ClientDataSet;
 using PrilaDex.Puchatek.BusinessObject.CustomData;
 using PrilaDex.Puchatek.BusinessObject.XData;

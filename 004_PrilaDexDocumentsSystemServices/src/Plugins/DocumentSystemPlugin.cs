@@ -5,7 +5,7 @@ using System.Globalization;
 using System.IO;
 using PrilaDex.Documents;
 using PrilaDex.Documents.DataSetDocumentProvider;
-using PrilaDex.Documents.DataSetDocuments;
+using static PrilaDex.Documents.DataSetDocuments;
 using PrilaDex.Documents.DataSetDocumentsType;
 using PrilaDex.Documents.Services;
 using Symfonia.Common.Defs;
