@@ -42,7 +42,7 @@ namespace PrilaDex.Documents
         }
 
         public string Number { get; set; }
-        public DateTime IssueDate { get; set; }
+        public DateTime? IssueDate { get; set; }
         public string Description { get; set; }
         public Guid? PoohDocumentUUID { get; set; }
         public List<IAttachment> Attachments { get; } = new List<IAttachment>();

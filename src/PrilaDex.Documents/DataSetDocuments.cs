@@ -91,7 +91,7 @@ namespace PrilaDex.Documents
             public Guid Guid { get => (Guid)this["Guid"]; set => this["Guid"] = value; }
             public int TypeId { get => (int)this["TypeId"]; set => this["TypeId"] = value; }
             public string Number { get => this["Number"] as string; set => this["Number"] = (object)value ?? DBNull.Value; }
-            public DateTime IssueDate { get => this["IssueDate"] is DateTime d ? d : DateTime.MinValue; set => this["IssueDate"] = value; }
+            public DateTime? IssueDate { get => this["IssueDate"] as DateTime?; set => this["IssueDate"] = (object)value ?? DBNull.Value; }
             public string Description { get => this["Description"] as string; set => this["Description"] = (object)value ?? DBNull.Value; }
             public Guid? PoohDocumentUUID { get => this["PoohDocumentUUID"] as Guid?; set => this["PoohDocumentUUID"] = (object)value ?? DBNull.Value; }
         }

@@ -12,55 +12,6 @@ namespace PrilaDex.Documents
     public static class FDocumentsHistory
     {
         /// <summary>
-        /// Texts of the history entries the documents system writes.
-        /// </summary>
-        public static class DocumentHistoryLabels
-        {
-            public const string AgreementActivationSucces = "Aktywacja umowy";
-            public const string AgreementAdded = "Dodanie umowy";
-            public const string AgreementConfirmationSuccess = "Potwierdzenie umowy";
-            public const string AgreementDesactivationSucces = "Dezaktywacja umowy";
-            public const string AgreementModification = "Modyfikacja umowy";
-            public const string AgreementUnconfirmationSuccess = "Cofnięcie potwierdzenia umowy";
-            public const string DocSignVerificationNegative = "Weryfikacja podpisu dokumentu: negatywna";
-            public const string DocSignVerificationPositive = "Weryfikacja podpisu dokumentu: pozytywna";
-            public const string DocumentAcceptationCancelSuccess = "Anulowanie akceptacji dokumentu";
-            public const string DocumentAcceptationSuccess = "Akceptacja dokumentu";
-            public const string DocumentCreatedFromUnknown = "Utworzenie dokumentu z dokumentu nierozpoznanego";
-            public const string DocumentImportToTaxOffice = "Import dokumentu do urzędu skarbowego";
-            public const string DocumentRejectationCancelSuccess = "Anulowanie odrzucenia dokumentu";
-            public const string DocumentRejectionSuccess = "Odrzucenie dokumentu";
-            public const string DocumentRejectionSuccessDescripted = "Odrzucenie dokumentu: {0}";
-            public const string DocumentSendingFail = "Wysłanie dokumentu nie powiodło się";
-            public const string DocumentSendingSuccess = "Wysłanie dokumentu";
-            public const string DocumentSendingToFiscalControlFail = "Wysłanie dokumentu do kontroli skarbowej nie powiodło się";
-            public const string DocumentSendingToFiscalControlSuccess = "Wysłanie dokumentu do kontroli skarbowej";
-            public const string DocumentSendingToTaxOfficeFail = "Wysłanie dokumentu do urzędu skarbowego nie powiodło się";
-            public const string DocumentSendingToTaxOfficeSuccess = "Wysłanie dokumentu do urzędu skarbowego";
-            public const string DocumentSigningFail = "Podpisanie dokumentu nie powiodło się";
-            public const string DocumentSigningSuccess = "Podpisanie dokumentu";
-            public const string DoucmentDeleteSuccess = "Usunięcie dokumentu";
-            public const string EffortToAcceptDocumentFailure = "Akceptacja dokumentu nie powiodła się";
-            public const string EffortToActivateAgreement = "Próba aktywacji umowy";
-            public const string EffortToCancelAcceptation = "Próba anulowania akceptacji dokumentu";
-            public const string EffortToCancelRejectation = "Próba anulowania odrzucenia dokumentu";
-            public const string EffortToCheckOutDocument = "Próba pobrania dokumentu";
-            public const string EffortToConfirmAgreement = "Próba potwierdzenia umowy";
-            public const string EffortToCreateDocument = "Próba utworzenia dokumentu";
-            public const string EffortToDeleteDocument = "Próba usunięcia dokumentu";
-            public const string EffortToDesactivateAgreement = "Próba dezaktywacji umowy";
-            public const string EffortToModifyError = "Modyfikacja dokumentu nie powiodła się";
-            public const string EffortToRejectDocumentFailure = "Odrzucenie dokumentu nie powiodło się";
-            public const string EffortToSendDocument = "Próba wysłania dokumentu";
-            public const string EffortToSignDocument = "Próba podpisania dokumentu";
-            public const string EffortToUnconfirmAgreement = "Próba cofnięcia potwierdzenia umowy";
-            public const string JpkHyperLinkChanged = "Zmiana powiązania pliku JPK";
-            public const string ModificationSuccess = "Modyfikacja dokumentu";
-            public const string SaveDocumentToFileFail = "Zapis dokumentu do pliku nie powiódł się";
-            public const string SaveDocumentToFileSuccess = "Zapis dokumentu do pliku";
-        }
-
-        /// <summary>
         /// Writes an entry of the operation on the document (its identifier) now, by the logged user.
         /// </summary>
         public static IResult LogOnDocumentOperation(IIdentifier documentId, string description, IIdentifier operationTypeId)
@@ -131,5 +82,54 @@ namespace PrilaDex.Documents
             }
             return result;
         }
+    }
+
+    /// <summary>
+    /// Texts of the history entries the documents system writes.
+    /// </summary>
+    public static class DocumentHistoryLabels
+    {
+        public const string AgreementActivationSucces = "Aktywacja umowy";
+        public const string AgreementAdded = "Dodanie umowy";
+        public const string AgreementConfirmationSuccess = "Potwierdzenie umowy";
+        public const string AgreementDesactivationSucces = "Dezaktywacja umowy";
+        public const string AgreementModification = "Modyfikacja umowy";
+        public const string AgreementUnconfirmationSuccess = "Cofnięcie potwierdzenia umowy";
+        public const string DocSignVerificationNegative = "Weryfikacja podpisu dokumentu: negatywna";
+        public const string DocSignVerificationPositive = "Weryfikacja podpisu dokumentu: pozytywna";
+        public const string DocumentAcceptationCancelSuccess = "Anulowanie akceptacji dokumentu";
+        public const string DocumentAcceptationSuccess = "Akceptacja dokumentu";
+        public const string DocumentCreatedFromUnknown = "Utworzenie dokumentu z dokumentu nierozpoznanego";
+        public const string DocumentImportToTaxOffice = "Import dokumentu do urzędu skarbowego";
+        public const string DocumentRejectationCancelSuccess = "Anulowanie odrzucenia dokumentu";
+        public const string DocumentRejectionSuccess = "Odrzucenie dokumentu";
+        public const string DocumentRejectionSuccessDescripted = "Odrzucenie dokumentu: {0}";
+        public const string DocumentSendingFail = "Wysłanie dokumentu nie powiodło się";
+        public const string DocumentSendingSuccess = "Wysłanie dokumentu";
+        public const string DocumentSendingToFiscalControlFail = "Wysłanie dokumentu do kontroli skarbowej nie powiodło się";
+        public const string DocumentSendingToFiscalControlSuccess = "Wysłanie dokumentu do kontroli skarbowej";
+        public const string DocumentSendingToTaxOfficeFail = "Wysłanie dokumentu do urzędu skarbowego nie powiodło się";
+        public const string DocumentSendingToTaxOfficeSuccess = "Wysłanie dokumentu do urzędu skarbowego";
+        public const string DocumentSigningFail = "Podpisanie dokumentu nie powiodło się";
+        public const string DocumentSigningSuccess = "Podpisanie dokumentu";
+        public const string DoucmentDeleteSuccess = "Usunięcie dokumentu";
+        public const string EffortToAcceptDocumentFailure = "Akceptacja dokumentu nie powiodła się";
+        public const string EffortToActivateAgreement = "Próba aktywacji umowy";
+        public const string EffortToCancelAcceptation = "Próba anulowania akceptacji dokumentu";
+        public const string EffortToCancelRejectation = "Próba anulowania odrzucenia dokumentu";
+        public const string EffortToCheckOutDocument = "Próba pobrania dokumentu";
+        public const string EffortToConfirmAgreement = "Próba potwierdzenia umowy";
+        public const string EffortToCreateDocument = "Próba utworzenia dokumentu";
+        public const string EffortToDeleteDocument = "Próba usunięcia dokumentu";
+        public const string EffortToDesactivateAgreement = "Próba dezaktywacji umowy";
+        public const string EffortToModifyError = "Modyfikacja dokumentu nie powiodła się";
+        public const string EffortToRejectDocumentFailure = "Odrzucenie dokumentu nie powiodło się";
+        public const string EffortToSendDocument = "Próba wysłania dokumentu";
+        public const string EffortToSignDocument = "Próba podpisania dokumentu";
+        public const string EffortToUnconfirmAgreement = "Próba cofnięcia potwierdzenia umowy";
+        public const string JpkHyperLinkChanged = "Zmiana powiązania pliku JPK";
+        public const string ModificationSuccess = "Modyfikacja dokumentu";
+        public const string SaveDocumentToFileFail = "Zapis dokumentu do pliku nie powiódł się";
+        public const string SaveDocumentToFileSuccess = "Zapis dokumentu do pliku";
     }
 }

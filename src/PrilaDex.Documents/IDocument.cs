@@ -13,7 +13,7 @@ namespace PrilaDex.Documents
         IIdentifier TypeId { get; }
         IDocumentsType DocumentsType { get; }
         string Number { get; set; }
-        DateTime IssueDate { get; set; }
+        DateTime? IssueDate { get; set; }
         string Description { get; set; }
         Guid? PoohDocumentUUID { get; set; }
         List<IAttachment> Attachments { get; }

@@ -41,7 +41,7 @@ namespace PrilaDex.DocumentsSystem
         }
 
         public string Number { get; set; }
-        public DateTime IssueDate { get; set; }
+        public DateTime? IssueDate { get; set; }
         public string Description { get; set; }
         public Guid? PoohDocumentUUID { get; set; }
         public List<IAttachment> Attachments => attachments;
