@@ -139,6 +139,24 @@ namespace DevExpress.Xpf.Editors.Helpers
         public static bool IsCtrlPressed(System.Windows.Input.ModifierKeys modifiers) => (modifiers & System.Windows.Input.ModifierKeys.Control) != 0;
         public static bool IsAltPressed(System.Windows.Input.ModifierKeys modifiers) => (modifiers & System.Windows.Input.ModifierKeys.Alt) != 0;
     }
+
+    /// <summary>Turns a value into a decimal where it can; null and DBNull give null, anything else that does not convert is returned as it is.</summary>
+    public static class ObjectToDecimalConverter
+    {
+        public static object TryConvertToDecimal(object value)
+        {
+            if (value == null || value is DBNull)
+                return null;
+            try
+            {
+                return Convert.ToDecimal(value, System.Globalization.CultureInfo.CurrentCulture);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                return value;
+            }
+        }
+    }
 }
 
 namespace DevExpress.Xpf.Core.FilteringUI

@@ -5,7 +5,7 @@ using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using PrilaDex.DocumentsSystem.Model.BO;
+using OperationTypes = PrilaDex.DocumentsSystem.DocumentsHierarchy.OperationTypes;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.OAuth.Facade;
 using PrilaDex.Handel.Interfaces.Consts;

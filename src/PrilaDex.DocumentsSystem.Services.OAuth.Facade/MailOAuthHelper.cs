@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Mail;
+using System.Threading;
+using System.Threading.Tasks;
+using PrilaDex.DocumentsSystem.Services.OAuth.Core;
+using PrilaDex.DocumentsSystem.Services.OAuth.Senders;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.DocumentsSystem.Services.OAuth.Facade
+{
+	/// <summary>
+	/// Sends mail of the hosts that have an OAuth provider through the provider's mail API.
+	/// </summary>
+	public static class MailOAuthHelper
+	{
+		/// <summary>The OAuth provider of each SMTP host name; null while no provider is set up.</summary>
+		public static Dictionary<string, MailApiProviderConfig> Providers { get; set; }
+
+		public static Task EnsureAuthorizationAsync(string smtpHost, string fromAddress)
+			=> GmailApiMailSender.EnsureAuthorizedAsync(Providers[smtpHost], fromAddress, CancellationToken.None);
+
+		public static Task SendMailWithOAuthAsync(string smtpHost, ConfigEntryScope entryScope, string email, string fromAlias, string displayName,
+			string to, IEnumerable<Attachment> attachments, string subject, string body)
+			=> GmailApiMailSender.SendAsync(Providers[smtpHost], string.IsNullOrEmpty(fromAlias) ? email : fromAlias, to, subject, body, attachments, CancellationToken.None);
+
+		public static Task SendMailWithOAuthAsync(string smtpHost, ConfigEntryScope entryScope, string email, string fromAlias, string displayName,
+			string to, MailAddressCollection cc, MailAddressCollection bcc, IEnumerable<Attachment> attachments, string subject, string body)
+		{
+			// The copies go as further recipients of the one message.
+			var recipients = new[] { to }.Concat((cc ?? new MailAddressCollection()).Concat(bcc ?? new MailAddressCollection()).Select(a => a.Address));
+			return SendMailWithOAuthAsync(smtpHost, entryScope, email, fromAlias, displayName, string.Join(",", recipients), attachments, subject, body);
+		}
+	}
+}
