@@ -24,12 +24,17 @@ namespace PrilaDex.DocumentsSystem.Services.OAuth.Facade
 			string to, IEnumerable<Attachment> attachments, string subject, string body)
 			=> GmailApiMailSender.SendAsync(Providers[smtpHost], string.IsNullOrEmpty(fromAlias) ? email : fromAlias, to, subject, body, attachments, CancellationToken.None);
 
-		public static Task SendMailWithOAuthAsync(string smtpHost, ConfigEntryScope entryScope, string email, string fromAlias, string displayName,
+		public static async Task SendMailWithOAuthAsync(string smtpHost, ConfigEntryScope entryScope, string email, string fromAlias, string displayName,
 			string to, MailAddressCollection cc, MailAddressCollection bcc, IEnumerable<Attachment> attachments, string subject, string body)
 		{
-			// The copies go as further recipients of the one message.
-			var recipients = new[] { to }.Concat((cc ?? new MailAddressCollection()).Concat(bcc ?? new MailAddressCollection()).Select(a => a.Address));
-			return SendMailWithOAuthAsync(smtpHost, entryScope, email, fromAlias, displayName, string.Join(",", recipients), attachments, subject, body);
+			// The copies go to the main message's recipients; each blind copy is a message of its
+			// own, so no address of it shows to the others.
+			var recipients = new[] { to }.Concat((cc ?? new MailAddressCollection()).Select(a => a.Address));
+			await SendMailWithOAuthAsync(smtpHost, entryScope, email, fromAlias, displayName, string.Join(",", recipients), attachments, subject, body).ConfigureAwait(false);
+			foreach (var address in bcc ?? new MailAddressCollection())
+			{
+				await SendMailWithOAuthAsync(smtpHost, entryScope, email, fromAlias, displayName, address.Address, attachments, subject, body).ConfigureAwait(false);
+			}
 		}
 	}
 }

@@ -30,6 +30,9 @@ namespace PrilaDex.DocumentsSystem.Services.OAuth.Mime
 					message.IsBodyHtml = (bodyText ?? "").TrimStart().StartsWith("<html", StringComparison.InvariantCultureIgnoreCase);
 					foreach (var attachment in attachments ?? Enumerable.Empty<Attachment>())
 					{
+						// An attachment sent before is read again from its start.
+						if (attachment.ContentStream.CanSeek)
+							attachment.ContentStream.Position = 0;
 						message.Attachments.Add(attachment);
 					}
 					using (var client = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = dir })
