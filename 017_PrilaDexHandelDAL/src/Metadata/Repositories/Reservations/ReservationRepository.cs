@@ -77,6 +77,8 @@ namespace PrilaDex.Handel.Dal.Metadata.Repositories.Reservations
                     return Tables.AvailabilityDocuments;
                 case ReservableDocumentType.TransferOrder:
                     return Tables.TransferOrderDocuments;
+                case ReservableDocumentType.TradeDocumentPosition:
+                    return Tables.DP;
                 default:
                     throw new ArgumentOutOfRangeException("reservableDocumentType");
             }

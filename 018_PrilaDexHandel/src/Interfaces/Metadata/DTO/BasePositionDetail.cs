@@ -12,6 +12,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// </summary>
     public class BasePositionDetail : ComplexTypeWrapper
     {
+        public static readonly DTODescriptor Descriptor = new DTODescriptor(nameof(BasePositionDetail));
+
         [XmlElement("PositionDocumentType")]
         public virtual ISimpleTypeWrapper<Int32> PositionDocumentType
         {

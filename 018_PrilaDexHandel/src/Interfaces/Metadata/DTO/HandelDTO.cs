@@ -181,6 +181,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO {
     /// nested Delivery wrapper that is filled separately from the flat fields.
     /// </summary>
     public class ReservationDelivery : PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools.ComplexTypeWrapper {
+        public static readonly DTODescriptor Descriptor = DTODescriptor.OfItems(typeof(BasePositionDetail), typeof(ReservationDelivery));
+
         [System.Xml.Serialization.XmlElement("Id")]
         public virtual
         PrilaDex.Common.Metadata.API.Services.ISimpleTypeWrapper<int> Id

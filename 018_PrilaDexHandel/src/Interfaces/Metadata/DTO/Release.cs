@@ -10,6 +10,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// </summary>
     public class Release : ComplexTypeWrapper   
     {
+        public static readonly DTODescriptor Descriptor = DTODescriptor.OfItems(typeof(BasePositionDetail), typeof(Release));
+
 
        //Default constructor must be public!
        public Release() { }

@@ -3,6 +3,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 {
     public partial class ReleaseDelivery
     {
+        public static readonly DTODescriptor Descriptor = DTODescriptor.OfItems(typeof(BasePositionDetail), typeof(ReleaseDelivery));
+
         /// <summary>
         /// Names copied from the light Delivery into the wrapper Delivery; nameof keeps only the
         /// last segment, so Delivery.Date yields "Date".

@@ -10,6 +10,8 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO {
     /// held.
     /// </summary>
     public class Reservation : ComplexTypeWrapper {
+        public static readonly DTODescriptor Descriptor = DTODescriptor.OfItems(typeof(BasePositionDetail), typeof(Reservation));
+
 
         [XmlElement("Id")]
         public virtual ISimpleTypeWrapper<int> Id => GetProp(

@@ -31,6 +31,7 @@ namespace PrilaDex.Handel.Interfaces.Metadata.Repositories
         ForeignOrder,
         InventoryRelease,
         Availability,
-        TransferOrder
+        TransferOrder,
+        TradeDocumentPosition
     }
 }
