@@ -231,14 +231,14 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
         // The "NoConfirmDlg" tag skips the dialog and acts as plain OK, so no automatic print
         // happens and the print checkbox is saved as unchecked.
-        var result = operationArgs.GetParam<string>("CommandOperationTags", null)?.Contains("NoConfirmDlg") == true ? Interfaces.MessageResult.OK : popupUIService.ShowMessage(
+        var result = operationArgs.GetParam<string>("CommandOperationTags", null)?.Contains("NoConfirmDlg") == true ? PrilaDex.Common.Interfaces.MessageResult.OK : popupUIService.ShowMessage(
                 "Wystawiam dokument '" + (doc.IsRelease.Value ? "Wydanie z" : "Przyjęcie do") + " " + $"magazynu {doc.DocumentNumber.Value}'." + Environment.NewLine
                 + "Proszę o potwierdzenie operacji.", "Wydrukuj dokument", printCheckboxValue,
-                Interfaces.PossibleResults.OK | Interfaces.PossibleResults.Cancel,
-                Interfaces.MessageType.Question,
+                PrilaDex.Common.Interfaces.PossibleResults.OK | PrilaDex.Common.Interfaces.PossibleResults.Cancel,
+                PrilaDex.Common.Interfaces.MessageType.Question,
                 null);
 
-      if ((result & Interfaces.MessageResult.Cancel) == Interfaces.MessageResult.Cancel)
+      if ((result & PrilaDex.Common.Interfaces.MessageResult.Cancel) == PrilaDex.Common.Interfaces.MessageResult.Cancel)
         return Result.Error(operationArgs, BaseDocumentMessages.OperationWasInterrupted("Wystaw"));
 
       // Unsaved changes are written first without validation, so the issue service works on the
@@ -275,7 +275,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
       // Retry in the dialog result carries the "print document" checkbox; the checkbox state is
       // stored per document type, so the next issue of that type starts with the same choice.
-      if ((result & Interfaces.MessageResult.Retry) == Interfaces.MessageResult.Retry)
+      if ((result & PrilaDex.Common.Interfaces.MessageResult.Retry) == PrilaDex.Common.Interfaces.MessageResult.Retry)
       {
           printClassicReportService.PrintReportAutomatically(doc.Id.Value, 33);
           printClassicReportService.SavePrintReportCheckboxState(doc.DocumentTypeShortcut.Value, true);
