@@ -17,6 +17,18 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
 {
     public class InventoryDocument : BaseDocument
     {
+        /// <summary>Element names of the document's properties (each the name of its property).</summary>
+        public static class Props
+        {
+            public const string OperationDate = nameof(InventoryDocument.OperationDate);
+            public const string AddressName = nameof(InventoryDocument.AddressName);
+            public const string InventoryId = nameof(InventoryDocument.InventoryId);
+            public const string ContractorId = nameof(InventoryDocument.ContractorId);
+            public const string ReservationType = nameof(InventoryDocument.ReservationType);
+            public const string Deadline = nameof(InventoryDocument.Deadline);
+            public const string DocumentPositions = nameof(InventoryDocument.DocumentPositions);
+        }
+
         public const string InventoryIdParam="InventoryId";
 
 

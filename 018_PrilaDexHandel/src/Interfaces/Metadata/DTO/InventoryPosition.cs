@@ -11,6 +11,12 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// </summary>
     public class InventoryPosition : BasePosition
     {
+        /// <summary>Element names of the position's properties (each the name of its property).</summary>
+        public static class Props
+        {
+            public const string Quantity = nameof(InventoryPosition.Quantity);
+        }
+
         /// <summary>
         /// The explicit conversion does not copy fields from the light object; it asks that object
         /// for its source row typed as InventoryPosition, so the result reflects whatever row the
