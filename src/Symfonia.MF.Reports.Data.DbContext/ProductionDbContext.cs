@@ -105,7 +105,7 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<ProductionInventoryItemGroup> ProductionInventoryItemGroups { get; set; }
 
         /// <summary>The production sites as the terminal's sites, with the ERP's warehouse of each.</summary>
-        public IQueryable<Site> Sites => ProductionSites.Select(s => new Site { Id = s.Id, Code = s.KH.Code, Name = s.KH.Name ?? s.Description, KH = s.KH });
+        public IQueryable<Site> Sites => ProductionSites.Select(s => new Site { Id = s.Id, Code = s.KH.Code, Name = s.KH.Name ?? s.Description, KH = s.KH, ExtSiteID = s.ExtSiteId });
 
         /// <summary>The stock of each product in each warehouse (<see cref="VExtItemsQTYs"/>).</summary>
         public IQueryable<InventoryState> InventoryStates => VExtItemsQTYs.Select(e => new InventoryState { InventoryID = e.SiteID, ItemID = e.ItemID, State = e.QTY });
@@ -119,5 +119,8 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public DbSet<UserInvnetoryPermission> UserInvnetoryPermissions { get; set; }
 
         public DbSet<UserDeparmentPermission> UserDeparmentPermissions { get; set; }
+
+        /// <summary>The ERP's settings (HM.INIFILE), e.g. the last numbers of deliveries.</summary>
+        public DbSet<INIFILE> INIFILEs { get; set; }
     }
 }

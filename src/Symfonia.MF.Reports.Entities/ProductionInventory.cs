@@ -22,7 +22,7 @@ namespace Symfonia.MF.Reports.Entities
 
         /// <summary>The document's status (0 awaiting, 10 issued ...).</summary>
         [Column("DocStatus")]
-        public int Status { get; set; }
+        public int? Status { get; set; }
 
         [Column("DocExtType")]
         public string ExternalType { get; set; }
@@ -45,7 +45,7 @@ namespace Symfonia.MF.Reports.Entities
         public int CorrectionType { get; set; }
 
         [Column("DocDate")]
-        public DateTime DocumentDate { get; set; }
+        public DateTime? DocumentDate { get; set; }
 
         public DateTime CreateDate { get; set; }
 
@@ -90,5 +90,8 @@ namespace Symfonia.MF.Reports.Entities
         public string Attribute2 { get; set; }
 
         public string UoM { get; set; }
+
+        /// <summary>The row version XPO keeps on the line (set to 1 on a new line).</summary>
+        public int? OptimisticLockField { get; set; }
     }
 }

@@ -79,6 +79,14 @@ namespace Symfonia.MF.Reports.Entities
         [ForeignKey(nameof(PlanID))]
         public ProductionPlan ProductionPlan { get; set; }
 
+        /// <summary>The plan line the order was generated for.</summary>
+        public int? PlanDetailID { get; set; }
+
+        [ForeignKey(nameof(PlanDetailID))]
+        public ProductionPlanDetail PlanDetail { get; set; }
+
+        public string ItemUoM { get; set; }
+
         public int? OrderTypeID { get; set; }
 
         [ForeignKey(nameof(OrderTypeID))]
@@ -129,6 +137,38 @@ namespace Symfonia.MF.Reports.Entities
         public ProductionPlan ProductionPlan { get; set; }
 
         public int? SalesOrderLineID { get; set; }
+
+        /// <summary>The plan line (product) the demand belongs to.</summary>
+        [Column("DetailID")]
+        public int? PlanDetailID { get; set; }
+
+        [ForeignKey(nameof(PlanDetailID))]
+        public ProductionPlanDetail PlanDetail { get; set; }
+
+        /// <summary>The ERP's product (HM.TW) demanded.</summary>
+        public int? ItemID { get; set; }
+
+        public decimal QTYRequired { get; set; }
+
+        public DateTime? DueDate { get; set; }
+    }
+
+    /// <summary>A line (product) of a production plan; a semi-product's line points at the line of the product it goes into.</summary>
+    [Table("ProductionPlanDetail", Schema = "MF")]
+    public class ProductionPlanDetail
+    {
+        [Column("ID")]
+        public int Id { get; set; }
+
+        [Column("ParentID")]
+        public int? ParentID { get; set; }
+
+        /// <summary>The line of the product this line's product goes into.</summary>
+        [ForeignKey(nameof(ParentID))]
+        public ProductionPlanDetail MasterProduct { get; set; }
+
+        [InverseProperty(nameof(ProductionPlanDemand.PlanDetail))]
+        public ICollection<ProductionPlanDemand> Demands { get; set; } = new List<ProductionPlanDemand>();
     }
 
     /// <summary>A type of production orders; a type of a department is for that department's workers.</summary>
@@ -139,6 +179,20 @@ namespace Symfonia.MF.Reports.Entities
         public int Id { get; set; }
 
         public int? DepartmentID { get; set; }
+
+        [Column("Code")]
+        public string Code { get; set; }
+
+        /// <summary>How the received product is reserved for the plan's sales orders (0 none, 10 by due date, 20 by quantity, 30 both).</summary>
+        public int LadderReservation { get; set; }
+        /// <summary>The ERP document type (MF.vExtStockDocTypes) of the type's income of product.</summary>
+        public int? InventoryDocIN { get; set; }
+
+        /// <summary>The ERP document type of the type's issue of materials.</summary>
+        public int? InventoryDocOUT { get; set; }
+
+        /// <summary>The ERP document type of the type's income of scrap.</summary>
+        public int? InventoryTrashDocIN { get; set; }
     }
 
     /// <summary>A recipe: what a product is made of and how.</summary>
@@ -149,6 +203,9 @@ namespace Symfonia.MF.Reports.Entities
         public int Id { get; set; }
 
         public decimal UnitPrice { get; set; }
+
+        /// <summary>The group of the technology card (1 semi-product, 2 product), which picks the numbering of its deliveries.</summary>
+        public int ReceiptGroup { get; set; }
 
         /// <summary>The decimal places of the recipe's quantities.</summary>
         public int QTYPrecision { get; set; }
@@ -213,5 +270,7 @@ namespace Symfonia.MF.Reports.Entities
         public string ItemUoM { get; set; }
 
         public int? DestSiteID { get; set; }
+
+        public decimal UnitPrice { get; set; }
     }
 }

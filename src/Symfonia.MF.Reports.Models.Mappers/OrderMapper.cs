@@ -16,7 +16,9 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 OrderType = entity.ProductionOrderType == null ? null : new OrderType
                 {
                     ID = entity.ProductionOrderType.Id,
-                    DepartmentID = entity.ProductionOrderType.DepartmentID
+                    DepartmentID = entity.ProductionOrderType.DepartmentID,
+                    Type = entity.ProductionOrderType.Code,
+                    LadderReservation = entity.ProductionOrderType.LadderReservation
                 },
                 OrderStatus = (OrderStatus)entity.OrderStatus,
                 QTYPlanned = entity.QTYPlanned,
@@ -43,10 +45,23 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 {
                     Id = entity.ProductionPlan.Id,
                     Number = entity.ProductionPlan.DocNumber,
-                    PlanDemands = entity.ProductionPlan.Demands.Select(d => new Plan.PlanDemand { Id = d.Id, SalesOrderLineId = d.SalesOrderLineID }).ToList()
+                    PlanDemands = entity.ProductionPlan.Demands.Select(ToPlanDemand).ToList()
                 },
+                PlanDetail = entity.PlanDetail.ToPlanDetail(),
+                ItemUoM = entity.ItemUoM,
                 Receipt = entity.Receipt,
                 Comments = entity.Comments
+            };
+
+        public static Plan.PlanDemand ToPlanDemand(this ProductionPlanDemand d) =>
+            new Plan.PlanDemand { Id = d.Id, SalesOrderLineId = d.SalesOrderLineID, ItemID = d.ItemID, QTYRequired = d.QTYRequired, DueDate = d.DueDate };
+
+        public static Plan.PlanDetail ToPlanDetail(this ProductionPlanDetail entity) =>
+            entity == null ? null : new Plan.PlanDetail
+            {
+                Id = entity.Id,
+                PlanDemands = entity.Demands.Select(ToPlanDemand).ToList(),
+                MasterProduct = entity.MasterProduct.ToPlanDetail()
             };
 
         public static Trash.Trash ToTrash(this ProductionOrderTrash entity) =>
@@ -59,7 +74,8 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 ProductName = entity.Product?.ItemName,
                 QTYPlanned = entity.QTYPlanned,
                 ItemUoM = entity.ItemUoM,
-                DestSiteId = entity.DestSiteID
+                DestSiteId = entity.DestSiteID,
+                UnitPrice = entity.UnitPrice
             };
     }
 }

@@ -88,6 +88,11 @@ namespace Symfonia.MF.Reports.Models.Order
         /// <summary>The plan the order was made from.</summary>
         public Plan.Plan Plan { get; set; }
 
+        /// <summary>The plan line the order was generated for (its demands, and the line of the product it goes into).</summary>
+        public Plan.PlanDetail PlanDetail { get; set; }
+
+        public string ItemUoM { get; set; }
+
         /// <summary>The recipe the order is made by.</summary>
         public ProductionReceipt Receipt { get; set; }
 
@@ -114,5 +119,11 @@ namespace Symfonia.MF.Reports.Models.Order
         public int ID { get; set; }
 
         public int? DepartmentID { get; set; }
+
+        /// <summary>The type's code, put before the order's number on its documents.</summary>
+        public string Type { get; set; }
+
+        /// <summary>How the received product is reserved for the plan's sales orders (0 none, 10 by due date, 20 by quantity, 30 both).</summary>
+        public int LadderReservation { get; set; }
     }
 }

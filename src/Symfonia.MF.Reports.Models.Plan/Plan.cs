@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Symfonia.MF.Reports.Models.Plan
@@ -18,5 +19,25 @@ namespace Symfonia.MF.Reports.Models.Plan
         public int Id { get; set; }
 
         public int? SalesOrderLineId { get; set; }
+
+        /// <summary>The same as <see cref="SalesOrderLineId"/>, as the material documents read it.</summary>
+        public int? SalesOrderLineID { get => SalesOrderLineId; set => SalesOrderLineId = value; }
+
+        /// <summary>The ERP's product demanded.</summary>
+        public int? ItemID { get; set; }
+
+        public decimal QTYRequired { get; set; }
+
+        public DateTime? DueDate { get; set; }
+    }
+
+    /// <summary>A line (product) of a plan with its demands; a semi-product's line has the line of the product it goes into.</summary>
+    public class PlanDetail
+    {
+        public int Id { get; set; }
+
+        public ICollection<PlanDemand> PlanDemands { get; set; } = new List<PlanDemand>();
+
+        public PlanDetail MasterProduct { get; set; }
     }
 }

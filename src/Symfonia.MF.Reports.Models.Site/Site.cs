@@ -12,6 +12,9 @@ namespace Symfonia.MF.Reports.Models.Site
         /// <summary>Whether the warehouse is the one chosen on the screen.</summary>
         public bool IsSelected { get; set; }
 
+        /// <summary>The ERP's warehouse (HM.KH) the site stands for.</summary>
+        public int? ExtSiteID { get; set; }
+
         /// <summary>The ERP's warehouse the site stands for.</summary>
         public Entities.ErpWarehouse KH { get; set; }
     }

@@ -18,5 +18,8 @@ namespace Symfonia.MF.Reports.Models.Trash
         public string ItemUoM { get; set; }
 
         public int? DestSiteId { get; set; }
+
+        /// <summary>The price of a unit of the scrap, as the technology card values it.</summary>
+        public decimal UnitPrice { get; set; }
     }
 }

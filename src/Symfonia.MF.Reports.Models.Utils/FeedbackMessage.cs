@@ -10,12 +10,14 @@ namespace Symfonia.MF.Reports.Models.Utils
         {
         }
 
-        public FeedbackMessage(bool isSuccess, string messageToUser = "", string messageToLog = "", bool showMessage = true)
+        /// <param name="logTitle">The details kept for the log.</param>
+        /// <param name="isVisibleInLog">Whether the message goes to the log.</param>
+        public FeedbackMessage(bool isSuccess, string messageToUser = "", string logTitle = "", bool isVisibleInLog = true)
         {
             IsSuccess = isSuccess;
             MessageToUser = messageToUser;
-            MessageToLog = messageToLog;
-            ShowMessage = showMessage;
+            MessageToLog = logTitle;
+            ShowMessage = isVisibleInLog;
         }
 
         public bool IsSuccess { get; set; }
@@ -25,5 +27,14 @@ namespace Symfonia.MF.Reports.Models.Utils
         public string MessageToLog { get; set; }
 
         public bool ShowMessage { get; set; }
+
+        /// <summary>The text shown to the worker (<see cref="MessageToUser"/>), as the older callers set it.</summary>
+        public string message { get => MessageToUser; set => MessageToUser = value; }
+
+        /// <summary>Whether the message goes to the error log (<see cref="ShowMessage"/>).</summary>
+        public bool addToErrorLog { get => ShowMessage; set => ShowMessage = value; }
+
+        /// <summary>Whether the operation succeeded (<see cref="IsSuccess"/>).</summary>
+        public bool result { get => IsSuccess; set => IsSuccess = value; }
     }
 }

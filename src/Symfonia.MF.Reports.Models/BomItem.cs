@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data.Entity;
+using System.Linq;
 using Symfonia.MF.Reports.Entities;
 using Symfonia.MF.Reports.Models.Delivery;
 
@@ -43,6 +46,37 @@ namespace Symfonia.MF.Reports.Models
 
         /// <summary>The quantity the worker is about to issue.</summary>
         public double QuantityToRelease { get; set; }
+
+        public bool IsQtyToReleaseGreaterThanZero => QuantityToRelease > 0;
+
+        /// <summary>Whether the worker ticked the line.</summary>
+        public bool IsSelected { get; set; }
+
+        /// <summary>The quantity by which the worker corrects what was issued for the line (negative gives back).</summary>
+        public double QtyToCorrection { get; set; }
+
+        /// <summary>The same as <see cref="QtyToCorrection"/>.</summary>
+        public double CorrectionQuantity { get => QtyToCorrection; set => QtyToCorrection = value; }
+
+        public bool IsQtyToCorrectionGreaterThanZero => QtyToCorrection > 0;
+
+        private ICollection<ProductionInventory> _productionInventory;
+
+        /// <summary>The stock document lines (issues and their corrections) of this BOM line; read from the
+        /// production database the first time they are asked for.</summary>
+        public ICollection<ProductionInventory> ProductionInventory
+        {
+            get
+            {
+                if (_productionInventory == null)
+                {
+                    using (var db = new Data.DbContext.ProductionDbContext())
+                        _productionInventory = db.ProductionInventorys.AsNoTracking().Where(x => x.BOMLineID == Id).ToList();
+                }
+                return _productionInventory;
+            }
+            set => _productionInventory = value;
+        }
     }
 
     /// <summary>Where a line of the bill of materials comes from: the order, the worker, or the ERP (erased there).</summary>

@@ -3,6 +3,7 @@ using PrilaDex.Manufacturing.Integration.Model;
 using PrilaDex.Manufacturing.Integration.Services;
 using PrilaDex.Manufacturing.Integration.Utils.Result;
 using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Enums;
 using Symfonia.MF.Reports.Common.Language.MainManager;
 using Symfonia.MF.Reports.Data;
 using Symfonia.MF.Reports.Data.DbContext;

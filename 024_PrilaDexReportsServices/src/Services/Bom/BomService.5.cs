@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CommunityToolkit.Mvvm.Messaging;
 using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Enums;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Entities;
 using Symfonia.MF.Reports.Interface.ILanguage;

@@ -58,7 +58,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     Quantity = makeInventoryDocumentParam.IncomeQuantity,
                     Price = price,
                     UnitOfMeasure = trashItem.ItemUoM,
-                    ProductCode = trashItem.ItemCode,
+                    ProductCode = trashItem.ProductCode,
                     ProductId = trashItem.ProductId,
                     BOMLineID = document.BOMLineID ?? -1
                 });

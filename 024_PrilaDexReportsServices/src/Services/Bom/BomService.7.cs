@@ -7,6 +7,7 @@ using PrilaDex.Manufacturing.Integration.Service;
 using PrilaDex.Manufacturing.Integration.Utils;
 using PrilaDex.Manufacturing.Integration.Utils.Result;
 using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Enums;
 using Symfonia.MF.Reports.Data;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Entities;

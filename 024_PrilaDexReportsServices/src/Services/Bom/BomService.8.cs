@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Symfonia.MF.Reports.Common;
+using Symfonia.MF.Reports.Common.Enums;
 using Symfonia.MF.Reports.Data;
 using Symfonia.MF.Reports.Data.DbContext;
 using Symfonia.MF.Reports.Entities;
