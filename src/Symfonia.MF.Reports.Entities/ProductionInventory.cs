@@ -93,5 +93,8 @@ namespace Symfonia.MF.Reports.Entities
 
         /// <summary>The row version XPO keeps on the line (set to 1 on a new line).</summary>
         public int? OptimisticLockField { get; set; }
+
+        /// <summary>How the received product's deliveries are numbered (<see cref="Common.CommonConstants.SerialNumbersTypeInventroy"/>).</summary>
+        public short TypeSerialNumbers { get; set; }
     }
 }

@@ -151,6 +151,9 @@ namespace Symfonia.MF.Reports.Entities
         public decimal QTYRequired { get; set; }
 
         public DateTime? DueDate { get; set; }
+
+        /// <summary>Whether the demand is the one the current reservation serves first.</summary>
+        public bool IsCurrentReservation { get; set; }
     }
 
     /// <summary>A line (product) of a production plan; a semi-product's line points at the line of the product it goes into.</summary>

@@ -10,5 +10,11 @@ namespace Symfonia.MF.Reports.Models.Delivery
         public int ProductId { get; set; }
 
         public decimal ProductState { get; set; }
+
+        /// <summary>The delivery's code (HM.DW.kod), kept on the issue line.</summary>
+        public string Code { get; set; }
+
+        /// <summary>The quantity the worker issues from this delivery.</summary>
+        public double QuantityToRelease { get; set; }
     }
 }

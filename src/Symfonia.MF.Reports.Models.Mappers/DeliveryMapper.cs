@@ -11,7 +11,8 @@ namespace Symfonia.MF.Reports.Models.Mappers
                 Id = entity.Id,
                 InventoryId = entity.InventoryId,
                 ProductId = entity.ProductId,
-                ProductState = entity.ProductState
+                ProductState = entity.ProductState,
+                Code = entity.Code
             };
     }
 }

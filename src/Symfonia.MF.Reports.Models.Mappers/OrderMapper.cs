@@ -54,7 +54,7 @@ namespace Symfonia.MF.Reports.Models.Mappers
             };
 
         public static Plan.PlanDemand ToPlanDemand(this ProductionPlanDemand d) =>
-            new Plan.PlanDemand { Id = d.Id, SalesOrderLineId = d.SalesOrderLineID, ItemID = d.ItemID, QTYRequired = d.QTYRequired, DueDate = d.DueDate };
+            new Plan.PlanDemand { Id = d.Id, SalesOrderLineId = d.SalesOrderLineID, ItemID = d.ItemID, QTYRequired = d.QTYRequired, DueDate = d.DueDate, IsCurrentReservation = d.IsCurrentReservation };
 
         public static Plan.PlanDetail ToPlanDetail(this ProductionPlanDetail entity) =>
             entity == null ? null : new Plan.PlanDetail

@@ -29,6 +29,9 @@ namespace Symfonia.MF.Reports.Models.Plan
         public decimal QTYRequired { get; set; }
 
         public DateTime? DueDate { get; set; }
+
+        /// <summary>Whether the demand is the one the current reservation serves first.</summary>
+        public bool IsCurrentReservation { get; set; }
     }
 
     /// <summary>A line (product) of a plan with its demands; a semi-product's line has the line of the product it goes into.</summary>

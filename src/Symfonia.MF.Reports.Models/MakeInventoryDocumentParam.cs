@@ -16,7 +16,7 @@ namespace Symfonia.MF.Reports.Models
         /// <summary>The materials of the bill of materials the document is for.</summary>
         public IEnumerable<BomItem> BomItems { get; set; }
 
-        public decimal? IncomeQuantity { get; set; }
+        public decimal IncomeQuantity { get; set; }
 
         /// <summary>Whether the document takes in scrap (<see cref="TrashItem"/>).</summary>
         public bool IsTrashIncome { get; set; }

@@ -262,7 +262,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                                     if (successfulResult != null)
                                     {
-                                        var issueDocumentInfo = successfulResult.ReturnValue as DocumentsResultsInfo.IssueDocumentInfo;
+                                        var issueDocumentInfo = successfulResult.ReturnValue as Manufacturing.Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo;
 
                                         if (issueDocumentInfo != null)
                                         {
@@ -774,7 +774,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                             if (successfulResult != null)
                             {
-                                var issueDocumentInfo = successfulResult.ReturnValue as DocumentsResultsInfo.IssueDocumentInfo;
+                                var issueDocumentInfo = successfulResult.ReturnValue as Manufacturing.Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo;
 
                                 if (issueDocumentInfo != null)
                                 {
@@ -1019,7 +1019,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
 
                         if (successfulResult != null)
                         {
-                            var issueDocumentInfo = successfulResult.ReturnValue as DocumentsResultsInfo.IssueDocumentInfo;
+                            var issueDocumentInfo = successfulResult.ReturnValue as Manufacturing.Integration.Utils.Result.DocumentsResultsInfo.IssueDocumentInfo;
 
                             if (issueDocumentInfo != null)
                             {

@@ -155,7 +155,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                             inventoryDocument.ContractorCode = makeInventoryDocumentParam.ContractorCode;
                             // -1 stands in when the positions have no CorrectionToId.
                             // issue.Key.Value in the create call below still needs a value.
-                            inventoryDocument.CorrectionToID = issue.Key ?? -1; //parentDocId
+                            inventoryDocument.CorrectionToID = issue.Key; //parentDocId
                             foreach (var documentPostion in issue)
                             {
                                 // Picks the stock document id that is corrected. A first-level
@@ -176,16 +176,16 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                 // that is not a compensation entry. Its id and quantity become the
                                 // original quantity being corrected.
                                 var ilosc =
-                                    db.Database.SqlQuery<int?>("select top 1 id from hm.MZ where super=@p0 and kompensata=0 and lp=@p1", originalDocumentPostionDbId ?? (object)DBNull.Value, documentPostion.CorrectionToLp.Value).FirstOrDefault(); //kazda dokumentacja korygowanej pozycji
+                                    db.Database.SqlQuery<int?>("select top 1 id from hm.MZ where super=@p0 and kompensata=0 and lp=@p1", originalDocumentPostionDbId ?? (object)DBNull.Value, documentPostion.CorrectionToLp).FirstOrDefault(); //kazda dokumentacja korygowanej pozycji
                                 var originalQuantity = (decimal)db.Database.SqlQuery<double>("select top 1 ilosc from hm.MZ where id=@p0", ilosc ?? (object)DBNull.Value).FirstOrDefault();
                                 // Name and code come from the first BOM item whose product matches
                                 // the position item. No match throws a NullReferenceException
                                 // here.
                                 inventoryDocument.DocumentPositions.Add(new Manufacturing.Integration.Model.InventoryDocumentPosition()
                                 {
-                                    Id = documentPostion.StockDocumentID ?? -1,
+                                    Id = documentPostion.StockDocumentID,
                                     Quantity = documentPostion.QTY ?? 0,
-                                    Price = documentPostion.ItemPrice ?? 0,
+                                    Price = documentPostion.ItemPrice,
                                     ProductName = bomItemsWthCorrections
                                         .FirstOrDefault(c => c.Product.HMID == documentPostion.ItemID).Product.ItemName,
                                     ProductCode = bomItemsWthCorrections
@@ -196,11 +196,11 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                     OriginalQuantity = originalQuantity,
                                     ToCorrectionQuantity = (originalQuantity + documentPostion.QTY)>0? (originalQuantity + documentPostion.QTY) ?? Decimal.Zero : Decimal.Zero,
                                     PositionCorrectionInfo = new PrilaDex.Manufacturing.Integration.Model.IntegrationPositionCorrectionInfo(
-                                        IsAfterCorrection.No)
+                                        IsAfterCorrection.Before)
                                     {
-                                        Id = documentPostion.StockDocumentID ?? -1,
-                                        CorrectionToLp = documentPostion.CorrectionToLp.Value,
-                                        CorrectionType = Manufacturing.Integration.Model.Enums.CorrectionType.ChangePositionQuantity,
+                                        Id = documentPostion.StockDocumentID,
+                                        CorrectionToLp = documentPostion.CorrectionToLp,
+                                        CorrectionType = Manufacturing.Integration.Model.Enums.CorrectionType.Quantity,
                                         Quantity = documentPostion.QTY ?? 0
                                     },
 
@@ -216,7 +216,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                 Symfonia.MF.Reports.Data.DatabaseConnectionSupplier.SAConnectionString,inventoryDocument,
                                 _orderRepository.SelectedOrder.ID,
                                 "PMF",
-                                _orderRepository.SelectedOrder.DocNumber, issue.Key.Value,
+                                _orderRepository.SelectedOrder.DocNumber, issue.Key,
                                 correctionsToBuffor,"");
                             // On success each returned lp is matched back to its correction row.
                             // The row receives the document number, line id, price and status 10,

@@ -31,7 +31,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
             var trashItem = makeInventoryDocumentParam.TrashItem;
             // The rights check runs before anything else, so a user without rights on the
             // destination warehouse gets no document at all.
-            if (!this._permissionService.HasUserPermissionToInventory(this._userRepository.SelectedUser.ERPUserID.Value, trashItem.DestSiteId)) return new Tuple<FeedbackMessage, List<object>>(new FeedbackMessage(false, this._languageManager.CommonManager.NoPermissionSystemUserToInventory, "", false), null);
+            if (!this._permissionService.HasUserPermissionToInventory(this._userRepository.SelectedUser.ERPUserID.Value, trashItem.DestSiteId ?? 0)) return new Tuple<FeedbackMessage, List<object>>(new FeedbackMessage(false, this._languageManager.CommonManager.NoPermissionSystemUserToInventory, "", false), null);
 
             if (this._inventoryService.IsInventoryValid(trashItem.DestSiteId))
             {
@@ -59,7 +59,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     Price = price,
                     UnitOfMeasure = trashItem.ItemUoM,
                     ProductCode = trashItem.ProductCode,
-                    ProductId = trashItem.ProductId,
+                    ProductId = (int)trashItem.ProductId,
                     BOMLineID = document.BOMLineID ?? -1
                 });
 
@@ -73,7 +73,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                         SequencePattern = this._orderRepository.SelectedOrder.SequencePattern };
 
                     // All numbering fields are left null.
-                    var incomeDocumentNumberInfo = new PrilaDex.Manufacturing.Integration.Utils.DocumentNumberInfo(null, null, null);
+                    var incomeDocumentNumberInfo = new PrilaDex.Manufacturing.Integration.Utils.DocumentNumberInfo(null, null);
 
                     var buforSetting = this._settingsService.GetProductionSetting(SETTINGS_MANUFACTURE_TRASHTOBUFOR);
 

@@ -102,17 +102,16 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     {
                         _orderRepository.SelectedOrder.EnableLotNumbers,
                         _orderRepository.SelectedOrder.EnableSerialNumbers,
-                        _orderRepository.SelectedOrder.SequencePattern,
-                        _orderRepository.SelectedOrder.NumerationType
+                        _orderRepository.SelectedOrder.SequencePattern
                     };
                     DocumentNumberInfo documentNumberInfo;
                     if (numerationSettings != null)
                         documentNumberInfo = new DocumentNumberInfo(
-                            numerationSettings.EnableSerialNumbers, numerationSettings.EnableLotNumbers, numerationSettings.SequencePattern, numerationSettings.NumerationType,
+                            numerationSettings.EnableSerialNumbers, numerationSettings.EnableLotNumbers, numerationSettings.SequencePattern,
                             GetLastDeliveryNumber, SetLastDeliveryNumber
                         );
                     else
-                        documentNumberInfo = new DocumentNumberInfo(null, null, null, null, null, null);
+                        documentNumberInfo = new DocumentNumberInfo(null, null, null, null, null);
                     var istart = _settingsService.CanDocBuffor(Symfonia.MF.Reports.Common.Defs.SETTINGS_MANUFACTURE_INCOMETOBUFOR);
                     // Without a receipt ID, -1 is looked up and the receipt group falls back to
                     // the default value.
@@ -120,7 +119,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     var GlobalParamCountryOfOrigin = _settingsService.GetProductionSetting(Symfonia.MF.Reports.Common.Defs.ParametersCountryOfOrigin)?.Value;
                     var documentResult = GlobalIntegration.IntegrationService.CreateIncomeDocument(DatabaseConnectionSupplier.SAConnectionString, doc
                         , _orderRepository.SelectedOrder.ID, _orderRepository.SelectedOrder.DocNumber, documentNumberInfo, "PMF", istart
-                        , parameterTransactionCharacterSetting: null, streamingRemovalId: 0, deliveryPointCode: ""
+                        , null, 0, ""
                         , istart_id
                         , GlobalParamCountryOfOrigin);
                     // A result that is neither Success nor Error also ends in the general
@@ -129,7 +128,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     {
                         // A success without income document info still reports the document as
                         // added, but nothing is saved locally and no reservation is made.
-                        if (success.ReturnValue is DocumentsResultsInfo.IncomeDocumentInfo incomeDocumentInfo)
+                        if (success.ReturnValue is Manufacturing.Integration.Utils.Result.DocumentsResultsInfo.IncomeDocumentInfo incomeDocumentInfo)
                         {
                             IncomeDocument.DocumentLP = incomeDocumentInfo.DocumentLp;
                             IncomeDocument.DocumentNumber = incomeDocumentInfo.DocumentNumber;
@@ -209,7 +208,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                 // whether lines with a production order are put first; it is
                                 // checked on all matching demands, not just those still to
                                 // reserve.
-                                bool istartNextProductionOrderReservation = deals.FirstOrDefault(x => x.SalesOrderHeaderID != null) != null;
+                                bool istartNextProductionOrderReservation = deals.FirstOrDefault(x => x.IsCurrentReservation) != null;
 
                                 // LadderReservation 10 sorts by due date, 20 by required quantity
                                 // from largest down, and 30 by due date then required quantity;
@@ -217,16 +216,16 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                 if (_orderRepository.SelectedOrder.OrderType.LadderReservation == 10)
                                     dealsToReserv = dealsToReserv.OrderBy(x => x.DueDate).ToList();
                                 if (_orderRepository.SelectedOrder.OrderType.LadderReservation == 20)
-                                    dealsToReserv = dealsToReserv.OrderByDescending(x => x.QTyReq).ToList();
+                                    dealsToReserv = dealsToReserv.OrderByDescending(x => x.QTYRequired).ToList();
                                 if (_orderRepository.SelectedOrder.OrderType.LadderReservation == 30)
                                     dealsToReserv = dealsToReserv.OrderBy(x => x.DueDate)
-                                        .ThenByDescending(x => x.QTyReq)
+                                        .ThenByDescending(x => x.QTYRequired)
                                         .ToList();
                                 // This sort comes after the ladder sort and is stable, so lines
                                 // with a production order go first while the order inside each
                                 // group set by the ladder rule is kept.
                                 if (istartNextProductionOrderReservation)
-                                    dealsToReserv = dealsToReserv.OrderByDescending(x => x.ProdOrderHeaderID != null)
+                                    dealsToReserv = dealsToReserv.OrderByDescending(x => x.IsCurrentReservation)
                                         .ToList();
 
                                 if (dealsToReserv.Count > 0)
@@ -261,7 +260,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                         // today.
                                         reservationDocument.DueDate = DateTime.Now.AddDays(7).Date;
                                         reservationDocument.Idtw = _orderRepository.SelectedOrder.ProductView.HMID;
-                                        reservationDocument.IdSite = _orderRepository.SelectedOrder.DestSiteID;
+                                        reservationDocument.IdSite = _orderRepository.SelectedOrder.DestSiteID ?? -1;
                                         reservationDocument.IdZP = item.SalesOrderLineID ?? -1;
                                         reservationDocument.IdZO = GlobalIntegration.GetIdZO(new SqlConnection(DatabaseConnectionSupplier.SAConnectionString), item.SalesOrderLineID ?? -1);
                                         reservationDocument.TypeRz = 2;

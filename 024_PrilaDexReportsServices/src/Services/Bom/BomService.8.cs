@@ -90,7 +90,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     DocumentType = correctionDoc.ExternalType,
                     ContractorCode = makeInventoryDocumentParam.ContractorCode,
                     ReceivedBy = _settingsService.GetSettingShowWorkerCodeOnDocuments() ? _userRepository.SelectedUser.Code : "",
-                    CorrectionToID = correctionDoc.CorrectionToId ?? -1
+                    CorrectionToID = correctionDoc.CorrectionToId
                 };
                 
 
@@ -138,7 +138,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     var idpozKorygRawResult = context.Database
                         .SqlQuery<int?>(query,
                             new SqlParameter("@super", (object)docIdr ?? DBNull.Value),
-                            new SqlParameter("@lp", correctionDoc.CorrectionToLp.Value))
+                            new SqlParameter("@lp", correctionDoc.CorrectionToLp))
                         .FirstOrDefault();
 
                     idPoz = docIdr;
@@ -156,11 +156,11 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     IDPozKoryg = idpozKoryg,
                     OriginalQuantity = (negative * correctionDoc.QTY) + makeInventoryDocumentParam.IncomeQuantity ?? 0m,
                     ToCorrectionQuantity = makeInventoryDocumentParam.IncomeQuantity,
-                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.yes)
+                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.After)
                     {
                         CorrectionToLp = (int)correctionDoc.CorrectionToLp!,
-                        CorrectionType = CorrectionType.SimpleCorrection,
-                        IsAfterCorrection = IsAfterCorrection.yes,
+                        CorrectionType = CorrectionType.Quantity,
+                        IsAfterCorrection = IsAfterCorrection.After,
                         Quantity = makeInventoryDocumentParam.IncomeQuantity,
                         Price = 0m,
                         UnitOfMeasure = correctionDoc.UoM
@@ -268,7 +268,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                 var connection = new SqlConnection(DatabaseConnectionSupplier.SAConnectionString);
                 // A missing stock line id is sent as -1 rather than null.
                 var ids = GlobalIntegration.GetIdsRzResrvationFromProduction(connection,
-                    makeInventoryDocumentParam.InventoryDocumentToCorrection.StockDocLineID ?? -1);
+                    makeInventoryDocumentParam.InventoryDocumentToCorrection.StockDocLineID);
                 // Surplus reservation to release: reserved total minus the corrected income
                 // quantity. Example: reservations of 6 and 4 with a new income of 7 give 3 to
                 // release; zero or less releases nothing.
@@ -320,7 +320,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     // less.
                     GlobalIntegration.UpdateHistoryAboutReservationWithIdRz(
                         new SqlConnection(DatabaseConnectionSupplier.SAConnectionString),
-                        makeInventoryDocumentParam.InventoryDocumentToCorrection.StockDocLineID ?? -1,
+                        makeInventoryDocumentParam.InventoryDocumentToCorrection.StockDocLineID,
                         item.IdZP,
                         item.Qty);
                 }
@@ -378,7 +378,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     DocumentType = correctionDoc.ExternalType,
                     ContractorCode = makeInventoryDocumentParam.ContractorCode,
                     ReceivedBy = _settingsService.GetSettingShowWorkerCodeOnDocuments() ? _userRepository.SelectedUser.Code : "",
-                    CorrectionToID = correctionDoc.CorrectionToId ?? -1
+                    CorrectionToID = correctionDoc.CorrectionToId
                 };
 
 
@@ -426,7 +426,7 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     var idpozKorygRawResult = context.Database
                         .SqlQuery<int?>(query,
                             new SqlParameter("@super", (object)docIdr ?? DBNull.Value),
-                            new SqlParameter("@lp", correctionDoc.CorrectionToLp.Value))
+                            new SqlParameter("@lp", correctionDoc.CorrectionToLp))
                         .FirstOrDefault();
 
                     idPoz = docIdr;
@@ -444,11 +444,11 @@ namespace PrilaDex.Reports.Services.Services.Bom
                     IDPozKoryg = idpozKoryg,
                     OriginalQuantity = (negative * correctionDoc.QTY) + makeInventoryDocumentParam.IncomeQuantity ?? 0m,
                     ToCorrectionQuantity = makeInventoryDocumentParam.IncomeQuantity,
-                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.yes)
+                    PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(IsAfterCorrection.After)
                     {
                         CorrectionToLp = (int)correctionDoc.CorrectionToLp!,
-                        CorrectionType = CorrectionType.SimpleCorrection,
-                        IsAfterCorrection = IsAfterCorrection.yes,
+                        CorrectionType = CorrectionType.Quantity,
+                        IsAfterCorrection = IsAfterCorrection.After,
                         Quantity = makeInventoryDocumentParam.IncomeQuantity,
                         Price = 0m,
                         UnitOfMeasure = correctionDoc.UoM

@@ -414,9 +414,9 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                 defaultConfigID: _inventoryService.GetDefaultConfig(),
                                 symbol: ProductionBomDoc.Symbol,
                                 description: ProductionBomDoc.Description,
-                                quantity: makeInventoryDocumentParam.IncomeQuantity.Value,
-                                quantityToAccept: makeInventoryDocumentParam.IncomeQuantity.Value,
-                                quantityAccepted: makeInventoryDocumentParam.IncomeQuantity.Value,
+                                quantity: makeInventoryDocumentParam.IncomeQuantity,
+                                quantityToAccept: makeInventoryDocumentParam.IncomeQuantity,
+                                quantityAccepted: makeInventoryDocumentParam.IncomeQuantity,
                                 assemblyQuantity: 0,
                                 assemblyQuantityToAccept: 0,
                                 assemblyQuantityAccepted: 0,
@@ -451,10 +451,10 @@ namespace PrilaDex.Reports.Services.Services.Bom
                                warehouse: ProductionBomDoc.Warehouse,
                                parentPlannedQuantity: 0,
                                parentQuantityToAccept: 0,
-                               parentQuantityAccepted: makeInventoryDocumentParam.IncomeQuantity.Value,
+                               parentQuantityAccepted: makeInventoryDocumentParam.IncomeQuantity,
                                componentPlannedQuantity: 0,
                                componentQuantityToAccept: 0,
-                               componentQuantityAccepted: makeInventoryDocumentParam.IncomeQuantity.Value,
+                               componentQuantityAccepted: makeInventoryDocumentParam.IncomeQuantity,
                                value: 0,
                                orderID: makeInventoryDocumentParam.OrderId,
                                orderCyklID: _orderRepository.SelectedMagazine?.Cykl ?? 0,
@@ -473,9 +473,9 @@ namespace PrilaDex.Reports.Services.Services.Bom
                         // For an existing receipt the new quantity is added to both the header and
                         // its component entry, and nothing new is created. Without a component
                         // entry nothing is changed.
-                        trashIncomeDocument.RegisterIssueDocument(makeInventoryDocumentParam.IncomeQuantity.Value);
-                        trashIncomeDocument.AssemblyQuantity += makeInventoryDocumentParam.IncomeQuantity.Value;
-                        trashIncomeComp.RegisterIssueDocument(makeInventoryDocumentParam.IncomeQuantity.Value);
+                        trashIncomeDocument.RegisterIssueDocument(makeInventoryDocumentParam.IncomeQuantity);
+                        trashIncomeDocument.AssemblyQuantity += makeInventoryDocumentParam.IncomeQuantity;
+                        trashIncomeComp.RegisterIssueDocument(makeInventoryDocumentParam.IncomeQuantity);
                         _bomRepository.Storage.SaveChanges();
                         return new Tuple<FeedbackMessage, List<object>>(new FeedbackMessage(true, _languageManager.CommonManager.DocumentCreatedSuccessfully), new List<object>() { trashIncomeDocument.DocumentFullNumber });
                     }
