@@ -15,6 +15,8 @@ namespace Symfonia.MF.Reports.Data.Repositories
             Set.Include(x => x.ProductionOrderOperations.Select(o => o.ProductionOperation))
                 .Include(x => x.ProductionOrderType)
                 .Include(x => x.ProductionPlan.Demands)
+                .Include(x => x.PlanDetail.Demands)
+                .Include(x => x.PlanDetail.MasterProduct.Demands)
                 .Include(x => x.Receipt)
                 .Include(x => x.ProductView.ItemGroup)
                 .Include(x => x.AdditionalFields.Select(f => f.AdditionalField))
