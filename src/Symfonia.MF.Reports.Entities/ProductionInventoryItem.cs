@@ -163,11 +163,10 @@ namespace Symfonia.MF.Reports.Entities
         [Column("ID")]
         public int Id { get; set; }
 
-        [Column("ParentID")]
-        public int? ParentID { get; set; }
+        public int? MasterProductID { get; set; }
 
         /// <summary>The line of the product this line's product goes into.</summary>
-        [ForeignKey(nameof(ParentID))]
+        [ForeignKey(nameof(MasterProductID))]
         public ProductionPlanDetail MasterProduct { get; set; }
 
         [InverseProperty(nameof(ProductionPlanDemand.PlanDetail))]
