@@ -433,11 +433,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 // the window is closed; a read-only view opens it modeless.
                 if (operationArgs.GetParam("IsEdited", false))
                 {
-                    _positionsDimensionsViewer.OpenModalPositionsDimensions(doc.Id.Value, docType.BaseType, false);
+                    _positionsDimensionsViewer.OpenModalPositionsDimensions(doc.Id.Value, (DocumentBaseTypeEnum)docType.BaseType, false);
                 }
                 else
                 {
-                    _positionsDimensionsViewer.OpenModlessPositionsDimensions(doc.Id.Value, docType.BaseType);
+                    _positionsDimensionsViewer.OpenModlessPositionsDimensions(doc.Id.Value, (DocumentBaseTypeEnum)docType.BaseType);
                 }
             }
             else
