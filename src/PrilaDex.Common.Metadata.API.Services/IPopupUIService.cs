@@ -15,6 +15,12 @@ namespace PrilaDex.Common.Metadata.API.Services
 
         MessageResult ShowMessage(string message, PossibleResults buttons = PossibleResults.OK, MessageType messageType = MessageType.Information, string caption = null, bool visibleApplyToAll = false);
 
+        /// <summary>
+        /// A message with a check box (its text and first state); a ticked box comes back with Retry set in the result,
+        /// beside the button chosen (001 InventoryDocumentDataOperationsService prints the issued document on it).
+        /// </summary>
+        MessageResult ShowMessage(string message, string checkBoxText, bool checkBoxValue, PossibleResults buttons, MessageType messageType, string caption);
+
         MessageResult ShowQuestion(string message, string caption = null);
 
         void ShowError(string message, PopupServicePresentationArgs presentationArgs = null);

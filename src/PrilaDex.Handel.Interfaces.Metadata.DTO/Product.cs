@@ -20,6 +20,16 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         public const int TypePackage = 5;
         public const int TypeToPurchase = 6;
 
+        /// <summary>Element names of the product's form data, for paths built from them.</summary>
+        public static class XPaths
+        {
+            public const string ProductPackages = nameof(Product.ProductPackages);
+        }
+
+        /// <summary>Whether the product is active (its IsActive element).</summary>
+        [XmlIgnore]
+        public bool IsActive => GetProp(nameof(IsActive), () => new SimpleTypeWrapper<bool>()).Value;
+
         /// <summary>The product's fields of the given names (those it has), in the order asked.</summary>
         public IEnumerable<IMetadataDTOWrapper> GetFields(IEnumerable<string> names)
         {

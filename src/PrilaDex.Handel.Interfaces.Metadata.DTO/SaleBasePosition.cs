@@ -11,6 +11,15 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// <summary>Sale document line in its metadata (wrapper) form; SaleBasePositionLight is its plain-row form.</summary>
     public class SaleBasePosition : TradeBasePosition
     {
+        /// <summary>The wrapper row a plain sale line was read from (as each sibling position class converts).</summary>
+        public static explicit operator SaleBasePosition(SaleBasePositionLight saleBasePositionLight)
+            => saleBasePositionLight.GetXSourceRow<SaleBasePosition>();
+
+        /// <summary>
+        /// The line's VAT rate may be set from its product unless the user set the VAT of the line by hand.
+        /// </summary>
+        public bool CanChangeVatRate() => !IsVatModifiedManually.Value;
+
         [XmlElement("CN")]
         public virtual ISimpleTypeWrapper<string> CN => GetProp(nameof(CN), () => new SimpleTypeWrapper<string>());
 

@@ -1,12 +1,8 @@
-// Part of the trade business layer (PrilaDex.Handel.*) that no part of the first commit holds;
-// written from its callers and from the Handel DAL mappings.
-using System;
-using System.Collections.Generic;
-
+// The name 001's SymfoniaEDocumentsShowService implements; the contract is 018's ILorvomexEDocumentsShowService
+// (the one the purchase resolver hands on), so this name only joins the class to it.
 namespace PrilaDex.Handel.Interfaces.Services.Documents
 {
-    public interface ISymfoniaEDocumentsShowService
+    public interface ISymfoniaEDocumentsShowService : ILorvomexEDocumentsShowService
     {
-        void ShowDocumentInSed(int documentId);
     }
 }

@@ -260,7 +260,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
       // message.
       var issueResult = this.issueDocumentService.IssueDocument(doc, true, 60);
 
-      if (!issueResult.issued)
+      if (!issueResult.result)
       {
           var lockDoc = doc.ExecuteOperation("Lock", operationArgs.Clone());
 

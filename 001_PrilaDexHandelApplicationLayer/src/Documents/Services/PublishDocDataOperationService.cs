@@ -319,7 +319,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 // The generation-service path is used only when the new invoice method is on and
                 // quantities are suggested from received amounts. Otherwise the flow falls through
                 // to the buffer check and CreateInvoice below.
-                if (_workParametersRepository.UseNewInvoiceCreationMethod() && _workParametersRepository.GetInvoiceToForeignOrderQuantitySuggestionMethod() == InvoiceToForeignOrderQuantity.QuantityFromReceived)
+                if (_workParametersRepository.UseNewInvoiceCreationMethod() && _workParametersRepository.GetInvoiceToForeignOrderQuantitySuggestionMethod() == InvoiceToForeignOrderQuantity.Released)
                 {
                     try
                     {
@@ -515,7 +515,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // checked, so this step always reports success.
             foreach (var storedDocId in storedIds)
             {
-                hmfInventoryDocumentFactory.IssueDocument(storedDocId, "");
+                hmfInventoryDocumentFactory.IssueDocument(storedDocId, "", 0, false);
             }
             return Result.Ok(args);
         }

@@ -60,7 +60,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
         private readonly IPurchaseDocumentBusinessService _purchaseDocumentBusinessService;
 		
-        private readonly Lazy<ISymfoniaEDocumentsShowService> _symfoniaEDocumentsShowService;
+        private readonly Lazy<ILorvomexEDocumentsShowService> _symfoniaEDocumentsShowService;
         #endregion
 
 		public PurchaseDocumentDataOperationsService(
@@ -92,7 +92,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 			this._userSettingsService = userSettingsService;
 			this._workParametersRepository = workParametersRepository;
 			this._purchaseDocumentBusinessService = purchaseDocumentBusinessService;
-			this._symfoniaEDocumentsShowService = resolver.SymfoniaEDocumentsShowService;
+			this._symfoniaEDocumentsShowService = resolver.LorvomexEDocumentsShowService;
 		}
 
 		protected override OperationResult CanExecuteOperation_(ExecuteOperationArgs operationArgs)
@@ -632,7 +632,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 				return unlockRes;
 			}
 
-			var issuingRes = this.issueDocumentService.IssueDocument(doc, updateOnlyFromThisDocument);
+			var issuingRes = this.issueDocumentService.IssueDocument(doc, updateOnlyFromThisDocument, 0);
 			// When issuing fails, the document is locked again. A specific error message from the
 			// issue service takes precedence over the generic interrupted message.
 			if (!issuingRes.Item1)

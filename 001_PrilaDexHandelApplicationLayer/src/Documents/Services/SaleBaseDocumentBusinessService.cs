@@ -71,7 +71,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 			IEnumerable<SaleBasePositionLight> positions = this.documentAllocator.GetDocumentPositionsLight<SaleBasePositionLight>(saleBaseDocument);
 			foreach (SaleBasePositionLight positionLight in positions)
 			{
-				var position = positionLight as SaleBasePosition;
+				var position = (SaleBasePosition)positionLight;
 
 				// Ordinary documents and new positions added to a correction must have positive
 				// prices and values; existing correction positions without compensation only need
@@ -167,7 +167,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 				var vatRate = this.vatRatesRepository.GetById(position.VatRateId);
 				var docIssueDate = saleBaseDocument.OperationDate.Value;
 
-				var posWrapper = position as SaleBasePosition;
+				var posWrapper = (SaleBasePosition)position;
 				if (docIssueDate.HasValue)
 				{
 					// The VAT rate must be valid on the operation date, comparing dates only; a
@@ -227,8 +227,8 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 			// Warns when a reserving position on a normal product needs more than is already
 			// reserved plus completed; corrections are exempt.
 			if (!saleBaseDocument.IsCorrection.Value
-				&& position.ReservationType != ReservationType.NoReservation
-				&& product.Subtype == ProductSubtype.Normal
+				&& position.ReservationType != (int)ReservationType.NoReservation
+				&& product.Subtype == (short)ProductSubtype.Normal
 				&& position.EvidenceQuantity > position.ReservationQuantity + position.CompletedQuantity)
 			{
 				var message = this.incompleteReservationsService.GetIncompleteReservationsMessage(positions, position, product.Name);

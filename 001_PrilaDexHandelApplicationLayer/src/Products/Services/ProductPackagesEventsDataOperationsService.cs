@@ -104,7 +104,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Products.Services
             // without doing anything.
             if (packageRow?.PackageId?.Value == null || packageRow.PackageId.Value == 0)
                 return new OperationResult(operationArgs);
-            int idTw =packageRow.PackageId.Value.GetValueOrDefault();
+            int idTw =packageRow.PackageId.Value;
 
             // In edit mode with a link client and a result action, the card is opened in selection
             // mode. The chosen product's id is written back into this row's PackageId through the

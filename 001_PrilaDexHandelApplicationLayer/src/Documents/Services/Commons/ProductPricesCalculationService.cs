@@ -97,11 +97,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                 pos.ProductId.Value != 0 && HasPermissionsToDisplayPrices && HasPermissionsToDisplayProducts)
             {
                 // Products whose sale price follows the purchase price always qualify.
-                if (product.SalePriceTranslation.Value == (int)SalePriceType.Purchase)
+                if (product.SalePriceTranslation.Value == (int)SalePriceTranslation.AutomaticAfterBuyPriceChange)
                 {
                     return true;
                 }
-                else if (product.SalePriceTranslation.Value == (int)SalePriceType.CentralWithMargin &&
+                else if (product.SalePriceTranslation.Value == (int)SalePriceTranslation.AutomaticIfBuyPriceHigherThanBasePrice &&
                     Convert.ToDouble(pos.Price.Value) > product.BasePriceNetto.Value)
                 {
                     return true;

@@ -10,6 +10,13 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
     /// </summary>
     public class ProductPackage : ComplexTypeWrapper
     {
+        /// <summary>Element names of a package row, for paths built from them.</summary>
+        public static class XPaths
+        {
+            public const string ProductPackage = nameof(DTO.ProductPackage);
+            public const string PackageId = nameof(DTO.ProductPackage.PackageId);
+        }
+
         [XmlElement(nameof(Id))]
         public virtual ISimpleTypeWrapper<int> Id
             => GetProp(nameof(Id), () => new SimpleTypeWrapper<int>());
