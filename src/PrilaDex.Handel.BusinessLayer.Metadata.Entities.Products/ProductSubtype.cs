@@ -13,6 +13,12 @@ namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products
         SetWithoutPrice = 2,
         Set = SetWithoutPrice,
         SetWithPrice = 3,
-        Composite = SetWithPrice
+        Composite = SetWithPrice,
+        /// <summary>
+        /// A service sold without reservation (001 PositionDetailsViewerService offers it no stock reservation).
+        /// The stored number is not shown by the code; 4 chosen, the one free number among the product types
+        /// the product form names (1, 2, 3, 5, 6).
+        /// </summary>
+        NOT_RESERVED = 4
     }
 }

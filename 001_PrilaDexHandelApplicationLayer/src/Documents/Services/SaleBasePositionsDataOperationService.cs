@@ -327,11 +327,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                             calculation = RecalculateVariant.Price;
                         }
 
-                        salePositionCalculationService.EfficientCalculation(doc, position, calculation, fieldPath, prices: true, discount: position.Discount.Value.GetValueOrDefault());
+                        salePositionCalculationService.EfficientCalculation(doc, position, calculation, fieldPath, prices: true, newDiscount: position.Discount.Value.GetValueOrDefault());
                     }
                     else
                     {
-                        salePositionCalculationService.EfficientCalculation(doc, position, RecalculateVariant.Discount, fieldPath, prices: true, discount: null);
+                        salePositionCalculationService.EfficientCalculation(doc, position, RecalculateVariant.Discount, fieldPath, prices: true, newDiscount: null);
                     }
 
                     return metadataDTOFactory.GetResult(doc, operationArgs);
@@ -371,7 +371,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             // ordinary discount.
             if (position.Quantity.IsField(fieldPath) && discountService.HasProductQuantityDiscount(position.ProductId.Value, date))
             {
-                salePositionCalculationService.EfficientCalculation(document, position, RecalculateVariant.QuantityDiscount, fieldPath, prices: true, recalculateSalesPriceTotal: false, discount: null, frizeKPiR: false, numberOfDecimalInValuesKpir: 0, baseValues: null);
+                salePositionCalculationService.EfficientCalculation(document, position, RecalculateVariant.QuantityDiscount, fieldPath, prices: true, newDiscount: null);
             }
             else
             {
@@ -568,7 +568,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
             string fieldPath = GetFieldPath(operationArgs);
             priceRoundService.RoundPrice(position.Quantity.Value);
 
-            salePositionCalculationService.EfficientCalculation(doc, position, RecalculateVariant.PriceType, fieldPath, prices: false, recalculateSalesPriceTotal: false, discount: null, frizeKPiR: false, numberOfDecimalInValuesKpir: 0, baseValues: null);
+            salePositionCalculationService.EfficientCalculation(doc, position, RecalculateVariant.PriceType, fieldPath, prices: false, newDiscount: null);
             if (operationArgs.OperationParams.TryGetValue("EventParams", out var eventParamsObj)
                 && eventParamsObj is ExecuteEventOperationParams executeEventParams
                 && position.VatRateId.IsField(executeEventParams.FieldPath)

@@ -17,6 +17,7 @@ using PrilaDex.Handel.Interfaces.DTO.Reservations;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Metadata.Repositories;
 using IInventoryStateRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IInventoryStateRepository;
+using ProductSubtype = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.ProductSubtype;
 using PrilaDex.Handel.Interfaces.Repositories;
 using PrilaDex.Handel.Interfaces.Repositories.Inventories;
 using PrilaDex.Handel.Interfaces.Services.Documents;
