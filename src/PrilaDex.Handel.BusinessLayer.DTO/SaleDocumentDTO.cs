@@ -13,5 +13,7 @@ namespace PrilaDex.Handel.BusinessLayer.DTO
         public int? BuyerAddressId { get; set; }
         public int? DeliveryAddressId { get; set; }
         public int Id { get; set; }
+        /// <summary>1 for a fiscalized document (bit 0 of its document type's Flag), as 018's sale document DTO holds it.</summary>
+        public short FiscalizationState { get; set; }
     }
 }

@@ -85,6 +85,8 @@ using Symfonia.PL.Vindication.ApplicationLayer.Interfaces;
 using Symfonia.PL.Vindication.ApplicationLayer.Models.Census;
 using Symfonia.PL.Vindication.ApplicationLayer.Services;
 using SaleDocument = PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument;
+using SaleDocumentDTO = PrilaDex.Handel.BusinessLayer.DTO.SaleDocumentDTO;
+using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 {
@@ -105,7 +107,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
         private static readonly string JPK_V7_XPATH = XPathExtensions.JoinWithRoot(nameof(SaleDocument), "JPK_V7");
         private static readonly string SALE_DOCUMENT_XPATH = XPathExtensions.JoinWithRoot(nameof(SaleDocument));
         private static readonly string SALE_DOCUMENT_POSITIONS_XPATH = XPathExtensions.JoinWithRoot(nameof(SaleDocument), nameof(SaleDocument.DocumentPositions));
-        private static readonly string SD_PACKAGE_XPATH = XPathExtensions.JoinWithRoot(nameof(SaleDocument), nameof(SaleDocument.RefundableDeposits), nameof(RefundableDeposits.RefundableDeposit), nameof(RefundableDeposits.RefundableDeposit.PackageId));
+        private static readonly string SD_PACKAGE_XPATH = XPathExtensions.JoinWithRoot(nameof(SaleDocument), nameof(SaleDocument.RefundableDeposits), nameof(RefundableDeposit), nameof(RefundableDeposit.PackageId));
         private static readonly string SEND_ATTACHMENTS_TO_FILEHUB_XPATH = XPathExtensions.JoinWithRoot(nameof(SaleDocument), nameof(SaleDocument.Attachments));
 
         private const string RelatedForeignOrderPositionsDictionary = "RelatedForeignOrderPositionsDictionary";
@@ -479,7 +481,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 basUpdateList.Add(new BasUpdateInfo()
                 {
                     Id = 0,
-                    TableName = Enums.Tables.TR.ToString(),
+                    TableName = Handel.Interfaces.Enums.Tables.TR.ToString(),
                     RecordId = transactionId.Value,
                     Operation = OperationType.Update,
                     TerminalId = 0,
@@ -493,7 +495,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 // Related documents whose type id has no name in the Tables enum, or whose record
                 // id is 0, are dropped. Enum.GetName returns null for undefined values.
                 basUpdateList.AddRange(
-                                doc.RelatedDocuments.GetItems<RelatedDocument>()
+                                doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>()
                                     .Select((p, i) => new BasUpdateInfo()
                                     {
                                         Id = 0,
@@ -602,7 +604,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 }
                 else if (doc.ForeignOrderWithAdvanceInvoiceExists.Value && !doc.CompatibleVAT.Value)
                 {                    
-                    var relatedForeignOrder = doc.RelatedDocuments.GetItems<RelatedDocument>().FirstOrDefault(r => r.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZO);
+                    var relatedForeignOrder = doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>().FirstOrDefault(r => r.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZO);
                     // When there is no related foreign order, id 0 is passed, which means "no
                     // order" to the total query.
                     if (relatedAdvanceInvoiceRepository.GetAdvanceInvoicesTotal(relatedForeignOrder?.Id?.Value ?? 0) != decimal.Zero)
@@ -778,7 +780,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 if (unlockResult.IsError)
                     return unlockResult;
 
-                var execResult = _amBasicDocumentService.RunReportProc(MetadataConsts.ReportProcedures.OnAfterInsert, operationArgs, doc);
+                var execResult = _amBasicDocumentService.RunReportProc(MetadataConsts.ReportProcedures.OnAfterInsert, operationArgs, doc, bUpdateDoc: false);
                 issueResult.Merge(execResult, dataToValuesService);
 
                 var lockResult = doc.ExecuteOperation(PrilaDex.Common.Metadata.API.DTO.Operations.Lock, operationArgs.Clone());
@@ -796,7 +798,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 OperationType.Update);
 
             foreach (var correctedDocId in doc.RelatedDocuments
-                .GetItems<RelatedDocument>()
+                .GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>()
                 .Where(p =>
                     p.DocumentType.Value == "Dokumenty korygowane")
                 .Select(p => p.Id.Value))
@@ -1421,7 +1423,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 // lock list tells the caller which records to check.
                 if (doc.HasRelatedDocuments())
                 {
-                    var list = doc.RelatedDocuments.GetItems<RelatedDocument>()
+                    var list = doc.RelatedDocuments.GetItems<PrilaDex.Handel.Interfaces.Metadata.DTO.RelatedDocument>()
                         .Where(x => x.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZO || x.DocumentTypeId.Value == (int)Handel.Interfaces.Enums.Tables.ZE)
                         .Select(x => new LockDefinition
                         {

@@ -58,6 +58,9 @@ namespace PrilaDex.Handel.Interfaces.Enums
         KsefAdditionalInfo = 160,
         AvailabilityDocuments = 161,
         TransferOrderDocuments = 162,
+        // The document table a sale document's related ZE documents come from (001 SaleDocumentDataOperationsService
+        // locks them with the related foreign orders). Its number is not shown by the code; 163 chosen.
+        ZE = 163,
         // Names the tag owners take with nameof; kept off the codes (16, 33, 34, 22, 667, 159) so that
         // Enum.GetName of a code, which GetSqlTableName reads, stays the code.
         SaleDocument = 1016,

@@ -78,7 +78,10 @@ namespace PrilaDex.Handel.Dal.Metadata.Repositories.Reservations
                 case ReservableDocumentType.TransferOrder:
                     return Tables.TransferOrderDocuments;
                 case ReservableDocumentType.TradeDocumentPosition:
+                case ReservableDocumentType.Sale:
                     return Tables.DP;
+                case ReservableDocumentType.InventoryRelease:
+                    return Tables.MZ;
                 default:
                     throw new ArgumentOutOfRangeException("reservableDocumentType");
             }
