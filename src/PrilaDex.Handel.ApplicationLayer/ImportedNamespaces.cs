@@ -75,6 +75,5 @@ namespace PrilaDex.Handel.ExceptionCodes.ReusedLocalizableExceptions.KSeF { }
 namespace PrilaDex.Handel.ApplicationLayer.DTO { }
 namespace PrilaDex.Handel.ApplicationLayer.Metadata.Server.Extensions.Services { }
 namespace PrilaDex.Forte.DocumentsSystem.UI { }
-namespace PrilaDex.Forte.Handel.Core.Data { }
 namespace PrilaDex.Handel.BusinessLayer.Tools.Resolvers { }
 namespace ISpol.Utilities { }

@@ -30,7 +30,6 @@ namespace PrilaDex.Handel.BusinessLayer.Entities.Catalogs { }
 namespace PrilaDex.Handel.BusinessLayer.Entities.EhrUnitItem { }
 namespace PrilaDex.Handel.BusinessLayer.Entities.Works { }
 namespace PrilaDex.Handel.BusinessLayer.Holding { }
-namespace PrilaDex.Handel.BusinessLayer.IORec { }
 namespace PrilaDex.Handel.BusinessLayer.Metadata.Entities.Commerces { }
 namespace PrilaDex.Handel.BusinessLayer.Repositories.RepositoryInterfaces { }
 namespace PrilaDex.Handel.BusinessLayer.Services.Warehouses { }
