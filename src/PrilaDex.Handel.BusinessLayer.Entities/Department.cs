@@ -19,10 +19,10 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public string PostalCode { get; set; }
         public int? PaymentRegisterId { get; set; }
         public int? PaymentFormId { get; set; }
-        public int BillingPeriodCode { get; set; }
-        public int BillingPeriodCodeSeries { get; set; }
-        public int BillingPeriodCorrectionCode { get; set; }
-        public int BillingPeriodCorrectionCodeSeries { get; set; }
+        public string BillingPeriodCode { get; set; }
+        public string BillingPeriodCodeSeries { get; set; }
+        public string BillingPeriodCorrectionCode { get; set; }
+        public string BillingPeriodCorrectionCodeSeries { get; set; }
         public string Province { get; set; }
         public string Telephone1 { get; set; }
         public string Telephone2 { get; set; }

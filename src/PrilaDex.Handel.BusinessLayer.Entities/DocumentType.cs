@@ -28,9 +28,9 @@ namespace PrilaDex.Handel.BusinessLayer.Entities
         public int? AssociatedDocumentNumerationId { get; set; }
         public int? AssociatedDocId2 { get; set; }
         public int? AssociatedDocumentNumerationId2 { get; set; }
-        public int BillingPeriod { get; set; }
-        public int BillingPeriodType { get; set; }
-        public int BillingPeriodTypeSeries { get; set; }
+        public int? BillingPeriod { get; set; }
+        public int? BillingPeriodType { get; set; }
+        public int? BillingPeriodTypeSeries { get; set; }
         public int? AdvanceInvoiceTypeId { get; set; }
         public int? FinalAdvanceInvoiceTypeId { get; set; }
         public int? CorrectionTypeId { get; set; }
