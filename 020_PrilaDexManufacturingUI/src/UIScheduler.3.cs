@@ -50,7 +50,7 @@ namespace PrilaDex.Manufacturing.UI
                 {
                     // Completed or cancelled predecessors are skipped, so finished work never
                     // constrains the schedule and never gets its own task.
-                    if (relation.Predecesor.OperationStatus == OperationStatus.Completed || relation.Predecesor.OperationStatus == OperationStatus.Canceled)
+                    if (relation.Predecesor.OperationStatus == OperationStatus.Done || relation.Predecesor.OperationStatus == OperationStatus.Cancelled)
                         continue;
                     // Predecessors are added first through recursion, so their tasks exist before
                     // this task refers to them by key. A predecessor already on the chart is
@@ -62,7 +62,7 @@ namespace PrilaDex.Manufacturing.UI
                     if (taskItem == null)
                         return null;
                     TaskRelation taskRelation;
-                    if (relation.Direction == OperationRelationType.FinishToStart)
+                    if (relation.Direction == OperationRelationType.Delay)
                     {
                         taskRelation = new TaskRelation();
                         taskRelation.TaskRelationType = TaskRelationTypes.FinishToStart;
@@ -122,7 +122,7 @@ namespace PrilaDex.Manufacturing.UI
                 relations, gantt.Project.Granularity, (operation.StartDatetime.Equals(null)) ? DateTime.MinValue : operation.StartDatetime.Value, (operation.EndDatetime.Equals(null)) ? DateTime.MinValue : operation.EndDatetime.Value, (operation.EarliestStartDate != null) ? operation.EarliestStartDate.Value : DateTime.MinValue,
                 deadline, (operation.Duration != 0) ? operation.Duration : operation.PlannedTimeHRS + operation.SetupTimeHRS, operation.PlannedTimeHRS + operation.SetupTimeHRS, resource, skill, operation.MaxEntities,
                 operation.ProductionMachineAllocations != null && operation.ProductionMachineAllocations.Count > 0, group, (operation.Calendar != null) ? operation.Calendar.ID.ToString() : "", taskType,
-                operation.OperationStatus, operation.ProgressQTY, ConvertToGanttPriorities(operation.Order.Priority),
+                (TaskItem.TaskStates)operation.OperationStatus, operation.ProgressQTY, ConvertToGanttPriorities(operation.Order.Priority),
                 operation.ASAP);
 
             if (item != null)
@@ -132,7 +132,7 @@ namespace PrilaDex.Manufacturing.UI
                     // Only allocations whose order line is still open become resource load.
                     // Completed and cancelled lines are left out, as are allocations with no
                     // machine or no order line.
-                    if (allocation.Machine != null && allocation.OrderLine != null && allocation.OrderLine.OperationStatus != OperationStatus.Completed && allocation.OrderLine.OperationStatus != OperationStatus.Canceled)
+                    if (allocation.Machine != null && allocation.OrderLine != null && allocation.OrderLine.OperationStatus != OperationStatus.Done && allocation.OrderLine.OperationStatus != OperationStatus.Cancelled)
                     {
                         ResourceItem relResource = gantt.Resources.FindItemByKey(allocation.Machine.ID.ToString());
                         if (relResource == null)
@@ -188,7 +188,7 @@ namespace PrilaDex.Manufacturing.UI
                     if (taskItem == null)
                         return null;
                     TaskRelation taskRelation;
-                    if (relation.Direction == OperationRelationType.FinishToStart)
+                    if (relation.Direction == OperationRelationType.Delay)
                     {
                         taskRelation = new TaskRelation();
                         taskRelation.TaskRelationType = TaskRelationTypes.FinishToStart;

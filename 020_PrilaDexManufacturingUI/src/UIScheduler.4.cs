@@ -275,7 +275,7 @@ namespace PrilaDex.Manufacturing.UI
                     {
                         // Only details of the Part type are synchronised with tasks. Parent
                         // details receive their dates through the walk up the parent chain.
-                        if (planDetail.PositionType != Core.Enums.PositionType.Part)
+                        if (planDetail.PositionType != Core.Enums.PositionType.Operation)
                             continue;
 
                         task = gantt.Tasks.FindItemByKey(planDetail.ID != 0 ? planDetail.ID.ToString() : planDetail.ObjectGuid);

@@ -215,8 +215,8 @@ namespace PrilaDex.Manufacturing.UI {
 				{
 					foreach (ProductionPlanDetail planDetail in PlanObject.ProductionPlanDetails)
 					{
-                        // Disabled plan items are not shown on the chart.
-                        if (planDetail.PositionType == PositionType.DisabledItem)
+                        // Only operations of the plan are shown on the chart.
+                        if (planDetail.PositionType != PositionType.Operation)
                             continue;
 						Task task = AddTaskToGantt(gantt, planDetail);
 					}
@@ -226,7 +226,7 @@ namespace PrilaDex.Manufacturing.UI {
 					foreach (ProductionOrderOperation orderOperation in ((Core.Business.ProductionSchedule)MainObject).ProductionCurrentOrderOperations)
 					{
 						// Completed and Closed operations are not planned again.
-						if (orderOperation.OperationStatus == OperationStatus.Completed || orderOperation.OperationStatus == OperationStatus.Closed)
+						if (orderOperation.OperationStatus == OperationStatus.Done || orderOperation.OperationStatus == OperationStatus.Cancelled)
 							continue;
 						Task task = AddTaskToGantt(gantt, orderOperation);
 					}
@@ -251,7 +251,7 @@ namespace PrilaDex.Manufacturing.UI {
 
 					// Bookings from other schedules are ignored once their order line is Completed
 					// or Closed.
-					if (machineAllocation.Schedule.ID != 0 && machineAllocation.OrderLine != null && (machineAllocation.OrderLine.OperationStatus == OperationStatus.Completed || machineAllocation.OrderLine.OperationStatus == OperationStatus.Closed))
+					if (machineAllocation.Schedule.ID != 0 && machineAllocation.OrderLine != null && (machineAllocation.OrderLine.OperationStatus == OperationStatus.Done || machineAllocation.OrderLine.OperationStatus == OperationStatus.Cancelled))
 						continue;
 					
 					AddAllocationToGanttData(gantt, machineAllocation);
@@ -303,7 +303,7 @@ namespace PrilaDex.Manufacturing.UI {
 			// Allocations from the main schedule (Schedule.ID 0) are shown only while their order
 			// line exists and is neither Completed nor Closed; allocations from any other schedule
 			// are always shown.
-			if (allocation.Schedule.ID != 0 || allocation.OrderLine != null && allocation.OrderLine.OperationStatus != OperationStatus.Completed && allocation.OrderLine.OperationStatus != OperationStatus.Closed)
+			if (allocation.Schedule.ID != 0 || allocation.OrderLine != null && allocation.OrderLine.OperationStatus != OperationStatus.Done && allocation.OrderLine.OperationStatus != OperationStatus.Cancelled)
 			{
 				ResourceItem rs = allocation.Machine != null ? gantt.Resources.FindItemByKey(allocation.Machine.ID.ToString()) : null;
 				if (rs != null)

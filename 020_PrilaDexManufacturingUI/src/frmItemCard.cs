@@ -378,11 +378,11 @@ public LayoutControlItem layoutControlItem9;
         public override void SetBindings()
         {
             // Podłącz pole Kod do kartoteki
-            this.BindControl(this.txtItemCode, "ItemCode", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.txtItemCode, "ItemCode", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Podłącz pole Nazwa do kartoteki
-            this.BindControl(this.txtItemName, "ItemName", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.txtItemName, "ItemName", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Podłącz pole CheckBox Aktywny do kartoteki
-            this.BindControl(this.ckActive, "Active", ControlState.ReadWrite);
+            this.BindControl(this.ckActive, "Active", ControlState.None);
             // Podłącz combobox grupy wyrobów
             this.BindControl(this.cmbItemGroup, "ItemGroup!Key");
             // Groups are picked by ID and written through "ItemGroup!Key", which binds to the key
@@ -408,17 +408,17 @@ public LayoutControlItem layoutControlItem9;
             });
             this.cmbItemGroup.ButtonClick += CmbItemGroup_ButtonClick;
             // Podłącz pole Nazwa miary towaru do kartoteki
-            this.BindControl(this.txtUoM, "UoM", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.txtUoM, "UoM", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Podłącz pole Nazwa ceny towaru do kartoteki
-            this.BindControl(this.txtPrice, "Price", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtPrice, "Price", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Kod paskowy towaru do kartoteki
-            this.BindControl(this.txtBarcode, "Barcode", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.txtBarcode, "Barcode", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Podłącz pole SupplierID towaru do kartoteki
-            this.BindControl(this.txtSupplierID, "SupplierID", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.txtSupplierID, "SupplierID", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Podłącz pole Stan minimalny towaru do kartoteki
-            this.BindControl(this.txtItemMin, "ItemMin", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtItemMin, "ItemMin", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Stan maksymalny towaru do kartoteki 
-            this.BindControl(this.txtItemMax, "ItemMax", ControlState.ReadWrite, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtItemMax, "ItemMax", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Domyślna technologia towaru do kartoteki
             this.BindControl(this.cmbDefaultReceipt, "DefaultReceipt");
             // Only this item's technologies are offered. The chosen ID is what
@@ -453,15 +453,15 @@ public LayoutControlItem layoutControlItem9;
             // Podłącz pole Szerokość towaru do kartoteki 
             this.BindControl(this.txtWidth, "Width");
             // Podłącz pole Długość towaru do kartoteki
-            this.BindControl(this.txtLength, "Length", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtLength, "Length", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Wysokość towaru do kartoteki
-            this.BindControl(this.txtHeight, "Height", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtHeight, "Height", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Objętość towaru do kartoteki
-            this.BindControl(this.txtVolume, "Volume", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtVolume, "Volume", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Waga towaru do kartoteki
-            this.BindControl(this.txtWeight, "Weight", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
+            this.BindControl(this.txtWeight, "Weight", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeDecimal);
             // Podłącz pole Dni dostawy towaru do kartoteki
-            this.BindControl(this.txtDeliveryDays, "DeliveryDays", ControlState.Default, UIBaseRibbonDoc.NumericType.Integer);
+            this.BindControl(this.txtDeliveryDays, "DeliveryDays", ControlState.None, UIBaseRibbonDoc.NumericType.Integer);
             // Podłącz pole Generowanie numerów seryjnych do kartoteki
             this.BindControl(this.chkSerialNumbers, "EnableSerialNumbers");
             // Podłącz pole Generowanie numerów partii do kartoteki
@@ -476,11 +476,11 @@ public LayoutControlItem layoutControlItem9;
             // This replaces the designer caption, which is the bare property name.
             this.reservationOfOrderDeliveryNumberCheckEdit.Text = "Rezerwacja numerów dostaw pod zlecenie";
             // Podłącz pole Szablon numeracji towaru do kartoteki
-            this.BindControl(this.txtSequencePattern, "SequencePattern", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.txtSequencePattern, "SequencePattern", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Ustaw maksymalną ilość znaków dla szablonu numeracji
             this.txtSequencePattern.Properties.MaxLength = 250;
             // Uzupełnij precyzje ilości zakupu
-            this.BindControl(this.cmbQTYPrecision, "QTYPrecision", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.cmbQTYPrecision, "QTYPrecision", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // Values come from the QuantityPrecision enum as Key and Value pairs. The Key is
             // stored, and with the text editor disabled only listed values can be picked.
             this.cmbQTYPrecision.Properties.DataSource = EnumHelper.ToList(typeof(QuantityPrecision));
@@ -496,7 +496,7 @@ public LayoutControlItem layoutControlItem9;
             });
 
             // Uzupełnij typ numeracji
-            this.BindControl(this.cmbNumerationType, "NumerationType", ControlState.Default, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
+            this.BindControl(this.cmbNumerationType, "NumerationType", ControlState.None, UIBaseRibbonDoc.NumericType.NonNegativeInteger);
             // This follows the same pattern as the quantity precision list, using the
             // NumerationType enum.
             this.cmbNumerationType.Properties.DataSource = EnumHelper.ToList(typeof(NumerationType));

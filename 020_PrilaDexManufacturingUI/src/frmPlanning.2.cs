@@ -26,6 +26,8 @@ using Symfonia.Common.Defs.Standard;
 using Symfonia.Common.Users;
 using CriteriaOperator = DevExpress.Data.Filtering.CriteriaOperator;
 using Globals = PrilaDex.Manufacturing.Core.Globals;
+using InventorySite = PrilaDex.Manufacturing.Core.Business.ProductionSites;
+using MachineCenter = PrilaDex.Manufacturing.Core.Business.ProductionMachineCenter;
 
 namespace PrilaDex.Manufacturing.UI {
     public partial class frmPlanning: UITemplates.UIBaseDoc {
@@ -34,7 +36,7 @@ namespace PrilaDex.Manufacturing.UI {
         /// and without background calculation.
         /// </summary>
         public void BindMaterials() {
-            CommonFunctions.ConfigureGrid(grdReceiptMaterials, backgroundCalc: false, enabled: false);
+            CommonFunctions.ConfigureGrid(grdReceiptMaterials, editable: false);
             gvReceiptMaterials.Columns.Clear();
             GridColumn column = AddColumn(ref gvReceiptMaterials,
                 typeof(ProductionPlanDetail), "LP", "LP", UIColumnPresentationType.Number, true, false, null, 30);
@@ -65,11 +67,11 @@ namespace PrilaDex.Manufacturing.UI {
             XPBaseCollection ics = Core.Services.Inventory.GetInventorySites(null);
             column = AddColumn(ref gvReceiptMaterials,
                 typeof(ProductionPlanDetail), $"{nameof(ProductionPlanDetail.SourceSite)}!Key", "Kod Magazynu", UIColumnPresentationType.LookUpEdit, true, false, null, 80,
-                lookUpComboBoxXPCollection: ics, lookUpDataSourceValueField: nameof(InventorySite.ID),
-                lookUpColumns: nameof(InventorySite.SiteCode));
+                dataSource: ics, memberKeyName: nameof(InventorySite.ID),
+                memberValueName: nameof(InventorySite.SiteCode));
             // Both warehouse columns bind the same SourceSite key field, so each gets a distinct
             // Name here to keep the two columns apart in the view.
-            column.Name = $"{nameof(ProductionPlanDetail.SourceSite)}.{nameof(Site.Code)}";
+            column.Name = $"{nameof(ProductionPlanDetail.SourceSite)}.Code";
             if(column.ColumnEdit is RepositoryItemLookUpEdit edit) {
                 // Columns must be populated before the ID column can be looked up and hidden by
                 // name; otherwise the indexer has no entry for it.
@@ -78,9 +80,9 @@ namespace PrilaDex.Manufacturing.UI {
             }
             column = AddColumn(ref gvReceiptMaterials,
                 typeof(ProductionPlanDetail), $"{nameof(ProductionPlanDetail.SourceSite)}!Key", "Opis Magazynu", UIColumnPresentationType.LookUpEdit, true, false, null, 80,
-                lookUpComboBoxXPCollection: ics, lookUpDataSourceValueField: nameof(InventorySite.ID),
-                lookUpColumns: nameof(Site.Description));
-            column.Name = $"{nameof(ProductionPlanDetail.SourceSite)}.{nameof(Site.Description)}";
+                dataSource: ics, memberKeyName: nameof(InventorySite.ID),
+                memberValueName: nameof(InventorySite.Description));
+            column.Name = $"{nameof(ProductionPlanDetail.SourceSite)}.{nameof(InventorySite.Description)}";
             // The description column starts hidden; it stays available for the user to show from
             // the column chooser.
             column.VisibleIndex = -1;
@@ -110,7 +112,7 @@ namespace PrilaDex.Manufacturing.UI {
         /// non-editable grid setup as the materials grid.
         /// </summary>
         public void BindOperations() {
-            CommonFunctions.ConfigureGrid(grdOperations, backgroundCalc: false, enabled: false);
+            CommonFunctions.ConfigureGrid(grdOperations, editable: false);
             gvOperations.Columns.Clear();
             var column = AddColumn(ref gvOperations,
                 typeof(ProductionPlanDetail), "Parent.Receipt.ReceiptCode", "Technologia", UIColumnPresentationType.Text, true, false, null, 70);
@@ -130,9 +132,9 @@ namespace PrilaDex.Manufacturing.UI {
                 typeof(ProductionPlanDetail), "PlanedTime", "Ti", UIColumnPresentationType.QTY, true, false, "n5", 80);
             column = AddColumn(ref gvOperations,
                 typeof(ProductionPlanDetail), "MachineCenter!", "Gniazdo", UIColumnPresentationType.LookUpEdit, true, false, null, 100,
-                lookUpComboBoxXPCollection: Core.Services.Manufacture
+                dataSource: Core.Services.Manufacture
                     .GetMachineCenters((Session)uow, null),
-                lookUpDataSourceValueField: "This",lookUpColumns: nameof(MachineCenter.Name));
+                memberKeyName: "This",memberValueName: nameof(MachineCenter.Name));
 
             column = AddColumn(ref gvOperations,
                 typeof(ProductionPlanDetail), "Machine!Key", "Stanowisko", UIColumnPresentationType.Text, true, false, null, 100);
@@ -155,7 +157,7 @@ namespace PrilaDex.Manufacturing.UI {
             if(node == null) return;
             // Only a semi-product start row that has a technology assigned has a sub-structure to
             // remove; any other focused row is ignored.
-            if(node.Receipt == null || node.PositionType != PositionType.SemiProductStart) return;
+            if(node.Receipt == null || node.PositionType != PositionType.SemiProduct) return;
             UIGlobals.UISession.StartProgress("Usuwanie struktury wskazanej technologii");
             node.RemoveSubStructure();
             // The tree is refreshed after the removal so that the deleted child rows disappear

@@ -63,11 +63,11 @@ namespace PrilaDex.Manufacturing.UI
 
             BindControl(dtValidTo, "ValidTo");
 
-            BindControl(txtFullNumber, "DocNumber", Core.Enums.ControlState.ReadOnly);
+            BindControl(txtFullNumber, "DocNumber", Core.Enums.ControlState.Read_Only);
 
-            BindControl(dtCreateDate, "CreateDate", Core.Enums.ControlState.ReadOnly);
+            BindControl(dtCreateDate, "CreateDate", Core.Enums.ControlState.Read_Only);
 
-            BindControl(cmbStatus, "Status", Core.Enums.ControlState.ReadOnly);
+            BindControl(cmbStatus, "Status", Core.Enums.ControlState.Read_Only);
             cmbStatus.Properties.DataSource = Core.Enums.EnumHelper.ToList(typeof(Core.Enums.PlanningStatus));
             cmbStatus.Properties.ValueMember = Resources.Labels.Key;
             cmbStatus.Properties.DisplayMember = Resources.Labels.Value;
@@ -88,26 +88,26 @@ namespace PrilaDex.Manufacturing.UI
 
         public void BindDemand()
         {
-            UI.Application.CommonFunctions.ConfigureGrid(grdDemand, allowAdd: false, allowEdit: false, allowDelete: true, allowCopy: false, true);
+            Application.CommonFunctions.ConfigureGrid(grdDemand, false, false, true, false, true);
 
             gvDemand.Columns.Clear();
             gvDemand.ClearSorting();
 
-            var column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.LP.PropertyName, Resources.Labels.LP, Enums.UIColumnPresentationType.Int, isReadOnly: true, hasFormat: false);
+            var column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.LP), Resources.Labels.LP, Enums.UIColumnPresentationType.Int, isReadOnly: true, hasFormat: false);
             column.SortMode = DevExpress.XtraGrid.ColumnSortMode.Value;
             column.SortIndex = 0;
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Item.PropertyName + "." + Core.Business.Item.Fields.ItemCode.PropertyName, Resources.Labels.Code);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Item.PropertyName + "." + Core.Business.Item.Fields.ItemName.PropertyName, Resources.Labels.Name, Enums.UIColumnPresentationType.String, true, width: 90);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Item) + "." + nameof(ProductionInventoryItem.ItemCode), Resources.Labels.Code);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Item) + "." + nameof(ProductionInventoryItem.ItemName), Resources.Labels.Name, Enums.UIColumnPresentationType.String, true, width: 90);
             column.Visible = false;
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.SalesOrderNumber.PropertyName, Resources.Labels.SalesOrderNumber, Enums.UIColumnPresentationType.String, true, width: 80);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Receipt.PropertyName + "!Key", Resources.Labels.RoutingListHeader, Enums.UIColumnPresentationType.GridLookup);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.SalesOrderNumber), Resources.Labels.SalesOrderNumber, Enums.UIColumnPresentationType.String, true, width: 80);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Receipt) + "!Key", Resources.Labels.RoutingListHeader, Enums.UIColumnPresentationType.GridLookup);
 
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Receipt.PropertyName + "." + Core.Business.Routing.Fields.LotSize.PropertyName, Resources.Labels.LotSize, Enums.UIColumnPresentationType.Numeric, width: 90);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Receipt.PropertyName + "." + Core.Business.Routing.Fields.Charge.PropertyName, Resources.Labels.Charge, Enums.UIColumnPresentationType.Numeric, width: 90);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.QTYRequired.PropertyName, Resources.Labels.Quantity, Enums.UIColumnPresentationType.Numeric, hasFormat: false);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Receipt) + "." + nameof(ProductionReceipt.LotSize), Resources.Labels.LotSize, Enums.UIColumnPresentationType.Numeric, width: 90);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Receipt) + "." + nameof(ProductionReceipt.Charge), Resources.Labels.Charge, Enums.UIColumnPresentationType.Numeric, width: 90);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.QTYRequired), Resources.Labels.Quantity, Enums.UIColumnPresentationType.Numeric, hasFormat: false);
 
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.DueDate.PropertyName, Resources.Labels.Date, Enums.UIColumnPresentationType.DateTime, hasFormat: false);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Priority.PropertyName, Resources.Labels.Priority, Enums.UIColumnPresentationType.Enum, dataSource: Core.Enums.EnumHelper.ToList(typeof(Core.Enums.PlanningPriority)), memberKeyName: Resources.Labels.Key, memberValueName: Resources.Labels.Value);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.DueDate), Resources.Labels.Date, Enums.UIColumnPresentationType.DateTime, hasFormat: false);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Priority), Resources.Labels.Priority, Enums.UIColumnPresentationType.Enum, dataSource: Core.Enums.EnumHelper.ToList(typeof(Core.Enums.PlanningPriority)), memberKeyName: Resources.Labels.Key, memberValueName: Resources.Labels.Value);
             ((RepositoryItemLookUpEdit)column.ColumnEdit).Columns.Clear();
             ((RepositoryItemLookUpEdit)column.ColumnEdit).Columns.Add(new LookUpColumnInfo() { FieldName = Resources.Labels.Value, Caption = string.Empty, Width = 100 });
 
@@ -118,26 +118,26 @@ namespace PrilaDex.Manufacturing.UI
                 {
                     switch (session.Parameters.ScheduleSettings.CustomAttributeKind)
                     {
-                        case Core.Enums.SchedulegroupingCustomAttribute.StringOne:
+                        case Core.Enums.SchedulegroupingCustomAttribute.FirstString:
                             try
                             {
-                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.AdditionalAttributeValue.PropertyName, UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString(), Enums.UIColumnPresentationType.String);
+                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.AdditionalAttributeValue), UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR1).ToString(), Enums.UIColumnPresentationType.String);
                             }
                             catch { }
                             break;
 
-                        case Core.Enums.SchedulegroupingCustomAttribute.StringTwp:
+                        case Core.Enums.SchedulegroupingCustomAttribute.SecondString:
                             try
                             {
-                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.AdditionalAttributeValue.PropertyName, UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString(), Enums.UIColumnPresentationType.String);
+                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.AdditionalAttributeValue), UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDSTR2).ToString(), Enums.UIColumnPresentationType.String);
                             }
                             catch { }
                             break;
 
-                        case Core.Enums.SchedulegroupingCustomAttribute.ComboOne:
+                        case Core.Enums.SchedulegroupingCustomAttribute.FirstList:
                             try
                             {
-                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.AdditionalAttributeValue.PropertyName, UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString(), Enums.UIColumnPresentationType.Enum, width: 100);
+                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.AdditionalAttributeValue), UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB1).ToString(), Enums.UIColumnPresentationType.Enum, width: 100);
                                 ((RepositoryItemLookUpEdit)column.ColumnEdit).DataSource = Core.Services.Manufacture.GetAdditionalAttributes_1(uow);
                                 ((RepositoryItemLookUpEdit)column.ColumnEdit).ValueMember = Resources.Labels.Value;
                                 ((RepositoryItemLookUpEdit)column.ColumnEdit).DisplayMember = Resources.Labels.Value;
@@ -149,10 +149,10 @@ namespace PrilaDex.Manufacturing.UI
                             catch { }
                             break;
 
-                        case Core.Enums.SchedulegroupingCustomAttribute.ComboTwo:
+                        case Core.Enums.SchedulegroupingCustomAttribute.SecondList:
                             try
                             {
-                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.AdditionalAttributeValue.PropertyName, UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString(), Enums.UIColumnPresentationType.Enum, width: 100);
+                                column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.AdditionalAttributeValue), UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANUFACTURE_NAMEADDCMB2).ToString(), Enums.UIColumnPresentationType.Enum, width: 100);
                                 ((RepositoryItemLookUpEdit)column.ColumnEdit).DataSource = Core.Services.Manufacture.GetAdditionalAttributes_2(uow);
                                 ((RepositoryItemLookUpEdit)column.ColumnEdit).ValueMember = Resources.Labels.Value;
                                 ((RepositoryItemLookUpEdit)column.ColumnEdit).DisplayMember = Resources.Labels.Value;
@@ -167,28 +167,28 @@ namespace PrilaDex.Manufacturing.UI
                 }
             }
 
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Comment.PropertyName, Resources.Labels.Comment, Enums.UIColumnPresentationType.String, width: 100);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.OrderDate.PropertyName, Resources.Labels.OrderDate2, Enums.UIColumnPresentationType.DateTime);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Comment), Resources.Labels.Comment, Enums.UIColumnPresentationType.String, width: 100);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.OrderDate), Resources.Labels.OrderDate2, Enums.UIColumnPresentationType.DateTime);
             var sites = Core.Services.Inventory.GetInventorySites(null);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Site.PropertyName + "!Key", Resources.Labels.SiteCode, Enums.UIColumnPresentationType.Enum, dataSource: sites, memberKeyName: Resources.Labels.ID, memberValueName: "SiteCode");
-            column.Name = ProductionPlanDemand.Fields.Site.PropertyName + ".Code";
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Site) + "!Key", Resources.Labels.SiteCode, Enums.UIColumnPresentationType.Enum, dataSource: sites, memberKeyName: Resources.Labels.ID, memberValueName: "SiteCode");
+            column.Name = nameof(ProductionPlanDemand.Site) + ".Code";
             if (column.ColumnEdit is RepositoryItemLookUpEdit lookup)
             {
                 lookup.PopulateColumns();
-                lookup.Columns[Core.Business.InventorySite.Fields.ID.PropertyName].Visible = false;
+                lookup.Columns[nameof(ProductionSites.ID)].Visible = false;
             }
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.Site.PropertyName + "!Key", Resources.Labels.SiteDescription, Enums.UIColumnPresentationType.Enum, dataSource: sites, memberKeyName: Resources.Labels.ID, memberValueName: Resources.Labels.Description);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.Site) + "!Key", Resources.Labels.SiteDescription, Enums.UIColumnPresentationType.Enum, dataSource: sites, memberKeyName: Resources.Labels.ID, memberValueName: Resources.Labels.Description);
             column.VisibleIndex = -1;
-            column.Name = ProductionPlanDemand.Fields.Site.PropertyName + ".Description";
+            column.Name = nameof(ProductionPlanDemand.Site) + ".Description";
             if (column.ColumnEdit is RepositoryItemLookUpEdit lookup1)
             {
                 lookup1.PopulateColumns();
-                lookup1.Columns[Core.Business.InventorySite.Fields.ID.PropertyName].Visible = false;
+                lookup1.Columns[nameof(ProductionSites.ID)].Visible = false;
             }
 
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.DemandType.PropertyName, Resources.Labels.DemandType, Enums.UIColumnPresentationType.Enum, dataSource: Core.Enums.EnumHelper.ToList(typeof(Core.Enums.PlanningDemandType)), memberKeyName: Resources.Labels.Key, memberValueName: Resources.Labels.Value, width: 90, isReadOnly: true);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.PlanDetail.PropertyName + "." + Core.Business.ProductionPlanDetail.Fields.LP.PropertyName, Resources.Labels.LPDetail, Enums.UIColumnPresentationType.String, isReadOnly: true, width: 60);
-            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), ProductionPlanDemand.Fields.SystemComments.PropertyName, Resources.Labels.SystemComments, Enums.UIColumnPresentationType.String, isReadOnly: true, width: 60);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.DemandType), Resources.Labels.DemandType, Enums.UIColumnPresentationType.Enum, dataSource: Core.Enums.EnumHelper.ToList(typeof(Core.Enums.PlanningDemandType)), memberKeyName: Resources.Labels.Key, memberValueName: Resources.Labels.Value, width: 90, isReadOnly: true);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), nameof(ProductionPlanDemand.PlanDetail) + "." + nameof(ProductionPlanDetail.LP), Resources.Labels.LPDetail, Enums.UIColumnPresentationType.String, isReadOnly: true, width: 60);
+            column = AddColumn(ref gvDemand, typeof(ProductionPlanDemand), "SystemComments", Resources.Labels.SystemComments, Enums.UIColumnPresentationType.String, isReadOnly: true, width: 60);
             column.Visible = false;
 
             try

@@ -41,7 +41,7 @@ namespace PrilaDex.Manufacturing.UI
             {
                 case ButtonID.Zatwierdz:
 
-                  if (MainObject.Status == PlanningStatus.Roboczy)
+                  if (MainObject.Status == PlanningStatus.InProgress)
                   {
                     // Closing the active editors first pushes any value still being typed in the
                     // tree or the demand grid into MainObject, so approval sees it.

@@ -189,7 +189,7 @@ namespace PrilaDex.Manufacturing.UI
                     // Nonstandard positions have no calculated quantity to make, so the planned
                     // quantity drives the receipt instead; other types use QTYToMake, and a null
                     // value throws here.
-                    if (planDetail.PositionType == PositionType.Nonstandard)
+                    if (planDetail.PositionType == PositionType.Receipt)
                     {
                         // QTYToMake is set on the receipt before its BOM is shown so the material
                         // quantities reflect this position's amount.
@@ -219,7 +219,7 @@ namespace PrilaDex.Manufacturing.UI
             // Stock figures are rounded to the system work precision, defaulting to 4 when the
             // parameter is missing or not an integer; for example 12.345678 is shown as 12.3457.
             int workPrecision = 4;
-            bool result = int.TryParse(Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision), out workPrecision);
+            bool result = int.TryParse((string)Globals.GetSystemParameters(Module.Defs.ParametersDefaultWorkPrecision), out workPrecision);
             if (!result) workPrecision = 4;
 
             this.txtCurrentStock.EditValue = Decimal.Round(planDetail.CurrentStock, workPrecision);
@@ -280,8 +280,8 @@ namespace PrilaDex.Manufacturing.UI
             {
                 // Only product and folder positions pick a receipt; other types keep the column's
                 // default editor.
-                if ((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Product) ||
-                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Folder)
+                if ((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Receipt) ||
+                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.SemiProduct)
                     )
                 {
                     lookupReceiptsForTree.DataSource = MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].Item.Receipts;
@@ -340,8 +340,8 @@ namespace PrilaDex.Manufacturing.UI
         {
             if (treeListProducts.FocusedColumn.FieldName == "Receipt!Key")
             {
-                if (!((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Product) ||
-                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Folder))
+                if (!((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Receipt) ||
+                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.SemiProduct))
                     )
                 {
                     e.Cancel = true;
@@ -357,8 +357,8 @@ namespace PrilaDex.Manufacturing.UI
                 {
                     e.Cancel = true;
                 }
-                if (!((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Product) ||
-                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Folder))
+                if (!((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Receipt) ||
+                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.SemiProduct))
                     )
                 {
                     e.Cancel = true;
@@ -371,8 +371,8 @@ namespace PrilaDex.Manufacturing.UI
                 {
                     e.Cancel = true;
                 }
-                if (!((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Product) ||
-                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Folder))
+                if (!((MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.Receipt) ||
+                    (MainObject.ProductionPlanDetails[this.treeListProducts.FocusedNode.Id].PositionType == PositionType.SemiProduct))
                     )
                 {
                     e.Cancel = true;
@@ -493,7 +493,7 @@ namespace PrilaDex.Manufacturing.UI
         {
             // Any plan that is no longer new, or a form opened read-only, locks editing; the
             // product structure bar stays enabled so the structure can still be browsed.
-            if ((MainObject.Status != PlanningStatus.New) || FormReadOnly)
+            if ((MainObject.Status != PlanningStatus.InProgress) || FormReadOnly)
             {
                 this.layoutControlMain.OptionsView.IsReadOnly = DefaultBoolean.True;
                 base.EnableAllToolbars(false, true);
@@ -520,7 +520,7 @@ namespace PrilaDex.Manufacturing.UI
             {
                 this.cmbTypeID.Properties.ReadOnly = !(enabled);
             }
-            if ((MainObject.Status == PlanningStatus.New) || !FormReadOnly)
+            if ((MainObject.Status == PlanningStatus.InProgress) || !FormReadOnly)
             {
                 this.dtValidTo.Properties.ReadOnly = !(enabled);
             }

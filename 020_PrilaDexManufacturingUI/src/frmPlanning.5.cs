@@ -45,14 +45,14 @@ namespace PrilaDex.Manufacturing.UI
                 XtraMessageBox.Show("Nieokreślony typ planu.", "Stop", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            UIListSalesOrders UIDocumentLine = new UIListSalesOrders("", $"{Modules.MANUFACTURE_SALESORDERS}");
+            UIListSalesOrders UIDocumentLine = new UIListSalesOrders("", "MANUFACTURE_SALESORDERS");
             //Pobranie zamówień, dla których ilość wskazana w istniejącym planie dopełnia zamówienie
             string ordersCondition = string.Empty;
             try
             {
                 var subQuery = new Dictionary<int?, decimal>();
                 //złączenie zapotrzebowań w pozycję Produkcyjnego oraz grupowanie i sumowanie zapotrzebowań
-                MainObject.ProductionPlanDemands.GroupBy(c => c.SalesOrderLine?.id).ToList().ForEach(r =>
+                MainObject.ProductionPlanDemands.GroupBy(c => c.SalesOrderLine).ToList().ForEach(r =>
                 {
                     if (!r.Key.HasValue)
                         return;
@@ -74,7 +74,7 @@ namespace PrilaDex.Manufacturing.UI
                     // For a new plan the view's remaining quantity is used as it is; otherwise the
                     // unsaved demand total is subtracted. Example: ordered 10, reserved 4, unsaved
                     // 6 gives 0.
-                    if (ObjectState == ObjectState.New)
+                    if (ObjectState == ObjectState.Created)
                     {
                         dictionaryOrderPosition.Add(item.Value, qty);
                     }
@@ -162,7 +162,7 @@ namespace PrilaDex.Manufacturing.UI
                         {
                             //Ilosc przeniesiona z zamówienia do struktury
                             var demandToStructure = MainObject.ProductionPlanDemands.Where(
-                                c => c.SalesOrderLine?.id == (int?)rowobject.GetMemberValue("SalesOrderLineID")
+                                c => c.SalesOrderLine == (int?)rowobject.GetMemberValue("SalesOrderLineID")
                                 && c.ID == 0)
                                 .Sum(c => c.QTYRequired);
                             // Quantity for the plan is ordered minus reserved plus
@@ -181,11 +181,11 @@ namespace PrilaDex.Manufacturing.UI
                                 ProductionReceipt receipt = null;
                                 if (product.DefaultReceipt.HasValue)
                                     receipt = (ProductionReceipt)uow.GetObjectByKey(typeof(ProductionReceipt), product.DefaultReceipt);
-                                MainObject.AddProduct(product, receipt, qty, (int?)rowobject.GetMemberValue("SalesOrderLineID"), (string)rowobject.GetMemberValue("OrderNumber"), (DateTime)rowobject.GetMemberValue("OrderDate"), (DateTime)rowobject.GetMemberValue("DueDate"));
+                                MainObject.AddProduct(product, receipt, qty, (int?)rowobject.GetMemberValue("SalesOrderLineID"), (string)rowobject.GetMemberValue("OrderNumber"), (DateTime)rowobject.GetMemberValue("OrderDate"), (DateTime)rowobject.GetMemberValue("DueDate"), PlanningDemandType.Order, null);
                             }
                             else
                             {
-                                MainObject.AddProduct(product, product.Receipts[0], qty, (int?)rowobject.GetMemberValue("SalesOrderLineID"), (string)rowobject.GetMemberValue("OrderNumber"), (DateTime)rowobject.GetMemberValue("OrderDate"), (DateTime)rowobject.GetMemberValue("DueDate"));
+                                MainObject.AddProduct(product, product.Receipts[0], qty, (int?)rowobject.GetMemberValue("SalesOrderLineID"), (string)rowobject.GetMemberValue("OrderNumber"), (DateTime)rowobject.GetMemberValue("OrderDate"), (DateTime)rowobject.GetMemberValue("DueDate"), PlanningDemandType.Order, null);
                             }
                         }
                     }

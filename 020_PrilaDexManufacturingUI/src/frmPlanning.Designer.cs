@@ -265,23 +265,23 @@ namespace PrilaDex.Manufacturing.UI
                                 var tb = new DevExpress.XtraEditors.TextEdit();
                                 item.Control = tb;
                                 // Ustawienie tagu, nazwy kontrolki i atrubutu do zbindowania
-                                BindControlAditionalFields(tb, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.Ready);
+                                BindControlAditionalFields(tb, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.None);
                                 break;
                             case "Liczbowe":
                                 var ce = new DevExpress.XtraEditors.CalcEdit();
                                 item.Control = ce;
-                                BindControlAditionalFields(ce, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.Ready);
+                                BindControlAditionalFields(ce, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.None);
                                 break;
                             case "Wyboru":
                                 var ck = new DevExpress.XtraEditors.CheckEdit();
                                 ck.Text = pdoCollection[i].Caption;
                                 item.Control = ck;
-                                BindControlAditionalFields(ck, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.Ready);
+                                BindControlAditionalFields(ck, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.None);
                                 break;
                             case "Data":
                                 var de = new DevExpress.XtraEditors.DateEdit();
                                 item.Control = de;
-                                BindControlAditionalFields(de, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.Ready);
+                                BindControlAditionalFields(de, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.None);
                                 de.Properties.Mask.UseMaskAsDisplayFormat = true;
 
                                 break;
@@ -292,7 +292,7 @@ namespace PrilaDex.Manufacturing.UI
                                     var le = new LookUpEdit();
 
                                     item.Control = le;
-                                    BindControlAditionalFields(le, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.Ready);
+                                    BindControlAditionalFields(le, pdoCollection[i].ID, pdoCollection[i].Caption, Core.Enums.ControlState.None);
 
                                     AdditionalFieldService.LoadLookupFromQuery(ref le, pdoCollection[i].ListDataSource, CommonFunctions.UISession.DBSAConnection);
                                     break;

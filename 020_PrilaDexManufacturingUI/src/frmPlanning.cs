@@ -29,6 +29,12 @@ using DevExpress.XtraBars;
 using PrilaDex.Manufacturing.Api;
 using PrilaDex.Manufacturing.UI.UITemplates;
 using PrilaDex.Manufacturing.Common.Services.Permissions;
+using Item = PrilaDex.Manufacturing.Core.Business.ProductionInventoryItem;
+using RoutingOperation = PrilaDex.Manufacturing.Core.Business.ProductionOperation;
+using Receipt = PrilaDex.Manufacturing.Core.Business.ProductionReceipt;
+using InventorySite = PrilaDex.Manufacturing.Core.Business.ProductionSites;
+using ProductionStructureDetail = PrilaDex.Manufacturing.Core.Business.ProductionPlanDetail;
+using ShowButtonModeEnum = DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum;
 
 namespace PrilaDex.Manufacturing.UI
 {
@@ -94,12 +100,12 @@ namespace PrilaDex.Manufacturing.UI
             // Priority is shown through a lookup built from the PlanningPriority enum, keyed by
             // enum value with its display text; the column stays read-only.
             lookupPriorityForTree.DataSource = EnumHelper.ToList(typeof(PlanningPriority));
-            lookupPriorityForTree.ValueMember = nameof(EnumHelper.DictionaryTypes.Key);
-            lookupPriorityForTree.DisplayMember = nameof(EnumHelper.DictionaryTypes.Value);
+            lookupPriorityForTree.ValueMember = nameof(KeyValuePair<Enum, string>.Key);
+            lookupPriorityForTree.DisplayMember = nameof(KeyValuePair<Enum, string>.Value);
             lookupPriorityForTree.Columns.Clear();
             lookupPriorityForTree.Columns.Add(new LookUpColumnInfo()
             {
-                FieldName = nameof(EnumHelper.DictionaryTypes.Value),
+                FieldName = nameof(KeyValuePair<Enum, string>.Value),
                 Caption = "",
                 Width = 100
             });
@@ -262,7 +268,7 @@ namespace PrilaDex.Manufacturing.UI
             var invsites = PrilaDex.Manufacturing.Core.Services.Inventory.GetInventorySites(null);
 
             var colDestSite = treeListProducts.Columns.Add();
-            colDestSite.FieldName = nameof(ProductionPlanDetail.DestSite) + "!" + nameof(InventorySite.Key);
+            colDestSite.FieldName = nameof(ProductionPlanDetail.DestSite) + "!" + "Key";
             colDestSite.Name = "DestSite.Code";
             colDestSite.Caption = "Kod Mag. docelowy";
             colDestSite.Width = 110;
@@ -287,7 +293,7 @@ namespace PrilaDex.Manufacturing.UI
             colDestSiteDescription.UnboundExpression = "[" + nameof(ProductionPlanDetail.DestSite) + "." + nameof(InventorySite.Description) + "]";
             colDestSiteDescription.OptionsColumn.ReadOnly = true;
             var colSrcSite = treeListProducts.Columns.Add();
-            colSrcSite.FieldName = nameof(ProductionPlanDetail.SourceSite) + "!" + nameof(InventorySite.Key);
+            colSrcSite.FieldName = nameof(ProductionPlanDetail.SourceSite) + "!" + "Key";
             colSrcSite.Name = "SourceSite.Code";
             colSrcSite.Caption = "Kod Mag. źródłowy";
             colSrcSite.Width = 110;
@@ -329,7 +335,7 @@ namespace PrilaDex.Manufacturing.UI
             {
                 switch (((SessionData)UIGlobals.UISession).Parameters.ScheduleSettings.CustomAttributeKind)
                 {
-                    case SchedulegroupingCustomAttribute.Date:
+                    case SchedulegroupingCustomAttribute.FirstString:
                         {
                             var colGrouping = treeListProducts.Columns.Add();
                             colGrouping.FieldName = nameof(ProductionPlanDetail.AdditionalAttributeValue);
@@ -350,7 +356,7 @@ namespace PrilaDex.Manufacturing.UI
                             colGrouping.OptionsColumn.ReadOnly = true;
                             break;
                         }
-                    case SchedulegroupingCustomAttribute.Number:
+                    case SchedulegroupingCustomAttribute.SecondString:
                         {
                             var colGrouping = treeListProducts.Columns.Add();
                             colGrouping.FieldName = nameof(ProductionPlanDetail.AdditionalAttributeValue);
@@ -369,7 +375,7 @@ namespace PrilaDex.Manufacturing.UI
                             colGrouping.OptionsColumn.ReadOnly = true;
                             break;
                         }
-                    case SchedulegroupingCustomAttribute.Combo_1:
+                    case SchedulegroupingCustomAttribute.FirstList:
                         {
                             // Declared outside the try so the catch can remove a half-configured
                             // column; the name check confirms the column was named before removing
@@ -399,7 +405,7 @@ namespace PrilaDex.Manufacturing.UI
                             }
                             break;
                         }
-                    case SchedulegroupingCustomAttribute.Combo_2:
+                    case SchedulegroupingCustomAttribute.SecondList:
                         {
                             TreeListColumn colGrouping = null;
                             try
@@ -461,7 +467,7 @@ namespace PrilaDex.Manufacturing.UI
             treeListProducts.OptionsLayout.AddNewColumns = true;
             // Hides Routing (operation) rows by default; the user can change the filter because
             // filtering is enabled.
-            treeListProducts.ActiveFilterString = $"[{nameof(ProductionPlanDetail.PositionType)}] <> '{PositionType.Routing.ToString()}'";
+            treeListProducts.ActiveFilterString = $"[{nameof(ProductionPlanDetail.PositionType)}] <> '{PositionType.Operation.ToString()}'";
             treeListProducts.PopupMenuShowing += TreeListProducts_PopupMenuShowing;
             treeListProductsPopupmenu = new PopupMenu(BarManagerDoc);
             // Context-menu actions are added only when window controls are licensed and the
@@ -473,7 +479,7 @@ namespace PrilaDex.Manufacturing.UI
                     && PrilaDex.Manufacturing.Common.Services.Permissions.VeryfyPermissions.CheckPermissions(
                         PrilaDex.Modules.Forte.Manufacturing.Session.UserId, $"{Module.Defs.ModuleCode}API_WindowControls"))
                 {
-                    ApiCollection collection = ApiCollection.GetApi(typeof(ProductionPlanDetail));
+                    var collection = ApiCollection.GetApi(typeof(ProductionPlanDetail));
                     foreach (ApiAttribute type in collection)
                     {
                         foreach (Api.Action item in type.GetActions())
@@ -561,28 +567,28 @@ namespace PrilaDex.Manufacturing.UI
                     switch (MainObject.ProductionPlanDetails.GetObject(treeListProducts.FocusedNode.Id).PositionType)
                     {
                         case PositionType.Receipt:
-                        case PositionType.Routing:
-                        case PositionType.ProductionOrder:
-                        case PositionType.MaterialTaking:
-                        case PositionType.LeftoversMaterial:
+                        case PositionType.Operation:
+                        case PositionType.Cost:
+                        case PositionType.Material:
+                        case PositionType.Trash:
                             {
                                 var rec = MainObject.ProductionPlanDetails.GetObject(treeListProducts.FocusedNode.Id).Parent;
                                 foreach (ProductionPlanDetail recDetail in rec.ProductionPlanDetailCollection)
                                 {
-                                    if (recDetail.PositionType == PositionType.Routing)//wszystkie operacje
+                                    if (recDetail.PositionType == PositionType.Operation)//wszystkie operacje
                                     {
                                         recDetail.Calendar = calendar;
                                     }
                                 }
                                 break;
                             }
-                        case PositionType.MaterialTakingPosition:
-                        case PositionType.LeftoversMaterialPosition:
+                        case PositionType.MainProduct:
+                        case PositionType.SemiProduct:
                             {
                                 var rec = MainObject.ProductionPlanDetails.GetObject(treeListProducts.FocusedNode.Id);
                                 foreach (ProductionPlanDetail recDetail in rec.ProductionPlanDetailCollection)
                                 {
-                                    if (recDetail.PositionType == PositionType.Routing)//wszystkie operacje
+                                    if (recDetail.PositionType == PositionType.Operation)//wszystkie operacje
                                     {
                                         recDetail.Calendar = calendar;
                                     }
@@ -631,7 +637,7 @@ namespace PrilaDex.Manufacturing.UI
             // For a MaterialTakingPosition row the stock quantity may not drop below the planned
             // quantity: with QTYPlanned 10, entering 8 keeps the editor open and 10 or 12 is
             // accepted. Other position types only need a non-negative value.
-            if (MainObject.ProductionPlanDetails.GetObject(treeListProducts.FocusedNode.Id).PositionType == PositionType.MaterialTakingPosition
+            if (MainObject.ProductionPlanDetails.GetObject(treeListProducts.FocusedNode.Id).PositionType == PositionType.MainProduct
                 &&
                 MainObject.ProductionPlanDetails.GetObject(treeListProducts.FocusedNode.Id).QTYPlanned >
                      (decimal)((CalcEdit)sender).EditValue)

@@ -33,6 +33,8 @@ using Prism.Unity;
 using Unity;
 using DevExpress.XtraGrid.Views.Base;
 using PrilaDex.Manufacturing.UI.UI;
+using OrderStatus = PrilaDex.Manufacturing.Core.Enums.ProductionOrderStatus;
+using JobStatus = Symfonia.MF.Reports.Models.Operation.JobStatus;
 
 namespace PrilaDex.Manufacturing.UI
 {
@@ -307,7 +309,7 @@ namespace PrilaDex.Manufacturing.UI
             gvReportsPlanning.CellValueChanged -= GridViewOnCellValueChanged;
             uow.ReloadChangedObjects();
             // Only operations of orders that are in progress or planned are listed.
-            var list = uow.Query<ProductionOrderOperation>().Where(x => x.Order.OrderStatus == OrderStatus.InProgress || x.Order.OrderStatus == OrderStatus.Planned).ToList();
+            var list = uow.Query<ProductionOrderOperation>().Where(x => x.Order.OrderStatus == OrderStatus.InProgress || x.Order.OrderStatus == OrderStatus.Open).ToList();
             OperationsToPlan = new ObservableCollection<OperationToPlan>();
             foreach (var item in list)
             {
@@ -752,7 +754,7 @@ namespace PrilaDex.Manufacturing.UI
                 // and its status is Planned or Started. With no date chosen, any date matches.
                 // With a date chosen, only jobs on that exact date match.
                 int jobsWithDuplicatedOperations = uow.Query<ProductionOrderPlannedJob>().Where(x => x.OrderOperation.ID == orderOperation.ID
-                    && (x.OperationStatus == (int)TaskStatus.Planned || x.OperationStatus == (int)TaskStatus.Started)
+                    && (x.OperationStatus == (int)JobStatus.Planed || x.OperationStatus == (int)JobStatus.InProcess)
                     && x.Worker.ID == (int)workerId && x.Machine == machine && (plannedOperationDate == null || x.OperationDate == plannedOperationDate)
                     ).Count();
 
@@ -771,7 +773,7 @@ namespace PrilaDex.Manufacturing.UI
                 {
                     OrderOperation = orderOperation,
                     OperationCompleted = false,
-                    OperationStatus = (int)TaskStatus.Planned,
+                    OperationStatus = (int)JobStatus.Planed,
                     WorkerName = uow.GetObjectByKey<ProductionWorker>(workerId)?.Name,
                     LineComment = orderOperation?.LineComment,
                     Worker = uow.GetObjectByKey<ProductionWorker>(workerId),

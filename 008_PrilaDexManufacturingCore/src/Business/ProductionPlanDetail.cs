@@ -19,7 +19,7 @@ namespace PrilaDex.Manufacturing.Core.Business
     /// of being marked as deleted.
     /// </summary>
     [DeferredDeletion(false)]
-    public class ProductionPlanDetail : XPCustomObject
+    public partial class ProductionPlanDetail : XPCustomObject
     {
         /// <summary>
         /// The GUID is assigned only in AfterConstruction, so it exists for newly created objects.
