@@ -67,8 +67,8 @@ namespace PrilaDex.Manufacturing.UI {
             XPBaseCollection ics = Core.Services.Inventory.GetInventorySites(null);
             column = AddColumn(ref gvReceiptMaterials,
                 typeof(ProductionPlanDetail), $"{nameof(ProductionPlanDetail.SourceSite)}!Key", "Kod Magazynu", UIColumnPresentationType.LookUpEdit, true, false, null, 80,
-                dataSource: ics, memberKeyName: nameof(InventorySite.ID),
-                memberValueName: nameof(InventorySite.SiteCode));
+                ics, nameof(InventorySite.ID),
+                nameof(InventorySite.SiteCode));
             // Both warehouse columns bind the same SourceSite key field, so each gets a distinct
             // Name here to keep the two columns apart in the view.
             column.Name = $"{nameof(ProductionPlanDetail.SourceSite)}.Code";
@@ -80,8 +80,8 @@ namespace PrilaDex.Manufacturing.UI {
             }
             column = AddColumn(ref gvReceiptMaterials,
                 typeof(ProductionPlanDetail), $"{nameof(ProductionPlanDetail.SourceSite)}!Key", "Opis Magazynu", UIColumnPresentationType.LookUpEdit, true, false, null, 80,
-                dataSource: ics, memberKeyName: nameof(InventorySite.ID),
-                memberValueName: nameof(InventorySite.Description));
+                ics, nameof(InventorySite.ID),
+                nameof(InventorySite.Description));
             column.Name = $"{nameof(ProductionPlanDetail.SourceSite)}.{nameof(InventorySite.Description)}";
             // The description column starts hidden; it stays available for the user to show from
             // the column chooser.
@@ -132,9 +132,9 @@ namespace PrilaDex.Manufacturing.UI {
                 typeof(ProductionPlanDetail), "PlanedTime", "Ti", UIColumnPresentationType.QTY, true, false, "n5", 80);
             column = AddColumn(ref gvOperations,
                 typeof(ProductionPlanDetail), "MachineCenter!", "Gniazdo", UIColumnPresentationType.LookUpEdit, true, false, null, 100,
-                dataSource: Core.Services.Manufacture
+                Core.Services.Manufacture
                     .GetMachineCenters((Session)uow, null),
-                memberKeyName: "This",memberValueName: nameof(MachineCenter.Name));
+                "This",nameof(MachineCenter.Name));
 
             column = AddColumn(ref gvOperations,
                 typeof(ProductionPlanDetail), "Machine!Key", "Stanowisko", UIColumnPresentationType.Text, true, false, null, 100);

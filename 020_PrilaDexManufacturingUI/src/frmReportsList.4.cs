@@ -114,7 +114,7 @@ namespace PrilaDex.Manufacturing.UI
                     return;
                 }
                 // tworzymy obiekt do generowania i wyświetlania raportu
-                Reporting wyg = new Reporting(PrintType.Paper, uow) { ReportName = this._report.ReportName };
+                Printing.Reporting wyg = new Printing.Reporting(PrintType.PrintTypeReports, uow) { ReportName = this._report.ReportName };
                 DataSet parametersGrids = null;
                 // The parametersGrids output is received but not used afterwards.
                 wyg.GeneratePreview(this._report.ID.ToString(), this._report.Caption, reportParameterList, out parametersGrids);

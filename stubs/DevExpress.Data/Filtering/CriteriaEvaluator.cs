@@ -205,6 +205,8 @@ namespace DevExpress.Data.Filtering
             Align(ref a, ref b);
             if (a == null || b == null) return a == null ? (b == null ? 0 : -1) : 1;
             if (a is string sa && b is string sb) return string.Compare(sa, sb, StringComparison.OrdinalIgnoreCase);
+            if (a is Enum && b is string en && Enum.IsDefined(a.GetType(), en)) b = Enum.Parse(a.GetType(), en);
+            if (b is Enum && a is string ea && Enum.IsDefined(b.GetType(), ea)) a = Enum.Parse(b.GetType(), ea);
             if ((IsNumber(a) || a is bool) && (IsNumber(b) || b is bool) || (IsNumber(a) && b is string) || (a is string && IsNumber(b)))
             {
                 a = ToNumber(a); b = ToNumber(b);
