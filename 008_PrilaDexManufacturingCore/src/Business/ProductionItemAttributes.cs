@@ -7,7 +7,7 @@ namespace PrilaDex.Manufacturing.Core.Business
     /// Item attributes keyed by HMID. Deferred deletion is off, so rows are removed immediately.
     /// </summary>
     [DeferredDeletion(false)]
-    public class ProductionItemAttributes : XPCustomObject
+    public partial class ProductionItemAttributes : XPCustomObject
     {
         #region Attributes
 
