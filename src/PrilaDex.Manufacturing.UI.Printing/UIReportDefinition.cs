@@ -74,7 +74,7 @@ namespace PrilaDex.Manufacturing.UI.Printing
         public string ID { get; set; }
 
         /// <summary>The manufacturing module the list was opened in.</summary>
-        public Main Main { get; set; }
+        public UITemplates.UIModule Main { get; set; }
 
         static TabPage Page(string caption, GridControl grid, Action add, Action remove)
         {
