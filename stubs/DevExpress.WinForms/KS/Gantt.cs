@@ -135,7 +135,8 @@ namespace KS.Gantt
     /// <summary>A task: dates, duration, state, its relations, resources and works.</summary>
     public class TaskItem : GanttItem
     {
-        public enum TaskStates { NotStarted, Ready, InProgress, Complete, Completed, Complited, Closed, Canceled, Cancelled, Failed, HasAStartDateConstraint, HasAFinishDateConstraint }
+        /// <summary>A task's state; the first five have the values of the manufacturing operation's status (planned, started, stopped, cancelled, finished), which the schedule casts into it.</summary>
+        public enum TaskStates { NotStarted = 0, InProgress = 1, Failed = 2, Cancelled = 3, Canceled = Cancelled, Complete = 4, Completed = Complete, Complited = Complete, Closed = Complete, Ready = 5, HasAStartDateConstraint = 6, HasAFinishDateConstraint = 7 }
         public enum TaskTypes { Normal, Fixed, FixedDuration, FixedDurationEffortDriven, FixedWork, Milestone }
         public enum DurationTypes { Minutes, Hour, Hours, Days, Fixed, FixedDuration }
         public enum TaskPriorities { Low, Normal, High }
