@@ -91,7 +91,7 @@ namespace PrilaDex.Manufacturing.UI
                     case ButtonID.SELECT_FROM:
                         // Copying from another record is allowed only when the manager state is
                         // EMPTY. In any other state the user is told to save first.
-                        if (oManager.ObjectState != DictionarySate.EMPTY)
+                        if (oManager.ObjectState != Core.Enums.ObjectState.Normal)
                         {
                             DevExpress.XtraEditors.XtraMessageBox.Show("Najpierw zapisz zmiany", "Informacja");
                         }

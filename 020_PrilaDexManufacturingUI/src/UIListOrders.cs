@@ -948,9 +948,9 @@ namespace PrilaDex.Manufacturing.UI
 							uow.Query<ProductionInventoryDoc>()
 								.Any(c
 									 => c != null
-										&& c.DocStatus == ProductionInventoryDocStatus.ConfirmationPending
-										&& (c.StockDocKind == ProductionInventoryDocKind.IN_ORDST
-											|| c.StockDocKind == ProductionInventoryDocKind.IN_ORD)
+										&& c.DocStatus == StockDocStatus.Issued
+										&& (c.StockDocKind == StockDocKind.IssueCorrection
+											|| c.StockDocKind == StockDocKind.Issue)
 										&& c.Order.ID == order.ID);
 
 						// Operacje z uprawnieniem: Rozliczanie zlecenia bez dokumentu pobrania magazynowego

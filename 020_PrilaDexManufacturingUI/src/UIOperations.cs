@@ -251,7 +251,7 @@ namespace PrilaDex.Manufacturing.UI
                 case ButtonID.CreateSubOperations:
                     // Sub-operations can be created only in the enum's default state. Any other
                     // state is treated as unsaved edits and gets the save prompt.
-                    if (oManager.ObjectState == default(UIManager.ObjectMenagerState))
+                    if (oManager.ObjectState == default(ObjectState))
                     {
                         UI.frmSelectOperation oSelOp = new UI.frmSelectOperation();
                         oSelOp.ShowDialog();

@@ -556,7 +556,7 @@ namespace PrilaDex.Manufacturing.UI
             };
             // The correction is sent as the quantity after correction, not as a difference, with
             // zero price. Casting QTYAfterCorrection throws if it has no value.
-            incomeCorrectionDocument.DocumentPositions.Add(new InventoryDocumentPosition { ProductId = doc.Item.HMID, UnitOfMeasure = doc.Item.UoM, Price = decimal.Zero, PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.After) { CorrectionToLp = doc.CorrectionToLP, CorrectionType = doc.CorrectionType, Quantity = (decimal)doc.QTYAfterCorrection, IsAfterCorrection = Integration.Model.Enums.IsAfterCorrection.Before, Price = decimal.Zero, UnitOfMeasure = doc.Item.UoM } });
+            incomeCorrectionDocument.DocumentPositions.Add(new InventoryDocumentPosition { ProductId = doc.Item.HMID, UnitOfMeasure = doc.Item.UoM, Price = decimal.Zero, PositionCorrectionInfo = new IntegrationPositionCorrectionInfo(Integration.Model.Enums.IsAfterCorrection.After) { CorrectionToLp = doc.CorrectionToLP, CorrectionType = (Integration.Model.Enums.CorrectionType)doc.CorrectionType, Quantity = (decimal)doc.QTYAfterCorrection, IsAfterCorrection = Integration.Model.Enums.IsAfterCorrection.Before, Price = decimal.Zero, UnitOfMeasure = doc.Item.UoM } });
 
             // Whether the correction goes to the buffer depends on its own setting, separate from
             // the one used for income documents.

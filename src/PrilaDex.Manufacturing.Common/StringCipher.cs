@@ -10,5 +10,28 @@ namespace PrilaDex.Manufacturing.Common
         {
             return null;
         }
+
+        /// <summary>
+        /// The worker's numeric identifier ("Identyfikator liczbowy") made from the worker's identifier
+        /// text, and back: with encode each character becomes its character code in three digits
+        /// ("A1" gives "065049"); without, each three digits become the character again. The scheme is
+        /// this program's own (the terminal compares the stored value as it is).
+        /// </summary>
+        public static string EncodeDecode(string text, bool encode)
+        {
+            if (string.IsNullOrEmpty(text)) return text;
+            var result = new System.Text.StringBuilder();
+            if (encode)
+            {
+                foreach (char c in text)
+                    result.Append(((int)c % 1000).ToString("000"));
+            }
+            else
+            {
+                for (int i = 0; i + 3 <= text.Length; i += 3)
+                    result.Append((char)int.Parse(text.Substring(i, 3)));
+            }
+            return result.ToString();
+        }
     }
 }

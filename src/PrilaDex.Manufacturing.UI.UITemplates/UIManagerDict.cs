@@ -202,6 +202,20 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         private void ChangeState(ObjectState state, ref bool cancel)
         {
             StateChangeForMenu?.Invoke(state, ref cancel);
+            if (!cancel) objectState = state;
+        }
+
+        private ObjectState objectState;
+
+        /// <summary>State of the dictionary's rows: Normal when nothing waits to be saved; a change is offered to StateChangeForMenu first.</summary>
+        public ObjectState ObjectState
+        {
+            get => objectState;
+            set
+            {
+                bool cancel = false;
+                ChangeState(value, ref cancel);
+            }
         }
 
         /// <summary>A lookup column of that list (its key and shown members).</summary>

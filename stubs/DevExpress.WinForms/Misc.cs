@@ -501,7 +501,25 @@ namespace DevExpress.XtraGrid.Controls
     }
 }
 namespace DevExpress.XtraGrid.Views.Grid.EditForm.Helpers.Layout { internal static class Namespace { } }
-namespace DevExpress.XtraReports.UserDesigner { internal static class Namespace { } }
+namespace DevExpress.XtraReports.UserDesigner
+{
+    /// <summary>A designer panel: the report it holds and the file name it shows.</summary>
+    public class XRDesignPanel
+    {
+        public DevExpress.XtraReports.UI.XtraReport Report { get; internal set; }
+        public string FileName { get; set; }
+    }
+
+    /// <summary>The report designer's controller: OpenReport puts a report into its active panel.</summary>
+    public class XRDesignMdiController
+    {
+        public XRDesignPanel ActiveDesignPanel { get; private set; }
+        public void OpenReport(DevExpress.XtraReports.UI.XtraReport report)
+        {
+            ActiveDesignPanel = new XRDesignPanel { Report = report, FileName = report?.DisplayName };
+        }
+    }
+}
 namespace DevExpress.XtraReports.Templates { internal static class Namespace { } }
 namespace DevExpress.XtraPrinting.Native { internal static class Namespace { } }
 namespace DevExpress.XtraPrinting.Export { internal static class Namespace { } }

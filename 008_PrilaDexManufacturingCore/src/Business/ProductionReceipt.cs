@@ -22,7 +22,7 @@ using DisplayNameAttribute = DevExpress.Xpo.DisplayNameAttribute;
 namespace PrilaDex.Manufacturing.Core.Business
 {
   [DeferredDeletion(false)]
-  public class ProductionReceipt : XPBaseObject
+  public partial class ProductionReceipt : XPBaseObject
   {
     #region class Gnode
 

@@ -8,5 +8,7 @@ namespace PrilaDex.Manufacturing.Core.Enums
 		Normal,
 		Editing,
 		Created,
+		// The name the front end (020) gives a newly added object.
+		New = Created,
 	}
 }

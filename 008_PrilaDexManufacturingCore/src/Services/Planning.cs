@@ -14,7 +14,7 @@ namespace PrilaDex.Manufacturing.Core.Services
     /// Plan maintenance and schedule-conflict queries; deletion goes through the global system
     /// session and the record lock.
     /// </summary>
-    public static class Planning
+    public static partial class Planning
     {
         public static bool DeletePlan(int planid)
         {
