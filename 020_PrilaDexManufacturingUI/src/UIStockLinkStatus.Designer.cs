@@ -28,7 +28,7 @@ namespace PrilaDex.Manufacturing.UI
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UIStockLinkStatus));
+            FormResourceManager resources = new FormResourceManager(typeof(UIStockLinkStatus));
             this.grdOrderItems = new DevExpress.XtraGrid.GridControl();
             this.gvOrderItems = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.barManager1 = new DevExpress.XtraBars.BarManager();

@@ -495,7 +495,6 @@ namespace PrilaDex.Manufacturing.UI
                     doc.Order.EnableSerialNumbers ?? false,
                     doc.Order.EnableLotNumbers ?? false,
                     doc.Order.SequencePattern,
-                    doc.Order.NumerationType,
                     ProductionOrder.GetLastDeliveryNumber,
                     ProductionOrder.SetLastDeliveryNumber);
             }

@@ -390,7 +390,7 @@ namespace PrilaDex.Manufacturing.UI.UI
         private void VerifyPermissions()
         {
             bool needControl = false;
-            if (!UIGlobals.UISession.UserInfo.CurrentUserData.IsAdmin)
+            if (!Application.CommonFunctions.UISession.UserInfo.CurrentUserData.IsAdmin)
             {
                 IOperation operation;
                 FEKOperations.GetOperation(Module.Defs.ModuleCode + "AttachmentsAdd", out operation);
@@ -1359,7 +1359,7 @@ namespace PrilaDex.Manufacturing.UI.UI
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserControlAttachments));
+            FormResourceManager resources = new FormResourceManager(typeof(UserControlAttachments));
             documentManager = new DevExpress.XtraBars.Docking2010.DocumentManager(components);
             barManager = new DevExpress.XtraBars.BarManager(components);
             barAttachments = new DevExpress.XtraBars.Bar();

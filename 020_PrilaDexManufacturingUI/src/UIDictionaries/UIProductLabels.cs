@@ -790,7 +790,7 @@ namespace PrilaDex.Manufacturing.UI.UIDictionaries
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UIProductLabels));
+            FormResourceManager resources = new FormResourceManager(typeof(UIProductLabels));
             this.barButtonItemScriptingPrint = new DevExpress.XtraBars.BarButtonItem();
             ((System.ComponentModel.ISupportInitialize)(this.mUnitOfWork)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.DictGrid)).BeginInit();
