@@ -15,7 +15,7 @@ namespace PrilaDex.Manufacturing.UI
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmPlanning));
+            FormResourceManager resources = new FormResourceManager(typeof(frmPlanning));
             this.txtDescription = new DevExpress.XtraEditors.MemoExEdit();
             this.layoutControl2 = new DevExpress.XtraLayout.LayoutControl();
             this.txtFullNumber = new DevExpress.XtraEditors.TextEdit();
