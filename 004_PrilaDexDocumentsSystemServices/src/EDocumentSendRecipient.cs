@@ -17,5 +17,17 @@ namespace PrilaDex.DocumentsSystem.Services
         ToFiscalControl,
         ToFile,
         ToSageDrive,
+
+        // Names the send wizard's steps use for the same recipients.
+        None = Unspecified,
+        nbrNone = Unspecified,
+        Contractor = ToContractor,
+        // Sending to a contractor is the case in which the business portal (Pooh) may carry the documents.
+        ePepPortal = ToContractor,
+        ePuchatek = ToContractor,
+        TaxOffice = ToTaxOffice,
+        FiscalControl = ToFiscalControl,
+        Save = ToFile,
+        EmailToFolder = ToFile,
     }
 }

@@ -60,7 +60,15 @@ namespace PrilaDex.DocumentsSystem.Services
 
         FiscalControlPurchaseMsgSubject = 21,
 
-        FiscalControlPurchaseMsgText = 22
+        FiscalControlPurchaseMsgText = 22,
+
+        MailMessageSubjectUmowaDokumentyToUzupelnienia = 23,
+
+        MailMessageBodyUmowaDokumentyToUzupelnienia = 24,
+
+        MailMessageSubjectUmowaDokumentyToUzupelnieniaUserDefined = 25,
+
+        MailMessageBodyUmowaDokumentyToUzupelnieniaUserDefined = 26
 
     }
 }

@@ -42,6 +42,9 @@ namespace PrilaDex.Documents
     /// </summary>
     public class AttachmentContentType
     {
+        /// <summary>No content type (an empty identifier).</summary>
+        public static readonly AttachmentContentType Empty = new AttachmentContentType(new CIdentifier());
+
         public AttachmentContentType(IIdentifier id)
         {
             Id = id;

@@ -8,7 +8,7 @@ namespace PrilaDex.DocumentsSystem
     /// Deklaracja podatkowa z obsługą wysyłki elektronicznej: stan (podpisana, wysłana, potwierdzona, odrzucona),
     /// błąd bramki, treść oryginalna, UPO i dane wysyłki do e-Deklaracji.
     /// </summary>
-    public interface ITaxDeclaration2 : ITaxDeclaration
+    public interface ITaxDeclaration2 : ITaxDeclaration, IUpoConfirmable
     {
         bool IsValid { get; }
         bool IsSigned { get; }

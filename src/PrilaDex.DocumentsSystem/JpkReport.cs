@@ -13,43 +13,18 @@ namespace PrilaDex.DocumentsSystem
     /// taxpayer, purpose), its files on disk and its sending state; the taxpayer and UPO are kept
     /// among the document's subjects and attachments.
     /// </summary>
-    public class JpkReport : IJpkReport
+    public class JpkReport : PrilaDex.Documents.Document, IJpkReport, IUpoConfirmable
     {
-        private readonly List<IAttachment> attachments = new List<IAttachment>();
-        private readonly List<IDocumentSubject> subjects = new List<IDocumentSubject>();
         private IDocumentSubject taxPayer;
         private IAttachment upo;
 
         public JpkReport() : this(new CIdentifier(Guid.NewGuid())) { }
 
-        public JpkReport(IIdentifier id)
+        public JpkReport(IIdentifier id) : base(id)
         {
-            Id = id;
         }
 
-        public IIdentifier Id { get; private set; }
-        public virtual IIdentifier TypeId => new CIdentifier(DocumentsHierarchy.Types.Jpk.Guid);
-
-        public IDocumentsType DocumentsType
-        {
-            get
-            {
-                IDocumentsType type;
-                FDocumentsTypes.GetDocumentsType(TypeId, out type);
-                return type;
-            }
-        }
-
-        public string Number { get; set; }
-        public DateTime? IssueDate { get; set; }
-        public string Description { get; set; }
-        public Guid? PoohDocumentUUID { get; set; }
-        public List<IAttachment> Attachments => attachments;
-        public List<IDocumentSubject> Subjects => subjects;
-
-        public void AddAttachment(IAttachment attachment) => attachments.Add(attachment);
-        public void RemoveAttachment(IAttachment attachment) => attachments.Remove(attachment);
-        public void AddSubject(IDocumentSubject subject) => subjects.Add(subject);
+        public override IIdentifier TypeId => new CIdentifier(DocumentsHierarchy.Types.Jpk.Guid);
 
         public ControlType ControlType { get; set; }
         public DateTime? FromDate { get; set; }
@@ -69,10 +44,10 @@ namespace PrilaDex.DocumentsSystem
             set
             {
                 if (taxPayer != null)
-                    subjects.Remove(taxPayer);
+                    Subjects.Remove(taxPayer);
                 taxPayer = value;
                 if (value != null)
-                    subjects.Add(value);
+                    Subjects.Add(value);
             }
         }
 
@@ -83,10 +58,10 @@ namespace PrilaDex.DocumentsSystem
             set
             {
                 if (upo != null)
-                    attachments.Remove(upo);
+                    Attachments.Remove(upo);
                 upo = value;
                 if (value != null)
-                    attachments.Add(value);
+                    Attachments.Add(value);
             }
         }
 
