@@ -68,7 +68,12 @@ namespace PrilaDex.DocumentsSystem.Services
 
         MailMessageSubjectUmowaDokumentyToUzupelnieniaUserDefined = 25,
 
-        MailMessageBodyUmowaDokumentyToUzupelnieniaUserDefined = 26
+        MailMessageBodyUmowaDokumentyToUzupelnieniaUserDefined = 26,
+
+        // Names the agreement wizard uses for the two agreement templates.
+        AGREEMENT = AgreementTemplateSignature,
+
+        AGREEMENTWITHSTAMP = AgreementTemplateStamp
 
     }
 }

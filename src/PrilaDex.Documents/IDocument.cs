@@ -32,6 +32,8 @@ namespace PrilaDex.Documents
         bool IsVerified { get; set; }
         IAttachment OriginalDocument { get; set; }
         IAttachment InvoiceData { get; set; }
+        /// <summary>Status wewnętrzny (element słownika statusów).</summary>
+        IIdentifier InternalStateId { get; set; }
     }
 
     /// <summary>
@@ -62,6 +64,8 @@ namespace PrilaDex.Documents
         bool IsElectronic { get; set; }
         bool IsCanceled { get; }
         IAttachment InvoiceData { get; set; }
+        /// <summary>Status wewnętrzny (element słownika statusów).</summary>
+        IIdentifier InternalStateId { get; set; }
     }
 
     /// <summary>

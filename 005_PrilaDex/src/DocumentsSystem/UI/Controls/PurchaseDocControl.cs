@@ -1,3 +1,4 @@
+using PrilaDex.Documents;
 using PrilaDex.Documents.UI;
 using PrilaDex.DocumentsRepository.BO;
 using PrilaDex.DocumentsRepository;

@@ -7,11 +7,9 @@ using PrilaDex.DocumentsSystem.Services;
 using Container = System.ComponentModel.Container;
 using Symfonia.Common.Defs;
 using System.IO;
-using PrilaDex.DocumentsRepository.Sources.Agreement;
 using PrilaDex.DocumentsSystem.UI.Plugins;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using PrilaDex.DocumentsSystem;
-using PrilaDex.DocumentsRepository.AdministrationBO;
 using PrilaDex.Documents;
 using PrilaDex.Tools;
 
@@ -240,7 +238,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                 // when the outside file still exists when this is read.
                 if (!IsAgreementCreate && !string.IsNullOrEmpty(_outsideFileName) && File.Exists(_outsideFileName))
                 {
-                    result.SignablePdfContent = new AttachmentFile(new AttachmentContentType(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentVisualisation.Guid)), _outsideFileName);
+                    result.SignablePdfContent = new AttachmentFile(new AttachmentContentType(new CIdentifier(PrilaDex.Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentVisualisation.Guid)), _outsideFileName);
                 }
 
                 // A blank e-mail leaves RecipientEmail unset instead of storing an empty string.

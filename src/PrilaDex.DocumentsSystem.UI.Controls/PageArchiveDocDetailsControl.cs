@@ -1,0 +1,11 @@
+using PrilaDex.DocumentsSystem.UI.ViewLayer;
+
+namespace PrilaDex.DocumentsSystem.UI.Controls
+{
+    /// <summary>
+    /// Details page of a document archiwalnego: the document's number, date and description.
+    /// </summary>
+    public class PageArchiveDocDetailsControl : CustomPage
+    {
+    }
+}
