@@ -10,8 +10,35 @@ namespace Symfonia.Common.Defs
         public CSession Session { get; }
     }
 
+    /// <summary>A working session as work started in it (a timer, a background thread) refers to it later.</summary>
+    public abstract class SessionState
+    {
+        /// <summary>Identifies the session for a SessionScope.</summary>
+        public Guid SessionId { get; } = Guid.NewGuid();
+    }
+
+    /// <summary>
+    /// Makes the session with the given identifier the current one for the scope (work continued on another
+    /// thread in the session it was started in); the previous current session comes back at the end.
+    /// </summary>
+    public sealed class SessionScope : IDisposable
+    {
+        private readonly bool _set;
+        private readonly CSession _previous;
+
+        public SessionScope(Guid sessionId)
+        {
+            _set = FCommonServer.Enter(sessionId, out _previous);
+        }
+
+        public void Dispose()
+        {
+            if (_set) FCommonServer.Leave(_previous);
+        }
+    }
+
     /// <summary>Data kept for the time of one working session (one company opened by one owner).</summary>
-    public class CSession
+    public class CSession : SessionState
     {
         private readonly Dictionary<string, object> _data = new Dictionary<string, object>();
 
@@ -53,6 +80,24 @@ namespace Symfonia.Common.Defs
         public static CSession CurrentSession => _current ?? _default;
 
         public static bool CurrentSessionOpened => _current != null;
+
+        internal static bool Enter(Guid sessionId, out CSession previous)
+        {
+            lock (_sessions)
+            {
+                previous = _current;
+                CSession session = _sessions.FirstOrDefault(s => s.SessionId == sessionId);
+                if (session == null) return false;
+                _current = session;
+                return true;
+            }
+        }
+
+        internal static void Leave(CSession previous)
+        {
+            lock (_sessions)
+                _current = previous == null || _sessions.Contains(previous) ? previous : _sessions.LastOrDefault();
+        }
 
         public static IResult OpenSession(string sessionTag, string ownerTag)
         {

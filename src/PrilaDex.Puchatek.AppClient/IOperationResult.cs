@@ -1,7 +1,7 @@
-namespace PrilaDex.Puchatek.AppClient.Archives
+namespace PrilaDex.Puchatek.AppClient
 {
     /// <summary>
-    /// The outcome of a call to the document archive service: whether it succeeded and, when not,
+    /// The outcome of a call to the document exchange portal: whether it succeeded and, when not,
     /// the service's error code and message.
     /// </summary>
     public interface IOperationResult

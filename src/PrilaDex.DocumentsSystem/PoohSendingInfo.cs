@@ -1,6 +1,6 @@
 using System;
 
-namespace PrilaDex.DocumentsSystem.BO
+namespace PrilaDex.DocumentsSystem
 {
     /// <summary>
     /// Record of a document sent to the exchange portal: the local document, its portal identifier,

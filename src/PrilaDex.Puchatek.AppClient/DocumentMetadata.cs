@@ -1,6 +1,0 @@
-namespace PrilaDex.Puchatek.AppClient
-{
-    public class DocumentMetadata
-    {
-    }
-}
