@@ -368,7 +368,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 // For agreement documents the send permission is swapped to the agreements-send
                 // right. The swap is written to the property, so later sends from this instance
                 // keep using it even for other document types.
-                if (DocumentTypeId.GuidId == PrilaDex.DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid)
+                if (DocumentTypeId.GuidId == PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid)
                 {
                     OperationPermission = PermissionData.EDF_Permission_AgreementsSend;
                 }
@@ -415,7 +415,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
                 // Same permission swap as in the e-mail sender, and it also persists on the
                 // instance.
-                if (DocumentTypeId.GuidId == PrilaDex.DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid)
+                if (DocumentTypeId.GuidId == PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid)
                 {
                     OperationPermission = PermissionData.EDF_Permission_AgreementsSend;
                 }

@@ -48,6 +48,11 @@ namespace PrilaDex.Documents
         public List<IAttachment> Attachments { get; } = new List<IAttachment>();
         public List<IDocumentSubject> Subjects { get; } = new List<IDocumentSubject>();
 
+        /// <summary>
+        /// The values a specialised document keeps beyond the common columns, by name, as invariant text.
+        /// </summary>
+        public Dictionary<string, string> Properties { get; } = new Dictionary<string, string>();
+
         public void AddAttachment(IAttachment attachment)
         {
             if (attachment != null && !Attachments.Contains(attachment))

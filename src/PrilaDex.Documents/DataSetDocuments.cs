@@ -24,6 +24,7 @@ namespace PrilaDex.Documents
             Tables.Add(new DocumentsLinksDataTable());
             Tables.Add(new DocumentsAttachmentsDataTable());
             Tables.Add(new DocumentsHistoryDataTable());
+            Tables.Add(new DocumentsPropertiesDataTable());
         }
 
         public DocumentsDataTable Documents => (DocumentsDataTable)Tables[DocumentsDataTable.Name];
@@ -34,6 +35,7 @@ namespace PrilaDex.Documents
         public DocumentsLinksDataTable DocumentsLinks => (DocumentsLinksDataTable)Tables[DocumentsLinksDataTable.Name];
         public DocumentsAttachmentsDataTable DocumentsAttachments => (DocumentsAttachmentsDataTable)Tables[DocumentsAttachmentsDataTable.Name];
         public DocumentsHistoryDataTable DocumentsHistory => (DocumentsHistoryDataTable)Tables[DocumentsHistoryDataTable.Name];
+        public DocumentsPropertiesDataTable DocumentsProperties => (DocumentsPropertiesDataTable)Tables[DocumentsPropertiesDataTable.Name];
 
         /// <summary>
         /// A table with an integer key (negative until saved) and a Guid, and the further columns given.
@@ -287,5 +289,32 @@ namespace PrilaDex.Documents
             public Guid OperationTypeGuid { get => this["OperationTypeGuid"] is Guid g ? g : Guid.Empty; set => this["OperationTypeGuid"] = value; }
             public Guid LoginPresentationTypeGuid { get => this["LoginPresentationTypeGuid"] is Guid g ? g : Guid.Empty; set => this["LoginPresentationTypeGuid"] = value; }
         }
-    }
+    
+        /// <summary>
+        /// The values a specialised document keeps beyond the common columns (name and invariant text of each).
+        /// </summary>
+        public class DocumentsPropertiesDataTable : TypedTable<DocumentsPropertiesRow>
+        {
+            public const string Name = "DocumentsProperties";
+
+            public DocumentsPropertiesDataTable() : base(Name, ("DocumentId", typeof(int)), ("Name", typeof(string)), ("Value", typeof(string)))
+            {
+            }
+
+            public DataColumn DocumentIdColumn => Columns["DocumentId"];
+            public DocumentsPropertiesRow NewDocumentsPropertiesRow() => (DocumentsPropertiesRow)NewRow();
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new DocumentsPropertiesRow(builder);
+            protected override DataTable CreateInstance() => new DocumentsPropertiesDataTable();
+        }
+
+        public class DocumentsPropertiesRow : DataRow
+        {
+            internal DocumentsPropertiesRow(DataRowBuilder builder) : base(builder) { }
+
+            public Guid Guid { get => this["Guid"] is Guid g ? g : Guid.Empty; set => this["Guid"] = value; }
+            public int DocumentId { get => (int)this["DocumentId"]; set => this["DocumentId"] = value; }
+            public string Name { get => this["Name"] as string; set => this["Name"] = value; }
+            public string Value { get => this["Value"] as string; set => this["Value"] = (object)value ?? DBNull.Value; }
+        }
+}
 }

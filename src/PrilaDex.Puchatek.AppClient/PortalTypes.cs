@@ -27,18 +27,47 @@ namespace PrilaDex.Puchatek.AppClient
         Notification
     }
 
+    /// <summary>The state of a document at the portal.</summary>
+    public enum DocumentStatus
+    {
+        New,
+        Closed,
+        Rejected,
+        Cancelled,
+        Annulled
+    }
+
     /// <summary>One event of a document's history at the portal: what happened, when and by whom.</summary>
     public class DocumentHistoryEntry
     {
         public DocumentHistoryEntryType EntryType { get; set; }
         public DateTime CreatedOn { get; set; }
+        public string CreatedByLogin { get; set; }
     }
 
-    /// <summary>A document kept by the portal: its identifier and its history.</summary>
+    /// <summary>A document kept by the portal: its identifier, sender and recipient, state and history.</summary>
     public class DocumentMetadata
     {
         public Guid UUID { get; set; }
+        public string SenderNIP { get; set; }
+        public string RecipientNIP { get; set; }
+        public DocumentStatus Status { get; set; }
+        public string RejectionReason { get; set; }
         public List<DocumentHistoryEntry> History { get; set; } = new List<DocumentHistoryEntry>();
+    }
+
+    /// <summary>A period of a contractor's agreement with the portal to receive electronic invoices.</summary>
+    public class Contract
+    {
+        public DateTime ValidFrom { get; set; }
+        public DateTime? ValidTo { get; set; }
+    }
+
+    /// <summary>A period for which one side has put the other on its black list.</summary>
+    public class BlackListPeriod
+    {
+        public DateTime FromDate { get; set; }
+        public DateTime? ToDate { get; set; }
     }
 
     /// <summary>A package of extra documents bought for the portal account.</summary>

@@ -1,0 +1,84 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using PrilaDex.Documents;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.DocumentsSystem
+{
+    /// <summary>
+    /// Base of the specialised documents (agreements, invoices ...): a stored document read under its type, whose own
+    /// values are kept among the document's properties and whose contents are its attachments of given kinds.
+    /// </summary>
+    public class Document : DBDocument
+    {
+        /// <summary>A new document of the type.</summary>
+        public Document(IIdentifier typeId) : base(new CIdentifier(Guid.NewGuid()), typeId)
+        {
+        }
+
+        /// <summary>The specialised view of a stored document (same identifier, values, subjects and attachments).</summary>
+        public Document(IDocument source) : base(source.Id, source.TypeId)
+        {
+            Number = source.Number;
+            IssueDate = source.IssueDate;
+            Description = source.Description;
+            PoohDocumentUUID = source.PoohDocumentUUID;
+            foreach (IAttachment attachment in source.Attachments)
+                AddAttachment(attachment);
+            foreach (IDocumentSubject subject in source.Subjects)
+                AddSubject(subject);
+            if (source is DBDocument stored)
+                foreach (var pair in stored.Properties)
+                    Properties[pair.Key] = pair.Value;
+        }
+
+        protected string GetString(string name) => Properties.TryGetValue(name, out string value) ? value : null;
+
+        protected void SetString(string name, string value)
+        {
+            if (value == null) Properties.Remove(name);
+            else Properties[name] = value;
+        }
+
+        protected bool GetBool(string name) => GetString(name) == bool.TrueString;
+
+        protected void SetBool(string name, bool value) => SetString(name, value ? bool.TrueString : bool.FalseString);
+
+        protected DateTime? GetDate(string name)
+        {
+            string value = GetString(name);
+            return value == null ? (DateTime?)null : DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
+
+        protected void SetDate(string name, DateTime? value) => SetString(name, value?.ToString("o", CultureInfo.InvariantCulture));
+
+        /// <summary>An identifier kept as "key;guid".</summary>
+        protected IIdentifier GetIdentifier(string name)
+        {
+            string value = GetString(name);
+            if (value == null) return null;
+            string[] parts = value.Split(';');
+            return new CIdentifier(int.Parse(parts[0], CultureInfo.InvariantCulture), new Guid(parts[1]));
+        }
+
+        protected void SetIdentifier(string name, IIdentifier value)
+            => SetString(name, value == null ? null : value.IntId.ToString(CultureInfo.InvariantCulture) + ";" + value.GuidId);
+
+        /// <summary>The attachment of the kind (the first one).</summary>
+        protected IAttachment GetAttachment(AttachmentType type) => Attachments.FirstOrDefault(a => a.Type == type);
+
+        /// <summary>Puts the attachment in place of the one of the kind.</summary>
+        protected void SetAttachment(AttachmentType type, IAttachment value)
+        {
+            IAttachment old = GetAttachment(type);
+            if (old != null && !ReferenceEquals(old, value))
+                RemoveAttachment(old);
+            if (value != null)
+            {
+                value.Type = type;
+                AddAttachment(value);
+            }
+        }
+    }
+}
