@@ -49,6 +49,15 @@ namespace PrilaDex.Documents
         }
 
         /// <summary>
+        /// Writes an entry of the predefined operation type on the document (its key) at the given time.
+        /// </summary>
+        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description,
+            PrilaDex.DocumentsSystem.DocumentsHierarchy.OperationTypes.OperationTypeId operationTypeId, IIdentifier loginPresentationTypeId)
+        {
+            return LogOnDocumentOperation(date, documentId, description, (IIdentifier)operationTypeId, loginPresentationTypeId);
+        }
+
+        /// <summary>
         /// Writes an entry of the operation (the operation type's key) on the document (its key) at the given time.
         /// </summary>
         public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description, int operationTypeId, IIdentifier loginPresentationTypeId)

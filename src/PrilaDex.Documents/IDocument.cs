@@ -51,7 +51,43 @@ namespace PrilaDex.Documents
     /// </summary>
     public interface ISendableDocument : IDocument
     {
-        bool IsSent { get; }
+        bool IsSent { get; set; }
+        DateTime? SentDate { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument wysyłany z potwierdzeniem doręczenia: czy odbiorca go otworzył.
+    /// </summary>
+    public interface ISendableDocumentWithDeliverConfirmation : ISendableDocument
+    {
+        bool IsDelivered { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument przyjmowany przez odbiorcę.
+    /// </summary>
+    public interface IAcceptable : IDocument
+    {
+        bool IsAccepted { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument odrzucany przez odbiorcę.
+    /// </summary>
+    public interface IRejectable : IDocument
+    {
+        bool IsRejected { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument potwierdzany lub odrzucany poza programem (przez odbiorcę w serwisie): stan, data i powód odrzucenia.
+    /// </summary>
+    public interface IExternalConfirmable : IDocument
+    {
+        bool IsConfirmed { get; set; }
+        bool IsRejected { get; set; }
+        DateTime? ConfirmationDate { get; set; }
+        string RejectReason { get; set; }
     }
 
     /// <summary>

@@ -24,6 +24,8 @@ namespace PrilaDex.Puchatek.AppClient
         event EventHandler<DocumentHistoryChangedEventArgs> DocumentHistoryChanged;
 
         NetworkCredential Credentials { get; }
+        /// <summary>Values sent with each request (as X-Param-* headers) while they are set.</summary>
+        IDictionary<string, object> Parameters { get; }
         bool IsBackgroundWorkerActive { get; }
         void StartBackgroundWorker();
         void StopBackgroundWorker();

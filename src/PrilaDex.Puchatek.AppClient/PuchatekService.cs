@@ -54,6 +54,8 @@ namespace PrilaDex.Puchatek.AppClient
 
         public NetworkCredential Credentials { get; private set; }
 
+        public IDictionary<string, object> Parameters { get; } = new ConcurrentDictionary<string, object>();
+
         public bool IsBackgroundWorkerActive => _worker != null && _worker.IsAlive;
 
         public void StartBackgroundWorker()
@@ -275,6 +277,8 @@ namespace PrilaDex.Puchatek.AppClient
             request.Accept = "application/json";
             if (!string.IsNullOrEmpty(_apiKey))
                 request.Headers["X-Api-Key"] = _apiKey;
+            foreach (var parameter in Parameters)
+                request.Headers["X-Param-" + parameter.Key] = Convert.ToString(parameter.Value, CultureInfo.InvariantCulture);
             if (withCredentials && Credentials != null)
                 request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Credentials.UserName + ":" + Credentials.Password));
             if (_proxyCredential != null && request.Proxy != null)

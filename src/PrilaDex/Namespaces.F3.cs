@@ -280,7 +280,7 @@ namespace PrilaDex.ElectronicTaxDeclarations.Service { }
 namespace PrilaDex.ElectronicTaxDeclarations.Service.DocumentFormat { }
 namespace PrilaDex.ElectronicTaxDeclarations.Services.Business { }
 namespace PrilaDex.ElectronicTaxDeclarations.Tools { }
-namespace PrilaDex.Functionality { }
+
 namespace PrilaDex.Gears { }
 namespace PrilaDex.Hedra.Services { }
 namespace PrilaDex.IO { }
@@ -353,7 +353,7 @@ namespace PrilaDex.Puchatek.Definition.CustomData.Values { }
 namespace PrilaDex.Puchatek.ServiceLayer.Manager.DataReaders { }
 namespace PrilaDex.RelatedDocument.Interfaces.Entities { }
 namespace PrilaDex.SMFSecureTools { }
-namespace PrilaDex.SMFTools { }
+
 namespace PrilaDex.Scripting { }
 namespace PrilaDex.Security { }
 namespace PrilaDex.Security.BO { }

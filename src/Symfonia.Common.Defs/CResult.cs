@@ -15,6 +15,9 @@ namespace Symfonia.Common.Defs
         private readonly List<IResult> _subresults = new List<IResult>();
         private readonly List<string> _infos = new List<string>();
 
+        /// <summary>Values the operation hands back to its caller beside its outcome, by name.</summary>
+        public Dictionary<string, object> ResultData { get; } = new Dictionary<string, object>();
+
         public CResult() : this(string.Empty) { }
 
         public CResult(string name) { Name = name ?? string.Empty; }

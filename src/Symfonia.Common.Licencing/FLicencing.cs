@@ -222,5 +222,12 @@ namespace Symfonia.Common.Licencing
             code = null;
             return NotVerifiable(nameof(GenerateAppCode));
         }
+
+        /// <summary>Refused: an application code is only made for a verified licence.</summary>
+        public static IResult GenerateAppCode(string licence, out Guid code)
+        {
+            code = Guid.Empty;
+            return NotVerifiable(nameof(GenerateAppCode));
+        }
     }
 }
