@@ -13,18 +13,17 @@ namespace PrilaDex.DocumentsSystem
     /// taxpayer, purpose), its files on disk and its sending state; the taxpayer and UPO are kept
     /// among the document's subjects and attachments.
     /// </summary>
-    public class JpkReport : PrilaDex.Documents.Document, IJpkReport, IUpoConfirmable
+    public class JpkReport : PrilaDex.DocumentsSystem.Document, IJpkReport, IUpoConfirmable
     {
         private IDocumentSubject taxPayer;
         private IAttachment upo;
 
-        public JpkReport() : this(new CIdentifier(Guid.NewGuid())) { }
+        public JpkReport() : this(new CIdentifier(DocumentsHierarchy.Types.Jpk.Guid)) { }
 
-        public JpkReport(IIdentifier id) : base(id)
+        /// <summary>A new report of the JPK type given (a kind of JPK report).</summary>
+        protected JpkReport(IIdentifier typeId) : base(typeId)
         {
         }
-
-        public override IIdentifier TypeId => new CIdentifier(DocumentsHierarchy.Types.Jpk.Guid);
 
         public ControlType ControlType { get; set; }
         public DateTime? FromDate { get; set; }
@@ -98,11 +97,7 @@ namespace PrilaDex.DocumentsSystem
     /// </summary>
     public class JpkVat7Report : JpkReport
     {
-        public JpkVat7Report() { }
-
-        public JpkVat7Report(IIdentifier id) : base(id) { }
-
-        public override IIdentifier TypeId => new CIdentifier(DocumentsHierarchy.Types.Jpk.JpkVat7.Guid);
+        public JpkVat7Report() : base(new CIdentifier(DocumentsHierarchy.Types.Jpk.JpkVat7.Guid)) { }
 
         public JPKVAT7PreiodKind PeriodKind { get; set; }
         public bool ContainsDeclaration { get; set; }

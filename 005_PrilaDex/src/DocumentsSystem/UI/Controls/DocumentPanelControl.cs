@@ -11,7 +11,6 @@ using System.Drawing;
 using PrilaDex.Documents.Services;
 using System.Collections.Generic;
 using System.Reflection;
-using PrilaDex.Globals.UI.Common;
 using PrilaDex.Definitions;
 
 namespace PrilaDex.DocumentsSystem.UI.Controls

@@ -91,7 +91,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls.DocTypesDetails
                 else if (!string.IsNullOrWhiteSpace(report.ErrorDescription))
                     jpkStatusTextBox.Text = report.ErrorDescription;
                 else
-                    jpkStatusTextBox.Text = ((PrilaDex.Documents.Document)report).Description;
+                    jpkStatusTextBox.Text = ((PrilaDex.DocumentsSystem.Document)report).Description;
 
                 // The status box is a single borderless line, so the tooltip shows the full text.
                 toolTip.SetToolTip(jpkStatusTextBox, jpkStatusTextBox.Text);
