@@ -16,7 +16,7 @@ namespace PrilaDex
     /// </summary>
     public class SimpleYesNoFeatureFilterValue : BaseListedDetailedElementFeatureFilterValue
     {
-        public SimpleYesNoFeatureFilterValue(IListedDetailedElementFeature parentFeature, bool filterValue, ListedDetailedElementFeatureFilterType type)
+        public SimpleYesNoFeatureFilterValue(IListedDetailedElementFeature parentFeature, bool filterValue, ListedDetailedElementFeatureFilterType type = ListedDetailedElementFeatureFilterType.equal)
             : base(parentFeature, type, new List<object>()) { FilerValue.Add(filterValue); }
     }
     /// <summary>

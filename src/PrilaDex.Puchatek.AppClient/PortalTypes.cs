@@ -73,6 +73,12 @@ namespace PrilaDex.Puchatek.AppClient
     /// <summary>A package of extra documents bought for the portal account.</summary>
     public class PaymentPackage
     {
+        /// <summary>Documents the package allows to send; null for a package without a limit.</summary>
+        public int? DocumentsLimit { get; set; }
+        public int DocumentsUsed { get; set; }
+        public bool IsBonusPackage { get; set; }
+        /// <summary>Last day of the package; null for one that does not expire.</summary>
+        public DateTime? ValidTo { get; set; }
     }
 
     /// <summary>A contractor the account refuses documents from.</summary>
