@@ -5,7 +5,6 @@ using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Others;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Features;
 using PrilaDex.UI.Controls;
 using PrilaDex.UI;
 using Symfonia.Common.StructTree;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using PrilaDex.DocumentsSystem.Services;
-using PrilaDex.DocumentsSystem.UI.UIPlugins;
 using PrilaDex.DocumentsSystem.UI.Controls;
 using PrilaDex.Tools;
 using PrilaDex.UI;
@@ -22,7 +21,6 @@ using PrilaDex.Documents;
 using System.Threading;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
-using PrilaDex.DocumentsSystem.Definitions.UIPlugins;
 
 namespace PrilaDex.DocumentsSystem.UI.Plugins
 {

@@ -1,8 +1,4 @@
 using System;
-using PrilaDex.JpkReports.ApplicationLayer.Services.ConversionReports;
-using PrilaDex.JpkReports.Common.Defs;
-using PrilaDex.JpkReports.Documents.BO;
-using PrilaDex.JpkReports.Documents.Services.Properties;
 using PrilaDex.UI;
 using Symfonia.Common.Defs;
 using Symfonia.Common.DefsUI;
