@@ -18,6 +18,7 @@ using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem.Services.DataSet;
 using PrilaDex.DocumentsSystem.Services.Resources;
 using PrilaDex.DocumentsSystem.Services.Facades;
+using Contractor = Symfonia.Common.Subjects.Contractors.IContractor;
 
 namespace PrilaDex.DocumentsSystem.Services
 {
@@ -403,14 +404,14 @@ namespace PrilaDex.DocumentsSystem.Services
 							throw new Exception("Warunek na aktywność umowy kontrahenta nie może być podwarunkiem z kwantyfikatorem 'LUB'.");
                         if (fv.ParentFeature.FeatureType == ListedDetailedElementFeatureType.Enum &&
                             fv.FilerValue.Count == 1 &&
-                            (fv.FilterType == ListedDetailedElementFeatureFilterType.EqualTo || fv.FilterType == ListedDetailedElementFeatureFilterType.NotEqualTo)
+                            (fv.FilterType == ListedDetailedElementFeatureFilterType.equal || fv.FilterType == ListedDetailedElementFeatureFilterType.different)
                             )
 						{
 							// EqualTo maps opNeq to IsNull and NotEqualTo maps it to IsNotNull.
 							// Only cases "2" and "4" use opNeq, so "equal to no agreement" means
 							// the objection column is null.
 							SSOperationType opEq = SSOperationType.EQ;
-							SSOperationType opNeq = fv.FilterType == ListedDetailedElementFeatureFilterType.EqualTo ?
+							SSOperationType opNeq = fv.FilterType == ListedDetailedElementFeatureFilterType.equal ?
 								SSOperationType.IsNull : SSOperationType.IsNotNull;
 
 							// Only one condition is kept. If several filter values target the same
@@ -420,7 +421,7 @@ namespace PrilaDex.DocumentsSystem.Services
 							{
 								case "0": //dowolny
 									{
-										if (fv.FilterType == ListedDetailedElementFeatureFilterType.EqualTo)
+										if (fv.FilterType == ListedDetailedElementFeatureFilterType.equal)
 											result = new CCondition(column, opEq, false);
 										else
 											result = new CCondition(SSLogic.Or, new ICondition[] {
@@ -431,7 +432,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
 								case "1": //z checkboxem
 									{
-										if (fv.FilterType == ListedDetailedElementFeatureFilterType.EqualTo)
+										if (fv.FilterType == ListedDetailedElementFeatureFilterType.equal)
 											result = new CCondition(column, opEq, true);
 										else
 											result = new CCondition(SSLogic.Or, new ICondition[] {
@@ -885,7 +886,7 @@ namespace PrilaDex.DocumentsSystem.Services
             List<IListedDetailedElementFeatureGroupValue> filters)
 		{
 			Symfonia.Common.Defs.CResult result = new Symfonia.Common.Defs.CResult("ContractorService.GetContractors");
-			contractors = new List<PrilaDex.DocumentsSystem.Services.IRepositoryContractor>();
+			contractors = new List<PrilaDex.DocumentsSystem.IRepositoryContractor>();
 
 			try
 			{
@@ -1218,7 +1219,7 @@ namespace PrilaDex.DocumentsSystem.Services
 							// agreements-management permission, so a user with only the Remove
 							// right can delete agreements tied to the contractor.
 							using (PermissionScope pr = Tools.SecurityManager.CreatePermissionScope(new CIdentifier(FContractors.OperationsGuids.Remove),
-								  Symfonia.PL.Common.eArchive.Authorization.PermissionData.EDF_Permission_AgreementsManagement))
+								  PermissionData.EDF_Permission_AgreementsManagement))
 							{
 								if (result.Check(FDocuments.RemoveDocuments(documentsIdsListN.ToArray())).Error)
 									return result;

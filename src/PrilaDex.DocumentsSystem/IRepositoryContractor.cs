@@ -38,6 +38,7 @@ namespace PrilaDex.DocumentsSystem
         DateTime? LastCheckDate { get; set; }
         bool NaturalPerson { get; set; }
         bool VatPayerActive { get; set; }
+        PrilaDex.DocumentsSystem.Services.SplitPayment SplitPayment { get; set; }
         bool VIES { get; set; }
         bool LinkedUnit { get; set; }
     }

@@ -123,7 +123,11 @@ namespace Symfonia.Common.DAL
         /// <summary>An inner join of two tables named with the columns they meet on (each column is of its table).</summary>
         public CJoinCriteria(DataTable leftTable, DataTable rightTable, DataColumn left, DataColumn right) : this(left, right, SSJoinType.inner) { }
 
-        public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType) : this(left, right, joinType, null) { }
+        public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType) : this(left, right, joinType, (ICondition[])null) { }
+
+        /// <summary>A join on the two columns with one further condition on the joined table.</summary>
+        public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType, ICondition joinCondition)
+            : this(left, right, joinType, joinCondition == null ? null : new[] { joinCondition }) { }
 
         public CJoinCriteria(DataColumn left, DataColumn right, SSJoinType joinType, ICondition[] joinConditions)
             : this(left?.Table, right?.Table, new[] { left }, new[] { right }, joinType, joinConditions) { }

@@ -92,6 +92,14 @@ namespace Symfonia.Common.Defs
             return this;
         }
 
+        /// <summary>Adds the error and throws it at once.</summary>
+        public IResult AddAndVerify(Exception exception)
+        {
+            Add(exception);
+            Verify(this);
+            return this;
+        }
+
         /// <summary>Drops the messages added to this result and to its subresults (errors stay).</summary>
         public void ClearUsersInfos()
         {

@@ -247,7 +247,7 @@ namespace Symfonia.Common.Subjects.Contractors
         }
 
         /// <summary>A reader over the contractors joined as the request says; the caller disposes it.</summary>
-        public static IResult GetContractorsReader(out DALDataReader reader, int maxCount, List<CResultColumn> columns, List<CJoinCriteria> joins,
+        public static IResult GetContractorsReader(out DALDataReader reader, int maxCount, List<IResultColumn> columns, List<IJoinCriteria> joins,
             List<ICondition> conditions, List<IOrderedCol> orderBy, object reserved1, object reserved2)
         {
             reader = null;
