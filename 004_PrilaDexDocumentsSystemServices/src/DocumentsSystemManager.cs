@@ -537,7 +537,7 @@ namespace PrilaDex.DocumentsSystem.Services
                     {
                         // The root is never checked directly; access is granted when any
                         // authorized descendant passes.
-                        if (dtIdentifier == PredefinedResources.Dictionaries.DocumentsTypes.Elements.Root.Guid)
+                        if (dtIdentifier == Documents.PredefinedResources.Dictionaries.DocumentsTypes.Elements.Root.Guid)
                         {
                             //Skoro to root to tylko indywidualnie może sprawdzić czy do jakiegoś dzecka ma prawo dostęp
                             return _TestChildDocumentTypeAuthorization(dtIdentifier);
@@ -622,7 +622,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 //Jak ze wszystkiego wyszło false to jest powód żeby sprawdzić czy to korzeń
                 //Chyba ze info o prawach z bazy wcale nie było wczytane. Wtedy wyrzuci cały słownik prawdopodobnie
                 //If root - write error (tebele praw dokumentów mogły być nie wczytane)
-                if (parentDocType == PredefinedResources.Dictionaries.DocumentsTypes.Elements.Root.Guid)
+                if (parentDocType == Documents.PredefinedResources.Dictionaries.DocumentsTypes.Elements.Root.Guid)
                 {
                     ret.Add(new Exception("Brak prawa do dokumentów"));
                     return ret;
@@ -743,7 +743,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
                     //Attachment type is signed document or document with visualisation or
                     if (attachment.ContentType.Id.GuidId == DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.SignedDocument.Guid ||
-                        attachment.ContentType.Id.GuidId == PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentVisualisation.Guid)
+                        attachment.ContentType.Id.GuidId == Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentVisualisation.Guid)
                     {
                         exists = true;
                         break;
@@ -751,7 +751,7 @@ namespace PrilaDex.DocumentsSystem.Services
 
                     //Or attachment type is core document
                     if (attachment.ContentType.Id.GuidId == DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.OriginalDocument.Guid ||
-                        attachment.ContentType.Id.GuidId == PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentData.Guid)
+                        attachment.ContentType.Id.GuidId == Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentData.Guid)
                     {
                         exists = true;
                         break;
@@ -800,7 +800,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 if (attachment == null)
                 {
                     foreach (var item in document.Attachments)
-                        if (item.ContentType.Id.GuidId == PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentVisualisation.Guid)
+                        if (item.ContentType.Id.GuidId == Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentVisualisation.Guid)
                         {
                             attachment = item;
                             break;
@@ -823,7 +823,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 {
                     foreach (var item in document.Attachments)
                     {
-                        if (item.ContentType.Id.GuidId == PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentData.Guid)
+                        if (item.ContentType.Id.GuidId == Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.DocumentData.Guid)
                         {
                             attachment = item;
                             break;

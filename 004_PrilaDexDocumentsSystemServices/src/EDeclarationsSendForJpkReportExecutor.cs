@@ -8,6 +8,7 @@ using PrilaDex.Automation.Service;
 using PrilaDex.DocumentsSystem.Services.Facades;
 using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.Functionality;
+using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.Security.Signatures;
 using PrilaDex.Tools;
 using Symfonia.Common.Defs;

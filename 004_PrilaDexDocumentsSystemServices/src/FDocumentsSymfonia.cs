@@ -732,7 +732,7 @@ namespace PrilaDex.DocumentsSystem.Services
                     {
                         if (saleDoc.IsSent && saleDoc.IsSigned) throw new Exception("Nie można podpisywać dokumentów podpisanych i wysłanych");
                     }
-                    _xmlNodeName = eDFXMLUtils.Consts.PdfXmlSectionName_eFaktura;
+                    _xmlNodeName = Consts.PdfXmlSectionName_eFaktura;
                     #endregion
                 }
                 else if (DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid == document.TypeId.GuidId)
@@ -749,7 +749,7 @@ namespace PrilaDex.DocumentsSystem.Services
                     // Agreements that come from outside carry their own signature and cannot be
                     // signed here.
                     if (sendAgreementDoc.AgreementSourceId.GuidId.Equals(DocumentsHierarchy.Dictionaries.AgreementSources.Elements.Outside.Guid)) throw new Exception("Nie można podpisać dokumentu zewnętrznego");
-                    _xmlNodeName = eDFXMLUtils.Consts.PdfXmlSectionName_eZgoda;
+                    _xmlNodeName = Consts.PdfXmlSectionName_eZgoda;
                     #endregion
                 }
                 else

@@ -91,5 +91,8 @@ namespace PrilaDex.Documents
         public IIdentifier Id { get; }
         public SubjectKind Kind { get; }
         public DocumentSubjectRole Role { get; set; }
+
+        /// <summary>The repository keeps no name of such a subject.</summary>
+        public string Name => null;
     }
 }

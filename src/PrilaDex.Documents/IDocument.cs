@@ -26,12 +26,20 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument zakupu (faktura obca): papierowy lub elektroniczny, z weryfikacją podpisu.
     /// </summary>
-    public interface IPurchaseDocument : IDocument
+    public interface IPurchaseDocument : IForeignDocument
     {
         bool IsElectronic { get; set; }
         bool IsVerified { get; set; }
         IAttachment OriginalDocument { get; set; }
         IAttachment InvoiceData { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument obcy (otrzymany od kontrahenta): jego wystawca.
+    /// </summary>
+    public interface IForeignDocument : IDocument
+    {
+        IDocumentSubject Issuer { get; set; }
     }
 
     /// <summary>

@@ -10,6 +10,8 @@ namespace PrilaDex.Documents
         IIdentifier Id { get; }
         SubjectKind Kind { get; }
         DocumentSubjectRole Role { get; set; }
+        /// <summary>The name of the element the subject stands for (a contractor's name ...).</summary>
+        string Name { get; }
     }
 
     /// <summary>

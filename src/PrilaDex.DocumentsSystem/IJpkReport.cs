@@ -38,5 +38,8 @@ namespace PrilaDex.DocumentsSystem
         Guid? EDeclarationGuid { get; set; }
         DateTime? EDeclarationSentDate { get; set; }
         DateTime? EDeclarationIsSendingDateLastTry { get; set; }
+        DateTime? EDeclarationIsGettingStatusesDateLastTry { get; set; }
+        /// <summary>The state the e-Declarations service last gave (its Polish name).</summary>
+        string EDeclarationState { get; set; }
     }
 }

@@ -24,5 +24,9 @@ namespace PrilaDex.DocumentsSystem
         DateTime? EDeclarationSentDate { get; set; }
         DateTime? EDeclarationIsSendingDateLastTry { get; set; }
         DateTime? EDeclarationIsGettingStatusesDateLastTry { get; set; }
+        /// <summary>The state the e-Declarations service last gave (its Polish name).</summary>
+        string EDeclarationState { get; set; }
+        /// <summary>The gateway the declaration is sent through.</summary>
+        PrilaDex.ElectronicTaxDeclarations.GateType GateType { get; }
     }
 }

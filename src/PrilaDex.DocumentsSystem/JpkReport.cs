@@ -115,6 +115,8 @@ namespace PrilaDex.DocumentsSystem
         public Guid? EDeclarationGuid { get; set; }
         public DateTime? EDeclarationSentDate { get; set; }
         public DateTime? EDeclarationIsSendingDateLastTry { get; set; }
+        public DateTime? EDeclarationIsGettingStatusesDateLastTry { get; set; }
+        public string EDeclarationState { get; set; }
     }
 
     /// <summary>

@@ -8,6 +8,12 @@ namespace PrilaDex.JPK.ApplicationLayer.Domain
     public class JpkSettings
     {
         public string DocumentsPath { get; set; }
+
+        /// <summary>The tax gateway the reports go to (the test gateway unless set otherwise).</summary>
+        public PrilaDex.ElectronicTaxDeclarations.GateType Gate { get; set; } = PrilaDex.ElectronicTaxDeclarations.GateType.Test;
+
+        /// <summary>The gateway of the user's saved settings.</summary>
+        public static PrilaDex.ElectronicTaxDeclarations.GateType GateType => new JpkSettingsService().ReadSettings().Gate;
     }
 
     /// <summary>

@@ -48,6 +48,8 @@ namespace Symfonia.Common.Defs
         /// <summary>The warnings of this result and of its subresults.</summary>
         public Exception[] Warnings => GetWarnings(true, typeof(SCTWarning));
 
+        public EResultStatus State => Error ? EResultStatus.Error : Warnings.Length > 0 ? EResultStatus.Warning : EResultStatus.Success;
+
         public IResult[] Subresults => _subresults.ToArray();
 
         /// <summary>The messages of this result and its subresults, then those of its errors.</summary>

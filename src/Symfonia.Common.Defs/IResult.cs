@@ -17,6 +17,8 @@ namespace Symfonia.Common.Defs
         Exception[] Warnings { get; }
         IResult[] Subresults { get; }
         string[] UsersInfos { get; }
+        /// <summary>The worst of what the result holds: an error, else a warning, else success.</summary>
+        EResultStatus State { get; }
 
         IResult Add(IResult result);
         IResult Add(Exception exception);
@@ -35,6 +37,14 @@ namespace Symfonia.Common.Defs
         bool RemoveWarning(params Exception[] warnings);
         string[] GetUsersInfos(string prefix = null);
         string ToStringShort();
+    }
+
+    /// <summary>How an operation ended.</summary>
+    public enum EResultStatus
+    {
+        Success,
+        Warning,
+        Error
     }
 
     public static class ResultExtensions

@@ -572,7 +572,7 @@ namespace PrilaDex.DocumentsSystem.Services.Plugins
                                 AttachmentType.Resource,
                                 string.Format(CultureInfo.InvariantCulture, "{0}.xml", newDocumentsType.Symbol),
                                 AttachmentContentFormat.Xml,
-                                new AttachmentContentType(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.XmlDisplayDocumentType.Guid)),
+                                new AttachmentContentType(new CIdentifier(Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.XmlDisplayDocumentType.Guid)),
                                 displayDefinitionContentStream,
                                 Plugin.DisplayDocumentTypeAttachmentDescription));
                     }
@@ -592,7 +592,7 @@ namespace PrilaDex.DocumentsSystem.Services.Plugins
                                 AttachmentType.Resource,
                                 string.Format(CultureInfo.InvariantCulture, "{0}Filters.xml", newDocumentsType.Symbol),
                                 AttachmentContentFormat.Xml,
-                                new AttachmentContentType(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.XmlDisplayDocumentTypeFilter.Guid)),
+                                new AttachmentContentType(new CIdentifier(Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.XmlDisplayDocumentTypeFilter.Guid)),
                                 schemaContentStream,
                                 null));
                     }
@@ -779,7 +779,7 @@ namespace PrilaDex.DocumentsSystem.Services.Plugins
                                         AttachmentType.Resource,
                                         string.Format(CultureInfo.InvariantCulture, "{0}Filters.xml", documentsType.Symbol),
                                         AttachmentContentFormat.Xml,
-                                        new AttachmentContentType(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.XmlDisplayDocumentTypeFilter.Guid)),
+                                        new AttachmentContentType(new CIdentifier(Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements.XmlDisplayDocumentTypeFilter.Guid)),
                                         schemaContentStream,
                                         null));
                             }

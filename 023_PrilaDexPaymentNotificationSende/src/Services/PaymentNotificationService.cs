@@ -32,6 +32,7 @@ using System.Text;
 using Symfonia.Common.Defs;
 using Symfonia.Common.StructTree.Struct;
 using Attachment = System.Net.Mail.Attachment;
+using Consts = PrilaDex.PaymentNotificationSender.Common.Consts;
 
 
 namespace PrilaDex.PaymentNotificationSender.Services

@@ -181,13 +181,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         
         public string FeatureName {
             get {
-                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserLogin;
+                return PrilaDex.DocumentsSystem.Services.Resources.SymfoniaAdminUserResource.UserLogin;
             }
         }
         
         public string Text {
             get {
-                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserLogin;
+                return PrilaDex.DocumentsSystem.Services.Resources.SymfoniaAdminUserResource.UserLogin;
             }
         }
         
@@ -222,13 +222,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         
         public string FeatureName {
             get {
-                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserFirstname;
+                return PrilaDex.DocumentsSystem.Services.Resources.SymfoniaAdminUserResource.UserFirstname;
             }
         }
         
         public string Text {
             get {
-                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserFirstname;
+                return PrilaDex.DocumentsSystem.Services.Resources.SymfoniaAdminUserResource.UserFirstname;
             }
         }
         
@@ -263,13 +263,13 @@ namespace PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUs
         
         public string FeatureName {
             get {
-                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserSurname;
+                return PrilaDex.DocumentsSystem.Services.Resources.SymfoniaAdminUserResource.UserSurname;
             }
         }
         
         public string Text {
             get {
-                return PrilaDex.DocumentsSystem.Services.Resources.LorvomexAdminUserResource.UserSurname;
+                return PrilaDex.DocumentsSystem.Services.Resources.SymfoniaAdminUserResource.UserSurname;
             }
         }
         
