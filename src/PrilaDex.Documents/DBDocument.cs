@@ -25,7 +25,7 @@ namespace PrilaDex.Documents
             TypeId = typeId;
         }
 
-        public IIdentifier Id { get; }
+        public IIdentifier Id { get; set; }
         public IIdentifier TypeId { get; }
 
         /// <summary>

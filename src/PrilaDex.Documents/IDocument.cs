@@ -9,7 +9,7 @@ namespace PrilaDex.Documents
     /// </summary>
     public interface IDocument
     {
-        IIdentifier Id { get; }
+        IIdentifier Id { get; set; }
         IIdentifier TypeId { get; }
         IDocumentsType DocumentsType { get; }
         string Number { get; set; }

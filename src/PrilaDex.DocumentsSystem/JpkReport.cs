@@ -27,7 +27,7 @@ namespace PrilaDex.DocumentsSystem
             Id = id;
         }
 
-        public IIdentifier Id { get; private set; }
+        public IIdentifier Id { get; set; }
         public virtual IIdentifier TypeId => new CIdentifier(DocumentsHierarchy.Types.Jpk.Guid);
 
         public IDocumentsType DocumentsType

@@ -34,6 +34,7 @@ namespace PrilaDex.DocumentsSystem
         public bool IsSent { get => GetBool(nameof(IsSent)); set => SetBool(nameof(IsSent), value); }
         public bool IsSigned { get => GetBool(nameof(IsSigned)); set => SetBool(nameof(IsSigned), value); }
         public IIdentifier SignedById { get => GetIdentifier(nameof(SignedById)); set => SetIdentifier(nameof(SignedById), value); }
+        public IIdentifier SentById { get => GetIdentifier(nameof(SentById)); set => SetIdentifier(nameof(SentById), value); }
 
         /// <summary>The contractor the agreement is made with; setting it replaces the previous one among the subjects.</summary>
         public IDocumentSubject Recipient

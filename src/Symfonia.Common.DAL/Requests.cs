@@ -174,6 +174,10 @@ namespace Symfonia.Common.DAL
 
         public static CDALRequest MakeReadRequest(DataTable table, params ICondition[] conditions) => new CDALRequest(table, conditions);
 
+        /// <summary>A read of the table's rows that meet the conditions, in the given order.</summary>
+        public static CDALRequest MakeReadRequest(DataTable table, ICondition[] conditions, IOrderedCol[] orderBy)
+            => new CDALRequest(table, conditions) { OrderBy = orderBy == null ? null : new List<IOrderedCol>(orderBy) };
+
         public static CDALRequest MakeJoinReadRequest(DataTable table, IResultColumn[] columns, IJoinCriteria[] joins, ICondition[] conditions)
             => MakeJoinReadRequest(table, columns, joins, conditions, null, null);
 

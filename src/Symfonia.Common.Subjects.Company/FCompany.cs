@@ -15,6 +15,8 @@ namespace Symfonia.Common.Subjects.Company
     public interface ICompany : IIdentifiable
     {
         new IIdentifier Id { get; set; }
+        /// <summary>The company's identifier as the company's data (classifications ...) refer to it.</summary>
+        IIdentifier CompanyId { get; }
         DateTime BeginDate { get; set; }
         string Name { get; set; }
         string CompanyName { get; }
@@ -44,6 +46,7 @@ namespace Symfonia.Common.Subjects.Company
     public class CCompany : ICompany
     {
         public IIdentifier Id { get; set; } = CIdentifier.Empty;
+        public IIdentifier CompanyId => Id;
         public DateTime BeginDate { get; set; } = SCTDateTime.MinValue;
         public string Name { get; set; }
         public string CompanyName => Name;

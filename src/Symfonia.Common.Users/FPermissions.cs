@@ -95,6 +95,15 @@ namespace Symfonia.Common.Users
             return result;
         }
 
+        /// <summary>The operations with the shortcuts (those that exist).</summary>
+        public static IResult GetOperation(IEnumerable<string> shortcuts, out List<IOperation> operations)
+        {
+            DREnumerable<COperation> found;
+            var result = GetOperationsByShortcuts(shortcuts, out found);
+            operations = found == null ? new List<IOperation>() : found.Cast<IOperation>().ToList();
+            return result;
+        }
+
         public static IResult GetOperationsByShortcuts(IEnumerable<string> shortcuts, out DREnumerable<COperation> operations)
         {
             var list = new List<COperation>();

@@ -1,0 +1,63 @@
+using System;
+using PrilaDex.Documents;
+using Symfonia.Common.Defs;
+
+namespace PrilaDex.DocumentsSystem
+{
+    /// <summary>
+    /// Own sales document (invoice): electronic or paper, its signing (the XML or PDF to sign and the signed content
+    /// as its data, visualisation and electronic attachments), sending and cancelling.
+    /// </summary>
+    public class SaleDocument : Document, ISaleDocument
+    {
+        public SaleDocument() : base(new CIdentifier(DocumentsHierarchy.Types.Own.SaleDocuments.Guid)) { }
+
+        public SaleDocument(IDocument document) : base(document) { }
+
+        public bool IsElectronic { get => GetBool(nameof(IsElectronic)); set => SetBool(nameof(IsElectronic), value); }
+        public bool IsCanceled { get => GetBool(nameof(IsCanceled)); set => SetBool(nameof(IsCanceled), value); }
+        public bool IsSigned { get => GetBool(nameof(IsSigned)); set => SetBool(nameof(IsSigned), value); }
+        public IIdentifier SignedById { get => GetIdentifier(nameof(SignedById)); set => SetIdentifier(nameof(SignedById), value); }
+        public bool IsSent { get => GetBool(nameof(IsSent)); set => SetBool(nameof(IsSent), value); }
+        public DateTime? SentDate { get => GetDate(nameof(SentDate)); set => SetDate(nameof(SentDate), value); }
+        public IAttachment InvoiceData { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
+        public IAttachment SignablePdfContent { get => GetAttachment(AttachmentType.Visualisation); set => SetAttachment(AttachmentType.Visualisation, value); }
+        public IAttachment SignableXmlContent { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
+        public IAttachment SignedContent { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
+    }
+
+    /// <summary>
+    /// Purchase document (a contractor's invoice): electronic or paper, its issuer, its verification, its acceptance
+    /// or rejection, and its state in the books.
+    /// </summary>
+    public class PurchaseDocument : Document, IPurchaseDocument, IAcceptable, IRejectable
+    {
+        public PurchaseDocument() : base(new CIdentifier(DocumentsHierarchy.Types.Foreign.PurchaseDocuments.Guid)) { }
+
+        public PurchaseDocument(IDocument document) : base(document) { }
+
+        public bool IsElectronic { get => GetBool(nameof(IsElectronic)); set => SetBool(nameof(IsElectronic), value); }
+        public bool IsVerified { get => GetBool(nameof(IsVerified)); set => SetBool(nameof(IsVerified), value); }
+        public bool IsAccepted { get => GetBool(nameof(IsAccepted)); set => SetBool(nameof(IsAccepted), value); }
+        public bool IsRejected { get => GetBool(nameof(IsRejected)); set => SetBool(nameof(IsRejected), value); }
+        /// <summary>Whether the document came from outside the program (a file or the portal).</summary>
+        public bool IsFromOutside { get => GetBool(nameof(IsFromOutside)); set => SetBool(nameof(IsFromOutside), value); }
+        public IIdentifier InternalStateId { get => GetIdentifier(nameof(InternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(InternalStateId), value); }
+        public IAttachment OriginalDocument { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
+        public IAttachment InvoiceData { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
+
+        /// <summary>The contractor who issued the document; setting it replaces the previous one among the subjects.</summary>
+        public IDocumentSubject Issuer
+        {
+            get => Subjects.Find(s => s.Kind == SubjectKind.Contractor || s.Kind == SubjectKind.ContractorSubject);
+            set
+            {
+                IDocumentSubject old = Issuer;
+                if (old != null)
+                    Subjects.Remove(old);
+                if (value != null)
+                    AddSubject(value);
+            }
+        }
+    }
+}
