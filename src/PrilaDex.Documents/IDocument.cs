@@ -9,7 +9,7 @@ namespace PrilaDex.Documents
     /// </summary>
     public interface IDocument
     {
-        IIdentifier Id { get; }
+        IIdentifier Id { get; set; }
         IIdentifier TypeId { get; }
         IDocumentsType DocumentsType { get; }
         string Number { get; set; }
@@ -26,7 +26,7 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument zakupu (faktura obca): papierowy lub elektroniczny, z weryfikacją podpisu.
     /// </summary>
-    public interface IPurchaseDocument : IDocument
+    public interface IPurchaseDocument : IForeignDocument
     {
         bool IsElectronic { get; set; }
         bool IsVerified { get; set; }
@@ -34,6 +34,14 @@ namespace PrilaDex.Documents
         IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument obcy (otrzymany od kontrahenta): jego wystawca.
+    /// </summary>
+    public interface IForeignDocument : IDocument
+    {
+        IDocumentSubject Issuer { get; set; }
     }
 
     /// <summary>
