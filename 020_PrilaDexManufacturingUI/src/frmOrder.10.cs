@@ -153,7 +153,7 @@ namespace PrilaDex.Manufacturing.UI
                         // When the product's own unit is selected, a plain number box is used.
                         // Other units use a conversion dialog that needs the source unit and its
                         // converter.
-                        if (((ProductionOrder)MainObject).Receipt.UoMSelected == (int)UoMDefaultSelected.Product)
+                        if (((ProductionOrder)MainObject).Receipt.UoMSelected == (int)UoMDefaultSelected.Register)
                         {
                             var Item = "Oddanie produkcji na magazyn";
                             var LabelKodTextString = "Podaj ilość do przyjęcia na magazyn";
@@ -168,15 +168,15 @@ namespace PrilaDex.Manufacturing.UI
                             var UoMToForTrans = "";
                             switch ((UoMDefaultSelected)((ProductionOrder)MainObject).Receipt.UoMSelected)
                             {
-                                case UoMDefaultSelected.AdditionalUnit1:
+                                case UoMDefaultSelected.Additional1:
                                     UoMFromForTrans = ((ProductionOrder)MainObject).Receipt.Item.UoMAdd1;
                                     UoMToForTrans = ((ProductionOrder)MainObject).Receipt.Item.UoMAdd1Converter;
                                     break;
-                                case UoMDefaultSelected.AdditionalUnit2:
+                                case UoMDefaultSelected.Additional2:
                                     UoMFromForTrans = ((ProductionOrder)MainObject).Receipt.Item.UoMAdd2;
                                     UoMToForTrans = ((ProductionOrder)MainObject).Receipt.Item.UoMAdd2Converter;
                                     break;
-                                case UoMDefaultSelected.BasicUnit:
+                                case UoMDefaultSelected.Default:
                                     UoMFromForTrans = ((ProductionOrder)MainObject).Receipt.Item.UoMDef;
                                     UoMToForTrans = ((ProductionOrder)MainObject).Receipt.Item.UoMDefConverter;
                                     break;
@@ -224,11 +224,11 @@ namespace PrilaDex.Manufacturing.UI
                         // receipt is refused and the message shows 10 remaining.
                         if ((bool)UIGlobals.GetSystemParameters(Module.Defs.ParametersCompareIncomeQuantityWithPlannedQuantity))
                         {
-                            var criteria = CriteriaOperator.Parse($"[DocStatus] == {(int)StockDocStatus.Authorized} && [StockDocKind] == {(int)StockDocKind.Transfer_in} && [Order.ID] = {((ProductionOrder)MainObject).ID}");
+                            var criteria = CriteriaOperator.Parse($"[DocStatus] == {(int)StockDocStatus.Awaiting} && [StockDocKind] == {(int)StockDocKind.Income} && [Order.ID] = {((ProductionOrder)MainObject).ID}");
                             var collection = new XPCollection<ProductionInventoryDoc>(uow, criteria);
                             // The criteria already restrict the query to authorized documents. The
                             // Where clause runs again in memory on the loaded collection.
-                            var summary = collection.Where(x => x.DocStatus == StockDocStatus.Authorized).Sum(x => x.QTY);
+                            var summary = collection.Where(x => x.DocStatus == StockDocStatus.Awaiting).Sum(x => x.QTY);
                             var diff = Math.Round(((ProductionOrder)MainObject).QTYPlanned - (((ProductionOrder)MainObject).QTYProduced + docQTY + summary), 5);
                             if (diff < 0)
                             {
@@ -318,7 +318,7 @@ namespace PrilaDex.Manufacturing.UI
                     #endregion
                     #region btnPickerBOM
                     case ButtonID.PickerBOM:
-                        ChoiceItem(InventoryPositionType.StockItem);
+                        ChoiceItem(InventoryPositionType.Material);
                         gvMaterials.Focus();
                         break;
                     #endregion
@@ -329,7 +329,7 @@ namespace PrilaDex.Manufacturing.UI
                         bool closeGranted = true;
                         // Issue lines with a zero price would close the order without value, so
                         // the user must confirm first.
-                        if (productionInventoryDocsExtended.Any(x => x.DeliveryDetails.Any(y => y.Price == 0) && x.StockDocKind == StockDocKind.Transfer_out))
+                        if (productionInventoryDocsExtended.Any(x => x.DeliveryDetails.Any(y => y.Price == 0) && x.StockDocKind == StockDocKind.Issue))
                             if (XtraMessageBox.Show("W zakładce magazyn istnieją pozycje rozchodu z wartością 0. Czy chcesz kontynuować zamykanie zlecenia", "Pytanie", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                             { UIGlobals.UISession.Status(String.Empty, true); return; }
 
@@ -854,7 +854,7 @@ namespace PrilaDex.Manufacturing.UI
                     #region btnPickerTrash
                     // Adds a scrap line through the item picker, using the inventory account type.
                     case ButtonID.PickerTrash:
-                        ChoiceItem(InventoryPositionType.InventoryAccount);
+                        ChoiceItem(InventoryPositionType.Trash);
                         gvTrash.Focus();
                         break;
                     #endregion
@@ -1069,7 +1069,7 @@ namespace PrilaDex.Manufacturing.UI
                             {
                                 if (ProductionSites.CheckSitePermission(deliveryLine.SourceSite.ID.ToString()))
                                 {
-                                    if (ObjectState != ObjectState.Browse)
+                                    if (ObjectState != ObjectState.Normal)
                                     {
                                         XtraMessageBox.Show("Zlecenie w trybie edycji. Zakończ edycję i spróbuj ponownie.", "Uwaga", MessageBoxButtons.OK, MessageBoxIcon.Information);
                                         return;
@@ -1084,7 +1084,7 @@ namespace PrilaDex.Manufacturing.UI
                                     RefreshStockDocs();
                                     // The state is reset to browse after the dialog, because the
                                     // delivery form may have changed it.
-                                    ObjectState = ObjectState.Browse;
+                                    ObjectState = ObjectState.Normal;
                                 }
                                 else
                                 {
@@ -1115,7 +1115,7 @@ namespace PrilaDex.Manufacturing.UI
 
                                 // Returns of a single document are offered only under manual
                                 // material flushing.
-                                if (((ProductionOrder)MainObject).MaterialFlushMethod == MaterialFlushMethod.Manual && selectedDocument != null && selectedDocument.StockDocKind == StockDocKind.Transfer_out
+                                if (((ProductionOrder)MainObject).MaterialFlushMethod == MaterialFlushMethod.Manual && selectedDocument != null && selectedDocument.StockDocKind == StockDocKind.Issue
                                     && XtraMessageBox.Show("Czy chcesz wykonać zwrot wskazanej pozycji?", "Pytanie", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                 {
                                     if (Script?.BeforeIssueCorrectionDocumentCreation() == false)
@@ -1144,7 +1144,7 @@ namespace PrilaDex.Manufacturing.UI
 
                                 // Receipts are corrected down to zero. Only the quantity not yet
                                 // issued onward is reversed.
-                                if (selectedDocument != null && selectedDocument.StockDocKind == StockDocKind.Transfer_in && !selectedDocument.IsTrash
+                                if (selectedDocument != null && selectedDocument.StockDocKind == StockDocKind.Income && !selectedDocument.IsTrash
                                     && XtraMessageBox.Show("Czy chcesz skorygować do 0 wskazaną pozycję?" + Environment.NewLine + "W przypadku, gdy pozycja została częściowo wydana, skorygowana zostanie tylko ilość pozostała.", "Pytanie", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                 {
                                     try
@@ -1174,7 +1174,7 @@ namespace PrilaDex.Manufacturing.UI
                                     }
                                 }
 
-                                if (selectedDocument != null && selectedDocument.StockDocKind == StockDocKind.Transfer_in && selectedDocument.IsTrash
+                                if (selectedDocument != null && selectedDocument.StockDocKind == StockDocKind.Income && selectedDocument.IsTrash
                                     && XtraMessageBox.Show("Czy chcesz skorygować do 0 wskazaną pozycję?" + Environment.NewLine + "W przypadku, gdy pozycja została częściowo wydana, skorygowana zostanie tylko ilość pozostała.", "Pytanie", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                 {
                                     try
@@ -1267,7 +1267,7 @@ namespace PrilaDex.Manufacturing.UI
                         if (Script?.BeforeIssueDocumentCreation() == false)
                             return;
 
-                        if (((ProductionOrder)MainObject).MaterialFlushMethod == MaterialFlushMethod.Automatic)
+                        if (((ProductionOrder)MainObject).MaterialFlushMethod == MaterialFlushMethod.Auto)
                         {
                             string Item = "Wydanie do produkcji z magazynu";
                             string LabelKodTextString = "Podaj ilość do wyprodukowania";

@@ -121,7 +121,7 @@ namespace PrilaDex.Manufacturing.UI
             bool accessGranted = false;
             // The operation checked depends on the recipe group; for any other group access stays
             // false and the user gets the "no rights" message unless they are an administrator.
-            if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.Product)
+            if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.Products)
             {
                 FEKOperations.GetOperation(Module.Defs.ModuleCode + "RECEIPT_LIST_PRODUCTS", out operation);
                 // When the operation is not found, access stays false.
@@ -129,14 +129,14 @@ namespace PrilaDex.Manufacturing.UI
                     FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out accessGranted, new Symfonia.Common.Defs.IIdentifier[1]
                   { operation.Id });
             }
-            else if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.Semiproduct)
+            else if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.SemiProducts)
             {
                 FEKOperations.GetOperation(Module.Defs.ModuleCode + "RECEIPT_LIST_SEMIPRODUCTS", out operation);
                 if (operation != null)
                     FOPermissions.VerifyAccess(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, out accessGranted, new Symfonia.Common.Defs.IIdentifier[1]
                   { operation.Id });
             }
-            else if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.All)
+            else if (mainObject.Receipt.ReceiptGroup == ReceiptGroup.AllGroups)
             {
                 FEKOperations.GetOperation(Module.Defs.ModuleCode + "RECEIPT_LIST_ALL", out operation);
                 if (operation != null)
@@ -254,7 +254,7 @@ namespace PrilaDex.Manufacturing.UI
                 return;
             // Choosing deliveries is refused while the order is being edited, because the method
             // resets the object state to None at the end.
-            if (base.ObjectState != ObjectState.None)
+            if (base.ObjectState != ObjectState.Normal)
             {
                 XtraMessageBox.Show("Zlecenie w trybie edycji. Zakończ edycję i spróbuj ponownie.", "Uwaga", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 return;
@@ -285,7 +285,7 @@ namespace PrilaDex.Manufacturing.UI
                 }
                 RefreshStockDocs();
                 // Selecting deliveries leaves the form out of edit mode.
-                base.ObjectState = ObjectState.None;
+                base.ObjectState = ObjectState.Normal;
             }
         }
 

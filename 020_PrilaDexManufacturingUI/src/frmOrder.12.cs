@@ -121,7 +121,7 @@ namespace PrilaDex.Manufacturing.UI
             // is read-only. In all these cases editing, toolbars, grids and context menus are
             // turned off together.
             if (((ProductionOrder) this.MainObject).OrderStatus.Equals(ProductionOrderStatus.Finished) ||
-                this.FormReadOnly || ((ProductionOrder) this.MainObject).OrderStatus.Equals(ProductionOrderStatus.None))
+                this.FormReadOnly || ((ProductionOrder) this.MainObject).OrderStatus.Equals(ProductionOrderStatus.Closed))
             {
                 this.layoutControlMain.OptionsView.IsReadOnly = DefaultBoolean.True;
                 this.EnableAllToolbars(false, true);

@@ -40,8 +40,8 @@ namespace PrilaDex.Manufacturing.UI
 
                     // For picking-list orders, the method name is appended to the materials view
                     // name, so that view's name differs from the one used for other flush methods.
-                    if (((ProductionOrder)MainObject).MaterialFlushMethod == Core.Enums.MaterialFlushMethod.PickingList)
-                        gvMaterials.Name += Core.Enums.MaterialFlushMethod.PickingList.ToString();
+                    if (((ProductionOrder)MainObject).MaterialFlushMethod == Core.Enums.MaterialFlushMethod.Manual)
+                        gvMaterials.Name += Core.Enums.MaterialFlushMethod.Manual.ToString();
                 }
                 catch (Exception ex) { throw new Exception($"Nie można załadować wskazanego zlecenia. Szczegóły:{Environment.NewLine}{ex.Message}"); }
             }
@@ -51,7 +51,7 @@ namespace PrilaDex.Manufacturing.UI
             // the order is neither awaiting confirmation nor canceled. If another session holds
             // the "ProductionSchedule" lock, the form is forced read-only. MainObject is cast
             // without a null check, so it must already be set even when ID is empty.
-            bool scheduleLocked = (!FormReadOnly && ((ProductionOrder)MainObject).OrderStatus != Core.Enums.ProductionOrderStatus.AwaitingConfirmation && ((ProductionOrder)MainObject).OrderStatus != Core.Enums.ProductionOrderStatus.Canceled) ? Globals.CheckLockExists("ProductionSchedule", "0") : false;
+            bool scheduleLocked = (!FormReadOnly && ((ProductionOrder)MainObject).OrderStatus != Core.Enums.ProductionOrderStatus.Open && ((ProductionOrder)MainObject).OrderStatus != Core.Enums.ProductionOrderStatus.Cancelled) ? Globals.CheckLockExists("ProductionSchedule", "0") : false;
             if (scheduleLocked) { FormReadOnly = true; CommonFunctions.SetControlReadOnlyState(UserPanel, true); XtraMessageBox.Show("Okno harmonogramu głównego w użyciu! Zlecenie zostanie otwarte w trybie do odczytu!"); }
             Core.EventBroker.EventAgregator.GetEvent<ObjectLoadedEvent<frmOrder>>().Publish(new ObjectLoadedEvent<frmOrder>() { LoadedObject = this });
         }
@@ -127,7 +127,7 @@ namespace PrilaDex.Manufacturing.UI
             // Checkbox multi-selection of materials needs the system parameter to be a bool set to
             // true. The flush method must also be something other than Issue. Otherwise selection
             // falls back to single rows.
-            if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS) is bool result && result && ((ProductionOrder)MainObject).MaterialFlushMethod != Core.Enums.MaterialFlushMethod.Issue)
+            if (UIGlobals.GetSystemParameters(Module.Defs.SETTINGS_MANAGING_BOM_TO_OPERATIONS) is bool result && result && ((ProductionOrder)MainObject).MaterialFlushMethod != Core.Enums.MaterialFlushMethod.Auto)
             {
                 gvMaterials.OptionsSelection.MultiSelect = true;
                 gvMaterials.OptionsSelection.ShowCheckBoxSelectorInGroupRow = DefaultBoolean.True;

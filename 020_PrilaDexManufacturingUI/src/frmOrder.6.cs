@@ -257,7 +257,7 @@ namespace PrilaDex.Manufacturing.UI
             gvMaterialsPopupmenu = new PopupMenu(BarManagerDoc);
             // Issue and return columns and the issue actions exist only when the order has a
             // material flush method; otherwise the related bar buttons are hidden.
-            if (MainObject.MaterialFlushMethod != MaterialFlushMethod.None)
+            if (MainObject.MaterialFlushMethod != MaterialFlushMethod.Auto)
             {
 
                 col = AddColumn(ref gvMaterials, typeof(ProductionOrderBOM), "QTYRequiredToGet", "Do pobrania", UIColumnPresentationType.TextNotCommitOnExit, false, false, "n4", 80);
@@ -268,7 +268,7 @@ namespace PrilaDex.Manufacturing.UI
                 ((RepositoryItemButtonEdit)col.ColumnEdit).Buttons.Clear();
                 // Finished or closed orders keep the "Do pobrania" column but get no edit button,
                 // so no issue can be started from the cell.
-                if (MainObject.OrderStatus != ProductionOrderStatus.Zakończone && MainObject.OrderStatus != ProductionOrderStatus.Zamknięte)
+                if (MainObject.OrderStatus != ProductionOrderStatus.Finished && MainObject.OrderStatus != ProductionOrderStatus.Closed)
                 {
                     ((RepositoryItemButtonEdit)col.ColumnEdit).Buttons.Add(butEdit);
                     ((RepositoryItemButtonEdit)col.ColumnEdit).ButtonClick += EditorButton_Click;

@@ -118,7 +118,7 @@ namespace PrilaDex.Manufacturing.UI
 
             // With no material flush method the add and delete cost buttons are hidden. They are
             // never shown again here, so a later change of method needs a rebind elsewhere.
-            if (((ProductionOrder)this.MainObject).MaterialFlushMethod == MaterialFlushMethod.None)
+            if (((ProductionOrder)this.MainObject).MaterialFlushMethod == MaterialFlushMethod.Auto)
             {
                 if (BarMenuManager.GetMenuItem(
                         ref BarCosts,

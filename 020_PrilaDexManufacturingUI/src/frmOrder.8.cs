@@ -159,7 +159,7 @@ namespace PrilaDex.Manufacturing.UI
                             "select IsNUll(sum(QtyReservation),0) from mf.ProductionHistorySalesOrderReservation where ProductionOrderID=@p0 and SalesOrderLineID=@p1",
                             new QueryParameterCollection(
                                 new OperandValue((MainObject as ProductionOrder).ID),
-                                new OperandValue(planDemand.SalesOrderLine?.id ?? -1)));
+                                new OperandValue(planDemand.SalesOrderLine ?? -1)));
                     }
                 }
             };
@@ -191,7 +191,7 @@ namespace PrilaDex.Manufacturing.UI
                     }
                     // Any change to the marker, including unchecking, flags the order as modified
                     // so the reservation choice is saved with it.
-                    ObjectState = ObjectState.UpdatedNotSaved;
+                    ObjectState = ObjectState.Editing;
                 }
             };
 

@@ -42,7 +42,7 @@ namespace PrilaDex.Manufacturing.UI
         // Attachments can be edited only on a new order that is not Rejected or Created and whose
         // form is editable. This is checked again on every visit to the tab, because the status
         // can change while the form is open.
-        if (((ProductionOrder) MainObject).OrderStatus == ProductionOrderStatus.Rejected || FormReadOnly || ((ProductionOrder)MainObject).OrderStatus == ProductionOrderStatus.Created || ObjectState != DBObjectState.New)
+        if (((ProductionOrder) MainObject).OrderStatus == ProductionOrderStatus.Cancelled || FormReadOnly || ((ProductionOrder)MainObject).OrderStatus == ProductionOrderStatus.Open || ObjectState != ObjectState.Created)
           EnableAttachmentsBar(userControl, false);
         else
           EnableAttachmentsBar(userControl, true);
@@ -81,7 +81,7 @@ namespace PrilaDex.Manufacturing.UI
           tbAttachments.Enabled = false;
           tbAttachments.Visibility = DevExpress.XtraLayout.Utils.LayoutVisibility.Never;
         }
-        if (((ProductionOrder)MainObject).OrderStatus != ProductionOrderStatus.Rejected)
+        if (((ProductionOrder)MainObject).OrderStatus != ProductionOrderStatus.Cancelled)
         {
           textEditDestSiteCode.BackColor = Color.White;
         }

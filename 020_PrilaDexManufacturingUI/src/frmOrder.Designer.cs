@@ -86,7 +86,7 @@ namespace PrilaDex.Manufacturing.UI
             try
             {
                 UIListItem uiListItem;
-                if (postype == InventoryPositionType.ProductionProduct)
+                if (postype == InventoryPositionType.Product)
                     uiListItem = new UIListItem("", "MANUFACTURE_ITEMLIST_PRODUCTS")
                     {
                         DictionaryMode = true,
@@ -223,13 +223,13 @@ namespace PrilaDex.Manufacturing.UI
                 view.FocusedRowHandle = gridhitinfo1.RowHandle;
                 ProductionInventoryDocExtended ProductionInventoryDocExtended =
                     (ProductionInventoryDocExtended)productionInventoryDocsExtended[gvStockDocs.GetDataSourceRowIndex(view.FocusedRowHandle)];
-                if (ProductionInventoryDocExtended == null || ProductionInventoryDocExtended.DocStatus != StockDocStatus.NONE &&
-                    (ProductionInventoryDocExtended.DocStatus != StockDocStatus.OPEN ||
+                if (ProductionInventoryDocExtended == null || ProductionInventoryDocExtended.DocStatus != StockDocStatus.Cancelled &&
+                    (ProductionInventoryDocExtended.DocStatus != StockDocStatus.Awaiting ||
                      ProductionInventoryDocExtended.StockDocKind !=
-                     StockDocKind.SLAUTODEDUCTED) || ((ProductionInventoryDocExtended.StockDocKind == StockDocKind.SLAUTODEDUCTED &&
+                     StockDocKind.Issue) || ((ProductionInventoryDocExtended.StockDocKind == StockDocKind.Issue &&
                                                       MainObject.MaterialFlushMethod == MaterialFlushMethod.Manual) && (MainObject.OrderStatus ==
-                                                      OrderStatus.FINISHED || MainObject.OrderStatus ==
-                                                      OrderStatus.DONE || MainObject.OrderStatus == OrderStatus.CLOSED)) || (!ProductionInventoryDocExtended.IsTrash && ProductionInventoryDocExtended.StockDocKind == StockDocKind.SLAUTODEDUCTED))
+                                                      ProductionOrderStatus.Finished || MainObject.OrderStatus ==
+                                                      ProductionOrderStatus.Finished || MainObject.OrderStatus == ProductionOrderStatus.Closed)) || (!ProductionInventoryDocExtended.IsTrash && ProductionInventoryDocExtended.StockDocKind == StockDocKind.Issue))
                 {
                     gvStockDocPopupmenu.ShowPopup(Control.MousePosition);
                 }

@@ -362,12 +362,12 @@ namespace PrilaDex.Manufacturing.UI
                 var order = (ProductionOrder)MainObject;
                 // A null MainObject passes both status checks, so before an order is loaded only
                 // the browse-mode test decides the outcome.
-                if(order == null || order.OrderStatus != ProductionOrderStatus.fos_Cancelled)
+                if(order == null || order.OrderStatus != ProductionOrderStatus.Cancelled)
                 {
                     order = (ProductionOrder)MainObject;
                     if(order == null || (int)order.OrderStatus != -1)
                     {
-                        if (ObjectState != Core.Enums.ObjectState.Browse )
+                        if (ObjectState != Core.Enums.ObjectState.Normal )
                             EnableAttachmentsBar(userControl, false); 
                         else
                             EnableAttachmentsBar(userControl, true); 

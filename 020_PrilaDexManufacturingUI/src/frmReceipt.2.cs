@@ -93,7 +93,7 @@ namespace PrilaDex.Manufacturing.UI
             toolTipItem.Text = "Jednostka miary: domyślna dla modułu produkcyjnego";
 
             ToolTipItem toolTipItem2 = new ToolTipItem();
-            toolTipItem2.ImageOptions.SvgImage = Resources.GetSVGImage(Resources.ButtonID.Check);
+            toolTipItem2.ImageOptions.SvgImage = Resources.Images.GetSVGImage(Resources.ButtonID.Check);
             toolTipItem2.Text = "Wybrana jednostka umożliwi użytkownikowi przeliczanie w module PZF/PMF podczas wystawiania dokumentu.";
 
             ToolTipSeparatorItem separatorItem = new ToolTipSeparatorItem();
@@ -155,13 +155,13 @@ namespace PrilaDex.Manufacturing.UI
                 // leaves the card's own default.
                 if (_receiptGroup != null)
                 {
-                    if (_receiptGroup == ReceiptGroup.SemiFinishedGoodSe)
+                    if (_receiptGroup == ReceiptGroup.SemiProducts)
                     {
-                        MainObject.ReceiptGroup = ReceiptGroup.SemiFinishedGoodSe;
+                        MainObject.ReceiptGroup = ReceiptGroup.SemiProducts;
                     }
-                    else if (_receiptGroup == ReceiptGroup.FinishedGoodSs)
+                    else if (_receiptGroup == ReceiptGroup.Products)
                     {
-                        MainObject.ReceiptGroup = ReceiptGroup.FinishedGoodSs;
+                        MainObject.ReceiptGroup = ReceiptGroup.Products;
                     }
                 }
             }
@@ -440,15 +440,15 @@ namespace PrilaDex.Manufacturing.UI
             // the other two boxes. An unknown value clears all three.
             switch ((UoMDefaultSelected)MainObject.UoMSelected)
             {
-                case UoMDefaultSelected.UoMalternative1:
+                case UoMDefaultSelected.Additional1:
                     this.checkEditUoMAdd1.CheckState = CheckState.Checked;
                     break;
 
-                case UoMDefaultSelected.UoMalternative2:
+                case UoMDefaultSelected.Additional2:
                     this.checkEditUoMAdd2.CheckState = CheckState.Checked;
                     break;
 
-                case UoMDefaultSelected.UoMSystem:
+                case UoMDefaultSelected.Default:
                     this.checkEditUoMDefault.CheckState = CheckState.Checked;
                     break;
 
@@ -492,7 +492,7 @@ namespace PrilaDex.Manufacturing.UI
                 else
                 {
                     // Checking one box unchecks the other two, so at most one unit is the default.
-                    MainObject.UoMSelected = (int)UoMDefaultSelected.UoMSystem;
+                    MainObject.UoMSelected = (int)UoMDefaultSelected.Default;
                     this.checkEditUoMAdd1.CheckState = CheckState.Unchecked;
                     this.checkEditUoMAdd2.CheckState = CheckState.Unchecked;
                 }
@@ -517,7 +517,7 @@ namespace PrilaDex.Manufacturing.UI
                 }
                 else
                 {
-                    MainObject.UoMSelected = (int)UoMDefaultSelected.UoMalternative2;
+                    MainObject.UoMSelected = (int)UoMDefaultSelected.Additional2;
                     this.checkEditUoMAdd1.CheckState = CheckState.Unchecked;
                     this.checkEditUoMDefault.CheckState = CheckState.Unchecked;
                 }
@@ -541,7 +541,7 @@ namespace PrilaDex.Manufacturing.UI
                 }
                 else
                 {
-                    MainObject.UoMSelected = (int)UoMDefaultSelected.UoMalternative1;
+                    MainObject.UoMSelected = (int)UoMDefaultSelected.Additional1;
                     this.checkEditUoMAdd2.CheckState = CheckState.Unchecked;
                     this.checkEditUoMDefault.CheckState = CheckState.Unchecked;
                 }

@@ -140,7 +140,7 @@ namespace PrilaDex.Manufacturing.UI
                 this.tbAttachments.AddItem("Załączniki", userControl);
                 // Attachments become read-only when the form is read-only or the document status
                 // is Zamkniety.
-                if (this.FormReadOnly||this.MainObject.Status==ProductionDocStatus.Zamkniety) EnableAttachmentsBar(userControl, false);
+                if (this.FormReadOnly||this.MainObject.Status==ReceiptStatus.Canceled) EnableAttachmentsBar(userControl, false);
 
             }
     

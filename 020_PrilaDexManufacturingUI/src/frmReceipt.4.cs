@@ -214,13 +214,13 @@ namespace PrilaDex.Manufacturing.UI
             // Any value outside the three known choices leaves all three boxes unchecked.
             switch ((UoMDefaultSelected)MainObject.UoMSelected)
             {
-                case UoMDefaultSelected.UoMAdd1:
+                case UoMDefaultSelected.Additional1:
                     checkEditUoMAdd1.CheckState = CheckState.Checked;
                     break;
-                case UoMDefaultSelected.UoMAdd2:
+                case UoMDefaultSelected.Additional2:
                     checkEditUoMAdd2.CheckState = CheckState.Checked;
                     break;
-                case UoMDefaultSelected.UoMDefault:
+                case UoMDefaultSelected.Default:
                     checkEditUoMDefault.CheckState = CheckState.Checked;
                     break;
                 default:

@@ -445,7 +445,7 @@ namespace PrilaDex.Manufacturing.UI
         /// <param name="e"></param>
         public void BtnAddMaterial_ItemClick(object sender, ItemClickEventArgs e)
         {
-            ChoiceItem(InventoryPositionType.Item);
+            ChoiceItem(InventoryPositionType.Material);
             gvMaterials.Focus();
             gvMaterials.FocusedColumn = gvMaterials.Columns["Description"];
         }
@@ -554,7 +554,7 @@ namespace PrilaDex.Manufacturing.UI
         /// <param name="e"></param>
         public void BtnAddTrash_ItemClick(object sender, ItemClickEventArgs e)
         {
-            ChoiceItem(InventoryPositionType.TrashPosition);
+            ChoiceItem(InventoryPositionType.Trash);
             gvTrash.Focus();
             // Focus goes to the quantity column, since the waste quantity is what gets entered
             // next.

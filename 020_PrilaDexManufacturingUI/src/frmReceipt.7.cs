@@ -182,7 +182,7 @@ namespace PrilaDex.Manufacturing.UI
                     // Validate is run again only to fill ValidationMessage, which is shown when
                     // validation fails.
                     if (!MainObject.Approve())
-                        if (!MainObject.Validate(false))
+                        if (!MainObject.Validate())
                             XtraMessageBox.Show(MainObject.ValidationMessage);
                     break;
                 case ButtonID.ID_COFNIJ_ZATWIERDZENIE:
@@ -199,7 +199,7 @@ namespace PrilaDex.Manufacturing.UI
                 case ButtonID.ID_USTAW_JAKO_DOMYSLNA:
                     // Only an approved card can become the item's default. For any other status
                     // the button does nothing, without asking.
-                    if (MainObject.Status != ReceiptStatus.APPROVED)
+                    if (MainObject.Status != ReceiptStatus.Aproved)
                         break;
                     if (XtraMessageBox.Show("Czy jesteś pewien że chcesz ustawić tę kartę jako domyślną?", "Pytanie", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                         break;
@@ -224,7 +224,7 @@ namespace PrilaDex.Manufacturing.UI
                     }
                     break;
                 case ButtonID.ID_RCKI_WYGENERUJ_ZLECENIE:
-                    if (!MainObject.Validate(false))
+                    if (!MainObject.Validate())
                     {
                         XtraMessageBox.Show(MainObject.ValidationMessage, "Komunikat o błędach");
                     }
@@ -232,7 +232,7 @@ namespace PrilaDex.Manufacturing.UI
                     {
                         // An order can be generated only from a card that validates and is
                         // approved. Non-positive quantities are rejected after the dialog.
-                        if (MainObject.Status != ReceiptStatus.APPROVED)
+                        if (MainObject.Status != ReceiptStatus.Aproved)
                             XtraMessageBox.Show("Najpierw zatwierdź kartę!");
                         else
                         {
@@ -463,7 +463,7 @@ namespace PrilaDex.Manufacturing.UI
                     UIGlobals.UISession.Status("Sprawdzanie i zapisywanie pozycji...");
                     // Saving is cancelled when validation fails. The status text is cleared on
                     // both paths.
-                    if (!MainObject.Validate(false))
+                    if (!MainObject.Validate())
                     {
                         XtraMessageBox.Show(MainObject.ValidationMessage);
                         cancel = true;
@@ -493,7 +493,7 @@ namespace PrilaDex.Manufacturing.UI
         public void TxtCode_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
         {
             // The item chooser is limited to ItemMaster positions.
-            ChoiceItem(InventoryPositionType.ItemMaster);
+            ChoiceItem(InventoryPositionType.Product);
         }
         #endregion
     }

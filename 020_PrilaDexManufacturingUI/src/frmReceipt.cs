@@ -321,7 +321,7 @@ namespace PrilaDex.Manufacturing.UI
             DevExpress.Utils.ToolTipTitleItem toolTipTitleItem2 = new DevExpress.Utils.ToolTipTitleItem();
 
             toolTipTitleItem1.Text = @"Jednostka miary: domyślna dla modułu produkcyjnego";
-            toolTipItem1.ImageOptions.SvgImage = Resources.GetSVGImage(PrilaDex.Manufacturing.Resources.ButtonID.Info);
+            toolTipItem1.ImageOptions.SvgImage = Resources.Images.GetSVGImage(PrilaDex.Manufacturing.Resources.ButtonID.Info);
             toolTipItem1.Text = @"Wybrana jednostka umożliwi użytkownikowi przeliczanie w module PZF/PMF podczas wystawiania dokumentu.";
 
             toolTipTitleItem2.Text = @"Domyślną jednostką na dokumencie nadal zostanie jednostka ewidencyjna.";
@@ -353,7 +353,7 @@ namespace PrilaDex.Manufacturing.UI
         {
 
             // The null-conditional makes a form without a recipe count as not archived.
-            if (MainObject?.Status == ReceiptStatus.Archived)
+            if (MainObject?.Archive == true)
             {
                 // dla dokumentu w archwiwum blokujemy przyciski Załączników i na BarManagerDoc
                 EnableAttachmentsBar(userControl, false);

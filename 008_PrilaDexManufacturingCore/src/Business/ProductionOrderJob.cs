@@ -12,7 +12,7 @@ namespace PrilaDex.Manufacturing.Core.Business {
     /// Deferred deletion is off, so deleting a job card removes its row.
     /// </summary>
     [DevExpress.Xpo.DeferredDeletionAttribute(false)]
-    public class ProductionOrderJob : XPCustomObject
+    public partial class ProductionOrderJob : XPCustomObject
     {
         public ProductionOrderJob(Session session) : base(session) { }
 

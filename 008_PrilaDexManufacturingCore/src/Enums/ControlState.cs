@@ -9,5 +9,11 @@ namespace PrilaDex.Manufacturing.Core.Enums
 		NewOnly = 1,
 		Read_Only = 2,
 		Reversed = 3,
+		Normal = None,
+		Write = None,
+		Disable = Read_Only,
+		ReadOnlyIfIncomplate = 4,
+		DisabledInListEvenInNew = 5,
+		Required = 6,
 	}
 }

@@ -158,7 +158,7 @@ namespace PrilaDex.Manufacturing.UI.UI
 
                             obj.Extension = ".pdf";
                             obj.Link = "";
-                            obj.PictureType = Manufacture.Core.Enums.ProductionAttachmentPictureType.Pdf;
+                            obj.PictureType = PrilaDex.Manufacturing.Core.Enums.ProductionAttachmentPictureType.Pdf;
                             obj.CreatedBy = UIGlobals.UISession.UserInfo.CurrentUserData.UserName;
                             obj.CreateDate = DateTime.Now;
                             obj.ModifiedBy = UIGlobals.UISession.UserInfo.CurrentUserData.UserName;
