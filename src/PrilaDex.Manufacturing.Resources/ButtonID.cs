@@ -2,7 +2,8 @@
 // The members are the ones the parts name; their numbers are chosen here (Empty = 0, then in name order),
 // since no stored value or table shows them: they only have to be distinct. Three Polish names are the
 // same buttons as their English ones (a window enables Podglad and handles PreviewButton; a dictionary's
-// checks on Zapisz/UsunWybrane stand before its manager's Save/Delete).
+// checks on Zapisz/UsunWybrane stand before its manager's Save/Delete). The technology card window handles
+// its ribbon's buttons under the ID_ names: each is the button ReceiptMenu creates (ID_ZAPISZ is BtSave, Save).
 namespace PrilaDex.Manufacturing.Resources
 {
     public enum ButtonID
@@ -37,7 +38,7 @@ namespace PrilaDex.Manufacturing.Resources
         BtAction8 = 27,
         BtAction9 = 28,
         BtBack = 29,
-        BtCancel = 30,
+        BtCancel = Cancel,
         BtCancelReceipt = 31,
         BtConfirmReceipt = 32,
         BtCopy = 33,
@@ -49,7 +50,7 @@ namespace PrilaDex.Manufacturing.Resources
         BtNew = 39,
         BtPrint = 40,
         BtRefresh = 41,
-        BtSave = 42,
+        BtSave = Save,
         BtSelect = 43,
         BtSetDraftReceipt = 44,
         BtStatusChange = 45,
@@ -128,22 +129,22 @@ namespace PrilaDex.Manufacturing.Resources
         GanttExport = 118,
         GanttImport = 119,
         GroupParameterChange = 120,
-        ID_ANULOUJ = 121,
-        ID_API_ACTIONS = 122,
-        ID_COFNIJ_ZATWIERDZENIE = 123,
+        ID_ANULOUJ = BtCancelReceipt,
+        ID_API_ACTIONS = BtAction9,
+        ID_COFNIJ_ZATWIERDZENIE = BtSetDraftReceipt,
         ID_KARTA_DRUKUJ_ETYKIETE = 124,
         ID_KARTA_DRUKUJ_ETYKIETE_WYBRANA = 125,
         ID_KARTA_DRUKUJ_EWYBRANA = 126,
-        ID_PODGLAD_DRUKU = 127,
-        ID_RCKI_WYGENERUJ_ZLECENIE = 128,
-        ID_REALIZUJ_CENOWANIE_MATERIALOW = 129,
-        ID_REFRESH_LINK_INFO = 130,
-        ID_SCRIPTING = 131,
-        ID_USTAW_JAKO_DOMYSLNA = 132,
+        ID_PODGLAD_DRUKU = BtManagerTemplate,
+        ID_RCKI_WYGENERUJ_ZLECENIE = BtAction10,
+        ID_REALIZUJ_CENOWANIE_MATERIALOW = BtAction8,
+        ID_REFRESH_LINK_INFO = BtAction6,
+        ID_SCRIPTING = BarButtonProductionSets,
+        ID_USTAW_JAKO_DOMYSLNA = BtAction1,
         ID_USUN = 133,
-        ID_WYCOFAJ_ZMIANY = 134,
-        ID_ZAPISZ = 135,
-        ID_ZATWIERDZ = 136,
+        ID_WYCOFAJ_ZMIANY = Cancel,
+        ID_ZAPISZ = Save,
+        ID_ZATWIERDZ = BtConfirmReceipt,
         IncomeStockDoc = 137,
         Info = 138,
         Invoke = 139,

@@ -55,6 +55,24 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         /// <summary>The object chosen in dictionary mode.</summary>
         public dynamic MainFormObject { get; set; }
 
+        /// <summary>In dictionary mode, the objects of the rows the user selected (the focused row's when none is selected).</summary>
+        public System.Collections.Generic.List<object> SelectedElements
+        {
+            get
+            {
+                var handles = DictView.GetSelectedRows();
+                if (handles.Length == 0 && DictView.FocusedRowHandle >= 0)
+                    handles = new[] { DictView.FocusedRowHandle };
+                var elements = new System.Collections.Generic.List<object>();
+                foreach (int handle in handles)
+                {
+                    var row = DictView.GetRow(handle);
+                    if (row != null) elements.Add(row);
+                }
+                return elements;
+            }
+        }
+
         protected override void OnLoad(System.EventArgs e)
         {
             base.OnLoad(e);
