@@ -182,7 +182,7 @@ namespace PrilaDex.Manufacturing.UI
                     // Validate is run again only to fill ValidationMessage, which is shown when
                     // validation fails.
                     if (!MainObject.Approve())
-                        if (!MainObject.Validate())
+                        if (!MainObject.Validate(false))
                             XtraMessageBox.Show(MainObject.ValidationMessage);
                     break;
                 case ButtonID.ID_COFNIJ_ZATWIERDZENIE:
@@ -224,7 +224,7 @@ namespace PrilaDex.Manufacturing.UI
                     }
                     break;
                 case ButtonID.ID_RCKI_WYGENERUJ_ZLECENIE:
-                    if (!MainObject.Validate())
+                    if (!MainObject.Validate(false))
                     {
                         XtraMessageBox.Show(MainObject.ValidationMessage, "Komunikat o błędach");
                     }
@@ -463,7 +463,7 @@ namespace PrilaDex.Manufacturing.UI
                     UIGlobals.UISession.Status("Sprawdzanie i zapisywanie pozycji...");
                     // Saving is cancelled when validation fails. The status text is cleared on
                     // both paths.
-                    if (!MainObject.Validate())
+                    if (!MainObject.Validate(false))
                     {
                         XtraMessageBox.Show(MainObject.ValidationMessage);
                         cancel = true;
