@@ -6,7 +6,7 @@ namespace PrilaDex.Manufacturing.Core.Models
 	/// Each value has a Change flag; a value is meant to be applied only when its flag is set, so
 	/// unset values may hold anything.
 	/// </summary>
-	public class GroupParameterChangeDetails
+	public partial class GroupParameterChangeDetails
 	{
 		public bool ChangeWidth { set; get; }
 		public string WidthValue { set; get; }
