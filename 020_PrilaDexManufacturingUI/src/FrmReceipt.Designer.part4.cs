@@ -4,7 +4,7 @@ namespace PrilaDex.Manufacturing.UI {
         /// Runs last; EndInit and ResumeLayout must follow every property assignment.
         /// </summary>
         private void InitializeComponentPart4() {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmReceipt));
+            FormResourceManager resources = new FormResourceManager(typeof(frmReceipt));
             this.layoutControlItem49.Size = new System.Drawing.Size(255, 26);
             this.layoutControlItem49.TextSize = new System.Drawing.Size(0, 0);
             this.layoutControlItem49.TextVisible = false;

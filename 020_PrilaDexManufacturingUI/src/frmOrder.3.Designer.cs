@@ -24,7 +24,7 @@ namespace PrilaDex.Manufacturing.UI
     {
         public void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(frmOrder));
+            FormResourceManager resources = new FormResourceManager(typeof(frmOrder));
             layoutControlMain = new LayoutControl();
             cmbPriority = new LookUpEdit();
             txtMainProduct = new TextEdit();

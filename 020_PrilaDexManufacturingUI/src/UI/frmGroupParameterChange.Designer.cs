@@ -9,7 +9,7 @@ namespace PrilaDex.Manufacturing.UI.UI
             DevExpress.Utils.ToolTipItem toolTipItem1 = new DevExpress.Utils.ToolTipItem();
             DevExpress.Utils.ToolTipSeparatorItem toolTipSeparatorItem1 = new DevExpress.Utils.ToolTipSeparatorItem();
             DevExpress.Utils.ToolTipTitleItem toolTipTitleItem2 = new DevExpress.Utils.ToolTipTitleItem();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmGroupParameterChange));
+            FormResourceManager resources = new FormResourceManager(typeof(frmGroupParameterChange));
             this.groupControl1 = new DevExpress.XtraEditors.GroupControl();
             this.btnChange = new DevExpress.XtraEditors.SimpleButton();
             this.btnCancel = new DevExpress.XtraEditors.SimpleButton();
