@@ -199,7 +199,7 @@ namespace PrilaDex.Manufacturing.UI
                 case ButtonID.ID_USTAW_JAKO_DOMYSLNA:
                     // Only an approved card can become the item's default. For any other status
                     // the button does nothing, without asking.
-                    if (MainObject.Status != ReceiptStatus.APPROVED)
+                    if (MainObject.Status != ReceiptStatus.Aproved)
                         break;
                     if (XtraMessageBox.Show("Czy jesteś pewien że chcesz ustawić tę kartę jako domyślną?", "Pytanie", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                         break;
@@ -232,7 +232,7 @@ namespace PrilaDex.Manufacturing.UI
                     {
                         // An order can be generated only from a card that validates and is
                         // approved. Non-positive quantities are rejected after the dialog.
-                        if (MainObject.Status != ReceiptStatus.APPROVED)
+                        if (MainObject.Status != ReceiptStatus.Aproved)
                             XtraMessageBox.Show("Najpierw zatwierdź kartę!");
                         else
                         {
@@ -493,7 +493,7 @@ namespace PrilaDex.Manufacturing.UI
         public void TxtCode_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
         {
             // The item chooser is limited to ItemMaster positions.
-            ChoiceItem(InventoryPositionType.ItemMaster);
+            ChoiceItem(InventoryPositionType.Product);
         }
         #endregion
     }
