@@ -6,7 +6,7 @@ namespace PrilaDex.Administration.ApplicationLayer
     /// <summary>
     /// Udostępnia dane konfiguracji, takie jak: domyślne miejsce zapisu kopii bazy.
     /// </summary>
-    public class BackupSettingsService : Interfaces.Services.IBackupSettingsService
+    public class BackupSettingsService : Administration.Interfaces.Services.IBackupSettingsService
     {
         private const string BackupNetworkLocationSettingsId = "BackupNetworkLocationSettings";
         private const string BackupReminderPeriodSettingsId = "BackupReminderPeriodSettings";

@@ -8,5 +8,7 @@ namespace PrilaDex.Common.Interfaces
     public interface ITelemetryLimitedService
     {
         void TrackLimitedQuantityPageView(string name, int kind, IDictionary<string, string> properties, IDictionary<string, double> metrics = null);
+
+        void TrackTrace(string message, IDictionary<string, string> properties, Enums.TelemetryStrategy strategy);
     }
 }

@@ -8,7 +8,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
     using Services;
     using System.Linq;
     using BusinessLayer.Models;
-    using Interfaces.Models;
+    using Administration.Interfaces.Models;
     using PrilaDex.Common.Styles.Generic.ViewModels;
     using PrilaDex.Common.Styles.Generic.Services;
     using DevExpress.Mvvm.POCO;
@@ -319,21 +319,21 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             switch (operation)
             {
                 case OperationType.CreateNewCompany:
-                    SetPages(newDatabasePages, Resources.NewCompany, Resources.CancelCreateNewQuestion + "\n" + Resources.ConfirmCloseText, Interfaces.ServerDataType.New);
+                    SetPages(newDatabasePages, Resources.NewCompany, Resources.CancelCreateNewQuestion + "\n" + Resources.ConfirmCloseText, Administration.Interfaces.ServerDataType.New);
                     break;
 
                 case OperationType.NewCompanyFromDataBase:
                     // Connecting existing databases uses the Restore server data type, not a type
                     // of its own.
-                    SetPages(databasePages, Resources.CompanyAdd, Resources.CancelAddNewQuestion + "\n" + Resources.ConfirmCloseText, Interfaces.ServerDataType.Restore);
+                    SetPages(databasePages, Resources.CompanyAdd, Resources.CancelAddNewQuestion + "\n" + Resources.ConfirmCloseText, Administration.Interfaces.ServerDataType.Restore);
                     break;
 
                 case OperationType.NewCompanyFromBackup:
-                    SetPages(fromBackupPages, Resources.RestoreCopyToNewCompany, Resources.CancelRestoreQuestion + "\n" + Resources.ConfirmCloseText, Interfaces.ServerDataType.CreateNewWithBackup);
+                    SetPages(fromBackupPages, Resources.RestoreCopyToNewCompany, Resources.CancelRestoreQuestion + "\n" + Resources.ConfirmCloseText, Administration.Interfaces.ServerDataType.CreateNewWithBackup);
                     break;
 
                 case OperationType.DemoCompany:
-                    SetPages(demoPages, Resources.DemoTitle, Resources.CancelDemoQuestion + "\n" + Resources.ConfirmCloseText, Interfaces.ServerDataType.Demo);
+                    SetPages(demoPages, Resources.DemoTitle, Resources.CancelDemoQuestion + "\n" + Resources.ConfirmCloseText, Administration.Interfaces.ServerDataType.Demo);
                     break;
 
                 default:

@@ -196,7 +196,7 @@ namespace PrilaDex.Administration.ViewLayer.Services
 
         public bool? ShowLicencesDialog()
         {
-            Licences licences = new Licences(ViewModelSource.Create(() => new LicencesViewModel(container)));
+            Controls.WinForms.Licences licences = new Controls.WinForms.Licences(ViewModelSource.Create(() => new LicencesViewModel(container)));
             return shellNavigator.ShowDialog(licences, FResources.GetModuleNameWithCompanyName(FResources.ModuleName), WindowLayoutType.DialogChildWindow);
         }
 
@@ -205,7 +205,7 @@ namespace PrilaDex.Administration.ViewLayer.Services
             AuthenticationDialogViewModel viewModel = ViewModelSource.Create(() => new AuthenticationDialogViewModel());
             AuthenticationDialog authenticationDialog = new AuthenticationDialog(viewModel);
 
-            this.shellNavigator.ShowDialog(authenticationDialog, Resources.AuthenticationDialogTitle, WindowLayoutType.ContainerPanel);
+            this.shellNavigator.ShowDialog(authenticationDialog, Properties.Resources.AuthenticationDialogTitle, WindowLayoutType.ContainerPanel);
 
             PrilaDex.Administration.BusinessLayer.Models.LoginParams loginParam = new BusinessLayer.Models.LoginParams(viewModel.Login, viewModel.Password) { Result = viewModel.DialogResult ?? false };
 
@@ -346,9 +346,9 @@ namespace PrilaDex.Administration.ViewLayer.Services
                     new DialogBox(Window.GetWindow(companyList))
                         .Show(message, 
                         "Zmiana użycia licencji",
-                        resultWithButton: PossibleResults.OK, 
-                        messageType: MessageType.Information, 
-                        messageResult: MessageResult.OK);
+                        possibleResults: PossibleResults.OK, 
+                        type: MessageType.Information, 
+                        defaultResult: MessageResult.OK);
                 }));
             }
         }
