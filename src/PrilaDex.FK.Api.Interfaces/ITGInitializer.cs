@@ -1,6 +1,0 @@
-namespace PrilaDex.FK.Api.Interfaces
-{
-    public interface ITGInitializer
-    {
-    }
-}
