@@ -2,7 +2,8 @@
 // (MXDokFKForte, MXDokSage50). Each class reaches the registered COM server late-bound, by its
 // ProgID "<library>.<class>" and the member names the program calls; without the accounting
 // program installed, creating one fails as COM does ("class not registered"). With the program
-// installed, its own interop assemblies (made from its type libraries) take this stand-in's place.
+// installed, its own interop assemblies (made from its type libraries) take this stand-in's place:
+// the program hands these objects to Marshal.ReleaseComObject, which takes only COM objects.
 using System;
 using System.Linq;
 using System.Reflection;
