@@ -876,7 +876,7 @@ namespace PrilaDex.Manufacturing.UI
               // OrginalCode.
               cProductionReceipt.OrginalCode = savedReceiptCode;
               cProductionReceipt.Archive = true;
-              cProductionReceipt.Status = PrilaDex.Manufacturing.Core.Enums.ReceiptStatus.Archive;
+              cProductionReceipt.Status = PrilaDex.Manufacturing.Core.Enums.ReceiptStatus.Canceled;
               cProductionReceipt.ModifiedDate = DateTime.Now;
               cProductionReceipt.ModifiedBy = Core.Globals.BISession.UserInfo.CurrentUserData.UserCode;
               if (cProductionReceipt.Validate(false))

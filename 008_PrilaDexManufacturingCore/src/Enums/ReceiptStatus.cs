@@ -15,9 +15,5 @@ namespace PrilaDex.Manufacturing.Core.Enums
 
 		[EnumDescription("Zatwierdzona")]
 		Aproved = 10,
-		// The name the card list (020) gives the status of a card put in the archive: the bulk
-		// replacement service archives a card as Canceled.
-		[EnumDescription("Anulowana")]
-		Archive = Canceled,
 	}
 }
