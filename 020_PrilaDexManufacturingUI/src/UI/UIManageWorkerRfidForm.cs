@@ -205,7 +205,7 @@ namespace PrilaDex.Manufacturing.UI.UI
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UIManageWorkerRfidForm));
+            FormResourceManager resources = new FormResourceManager(typeof(UIManageWorkerRfidForm));
             this.button3 = new System.Windows.Forms.Button();
             this.button4 = new System.Windows.Forms.Button();
             this.labelUserName = new System.Windows.Forms.Label();

@@ -425,7 +425,7 @@ namespace PrilaDex.Manufacturing.UI.UI
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserControlAttachmentsView));
+            FormResourceManager resources = new FormResourceManager(typeof(UserControlAttachmentsView));
             this.spreadsheetControl = new DevExpress.XtraSpreadsheet.SpreadsheetControl();
             this.richEditControl = new DevExpress.XtraRichEdit.RichEditControl();
             this.pdfViewer = new DevExpress.XtraPdfViewer.PdfViewer();

@@ -28,7 +28,7 @@ namespace PrilaDex.Manufacturing.UI.UI
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmAddDocument));
+            FormResourceManager resources = new FormResourceManager(typeof(frmAddDocument));
             this.btnAnuluj = new DevExpress.XtraEditors.SimpleButton();
             this.btnAddFile = new DevExpress.XtraEditors.SimpleButton();
             this.btnPathFile = new DevExpress.XtraEditors.ButtonEdit();

@@ -21,7 +21,7 @@ namespace PrilaDex.Manufacturing.UI.UI
         {
             this.components = new System.ComponentModel.Container();
             DevExpress.XtraBars.Bar bar1;
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmSubstituteExclusions));
+            FormResourceManager resources = new FormResourceManager(typeof(frmSubstituteExclusions));
             this.ExcludeButton = new DevExpress.XtraBars.BarButtonItem();
             this.RestoreButton = new DevExpress.XtraBars.BarButtonItem();
             this.AddItemButton = new DevExpress.XtraBars.BarButtonItem();

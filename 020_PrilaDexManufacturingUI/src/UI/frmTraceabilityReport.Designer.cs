@@ -7,7 +7,7 @@ namespace PrilaDex.Manufacturing.UI.UI
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmTraceabilityReport));
+            FormResourceManager resources = new FormResourceManager(typeof(frmTraceabilityReport));
             this.barManager1 = new DevExpress.XtraBars.BarManager(this.components);
             this.bar1 = new DevExpress.XtraBars.Bar();
             this.buttonRefresh = new DevExpress.XtraBars.BarButtonItem();
