@@ -19,6 +19,12 @@ namespace PrilaDex.Handel.Interfaces.Enums
         [Description("Zrealizowano")]
         Completed = 32,
         [Description("ANULOWANO")]
-        Cancelled = 128
+        Cancelled = 128,
+        // The stock status of a set position (ForeignOrderPosition.StockStatus holds the description):
+        // a set linked with the warehouse, and one that is not.
+        [Description("Magazynowy")]
+        Stock = 256,
+        [Description("Normalny")]
+        Normal = 512
     }
 }

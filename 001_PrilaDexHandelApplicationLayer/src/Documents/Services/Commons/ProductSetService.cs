@@ -23,6 +23,7 @@ using System.Collections.Generic;
 using System.Linq;
 using static PrilaDex.Handel.ApplicationLayer.Documents.Consts.BaseDocumentMessages;
 using Product = PrilaDex.Handel.BusinessLayer.Metadata.Entities.Products.Product;
+using EnumExtension = PrilaDex.Common.Tools.ExtensionMethods;
 
 namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
 {
@@ -166,7 +167,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
                         if (RemoveSet(doc, position))
                         {
 
-                            var productsInSet = (List<(Product product, double prodCount)>)null;
+                            var productsInSet = (IList<(Product product, double prodCount)>)null;
                             if (!doc.IsAdvanceInvoice())
                             {
                                 //Product set

@@ -69,7 +69,11 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
         AlwaysAdd = 1,
         SumQuantitiesExistingPositions = 2,
         CheckAndRemoveDoubledProducts = 4,
-        FillOut = 16
+        FillOut = 16,
+        // The paste modes of positions (the set and foreign order paste checks): keep the transaction values
+        // while choosing the product again, and paste as descriptions.
+        ReselectMaintainTransactionValue = 8,
+        Descriptions = 32
     }
 
     /// <summary>
