@@ -577,7 +577,7 @@ namespace PrilaDex.Handel.Dal.Repositories
 			}
 		}
 
-		public IList<(int, decimal)> GetAdvancePaymentAmountForSaleDocument(int documentId)
+		public IList<(int forOrderPositionId, decimal valueGross)> GetAdvancePaymentAmountForSaleDocument(int documentId)
 		{
 			using (var dbContext = _tradeDbContextFactory.Create())
 			{

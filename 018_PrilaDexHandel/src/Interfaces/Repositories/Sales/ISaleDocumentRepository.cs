@@ -130,7 +130,7 @@ namespace PrilaDex.Handel.Interfaces.Repositories.Sales
         /// <summary>
         /// Each item pairs an id with an advance payment amount.
         /// </summary>
-        IList<(int, decimal)> GetAdvancePaymentAmountForSaleDocument(int documentId);
+        IList<(int forOrderPositionId, decimal valueGross)> GetAdvancePaymentAmountForSaleDocument(int documentId);
         (decimal? BfSettled, decimal? AfSettled) GetForSettlementForEditedAdvanceInvoicePosition(int documentId, int foreingOrderDocumentId);
         /// <summary>
         /// Each item is a pair of strings.

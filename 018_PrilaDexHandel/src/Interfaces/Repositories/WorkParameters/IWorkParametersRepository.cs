@@ -523,7 +523,10 @@ namespace PrilaDex.Handel.Interfaces.Repositories.WorkParameters
         Block = 1,
         Warn = 2,
         Issue = 4,
-        No = Block
+        No = Block,
+        // The names 001's sale validator reads: refuse the invoice without NIP, or only warn.
+        DisableOperation = Block,
+        ShowWarning = Warn
     }
 
     /// <summary>
