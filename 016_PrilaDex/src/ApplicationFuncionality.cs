@@ -50,6 +50,9 @@ namespace PrilaDex
         // Names part 005 uses for the functionalities above.
         ElectronicTaxDeclaration = ElectronicTaxDeclarations,
         eDokumenty = ElectronicDocuments,
-        DocumentsBanks = ElectronicTransfers
+        DocumentsBanks = ElectronicTransfers,
+        // Jednolity Plik Kontrolny (004's JPK sender); numbered after BankAccountOperationsPermission (22),
+        // since the aliases above would give it Manufacturing's value.
+        JPK = 23
     }
 }

@@ -78,11 +78,16 @@ namespace PrilaDex.JPK.ApplicationLayer.Domain
         }
 
         /// <summary>
-        /// Deletes the report's metadata files once a send has ended (the signed one is looked up in
+        /// Deletes the report's metadata files (and encrypted parts) once a send has ended (the signed one is looked up in
         /// the given folder when it is named without a folder); a missing file is no error.
         /// </summary>
         public void Clean(string signedMetadataPath)
         {
+            // the encrypted parts that SendService keeps beside the metadata for the ePUAP send
+            string folder = string.IsNullOrEmpty(MetadataFilename) ? null : Path.GetDirectoryName(MetadataFilename);
+            if (!string.IsNullOrEmpty(folder) && !string.IsNullOrEmpty(FileName) && Directory.Exists(folder))
+                foreach (string part in Directory.GetFiles(folder, FileName + ".zip.*.aes"))
+                    File.Delete(part);
             DeleteFile(MetadataFilename, null);
             DeleteFile(SignedMetadataFilename, signedMetadataPath);
         }

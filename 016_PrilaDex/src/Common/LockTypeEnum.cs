@@ -5,6 +5,9 @@ namespace PrilaDex.Common
     /// </summary>
     public enum LockTypeEnum
     {
-        Exclusive = 2
+        Exclusive = 2,
+        // Taken while a record is being deleted (004's contractor delete); 4 keeps 3 for the implicit
+        // next member.
+        Delete = 4
     }
 }
