@@ -27,7 +27,8 @@ namespace Symfonia.Common.DAL
                     using (var cmd = new SqlCommand("sp_getapplock", connection) { CommandType = CommandType.StoredProcedure })
                     {
                         cmd.Parameters.AddWithValue("@Resource", name);
-                        cmd.Parameters.AddWithValue("@LockMode", lockType.ToString());
+                        // a delete holds the record exclusively (sp_getapplock has no delete mode)
+                        cmd.Parameters.AddWithValue("@LockMode", lockType == LockTypeEnum.Delete ? LockTypeEnum.Exclusive.ToString() : lockType.ToString());
                         cmd.Parameters.AddWithValue("@LockOwner", "Session");
                         cmd.Parameters.AddWithValue("@LockTimeout", 0);
                         var code = cmd.Parameters.Add("@Result", SqlDbType.Int);
