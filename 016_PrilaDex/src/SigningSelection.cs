@@ -28,6 +28,6 @@ namespace PrilaDex
         doNotSign = NotChoosed,
         EDF_SigningSelectionANY = NotChoosed,
         SignUseIntegratedBroker = 4,
-        Default = 5
+        Default = SignUseIntegratedBroker
     }
 }
