@@ -399,7 +399,7 @@ namespace PrilaDex.DocumentsSystem.Services
             /// <summary>
             /// The constructor with an e-mail makes this a portal send addressed by e-mail.
             /// </summary>
-            public ESendingDocumentWorkerType WorkerType { get { return _email == null ? ESendingDocumentWorkerType.POOH : ESendingDocumentWorkerType.PoohWithMail; } }
+            public ESendingDocumentWorkerType WorkerType { get { return _email == null ? ESendingDocumentWorkerType.BiznesPortalAgreement : ESendingDocumentWorkerType.BiznesPortalEmail; } }
 
         }
 

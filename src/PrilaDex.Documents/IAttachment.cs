@@ -34,7 +34,9 @@ namespace PrilaDex.Documents
         Resource,
         Link,
         Internal,
-        More
+        More,
+        /// <summary>An attachment sent along with the document's own content.</summary>
+        Additional
     }
 
     /// <summary>
@@ -86,5 +88,11 @@ namespace PrilaDex.Documents
         {
             return Id == null ? 0 : Id.GetHashCode();
         }
+
+        /// <summary>The built-in PDF format.</summary>
+        public static readonly AttachmentContentFormat Pdf = new AttachmentContentFormat(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentFormats.Elements.PdfFormat.Guid));
+
+        /// <summary>The built-in XML format.</summary>
+        public static readonly AttachmentContentFormat Xml = new AttachmentContentFormat(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentFormats.Elements.XmlFormat.Guid));
     }
 }

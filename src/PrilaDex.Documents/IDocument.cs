@@ -34,6 +34,8 @@ namespace PrilaDex.Documents
         IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
+        /// <summary>The user who received the document.</summary>
+        IIdentifier ReceivedById { get; set; }
     }
 
     /// <summary>
@@ -63,6 +65,13 @@ namespace PrilaDex.Documents
     {
         bool IsSent { get; set; }
         DateTime? SentDate { get; set; }
+        /// <summary>The contractor the document is sent to (among its subjects).</summary>
+        IDocumentSubject Recipient { get; }
+        IIdentifier SentById { get; set; }
+        /// <summary>Whether the document waits, ordered for sending.</summary>
+        bool IsSendingCommissioned { get; set; }
+        /// <summary>Attachments that always go with the document to the contractor.</summary>
+        List<IAttachment> FixedSendingAttachments { get; }
     }
 
     /// <summary>
@@ -110,6 +119,10 @@ namespace PrilaDex.Documents
         IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
+        /// <summary>The invoice as shown (its visualisation, PDF or other).</summary>
+        IAttachment Invoice { get; set; }
+        /// <summary>Status zewnętrzny (papierowy, elektroniczny ...).</summary>
+        IIdentifier ExternalStateId { get; set; }
     }
 
     /// <summary>

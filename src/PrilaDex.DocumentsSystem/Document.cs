@@ -80,5 +80,19 @@ namespace PrilaDex.DocumentsSystem
                 AddAttachment(value);
             }
         }
+
+        /// <summary>The user who issued the document (kept by identifier); null when none is recorded or known.</summary>
+        public Symfonia.Common.Users.IUser IssuedBy
+        {
+            get
+            {
+                IIdentifier id = GetIdentifier("IssuedById");
+                Symfonia.Common.Users.IUser user = null;
+                if (id != null)
+                    Symfonia.Common.Users.FUsers.GetUser(id, out user);
+                return user;
+            }
+            set => SetIdentifier("IssuedById", value?.Id);
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using PrilaDex.Documents;
 using Symfonia.Common.Defs;
 
@@ -8,7 +10,7 @@ namespace PrilaDex.DocumentsSystem
     /// Own sales document (invoice): electronic or paper, its signing (the XML or PDF to sign and the signed content
     /// as its data, visualisation and electronic attachments), sending and cancelling.
     /// </summary>
-    public class SaleDocument : Document, ISaleDocument
+    public class SaleDocument : Document, ISaleDocument, ICommercialDocument, ISendableDocumentWithEffort
     {
         public SaleDocument() : base(new CIdentifier(DocumentsHierarchy.Types.Own.SaleDocuments.Guid)) { }
 
@@ -25,6 +27,16 @@ namespace PrilaDex.DocumentsSystem
         public IAttachment SignableXmlContent { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
         public IAttachment SignedContent { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
         public IIdentifier InternalStateId { get => GetIdentifier(nameof(InternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(InternalStateId), value); }
+        public IIdentifier SentById { get => GetIdentifier(nameof(SentById)); set => SetIdentifier(nameof(SentById), value); }
+        public bool IsSendingCommissioned { get => GetBool(nameof(IsSendingCommissioned)); set => SetBool(nameof(IsSendingCommissioned), value); }
+        public DateTime? LastTrySentDate { get => GetDate(nameof(LastTrySentDate)); set => SetDate(nameof(LastTrySentDate), value); }
+        public IIdentifier ExternalStateId { get => GetIdentifier(nameof(ExternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(ExternalStateId), value); }
+        public IAttachment Invoice { get => GetAttachment(AttachmentType.Visualisation); set => SetAttachment(AttachmentType.Visualisation, value); }
+        /// <summary>The attachments added to the document to go along with it.</summary>
+        public List<IAttachment> FixedSendingAttachments => Attachments.Where(a => a.Type == AttachmentType.Additional).ToList();
+
+        /// <summary>The contractor the invoice is issued to (among the subjects).</summary>
+        public IDocumentSubject Recipient => Subjects.Find(s => s.Kind == SubjectKind.Contractor || s.Kind == SubjectKind.ContractorSubject);
     }
 
     /// <summary>
@@ -46,6 +58,7 @@ namespace PrilaDex.DocumentsSystem
         public IIdentifier InternalStateId { get => GetIdentifier(nameof(InternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(InternalStateId), value); }
         public IAttachment OriginalDocument { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
         public IAttachment InvoiceData { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
+        public IIdentifier ReceivedById { get => GetIdentifier(nameof(ReceivedById)); set => SetIdentifier(nameof(ReceivedById), value); }
 
         /// <summary>The contractor who issued the document; setting it replaces the previous one among the subjects.</summary>
         public IDocumentSubject Issuer

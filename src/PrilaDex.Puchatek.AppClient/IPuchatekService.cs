@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Threading;
+using PrilaDex.Puchatek.AppClient.Archives;
+using PrilaDex.Puchatek.AppClient.Groups;
 using PrilaDex.Puchatek.Core;
 
 namespace PrilaDex.Puchatek.AppClient
@@ -63,5 +65,21 @@ namespace PrilaDex.Puchatek.AppClient
         IOperationResult<List<BlackListItem>> GetBlacklist();
         IOperationResult AddToBlacklist(Guid contractorUUID);
         IOperationResult RemoveFromBlacklist(Guid contractorUUID);
+
+        /// <summary>The archived files with a label of the request's text; throws when the portal refuses.</summary>
+        ArchiveResponse GetArchiveItems(ArchiveRequest request);
+        /// <summary>Removes an archived file; false when the portal refuses.</summary>
+        bool DeleteFile(Guid archiveUUID);
+        /// <summary>The content of an archived file; throws when the portal refuses.</summary>
+        byte[] GetFileContent(Guid archiveUUID);
+        IOperationResult UploadFileToArchive(PutArchiveRequest request);
+        /// <summary>Puts these labels in place of the labels of the archived files; false when the portal refuses.</summary>
+        bool UpdateLabels(List<Guid> archiveUUIDs, List<string> labels);
+        /// <summary>The groups of the account; throws when the portal refuses.</summary>
+        List<GroupResponse> GetAllGroupsForContractor();
+        /// <summary>The logged-on user; throws when the portal refuses.</summary>
+        LoginInfo GetLoginInfo();
+        /// <summary>Creates a group of the account; false when the portal refuses.</summary>
+        bool CreateGroup(GroupRequest request);
     }
 }

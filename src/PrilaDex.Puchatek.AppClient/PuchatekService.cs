@@ -9,6 +9,8 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
+using PrilaDex.Puchatek.AppClient.Archives;
+using PrilaDex.Puchatek.AppClient.Groups;
 using PrilaDex.Puchatek.Core;
 
 namespace PrilaDex.Puchatek.AppClient
@@ -184,6 +186,82 @@ namespace PrilaDex.Puchatek.AppClient
         public IOperationResult AddToBlacklist(Guid contractorUUID) => _Call<object>("POST", "blacklist/" + contractorUUID, null, true);
 
         public IOperationResult RemoveFromBlacklist(Guid contractorUUID) => _Call<object>("DELETE", "blacklist/" + contractorUUID, null, true);
+
+        public ArchiveResponse GetArchiveItems(ArchiveRequest request)
+            => _Value(_Call<ArchiveResponse>("GET", "archive?label=" + Uri.EscapeDataString(request?.LabelText ?? string.Empty), null, true)) ?? new ArchiveResponse();
+
+        public bool DeleteFile(Guid archiveUUID) => _Call<object>("DELETE", "archive/" + archiveUUID, null, true).Success;
+
+        public byte[] GetFileContent(Guid archiveUUID)
+        {
+            var result = new OperationResult<byte[]>();
+            try
+            {
+                HttpWebRequest request = _Request("GET", "archive/" + archiveUUID + "/content", true);
+                using (var response = (HttpWebResponse)request.GetResponse())
+                using (Stream input = response.GetResponseStream())
+                using (var content = new MemoryStream())
+                {
+                    input.CopyTo(content);
+                    result.Result = content.ToArray();
+                }
+                result.Success = true;
+            }
+            catch (WebException ex)
+            {
+                _Fill(result, ex);
+            }
+            return _Value(result);
+        }
+
+        /// <summary>
+        /// Sends the local file as the request's content; its name, labels, groups and whether to keep it beside a
+        /// file of the same name go in the address.
+        /// </summary>
+        public IOperationResult UploadFileToArchive(PutArchiveRequest request)
+        {
+            var result = new OperationResult<object>();
+            try
+            {
+                var query = new StringBuilder("archive?name=").Append(Uri.EscapeDataString(request.Name ?? string.Empty))
+                    .Append("&force=").Append(request.ForceArchive ? "true" : "false");
+                foreach (string label in request.Labels ?? new List<string>())
+                    query.Append("&label=").Append(Uri.EscapeDataString(label));
+                foreach (int group in request.Groups ?? new List<int>())
+                    query.Append("&group=").Append(group.ToString(CultureInfo.InvariantCulture));
+                HttpWebRequest web = _Request("POST", query.ToString(), true);
+                web.ContentType = "application/octet-stream";
+                web.ContentLength = request.Size;
+                web.AllowWriteStreamBuffering = false;
+                using (var input = new FileStream(request.FilePath, FileMode.Open, FileAccess.Read))
+                using (Stream output = web.GetRequestStream())
+                    _Copy(input, output, request.Size, request, UploadDocumentProgressChanged);
+                _Read<object>(web);
+                result.Success = true;
+            }
+            catch (WebException ex)
+            {
+                _Fill(result, ex);
+            }
+            return result;
+        }
+
+        public bool UpdateLabels(List<Guid> archiveUUIDs, List<string> labels)
+            => _Call<object>("PUT", "archive/labels", new { ArchiveUUIDs = archiveUUIDs, Labels = labels }, true).Success;
+
+        public List<GroupResponse> GetAllGroupsForContractor() => _Value(_Call<List<GroupResponse>>("GET", "groups", null, true)) ?? new List<GroupResponse>();
+
+        public LoginInfo GetLoginInfo() => _Value(_Call<LoginInfo>("GET", "account/login", null, true));
+
+        public bool CreateGroup(GroupRequest request) => _Call<object>("POST", "groups", request, true).Success;
+
+        /// <summary>The value of a call that succeeded; else the portal's message as an exception.</summary>
+        private static T _Value<T>(OperationResult<T> result)
+        {
+            if (!result.Success)
+                throw new InvalidOperationException(string.IsNullOrEmpty(result.ErrorMessage) ? result.ErrorCode : result.ErrorMessage);
+            return result.Result;
+        }
 
         private WaitHandle _Upload(string recipientQuery, string documentName, string note, Stream content, int size, object userState)
         {

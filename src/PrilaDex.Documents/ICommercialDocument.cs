@@ -1,0 +1,10 @@
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Dokument handlowy (faktura sprzedaży lub zakupu): elektroniczny lub papierowy.
+    /// </summary>
+    public interface ICommercialDocument : IDocument
+    {
+        bool IsElectronic { get; set; }
+    }
+}
