@@ -235,7 +235,7 @@ namespace PrilaDex.Puchatek.AppClient
                 web.AllowWriteStreamBuffering = false;
                 using (var input = new FileStream(request.FilePath, FileMode.Open, FileAccess.Read))
                 using (Stream output = web.GetRequestStream())
-                    _Copy(input, output, request.Size, request, UploadDocumentProgressChanged);
+                    _Copy(input, output, request.Size, request, null);
                 _Read<object>(web);
                 result.Success = true;
             }
@@ -401,13 +401,14 @@ namespace PrilaDex.Puchatek.AppClient
         }
 
         /// <summary>
-        /// The error of a failed call: the portal's code and message from its JSON answer, else the HTTP status.
+        /// The error of a failed call: the portal's code and message from its JSON answer, else the code of the HTTP status;
+        /// no answer at all is a connection error.
         /// A proxy asking for credentials is reported to whoever can supply them.
         /// </summary>
         private void _Fill<T>(OperationResult<T> result, WebException ex)
         {
             result.Success = false;
-            result.ErrorCode = ex.Status.ToString();
+            result.ErrorCode = "CONNECTION_ERROR";
             result.ErrorMessage = ex.Message;
             var response = ex.Response as HttpWebResponse;
             if (response == null)
@@ -416,7 +417,7 @@ namespace PrilaDex.Puchatek.AppClient
             {
                 if (response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                     ProxyAuthenticationRequired?.Invoke(this, EventArgs.Empty);
-                result.ErrorCode = ((int)response.StatusCode).ToString(CultureInfo.InvariantCulture);
+                result.ErrorCode = _StatusCode(response.StatusCode);
                 result.ErrorMessage = response.StatusCode == HttpStatusCode.Unauthorized ? "Unauthorized" : response.StatusDescription;
                 try
                 {
@@ -433,6 +434,22 @@ namespace PrilaDex.Puchatek.AppClient
                 {
                     // an answer that is not the portal's JSON leaves the HTTP status as the error
                 }
+            }
+        }
+
+        /// <summary>The portal's error code for an HTTP status its answer gives no code for (else the status number).</summary>
+        private static string _StatusCode(HttpStatusCode status)
+        {
+            switch (status)
+            {
+                case HttpStatusCode.Unauthorized: return "AUTHENTICATION_ERROR";
+                case HttpStatusCode.PaymentRequired: return "PAYMENT_REQUIRED";
+                case HttpStatusCode.Forbidden: return "INSUFFICIENT_PRIVILEGES";
+                case HttpStatusCode.NotFound: return "RESOURCE_NOT_FOUND";
+                case HttpStatusCode.ProxyAuthenticationRequired: return "PROXY_AUTHENTICATION_REQUIRED";
+                case HttpStatusCode.Conflict: return "DATA_CONFLICT";
+                case HttpStatusCode.Gone: return "METHOD_DEPRECATED";
+                default: return ((int)status).ToString(CultureInfo.InvariantCulture);
             }
         }
 
