@@ -62,6 +62,11 @@ namespace PrilaDex.Documents
         {
             return Id == null ? 0 : Id.GetHashCode();
         }
+
+        /// <summary>The content type given by its dictionary element (its identifier).</summary>
+        public AttachmentContentType(IIdentifiable element) : this(element.Id)
+        {
+        }
     }
 
     /// <summary>

@@ -31,14 +31,14 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
 
 
             // uprawnienia
-            if (!Tools.SecurityManager.GetCurrentUserOperationRight(PermissionData.RDF_Permission_DocumentAcceptation))
+            if (!PrilaDex.Tools.SecurityManager.GetCurrentUserOperationRight(PermissionData.RDF_Permission_DocumentAcceptation))
                 chbAccept.Enabled = false;
             else
             {
                 // Users with the acceptance right get a checked, locked checkbox when imported
                 // documents are auto-accepted. Users without the right can never change
                 // acceptance.
-                if (Tools.ParametersService.GetBoolParameterValue(ParametersFuncionality.RDF_ImportedDocumentsAutoAccept))
+                if (PrilaDex.Tools.ParametersService.GetBoolParameterValue(ParametersFuncionality.RDF_ImportedDocumentsAutoAccept))
                 {
                     chbAccept.Checked = true;
                     chbAccept.Enabled = false;
@@ -46,7 +46,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
             }
 
             // kontrahent
-            if (!res.Add(Tools.SecurityManager.CheckCurrentUserOperationRight(
+            if (!res.Add(PrilaDex.Tools.SecurityManager.CheckCurrentUserOperationRight(
                 new Symfonia.Common.Defs.CIdentifier(FContractors.OperationsGuids.Access))).Error)
                 cbxContractor.InitializeByType(new ContractorElementType(false, true), true, false);
             else
@@ -134,7 +134,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                 Symfonia.Common.Defs.CResult.Verify(AgreementService.
                     CheckReceivePosibilityFromContractorAtDate(
                         cbxContractor.SelectedElement.Identifier, date, null, out agreementId, out agreementState));
-                if (agreementState == AgreementStates.ContractorCancelledAgreement)
+                if (agreementState == AgreementStates.Objection)
                 {
                     // kontrahent zabronil wysylki
                     string contractorName = string.Empty;
@@ -163,7 +163,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                         }
                     }
                 }
-                else if (agreementState == AgreementStates.NoActiveAgreement)
+                else if (agreementState == AgreementStates.NoAgreementAndNoPresumedConsent)
                 {
                     string contractorName = string.Empty;
                     ContractorElement contractorEl = cbxContractor.SelectedElement as ContractorElement;
@@ -286,19 +286,19 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                     cbxContractor.SelectedElement.Identifier, dtpIssueData.Value.Value, null, out contractId, out agreementState));
 
                 bool enable = true;
-                if (!Tools.SecurityManager.HasFunctionalityPermission(ApplicationFuncionality.ElectronicTaxDeclaration))
+                if (!PrilaDex.Tools.SecurityManager.HasFunctionalityPermission(ApplicationFuncionality.ElectronicTaxDeclaration))
                 {
                     enable = false;
                     lblNoLicenseMsg.Text = "brak aktywnej licencji na e-faktury";
                 }
                 else
-                    if (agreementState == AgreementStates.NoActiveAgreement)
+                    if (agreementState == AgreementStates.NoAgreementAndNoPresumedConsent)
                     {
                         enable = false;
                         lblNoLicenseMsg.Text = "brak zarejestrowanej umowy z kontrahentem na wysyłkę e-faktur";
                     }
                     else
-                        if (agreementState == AgreementStates.ContractorCancelledAgreement)
+                        if (agreementState == AgreementStates.Objection)
                         {
                             enable = false;
                             lblNoLicenseMsg.Text = "brak zgody kontrahenta na wysyłkę e-faktur";
