@@ -291,5 +291,13 @@ namespace Symfonia.Common.Users
                         Convert.ToInt32(row["UserId"]), Convert.ToInt32(row["OperationId"]));
                 }
             });
+
+        /// <summary>The identifiers of the operations granted to the user (all of them for an administrator), optionally only of one element kind.</summary>
+        public static IResult GetUserAllowedOperations(IIdentifier userId, IIdentifier elementKindId, out IList<IIdentifier> operations)
+        {
+            IResult result = GetUserAllowedOperations(userId, elementKindId, out List<IOperation> list);
+            operations = list.Select(o => o.Id).ToList();
+            return result;
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace PrilaDex.DocumentsSystem.UI.Controls
                 chbAccept.Enabled = false;
             else
             {
-                if (ParametersService.GetBoolParameterValue(DocumentsRepository.Services.ParametersFuncionality.RDF_ImportedDocumentsAutoAccept))
+                if (ParametersService.GetBoolParameterValue(ParametersFuncionality.RDF_ImportedDocumentsAutoAccept))
                 {
                     chbAccept.Checked = true;
                     chbAccept.Enabled = false;

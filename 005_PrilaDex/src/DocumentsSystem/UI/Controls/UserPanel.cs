@@ -10,7 +10,7 @@ using PrilaDex.UI;
 using PrilaDex.DocumentsSystem.UI.Resources;
 using PrilaDex.Tools;
 using Symfonia.Common.Users.UI;
-using PrilaDex.DocumentsSystem.Services.ListedTypes.SymfoniaAdministrationUser;
+using SymfoniaAdministrationUserElement = PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUser.LorvomexAdministrationUserElement;
 using PrilaDex.DocumentsSystem.Services.Facades;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.UI.Controls;
