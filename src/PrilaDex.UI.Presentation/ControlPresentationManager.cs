@@ -41,5 +41,11 @@ namespace PrilaDex.UI.Presentation
             if (definition.ForegroundFont != null)
                 control.Font = definition.ForegroundFont;
         }
+
+        /// <summary>Applies the definition of a plain control (SpecificAppElementKind.Control).</summary>
+        public static void PerformSimplePresentation(Control control)
+        {
+            PerformSimplePresentation(control, SpecificAppElementKind.Control);
+        }
     }
 }

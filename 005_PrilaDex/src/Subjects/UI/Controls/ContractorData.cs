@@ -460,7 +460,7 @@ namespace PrilaDex.Subjects.UI.Controls
 
                     // Wyświetlam ostrzeżenia tylko w momencie, gdy użytkownik jawnie chce zapisać dane kontrahenta
                     // pomijając w ten sposób ostrzeżenia walidatora biznesowego o podejrzanym numerze NIP lub REGON
-                    if (MessengerResult.No == Messenger.ShowMessage(MessengerButtons.YesNo, MessengerIcon.Information,
+                    if (MessengerResult.No == Messenger.ShowMessage(MessengerButtons.YesNo, MessengerIcon.Info,
                         warningsMessages)
                         )
                     {
@@ -555,7 +555,7 @@ namespace PrilaDex.Subjects.UI.Controls
             IDocumentsType type;
             // A document that is not of type Document gives a null here, and the exception that
             // follows is shown by the catch in ShowDetails.
-            type = (doc as Document).DocumentsType;
+            type = (doc as DocumentsSystem.Document).DocumentsType;
             if (type == null)
                 throw new Exception(string.Format("Brak typu dokumentu o podanym identyfikatorze: {0}", doc.TypeId));
 
@@ -568,7 +568,7 @@ namespace PrilaDex.Subjects.UI.Controls
         private IDocument _GetSpecializedDocument(IDocument baseDoc)
         {
             IDocumentsType type;
-            type = (baseDoc as Document).DocumentsType;
+            type = (baseDoc as DocumentsSystem.Document).DocumentsType;
             if (type == null)
                 throw new Exception(string.Format("Brak typu dokumentu o podanym identyfikatorze: {0}", baseDoc.TypeId));
 
