@@ -91,6 +91,40 @@ namespace PrilaDex.Documents
             }
             return result;
         }
+
+        /// <summary>
+        /// Whether the history of the document (its identifier) holds an entry of the operation type.
+        /// </summary>
+        public static IResult CheckDocumentHistoryEntry(IIdentifier documentId, IIdentifier operationTypeId, ref bool exists)
+        {
+            CResult result = new CResult("FDocumentsHistory.CheckDocumentHistoryEntry");
+            try
+            {
+                if (CIdentifier.IsNullOrEmpty(documentId))
+                    throw new ArgumentNullException(nameof(documentId));
+                int key = documentId.IntId;
+                if (documentId.GuidId != Guid.Empty)
+                {
+                    var documents = new DataSetDocuments().Documents;
+                    if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
+                        return result;
+                    if (documents.Count == 0)
+                        throw new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId));
+                    key = documents[0].Id;
+                }
+                var history = new DataSetDocuments().DocumentsHistory;
+                if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(history, new CCondition(history.DocumentIdColumn, key)))).Error)
+                    return result;
+                exists = history.Rows.Cast<DataSetDocuments.DocumentsHistoryRow>().Any(r =>
+                    (operationTypeId.IntId != 0 && r.OperationTypeId == operationTypeId.IntId)
+                    || (operationTypeId.GuidId != Guid.Empty && r.OperationTypeGuid == operationTypeId.GuidId));
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
     }
 
     /// <summary>

@@ -61,11 +61,7 @@ namespace PrilaDex.DocumentsSystem
             }
         }
 
-        /// <summary>When the document was received.</summary>
-        public DateTime? ReceivedDate { get => GetDate(nameof(ReceivedDate)); set => SetDate(nameof(ReceivedDate), value); }
         /// <summary>The document kind (an element of the kinds dictionary).</summary>
         public IIdentifier KindId { get => GetIdentifier(nameof(KindId)); set => SetIdentifier(nameof(KindId), value); }
-        /// <summary>The user who received (entered) the document.</summary>
-        public IIdentifier ReceivedById { get => GetIdentifier(nameof(ReceivedById)); set => SetIdentifier(nameof(ReceivedById), value); }
     }
 }
