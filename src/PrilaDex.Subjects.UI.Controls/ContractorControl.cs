@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using PrilaDex.DocumentsSystem;
+using PrilaDex.DocumentsSystem.UI.temp.subjects.Resources;
 using Symfonia.Common.Subjects.Contractors;
 using Symfonia.Common.Subjects.Persons;
 
@@ -11,8 +12,7 @@ namespace PrilaDex.Subjects.UI.Controls
     /// <summary>
     /// The data of a contractor of the documents system as fields: code, name, tax identifiers, address and
     /// contact, activity. InitializeByContractor shows a contractor; FillDataFromControls writes the fields
-    /// back to it; _Validate tells what is missing or suspicious (empty name, NIP, REGON or PESEL with a
-    /// wrong check digit).
+    /// back to it; _Validate tells what looks suspicious (a NIP or REGON with a wrong form or check digit).
     /// </summary>
     public class ContractorControl : UserControl
     {
@@ -34,27 +34,26 @@ namespace PrilaDex.Subjects.UI.Controls
             table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
 
-            AddText("Kod", c => c.Shortcut, (c, v) => c.Shortcut = v);
-            AddText("Nazwa", c => c.Name, (c, v) => c.Name = v);
-            AddText("NIP", c => c.NIP, (c, v) => c.NIP = v);
-            AddText("NIP UE", c => c.NIPUE, (c, v) => c.NIPUE = v);
-            AddText("REGON", c => c.REGON, (c, v) => c.REGON = v);
-            AddText("PESEL", c => c.PESEL, (c, v) => c.PESEL = v);
-            AddText("Ulica", c => c.Street, (c, v) => c.Street = v);
-            AddText("Nr domu", c => c.HouseNumber, (c, v) => c.HouseNumber = v);
-            AddText("Nr lokalu", c => c.FlatNumber, (c, v) => c.FlatNumber = v);
-            AddText("Kod pocztowy", c => c.PostalCode, (c, v) => c.PostalCode = v);
-            AddText("Miejscowość", c => c.City, (c, v) => c.City = v);
-            AddText("Poczta", c => c.PostOffice, (c, v) => c.PostOffice = v);
-            AddText("Skrytka pocztowa", c => c.PostOfficeBox, (c, v) => c.PostOfficeBox = v);
-            AddText("Gmina", c => c.Commune, (c, v) => c.Commune = v);
-            AddText("Powiat", c => c.District, (c, v) => c.District = v);
-            AddText("Województwo", c => c.Province, (c, v) => c.Province = v);
-            AddText("Kraj", c => c.Country, (c, v) => c.Country = v);
-            AddText("Telefon", c => c.Phone, (c, v) => c.Phone = v);
-            AddText("E-mail", c => c.Email, (c, v) => c.Email = v);
-            AddCheck("Osoba fizyczna", c => c.NaturalPerson, (c, v) => c.NaturalPerson = v);
-            AddCheck("Aktywny", c => c.Active, (c, v) => c.Active = v);
+            AddText(TextResources.lblCode, c => c.Shortcut, (c, v) => c.Shortcut = v);
+            AddText(TextResources.lblName, c => c.Name, (c, v) => c.Name = v);
+            AddText(TextResources.lblNIP, c => c.NIP, (c, v) => c.NIP = v);
+            AddText(TextResources.lblNIPUE, c => c.NIPUE, (c, v) => c.NIPUE = v);
+            AddText(TextResources.lblREGON, c => c.REGON, (c, v) => c.REGON = v);
+            AddText(TextResources.lblPESEL, c => c.PESEL, (c, v) => c.PESEL = v);
+            AddText(TextResources.lblStreet, c => c.Street, (c, v) => c.Street = v);
+            AddText(TextResources.lblHouseNumber, c => c.HouseNumber, (c, v) => c.HouseNumber = v);
+            AddText(TextResources.lblFlatNumber, c => c.FlatNumber, (c, v) => c.FlatNumber = v);
+            AddText(TextResources.lblPostalCode, c => c.PostalCode, (c, v) => c.PostalCode = v);
+            AddText(TextResources.lblCity, c => c.City, (c, v) => c.City = v);
+            AddText(TextResources.lblPostOffice, c => c.PostOffice, (c, v) => c.PostOffice = v);
+            AddText(TextResources.lblPostOfficeBox, c => c.PostOfficeBox, (c, v) => c.PostOfficeBox = v);
+            AddText(TextResources.lblCommune, c => c.Commune, (c, v) => c.Commune = v);
+            AddText(TextResources.lblDistrict, c => c.District, (c, v) => c.District = v);
+            AddText(TextResources.lblProvince, c => c.Province, (c, v) => c.Province = v);
+            AddText(TextResources.lblCountry, c => c.Country, (c, v) => c.Country = v);
+            AddText(TextResources.lblPhone, c => c.Phone, (c, v) => c.Phone = v);
+            AddText(TextResources.lblEmail, c => c.Email, (c, v) => c.Email = v);
+            AddCheck(TextResources.lblActive, c => c.Active, (c, v) => c.Active = v);
             Controls.Add(table);
         }
 
@@ -109,30 +108,24 @@ namespace PrilaDex.Subjects.UI.Controls
                 f.Set(_data, f.Control is CheckBox check ? (object)check.Checked : f.Control.Text.Trim());
         }
 
-        /// <summary>What is wrong with the fields, one line each; empty when nothing is.</summary>
+        /// <summary>What the business checks find suspicious in the fields (NIP, REGON), one line each; empty when nothing.</summary>
         public string _Validate()
         {
             StringBuilder messages = new StringBuilder();
-            string name = Text(1), nip = Text(2), regon = Text(4), pesel = Text(5);
-            if (string.IsNullOrWhiteSpace(name))
-                messages.AppendLine("Nie podano nazwy kontrahenta.");
+            string nip = Text(2), regon = Text(4);
             if (!string.IsNullOrWhiteSpace(nip) && !FContractorsChecks.IsForeign(nip))
             {
                 FPersons.CheckNIP(nip, out bool isNip);
                 if (!isNip)
-                    messages.AppendLine("Podejrzany numer NIP kontrahenta: " + nip);
+                    messages.AppendLine(TextResources.NipValidateInfo);
             }
             if (!string.IsNullOrWhiteSpace(regon))
             {
                 FPersons.CheckREGON(regon, out bool format, out bool control);
-                if (!format || !control)
-                    messages.AppendLine("Podejrzany numer REGON kontrahenta: " + regon);
-            }
-            if (!string.IsNullOrWhiteSpace(pesel))
-            {
-                FPersons.CheckPESEL(pesel, out bool correct);
-                if (!correct)
-                    messages.AppendLine("Niepoprawny numer PESEL kontrahenta: " + pesel);
+                if (!format)
+                    messages.AppendLine(TextResources.RegonFormatValidateInfo);
+                else if (!control)
+                    messages.AppendLine(TextResources.RegonValidateInfo);
             }
             return messages.ToString().Trim();
         }
