@@ -3,13 +3,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
+using PrilaDex.DocumentsSystem.UI.temp.signs.Resources;
 using PrilaDex.Sign.UI.Controls;
 using Symfonia.Common.Defs;
 
 namespace PrilaDex.Sign.UI.Forms
 {
     /// <summary>
-    /// Dialog with the details of a signature or stamp. Its name, activity and default flag can be changed
+    /// Dialog with the details of a signature or stamp (titled as the part's texts name them). Its name, activity and default flag can be changed
     /// where the user may manage the sign; "Zapisz" stores them and closes the dialog.
     /// </summary>
     public class FormSignDetails : Form
@@ -19,7 +20,7 @@ namespace PrilaDex.Sign.UI.Forms
 
         public FormSignDetails(ISign sign)
         {
-            Text = "Szczegóły podpisu";
+            Text = sign != null && sign.Stamp ? TextResource.StampDetailsForm : TextResource.SignDetailsForm;
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = false;
