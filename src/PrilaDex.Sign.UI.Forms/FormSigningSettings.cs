@@ -20,8 +20,6 @@ namespace PrilaDex.Sign.UI.Forms
             StartPosition = FormStartPosition.CenterParent;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
             selectSign = new WizSelectSign(chooseSelection, chooseSign) { Dock = DockStyle.Fill };
 

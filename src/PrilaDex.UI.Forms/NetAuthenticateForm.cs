@@ -19,7 +19,7 @@ namespace PrilaDex.UI.Forms
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
-            TableLayoutPanel table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoSize = true, Padding = new Padding(8) };
+            TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Padding = new Padding(8) };
             lblConnection = new Label { AutoSize = true };
             table.Controls.Add(lblConnection, 0, 0);
             table.SetColumnSpan(lblConnection, 2);
@@ -28,7 +28,7 @@ namespace PrilaDex.UI.Forms
             tbPassword.UseSystemPasswordChar = true;
             tbDomain = AddRow(table, "Domena:", 3);
 
-            FlowLayoutPanel buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Dock = DockStyle.Fill };
+            FlowLayoutPanel buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Anchor = AnchorStyles.Right };
             Button cancel = new Button { Text = "Anuluj", DialogResult = DialogResult.Cancel };
             Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
             buttons.Controls.Add(cancel);
