@@ -73,5 +73,8 @@ namespace PrilaDex.DocumentsSystem
                     AddSubject(value);
             }
         }
+
+        /// <summary>The document kind (an element of the kinds dictionary).</summary>
+        public IIdentifier KindId { get => GetIdentifier(nameof(KindId)); set => SetIdentifier(nameof(KindId), value); }
     }
 }
