@@ -10,8 +10,10 @@ namespace PrilaDex.FK.Api.BusinessLayer.DTO
         public decimal? AmountValue { get; set; }
         public int? IntegerValue { get; set; }
         public DateTime? DateValue { get; set; }
+        /// <summary>The value of a choice (check) field: the number of the option ticked.</summary>
+        public int? CheckValue { get; set; }
 
-        /// <summary>The value that is set (text, amount, integer or date), or null when none is.</summary>
+        /// <summary>The value that is set (text, amount, integer, date or check), or null when none is.</summary>
         public object GetValue()
         {
             if (StringValue != null)
@@ -22,6 +24,8 @@ namespace PrilaDex.FK.Api.BusinessLayer.DTO
                 return IntegerValue.Value;
             if (DateValue.HasValue)
                 return DateValue.Value;
+            if (CheckValue.HasValue)
+                return CheckValue.Value;
             return null;
         }
     }

@@ -14,5 +14,7 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
         public int CheckValue { get; set; }
         /// <summary>Extra data of the field; for list fields, the XML of one row.</summary>
         public string ExtendedFields { get; set; }
+        /// <summary>The text of a descriptive field.</summary>
+        public string Description { get; set; }
     }
 }

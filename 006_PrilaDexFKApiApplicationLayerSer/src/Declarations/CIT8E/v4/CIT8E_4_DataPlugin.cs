@@ -14,6 +14,7 @@ using System.Xml.Serialization;
 using PrilaDex.Common.Interfaces.Validation;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
 using Symfonia.Common.Defs;
+using PrilaDex.Common.Tools;
 using DeclarationType = PrilaDex.FK.Api.BusinessLayer.Enums.DeclarationType;
 
 namespace PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4
