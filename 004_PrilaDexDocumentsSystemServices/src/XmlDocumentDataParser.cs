@@ -1449,10 +1449,10 @@ namespace PrilaDex.DocumentsSystem.Services
                 }
 
 
-                var nipFeature = new ContractorNIPFeature (), nameFeature = new ContractorNameFeature ();
+                var nipFeature = new ContractorNIPFeature (); var nameFeature = new ContractorNameFeature ();
                     
-                var nipFeatureValue = new SimpleObjetcsFeatureFilterValue(nipFeature, filter, ListedDetailedElementFeatureFilterType.In), 
-                    nameFeatureValue = new SimpleStringFeatureFilterValue(nameFeature, cntWirtuaulny.Name, ListedDetailedElementFeatureFilterType.AboutValue);
+                var nipFeatureValue = new SimpleObjetcsFeatureFilterValue(nipFeature, filter, ListedDetailedElementFeatureFilterType.inList);
+                    var nameFeatureValue = new SimpleStringFeatureFilterValue(nameFeature, cntWirtuaulny.Name, ListedDetailedElementFeatureFilterType.like);
 
                 // Groups the NIP In-filter with the name AboutValue filter. The same
                 // filterFeatures later preset the UI selection window.

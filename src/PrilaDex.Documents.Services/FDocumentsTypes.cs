@@ -84,5 +84,162 @@ namespace PrilaDex.Documents.Services
                 types.Clear();
             return new CResult("FDocumentsTypes.Deinitialize");
         }
+
+        private static readonly Dictionary<Guid, Type> providers = new Dictionary<Guid, Type>();
+        private static readonly Dictionary<Type, IDocumentProvider> providerInstances = new Dictionary<Type, IDocumentProvider>();
+        private static readonly Dictionary<(DocumentControlType, Guid), Type> controls = new Dictionary<(DocumentControlType, Guid), Type>();
+        private static readonly Dictionary<Guid, List<ElementAction>> actions = new Dictionary<Guid, List<ElementAction>>();
+
+        /// <summary>
+        /// Registers the provider (a type implementing <see cref="IDocumentProvider"/>) of the documents of the type;
+        /// one provider may serve many types.
+        /// </summary>
+        public static IResult RegisterDocumentProvider(Guid documentsTypeId, Type providerType)
+        {
+            CResult result = new CResult("FDocumentsTypes.RegisterDocumentProvider");
+            try
+            {
+                if (providerType == null || !typeof(IDocumentProvider).IsAssignableFrom(providerType))
+                    throw new ArgumentException(string.Format("Typ {0} nie jest dostawcą dokumentów.", providerType), nameof(providerType));
+                lock (sync)
+                    providers[documentsTypeId] = providerType;
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        public static IResult UnregisterDocumentProvider(Guid documentsTypeId)
+        {
+            lock (sync)
+                providers.Remove(documentsTypeId);
+            return new CResult("FDocumentsTypes.UnregisterDocumentProvider");
+        }
+
+        /// <summary>The provider registered for the documents type (one instance per provider type); null when none.</summary>
+        internal static IDocumentProvider GetRegisteredDocumentProvider(Guid documentsTypeId)
+        {
+            lock (sync)
+            {
+                if (!providers.TryGetValue(documentsTypeId, out Type providerType))
+                    return null;
+                if (!providerInstances.TryGetValue(providerType, out IDocumentProvider provider))
+                    providerInstances[providerType] = provider = (IDocumentProvider)Activator.CreateInstance(providerType);
+                return provider;
+            }
+        }
+
+        /// <summary>Registers the control (its type) that creates new documents of the type, or that shows its documents.</summary>
+        public static IResult RegisterDocumentControl(DocumentControlType controlType, Guid documentsTypeId, Type control)
+        {
+            CResult result = new CResult("FDocumentsTypes.RegisterDocumentControl");
+            try
+            {
+                if (control == null)
+                    throw new ArgumentNullException(nameof(control));
+                lock (sync)
+                    controls[(controlType, documentsTypeId)] = control;
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        public static IResult UnregisterDocumentControl(DocumentControlType controlType, Guid documentsTypeId)
+        {
+            lock (sync)
+                controls.Remove((controlType, documentsTypeId));
+            return new CResult("FDocumentsTypes.UnregisterDocumentControl");
+        }
+
+        /// <summary>The control type registered for the documents type; null when none.</summary>
+        internal static Type GetRegisteredDocumentControl(DocumentControlType controlType, Guid documentsTypeId)
+        {
+            lock (sync)
+                return controls.TryGetValue((controlType, documentsTypeId), out Type control) ? control : null;
+        }
+
+        /// <summary>Registers an action on the documents of the type (an action registered again under its id replaces the former).</summary>
+        public static IResult RegisterDocumentAction(Guid documentsTypeId, ElementAction action)
+        {
+            CResult result = new CResult("FDocumentsTypes.RegisterDocumentAction");
+            try
+            {
+                if (action == null || action.Id == null)
+                    throw new ArgumentNullException(nameof(action));
+                lock (sync)
+                {
+                    if (!actions.TryGetValue(documentsTypeId, out List<ElementAction> list))
+                        actions[documentsTypeId] = list = new List<ElementAction>();
+                    list.RemoveAll(a => a.Id.GuidId == action.Id.GuidId);
+                    list.Add(action);
+                }
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        public static IResult UnregisterDocumentAction(Guid documentsTypeId, Guid actionId)
+        {
+            lock (sync)
+                if (actions.TryGetValue(documentsTypeId, out List<ElementAction> list))
+                    list.RemoveAll(a => a.Id.GuidId == actionId);
+            return new CResult("FDocumentsTypes.UnregisterDocumentAction");
+        }
+
+        /// <summary>Sets the subject kinds the saved document type admits.</summary>
+        public static IResult SetSubjectKinds(Guid documentsTypeId, SubjectKinds subjectKinds)
+        {
+            CResult result = new CResult("FDocumentsTypes.SetSubjectKinds");
+            try
+            {
+                lock (sync)
+                {
+                    if (!types.TryGetValue(documentsTypeId, out IDocumentsType type))
+                        throw new KeyNotFoundException(string.Format("Nie znaleziono typu dokumentów o identyfikatorze: {0}", documentsTypeId));
+                    if (!(type is DBDocumentsType dbType))
+                        throw new InvalidOperationException(string.Format("Typ dokumentów {0} nie przyjmuje rodzajów podmiotów.", documentsTypeId));
+                    dbType.SubjectKinds = subjectKinds;
+                }
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>Places the saved document type (child) under the parent type in the types tree.</summary>
+        public static IResult SetParentDocumentsType(IIdentifier parentId, IIdentifier childId)
+        {
+            CResult result = new CResult("FDocumentsTypes.SetParentDocumentsType");
+            try
+            {
+                if (parentId == null)
+                    throw new ArgumentNullException(nameof(parentId));
+                if (childId == null)
+                    throw new ArgumentNullException(nameof(childId));
+                lock (sync)
+                {
+                    if (!types.TryGetValue(childId.GuidId, out IDocumentsType type))
+                        throw new KeyNotFoundException(string.Format("Nie znaleziono typu dokumentów o identyfikatorze: {0}", childId));
+                    if (!(type is DBDocumentsType dbType))
+                        throw new InvalidOperationException(string.Format("Typu dokumentów {0} nie można przenieść w drzewie typów.", childId));
+                    dbType.ParentId = parentId;
+                }
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
     }
 }

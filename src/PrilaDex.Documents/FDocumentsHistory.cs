@@ -91,6 +91,41 @@ namespace PrilaDex.Documents
             }
             return result;
         }
+
+        private static readonly System.Collections.Generic.Dictionary<int, string> operationTypes = new System.Collections.Generic.Dictionary<int, string>();
+        private static readonly System.Collections.Generic.Dictionary<int, string> loginPresentationTypes = new System.Collections.Generic.Dictionary<int, string>();
+
+        /// <summary>Registers an operation type (its key and description) that history entries may name.</summary>
+        public static IResult RegisterOperationType(int id, string description)
+        {
+            lock (operationTypes)
+                operationTypes[id] = description;
+            return new CResult("FDocumentsHistory.RegisterOperationType");
+        }
+
+        /// <summary>Forgets every registered operation type.</summary>
+        public static IResult UnregisterOperationTypes()
+        {
+            lock (operationTypes)
+                operationTypes.Clear();
+            return new CResult("FDocumentsHistory.UnregisterOperationTypes");
+        }
+
+        /// <summary>Registers a way of showing the operator of history entries (its key and description).</summary>
+        public static IResult RegisterLoginPresentationTypes(int id, string description)
+        {
+            lock (loginPresentationTypes)
+                loginPresentationTypes[id] = description;
+            return new CResult("FDocumentsHistory.RegisterLoginPresentationTypes");
+        }
+
+        /// <summary>Forgets every registered login presentation type.</summary>
+        public static IResult UnregisterLoginPresentationTypes()
+        {
+            lock (loginPresentationTypes)
+                loginPresentationTypes.Clear();
+            return new CResult("FDocumentsHistory.UnregisterLoginPresentationTypes");
+        }
     }
 
     /// <summary>

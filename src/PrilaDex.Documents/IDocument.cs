@@ -26,12 +26,10 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument zakupu (faktura obca): papierowy lub elektroniczny, z weryfikacją podpisu.
     /// </summary>
-    public interface IPurchaseDocument : IForeignDocument
+    public interface IPurchaseDocument : IForeignDocument, IReceiveableDocument, ICommercialDocument
     {
-        bool IsElectronic { get; set; }
         bool IsVerified { get; set; }
         IAttachment OriginalDocument { get; set; }
-        IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
     }
@@ -103,11 +101,9 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany, anulowany.
     /// </summary>
-    public interface ISaleDocument : ISignableDocument, ISendableDocument
+    public interface ISaleDocument : ISignableDocument, ISendableDocument, ICommercialDocument
     {
-        bool IsElectronic { get; set; }
         bool IsCanceled { get; }
-        IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
     }
@@ -128,5 +124,31 @@ namespace PrilaDex.Documents
         IDocument CreateDocument(IDocument document);
         IResult PreprocessDocument(IDocument document);
         IResult UpdateDocument(IDocument document, System.Xml.XmlReader reader);
+    }
+
+    /// <summary>
+    /// Dokument przyjmowany w programie: kto go przyjął i kiedy.
+    /// </summary>
+    public interface IReceiveableDocument : IDocument
+    {
+        IIdentifier ReceivedById { get; set; }
+        DateTime? ReceivedDate { get; set; }
+    }
+
+    /// <summary>
+    /// Zamówienie obce (otrzymane od kontrahenta): jego wystawca, przyjęcie i dane XML zamówienia.
+    /// </summary>
+    public interface IForeignOrder : IForeignDocument, IReceiveableDocument
+    {
+        IAttachment OrderData { get; set; }
+    }
+
+    /// <summary>
+    /// Dokument handlowy (faktura sprzedaży lub zakupu): czy jest elektroniczny i jego dane XML.
+    /// </summary>
+    public interface ICommercialDocument : IDocument
+    {
+        bool IsElectronic { get; set; }
+        IAttachment InvoiceData { get; set; }
     }
 }

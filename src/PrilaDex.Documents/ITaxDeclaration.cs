@@ -19,5 +19,6 @@ namespace PrilaDex.Documents
         string ForPeriod { get; set; }
         IDocumentSubject TaxPayer { get; set; }
         IDocumentSubject TaxRemitter { get; set; }
+        PrilaDex.ElectronicTaxDeclarations.FormSubmittingPurpose SubmittingPurpose { get; set; }
     }
 }

@@ -111,6 +111,8 @@ namespace PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries
             public static class Invoice
             {
                 public static readonly System.Guid Guid = new System.Guid("cc4e80a3-22f7-5b33-93c9-a72062d4005b");
+                /// <summary>The element's title (the kind of an original invoice).</summary>
+                public const string Name = "Faktura";
             }
         }
     }

@@ -14,5 +14,10 @@ namespace PrilaDex.DocumentsSystem.Services.Plugins
         /// The data type name of the records the documents system classifies: its documents.
         /// </summary>
         public static readonly string DocumentSystemClassificationDataTypeName = typeof(PrilaDex.Documents.IDocument).FullName;
+
+        /// <summary>
+        /// The description of the attachment that keeps a document type's display definition (XML).
+        /// </summary>
+        public const string DisplayDocumentTypeAttachmentDescription = "Definicja prezentacji typu dokumentów";
     }
 }

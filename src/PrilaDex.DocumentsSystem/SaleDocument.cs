@@ -60,5 +60,9 @@ namespace PrilaDex.DocumentsSystem
                     AddSubject(value);
             }
         }
+
+        /// <summary>The user who received the document, and when.</summary>
+        public IIdentifier ReceivedById { get => GetIdentifier(nameof(ReceivedById)); set => SetIdentifier(nameof(ReceivedById), value); }
+        public DateTime? ReceivedDate { get => GetDate(nameof(ReceivedDate)); set => SetDate(nameof(ReceivedDate), value); }
     }
 }
