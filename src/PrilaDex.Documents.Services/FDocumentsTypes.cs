@@ -241,5 +241,88 @@ namespace PrilaDex.Documents.Services
             }
             return result;
         }
+
+        /// <summary>The saved document types with these identifiers (Guid, or integer key when the identifier has no Guid).</summary>
+        public static IResult GetDocumentsTypes(IEnumerable<IIdentifier> ids, out IDREnumerable<DBDocumentsType> documentsTypes)
+        {
+            CResult result = new CResult("FDocumentsTypes.GetDocumentsTypes");
+            documentsTypes = null;
+            try
+            {
+                if (ids == null)
+                    throw new ArgumentNullException(nameof(ids));
+                var wanted = ids.ToList();
+                lock (sync)
+                    documentsTypes = new TypesList(types.Values.OfType<DBDocumentsType>()
+                        .Where(t => wanted.Any(id => id.GuidId != Guid.Empty ? id.GuidId == t.Id.GuidId : id.IntId != 0 && id.IntId == t.Id.IntId)));
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>Every saved document type. The types are kept in memory, so no conditions can be given.</summary>
+        public static IResult GetDocumentsTypes(out IDREnumerable<DBDocumentsType> documentsTypes, Symfonia.Common.DAL.ICondition[] conditions)
+        {
+            CResult result = new CResult("FDocumentsTypes.GetDocumentsTypes");
+            documentsTypes = null;
+            if (conditions != null && conditions.Length > 0)
+                return result.Add(new NotSupportedException("Typy dokumentów nie są wybierane warunkami."));
+            lock (sync)
+                documentsTypes = new TypesList(types.Values.OfType<DBDocumentsType>());
+            return result;
+        }
+
+        /// <summary>The document types whose parent is the given type (its direct children in the types tree).</summary>
+        public static IResult GetNestedSimpleDocumentsTypes(IIdentifier parentId, ref IEnumerable<ISimpleDocumentsType> nested)
+        {
+            IEnumerable<IDocumentsType> children = null;
+            IResult result = GetNestedDocumentsTypes(parentId, ref children);
+            if (children != null)
+                nested = children.Cast<ISimpleDocumentsType>().ToList();
+            return result;
+        }
+
+        /// <summary>Every document type below the given one in the types tree (children, their children ...), parents before children.</summary>
+        public static IResult GetDocumentTypesTree(IIdentifier rootId, ref IEnumerable<ISimpleDocumentsType> tree)
+        {
+            CResult result = new CResult("FDocumentsTypes.GetDocumentTypesTree");
+            try
+            {
+                if (rootId == null)
+                    throw new ArgumentNullException(nameof(rootId));
+                var list = new List<ISimpleDocumentsType>();
+                var parents = new Queue<Guid>(new[] { rootId.GuidId });
+                lock (sync)
+                    while (parents.Count > 0)
+                    {
+                        Guid parent = parents.Dequeue();
+                        foreach (IDocumentsType child in types.Values.Where(t => t.ParentId != null && t.ParentId.GuidId == parent && !list.Contains(t)))
+                        {
+                            list.Add(child);
+                            parents.Enqueue(child.Id.GuidId);
+                        }
+                    }
+                tree = list;
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>Saved document types handed out as an enumerable to dispose (a copy, so the store may change meanwhile).</summary>
+        private sealed class TypesList : IDREnumerable<DBDocumentsType>
+        {
+            private readonly List<DBDocumentsType> items;
+            public TypesList(IEnumerable<DBDocumentsType> items) { this.items = items.ToList(); }
+            public int Count => items.Count;
+            public IEnumerator<DBDocumentsType> GetEnumerator() => items.GetEnumerator();
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+            public void Dispose() { }
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace PrilaDex.Documents
         public DocumentSubjectEmployee(IIdentifier employeeId, IIdentifier roleId) : base(employeeId, SubjectKind.Employee, roleId) { }
 
         public override string Name => Subject?.Person == null ? null : (Subject.Person.Firstname + " " + Subject.Person.Surname).Trim();
+        public string Nip => Subject?.Person?.Nip;
+        public string Pesel => Subject?.Person?.Pesel;
 
         protected override IEmployee Read()
         {
@@ -26,6 +28,8 @@ namespace PrilaDex.Documents
         public DocumentSubjectCompany(IIdentifier companyId, IIdentifier roleId) : base(companyId, SubjectKind.Company, roleId) { }
 
         public override string Name => Subject?.Name;
+        public string Nip => Subject?.NIP;
+        public string Regon => Subject?.REGON;
 
         protected override ICompany Read()
         {

@@ -126,6 +126,80 @@ namespace PrilaDex.Documents
                 loginPresentationTypes.Clear();
             return new CResult("FDocumentsHistory.UnregisterLoginPresentationTypes");
         }
+
+        /// <summary>
+        /// Whether the history of the document holds an entry of the operation type.
+        /// </summary>
+        public static IResult CheckDocumentHistoryEntry(IIdentifier documentId, IIdentifier operationTypeId, ref bool exists)
+        {
+            CResult result = new CResult("FDocumentsHistory.CheckDocumentHistoryEntry");
+            try
+            {
+                if (operationTypeId == null)
+                    throw new ArgumentNullException(nameof(operationTypeId));
+                if (result.Check(_ReadHistory(documentId, out DataSetDocuments.DocumentsHistoryDataTable history)).Error)
+                    return result;
+                exists = history.Any(r => operationTypeId.GuidId != Guid.Empty && r.OperationTypeGuid == operationTypeId.GuidId
+                                          || operationTypeId.IntId != 0 && r.OperationTypeId == operationTypeId.IntId);
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Moves the history entries of one document onto another (the source document is about to be removed).
+        /// </summary>
+        public static IResult ChangeHistoryOwner(IIdentifier sourceDocumentId, IIdentifier targetDocumentId)
+        {
+            CResult result = new CResult("FDocumentsHistory.ChangeHistoryOwner");
+            try
+            {
+                if (result.Check(_DocumentKey(targetDocumentId, out int targetKey)).Error)
+                    return result;
+                if (result.Check(_ReadHistory(sourceDocumentId, out DataSetDocuments.DocumentsHistoryDataTable history)).Error || history.Count == 0)
+                    return result;
+                foreach (var row in history)
+                    row.DocumentId = targetKey;
+                result.Check(DALFExec.ExecuteCmd(DALMaker.MakeRequest("SCTReservedCommandSave", history)));
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>The key (int identifier) of the document, read by its Guid when the identifier has one.</summary>
+        static IResult _DocumentKey(IIdentifier documentId, out int key)
+        {
+            CResult result = new CResult("FDocumentsHistory.DocumentKey");
+            key = 0;
+            if (CIdentifier.IsNullOrEmpty(documentId))
+                return result.Add(new ArgumentNullException(nameof(documentId)));
+            key = documentId.IntId;
+            if (documentId.GuidId == Guid.Empty)
+                return result;
+            var documents = new DataSetDocuments().Documents;
+            if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
+                return result;
+            if (documents.Count == 0)
+                return result.Add(new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId)));
+            key = documents[0].Id;
+            return result;
+        }
+
+        static IResult _ReadHistory(IIdentifier documentId, out DataSetDocuments.DocumentsHistoryDataTable history)
+        {
+            CResult result = new CResult("FDocumentsHistory.ReadHistory");
+            history = new DataSetDocuments().DocumentsHistory;
+            if (result.Check(_DocumentKey(documentId, out int key)).Error)
+                return result;
+            result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(history, new CCondition(history.DocumentIdColumn, key))));
+            return result;
+        }
     }
 
     /// <summary>
