@@ -128,28 +128,6 @@ namespace PrilaDex.Documents
         }
 
         /// <summary>
-        /// Whether the history of the document holds an entry of the operation type.
-        /// </summary>
-        public static IResult CheckDocumentHistoryEntry(IIdentifier documentId, IIdentifier operationTypeId, ref bool exists)
-        {
-            CResult result = new CResult("FDocumentsHistory.CheckDocumentHistoryEntry");
-            try
-            {
-                if (operationTypeId == null)
-                    throw new ArgumentNullException(nameof(operationTypeId));
-                if (result.Check(_ReadHistory(documentId, out DataSetDocuments.DocumentsHistoryDataTable history)).Error)
-                    return result;
-                exists = history.Any(r => operationTypeId.GuidId != Guid.Empty && r.OperationTypeGuid == operationTypeId.GuidId
-                                          || operationTypeId.IntId != 0 && r.OperationTypeId == operationTypeId.IntId);
-            }
-            catch (Exception ex)
-            {
-                result.Add(ex);
-            }
-            return result;
-        }
-
-        /// <summary>
         /// Moves the history entries of one document onto another (the source document is about to be removed).
         /// </summary>
         public static IResult ChangeHistoryOwner(IIdentifier sourceDocumentId, IIdentifier targetDocumentId)

@@ -86,9 +86,5 @@ namespace PrilaDex.Documents
         {
             return Id == null ? 0 : Id.GetHashCode();
         }
-
-        /// <summary>XML content (the XML format element of the formats dictionary).</summary>
-        public static readonly AttachmentContentFormat Xml = new AttachmentContentFormat(
-            new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentFormats.Elements.XmlFormat.Guid));
     }
 }

@@ -28,8 +28,10 @@ namespace PrilaDex.Documents
     /// </summary>
     public interface IPurchaseDocument : IForeignDocument, IReceiveableDocument, ICommercialDocument
     {
+        bool IsElectronic { get; set; }
         bool IsVerified { get; set; }
         IAttachment OriginalDocument { get; set; }
+        IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
     }
@@ -101,9 +103,11 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany, anulowany.
     /// </summary>
-    public interface ISaleDocument : ISignableDocument, ISendableDocument, ICommercialDocument
+    public interface ISaleDocument : ISignableDocument, ISendableDocument
     {
+        bool IsElectronic { get; set; }
         bool IsCanceled { get; }
+        IAttachment InvoiceData { get; set; }
         /// <summary>Status wewnętrzny (element słownika statusów).</summary>
         IIdentifier InternalStateId { get; set; }
     }
@@ -141,14 +145,5 @@ namespace PrilaDex.Documents
     public interface IForeignOrder : IForeignDocument, IReceiveableDocument
     {
         IAttachment OrderData { get; set; }
-    }
-
-    /// <summary>
-    /// Dokument handlowy (faktura sprzedaży lub zakupu): czy jest elektroniczny i jego dane XML.
-    /// </summary>
-    public interface ICommercialDocument : IDocument
-    {
-        bool IsElectronic { get; set; }
-        IAttachment InvoiceData { get; set; }
     }
 }

@@ -46,6 +46,7 @@ namespace PrilaDex.DocumentsSystem
         public IIdentifier InternalStateId { get => GetIdentifier(nameof(InternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(InternalStateId), value); }
         public IAttachment OriginalDocument { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
         public IAttachment InvoiceData { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
+        public IIdentifier ReceivedById { get => GetIdentifier(nameof(ReceivedById)); set => SetIdentifier(nameof(ReceivedById), value); }
 
         /// <summary>The contractor who issued the document; setting it replaces the previous one among the subjects.</summary>
         public IDocumentSubject Issuer
@@ -61,8 +62,7 @@ namespace PrilaDex.DocumentsSystem
             }
         }
 
-        /// <summary>The user who received the document, and when.</summary>
-        public IIdentifier ReceivedById { get => GetIdentifier(nameof(ReceivedById)); set => SetIdentifier(nameof(ReceivedById), value); }
+        /// <summary>When the document was received.</summary>
         public DateTime? ReceivedDate { get => GetDate(nameof(ReceivedDate)); set => SetDate(nameof(ReceivedDate), value); }
     }
 }

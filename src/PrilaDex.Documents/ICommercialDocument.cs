@@ -1,0 +1,12 @@
+namespace PrilaDex.Documents
+{
+    /// <summary>
+    /// Dokument handlowy (faktura sprzedaży lub zakupu): elektroniczny lub papierowy.
+    /// </summary>
+    public interface ICommercialDocument : IDocument
+    {
+        bool IsElectronic { get; set; }
+        /// <summary>The document's XML data.</summary>
+        IAttachment InvoiceData { get; set; }
+    }
+}
