@@ -11,87 +11,6 @@ namespace PrilaDex.Documents
     /// </summary>
     public static class FDocumentsHistory
     {
-        /// <summary>
-        /// Writes an entry of the operation on the document (its identifier) now, by the logged user.
-        /// </summary>
-        public static IResult LogOnDocumentOperation(IIdentifier documentId, string description, IIdentifier operationTypeId)
-        {
-            CResult result = new CResult("FDocumentsHistory.LogOnDocumentOperation");
-            try
-            {
-                if (CIdentifier.IsNullOrEmpty(documentId))
-                    throw new ArgumentNullException(nameof(documentId));
-                int key = documentId.IntId;
-                if (documentId.GuidId != Guid.Empty)
-                {
-                    var documents = new DataSetDocuments().Documents;
-                    if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
-                        return result;
-                    if (documents.Count == 0)
-                        throw new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId));
-                    key = documents[0].Id;
-                }
-                result.Check(_Log(SCTDateTime.Now, key, description, operationTypeId?.IntId ?? 0, operationTypeId?.GuidId ?? Guid.Empty, null));
-            }
-            catch (Exception ex)
-            {
-                result.Add(ex);
-            }
-            return result;
-        }
-
-        /// <summary>
-        /// Writes an entry of the operation on the document (its key) at the given time, shown as the login presentation type says.
-        /// </summary>
-        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description, IIdentifier operationTypeId, IIdentifier loginPresentationTypeId)
-        {
-            return _Log(date, documentId, description, operationTypeId?.IntId ?? 0, operationTypeId?.GuidId ?? Guid.Empty, loginPresentationTypeId);
-        }
-
-        /// <summary>
-        /// Writes an entry of the predefined operation type on the document (its key) at the given time.
-        /// </summary>
-        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description,
-            PrilaDex.DocumentsSystem.DocumentsHierarchy.OperationTypes.OperationTypeId operationTypeId, IIdentifier loginPresentationTypeId)
-        {
-            return LogOnDocumentOperation(date, documentId, description, (IIdentifier)operationTypeId, loginPresentationTypeId);
-        }
-
-        /// <summary>
-        /// Writes an entry of the operation (the operation type's key) on the document (its key) at the given time.
-        /// </summary>
-        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description, int operationTypeId, IIdentifier loginPresentationTypeId)
-        {
-            return _Log(date, documentId, description, operationTypeId, Guid.Empty, loginPresentationTypeId);
-        }
-
-        static IResult _Log(DateTime date, int documentId, string description, int operationTypeId, Guid operationTypeGuid, IIdentifier loginPresentationTypeId)
-        {
-            CResult result = new CResult("FDocumentsHistory.LogOnDocumentOperation");
-            try
-            {
-                var history = new DataSetDocuments().DocumentsHistory;
-                var row = history.NewDocumentsHistoryRow();
-                row.Guid = Guid.NewGuid();
-                row.DocumentId = documentId;
-                row.Date = date;
-                row.Description = description;
-                if (operationTypeId != 0)
-                    row.OperationTypeId = operationTypeId;
-                if (operationTypeGuid != Guid.Empty)
-                    row.OperationTypeGuid = operationTypeGuid;
-                if (loginPresentationTypeId != null && loginPresentationTypeId.GuidId != Guid.Empty)
-                    row.LoginPresentationTypeGuid = loginPresentationTypeId.GuidId;
-                history.Rows.Add(row);
-                result.Check(DALFExec.ExecuteCmd(DALMaker.MakeRequest("SCTReservedCommandSave", history)));
-            }
-            catch (Exception ex)
-            {
-                result.Add(ex);
-            }
-            return result;
-        }
-
         private static readonly System.Collections.Generic.Dictionary<int, string> operationTypes = new System.Collections.Generic.Dictionary<int, string>();
         private static readonly System.Collections.Generic.Dictionary<int, string> loginPresentationTypes = new System.Collections.Generic.Dictionary<int, string>();
 
@@ -176,6 +95,87 @@ namespace PrilaDex.Documents
             if (result.Check(_DocumentKey(documentId, out int key)).Error)
                 return result;
             result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(history, new CCondition(history.DocumentIdColumn, key))));
+            return result;
+        }
+
+        /// <summary>
+        /// Writes an entry of the operation on the document (its identifier) now, by the logged user.
+        /// </summary>
+        public static IResult LogOnDocumentOperation(IIdentifier documentId, string description, IIdentifier operationTypeId)
+        {
+            CResult result = new CResult("FDocumentsHistory.LogOnDocumentOperation");
+            try
+            {
+                if (CIdentifier.IsNullOrEmpty(documentId))
+                    throw new ArgumentNullException(nameof(documentId));
+                int key = documentId.IntId;
+                if (documentId.GuidId != Guid.Empty)
+                {
+                    var documents = new DataSetDocuments().Documents;
+                    if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
+                        return result;
+                    if (documents.Count == 0)
+                        throw new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId));
+                    key = documents[0].Id;
+                }
+                result.Check(_Log(SCTDateTime.Now, key, description, operationTypeId?.IntId ?? 0, operationTypeId?.GuidId ?? Guid.Empty, null));
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes an entry of the operation on the document (its key) at the given time, shown as the login presentation type says.
+        /// </summary>
+        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description, IIdentifier operationTypeId, IIdentifier loginPresentationTypeId)
+        {
+            return _Log(date, documentId, description, operationTypeId?.IntId ?? 0, operationTypeId?.GuidId ?? Guid.Empty, loginPresentationTypeId);
+        }
+
+        /// <summary>
+        /// Writes an entry of the predefined operation type on the document (its key) at the given time.
+        /// </summary>
+        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description,
+            PrilaDex.DocumentsSystem.DocumentsHierarchy.OperationTypes.OperationTypeId operationTypeId, IIdentifier loginPresentationTypeId)
+        {
+            return LogOnDocumentOperation(date, documentId, description, (IIdentifier)operationTypeId, loginPresentationTypeId);
+        }
+
+        /// <summary>
+        /// Writes an entry of the operation (the operation type's key) on the document (its key) at the given time.
+        /// </summary>
+        public static IResult LogOnDocumentOperation(DateTime date, int documentId, string description, int operationTypeId, IIdentifier loginPresentationTypeId)
+        {
+            return _Log(date, documentId, description, operationTypeId, Guid.Empty, loginPresentationTypeId);
+        }
+
+        static IResult _Log(DateTime date, int documentId, string description, int operationTypeId, Guid operationTypeGuid, IIdentifier loginPresentationTypeId)
+        {
+            CResult result = new CResult("FDocumentsHistory.LogOnDocumentOperation");
+            try
+            {
+                var history = new DataSetDocuments().DocumentsHistory;
+                var row = history.NewDocumentsHistoryRow();
+                row.Guid = Guid.NewGuid();
+                row.DocumentId = documentId;
+                row.Date = date;
+                row.Description = description;
+                if (operationTypeId != 0)
+                    row.OperationTypeId = operationTypeId;
+                if (operationTypeGuid != Guid.Empty)
+                    row.OperationTypeGuid = operationTypeGuid;
+                if (loginPresentationTypeId != null && loginPresentationTypeId.GuidId != Guid.Empty)
+                    row.LoginPresentationTypeGuid = loginPresentationTypeId.GuidId;
+                history.Rows.Add(row);
+                result.Check(DALFExec.ExecuteCmd(DALMaker.MakeRequest("SCTReservedCommandSave", history)));
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
             return result;
         }
     }

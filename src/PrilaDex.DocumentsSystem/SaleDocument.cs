@@ -37,6 +37,9 @@ namespace PrilaDex.DocumentsSystem
 
         public PurchaseDocument(IDocument document) : base(document) { }
 
+        /// <summary>When the document was received.</summary>
+        public DateTime? ReceivedDate { get => GetDate(nameof(ReceivedDate)); set => SetDate(nameof(ReceivedDate), value); }
+
         public bool IsElectronic { get => GetBool(nameof(IsElectronic)); set => SetBool(nameof(IsElectronic), value); }
         public bool IsVerified { get => GetBool(nameof(IsVerified)); set => SetBool(nameof(IsVerified), value); }
         public bool IsAccepted { get => GetBool(nameof(IsAccepted)); set => SetBool(nameof(IsAccepted), value); }
@@ -61,8 +64,5 @@ namespace PrilaDex.DocumentsSystem
                     AddSubject(value);
             }
         }
-
-        /// <summary>When the document was received.</summary>
-        public DateTime? ReceivedDate { get => GetDate(nameof(ReceivedDate)); set => SetDate(nameof(ReceivedDate), value); }
     }
 }
