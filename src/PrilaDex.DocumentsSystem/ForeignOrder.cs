@@ -8,7 +8,7 @@ namespace PrilaDex.DocumentsSystem
     /// Foreign order (an order received from a contractor): its issuer, when and by whom it was received,
     /// its acceptance and its order data.
     /// </summary>
-    public class ForeignOrder : Document, IForeignDocument, IAcceptable
+    public class ForeignOrder : Document, IForeignDocument, IAcceptable, IForeignOrder
     {
         public ForeignOrder() : base(new CIdentifier(DocumentsHierarchy.Types.Foreign.ForeignOrders.Guid)) { }
 
