@@ -11,6 +11,93 @@ namespace PrilaDex.Documents
     /// </summary>
     public static class FDocumentsHistory
     {
+        private static readonly System.Collections.Generic.Dictionary<int, string> operationTypes = new System.Collections.Generic.Dictionary<int, string>();
+        private static readonly System.Collections.Generic.Dictionary<int, string> loginPresentationTypes = new System.Collections.Generic.Dictionary<int, string>();
+
+        /// <summary>Registers an operation type (its key and description) that history entries may name.</summary>
+        public static IResult RegisterOperationType(int id, string description)
+        {
+            lock (operationTypes)
+                operationTypes[id] = description;
+            return new CResult("FDocumentsHistory.RegisterOperationType");
+        }
+
+        /// <summary>Forgets every registered operation type.</summary>
+        public static IResult UnregisterOperationTypes()
+        {
+            lock (operationTypes)
+                operationTypes.Clear();
+            return new CResult("FDocumentsHistory.UnregisterOperationTypes");
+        }
+
+        /// <summary>Registers a way of showing the operator of history entries (its key and description).</summary>
+        public static IResult RegisterLoginPresentationTypes(int id, string description)
+        {
+            lock (loginPresentationTypes)
+                loginPresentationTypes[id] = description;
+            return new CResult("FDocumentsHistory.RegisterLoginPresentationTypes");
+        }
+
+        /// <summary>Forgets every registered login presentation type.</summary>
+        public static IResult UnregisterLoginPresentationTypes()
+        {
+            lock (loginPresentationTypes)
+                loginPresentationTypes.Clear();
+            return new CResult("FDocumentsHistory.UnregisterLoginPresentationTypes");
+        }
+
+        /// <summary>
+        /// Moves the history entries of one document onto another (the source document is about to be removed).
+        /// </summary>
+        public static IResult ChangeHistoryOwner(IIdentifier sourceDocumentId, IIdentifier targetDocumentId)
+        {
+            CResult result = new CResult("FDocumentsHistory.ChangeHistoryOwner");
+            try
+            {
+                if (result.Check(_DocumentKey(targetDocumentId, out int targetKey)).Error)
+                    return result;
+                if (result.Check(_ReadHistory(sourceDocumentId, out DataSetDocuments.DocumentsHistoryDataTable history)).Error || history.Count == 0)
+                    return result;
+                foreach (var row in history)
+                    row.DocumentId = targetKey;
+                result.Check(DALFExec.ExecuteCmd(DALMaker.MakeRequest("SCTReservedCommandSave", history)));
+            }
+            catch (Exception ex)
+            {
+                result.Add(ex);
+            }
+            return result;
+        }
+
+        /// <summary>The key (int identifier) of the document, read by its Guid when the identifier has one.</summary>
+        static IResult _DocumentKey(IIdentifier documentId, out int key)
+        {
+            CResult result = new CResult("FDocumentsHistory.DocumentKey");
+            key = 0;
+            if (CIdentifier.IsNullOrEmpty(documentId))
+                return result.Add(new ArgumentNullException(nameof(documentId)));
+            key = documentId.IntId;
+            if (documentId.GuidId == Guid.Empty)
+                return result;
+            var documents = new DataSetDocuments().Documents;
+            if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
+                return result;
+            if (documents.Count == 0)
+                return result.Add(new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId)));
+            key = documents[0].Id;
+            return result;
+        }
+
+        static IResult _ReadHistory(IIdentifier documentId, out DataSetDocuments.DocumentsHistoryDataTable history)
+        {
+            CResult result = new CResult("FDocumentsHistory.ReadHistory");
+            history = new DataSetDocuments().DocumentsHistory;
+            if (result.Check(_DocumentKey(documentId, out int key)).Error)
+                return result;
+            result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(history, new CCondition(history.DocumentIdColumn, key))));
+            return result;
+        }
+
         /// <summary>
         /// Writes an entry of the operation on the document (its identifier) now, by the logged user.
         /// </summary>

@@ -6,5 +6,7 @@ namespace PrilaDex.Documents
     public interface ICommercialDocument : IDocument
     {
         bool IsElectronic { get; set; }
+        /// <summary>The document's XML data.</summary>
+        IAttachment InvoiceData { get; set; }
     }
 }

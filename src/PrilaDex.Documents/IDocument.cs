@@ -26,7 +26,7 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument zakupu (faktura obca): papierowy lub elektroniczny, z weryfikacją podpisu.
     /// </summary>
-    public interface IPurchaseDocument : IForeignDocument
+    public interface IPurchaseDocument : IForeignDocument, IReceiveableDocument, ICommercialDocument
     {
         bool IsElectronic { get; set; }
         bool IsVerified { get; set; }
@@ -141,5 +141,22 @@ namespace PrilaDex.Documents
         IDocument CreateDocument(IDocument document);
         IResult PreprocessDocument(IDocument document);
         IResult UpdateDocument(IDocument document, System.Xml.XmlReader reader);
+    }
+
+    /// <summary>
+    /// Dokument przyjmowany w programie: kto go przyjął i kiedy.
+    /// </summary>
+    public interface IReceiveableDocument : IDocument
+    {
+        IIdentifier ReceivedById { get; set; }
+        DateTime? ReceivedDate { get; set; }
+    }
+
+    /// <summary>
+    /// Zamówienie obce (otrzymane od kontrahenta): jego wystawca, przyjęcie i dane XML zamówienia.
+    /// </summary>
+    public interface IForeignOrder : IForeignDocument, IReceiveableDocument
+    {
+        IAttachment OrderData { get; set; }
     }
 }
