@@ -128,5 +128,10 @@ namespace PrilaDex.Documents
         IDocument CreateDocument(IDocument document);
         IResult PreprocessDocument(IDocument document);
         IResult UpdateDocument(IDocument document, System.Xml.XmlReader reader);
+        /// <summary>The documents of the type that meet the conditions (over the joined tables).</summary>
+        IResult GetDocuments(out IList<IDocument> documents, List<Symfonia.Common.DAL.ICondition> conditions, List<Symfonia.Common.DAL.IJoinCriteria> joins);
+        /// <summary>The documents that meet the conditions, read only in the columns given by feature identifier.</summary>
+        IResult GetDocuments(out IList<DocumentResultData> documents, Dictionary<System.Guid, DocumentResultColumn> columns, List<Symfonia.Common.DAL.ICondition> conditions, List<Symfonia.Common.DAL.IJoinCriteria> joins);
+        IResult GetDocumentCount(out int count, List<Symfonia.Common.DAL.ICondition> conditions, List<Symfonia.Common.DAL.IJoinCriteria> joins);
     }
 }

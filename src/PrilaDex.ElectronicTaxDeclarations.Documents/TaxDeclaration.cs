@@ -1,6 +1,94 @@
+using System;
+using System.Globalization;
+using PrilaDex.Documents;
+using PrilaDex.DocumentsSystem;
+using Symfonia.Common.Defs;
+
 namespace PrilaDex.ElectronicTaxDeclarations.Documents
 {
-    public class TaxDeclaration
+    /// <summary>
+    /// Electronic tax declaration: the form (code, variant, period, tax office), its taxpayer and remitter among the
+    /// subjects, the declaration file as its electronic attachment and the official receipt (UPO), and its state on
+    /// the e-declarations gateway; the values are kept among the document's properties.
+    /// </summary>
+    public class TaxDeclaration : PrilaDex.DocumentsSystem.Document, ITaxDeclaration2
     {
+        private IDocumentSubject taxPayer;
+        private IDocumentSubject taxRemitter;
+
+        public TaxDeclaration() : base(new CIdentifier(DocumentsSystem.DocumentsHierarchy.Types.Own.Declarations.Tax.Guid)) { }
+
+        public TaxDeclaration(IDocument document) : base(document)
+        {
+            if (document is ITaxDeclaration declaration)
+            {
+                taxPayer = declaration.TaxPayer;
+                taxRemitter = declaration.TaxRemitter;
+            }
+        }
+
+        public string FormCode { get => GetString(nameof(FormCode)); set => SetString(nameof(FormCode), value); }
+        public short FormVariant { get => (short)GetInt(nameof(FormVariant)).GetValueOrDefault(); set => SetInt(nameof(FormVariant), value); }
+        public string TaxOfficeCode { get => GetString(nameof(TaxOfficeCode)); set => SetString(nameof(TaxOfficeCode), value); }
+        public DateTime? FromDate { get => GetDate(nameof(FromDate)); set => SetDate(nameof(FromDate), value); }
+        public DateTime? ToDate { get => GetDate(nameof(ToDate)); set => SetDate(nameof(ToDate), value); }
+        public int Year { get => GetInt(nameof(Year)).GetValueOrDefault(); set => SetInt(nameof(Year), value); }
+        public short? Month { get => (short?)GetInt(nameof(Month)); set => SetInt(nameof(Month), value); }
+        public short? Quarter { get => (short?)GetInt(nameof(Quarter)); set => SetInt(nameof(Quarter), value); }
+        public string ForPeriod { get => GetString(nameof(ForPeriod)); set => SetString(nameof(ForPeriod), value); }
+
+        /// <summary>Taxpayer subject; setting it replaces the previous one among the subjects.</summary>
+        public IDocumentSubject TaxPayer { get => taxPayer; set => taxPayer = _Replace(taxPayer, value); }
+
+        /// <summary>Subject that hands the declaration in for the taxpayer; setting it replaces the previous one.</summary>
+        public IDocumentSubject TaxRemitter { get => taxRemitter; set => taxRemitter = _Replace(taxRemitter, value); }
+
+        public bool IsValid { get => GetBool(nameof(IsValid)); set => SetBool(nameof(IsValid), value); }
+        public bool IsSigned { get => GetBool(nameof(IsSigned)); set => SetBool(nameof(IsSigned), value); }
+        public bool IsSent { get => GetBool(nameof(IsSent)); set => SetBool(nameof(IsSent), value); }
+        public bool IsConfirmed { get => GetBool(nameof(IsConfirmed)); set => SetBool(nameof(IsConfirmed), value); }
+        public bool IsRejected { get => GetBool(nameof(IsRejected)); set => SetBool(nameof(IsRejected), value); }
+        public int ErrorCode { get => GetInt(nameof(ErrorCode)).GetValueOrDefault(); set => SetInt(nameof(ErrorCode), value); }
+        public string ErrorDescription { get => GetString(nameof(ErrorDescription)); set => SetString(nameof(ErrorDescription), value); }
+        public IIdentifier InternalStateId { get => GetIdentifier(nameof(InternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(InternalStateId), value); }
+
+        /// <summary>The declaration file as handed in.</summary>
+        public IAttachment OriginalContent { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
+
+        /// <summary>Official receipt (UPO) of the gateway.</summary>
+        public IAttachment Upo { get => GetAttachment(AttachmentType.Resource); set => SetAttachment(AttachmentType.Resource, value); }
+
+        public Guid? EDeclarationGuid
+        {
+            get { string value = GetString(nameof(EDeclarationGuid)); return value == null ? (Guid?)null : new Guid(value); }
+            set => SetString(nameof(EDeclarationGuid), value?.ToString());
+        }
+        public DateTime? EDeclarationSentDate { get => GetDate(nameof(EDeclarationSentDate)); set => SetDate(nameof(EDeclarationSentDate), value); }
+        public DateTime? EDeclarationIsSendingDateLastTry { get => GetDate(nameof(EDeclarationIsSendingDateLastTry)); set => SetDate(nameof(EDeclarationIsSendingDateLastTry), value); }
+        public DateTime? EDeclarationIsGettingStatusesDateLastTry { get => GetDate(nameof(EDeclarationIsGettingStatusesDateLastTry)); set => SetDate(nameof(EDeclarationIsGettingStatusesDateLastTry), value); }
+        public string EDeclarationState { get => GetString(nameof(EDeclarationState)); set => SetString(nameof(EDeclarationState), value); }
+
+        public GateType GateType
+        {
+            get { string value = GetString(nameof(GateType)); return value == null ? GateType.Unknown : (GateType)Enum.Parse(typeof(GateType), value); }
+            set => SetString(nameof(GateType), value.ToString());
+        }
+
+        private int? GetInt(string name)
+        {
+            string value = GetString(name);
+            return value == null ? (int?)null : int.Parse(value, CultureInfo.InvariantCulture);
+        }
+
+        private void SetInt(string name, int? value) => SetString(name, value?.ToString(CultureInfo.InvariantCulture));
+
+        private IDocumentSubject _Replace(IDocumentSubject old, IDocumentSubject value)
+        {
+            if (old != null)
+                Subjects.Remove(old);
+            if (value != null)
+                Subjects.Add(value);
+            return value;
+        }
     }
 }

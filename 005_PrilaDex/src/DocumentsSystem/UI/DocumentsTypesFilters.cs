@@ -132,8 +132,8 @@ namespace PrilaDex.DocumentsSystem.UI
             this.helpKey = helpKey;
             normal = image;
             small = smallImage;
-            docFixed = new Dictionary<Guid, Interfaces.INavigationSimpleElement>();
-            docChangeable = new Dictionary<Guid, Interfaces.INavigationSimpleElement>();
+            docFixed = new Dictionary<Guid, PL.Interfaces.INavigationSimpleElement>();
+            docChangeable = new Dictionary<Guid, PL.Interfaces.INavigationSimpleElement>();
 
             // The tree events must be wired before Perform and RegisterUserFilterGroup, because
             // those fill the filter tree.
@@ -141,7 +141,7 @@ namespace PrilaDex.DocumentsSystem.UI
             docNav = nav.ListedDetailedElementTree;
             docNav.Selected += _nav_TypeSelected;
             docNav.Selecting += _nav_TypeSelecting;
-            docTypes = new Dictionary<Guid, Interfaces.INavigationSimpleElement>();
+            docTypes = new Dictionary<Guid, PL.Interfaces.INavigationSimpleElement>();
             docRefresh = performDataLoadDuringRefreshHandler;
 
             filterEdt = new Dictionary<Guid, INavigationElement>();
@@ -205,12 +205,12 @@ namespace PrilaDex.DocumentsSystem.UI
 
         
 
-        public void AddChangeableElement(Interfaces.INavigationSimpleElement element)
+        public void AddChangeableElement(PL.Interfaces.INavigationSimpleElement element)
         {
             _AddChangeableElement(element);
         }
 
-        public void AddChangeableElements(IEnumerable<Interfaces.INavigationSimpleElement> elements)
+        public void AddChangeableElements(IEnumerable<PL.Interfaces.INavigationSimpleElement> elements)
         {
             _AddChangeableElements(elements);
         }
@@ -265,7 +265,7 @@ namespace PrilaDex.DocumentsSystem.UI
         /// </summary>
         public void AddElement(PrilaDex.INavigationElement element)
         {
-            if (element is Interfaces.INavigationSimpleElement navigationElement)
+            if (element is PL.Interfaces.INavigationSimpleElement navigationElement)
             {
                 docTypes.Add(navigationElement.ChildIdentifier, navigationElement);
                 // List controls start hidden; the host shows the one returned by
@@ -343,7 +343,7 @@ namespace PrilaDex.DocumentsSystem.UI
             {
                 //perform data refresher
                 if (docChangeable == null)
-                    docChangeable = new Dictionary<Guid, Interfaces.INavigationSimpleElement>();
+                    docChangeable = new Dictionary<Guid, PL.Interfaces.INavigationSimpleElement>();
                 else
                 {
                     docTypes.Clear();
@@ -443,7 +443,7 @@ namespace PrilaDex.DocumentsSystem.UI
         /// Items can be added after initialization through this method
         /// </summary>
         /// <param name="element"></param>
-        protected void _AddChangeableElement(Interfaces.INavigationSimpleElement element)
+        protected void _AddChangeableElement(PL.Interfaces.INavigationSimpleElement element)
         {
             if (docChangeable != null)
             {
@@ -458,7 +458,7 @@ namespace PrilaDex.DocumentsSystem.UI
         }
 
 
-        protected void _AddChangeableElements(IEnumerable<Interfaces.INavigationSimpleElement> elements)
+        protected void _AddChangeableElements(IEnumerable<PL.Interfaces.INavigationSimpleElement> elements)
         {
             if (docChangeable != null)
             {
@@ -680,9 +680,9 @@ namespace PrilaDex.DocumentsSystem.UI
         private System.Drawing.Image normal, small;
 
         private PrilaDex.UI.Controls.DocumentsWithFilters nav;
-        private Dictionary<Guid, Interfaces.INavigationSimpleElement> docTypes;
-        private Dictionary<Guid, Interfaces.INavigationSimpleElement> docFixed;
-        private Dictionary<Guid, Interfaces.INavigationSimpleElement> docChangeable;
+        private Dictionary<Guid, PL.Interfaces.INavigationSimpleElement> docTypes;
+        private Dictionary<Guid, PL.Interfaces.INavigationSimpleElement> docFixed;
+        private Dictionary<Guid, PL.Interfaces.INavigationSimpleElement> docChangeable;
         private NotifyEventHandler docRefresh;
 
         private Dictionary<Guid, INavigationElement> filterEdt;

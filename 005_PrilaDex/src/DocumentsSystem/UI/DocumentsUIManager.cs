@@ -35,8 +35,6 @@ using PrilaDex.Tools;
 using Symfonia.Common.Subjects.Persons;
 using Symfonia.Common.Subjects.Employees;
 using PrilaDex.Tools.ServiceProgress;
-using PrilaDex.Symfonia.Online.Services.Contracts;
-using PrilaDex.Symfonia.Online.Shared;
 using PrilaDex.Documents.PredefinedResources.Dictionaries;
 using Symfonia.Common.StructTree.StructAdvance;
 using PrilaDex.UI.Forms;

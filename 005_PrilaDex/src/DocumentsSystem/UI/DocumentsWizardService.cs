@@ -15,7 +15,6 @@ using Symfonia.Common.Licencing;
 using PrilaDex.Tools;
 using PrilaDex.Security.Definitions;
 using PrilaDex.UI;
-using PrilaDex.Symfonia.Online.Services.Client;
 using PrilaDex.OnlineLicencing.Interfaces;
 
 namespace PrilaDex.DocumentsSystem.UI

@@ -10,6 +10,7 @@ using PrilaDex.DocumentsSystem.DocumentsHierarchy.Features;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Groups;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
+using PrilaDex.ElectronicTaxDeclarations.Documents;
 using Symfonia.Common.Defs;
 
 namespace PrilaDex.DocumentsSystem.UI
