@@ -6,6 +6,8 @@ namespace PrilaDex
     public enum ComboBoxElementKey
     {
         Title,
-        Shortcut
+        Shortcut,
+        // The documents list (005) keys dictionary elements by identifier and shows their titles.
+        Identifier = Title
     }
 }

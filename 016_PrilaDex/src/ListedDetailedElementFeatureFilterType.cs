@@ -19,6 +19,9 @@ namespace PrilaDex
         between,
         inList,
         notInList,
-        last
+        last,
+        // Names the documents list (005) uses for the same filters.
+        Equals = equal, NotEquals = different, Contains = like, DoesNotContain = notLike, StartsWith = startsWith, EndsWith = endsWith,
+        Between = between, GreaterOrEquals = graterOrEqual, LessOrEquals = smallerOrEqual, In = inList, NotIn = notInList, Last = last, LastXDays = last
     }
 }

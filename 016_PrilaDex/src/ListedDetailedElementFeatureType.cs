@@ -23,6 +23,9 @@ namespace PrilaDex
         listWithShortcutLike,
         // Fixed-list (combo box) features of part 004; ContractorService reads the same kind as Enum.
         Fixed,
-        Enum = Fixed
+        Enum = Fixed,
+        // Names the documents list (005) uses for the kinds of its document features.
+        Text = text, Dictionary = dictionarySingle, Hyperlink = link, Numeric = number, Date = date, CheckBox = yesNo, ComboBox = Fixed,
+        GhostbackButton, Subject, InternalStatus, ExternalStatus, CancelingStatus
     }
 }

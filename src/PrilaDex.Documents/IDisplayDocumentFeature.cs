@@ -138,3 +138,14 @@ namespace PrilaDex.Documents
         IDisplayFeatureValue GetFeatureValue(Guid featureId, IList<object> values);
     }
 }
+
+namespace PrilaDex.Documents
+{
+    /// <summary>An element of a tree (a documents type among its parents): its text, image and the element above it.</summary>
+    public interface ITreeElement<T>
+    {
+        string Text { get; }
+        System.Drawing.Image Image { get; }
+        T Parent { get; }
+    }
+}

@@ -71,5 +71,17 @@ namespace PrilaDex.DocumentsSystem.Services.DataSet
             public string ModuleName { get => this["ModuleName"] as string; set => this["ModuleName"] = value; }
             public DateTime Date { get => (DateTime)this["Date"]; set => this["Date"] = value; }
         }
+
+        /// <summary>The documents the marks are joined to (by DocumentId); added to the set when first asked for.</summary>
+        public PrilaDex.Documents.DataSetDocuments.DocumentsDataTable Documents
+        {
+            get
+            {
+                string name = PrilaDex.Documents.DataSetDocuments.DocumentsDataTable.Name;
+                if (!Tables.Contains(name))
+                    Tables.Add(new PrilaDex.Documents.DataSetDocuments.DocumentsDataTable());
+                return (PrilaDex.Documents.DataSetDocuments.DocumentsDataTable)Tables[name];
+            }
+        }
     }
 }

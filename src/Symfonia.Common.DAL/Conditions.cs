@@ -49,7 +49,7 @@ namespace Symfonia.Common.DAL
             _group = group ?? new ICondition[0];
         }
 
-        public SSLogic Logic { get; }
+        public SSLogic Logic { get; private set; }
         public DataColumn Column { get; }
         public SSOperationType Operation { get; }
         public object Value { get; }
@@ -89,6 +89,9 @@ namespace Symfonia.Common.DAL
                 default: return col + " = " + p;
             }
         }
+
+        /// <summary>How the condition joins the others of its group (settable: a filter switches a group's later conditions to OR).</summary>
+        public SSLogic LogicalOperator { get => Logic; set => Logic = value; }
     }
 
     /// <summary>The kind of a join. Synonyms share one value.</summary>

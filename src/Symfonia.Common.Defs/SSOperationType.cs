@@ -16,7 +16,8 @@ namespace Symfonia.Common.Defs
         IsNotNull = 10,
         Like = 11,
         NotLike = 12,
-        Starting = 13, ginnis = Starting
+        Starting = 13, ginnis = Starting,
+        Equals = Equal, NotEquals = NotEqual, GreaterOrEquals = GreaterOrEqual, LessOrEquals = LessOrEqual, IdentifierIn = In
     }
 
     /// <summary>How a condition joins the others: the main (AND) group, or alternatives (OR).</summary>

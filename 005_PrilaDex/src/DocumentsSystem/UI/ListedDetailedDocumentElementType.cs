@@ -9,6 +9,7 @@ namespace PrilaDex.DocumentsSystem.UI
     using Forte.DocumentsSystem.UI;
 
     using PrilaDex.Documents;
+    using PredefinedResources = PrilaDex.Documents.PredefinedResources;
     using PrilaDex.DocumentsSystem.Services.DataSet;
     using PrilaDex.OnDemand;
     using PrilaDex.Tools;
