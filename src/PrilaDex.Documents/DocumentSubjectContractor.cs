@@ -7,7 +7,7 @@ namespace PrilaDex.Documents
     /// A subject of a document that stands for an element of another register (contractor ...): its identifier,
     /// kind and role, and the element itself, read from its register when first asked for.
     /// </summary>
-    public abstract class DocumentSubject<T> : IDocumentSubject where T : class
+    public abstract class DocumentSubject<T> : IBaseSubject where T : class
     {
         private T _subject;
 

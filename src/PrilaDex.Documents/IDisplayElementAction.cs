@@ -29,29 +29,4 @@ namespace PrilaDex.Documents
     {
         IList<IDisplayElementAction> DisplayActions { get; }
     }
-
-    /// <summary>
-    /// An action registered for a documents type: what it performs on the chosen documents and when it is enabled
-    /// (always, for the chosen identifiers, or for the chosen documents).
-    /// </summary>
-    public class ElementAction
-    {
-        public ElementAction(IIdentifier id, PerformAction performAction, IsActionEnabled isEnabled,
-            IsActionEnabledForData isEnabledForData, IsActionEnabledForDocuments isEnabledForDocuments, Image image)
-        {
-            Id = id;
-            PerformAction = performAction;
-            IsEnabled = isEnabled ?? (() => true);
-            IsEnabledForData = isEnabledForData;
-            IsEnabledForDocuments = isEnabledForDocuments;
-            Image = image;
-        }
-
-        public IIdentifier Id { get; }
-        public PerformAction PerformAction { get; }
-        public IsActionEnabled IsEnabled { get; }
-        public IsActionEnabledForData IsEnabledForData { get; }
-        public IsActionEnabledForDocuments IsEnabledForDocuments { get; }
-        public Image Image { get; }
-    }
 }

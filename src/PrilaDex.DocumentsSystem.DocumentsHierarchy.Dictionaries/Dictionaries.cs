@@ -127,6 +127,27 @@ namespace PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries
             {
                 public static readonly System.Guid Guid = new System.Guid("f82abb77-e35b-5f64-8d32-0ced7f7d1e80");
             }
+            public static class External
+            {
+                public static readonly System.Guid Guid = new System.Guid("f8f7ea16-5ad2-53c2-8d5a-59f788b24cd3");
+            }
+            public static class Canceling
+            {
+                public static readonly System.Guid Guid = new System.Guid("8ea6990c-33ec-5efc-a1c1-98355ceeba07");
+            }
+        }
+        // The dimensions that hold a document's internal, external and canceling status.
+        public static class InternalState
+        {
+            public static readonly System.Guid Guid = new System.Guid("27a27123-6bef-56e9-9298-75685812375a");
+        }
+        public static class ExternalState
+        {
+            public static readonly System.Guid Guid = new System.Guid("94a242fb-856d-5623-b443-b15c06ca9bc5");
+        }
+        public static class CancelingState
+        {
+            public static readonly System.Guid Guid = new System.Guid("4aac33d8-21ce-5ed2-9c53-cb312609303c");
         }
     }
     public static class Statuses

@@ -91,6 +91,9 @@ namespace PrilaDex.DocumentsSystem
         public DateTime? EDeclarationIsSendingDateLastTry { get; set; }
         public DateTime? EDeclarationIsGettingStatusesDateLastTry { get; set; }
         public string EDeclarationState { get; set; }
+
+        /// <summary>Name of the report's file (of its hyperlink).</summary>
+        public string FileName => System.IO.Path.GetFileName(HyperLink);
     }
 
     /// <summary>

@@ -279,7 +279,7 @@ namespace PrilaDex.DocumentsSystem.UI
                         return result;
                     }
                     IIdentifier elementType = null;
-                    Guid dimGuid = Guid.Empty;
+                    Guid dimGuid = System.Guid.Empty;
                     // The dimension is matched to the feature by symbol versus feature name,
                     // ignoring case. With no match, elementType stays null and dimGuid stays
                     // empty.

@@ -12,10 +12,11 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
-using Dictionaries = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 
 namespace PrilaDex.JpkReports.Documents.Services
 {
+    using Dictionaries = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
+
     internal class SetOfJpkRecords2Save
     {
         internal void Init(IEnumerable<IJpkReportRecord> records2Add)
@@ -93,7 +94,7 @@ namespace PrilaDex.JpkReports.Documents.Services
                 case JPK.ApplicationLayer.Domain.JpkSubmittingPurpose.FirstTime:
                     return existingRecords.Any(jm => jm.TaxPayerNip == jpk.TaxPayerNip && jm.SystemCode == jpk.SystemCode && jm.FromDate == jpk.FromDate && jm.ToDate == jpk.ToDate);
                 case JPK.ApplicationLayer.Domain.JpkSubmittingPurpose.Update:
-                    return existingRecords.Any(jm => jm.TaxPayerNip == jpk.TaxPayerNip && jm.SystemCode == jpk.SystemCode && jm.FromDate == jpk.FromDate && jm.ToDate == jpk.ToDate && jm.SubmittingPurpose == FormSubmittingPurpose.Update && jm.CreatedDate == jpk.CreatedDate);
+                    return existingRecords.Any(jm => jm.TaxPayerNip == jpk.TaxPayerNip && jm.SystemCode == jpk.SystemCode && jm.FromDate == jpk.FromDate && jm.ToDate == jpk.ToDate && jm.SubmittingPurpose == JPK.ApplicationLayer.Domain.JpkSubmittingPurpose.Update && jm.CreatedDate == jpk.CreatedDate);
             }
 
             return false;
@@ -103,7 +104,7 @@ namespace PrilaDex.JpkReports.Documents.Services
         {
             // Argument {1}, the tax number, is passed but not placed in either message, so the
             // indexes skip from {0} to {2}. Missing dates print as DateTime.MinValue.
-            if (doc.SubmittingPurpose == FormSubmittingPurpose.Update)
+            if (doc.SubmittingPurpose == JPK.ApplicationLayer.Domain.JpkSubmittingPurpose.Update)
                 return string.Format("Korekta raportu JPK '{0}' za okres od {2} do {3} utworzona {4}, jest już w Repozytorium Dokumentów.",
                                      doc.FormCode, doc.TaxPayerNip,
                                      doc.FromDate.GetValueOrDefault().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
@@ -523,7 +524,7 @@ namespace PrilaDex.JpkReports.Documents.Services
         internal DateTime FromDate { get; set; }
         internal DateTime ToDate { get; set; }
         internal DateTime CreatedDate { get; set; }
-        internal FormSubmittingPurpose SubmittingPurpose { get; set; }
+        internal JPK.ApplicationLayer.Domain.JpkSubmittingPurpose SubmittingPurpose { get; set; }
     }
 
     /// <summary>
