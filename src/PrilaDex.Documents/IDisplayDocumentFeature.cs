@@ -149,3 +149,12 @@ namespace PrilaDex.Documents
         T Parent { get; }
     }
 }
+
+namespace PrilaDex.Documents
+{
+    /// <summary>A documents type that gives the XML schema its stored list filters are validated against.</summary>
+    public interface IXmlFilterSchemaProvider
+    {
+        System.Xml.Schema.XmlSchema XmlFilterSchema { get; }
+    }
+}

@@ -22,5 +22,7 @@ namespace PrilaDex.DocumentsSystem
         IResult ValidateDelete(IEnumerable<IDocument> documents, out List<IDocument> validDocument, out Dictionary<string, int> invalidDocuments);
         IList<IWizardStep> ProvideCreateCompanyWithAdditonalPoohServiceSteps(
             NotifyOutEventHandler<Symfonia.Common.Subjects.Company.ICompany, Symfonia.Common.Licencing.ILicence> getCompanyAndLicenceData);
+        /// <summary>Imports the given document files (packages, XML, PDF).</summary>
+        IResult ProvideImportDocuments(string[] filePaths);
     }
 }

@@ -53,5 +53,15 @@ namespace PrilaDex.DocumentsSystem
         public IAttachment SignablePdfContent { get => GetAttachment(AttachmentType.Visualisation); set => SetAttachment(AttachmentType.Visualisation, value); }
         public IAttachment SignableXmlContent { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
         public IAttachment SignedContent { get => GetAttachment(AttachmentType.Electronic); set => SetAttachment(AttachmentType.Electronic, value); }
+
+        /// <summary>
+        /// A copy of the agreement; as a new document (<paramref name="asNew"/>) it gets an identifier of its own, so
+        /// that it is saved beside the original (an agreement split in two).
+        /// </summary>
+        public SendingInvoicesAgreement(IDocument document, bool asNew) : base(document)
+        {
+            if (asNew)
+                Id = new CIdentifier(Guid.NewGuid());
+        }
     }
 }

@@ -209,8 +209,29 @@ namespace PrilaDex.UI
 
         public override bool AfterNextClicked()
         {
-            return _finish == null || _finish();
+            if (_finish != null && !_finish())
+                return false;
+            if (_allowNext == null)
+                return true;
+            bool allowed = _allowNext(out bool finishWizard);
+            FinishRequested = !allowed && finishWizard;
+            return allowed;
         }
+
+        private readonly ReturnOutEventHandler<bool, bool> _allowNext;
+
+        /// <summary>
+        /// A step that may be left only when <paramref name="allowNext"/> allows it; when it refuses and tells the
+        /// wizard to finish, FinishRequested is set.
+        /// </summary>
+        public CustomWizardStep(string title, T control, ReturnEventHandler<bool> finish, ReturnOutEventHandler<bool, bool> allowNext)
+            : this(title, control, finish)
+        {
+            _allowNext = allowNext;
+        }
+
+        /// <summary>Whether the step, refusing to be left, asked for the wizard to end.</summary>
+        public bool FinishRequested { get; private set; }
     }
 
     /// <summary>

@@ -21,7 +21,7 @@ namespace PrilaDex.DocumentsSystem.UI
         /// parsed filter values. Failures are reported through the returned result rather than
         /// thrown, and filters stays null unless validation ran.
         /// </summary>
-        public static IResult GetListedDetailedFilter(IIdentifier docTypeIdentifier, string xmlFilter, out List<IListedDetailedElementFeatureGroupValue> filters)
+        public static CResult GetListedDetailedFilter(IIdentifier docTypeIdentifier, string xmlFilter, out List<IListedDetailedElementFeatureGroupValue> filters)
         {
             var result = new CResult("DocumentsTypesFilters.GetListedDetailedFilter");
             filters = null;

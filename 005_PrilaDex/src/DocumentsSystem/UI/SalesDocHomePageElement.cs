@@ -7,6 +7,7 @@ using PrilaDex.Tools;
 using PrilaDex.UI;
 using PrilaDex.DocumentsSystem.Common;
 using PrilaDex.DocumentsSystem;
+using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.Services;
 
 namespace PrilaDex.DocumentsSystem.UI

@@ -195,7 +195,7 @@ namespace PrilaDex.DocumentsSystem.UI.Plugins
             delete = false;
             // Only a declined delete adds a warning, so callers can tell cancellation from
             // success. Declining confirm or unconfirm adds nothing.
-            if (Messenger.AskYesNo(multi ? EdsTextResource.ConfirmAgreementsDelete: EdsTextResource.ConfirmAgreementDelete) == System.Windows.Forms.DialogResult.OK) delete = true;
+            if (Messenger.AskYesNo(multi ? EdsTextResource.ConfirmAgreementsDelete: EdsTextResource.ConfirmAgreementDelete) == MessengerResult.Yes) delete = true;
             else result.Add(new SCTWarning("Anulowano akcję usuwania umowy")) ;
             return result;
         }
@@ -204,7 +204,7 @@ namespace PrilaDex.DocumentsSystem.UI.Plugins
         {
             CResult result = new CResult("UIAgreementManagementPlugin.ConfirmConfirm");
             confirm = false;
-            if (Messenger.AskYesNo(multi ? EdsTextResource.ConfirmAgreementsConfirm : EdsTextResource.ConfirmAgreementConfirm) == System.Windows.Forms.DialogResult.OK) confirm = true;
+            if (Messenger.AskYesNo(multi ? EdsTextResource.ConfirmAgreementsConfirm : EdsTextResource.ConfirmAgreementConfirm) == MessengerResult.Yes) confirm = true;
             return result;
         }
 
@@ -212,7 +212,7 @@ namespace PrilaDex.DocumentsSystem.UI.Plugins
         {
             CResult result = new CResult("UIAgreementManagementPlugin.ConfirmUnconfirm");
             confirm = false;
-            if (Messenger.AskYesNo(multi ? EdsTextResource.ConfirmAgreementsUnconfirm : EdsTextResource.ConfirmAgreementUnconfirm) == System.Windows.Forms.DialogResult.OK) confirm = true;
+            if (Messenger.AskYesNo(multi ? EdsTextResource.ConfirmAgreementsUnconfirm : EdsTextResource.ConfirmAgreementUnconfirm) == MessengerResult.Yes) confirm = true;
             return result;
         }
 
@@ -224,7 +224,7 @@ namespace PrilaDex.DocumentsSystem.UI.Plugins
                 if (agreements.Count > 0)
                 {
                     bool isToInvert = false;
-                    if (Messenger.AskYesNo(agreements.Count > 1 ? Services.Resources.SubjectTextResource.ConfirmAgreesInvertActivity : Services.Resources.SubjectTextResource.ConfirmAgreeInvertActivity) == DialogResult.OK) isToInvert = true;
+                    if (Messenger.AskYesNo(agreements.Count > 1 ? Services.Resources.SubjectTextResource.ConfirmAgreesInvertActivity : Services.Resources.SubjectTextResource.ConfirmAgreeInvertActivity) == MessengerResult.Yes) isToInvert = true;
                     if (isToInvert)
                     {
                         List<ISendingInvoicesAgreement> agreesToDo = new List<ISendingInvoicesAgreement>();
