@@ -28,5 +28,9 @@ namespace PrilaDex.DocumentsSystem
         string EDeclarationState { get; set; }
         /// <summary>The gateway the declaration is sent through.</summary>
         PrilaDex.ElectronicTaxDeclarations.GateType GateType { get; }
+        /// <summary>Name under which the declaration is shown and told apart in the modules (form, period, number).</summary>
+        string DocumentNameToModulesRecognition { get; }
+        /// <summary>Reference number the gateway gave the sent declaration (printed with its UPO).</summary>
+        string ReferenceNumber { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem;
 using Symfonia.Common.Defs;
@@ -72,6 +73,22 @@ namespace PrilaDex.ElectronicTaxDeclarations.Documents
         {
             get { string value = GetString(nameof(GateType)); return value == null ? GateType.Unknown : (GateType)Enum.Parse(typeof(GateType), value); }
             set => SetString(nameof(GateType), value.ToString());
+        }
+
+        public string ReferenceNumber { get => GetString(nameof(ReferenceNumber)); set => SetString(nameof(ReferenceNumber), value); }
+
+        /// <summary>The form code and variant, the period it is for and the document's number.</summary>
+        public string DocumentNameToModulesRecognition
+        {
+            get
+            {
+                string form = string.IsNullOrEmpty(FormCode) ? null : FormCode + (FormVariant > 0 ? "(" + FormVariant.ToString(CultureInfo.InvariantCulture) + ")" : string.Empty);
+                string period = !string.IsNullOrEmpty(ForPeriod) ? ForPeriod
+                    : Month.HasValue ? Month.Value.ToString("00", CultureInfo.InvariantCulture) + "/" + Year.ToString(CultureInfo.InvariantCulture)
+                    : Quarter.HasValue ? Quarter.Value.ToString(CultureInfo.InvariantCulture) + "/" + Year.ToString(CultureInfo.InvariantCulture)
+                    : Year > 0 ? Year.ToString(CultureInfo.InvariantCulture) : null;
+                return string.Join(" ", new[] { form, period, Number }.Where(p => !string.IsNullOrEmpty(p)));
+            }
         }
 
         private int? GetInt(string name)
