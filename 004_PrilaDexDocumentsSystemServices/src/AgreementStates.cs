@@ -20,7 +20,16 @@ namespace PrilaDex.DocumentsSystem.Services
         /// <summary>
         /// Umowa istnieje - jest to sprzeciw.
         /// </summary>
-        Objection
+        Objection,
+
+        // Names the documents import (005) reads the same states under: receiving is on, off (objection), not
+        // accepted (no consent) or not set (consent presumed); sending is by an agreement or by hand without one.
+        On = Consent,
+        Off = Objection,
+        UnAccepted = NoAgreementAndNoPresumedConsent,
+        NotSet = NoAgreementAndPresumedConsent,
+        PresumedAgreementForContractor = Consent,
+        ManualActivedAndNoAgrementForContractor = NoAgreementAndPresumedConsent
     }
 
 }
