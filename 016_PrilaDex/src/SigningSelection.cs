@@ -28,6 +28,11 @@ namespace PrilaDex
         doNotSign = NotChoosed,
         EDF_SigningSelectionANY = NotChoosed,
         SignUseIntegratedBroker = 4,
-        Default = 5
+        Default = 5,
+        // Names the documents (005) sign wizards use: each document signed as its own settings say, an agreement
+        // signed in its data or visualisation.
+        FromDocument = NotChoosed,
+        ForEachDocument = NotChoosed,
+        Agreement = VisualisationOrData
     }
 }

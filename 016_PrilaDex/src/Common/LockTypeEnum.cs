@@ -5,6 +5,8 @@ namespace PrilaDex.Common
     /// </summary>
     public enum LockTypeEnum
     {
-        Exclusive = 2
+        Exclusive = 2,
+        // Taken while a record is being edited (005's documents delete checks it is not held).
+        Update = 3
     }
 }
