@@ -54,6 +54,10 @@ namespace PrilaDex.Puchatek.AppClient
         public DocumentStatus Status { get; set; }
         public string RejectionReason { get; set; }
         public List<DocumentHistoryEntry> History { get; set; } = new List<DocumentHistoryEntry>();
+        /// <summary>Name of the document's file at the portal.</summary>
+        public string Name { get; set; }
+        /// <summary>The note the sender added to the document.</summary>
+        public string AdditionalNote { get; set; }
     }
 
     /// <summary>A period of a contractor's agreement with the portal to receive electronic invoices.</summary>
