@@ -6,8 +6,9 @@ namespace PrilaDex.Common
     public enum LockTypeEnum
     {
         Exclusive = 2,
-        // Taken while a record is being deleted (004's contractor delete); 4 keeps 3 for the implicit
-        // next member.
+        // Taken while a record is being edited (005's documents delete checks it is not held).
+        Update = 3,
+        // Taken while a record is being deleted (004's contractor delete).
         Delete = 4
     }
 }

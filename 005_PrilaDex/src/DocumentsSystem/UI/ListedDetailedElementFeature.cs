@@ -210,7 +210,7 @@ namespace PrilaDex.DocumentsSystem.UI
         {
             switch (feature.Type)
             {
-                case DisplayFeatureType.User: return new UserElementType();
+                case DisplayFeatureType.User: return new PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUser.LorvomexAdministrationUserElementType();
                 case DisplayFeatureType.Contractor: return new ContractorElementType(false, true);
                 case DisplayFeatureType.Person: return new PersonElementType();
                 case DisplayFeatureType.Employee: return new EmployeeElementType(true);
@@ -279,7 +279,7 @@ namespace PrilaDex.DocumentsSystem.UI
                         return result;
                     }
                     IIdentifier elementType = null;
-                    Guid dimGuid = Guid.Empty;
+                    Guid dimGuid = System.Guid.Empty;
                     // The dimension is matched to the feature by symbol versus feature name,
                     // ignoring case. With no match, elementType stays null and dimGuid stays
                     // empty.
