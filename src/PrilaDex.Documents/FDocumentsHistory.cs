@@ -106,18 +106,8 @@ namespace PrilaDex.Documents
             CResult result = new CResult("FDocumentsHistory.LogOnDocumentOperation");
             try
             {
-                if (CIdentifier.IsNullOrEmpty(documentId))
-                    throw new ArgumentNullException(nameof(documentId));
-                int key = documentId.IntId;
-                if (documentId.GuidId != Guid.Empty)
-                {
-                    var documents = new DataSetDocuments().Documents;
-                    if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
-                        return result;
-                    if (documents.Count == 0)
-                        throw new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId));
-                    key = documents[0].Id;
-                }
+                if (result.Check(_DocumentKey(documentId, out int key)).Error)
+                    return result;
                 result.Check(_Log(SCTDateTime.Now, key, description, operationTypeId?.IntId ?? 0, operationTypeId?.GuidId ?? Guid.Empty, null));
             }
             catch (Exception ex)
@@ -187,20 +177,7 @@ namespace PrilaDex.Documents
             CResult result = new CResult("FDocumentsHistory.CheckDocumentHistoryEntry");
             try
             {
-                if (CIdentifier.IsNullOrEmpty(documentId))
-                    throw new ArgumentNullException(nameof(documentId));
-                int key = documentId.IntId;
-                if (documentId.GuidId != Guid.Empty)
-                {
-                    var documents = new DataSetDocuments().Documents;
-                    if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(documents, new CCondition(documents.GuidColumn, documentId.GuidId)))).Error)
-                        return result;
-                    if (documents.Count == 0)
-                        throw new Exception(string.Format("Brak dokumentu o podanym identyfikatorze: {0}", documentId));
-                    key = documents[0].Id;
-                }
-                var history = new DataSetDocuments().DocumentsHistory;
-                if (result.Check(DALFExec.ExecuteCmd(DALMaker.MakeReadRequest(history, new CCondition(history.DocumentIdColumn, key)))).Error)
+                if (result.Check(_ReadHistory(documentId, out DataSetDocuments.DocumentsHistoryDataTable history)).Error)
                     return result;
                 exists = history.Rows.Cast<DataSetDocuments.DocumentsHistoryRow>().Any(r =>
                     (operationTypeId.IntId != 0 && r.OperationTypeId == operationTypeId.IntId)

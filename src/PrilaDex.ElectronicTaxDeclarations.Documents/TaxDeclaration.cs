@@ -37,6 +37,7 @@ namespace PrilaDex.ElectronicTaxDeclarations.Documents
         public short? Month { get => (short?)GetInt(nameof(Month)); set => SetInt(nameof(Month), value); }
         public short? Quarter { get => (short?)GetInt(nameof(Quarter)); set => SetInt(nameof(Quarter), value); }
         public string ForPeriod { get => GetString(nameof(ForPeriod)); set => SetString(nameof(ForPeriod), value); }
+        public FormSubmittingPurpose SubmittingPurpose { get => (FormSubmittingPurpose)GetInt(nameof(SubmittingPurpose)).GetValueOrDefault(); set => SetInt(nameof(SubmittingPurpose), (int)value); }
 
         /// <summary>Taxpayer subject; setting it replaces the previous one among the subjects.</summary>
         public IDocumentSubject TaxPayer { get => taxPayer; set => taxPayer = _Replace(taxPayer, value); }
