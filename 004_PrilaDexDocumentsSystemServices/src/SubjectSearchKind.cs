@@ -6,6 +6,8 @@ namespace PrilaDex.DocumentsSystem.Services
     public enum SubjectSearchKind
     {
         Own,
-        Foreign
+        Foreign,
+        OriginalTaxMode,
+        Rubic
     }
 }

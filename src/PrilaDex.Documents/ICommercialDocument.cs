@@ -8,5 +8,7 @@ namespace PrilaDex.Documents
         bool IsElectronic { get; set; }
         /// <summary>The document's XML data.</summary>
         IAttachment InvoiceData { get; set; }
+        /// <summary>The document kind (an element of the kinds dictionary).</summary>
+        Symfonia.Common.Defs.IIdentifier KindId { get; set; }
     }
 }

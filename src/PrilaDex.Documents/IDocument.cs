@@ -36,6 +36,8 @@ namespace PrilaDex.Documents
         IIdentifier InternalStateId { get; set; }
         /// <summary>The user who received the document.</summary>
         IIdentifier ReceivedById { get; set; }
+        /// <summary>Whether the document was rejected.</summary>
+        bool IsRejected { get; set; }
     }
 
     /// <summary>
@@ -123,6 +125,8 @@ namespace PrilaDex.Documents
         IAttachment Invoice { get; set; }
         /// <summary>Status zewnętrzny (papierowy, elektroniczny ...).</summary>
         IIdentifier ExternalStateId { get; set; }
+        /// <summary>Status anulowania (element słownika statusów: anulowany).</summary>
+        IIdentifier CancelingStateId { get; set; }
     }
 
     /// <summary>
@@ -146,6 +150,12 @@ namespace PrilaDex.Documents
         /// <summary>The documents that meet the conditions, read only in the columns given by feature identifier.</summary>
         IResult GetDocuments(out IList<DocumentResultData> documents, Dictionary<System.Guid, DocumentResultColumn> columns, List<Symfonia.Common.DAL.ICondition> conditions, List<Symfonia.Common.DAL.IJoinCriteria> joins);
         IResult GetDocumentCount(out int count, List<Symfonia.Common.DAL.ICondition> conditions, List<Symfonia.Common.DAL.IJoinCriteria> joins);
+        /// <summary>The document of the type read from its XML data.</summary>
+        IDocument CreateDocument(System.Xml.XmlReader reader);
+        /// <summary>Whether the XML data is a correct document of the type.</summary>
+        bool CheckDocumentCorrectness(System.Xml.XmlReader reader);
+        /// <summary>Brings the type's own data of the document (kept beside the document) up to date.</summary>
+        IResult UpdateDocumentData(IDocument document);
     }
 
     /// <summary>

@@ -32,5 +32,9 @@ namespace PrilaDex.DocumentsSystem
         string DocumentNameToModulesRecognition { get; }
         /// <summary>Reference number the gateway gave the sent declaration (printed with its UPO).</summary>
         string ReferenceNumber { get; set; }
+        /// <summary>The certificate the declaration was signed with (read from its signature); null when none.</summary>
+        System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate { get; }
+        /// <summary>The authorization data the declaration was sent with instead of a signature; null when none.</summary>
+        PrilaDex.ElectronicTaxDeclarations.AuthorizationData AuthorizationData { get; }
     }
 }

@@ -10,7 +10,7 @@ namespace PrilaDex.DocumentsSystem
     /// Own sales document (invoice): electronic or paper, its signing (the XML or PDF to sign and the signed content
     /// as its data, visualisation and electronic attachments), sending and cancelling.
     /// </summary>
-    public class SaleDocument : Document, ISaleDocument, ICommercialDocument, ISendableDocumentWithEffort
+    public class SaleDocument : Document, ISaleDocument, ICommercialDocument, ISendableDocumentWithEffort, IExternalStatable
     {
         public SaleDocument() : base(new CIdentifier(DocumentsHierarchy.Types.Own.SaleDocuments.Guid)) { }
 
@@ -31,6 +31,9 @@ namespace PrilaDex.DocumentsSystem
         public bool IsSendingCommissioned { get => GetBool(nameof(IsSendingCommissioned)); set => SetBool(nameof(IsSendingCommissioned), value); }
         public DateTime? LastTrySentDate { get => GetDate(nameof(LastTrySentDate)); set => SetDate(nameof(LastTrySentDate), value); }
         public IIdentifier ExternalStateId { get => GetIdentifier(nameof(ExternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(ExternalStateId), value); }
+        public IIdentifier CancelingStateId { get => GetIdentifier(nameof(CancelingStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(CancelingStateId), value); }
+        /// <summary>The document kind (an element of the kinds dictionary).</summary>
+        public IIdentifier KindId { get => GetIdentifier(nameof(KindId)); set => SetIdentifier(nameof(KindId), value); }
         public IAttachment Invoice { get => GetAttachment(AttachmentType.Visualisation); set => SetAttachment(AttachmentType.Visualisation, value); }
         /// <summary>The attachments added to the document to go along with it.</summary>
         public List<IAttachment> FixedSendingAttachments => Attachments.Where(a => a.Type == AttachmentType.Additional).ToList();
@@ -43,7 +46,7 @@ namespace PrilaDex.DocumentsSystem
     /// Purchase document (a contractor's invoice): electronic or paper, its issuer, its verification, its acceptance
     /// or rejection, and its state in the books.
     /// </summary>
-    public class PurchaseDocument : Document, IPurchaseDocument, IAcceptable, IRejectable
+    public class PurchaseDocument : Document, IPurchaseDocument, IAcceptable, IRejectable, IImportableDocument, IExternalStatable
     {
         public PurchaseDocument() : base(new CIdentifier(DocumentsHierarchy.Types.Foreign.PurchaseDocuments.Guid)) { }
 
@@ -79,5 +82,15 @@ namespace PrilaDex.DocumentsSystem
 
         /// <summary>The document kind (an element of the kinds dictionary).</summary>
         public IIdentifier KindId { get => GetIdentifier(nameof(KindId)); set => SetIdentifier(nameof(KindId), value); }
+
+        /// <summary>The id the document had where it was imported from (its foreign id).</summary>
+        public Guid OriginalDocumentId
+        {
+            get { string value = GetString(nameof(OriginalDocumentId)); return value == null ? Guid.Empty : new Guid(value); }
+            set => SetString(nameof(OriginalDocumentId), value == Guid.Empty ? null : value.ToString());
+        }
+        public IAttachment Visualisation { get => GetAttachment(AttachmentType.Visualisation); set => SetAttachment(AttachmentType.Visualisation, value); }
+        /// <summary>Status zewnętrzny (papierowy, elektroniczny ...).</summary>
+        public IIdentifier ExternalStateId { get => GetIdentifier(nameof(ExternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(ExternalStateId), value); }
     }
 }

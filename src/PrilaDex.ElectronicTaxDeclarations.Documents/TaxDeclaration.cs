@@ -108,5 +108,54 @@ namespace PrilaDex.ElectronicTaxDeclarations.Documents
                 Subjects.Add(value);
             return value;
         }
+
+        public System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate
+        {
+            get
+            {
+                string text = _OriginalContentElement("X509Certificate")?.InnerText;
+                return string.IsNullOrWhiteSpace(text) ? null
+                    : new System.Security.Cryptography.X509Certificates.X509Certificate2(Convert.FromBase64String(text.Trim()));
+            }
+        }
+
+        public PrilaDex.ElectronicTaxDeclarations.AuthorizationData AuthorizationData
+        {
+            get
+            {
+                System.Xml.XmlElement auth = _OriginalContentElement("DaneAutoryzujace");
+                if (auth == null)
+                    return null;
+                string Value(string name) => auth.GetElementsByTagName(name, "*").Cast<System.Xml.XmlNode>().FirstOrDefault()?.InnerText.Trim();
+                string pesel = Value("PESEL");
+                DateTime.TryParseExact(Value("DataUrodzenia"), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime birth);
+                decimal.TryParse(Value("Kwota"), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal amount);
+                return new PrilaDex.ElectronicTaxDeclarations.AuthorizationData
+                {
+                    IdentifierType = pesel != null ? PrilaDex.ElectronicTaxDeclarations.IdentifierType.Pesel : PrilaDex.ElectronicTaxDeclarations.IdentifierType.Nip,
+                    Nip = Value("NIP"),
+                    Pesel = pesel,
+                    FirstName = Value("ImiePierwsze"),
+                    LastName = Value("Nazwisko"),
+                    DateOfBirth = birth,
+                    AmountOfIncome = amount
+                };
+            }
+        }
+
+        /// <summary>The first element of the local name in the declaration file as handed in (any namespace).</summary>
+        private System.Xml.XmlElement _OriginalContentElement(string localName)
+        {
+            System.IO.Stream content = OriginalContent?.Content;
+            if (content == null)
+                return null;
+            if (content.CanSeek)
+                content.Position = 0;
+            var xml = new System.Xml.XmlDocument();
+            xml.Load(content);
+            if (content.CanSeek)
+                content.Position = 0;
+            return xml.GetElementsByTagName(localName, "*").OfType<System.Xml.XmlElement>().FirstOrDefault();
+        }
     }
 }

@@ -75,5 +75,23 @@ namespace PrilaDex.ElectronicTaxDeclarations
 
         private static DateTime? Date(string text)
             => DateTime.TryParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date : (DateTime?)null;
+
+        /// <summary>
+        /// The header and subjects of a declaration as the declaration view reads them, with the taxpayer's statement
+        /// (Pouczenia) and the form's system code (kodSystemowy of KodFormularza) as its creator; the node is the
+        /// declaration's document or any node of it.
+        /// </summary>
+        public static void GetTaxDeclarationData(XmlNode declarationXml, ref string detailZealousnessStatement, ref short formVariant,
+            ref FormSubmittingPurpose submittingPurpose, ref string formCode, ref DateTime? fromDate, ref DateTime? toDate, ref int year,
+            ref short quarter, ref short month, ref string creator, ref ITaxPayer taxPayer, ref ITaxPayer taxRemitter)
+        {
+            XmlDocument docXml = declarationXml as XmlDocument ?? declarationXml?.OwnerDocument;
+            GetTaxDeclarationData(docXml, out formCode, out formVariant, out submittingPurpose, out _, out fromDate, out toDate, out year,
+                out month, out quarter, out _, out taxPayer, out taxRemitter);
+            detailZealousnessStatement = Text(docXml.DocumentElement, "Pouczenia") ?? detailZealousnessStatement;
+            XmlElement header = Child(docXml.DocumentElement, "Naglowek") ?? docXml.DocumentElement;
+            string systemCode = Child(header, "KodFormularza")?.GetAttribute("kodSystemowy");
+            creator = string.IsNullOrEmpty(systemCode) ? creator : systemCode;
+        }
     }
 }

@@ -89,6 +89,8 @@ namespace Symfonia.Common.StructTree.Struct
         string Module { get; }
         Guid ParentGuid { get; }
         List<IClasificationDimension> ClasificationDimensions { get; }
+        /// <summary>The identifiers of the classification's dimensions.</summary>
+        List<IIdentifier> DimensionsIds { get; }
     }
 
     public class CClasificationDef : IClasificationDef
@@ -111,6 +113,7 @@ namespace Symfonia.Common.StructTree.Struct
         public string Module { get; }
         public Guid ParentGuid { get; }
         public List<IClasificationDimension> ClasificationDimensions { get; }
+        public List<IIdentifier> DimensionsIds => ClasificationDimensions.Select(d => d.Id).ToList();
     }
 
     /// <summary>A classification of records of one type (a table of dimension values by record).</summary>

@@ -917,7 +917,7 @@ namespace PrilaDex.DocumentsSystem.UI
         /// <param name="userId"></param>
         /// <param name="loginName"></param>
         /// <returns></returns>
-        private static IIdentifier SaveUserDataForTaxOffice(out IIdentifier userId, string loginName)
+        private static IResult SaveUserDataForTaxOffice(out IIdentifier userId, string loginName)
         {
             CResult result = new CResult("GetAgreementInfoFromPackage");
             IUser user = null;
@@ -951,7 +951,7 @@ namespace PrilaDex.DocumentsSystem.UI
                 result.Add(ex);
             }
 
-            return userId;
+            return result;
         }
 
         /// <summary>

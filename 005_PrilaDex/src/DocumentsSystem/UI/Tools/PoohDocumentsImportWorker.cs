@@ -123,7 +123,7 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
 
         protected override void BeforeDocumentSaveTransaction(PrilaDex.Documents.IDocument document)
         {
-            var receiveableDocument = document as IReceiveableDocument;
+            var receiveableDocument = document as PrilaDex.Documents.IReceiveableDocument;
 
             if (receiveableDocument != null)
             {
