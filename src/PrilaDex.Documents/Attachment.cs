@@ -26,6 +26,12 @@ namespace PrilaDex.Documents
         {
         }
 
+        /// <summary>An attachment of the content; its size is the content's (the given size is the source's, the same).</summary>
+        public Attachment(AttachmentType type, string name, IAttachmentContentType contentType, long size, Stream content, string description)
+            : this(type, name, null, contentType == null ? null : contentType as AttachmentContentType ?? new AttachmentContentType(contentType.Id), content, description)
+        {
+        }
+
         public Attachment(AttachmentType type, string name, AttachmentContentFormat contentFormat, AttachmentContentType contentType, Stream content, string description)
             : this()
         {

@@ -42,7 +42,7 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Typ treści załącznika: element słownika typów treści, wskazany identyfikatorem.
     /// </summary>
-    public class AttachmentContentType
+    public class AttachmentContentType : IAttachmentContentType
     {
         /// <summary>No content type (an empty identifier).</summary>
         public static readonly AttachmentContentType Empty = new AttachmentContentType(new CIdentifier());
@@ -99,5 +99,11 @@ namespace PrilaDex.Documents
 
         /// <summary>The built-in XML format.</summary>
         public static readonly AttachmentContentFormat Xml = new AttachmentContentFormat(new CIdentifier(PredefinedResources.Dictionaries.AttachmentContentFormats.Elements.XmlFormat.Guid));
+    }
+
+    /// <summary>Typ treści załącznika (element słownika typów treści).</summary>
+    public interface IAttachmentContentType
+    {
+        IIdentifier Id { get; }
     }
 }
