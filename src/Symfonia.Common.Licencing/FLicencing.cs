@@ -49,10 +49,10 @@ namespace Symfonia.Common.Licencing
     /// <summary>A licence of a module.</summary>
     public interface ILicence
     {
-        string ID { get; }
+        IIdentifier ID { get; set; }
         string Prefix { get; }
-        string LicenceNumber { get; }
-        string ActivationCode { get; }
+        string LicenceNumber { get; set; }
+        string ActivationCode { get; set; }
         /// <summary>Whether the licence is held on a hardware key.</summary>
         bool HardKey { get; }
         KindOfLicence Kind { get; }
