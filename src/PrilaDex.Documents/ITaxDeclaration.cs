@@ -20,5 +20,13 @@ namespace PrilaDex.Documents
         IDocumentSubject TaxPayer { get; set; }
         IDocumentSubject TaxRemitter { get; set; }
         PrilaDex.ElectronicTaxDeclarations.FormSubmittingPurpose SubmittingPurpose { get; set; }
+        bool IsSent { get; set; }
+        bool IsConfirmed { get; set; }
+        bool IsRejected { get; set; }
+        IAttachment OriginalContent { get; }
+        IAttachment Upo { get; }
+        PrilaDex.ElectronicTaxDeclarations.GateType GateType { get; }
+        string DocumentNameToModulesRecognition { get; }
+        string ReferenceNumber { get; set; }
     }
 }

@@ -12,14 +12,9 @@ namespace PrilaDex.DocumentsSystem
     {
         bool IsValid { get; }
         bool IsSigned { get; }
-        bool IsSent { get; set; }
-        bool IsConfirmed { get; set; }
-        bool IsRejected { get; set; }
         int ErrorCode { get; set; }
         string ErrorDescription { get; set; }
         IIdentifier InternalStateId { get; set; }
-        IAttachment OriginalContent { get; }
-        IAttachment Upo { get; }
         Guid? EDeclarationGuid { get; set; }
         DateTime? EDeclarationSentDate { get; set; }
         DateTime? EDeclarationIsSendingDateLastTry { get; set; }
@@ -27,11 +22,8 @@ namespace PrilaDex.DocumentsSystem
         /// <summary>The state the e-Declarations service last gave (its Polish name).</summary>
         string EDeclarationState { get; set; }
         /// <summary>The gateway the declaration is sent through.</summary>
-        PrilaDex.ElectronicTaxDeclarations.GateType GateType { get; }
         /// <summary>Name under which the declaration is shown and told apart in the modules (form, period, number).</summary>
-        string DocumentNameToModulesRecognition { get; }
         /// <summary>Reference number the gateway gave the sent declaration (printed with its UPO).</summary>
-        string ReferenceNumber { get; set; }
         /// <summary>The certificate the declaration was signed with (read from its signature); null when none.</summary>
         System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate { get; }
         /// <summary>The authorization data the declaration was sent with instead of a signature; null when none.</summary>

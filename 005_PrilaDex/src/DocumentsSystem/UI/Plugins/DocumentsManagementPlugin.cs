@@ -340,7 +340,7 @@ namespace PrilaDex.DocumentsSystem.UI.Plugins
                     // (deklaracje EDX) - sprawdzenie czy dokument jest deklaracją i czy nie jest deklaracją, która została zatwierdzona oraz czy użytkownik ma uprawnienie.
                     if (docsType.Id.GuidId == DocumentsHierarchy.Types.Own.Declarations.Tax.Guid)
                     {
-                        var taxDeclaration = docItem as ITaxDeclaration2;
+                        var taxDeclaration = docItem as ITaxDeclaration;
                         if (!SecurityManager.GetCurrentUserOperationRight(PermissionData.EDX_Permission_DeclarationDelete))
                         {
                             isDocValid = false;

@@ -53,7 +53,7 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
         /// <summary>
         /// To Allways drukuj 
         /// </summary>
-        public static IResult PrintDeclarationAndUPO(IEnumerable<ITaxDeclaration2> taxDeclarations, bool printDeclaration, bool printUPO, string mainFooter)
+        public static IResult PrintDeclarationAndUPO(IEnumerable<ITaxDeclaration> taxDeclarations, bool printDeclaration, bool printUPO, string mainFooter)
         {
             CResult result = CResult.New("PrintDeclarationAndUPO");
             try
@@ -84,7 +84,7 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
         }
 
 
-        public static IResult PrintDeclarationAndUPO(IEnumerable<ITaxDeclaration2> taxDeclarations, bool printDeclaration, bool printUPO, string mainFooter, out string htmlPrintData)
+        public static IResult PrintDeclarationAndUPO(IEnumerable<ITaxDeclaration> taxDeclarations, bool printDeclaration, bool printUPO, string mainFooter, out string htmlPrintData)
         {
             CResult result = CResult.New("PrintDeclarationAndUPO");
             htmlPrintData = string.Empty;
@@ -113,8 +113,8 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
 
             try
             {
-                var htmls = new List<Tuple<string, PrintDeclarationHelper.PrintType, ITaxDeclaration2>>();
-                htmls.Add(new Tuple<string, PrintDeclarationHelper.PrintType, ITaxDeclaration2>(htmlFromDeclaration, PrintDeclarationHelper.PrintType.Declaration, null));
+                var htmls = new List<Tuple<string, PrintDeclarationHelper.PrintType, ITaxDeclaration>>();
+                htmls.Add(new Tuple<string, PrintDeclarationHelper.PrintType, ITaxDeclaration>(htmlFromDeclaration, PrintDeclarationHelper.PrintType.Declaration, null));
                 declarationHtml = MergeHtmls(htmls, true, false);
             }
             catch (Exception ex)
@@ -126,9 +126,9 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
 
         }
 
-        private static List<Tuple<string, PrintType, ITaxDeclaration2>> GenerateHtmls(IEnumerable<ITaxDeclaration2> taxDeclarations, bool printDeclaration, bool printUPO, string mainFooter)
+        private static List<Tuple<string, PrintType, ITaxDeclaration>> GenerateHtmls(IEnumerable<ITaxDeclaration> taxDeclarations, bool printDeclaration, bool printUPO, string mainFooter)
         {
-            var htmls = new List<Tuple<string, PrintType, ITaxDeclaration2>>();
+            var htmls = new List<Tuple<string, PrintType, ITaxDeclaration>>();
 
             foreach (var taxDeclaration in taxDeclarations)
             {
@@ -140,7 +140,7 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
                         var txt = streamReader.ReadToEnd();
                         CResult.Verify(GetHtmlFromXml(txt, out htmlFromDeclaration));
                     }
-                    htmls.Add(new Tuple<string, PrintType, ITaxDeclaration2>(htmlFromDeclaration, PrintType.Declaration, taxDeclaration));
+                    htmls.Add(new Tuple<string, PrintType, ITaxDeclaration>(htmlFromDeclaration, PrintType.Declaration, taxDeclaration));
                 }
                 if (taxDeclaration.IsConfirmed & printUPO)
                 {
@@ -195,14 +195,14 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
                     var insertIndex = htmlUpo.IndexOf("</body>");
                     var x = htmlUpo.Insert(insertIndex, string.Format("<br/><br/><br/><table class=\"additional_info\"><tr><td style=\"border:none;\">{0}</td></tr></table>", additionalInformation));
 
-                    htmls.Add(new Tuple<string, PrintType, ITaxDeclaration2>(x, PrintType.UPO, taxDeclaration));
+                    htmls.Add(new Tuple<string, PrintType, ITaxDeclaration>(x, PrintType.UPO, taxDeclaration));
                 }
             }
 
             return htmls;
         }
 
-        private static string MergeHtmls(List<Tuple<string, PrintType, ITaxDeclaration2>> htmls, bool printDeclaration, bool printUPO, bool alwaysUPOStyles = false)
+        private static string MergeHtmls(List<Tuple<string, PrintType, ITaxDeclaration>> htmls, bool printDeclaration, bool printUPO, bool alwaysUPOStyles = false)
         {
             var sb = new StringBuilder();
             var body = new StringBuilder();
@@ -276,7 +276,7 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
             return sb.ToString();
         }
 
-        private static string AddUpoReferenceNumber(string html, ITaxDeclaration2 declaration)
+        private static string AddUpoReferenceNumber(string html, ITaxDeclaration declaration)
         {
             if (declaration != null && !string.IsNullOrEmpty(declaration.ReferenceNumber))
             {
