@@ -64,6 +64,9 @@ namespace PrilaDex.Documents
             Cancel = true;
             CancelMessage = message;
         }
+
+        /// <summary>Why the operation was cancelled (shown to the user).</summary>
+        public string CancelReason { get; set; }
     }
 
     /// <summary>

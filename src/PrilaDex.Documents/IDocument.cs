@@ -88,6 +88,7 @@ namespace PrilaDex.Documents
     public interface IAcceptable : IDocument
     {
         bool IsAccepted { get; set; }
+        bool CanCancelAcceptation { get; }
     }
 
     /// <summary>
@@ -96,6 +97,7 @@ namespace PrilaDex.Documents
     public interface IRejectable : IDocument
     {
         bool IsRejected { get; set; }
+        bool CanCancelRejection { get; }
     }
 
     /// <summary>
@@ -112,7 +114,7 @@ namespace PrilaDex.Documents
     /// <summary>
     /// Dokument sprzedaży (faktura własna): elektroniczny, podpisany, wysłany, anulowany.
     /// </summary>
-    public interface ISaleDocument : ISignableDocument, ISendableDocument
+    public interface ISaleDocument : ISignableDocument, ISendableDocumentWithEffort
     {
         bool IsElectronic { get; set; }
         bool IsCanceled { get; }

@@ -54,5 +54,17 @@ namespace PrilaDex.Documents
         }
 
         public IIdentifier Id { get; }
+
+        /// <summary>The role's name, as saved in the subject roles dictionary.</summary>
+        public string Name
+        {
+            get
+            {
+                if (Id == null)
+                    return null;
+                Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Id.GuidId, out var element);
+                return element?.Name;
+            }
+        }
     }
 }

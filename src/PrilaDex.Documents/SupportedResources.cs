@@ -23,6 +23,10 @@ namespace PrilaDex.Documents
     {
         IIdentifier Id { get; }
         IIdentifier ExtraId { get; }
+        /// <summary>The status's name, as saved in the statuses dictionary.</summary>
+        string Name { get; }
+        /// <summary>The status type (dictionary element) the status is supported under; null when none is given or saved.</summary>
+        Symfonia.Common.StructTree.Struct.IElement StateType { get; }
     }
 
     /// <summary>A document type that names the statuses its documents may take.</summary>
@@ -85,6 +89,26 @@ namespace PrilaDex.Documents
 
         public IIdentifier Id { get; }
         public IIdentifier ExtraId { get; }
+
+        public string Name
+        {
+            get
+            {
+                Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Id.GuidId, out var element);
+                return element?.Name;
+            }
+        }
+
+        public Symfonia.Common.StructTree.Struct.IElement StateType
+        {
+            get
+            {
+                if (CIdentifier.IsNullOrEmpty(ExtraId))
+                    return null;
+                Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(ExtraId.GuidId, out var element);
+                return element;
+            }
+        }
     }
 
     public class SupportedDocumentSubjectRole : ISupportedDocumentSubjectRole

@@ -243,10 +243,28 @@ namespace PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries
             public static class Issuer
             {
                 public static readonly System.Guid Guid = new System.Guid("69bca4f0-129e-5c87-8b51-c24118f34b2a");
+                /// <summary>The role's name, as saved in the subject roles dictionary.</summary>
+                public static string Name
+                {
+                    get
+                    {
+                        Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Guid, out var element);
+                        return element?.Name;
+                    }
+                }
             }
             public static class Recipient
             {
                 public static readonly System.Guid Guid = new System.Guid("1315ede0-f857-5205-9449-cf360ac0fd6b");
+                /// <summary>The role's name, as saved in the subject roles dictionary.</summary>
+                public static string Name
+                {
+                    get
+                    {
+                        Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Guid, out var element);
+                        return element?.Name;
+                    }
+                }
             }
             public static class TaxPayer
             {
@@ -255,6 +273,21 @@ namespace PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries
             public static class TaxRemitter
             {
                 public static readonly System.Guid Guid = new System.Guid("b5662c4e-d526-5a68-a230-68479ac306e6");
+            }
+        }
+    }
+    public static class AttachmentContentFormats
+    {
+        public static readonly System.Guid Guid = PrilaDex.Documents.PredefinedResources.Dictionaries.AttachmentContentFormats.Guid;
+        public static class Elements
+        {
+            public static class PdfFormat
+            {
+                public static readonly System.Guid Guid = PrilaDex.Documents.PredefinedResources.Dictionaries.AttachmentContentFormats.Elements.PdfFormat.Guid;
+            }
+            public static class XmlFormat
+            {
+                public static readonly System.Guid Guid = PrilaDex.Documents.PredefinedResources.Dictionaries.AttachmentContentFormats.Elements.XmlFormat.Guid;
             }
         }
     }

@@ -35,5 +35,8 @@ namespace PrilaDex.DocumentsSystem
                     AddSubject(value);
             }
         }
+
+        /// <summary>An order has no rejection state, so its acceptance can always be cancelled (the wizard still asks the portal).</summary>
+        public bool CanCancelAcceptation => true;
     }
 }

@@ -79,5 +79,11 @@ namespace PrilaDex.DocumentsSystem
 
         /// <summary>The document kind (an element of the kinds dictionary).</summary>
         public IIdentifier KindId { get => GetIdentifier(nameof(KindId)); set => SetIdentifier(nameof(KindId), value); }
+
+        /// <summary>Acceptance can be cancelled unless the document has been rejected since.</summary>
+        public bool CanCancelAcceptation => !IsRejected;
+
+        /// <summary>Rejection can be cancelled unless the document has been accepted since.</summary>
+        public bool CanCancelRejection => !IsAccepted;
     }
 }

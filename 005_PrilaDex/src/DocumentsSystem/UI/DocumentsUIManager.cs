@@ -977,7 +977,7 @@ namespace PrilaDex.DocumentsSystem.UI
             using (new OnDemand.ReadOnDemandCache())
             {
                 IEnumerable<IDocumentsType> ret = null;
-                SCTUtility.Verify(FDocumentsTypes.GetNestedDocumentsTypes(new CIdentifier(parentListedDetailedElementType), out ret));
+                SCTUtility.Verify(FDocumentsTypes.GetNestedDocumentsTypes(new CIdentifier(parentListedDetailedElementType), ref ret));
                 if (ret != null)
                 {
                     foreach (IDocumentsType type in ret)

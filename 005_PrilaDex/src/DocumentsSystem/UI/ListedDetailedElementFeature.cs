@@ -301,7 +301,7 @@ namespace PrilaDex.DocumentsSystem.UI
                         ISupportedStatuses docTypeWithSupportedStatus = documentType as ISupportedStatuses;
                         if (docTypeWithSupportedStatus != null)
                         {
-                            if (docTypeWithSupportedStatus.SupportedStatuses != null && docTypeWithSupportedStatus.SupportedStatuses.Count > 0)
+                            if (docTypeWithSupportedStatus.SupportedStatuses != null && docTypeWithSupportedStatus.SupportedStatuses.Count() > 0)
                             {
                                 foreach (ISupportedStatus item in docTypeWithSupportedStatus.SupportedStatuses)
                                 {
