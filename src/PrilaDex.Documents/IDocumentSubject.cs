@@ -55,7 +55,7 @@ namespace PrilaDex.Documents
 
         public IIdentifier Id { get; }
 
-        /// <summary>The role's name, as saved in the subject roles dictionary.</summary>
+        /// <summary>The role's name, as saved in the subject roles dictionary (its identifier's text while none is saved).</summary>
         public string Name
         {
             get
@@ -63,7 +63,7 @@ namespace PrilaDex.Documents
                 if (Id == null)
                     return null;
                 Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Id.GuidId, out var element);
-                return element?.Name;
+                return element?.Name ?? Id.GuidId.ToString();
             }
         }
     }

@@ -243,26 +243,26 @@ namespace PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries
             public static class Issuer
             {
                 public static readonly System.Guid Guid = new System.Guid("69bca4f0-129e-5c87-8b51-c24118f34b2a");
-                /// <summary>The role's name, as saved in the subject roles dictionary.</summary>
+                /// <summary>The role's name, as saved in the subject roles dictionary (its identifier's text while none is saved).</summary>
                 public static string Name
                 {
                     get
                     {
                         Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Guid, out var element);
-                        return element?.Name;
+                        return element?.Name ?? Guid.ToString();
                     }
                 }
             }
             public static class Recipient
             {
                 public static readonly System.Guid Guid = new System.Guid("1315ede0-f857-5205-9449-cf360ac0fd6b");
-                /// <summary>The role's name, as saved in the subject roles dictionary.</summary>
+                /// <summary>The role's name, as saved in the subject roles dictionary (its identifier's text while none is saved).</summary>
                 public static string Name
                 {
                     get
                     {
                         Symfonia.Common.StructTree.Struct.FElements.GetElementByGuid(Guid, out var element);
-                        return element?.Name;
+                        return element?.Name ?? Guid.ToString();
                     }
                 }
             }
