@@ -92,5 +92,11 @@ namespace PrilaDex.DocumentsSystem
         public IAttachment Visualisation { get => GetAttachment(AttachmentType.Visualisation); set => SetAttachment(AttachmentType.Visualisation, value); }
         /// <summary>Status zewnętrzny (papierowy, elektroniczny ...).</summary>
         public IIdentifier ExternalStateId { get => GetIdentifier(nameof(ExternalStateId)) ?? new CIdentifier(); set => SetIdentifier(nameof(ExternalStateId), value); }
+
+        /// <summary>Acceptance can be cancelled unless the document has been rejected since.</summary>
+        public bool CanCancelAcceptation => !IsRejected;
+
+        /// <summary>Rejection can be cancelled unless the document has been accepted since.</summary>
+        public bool CanCancelRejection => !IsAccepted;
     }
 }
