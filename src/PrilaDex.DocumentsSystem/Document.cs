@@ -65,6 +65,20 @@ namespace PrilaDex.DocumentsSystem
         protected void SetIdentifier(string name, IIdentifier value)
             => SetString(name, value == null ? null : value.IntId.ToString(CultureInfo.InvariantCulture) + ";" + value.GuidId);
 
+        /// <summary>The contractor among the subjects; setting it replaces the previous one.</summary>
+        protected IDocumentSubject ContractorSubject
+        {
+            get => Subjects.Find(s => s.Kind == SubjectKind.Contractor || s.Kind == SubjectKind.ContractorSubject);
+            set
+            {
+                IDocumentSubject old = ContractorSubject;
+                if (old != null)
+                    Subjects.Remove(old);
+                if (value != null)
+                    AddSubject(value);
+            }
+        }
+
         /// <summary>The attachment of the kind (the first one).</summary>
         protected IAttachment GetAttachment(AttachmentType type) => Attachments.FirstOrDefault(a => a.Type == type);
 

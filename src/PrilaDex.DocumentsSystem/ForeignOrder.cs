@@ -23,18 +23,7 @@ namespace PrilaDex.DocumentsSystem
         public IAttachment OrderData { get => GetAttachment(AttachmentType.Data); set => SetAttachment(AttachmentType.Data, value); }
 
         /// <summary>The contractor who issued the order; setting it replaces the previous one among the subjects.</summary>
-        public IDocumentSubject Issuer
-        {
-            get => Subjects.Find(s => s.Kind == SubjectKind.Contractor || s.Kind == SubjectKind.ContractorSubject);
-            set
-            {
-                IDocumentSubject old = Issuer;
-                if (old != null)
-                    Subjects.Remove(old);
-                if (value != null)
-                    AddSubject(value);
-            }
-        }
+        public IDocumentSubject Issuer { get => ContractorSubject; set => ContractorSubject = value; }
 
         /// <summary>An order has no rejection state, so its acceptance can always be cancelled (the wizard still asks the portal).</summary>
         public bool CanCancelAcceptation => true;

@@ -39,7 +39,7 @@ namespace PrilaDex.DocumentsSystem
         public List<IAttachment> FixedSendingAttachments => Attachments.Where(a => a.Type == AttachmentType.Additional).ToList();
 
         /// <summary>The contractor the invoice is issued to (among the subjects).</summary>
-        public IDocumentSubject Recipient => Subjects.Find(s => s.Kind == SubjectKind.Contractor || s.Kind == SubjectKind.ContractorSubject);
+        public IDocumentSubject Recipient => ContractorSubject;
     }
 
     /// <summary>
@@ -67,18 +67,7 @@ namespace PrilaDex.DocumentsSystem
         public IIdentifier ReceivedById { get => GetIdentifier(nameof(ReceivedById)); set => SetIdentifier(nameof(ReceivedById), value); }
 
         /// <summary>The contractor who issued the document; setting it replaces the previous one among the subjects.</summary>
-        public IDocumentSubject Issuer
-        {
-            get => Subjects.Find(s => s.Kind == SubjectKind.Contractor || s.Kind == SubjectKind.ContractorSubject);
-            set
-            {
-                IDocumentSubject old = Issuer;
-                if (old != null)
-                    Subjects.Remove(old);
-                if (value != null)
-                    AddSubject(value);
-            }
-        }
+        public IDocumentSubject Issuer { get => ContractorSubject; set => ContractorSubject = value; }
 
         /// <summary>The document kind (an element of the kinds dictionary).</summary>
         public IIdentifier KindId { get => GetIdentifier(nameof(KindId)); set => SetIdentifier(nameof(KindId), value); }
