@@ -22,6 +22,8 @@ namespace PrilaDex
         last,
         // Names the documents list (005) uses for the same filters.
         Equals = equal, NotEquals = different, Contains = like, DoesNotContain = notLike, StartsWith = startsWith, EndsWith = endsWith,
-        Between = between, GreaterOrEquals = graterOrEqual, LessOrEquals = smallerOrEqual, In = inList, NotIn = notInList, Last = last, LastXDays = last
+        Between = between, GreaterOrEquals = graterOrEqual, LessOrEquals = smallerOrEqual, In = inList, NotIn = notInList, Last = last, LastXDays = last,
+        // and the names the users list (005) filters its login by.
+        Equal = equal, DiffEqual = different, Greater = grater, GreaterEqual = graterOrEqual, Less = smaller, LessEqual = smallerOrEqual, Like = like
     }
 }

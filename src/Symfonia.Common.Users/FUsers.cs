@@ -29,7 +29,9 @@ namespace Symfonia.Common.Users
             IUser found = null;
             var result = Do(nameof(GetUser), () =>
             {
-                found = DALSql.Query(Select + "WHERE Id = @p0", CUser.Read, id?.IntId ?? 0).FirstOrDefault();
+                found = id != null && id.GuidId != Guid.Empty
+                    ? DALSql.Query(Select + "WHERE Guid = @p0", CUser.Read, id.GuidId).FirstOrDefault()
+                    : DALSql.Query(Select + "WHERE Id = @p0", CUser.Read, id?.IntId ?? 0).FirstOrDefault();
                 if (found == null) throw new UsersUserNotFoundException(id?.ToString());
             });
             user = found;

@@ -210,7 +210,7 @@ namespace PrilaDex.DocumentsSystem.UI
         {
             switch (feature.Type)
             {
-                case DisplayFeatureType.User: return new PrilaDex.DocumentsSystem.Services.ListedTypes.LorvomexAdministrationUser.LorvomexAdministrationUserElementType();
+                case DisplayFeatureType.User: return new UserElementType();
                 case DisplayFeatureType.Contractor: return new ContractorElementType(false, true);
                 case DisplayFeatureType.Person: return new PersonElementType();
                 case DisplayFeatureType.Employee: return new EmployeeElementType(true);
