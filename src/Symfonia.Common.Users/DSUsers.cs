@@ -14,21 +14,14 @@ namespace Symfonia.Common.Users
 
         public UsersDataTable Users => (UsersDataTable)Tables["Users"];
 
-        /// <summary>SSCommon.STUsers.</summary>
-        public class UsersDataTable : DataTable
+        /// <summary>SSCommon.STUsers: the subjects' users table with whether the user is hidden.</summary>
+        public class UsersDataTable : Symfonia.Common.Subjects.DSSubjects.UsersDataTable
         {
-            public UsersDataTable() : base("Users")
+            public UsersDataTable()
             {
-                ExtendedProperties["DbName"] = "SSCommon.STUsers";
-                IdColumn = Columns.Add("Id", typeof(int));
-                GuidColumn = Columns.Add("Guid", typeof(Guid));
-                LoginNameColumn = Columns.Add("LoginName", typeof(string));
                 HiddenColumn = Columns.Add("Hidden", typeof(bool));
             }
 
-            public DataColumn IdColumn { get; }
-            public DataColumn GuidColumn { get; }
-            public DataColumn LoginNameColumn { get; }
             public DataColumn HiddenColumn { get; }
 
             protected override Type GetRowType() => typeof(UsersRow);
