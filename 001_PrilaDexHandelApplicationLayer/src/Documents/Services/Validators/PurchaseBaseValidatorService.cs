@@ -26,7 +26,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
     /// <summary>
     /// Serwis walidacji dokumentu handlowego zakupu
     /// </summary>
-    public class PurchaseBaseValidatorService : TradeBaseValidatorService, IPurchaseBaseValidatorService
+    public partial class PurchaseBaseValidatorService : TradeBaseValidatorService, IPurchaseBaseValidatorService
     {
         #region Members
 
@@ -251,11 +251,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Validators
             // position whose cost passes that check still gets an error if its cost is negative.
             if (!_purchaseBaseDocumentBusinessService.IsCostValid(pos.CostPLN, pos.InventoryValueSum, pos.IsService))
             {
-                pos.CostPLN.AddError(PurchaseDocumentMessages.CostMustBeGraterThanInventorySum(_lpService.GetLp(pos, positions), pos.InventoryValueSum));
+                pos.GetXSourceRow<PurchasePosition>().CostPLN.AddError(PurchaseDocumentMessages.CostMustBeGraterThanInventorySum(_lpService.GetLp(pos, positions), pos.InventoryValueSum));
             }
             else if (pos.CostPLN < 0 && pos.IsService)
             {
-                pos.CostPLN.AddError(PurchaseDocumentMessages.CostMustBeGraterThanZero(_lpService.GetLp(pos, positions)));
+                pos.GetXSourceRow<PurchasePosition>().CostPLN.AddError(PurchaseDocumentMessages.CostMustBeGraterThanZero(_lpService.GetLp(pos, positions)));
             }
         }
 
