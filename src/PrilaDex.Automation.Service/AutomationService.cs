@@ -18,6 +18,16 @@ namespace PrilaDex.Automation.Service
         private static readonly Dictionary<Guid, IExecutor> _executors = new Dictionary<Guid, IExecutor>();
         private static readonly Dictionary<Guid, HashSet<Guid>> _typeExecutors = new Dictionary<Guid, HashSet<Guid>>();
         private static readonly Dictionary<Guid, object> _executorLocks = new Dictionary<Guid, object>();
+        private static readonly List<ITask> _tasks = new List<ITask>();
+
+        /// <summary>A task was registered or its state changed.</summary>
+        public static event EventHandler<TaskChangedEventArgs> TaskChanged;
+
+        /// <summary>The tasks registered in this run, of the type (all types when null), oldest first.</summary>
+        public static List<ITask> GetTasks(Guid? typeId)
+        {
+            lock (_sync) return _tasks.Where(t => typeId == null || t.TypeID == typeId.Value).ToList();
+        }
 
         internal static IEnumerable<IExecutor> Executors
         {
@@ -83,6 +93,8 @@ namespace PrilaDex.Automation.Service
                 Task<T> task = new Task<T>(typeId, executorId, data);
                 executor.CreateSteps(task);
                 if (!task.Steps.Any()) task.AddStep(new Step(typeId, executorId));
+                lock (_sync) _tasks.Add(task);
+                _OnTaskChanged(task);
                 System.Threading.Tasks.Task.Run(() => _Run(task));
             }
             catch (Exception e) { result.Add(e); }
@@ -105,10 +117,19 @@ namespace PrilaDex.Automation.Service
         private static void _Run<T>(Task<T> task)
         {
             task.State = TaskState.Running;
+            _OnTaskChanged(task);
             bool ok = true;
             foreach (Step step in task.Steps)
                 ok &= _RunStep(task, step, task.Data);
             task.State = ok ? TaskState.Done : TaskState.Error;
+            _OnTaskChanged(task);
+        }
+
+        private static void _OnTaskChanged(ITask task)
+        {
+            EventHandler<TaskChangedEventArgs> handler = TaskChanged;
+            if (handler != null)
+                handler(null, new TaskChangedEventArgs(task));
         }
 
         private static bool _RunStep<T>(Task<T> task, Step step, object data)
@@ -141,5 +162,15 @@ namespace PrilaDex.Automation.Service
             }
             return all;
         }
+    }
+
+    public class TaskChangedEventArgs : EventArgs
+    {
+        public TaskChangedEventArgs(ITask task)
+        {
+            Task = task;
+        }
+
+        public ITask Task { get; private set; }
     }
 }

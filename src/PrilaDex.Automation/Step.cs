@@ -50,11 +50,23 @@ namespace PrilaDex.Automation
         Error
     }
 
+    /// <summary>A registered task whatever its data type, as the automation lists show it.</summary>
+    public interface ITask
+    {
+        Guid ID { get; }
+        Guid TypeID { get; }
+        TaskState State { get; }
+        DateTime Registered { get; }
+        List<string> Log { get; }
+        /// <summary>What the task works on (its data as text).</summary>
+        string Description { get; }
+    }
+
     /// <summary>
     /// A registered task: its data and the steps that carry it out. Without steps of its own the task
     /// is carried out by the executor it was registered with.
     /// </summary>
-    public class Task<T>
+    public class Task<T> : ITask
     {
         private readonly List<Step> _steps = new List<Step>();
 
@@ -78,6 +90,8 @@ namespace PrilaDex.Automation
         public List<string> Log { get; } = new List<string>();
 
         public IEnumerable<Step> Steps { get { return _steps; } }
+
+        public string Description { get { return Data == null ? string.Empty : Data.ToString(); } }
 
         public void AddStep(Step step)
         {
