@@ -179,8 +179,25 @@ namespace PrilaDex.Subjects.UI
                 CResult result = new CResult("AddNewContractorWizard.Perform");
                 try
                 {
-                    if (!result.Check(ContractorService.ValidateContractor(Contractor)).Error
-                        && !result.Check(ContractorService.SaveContractor(Contractor)).Error)
+                    IResult validation = ContractorService.ValidateContractor(Contractor);
+                    if (validation.Error)
+                    {
+                        result.Check(validation);
+                        Messenger.ShowResult(result);
+                        return;
+                    }
+                    // Business warnings are listed and the user decides whether to save anyway,
+                    // as in the contractor's details.
+                    if (validation.State == EResultStatus.Warning)
+                    {
+                        string warnings = string.Empty;
+                        int i = 1;
+                        foreach (Exception warning in validation.GetWarnings(true, typeof(SCTWarning)))
+                            warnings = string.Format("{0}\n{1}) {2}", warnings, i++, warning.Message);
+                        if (Messenger.AskYesNo(warnings + "\n\nCzy kontynuować?") != MessengerResult.Yes)
+                            return;
+                    }
+                    if (!result.Check(ContractorService.SaveContractor(Contractor)).Error)
                         Saved = true;
                 }
                 catch (Exception e)
