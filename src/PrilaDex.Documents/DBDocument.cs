@@ -48,6 +48,14 @@ namespace PrilaDex.Documents
         public List<IAttachment> Attachments { get; } = new List<IAttachment>();
         public List<IDocumentSubject> Subjects { get; } = new List<IDocumentSubject>();
 
+        private List<IDocumentFeature> features;
+
+        /// <summary>
+        /// The document's values of the dimensions of the classifications of its type and of the types above it
+        /// (null where it has none), read once from the classifications' tables.
+        /// </summary>
+        public IList<IDocumentFeature> Features => features ?? (features = DocumentFeature.Read(this));
+
         /// <summary>
         /// The values a specialised document keeps beyond the common columns, by name, as invariant text.
         /// </summary>

@@ -18,6 +18,8 @@ namespace PrilaDex.Documents
         Guid? PoohDocumentUUID { get; set; }
         List<IAttachment> Attachments { get; }
         List<IDocumentSubject> Subjects { get; }
+        /// <summary>The document's values of the dimensions of its type's classifications (its extended features).</summary>
+        IList<IDocumentFeature> Features { get; }
         void AddAttachment(IAttachment attachment);
         void RemoveAttachment(IAttachment attachment);
         void AddSubject(IDocumentSubject subject);

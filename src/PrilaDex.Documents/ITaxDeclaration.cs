@@ -4,9 +4,10 @@ using Symfonia.Common.Defs;
 namespace PrilaDex.Documents
 {
     /// <summary>
-    /// Deklaracja podatkowa jako dokument: formularz, urząd, okres, podatnik i płatnik.
+    /// Deklaracja podatkowa jako dokument: formularz, urząd, okres, podatnik i płatnik; potwierdzana przez bramkę
+    /// dokumentem UPO.
     /// </summary>
-    public interface ITaxDeclaration : IDocument
+    public interface ITaxDeclaration : IDocument, PrilaDex.DocumentsSystem.IUpoConfirmable
     {
         string FormCode { get; set; }
         short FormVariant { get; set; }
@@ -24,7 +25,6 @@ namespace PrilaDex.Documents
         bool IsConfirmed { get; set; }
         bool IsRejected { get; set; }
         IAttachment OriginalContent { get; }
-        IAttachment Upo { get; }
         PrilaDex.ElectronicTaxDeclarations.GateType GateType { get; }
         string DocumentNameToModulesRecognition { get; }
         string ReferenceNumber { get; set; }

@@ -40,6 +40,12 @@ namespace PrilaDex.DocumentsSystem
 
         /// <summary>The contractor the invoice is issued to (among the subjects).</summary>
         public IDocumentSubject Recipient => ContractorSubject;
+
+        /// <summary>
+        /// Whether the documents system may remove the invoice itself: no client application (the one that
+        /// issued it or one that imported it) has marked it as its own.
+        /// </summary>
+        public bool Possible2Remove() => !Services.FClientDocuments.IsDocumentImportedByAnyone(Id.IntId);
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using Symfonia.Common.Essets;
 
 namespace PrilaDex.Tools
 {
-    public static class SecurityManager
+    public static partial class SecurityManager
     {
         #region SecurityManagerSessionData
 
