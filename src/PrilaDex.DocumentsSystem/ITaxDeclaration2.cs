@@ -21,9 +21,6 @@ namespace PrilaDex.DocumentsSystem
         DateTime? EDeclarationIsGettingStatusesDateLastTry { get; set; }
         /// <summary>The state the e-Declarations service last gave (its Polish name).</summary>
         string EDeclarationState { get; set; }
-        /// <summary>The gateway the declaration is sent through.</summary>
-        /// <summary>Name under which the declaration is shown and told apart in the modules (form, period, number).</summary>
-        /// <summary>Reference number the gateway gave the sent declaration (printed with its UPO).</summary>
         /// <summary>The certificate the declaration was signed with (read from its signature); null when none.</summary>
         System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate { get; }
         /// <summary>The authorization data the declaration was sent with instead of a signature; null when none.</summary>
