@@ -8,5 +8,7 @@ namespace PrilaDex.App.Interfaces.Lists
     public interface ISelectedRowsIterator
     {
         IEnumerable<int> SelectedRowsId { get; }
+
+        int SelectedRowsCount { get; }
     }
 }

@@ -13,5 +13,9 @@ namespace PrilaDex.Common.SQL.DAL
         OneCurrentSomeNotVisible,
         SomeVisibleSelected,
         SomeNotVisibleSelected,
+        /// <summary>One item of a list view model is selected.</summary>
+        Single,
+        /// <summary>Several items of a list view model are selected.</summary>
+        Multi,
     }
 }

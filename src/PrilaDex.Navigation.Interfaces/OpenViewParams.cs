@@ -22,12 +22,16 @@ namespace PrilaDex.Navigation.Interfaces
 
         public bool OpenUsingLastFrameParams { get; set; }
 
-        public Size Size { get; set; }
+        /// <summary>The size of the view; none keeps the frame's own.</summary>
+        public Size? Size { get; set; }
+
+        /// <summary>Where the view's window opens; none keeps the frame's own.</summary>
+        public Point? Position { get; set; }
 
         public bool ShowProgressControl { get; set; }
 
-        /// <summary>Milliseconds before the progress shows.</summary>
-        public int ProgressDelay { get; set; }
+        /// <summary>Milliseconds before the progress shows; none keeps the frame's own delay.</summary>
+        public int? ProgressDelay { get; set; }
 
         /// <summary>The SQL filter of the card index that the view opens with.</summary>
         public string CardIndexFilter { get; set; }
