@@ -63,6 +63,7 @@ using PrilaDex.Users.Interfaces.Services;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Consts = PrilaDex.Handel.Interfaces.Consts.Clasifications;
 
 namespace Contacts.Module
 {
