@@ -4,6 +4,9 @@ using System.Windows.Input;
 using Microsoft.Practices.Unity;
 using PrilaDex.App.Interfaces.Commands;
 using PrilaDex.Common.Controls.Commands;
+using PrilaDex.Common.Interfaces.CardIndex;
+using Unity;
+using IUnityContainer = Microsoft.Practices.Unity.IUnityContainer;
 
 namespace PrilaDex.Common.Controls.Helpers
 {
@@ -31,6 +34,39 @@ namespace PrilaDex.Common.Controls.Helpers
             string headerInfo, string imageSourceName, ICommand command, Func<bool> isVisible, Func<bool> isVisibleInContextMenu)
         {
             return Register<T>(container, name, headerInfo, imageSourceName, command, isVisible, isVisibleInContextMenu, new InputGesture[0]);
+        }
+
+        /// <summary>
+        /// A menu button: executing it opens its menu, whose items are the operations that the modules
+        /// give the named card index (ICardIndexMenuOperationsRegister.MenuOperationsNeeded) under the
+        /// menu's name ("Operacje~/!Kopiuj ofertę" is in menu "Operacje"); they are asked for when the
+        /// card index builds its commands, after every module has added its handler.
+        /// </summary>
+        public static IUnityContainer RegisterCommandPluginWithMenu<T>(this IUnityContainer container, string headerInfo,
+            string imageSourceName, string cardIndexName, string menuName)
+        {
+            container.Inner.RegisterFactory<ICommandPlugin<T>>(headerInfo, c =>
+            {
+                var menu = new CardIndexContextMenu();
+                foreach (var operation in c.Resolve<ICardIndexMenuOperationsRegister>().GetMenuOperations(cardIndexName, null))
+                {
+                    if (operation.Path != null && operation.Path.StartsWith(menuName + "~/!", StringComparison.Ordinal))
+                        menu.MenuOperations.Add(operation);
+                }
+
+                CommandWrapperPluginValueSource showMenu = null;
+                showMenu = new CommandWrapperPluginValueSource(parameter => showMenu.ShowMenu = true);
+                return new CardIndexCommandWrapperPluginWithMenu<T>(showMenu, () => true, () => false, menu)
+                {
+                    HeaderInfo = headerInfo,
+                    ImageSourceName = imageSourceName
+                };
+            });
+
+            if (!container.IsRegistered<IEnumerable<ICommandPlugin<T>>>())
+                container.RegisterType<IEnumerable<ICommandPlugin<T>>, ICommandPlugin<T>[]>();
+
+            return container;
         }
 
         private static IUnityContainer Register<T>(IUnityContainer container, string name, string headerInfo, string imageSourceName,

@@ -393,6 +393,17 @@ namespace DevExpress.XtraScheduler
 {
     public enum AppointmentType { Normal, Pattern, Occurrence, ChangedOccurrence, DeletedOccurrence }
 
+    /// <summary>The day a printed week starts with.</summary>
+    public enum FirstDayOfWeek { Monday }
+
+    /// <summary>A span of time from Start to End.</summary>
+    public class TimeInterval
+    {
+        public TimeInterval(DateTime start, DateTime end) { Start = start; End = end; }
+        public DateTime Start { get; }
+        public DateTime End { get; }
+    }
+
     /// <summary>The values kept under names on an appointment.</summary>
     public class CustomFieldCollection
     {

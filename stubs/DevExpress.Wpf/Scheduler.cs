@@ -1,15 +1,35 @@
 // Stand-in for DevExpress.Xpf.Scheduler, .Scheduler.Reporting and DevExpress.Xpf.Printing: the
 // scheduler control (a WPF Control) with its appointment labels and statuses, and the printing
-// settings and preview helper that the calendar module calls.
+// settings and preview helper that the calendar module calls; the scheduler's commands are routed
+// commands that the view hosting the control handles.
+using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
+using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduler
 {
     public class SchedulerControl : Control
     {
+        /// <summary>The time span of the selected cells (today until a selection is made).</summary>
+        public TimeInterval SelectedInterval { get; set; } = new TimeInterval(DateTime.Today, DateTime.Today.AddDays(1));
+    }
+
+    /// <summary>The scheduler's toolbar commands, run with the scheduler control as their parameter.</summary>
+    public static class SchedulerUICommand
+    {
+        public static ICommand NewAppointment { get; } = Create(nameof(NewAppointment));
+        public static ICommand SwitchToDayView { get; } = Create(nameof(SwitchToDayView));
+        public static ICommand SwitchToWorkWeekView { get; } = Create(nameof(SwitchToWorkWeekView));
+        public static ICommand SwitchToFullWeekView { get; } = Create(nameof(SwitchToFullWeekView));
+        public static ICommand SwitchToMonthView { get; } = Create(nameof(SwitchToMonthView));
+        public static ICommand SwitchToGroupByNone { get; } = Create(nameof(SwitchToGroupByNone));
+        public static ICommand SwitchToGroupByResource { get; } = Create(nameof(SwitchToGroupByResource));
+
+        private static RoutedUICommand Create(string name) => new RoutedUICommand(name, name, typeof(SchedulerControl));
     }
 
     public class AppointmentLabel
@@ -46,9 +66,8 @@ namespace DevExpress.Xpf.Scheduler.Reporting
     public class DXSchedulerControlPrintAdapter
     {
         public SchedulerControl SchedulerControl { get; set; }
-        // Typed loosely until the WinForms scheduler stand-in declares TimeInterval and FirstDayOfWeek.
-        public object TimeInterval { get; set; }
-        public object FirstDayOfWeek { get; set; }
+        public DevExpress.XtraScheduler.TimeInterval TimeInterval { get; set; }
+        public DevExpress.XtraScheduler.FirstDayOfWeek FirstDayOfWeek { get; set; }
     }
 
     public class SchedulerPrintingSettings

@@ -1,6 +1,7 @@
 // Stand-in for the old Unity (Microsoft.Practices.Unity, before version 5): its container interface and
 // registration members, handed on to one Unity 5 container, so old modules and new share registrations.
 using System;
+using System.Collections.Generic;
 using Unity;
 using Unity.Injection;
 using Unity.Lifetime;
@@ -11,6 +12,9 @@ namespace Microsoft.Practices.Unity
     {
         /// <summary>The Unity 5 container that holds the registrations.</summary>
         global::Unity.IUnityContainer Inner { get; }
+
+        /// <summary>The registrations made so far (type, name, mapped type, lifetime).</summary>
+        IEnumerable<IContainerRegistration> Registrations { get; }
     }
 
     public class UnityContainer : IUnityContainer
@@ -25,6 +29,8 @@ namespace Microsoft.Practices.Unity
         }
 
         public global::Unity.IUnityContainer Inner { get; }
+
+        public IEnumerable<IContainerRegistration> Registrations => Inner.Registrations;
 
         public void Dispose() => Inner.Dispose();
     }
