@@ -61,6 +61,11 @@ namespace PrilaDex.Documents
         /// </summary>
         public Dictionary<string, string> Properties { get; } = new Dictionary<string, string>();
 
+        /// <summary>Puts the values a specialised document hands out as objects back into Properties (before it is stored).</summary>
+        internal virtual void StoreValues()
+        {
+        }
+
         public void AddAttachment(IAttachment attachment)
         {
             if (attachment != null && !Attachments.Contains(attachment))

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using PrilaDex.Documents;
@@ -53,17 +54,37 @@ namespace PrilaDex.DocumentsSystem
 
         protected void SetDate(string name, DateTime? value) => SetString(name, value?.ToString("o", CultureInfo.InvariantCulture));
 
-        /// <summary>An identifier kept as "key;guid".</summary>
+        private readonly Dictionary<string, IIdentifier> identifiers = new Dictionary<string, IIdentifier>();
+
+        /// <summary>
+        /// An identifier kept as "key;guid". The document holds the object it hands out, so a change made through it
+        /// (agreement.AgreementDirectionId.GuidId = ...) is stored with the document.
+        /// </summary>
         protected IIdentifier GetIdentifier(string name)
         {
+            if (identifiers.TryGetValue(name, out IIdentifier held))
+                return held;
             string value = GetString(name);
             if (value == null) return null;
             string[] parts = value.Split(';');
-            return new CIdentifier(int.Parse(parts[0], CultureInfo.InvariantCulture), new Guid(parts[1]));
+            return identifiers[name] = new CIdentifier(int.Parse(parts[0], CultureInfo.InvariantCulture), new Guid(parts[1]));
         }
 
         protected void SetIdentifier(string name, IIdentifier value)
-            => SetString(name, value == null ? null : value.IntId.ToString(CultureInfo.InvariantCulture) + ";" + value.GuidId);
+        {
+            if (value == null) identifiers.Remove(name);
+            else identifiers[name] = value;
+            SetString(name, FormatIdentifier(value));
+        }
+
+        private static string FormatIdentifier(IIdentifier value)
+            => value == null ? null : value.IntId.ToString(CultureInfo.InvariantCulture) + ";" + value.GuidId;
+
+        internal override void StoreValues()
+        {
+            foreach (var pair in identifiers)
+                SetString(pair.Key, FormatIdentifier(pair.Value));
+        }
 
         /// <summary>The contractor among the subjects; setting it replaces the previous one.</summary>
         protected IDocumentSubject ContractorSubject
