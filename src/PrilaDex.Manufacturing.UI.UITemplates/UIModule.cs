@@ -15,7 +15,8 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
     /// stored in MF.ProductionSysMenu (groups and their entries, in Sequence order; entries marked
     /// AdminOnly only in the administrator's menu), tells a clicked entry to NavigationItemClick (its
     /// Code, and its ID as text), and opens the windows the entries lead to as documents of the main
-    /// window (SwitchForm): a window already open under the same type and ID is brought forward.
+    /// window (SwitchForm): a window already open under the same type and ID is brought forward (a
+    /// window without an ID, such as a list opened in one of its modes, opens anew).
     /// </summary>
     public abstract class UIModule
     {
@@ -97,7 +98,7 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
                 return null;
             }
             string id = (form as UIBaseTemplate)?.ID;
-            if (reuseOpened && id != null)
+            if (reuseOpened && !string.IsNullOrEmpty(id))
             {
                 var opened = FindOpened(form.GetType(), id);
                 if (opened != null)

@@ -24,7 +24,7 @@ namespace PrilaDex.Manufacturing.Start
                 result = ManufacturingStart.LogOn(login, password, string.Equals(settings["Forte"], "true", StringComparison.OrdinalIgnoreCase), out session);
             if (result.Error)
             {
-                string message = string.Join(Environment.NewLine, result.GetErrors<Exception>(true).Select(e => e.Message));
+                string message = string.Join(Environment.NewLine, result.GetErrors<Exception>(true).Select(e => e.Message).Distinct());
                 Console.Error.WriteLine(message);
                 XtraMessageBox.Show(message, "Produkcja", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return 1;

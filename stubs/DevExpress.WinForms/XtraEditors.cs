@@ -329,6 +329,7 @@ namespace DevExpress.XtraEditors
 
         protected virtual object ParseText(string text)
         {
+            text = text ?? string.Empty;
             if (text.Length == 0 && (Properties.AllowNullInput != DefaultBoolean.False)) return EditValue is string ? "" : null;
             if (Properties.Mask.MaskType == DevExpress.XtraEditors.Mask.MaskType.Numeric) return decimal.TryParse(text, out var d) ? (object)d : EditValue;
             if (Properties.Mask.MaskType == DevExpress.XtraEditors.Mask.MaskType.DateTime) return DateTime.TryParse(text, out var t) ? (object)t : EditValue;

@@ -40,12 +40,19 @@ namespace DevExpress.Xpo
         public static MemoryStore For(string connectionString)
         {
             string key = connectionString ?? "";
-            try { var b = new SqlConnectionStringBuilder(key); key = (b.DataSource + "|" + b.InitialCatalog).ToUpperInvariant(); } catch (ArgumentException) { }
+            try { var b = new SqlConnectionStringBuilder(SqlConnectionString(key)); key = (b.DataSource + "|" + b.InitialCatalog).ToUpperInvariant(); } catch (ArgumentException) { }
             lock (stores)
             {
                 if (!stores.TryGetValue(key, out var s)) stores[key] = s = new MemoryStore();
                 return s;
             }
+        }
+        /// <summary>The connection string less XPO's own "XpoProvider" entry, as SQL Server takes it.</summary>
+        internal static string SqlConnectionString(string connectionString)
+        {
+            var b = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionString ?? "" };
+            b.Remove("XpoProvider");
+            return b.ConnectionString;
         }
         public Table Get(string name) { if (!tables.TryGetValue(name, out var t)) tables[name] = t = new Table(); return t; }
         public IEnumerable<KeyValuePair<string, Table>> Tables => tables;
@@ -101,7 +108,7 @@ namespace DevExpress.Xpo
         {
             get
             {
-                if (connection == null) connection = new SqlConnection(ConnectionString);
+                if (connection == null) connection = new SqlConnection(MemoryStore.SqlConnectionString(ConnectionString));
                 if (connection.State != ConnectionState.Open) connection.Open();
                 return connection;
             }
