@@ -27,6 +27,8 @@ namespace Symfonia.MF.Reports.Data.DbContext
         public ProductionDbContext(bool configureForSaRequirements = true)
             : base(configureForSaRequirements ? DatabaseConnectionSupplier.SAConnectionString : DatabaseConnectionSupplier.ConnectionString)
         {
+            FinishedJobs = Set<ProductionOrderJob>();
+            ProductionSettings = Set<ProductionSysSetting>();
         }
 
         public DbSet<ProductionMachine> ProductionMachines { get; set; }
@@ -93,11 +95,14 @@ namespace Symfonia.MF.Reports.Data.DbContext
 
         public DbSet<ReceiptOperationDocument> ReceiptOperationDocuments { get; set; }
 
-        /// <summary>The finished (reported) jobs: <see cref="ProductionOrderJob"/>.</summary>
-        public DbSet<ProductionOrderJob> FinishedJobs => Set<ProductionOrderJob>();
+        /// <summary>
+        /// The finished (reported) jobs: <see cref="ProductionOrderJobs"/> under another name, a field, so that
+        /// the model does not take it for a second set of the same entity.
+        /// </summary>
+        public readonly DbSet<ProductionOrderJob> FinishedJobs;
 
-        /// <summary>The production settings: <see cref="ProductionSysSettings"/>.</summary>
-        public DbSet<ProductionSysSetting> ProductionSettings => Set<ProductionSysSetting>();
+        /// <summary>The production settings: <see cref="ProductionSysSettings"/> under another name (a field, as above).</summary>
+        public readonly DbSet<ProductionSysSetting> ProductionSettings;
 
         /// <summary>The ERP's table HM.KH (warehouses, departments ..., told apart by Type).</summary>
         public DbSet<ErpWarehouse> KH { get; set; }

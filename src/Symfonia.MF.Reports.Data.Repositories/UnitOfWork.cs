@@ -11,13 +11,9 @@ namespace Symfonia.MF.Reports.Data.Repositories
     {
         private readonly ProductionDbContext _context;
 
-        public UnitOfWork() : this(new ProductionDbContext())
+        public UnitOfWork()
         {
-        }
-
-        public UnitOfWork(ProductionDbContext context)
-        {
-            _context = context;
+            var context = _context = new ProductionDbContext();
             ProductionOrders = new ProductionOrderRepository(context);
             ProductionOrderOperations = new Repository<ProductionOrderOperation>(context);
             ProductionOrderTrashes = new Repository<ProductionOrderTrash>(context);

@@ -20,5 +20,6 @@ namespace Symfonia.MF.Reports.Models
         public const string HideGoodAndBadQuantityFields = nameof(HideGoodAndBadQuantityFields);
         public const string AutomaticLogoutAfterOperationStart = nameof(AutomaticLogoutAfterOperationStart);
         public const string RequireNotes = nameof(RequireNotes);
+        public const string MultipleOperationsInParallel = nameof(MultipleOperationsInParallel);
     }
 }

@@ -13,7 +13,7 @@ using Symfonia.MF.Reports.Models.Site;
 
 namespace PrilaDex.Reports.Services.Services.Inventory
 {
-    public class InventoryService : IInventoryService
+    public partial class InventoryService : IInventoryService
     {
         /// <summary>
         /// An inventory is valid only when a KH row with this ID has Type 105. Each call opens its

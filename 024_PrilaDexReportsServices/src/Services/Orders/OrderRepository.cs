@@ -8,7 +8,7 @@ using Symfonia.MF.Reports.Models.Order;
 
 namespace PrilaDex.Reports.Services.Services.Orders;
 
-public class OrderRepository : ObservableObject, IOrderRepository
+public class OrderRepository : ObservableObject, IOrderRepository, PrilaDex.Reports.Services.Interfaces.Orders.IOrderRepository
 {
 	private readonly IMachineCenterRepository _machineCenterRepository;
 	private Order _selectedOrder;

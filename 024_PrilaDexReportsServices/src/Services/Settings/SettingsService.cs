@@ -13,7 +13,7 @@ namespace PrilaDex.Reports.Services.Services.Settings
     /// Reads terminal settings stored as text in the database; every getter opens its own context,
     /// so each call is a separate query and nothing is cached.
     /// </summary>
-    public class SettingsService : ISettingsService
+    public partial class SettingsService : ISettingsService
     {
         public Resolution GetSettingResolution()
         {
