@@ -48,6 +48,8 @@ namespace PrilaDex.Tests
             Assert.Same(loader.ResolveType<IOrderRepository>(), loader.ResolveType<PrilaDex.Reports.Services.Interfaces.Orders.IOrderRepository>());
             Assert.Same(loader.ResolveType<PrilaDex.Reports.Services.Interfaces.Inventory.IInventoryService>(),
                 loader.ResolveType<Symfonia.MF.Reports.Interface.IServices.IInventoryService>());
+            Assert.Same(loader.ResolveType<PrilaDex.Reports.Services.Interfaces.IDocumentService>(),
+                loader.ResolveType<Symfonia.MF.Reports.Interface.IServices.IDocumentService>());
             Assert.IsType<PrilaDex.Reports.Services.Services.CleanerService>(loader.ResolveType<ICleanerService>());
         }
 

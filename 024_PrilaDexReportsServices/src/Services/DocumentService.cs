@@ -19,7 +19,7 @@ namespace PrilaDex.Reports.Services.Services
     /// Looks up documentation attached to receipts, orders and operations, and holds the current
     /// lookup kind and any report items for binding.
     /// </summary>
-    public class DocumentService : NotifyPropertyChanged, IDocumentService
+    public partial class DocumentService : NotifyPropertyChanged, IDocumentService
     {
         private readonly IOrderRepository _orderRepository;
 
