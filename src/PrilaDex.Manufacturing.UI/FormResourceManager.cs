@@ -5,9 +5,9 @@ using System.Resources;
 namespace PrilaDex.Manufacturing.UI
 {
     /// <summary>
-    /// The resource lookup of the manufacturing windows' designers (images of buttons, layouts): no
-    /// .resx is shipped, so where a window has no resources a lookup finds nothing (null, no resources
-    /// applied) and the window is built without them, instead of failing on the missing resources.
+    /// The resource lookup of the manufacturing windows' designers (images of buttons, layouts): the
+    /// windows' .resx hold placeholder pictures only, so where a window has no resources, or its .resx
+    /// lacks a key, a lookup finds nothing (null, no resources applied) instead of failing.
     /// </summary>
     public class FormResourceManager : System.ComponentModel.ComponentResourceManager
     {
