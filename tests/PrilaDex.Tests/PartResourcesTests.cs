@@ -1,4 +1,5 @@
 using PrilaDex.DocumentsSystem.Services;
+using PrilaDex.DocumentsSystem.UI.Controls;
 using PrilaDex.DocumentsSystem.UI.Forms;
 using Xunit;
 
@@ -18,12 +19,14 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
-        public void AFormWhoseDesignerReadsItsIconOpens()
+        public void WindowsWhoseDesignersReadTheirIconAndImageListOpen()
         {
             using (var form = new FileProgresForm(2))
+            using (var declaration = new DeclarationControl())
             {
+                form.Controls.Add(declaration);
                 form.Show();
-                Assert.True(form.Visible);
+                Assert.True(declaration.Visible);
             }
         }
     }
