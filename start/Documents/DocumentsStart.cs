@@ -28,8 +28,8 @@ namespace PrilaDex.Start.Documents
     /// <summary>
     /// Sets the documents system going in the main window: the service locator (the log, the business line), the messenger and status bar on the window,
     /// the product line's plugin, the kernel's registries, the documents system and its entities, the
-    /// company log-on, then the UI and its navigation. Each step's result is gathered; a step that
-    /// fails (the company database on a machine without SQL Server) does not stop the ones after it.
+    /// company log-on, then the UI and its navigation. Each step's result is gathered and a failed step does not
+    /// stop the ones after it; the steps on the company database run only once it is joined.
     /// </summary>
     public static class DocumentsStart
     {
