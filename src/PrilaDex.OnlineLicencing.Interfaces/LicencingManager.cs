@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PrilaDex.OnlineLicencing.Interfaces.Entities;
+using PrilaDex.OnlineLicencing.Interfaces.Enums;
+using Symfonia.Common.Licencing;
+
+namespace PrilaDex.OnlineLicencing.Interfaces
+{
+    /// <summary>
+    /// The licences of the program: those that FLicencing holds for the modules' prefixes (it holds
+    /// one only for a verified licence key). A module without one has no licence and no functionality.
+    /// </summary>
+    public class LicencingManager : ILicencingManager
+    {
+        public LicenceData GetLicenceData(LicenceSource source)
+        {
+            CResultVerify(FLicencing.GetLicences(true, (FilterItems)null, out List<ILicence> licences));
+            var data = new LicenceData();
+            data.Licences.Items.AddRange(licences.Select(ToLicence));
+            return data;
+        }
+
+        /// <summary>The module's licence; null when the module has none.</summary>
+        public Licence GetModuleLicence(string moduleLicenceCode)
+        {
+            CResultVerify(FLicencing.GetRegisteredLicenceByPrefix(moduleLicenceCode, out ILicence licence));
+            return licence == null ? null : ToLicence(licence);
+        }
+
+        /// <summary>Refused: no licence service is reachable from here to register with.</summary>
+        public void SendRegistration(RegistrationData registrationData) =>
+            throw new InvalidOperationException("Nie można wysłać rejestracji licencji: brak połączenia z usługą licencji.");
+
+        private static Licence ToLicence(ILicence l)
+        {
+            var licence = new Licence { Module = l.Prefix, Prefix = l.Prefix, LicenceNumber = l.LicenceNumber, Kind = l.Kind.ToString() };
+            var switches = new[] { l.Przelacznik1, l.Przelacznik2, l.Przelacznik3, l.Przelacznik4 };
+            for (int i = 0; i < switches.Length; i++)
+                licence.Functionalities.Add(new Entities.Functionality
+                {
+                    Code = "Przelacznik" + (i + 1),
+                    Enabled = switches[i] && !l.Expired,
+                    ValidTo = l.ValidTo ?? DateTime.MaxValue,
+                });
+            return licence;
+        }
+
+        private static void CResultVerify(Symfonia.Common.Defs.IResult result)
+        {
+            if (!result.Success)
+                throw new InvalidOperationException(result.ToString());
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Windows;
+using Prism.Ioc;
+using Prism.Modularity;
+using Prism.Unity;
+using Unity;
+
+namespace PrilaDex.Shell
+{
+    /// <summary>
+    /// The shell's Prism bootstrapper on the one Unity 5 container: the registrations and modules of
+    /// <see cref="ShellContainer"/>, then the main window, then the launch flow.
+    /// </summary>
+    public class ShellBootstrapper : PrismBootstrapper
+    {
+        private readonly string[] args;
+
+        public ShellBootstrapper(string[] args)
+        {
+            this.args = args;
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry) =>
+            ShellContainer.RegisterTypes(((IContainerExtension<IUnityContainer>)containerRegistry).Instance);
+
+        protected override void ConfigureModuleCatalog(IModuleCatalog moduleCatalog) => ShellContainer.ConfigureModules(moduleCatalog);
+
+        protected override DependencyObject CreateShell() => new MainWindow();
+
+        /// <summary>The main window stays hidden until the launch flow shows it (ShowMainFrame).</summary>
+        protected override void OnInitialized()
+        {
+            var container = Container.GetContainer();
+            var mainWindow = (MainWindow)Shell;
+            mainWindow.Attach(container);
+            Application.Current.MainWindow = mainWindow;
+            container.Resolve<LaunchFlow>().Start(mainWindow, args);
+        }
+    }
+}

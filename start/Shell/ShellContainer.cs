@@ -1,0 +1,151 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using PrilaDex.Administration.ApplicationLayer;
+using PrilaDex.Administration.ApplicationLayer.Services;
+using PrilaDex.Administration.Interfaces;
+using PrilaDex.Administration.Interfaces.Services;
+using PrilaDex.Administration.ViewLayer.Services;
+using PrilaDex.App.Interfaces;
+using PrilaDex.Common.Controls;
+using PrilaDex.Common.Interfaces;
+using PrilaDex.Common.Interfaces.CardIndex;
+using PrilaDex.Common.Metadata.API.Events;
+using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Metadata.ApplicationLayer.Server.Filtering;
+using PrilaDex.Common.Metadata.ApplicationLayer.Server.Services;
+using PrilaDex.Database.Interfaces;
+using PrilaDex.FK.Api.Interfaces;
+using PrilaDex.FK.Api.ViewLayer.Interfaces.Services;
+using PrilaDex.Handel.ApplicationLayer.Providers;
+using PrilaDex.Handel.Interfaces;
+using PrilaDex.Handel.Interfaces.HmfInterop;
+using PrilaDex.Handel.Interfaces.Providers;
+using PrilaDex.Navigation.Interfaces;
+using PrilaDex.OnlineLicencing.Interfaces;
+using PrilaDex.Users.Interfaces.Services;
+using Prism.Ioc;
+using Prism.Modularity;
+using Unity;
+
+namespace PrilaDex.Shell
+{
+    /// <summary>
+    /// The shell's container set-up and module list: the host contracts with the program's own
+    /// classes, the parts' own X : IX classes, and the modules in the order of their dependencies.
+    /// Kept apart from the window so that it runs without WPF.
+    /// </summary>
+    public static class ShellContainer
+    {
+        public static void RegisterTypes(IUnityContainer c)
+        {
+            // The host contracts, one instance each where the class keeps state.
+            Single<ILoginService, LoginService>(c);
+            Single<IModulesContainer, ModulesContainer>(c);
+            Single<IApplicationInfo, ApplicationInfo>(c);
+            Single<IPermissionsManager, PermissionsManager>(c);
+            Single<ILicencingManager, LicencingManager>(c);
+            Single<IFunctionalitiesService, FunctionalitiesService>(c);
+            Single<IDateProvider, DateProvider>(c);
+            Single<IServiceFactory, ServiceFactory>(c);
+            Single<ICardIndexMenuOperationsRegister, CardIndexMenuOperationsRegister>(c);
+            Single<ICardIndexFormsNavigator, CardIndexFormsNavigator>(c);
+            Single<IDBAdmin, DBAdmin>(c);
+            Single<IHelpOnline, HelpOnline>(c);
+            Single<IDatabaseManager, DatabaseManager>(c);
+            Single<IJoinedCompaniesManager, JoinedCompaniesManager>(c);
+            Single<IHmfViewRegistry, HmfViewRegistry>(c);
+            Single<ISessionWithGUI, SessionWithGUI>(c);
+            Single<ITelemetryService, TelemetryService>(c);
+            c.RegisterType<ITelemetryLimitedService, TelemetryService>();
+            Single<IMainWindowHandleProvider, MainWindowHandleProvider>(c);
+            Single<IModuleLicenceCodeProvider, ModuleLicenceCodeProvider>(c);
+            Single<IFkNavigator, FkNavigator>(c);
+            Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
+
+            // The parts' own implementations that keep state or that their callers share.
+            Single<IAdministrationStateManager, AdministrationStateManager>(c);
+            Single<ICompanyService, CompanyListService>(c);
+            Single<ICompanyListUIService, CompanyListUIService>(c);
+            Single<IShowMessage, MessageService>(c);
+            Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
+            Single<IDataNotificationsService, DataNotificationsService>(c);
+            foreach (var plugin in new[]
+            {
+                typeof(PrilaDex.Handel.ApplicationLayer.Services.WorkParametersNotificationServicePlugin),
+                typeof(PrilaDex.Handel.ApplicationLayer.Services.ClasificationDefinitionNotificationServicePlugin),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.WorkParametersNotificationServicePlugin),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.FKDictionaryDataNotificationsServicePlugin),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Classifications.ClasificationDefinitionNotificationServicePlugin),
+            })
+                c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
+
+            RegisterByConvention(c);
+        }
+
+        /// <summary>
+        /// The shell's modules, in the order their dependencies give (the module manager sorts them):
+        /// the shell's navigation, 007's currency storage and 023's payment notifications.
+        /// </summary>
+        public static void ConfigureModules(IModuleCatalog catalog)
+        {
+            catalog.AddModule(typeof(NavigationModule));
+            catalog.AddModule(typeof(PrilaDex.FK.Api.CurrencyStorageModule.Module));
+            catalog.AddModule(typeof(PrilaDex.PaymentNotificationSender.Module));
+        }
+
+        /// <summary>
+        /// Each class of the parts that implements the interface of its own name (X : IX) serves that
+        /// interface, unless it is registered above or another class of the same name implements it too.
+        /// </summary>
+        public static void RegisterByConvention(IUnityContainer c)
+        {
+            Type[] types;
+            try { types = typeof(AdministrationStateManager).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+
+            var pairs = types
+                .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && t.IsPublic)
+                .SelectMany(t => InterfacesOf(t).Where(i => i.Name == "I" + t.Name && !i.IsGenericTypeDefinition).Select(i => new { Interface = i, Class = t }))
+                .GroupBy(p => p.Interface)
+                .Where(g => g.Count() == 1 && !c.IsRegistered(g.Key));
+            foreach (var pair in pairs.Select(g => g.Single()))
+                c.RegisterType(pair.Interface, pair.Class);
+        }
+
+        private static Type[] InterfacesOf(Type type)
+        {
+            try { return type.GetInterfaces(); }
+            catch (TypeLoadException) { return Type.EmptyTypes; }
+        }
+
+        private static void Single<TFrom, TTo>(IUnityContainer c) where TTo : TFrom
+        {
+            c.RegisterSingleton<TTo>();
+            c.RegisterType<TFrom, TTo>();
+        }
+    }
+
+    /// <summary>
+    /// The shell's navigation ("NavigationModule", on which 007 depends): the shell navigator, the
+    /// app navigator and the navigation tree, one navigator for them all.
+    /// </summary>
+    [Module(ModuleName = "NavigationModule")]
+    public class NavigationModule : IModule
+    {
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            var c = ((IContainerExtension<IUnityContainer>)containerRegistry).Instance;
+            c.RegisterSingleton<InternalNavigationService>();
+            c.RegisterType<IInternalNavigationService, InternalNavigationService>();
+            c.RegisterSingleton<ShellNavigator>();
+            c.RegisterType<IShellNavigator, ShellNavigator>();
+            c.RegisterType<IShellNavigator2, ShellNavigator>();
+            c.RegisterType<IAppNavigator, ShellNavigator>();
+        }
+
+        public void OnInitialized(IContainerProvider containerProvider)
+        {
+        }
+    }
+}
