@@ -12,11 +12,11 @@ namespace PrilaDex.App.Interfaces
     /// </summary>
     public class ApplicationInfo : IApplicationInfo
     {
-        private readonly IJoinedCompaniesManager joinedCompanies;
+        private readonly IDatabaseManager databaseManager;
 
-        public ApplicationInfo(IJoinedCompaniesManager joinedCompanies)
+        public ApplicationInfo(IDatabaseManager databaseManager)
         {
-            this.joinedCompanies = joinedCompanies;
+            this.databaseManager = databaseManager;
         }
 
         public string ModuleCode => FApplication.Info.MainModuleCode;
@@ -25,8 +25,9 @@ namespace PrilaDex.App.Interfaces
 
         public string ProductNameWithLine => ProductLine == ProductLineType.Unknown ? ProductName : ProductName + " " + ProductLine;
 
+        /// <summary>The open company is the joined company whose database is open.</summary>
         public string ProductNameWithLineAndCompany =>
-            joinedCompanies.CurrentCompany == null ? ProductNameWithLine : ProductNameWithLine + " - " + joinedCompanies.CurrentCompany.CompanyName;
+            databaseManager.CurrentDatabase is JoinedCompanyRecord company ? ProductNameWithLine + " - " + company.CompanyName : ProductNameWithLine;
 
         public Version ProductVersion => FApplication.Info.ApplicationVersion;
 

@@ -24,21 +24,29 @@ namespace PrilaDex.Navigation.Interfaces
             this.navigation = navigation;
         }
 
+        // Kept untyped, so that the class loads where WPF is not (the shell's tests under Mono).
+        private object mainWindow;
+
         /// <summary>The main window: owner of the dialogs.</summary>
-        public Window MainWindow { get; set; }
+        public Window MainWindow
+        {
+            get => (Window)mainWindow;
+            set => mainWindow = value;
+        }
 
-        /// <summary>The items of each menu ("MenuFile" ...).</summary>
-        public Dictionary<string, ObservableCollection<MenuItem>> Menus { get; } = new Dictionary<string, ObservableCollection<MenuItem>>();
+        /// <summary>The menu items of each menu ("MenuFile" ...).</summary>
+        public Dictionary<string, ObservableCollection<object>> Menus { get; } = new Dictionary<string, ObservableCollection<object>>();
 
-        public ObservableCollection<CommandBinding> CommandBindings { get; } = new ObservableCollection<CommandBinding>();
+        /// <summary>The command bindings (CommandBinding) for the main window.</summary>
+        public ObservableCollection<object> CommandBindings { get; } = new ObservableCollection<object>();
 
         /// <summary>Raised with the view (and its parameters) that the main window's view area is to show.</summary>
         public event Action<object, OpenViewParams> ViewShown;
 
-        public ObservableCollection<MenuItem> GetMenu(string menuName)
+        public ObservableCollection<object> GetMenu(string menuName)
         {
             if (!Menus.TryGetValue(menuName, out var items))
-                Menus[menuName] = items = new ObservableCollection<MenuItem>();
+                Menus[menuName] = items = new ObservableCollection<object>();
             return items;
         }
 

@@ -31,7 +31,7 @@ namespace PrilaDex.Shell
             Title = container.Resolve<IApplicationInfo>().ProductNameWithLine ?? Title;
 
             MenuFile.ItemsSource = navigator.GetMenu("MenuFile");
-            foreach (var binding in navigator.CommandBindings)
+            foreach (CommandBinding binding in navigator.CommandBindings)
                 CommandBindings.Add(binding);
             navigator.CommandBindings.CollectionChanged += (s, e) =>
             {

@@ -62,6 +62,7 @@ namespace PrilaDex.Shell
             Single<IModuleLicenceCodeProvider, ModuleLicenceCodeProvider>(c);
             Single<IFkNavigator, FkNavigator>(c);
             Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
+            RegisterNavigation(c);
 
             // The parts' own implementations that keep state or that their callers share.
             Single<IAdministrationStateManager, AdministrationStateManager>(c);
@@ -81,6 +82,15 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
 
             RegisterByConvention(c);
+        }
+
+        /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
+        public static void RegisterNavigation(IUnityContainer c)
+        {
+            Single<IInternalNavigationService, InternalNavigationService>(c);
+            Single<IShellNavigator2, ShellNavigator>(c);
+            c.RegisterType<IShellNavigator, ShellNavigator>();
+            c.RegisterType<IAppNavigator, ShellNavigator>();
         }
 
         /// <summary>
@@ -127,21 +137,15 @@ namespace PrilaDex.Shell
     }
 
     /// <summary>
-    /// The shell's navigation ("NavigationModule", on which 007 depends): the shell navigator, the
-    /// app navigator and the navigation tree, one navigator for them all.
+    /// The shell's navigation module ("NavigationModule", on which 007 depends). The navigators it
+    /// stands for are registered with the container (ShellContainer.RegisterNavigation) before any
+    /// module is initialised, so it adds nothing of its own.
     /// </summary>
     [Module(ModuleName = "NavigationModule")]
     public class NavigationModule : IModule
     {
         public void RegisterTypes(IContainerRegistry containerRegistry)
         {
-            var c = ((IContainerExtension<IUnityContainer>)containerRegistry).Instance;
-            c.RegisterSingleton<InternalNavigationService>();
-            c.RegisterType<IInternalNavigationService, InternalNavigationService>();
-            c.RegisterSingleton<ShellNavigator>();
-            c.RegisterType<IShellNavigator, ShellNavigator>();
-            c.RegisterType<IShellNavigator2, ShellNavigator>();
-            c.RegisterType<IAppNavigator, ShellNavigator>();
         }
 
         public void OnInitialized(IContainerProvider containerProvider)
