@@ -85,6 +85,23 @@ namespace Symfonia.Common.DAL
             return result;
         }
 
+        /// <summary>The configured company databases (those whose parameters are kept).</summary>
+        public static IResult GetConfiguredDatabases(out List<IConfiguredDatabaseInfo> databases)
+        {
+            databases = new List<IConfiguredDatabaseInfo>();
+            var result = new CResult("FDALPluginForteAppsDRUT.GetConfiguredDatabases");
+            try
+            {
+                lock (Sync)
+                {
+                    foreach (var values in Read().Values)
+                        databases.Add(new CConfiguredDatabaseInfo(values["SQLServer"] as string, values["Database"] as string, null));
+                }
+            }
+            catch (Exception e) { result.Add(e); }
+            return result;
+        }
+
         /// <summary>Encryption with FCrypt.Symmetric, in the form of the delegate.</summary>
         public static IResult EncryptSymmetric(string toCode, out string coded)
         {

@@ -55,6 +55,7 @@ namespace PrilaDex.Shell
             Single<IDatabaseManager, DatabaseManager>(c);
             Single<IJoinedCompaniesManager, JoinedCompaniesManager>(c);
             Single<IHmfViewRegistry, HmfViewRegistry>(c);
+            Single<IHmfNavigator, HmfNavigator>(c);
             Single<ISessionWithGUI, SessionWithGUI>(c);
             Single<ITelemetryService, TelemetryService>(c);
             c.RegisterType<ITelemetryLimitedService, TelemetryService>();
@@ -62,6 +63,7 @@ namespace PrilaDex.Shell
             Single<IModuleLicenceCodeProvider, ModuleLicenceCodeProvider>(c);
             Single<IFkNavigator, FkNavigator>(c);
             Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
+            Single<ICompanyDataListService, CompanyDataListService>(c);
             RegisterNavigation(c);
 
             // The parts' own implementations that keep state or that their callers share.
