@@ -1,4 +1,6 @@
 using System.Windows;
+using PrilaDex.Common.Interfaces;
+using PrilaDex.OnlineLicencing.Interfaces;
 using Prism.Ioc;
 using Prism.Modularity;
 using Prism.Unity;
@@ -25,6 +27,21 @@ namespace PrilaDex.Shell
         protected override void ConfigureModuleCatalog(IModuleCatalog moduleCatalog) => ShellContainer.ConfigureModules(moduleCatalog);
 
         protected override DependencyObject CreateShell() => new MainWindow();
+
+        /// <summary>The modules that registered with the modules container finish once all are initialised.</summary>
+        protected override void InitializeModules()
+        {
+            base.InitializeModules();
+            foreach (var module in Container.Resolve<IModulesContainer>().ResolveAll<IPostInitializableModule>())
+                module.PostInitialize();
+        }
+
+        /// <summary>The modules that registered with the modules container take their leave as the program ends.</summary>
+        public void DeinitializeModules()
+        {
+            foreach (var module in Container.Resolve<IModulesContainer>().ResolveAll<IDeinitializableModule>())
+                module.Deinitialize();
+        }
 
         /// <summary>The main window stays hidden until the launch flow shows it (ShowMainFrame).</summary>
         protected override void OnInitialized()

@@ -56,6 +56,8 @@ namespace PrilaDex.Shell
             Single<IJoinedCompaniesManager, JoinedCompaniesManager>(c);
             Single<IHmfViewRegistry, HmfViewRegistry>(c);
             Single<IHmfNavigator, HmfNavigator>(c);
+            Single<IXFactoryResolver, XFactoryResolver>(c);
+            Single<PrilaDex.Common.Metadata.API.Interfaces.IXFactoryResolver, PrilaDex.Handel.ApplicationLayer.Adapters.XFactoryResolverAdapter>(c);
             Single<ISessionWithGUI, SessionWithGUI>(c);
             Single<ITelemetryService, TelemetryService>(c);
             c.RegisterType<ITelemetryLimitedService, TelemetryService>();

@@ -70,6 +70,9 @@ namespace PrilaDex.Tests
             (typeof(IJoinedCompaniesManager), typeof(JoinedCompaniesManager)),
             (typeof(IHmfViewRegistry), typeof(HmfViewRegistry)),
             (typeof(IHmfNavigator), typeof(HmfNavigator)),
+            (typeof(IXFactoryResolver), typeof(XFactoryResolver)),
+            (typeof(PrilaDex.Common.Metadata.API.Interfaces.IXFactoryResolver), typeof(PrilaDex.Handel.ApplicationLayer.Adapters.XFactoryResolverAdapter)),
+            (typeof(IPaymentNotificationService), typeof(PrilaDex.PaymentNotificationSender.Services.PaymentNotificationService)),
             (typeof(ISessionWithGUI), typeof(SessionWithGUI)),
             (typeof(ITelemetryService), typeof(TelemetryService)),
             (typeof(ITelemetryLimitedService), typeof(TelemetryService)),
@@ -87,7 +90,7 @@ namespace PrilaDex.Tests
         /// <summary>
         /// Contracts whose registrations are checked: classes carrying WPF types, which Mono cannot load,
         /// and classes that need what nothing here implements (the work-parameter definitions repository
-        /// that 001's plug-in asks for, the trade host's XFactory bridge that 023's service asks for).
+        /// that 001's plug-in asks for).
         /// </summary>
         static readonly (Type Contract, string Class)[] RegisteredOnly =
         {
@@ -97,7 +100,6 @@ namespace PrilaDex.Tests
             (typeof(IHelpOnline), "PrilaDex.Administration.Interfaces.Services.HelpOnline"),
             (typeof(ICompanyListUIService), "PrilaDex.Administration.ViewLayer.Services.CompanyListUIService"),
             (typeof(IDataNotificationsService), "PrilaDex.Common.Metadata.ApplicationLayer.Server.Filtering.DataNotificationsService"),
-            (typeof(IPaymentNotificationService), "PrilaDex.PaymentNotificationSender.Services.PaymentNotificationService"),
         };
 
         [Fact]
