@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Contacts.BusinessLayer.Model;
-using Contacts.Interfaces.DTO;
+using Contacts.BusinessLayer.DTOs;
 
 namespace Contacts.Interfaces.ApplicationServices
 {

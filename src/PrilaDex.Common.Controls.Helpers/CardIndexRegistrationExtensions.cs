@@ -35,6 +35,21 @@ namespace PrilaDex.Common.Controls.Helpers
         }
 
         /// <summary>
+        /// The saved filters side bar of the card index of TDto rows, registered under the name of TDto: its filters
+        /// are the card index's saved filters (one list per card index type), and a drag in it saves their order there.
+        /// </summary>
+        public static IUnityContainer RegisterFiltersSideBar<TDto>(this IUnityContainer container)
+        {
+            container.RegisterType<CardIndexFilters<TDto>>(new ContainerControlledLifetimeManager());
+            container.Inner.RegisterFactory<SideBarFiltersViewModel>(typeof(TDto).Name, c =>
+            {
+                var filters = c.Resolve<CardIndexFilters<TDto>>();
+                return new SideBarFiltersViewModel(filters.Filters, filters.SaveOrder);
+            });
+            return container;
+        }
+
+        /// <summary>
         /// The tag column of the card index: the grid column whose cell template is columnTemplateName
         /// chooses among the tags of ICardIndexTagRepository&lt;T&gt;, which is also the card index's tag provider.
         /// </summary>

@@ -16,6 +16,33 @@ namespace DevExpress.Xpf.Scheduler
     {
         /// <summary>The time span of the selected cells (today until a selection is made).</summary>
         public TimeInterval SelectedInterval { get; set; } = new TimeInterval(DateTime.Today, DateTime.Today.AddDays(1));
+
+        /// <summary>The appointments the control shows.</summary>
+        public SchedulerStorage Storage { get; } = new SchedulerStorage();
+
+        /// <summary>Raised when the edit form of an appointment is asked for; the hosting view shows it.</summary>
+        public event EventHandler<Appointment> EditAppointmentFormShowing;
+
+        public void ShowEditAppointmentForm(Appointment appointment)
+        {
+            EditAppointmentFormShowing?.Invoke(this, appointment);
+        }
+    }
+
+    /// <summary>The storage of a scheduler: its appointments.</summary>
+    public class SchedulerStorage
+    {
+        public AppointmentStorage AppointmentStorage { get; } = new AppointmentStorage();
+    }
+
+    /// <summary>The appointments of a scheduler storage; a created appointment is added when it is saved (Add).</summary>
+    public class AppointmentStorage
+    {
+        public ObservableCollection<Appointment> Items { get; } = new ObservableCollection<Appointment>();
+
+        public Appointment CreateAppointment(AppointmentType type) => new Appointment(type);
+
+        public void Add(Appointment appointment) => Items.Add(appointment);
     }
 
     /// <summary>The scheduler's toolbar commands, run with the scheduler control as their parameter.</summary>

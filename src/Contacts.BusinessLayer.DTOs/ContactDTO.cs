@@ -1,4 +1,4 @@
-namespace Contacts.Interfaces.DTO
+namespace Contacts.BusinessLayer.DTOs
 {
     /// <summary>
     /// A contact as the activity search gets it.

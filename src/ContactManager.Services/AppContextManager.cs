@@ -1,0 +1,11 @@
+using Contacts.Interfaces.Managers;
+
+namespace ContactManager.Services
+{
+    /// <summary>
+    /// The application context of the module.
+    /// </summary>
+    public class AppContextManager : IAppContextManager
+    {
+    }
+}

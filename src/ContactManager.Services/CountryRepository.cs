@@ -1,0 +1,11 @@
+using Contacts.Interfaces.Repositories;
+
+namespace ContactManager.Services
+{
+    /// <summary>
+    /// Countries.
+    /// </summary>
+    public class CountryRepository : ICountryRepository
+    {
+    }
+}

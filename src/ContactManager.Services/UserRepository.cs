@@ -1,0 +1,11 @@
+using Contacts.Interfaces.Repositories;
+
+namespace ContactManager.Services
+{
+    /// <summary>
+    /// Users.
+    /// </summary>
+    public class UserRepository : IUserRepository
+    {
+    }
+}

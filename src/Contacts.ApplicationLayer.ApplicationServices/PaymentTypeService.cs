@@ -1,0 +1,11 @@
+using Contacts.Interfaces.ApplicationServices;
+
+namespace Contacts.ApplicationLayer.ApplicationServices
+{
+    /// <summary>
+    /// Payment types.
+    /// </summary>
+    public class PaymentTypeService : IPaymentTypeService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.BusinessLayer.Model
+{
+    /// <summary>
+    /// A print template of the classic offers.
+    /// </summary>
+    public class ReportTemplate
+    {
+    }
+}

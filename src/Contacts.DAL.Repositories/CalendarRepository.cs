@@ -1,0 +1,11 @@
+using Contacts.Interfaces.Repositories;
+
+namespace Contacts.DAL.Repositories
+{
+    /// <summary>
+    /// Activities of the calendar.
+    /// </summary>
+    public class CalendarRepository : ICalendarRepository
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Contacts.Interfaces.Repositories;
+
+namespace Contacts.DAL.Repositories
+{
+    /// <summary>
+    /// History of the offers.
+    /// </summary>
+    public class OfferHistoryRepository : IOfferHistoryRepository
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Contacts.Interfaces.Repositories;
+
+namespace Contacts.DAL.Repositories
+{
+    /// <summary>
+    /// Settings of the scheduler.
+    /// </summary>
+    public class SchedulerSettingsRepository : ISchedulerSettingsRepository
+    {
+    }
+}

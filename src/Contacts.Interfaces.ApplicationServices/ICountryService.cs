@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Countries.
+    /// </summary>
+    public interface ICountryService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Articles of the classic offers.
+    /// </summary>
+    public interface IOfferArticleService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Currencies of the offers.
+    /// </summary>
+    public interface IOfferCurrencyDictionaryService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// History of the offers.
+    /// </summary>
+    public interface IOfferHistoryApplicationService
+    {
+    }
+}

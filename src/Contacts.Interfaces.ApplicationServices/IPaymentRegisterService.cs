@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Payment registers.
+    /// </summary>
+    public interface IPaymentRegisterService
+    {
+    }
+}

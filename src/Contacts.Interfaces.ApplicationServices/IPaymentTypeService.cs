@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Payment types.
+    /// </summary>
+    public interface IPaymentTypeService
+    {
+    }
+}

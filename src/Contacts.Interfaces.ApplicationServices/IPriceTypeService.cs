@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Price types.
+    /// </summary>
+    public interface IPriceTypeService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Provinces.
+    /// </summary>
+    public interface IProvinceService
+    {
+    }
+}

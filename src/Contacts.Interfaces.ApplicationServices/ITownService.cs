@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Towns.
+    /// </summary>
+    public interface ITownService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.ApplicationServices
+{
+    /// <summary>
+    /// Users of the program.
+    /// </summary>
+    public interface IUsersService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.Repositories
+{
+    /// <summary>
+    /// Activities of the calendar.
+    /// </summary>
+    public interface ICalendarRepository
+    {
+    }
+}

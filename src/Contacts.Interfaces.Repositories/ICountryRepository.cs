@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.Repositories
+{
+    /// <summary>
+    /// Countries.
+    /// </summary>
+    public interface ICountryRepository
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.Repositories
+{
+    /// <summary>
+    /// Departments of the users.
+    /// </summary>
+    public interface IDepartmentRepository
+    {
+    }
+}

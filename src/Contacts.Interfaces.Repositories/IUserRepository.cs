@@ -1,0 +1,9 @@
+namespace Contacts.Interfaces.Repositories
+{
+    /// <summary>
+    /// Users.
+    /// </summary>
+    public interface IUserRepository
+    {
+    }
+}

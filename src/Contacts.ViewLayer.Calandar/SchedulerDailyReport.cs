@@ -1,0 +1,11 @@
+using DevExpress.XtraReports.UI;
+
+namespace Contacts.ViewLayer.Calandar
+{
+    /// <summary>
+    /// The printed day of the calendar.
+    /// </summary>
+    public class SchedulerDailyReport : XtraReport
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Contacts.ViewLayer.Offers
+{
+    /// <summary>
+    /// Settings: the offer print templates.
+    /// </summary>
+    public class EditReportTemplateView : UserControl
+    {
+    }
+}

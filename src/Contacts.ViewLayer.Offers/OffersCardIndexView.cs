@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Contacts.ViewLayer.Offers
+{
+    /// <summary>
+    /// The offers list.
+    /// </summary>
+    public class OffersCardIndexView : UserControl
+    {
+    }
+}
