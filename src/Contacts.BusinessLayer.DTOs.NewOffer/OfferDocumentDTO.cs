@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Handel.Interfaces.DTO.Attachments;
 using PrilaDex.Handel.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Interfaces.DTO.DbLocks;
