@@ -15,6 +15,10 @@ namespace Contacts.Module
 
   using ContactManager.Services;
   using PrilaDex.ContactManager.Services;
+  using IDepartmentRepository = PrilaDex.Handel.Interfaces.Repositories.Departments.IDepartmentRepository;
+  using DepartmentRepository = PrilaDex.Handel.Dal.Repositories.DepartmentRepository;
+  using ICountryRepository = PrilaDex.Handel.Core.Interfaces.Repositories.Contractors.ICountryRepository;
+  using CountryRepository = PrilaDex.Handel.Dal.Repositories.CountryRepository;
 
   [Module(ModuleName = "ContactManagerBaseModule")]
   [ModuleDependency("ContactManagerLicencingModule")]

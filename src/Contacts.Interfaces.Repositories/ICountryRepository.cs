@@ -1,9 +1,0 @@
-namespace Contacts.Interfaces.Repositories
-{
-    /// <summary>
-    /// Countries.
-    /// </summary>
-    public interface ICountryRepository
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Contacts.Interfaces.Repositories
-{
-    /// <summary>
-    /// Departments of the users.
-    /// </summary>
-    public interface IDepartmentRepository
-    {
-    }
-}
