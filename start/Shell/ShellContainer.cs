@@ -99,13 +99,32 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// The shell's modules, in the order their dependencies give (the module manager sorts them):
-        /// the shell's navigation, 007's currency storage and 023's payment notifications.
+        /// the shell's navigation, 007's currency storage, 023's payment notifications and 003's Contact Manager.
         /// </summary>
         public static void ConfigureModules(IModuleCatalog catalog)
+        {
+            AddShellModules(catalog);
+            AddContactManagerModules(catalog);
+        }
+
+        /// <summary>The shell's navigation and the Prism 7 modules (007, 023).</summary>
+        public static void AddShellModules(IModuleCatalog catalog)
         {
             catalog.AddModule(typeof(NavigationModule));
             catalog.AddModule(typeof(PrilaDex.FK.Api.CurrencyStorageModule.Module));
             catalog.AddModule(typeof(PrilaDex.PaymentNotificationSender.Module));
+        }
+
+        /// <summary>003's Contact Manager modules (Prism 4 style).</summary>
+        public static void AddContactManagerModules(IModuleCatalog catalog)
+        {
+            catalog.AddModule(typeof(Contacts.Module.ContactManagerLicencingModule));
+            catalog.AddModule(typeof(Contacts.Module.ContactManagerBaseModule));
+            catalog.AddModule(typeof(Contacts.Module.ContactsSQLModule));
+            catalog.AddModule(typeof(Contacts.Module.CalendarSQLModule));
+            catalog.AddModule(typeof(Contacts.Module.OfferSQLModule));
+            catalog.AddModule(typeof(Contacts.Module.NewOfferSQLModule));
+            catalog.AddModule(typeof(Contacts.Module.ContactManagerRegistrationModule));
         }
 
         /// <summary>

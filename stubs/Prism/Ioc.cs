@@ -56,9 +56,12 @@ namespace Prism.Unity
             Instance.RegisterInstance<IContainerRegistry>(this, new ExternallyControlledLifetimeManager());
             Instance.RegisterInstance<IContainerProvider>(this, new ExternallyControlledLifetimeManager());
             // Modules written for the old Unity resolve the same container under its old interface.
-            Instance.RegisterInstance<Microsoft.Practices.Unity.IUnityContainer>(
-                new Microsoft.Practices.Unity.UnityContainer(Instance), new ExternallyControlledLifetimeManager());
+            // The extension holds it: the container keeps only a weak reference to an externally controlled instance.
+            oldContainer = new Microsoft.Practices.Unity.UnityContainer(Instance);
+            Instance.RegisterInstance<Microsoft.Practices.Unity.IUnityContainer>(oldContainer, new ExternallyControlledLifetimeManager());
         }
+
+        private readonly Microsoft.Practices.Unity.IUnityContainer oldContainer;
 
         public IUnityContainer Instance { get; }
 

@@ -45,13 +45,7 @@ namespace PrilaDex.Tests
             protected override DependencyObject CreateShell() => null;
 
             /// <summary>The shell's Prism 7 modules; the Prism 4 ones (003's) build WPF menu items, which Mono cannot.</summary>
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog)
-            {
-                var all = new Prism.Modularity.ModuleCatalog();
-                base.ConfigureModuleCatalog(all);
-                foreach (var module in all.Modules.Where(typeof(Prism.Modularity.IModule).IsAssignableFrom))
-                    moduleCatalog.AddModule(module);
-            }
+            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) => ShellContainer.AddShellModules(moduleCatalog);
 
             protected override void RegisterTypes(IContainerRegistry containerRegistry)
             {
