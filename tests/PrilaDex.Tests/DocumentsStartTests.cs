@@ -51,18 +51,9 @@ namespace PrilaDex.Tests
         [Fact]
         public void SetUpRegistersTheNavigationGroupsAndHomePageElementsThatTheWindowShows()
         {
-            using (var window = new DocumentsMainWindow())
             {
-                IResult result;
-                try
-                {
-                    using (new TemporaryMessengerPluginScope(new Declining()))
-                        result = DocumentsStart.SetUp(window);
-                }
-                finally
-                {
-                    FServiceLocator.Current = null;
-                }
+                DocumentsMainWindow window = DocumentsStartedOnce.Window;
+                IResult result = DocumentsStartedOnce.Result;
 
                 // No SQL Server here: the company log-on fails, and the navigation stops at the contractors' group,
                 // whose predefined filters need the database; the home page and documents groups stand before it.
