@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using DevExpress.Xpo;
+using DevExpress.XtraEditors;
 using PrilaDex.Manufacturing.Core;
 using PrilaDex.Manufacturing.Core.Application;
 using PrilaDex.Manufacturing.Core.BaseObjects;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Enums;
+using PrilaDex.Manufacturing.Core.Printing;
 using PrilaDex.Manufacturing.Core.Scripting;
 using PrilaDex.Manufacturing.Core.Services;
 using PrilaDex.Manufacturing.Core.Services.Scripting;
@@ -15,6 +17,7 @@ using PrilaDex.Manufacturing.Core.Services.Scripting.Builders;
 using PrilaDex.Manufacturing.Core.SystemObjects;
 using PrilaDex.Manufacturing.Start;
 using PrilaDex.Manufacturing.UI.Application;
+using PrilaDex.Manufacturing.UI.Printing;
 using Prism.Unity;
 using Symfonia.Common.Defs;
 using Unity;
@@ -22,7 +25,7 @@ using Xunit;
 
 namespace PrilaDex.Tests
 {
-    /// <summary>008's jobs on the session the manufacturing start opens: record locks, settings, plans, the forms' user scripts.</summary>
+    /// <summary>008's jobs on the session the manufacturing start opens: record locks, settings, plans, report preview, the forms' user scripts.</summary>
     public class ManufacturingCoreJobsTests
     {
         readonly UISessionData session;
@@ -121,6 +124,68 @@ namespace PrilaDex.Tests
             Assert.True(plan.Validate());
             // Neither item has a technology card, so the demand cannot be planned.
             Assert.False(plan.CheckDemand());
+        }
+
+        [Fact]
+        public void CancelOrderRefusesAClosedOrderAndOneWithProductionStockDocuments()
+        {
+            // As the order window and list cancel an order not saved yet (ID 0).
+            var closed = new ProductionOrder(session.DBSystemSession) { OrderStatus = ProductionOrderStatus.Closed };
+            Assert.False(closed.CancelOrder());
+            Assert.Equal("Nie można anulować zamkniętego zlecenia!", closed.ValidationMessage);
+
+            var uow = new UnitOfWork(XpoDefault.DataLayer);
+            var trash = new HM_MG(uow) { ProductionOrderID = 0, IsProductionTrash = true };
+            new HM_MZ(uow) { super = trash, ilosc = -2 };
+            uow.CommitChanges();
+            var open = new ProductionOrder(session.DBSystemSession) { OrderStatus = ProductionOrderStatus.Open };
+            Assert.False(open.CancelOrder());
+            Assert.Equal("Nie można anuluować zlecenia, do zlecenia powstały dokumenty magazynowe!", open.ValidationMessage);
+            Assert.Equal(ProductionOrderStatus.Open, open.OrderStatus);
+        }
+
+        [Fact]
+        public void WorkerLookupListsActiveWorkersFirstByName()
+        {
+            new ProductionWorker(session.DBSystemSession) { Code = "P3", Name = "Zofia" };
+            new ProductionWorker(session.DBSystemSession) { Code = "P1", Name = "Adam", IsActive = false };
+            var anna = new ProductionWorker(session.DBSystemSession) { Code = "P2", Name = "Anna" };
+            session.DBSystemSession.CommitChanges();
+
+            // As the planning report fills its worker choice.
+            var workers = new LookUpEdit();
+            workers.Properties.DataSource = PrilaDex.Manufacturing.Core.Services.Manufacture.GetWorkers(session.DBSystemSession);
+            workers.Properties.ValueMember = "ID";
+            WorkerService.DisplayStylesWorkerList(workers.Properties);
+            var listed = (XPCollection<ProductionWorker>)workers.Properties.DataSource;
+            Assert.Equal(new[] { "Anna", "Zofia", "Adam" }, listed.Select(w => w.Name));
+            workers.EditValue = anna.ID;
+            Assert.Equal(anna.ID, workers.EditValue);
+        }
+
+        [Fact]
+        public void ReportPreviewHoldsTheChosenCriteriaAndAnUnknownReportIsRefused()
+        {
+            var report = new ProductionSysReport(session.DBSystemSession) { ReportName = "Zlecenia.repx", Caption = "Zlecenia", Visible = true };
+            report.ProductionSysReportQueries.Add(new ProductionSysReportQuery(session.DBSystemSession) { TableName = "Orders", SQLQuery = "select * from ext where d >= #DATE#", IsExternal = true });
+            session.DBSystemSession.CommitChanges();
+
+            // As the reports list previews the selected report with the criteria the user chose.
+            var criteria = new List<ReportParameters>
+            {
+                new ReportParameters { FieldID = "DATE", Caption = "Od dnia", Value = "'2026-12-01'", DateTime = "2026-12-01", Type = ReportParameters.ParameterType.Date },
+                new ReportParameters { FieldID = "SITE", Caption = "Magazyn", Value = "MG1", Type = ReportParameters.ParameterType.Option },
+            };
+            using (var reporting = new Reporting(PrintType.PrintTypeReports, session.DBSystemSession))
+            {
+                reporting.GeneratePreview(report.ID.ToString(), report.Caption, criteria, out var data);
+                Assert.Equal("Zlecenia.repx", reporting.ReportName);
+                var shown = data.Tables["tblsysParams"].Rows.Cast<System.Data.DataRow>().Select(r => r["ParamName"] + "=" + r["ParamVal"]);
+                Assert.Equal(new[] { "Od dnia=2026-12-01", "Magazyn=MG1" }, shown);
+                Assert.Equal("Zlecenia", reporting.Preview.Text);
+
+                Assert.Equal("Brak definicji raportu!", Assert.Throws<Exception>(() => reporting.GeneratePreview("404", "?", criteria, out _)).Message);
+            }
         }
 
         [Fact]
