@@ -25,7 +25,7 @@ using Xunit;
 
 namespace PrilaDex.Tests
 {
-    /// <summary>008's jobs on the session the manufacturing start opens: record locks, settings, plans, report preview, the forms' user scripts.</summary>
+    /// <summary>008's jobs on the session the manufacturing start opens: record locks, settings, plans, orders, report preview, worker lookup, the forms' user scripts.</summary>
     public class ManufacturingCoreJobsTests
     {
         readonly UISessionData session;
