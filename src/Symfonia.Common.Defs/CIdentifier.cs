@@ -4,7 +4,7 @@ namespace Symfonia.Common.Defs
 {
     /// <summary>
     /// Identifier compared by value: two identifiers are equal when their guids are equal, or, when
-    /// either has no guid, when their integer keys are equal.
+    /// either has no guid, when their integer keys are equal (an identifier with a guid is not the empty one).
     /// </summary>
     [Serializable]
     public class CIdentifier : IIdentifier
@@ -48,7 +48,7 @@ namespace Symfonia.Common.Defs
         {
             if (other is null) return false;
             if (GuidId != Guid.Empty && other.GuidId != Guid.Empty) return GuidId == other.GuidId;
-            return IntId == other.IntId;
+            return IntId == other.IntId && (IntId != 0 || IsEmpty == other.IsEmpty);
         }
 
         public override bool Equals(object obj) => obj is IIdentifier id && Equals(id);

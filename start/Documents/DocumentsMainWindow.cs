@@ -129,7 +129,7 @@ namespace PrilaDex.Start.Documents
         /// <summary>ApplicationStarter's space notifier: a place kept on the status bar.</summary>
         public void AddStatusSpace(StatusPanelSettings space, bool leftSide)
         {
-            ToolStripStatusLabel label = new ToolStripStatusLabel { AutoSize = false, Width = space.Width, BorderSides = space.BorderSides, TextAlign = space.TextAlign };
+            ToolStripStatusLabel label = new ToolStripStatusLabel { Name = space.StatusItemID, AutoSize = false, Width = space.Width, BorderSides = space.BorderSides, TextAlign = space.TextAlign };
             if (leftSide)
                 _status.Items.Insert(0, label);
             else

@@ -48,21 +48,27 @@ namespace PrilaDex.Tests
             public void HideWaiterForm(Guid identifier) { }
         }
 
+        /// <summary>The start set up once for the test run: its registrations are the process's, so other tests resolve from them.</summary>
+        internal static readonly Lazy<Tuple<DocumentsMainWindow, IResult>> Started = new Lazy<Tuple<DocumentsMainWindow, IResult>>(() =>
+        {
+            var window = new DocumentsMainWindow();
+            try
+            {
+                using (new TemporaryMessengerPluginScope(new Declining()))
+                    return Tuple.Create(window, DocumentsStart.SetUp(window));
+            }
+            finally
+            {
+                FServiceLocator.Current = null;
+            }
+        });
+
         [Fact]
         public void SetUpRegistersTheNavigationGroupsAndHomePageElementsThatTheWindowShows()
         {
-            using (var window = new DocumentsMainWindow())
             {
-                IResult result;
-                try
-                {
-                    using (new TemporaryMessengerPluginScope(new Declining()))
-                        result = DocumentsStart.SetUp(window);
-                }
-                finally
-                {
-                    FServiceLocator.Current = null;
-                }
+                DocumentsMainWindow window = Started.Value.Item1;
+                IResult result = Started.Value.Item2;
 
                 // No SQL Server here: the company log-on fails, and the navigation stops at the contractors' group,
                 // whose predefined filters need the database; the home page and documents groups stand before it.
