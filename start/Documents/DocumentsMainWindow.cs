@@ -45,6 +45,7 @@ namespace PrilaDex.Start.Documents
             UIManager.NavigationGroupRegistered += _AddGroup;
             UIManager.ActiveGroupChanged += ShowGroup;
             FLoginService.LoginRequired += (s, e) => _LogOn();
+            _status.ItemAdded += (s, e) => e.Item.Click += (item, a) => (((ToolStripItem)item).Tag as EventHandler)?.Invoke(item, a);
         }
 
         /// <summary>The groups shown by their buttons, in the order UIManager registered them.</summary>
@@ -107,7 +108,7 @@ namespace PrilaDex.Start.Documents
             }
         }
 
-        /// <summary>ApplicationStarter's status notifier: shows the items (by ID, replacing an item with the same ID).</summary>
+        /// <summary>ApplicationStarter's status notifier: shows the items (by ID, replacing an item with the same ID); a click runs the item's CallBack.</summary>
         public void SetStatus(List<StatusItem> items, bool clean)
         {
             if (clean)
@@ -123,6 +124,7 @@ namespace PrilaDex.Start.Documents
                 label.Text = item.Label;
                 label.Image = item.Image;
                 label.ToolTipText = item.Tip;
+                label.Tag = item.CallBack;
             }
         }
 

@@ -159,10 +159,14 @@ namespace PrilaDex.Tests
 
             // 005's UI keeps the documents system's four places on the start's status bar, then 004 fills them.
             Assert.True(StatusBarChangeManager.RegisterStatusBarSpace().Success);
-            Assert.True(ApplicationStarter.SetStatus(new List<StatusItem> { new StatusItem("Firma: Alfa", null, string.Empty, company) }, false).Success);
+            int clicks = 0;
+            var item = new StatusItem("Firma: Alfa", null, string.Empty, company) { CallBack = (s, e) => clicks++ };
+            Assert.True(ApplicationStarter.SetStatus(new List<StatusItem> { item }, false).Success);
 
             Assert.Equal(4, strip.Items.Count);
             Assert.Equal("Firma: Alfa", strip.Items[company].Text);
+            strip.Items[company].PerformClick();
+            Assert.Equal(1, clicks);
         }
 
         [Theory]
