@@ -70,6 +70,10 @@ namespace PrilaDex.Tests
 
             Assert.Equal("DOCPRO", module.LicensingInfo.ID);
             Assert.Equal("DocumentsPro", ApplicationLineResourcesManager.GetTextResource(ApplicationFuncionality.Undefined, ApplicationLineResourcesManager.APP_LicencingScopeId));
+            // The documents system's initialization registered the line's licences under its scope.
+            Assert.True(LicencingManager.GetLicencableModulesByScope("DocumentsPro", out IEnumerable<ILicenceableModule> modules).Success);
+            Assert.Same(module, modules.Single());
+            Assert.True(LicencingManager.GetLicencableModulesByScope("Nieznany", out modules).Error);
             // No key exists: the module is not licensed, and it is neither a demo nor an education licence.
             Assert.True(LicencingManager.IsLicenced(out bool licenced, module).Success);
             Assert.False(licenced);
