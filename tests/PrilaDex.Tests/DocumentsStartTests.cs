@@ -14,40 +14,6 @@ namespace PrilaDex.Tests
     /// <summary>The documents start's set-up: the navigation groups and home page elements it registers, shown by the window.</summary>
     public class DocumentsStartTests
     {
-        /// <summary>Answers every question with No and keeps what it was told.</summary>
-        private class Declining : IMessengerPlugin
-        {
-            public readonly List<string> Told = new List<string>();
-
-            public MessengerResult ShowMessage(MessengerButtons buttons, MessengerIcon icon, string message, bool showAnswerMemory, string personalizedAnswerMessage, out bool rememberAnswer)
-            {
-                Told.Add(message);
-                rememberAnswer = false;
-                return MessengerResult.No;
-            }
-
-            public MessengerResult ShowResult(MessengerButtons? buttons, MessengerIcon? icon, IResult data, string success, string failure, bool alwaysShowAsError, bool showSuccessWarnings, bool skipResultMessage, out IResult result)
-            {
-                result = data;
-                return MessengerResult.OK;
-            }
-
-            public MessengerResult GetCredentials(Uri uri, out NetworkCredential credential)
-            {
-                credential = null;
-                return MessengerResult.Cancel;
-            }
-
-            public MessengerResult GetFormValues(string label, string helpKeyWord, List<IInteligentTextValue> values, out Dictionary<string, string> returnDatas)
-            {
-                returnDatas = null;
-                return MessengerResult.Cancel;
-            }
-
-            public Guid StartWaiterForm(string message, int latencyMiliseconds) => Guid.NewGuid();
-            public void HideWaiterForm(Guid identifier) { }
-        }
-
         [Fact]
         public void SetUpRegistersTheNavigationGroupsAndHomePageElementsThatTheWindowShows()
         {
