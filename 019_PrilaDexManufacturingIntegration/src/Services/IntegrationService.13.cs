@@ -24,7 +24,7 @@ namespace PrilaDex.Manufacturing.Integration.Services
                     case 771:
                         // Codes 0 and 771 carry no fixed text, so the message is the list of
                         // collected entries. With no entries the result is empty.
-                        for (int i = 0; i < _xFactory.komunikaty.count(); i++)
+                        for (int i = 1; i <= _xFactory.komunikaty.count(); i++)
                         {
                             // A true status marks an error and a false one a warning. Each entry
                             // becomes one line, for example "ERR, 12, text\n".
@@ -58,7 +58,7 @@ namespace PrilaDex.Manufacturing.Integration.Services
                         _errStr = string.Format("Nieznany błąd nr {0}", er);
                         // An unknown code gets a header line with no newline, so the first entry
                         // runs on directly after the number.
-                        for (int i = 0; i < _xFactory.komunikaty.count(); i++)
+                        for (int i = 1; i <= _xFactory.komunikaty.count(); i++)
                         {
                             var _level = (_xFactory.komunikaty.item(i).status) ? "ERR" : "WRN";
 

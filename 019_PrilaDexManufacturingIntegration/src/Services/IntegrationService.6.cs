@@ -104,7 +104,7 @@ namespace PrilaDex.Manufacturing.Integration.Services
                                     // deliveries, each with its own consecutive number. For
                                     // example, if the last number is 7 and the split gives three
                                     // entries, deliveries 8, 9 and 10 are named.
-                                    List<double> deliveryQuantity = SplitNumberToArray(GetQuantity(t.id, t_pos.Quantity, t_pos.UnitOfMeasure, t.jm));
+                                    List<double> deliveryQuantity = SplitNumberToArray(GetQuantity(t, t_pos.Quantity, t_pos.UnitOfMeasure, t.jm));
                                     lot = param.DocumentNumberInfo.GetLastNumber(t.kod, receiptGroup) + 1;
                                     foreach (double dev in deliveryQuantity)
                                     {
