@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.Xpo;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraNavBar;
+using PrilaDex.Manufacturing.Core.Business;
+using PrilaDex.Manufacturing.Core.SystemObjects;
+using PrilaDex.Manufacturing.Resources;
+using PrilaDex.Manufacturing.Start;
+using PrilaDex.Manufacturing.UI;
+using PrilaDex.Manufacturing.UI.Navigation;
+using Symfonia.Common.Defs;
+using Xunit;
+
+namespace PrilaDex.Tests
+{
+    /// <summary>020's jobs as the manufacturing start reaches them: an entry of Main's menu clicked in the main window.</summary>
+    public class ManufacturingJobsTests : IDisposable
+    {
+        readonly Form mainForm;
+        readonly Main module;
+        readonly List<string> messages = new List<string>();
+        readonly Timer dialogCloser = new Timer { Interval = 100 };
+
+        public ManufacturingJobsTests()
+        {
+            var settings = new NameValueCollection { { "SQLServer", "localhost" }, { "Database", "MF_" + Guid.NewGuid().ToString("N") }, { "UserName", "sa" }, { "SAUser", "sa" } };
+            Assert.True(ManufacturingStart.Connect(settings).Success);
+            mainForm = ManufacturingStart.CreateMainForm(ManufacturingStart.OpenSession(new CIdentifier(7), "jan", true, true), out module);
+            mainForm.Show();
+            // A message the window shows is read and closed, as its user would.
+            dialogCloser.Tick += (s, e) =>
+            {
+                foreach (Form f in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                {
+                    // Mono's message box draws its text (its field msgbox_text); other dialogs hold it in controls.
+                    messages.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) as string ?? Texts(f));
+                    f.Close();
+                }
+            };
+            dialogCloser.Start();
+        }
+
+        public void Dispose()
+        {
+            dialogCloser.Dispose();
+            mainForm.Dispose();
+        }
+
+        static string Texts(Control c) => (c.Text + " " + string.Join(" ", c.Controls.Cast<Control>().Select(Texts))).Trim();
+
+        static UnitOfWork Store() => new UnitOfWork(XpoDefault.DataLayer);
+
+        [Fact]
+        public void ToolsDictionarySavesNewToolsAndCancelDropsTheUnsaved()
+        {
+            var tools = Open<UITools>("CARDS_TOOLS");
+            Click(tools.RibbonControlDoc, ButtonID.New);
+            var tool = (ProductionTool)tools.DataSourceCollection.Cast<object>().Last();
+            tool.Code = "N1";
+            tool.Name = "Nóż";
+            Click(tools.RibbonControlDoc, ButtonID.Save);
+
+            Click(tools.RibbonControlDoc, ButtonID.New);
+            ((ProductionTool)tools.DataSourceCollection.Cast<object>().Last()).Code = "W2";
+            Click(tools.RibbonControlDoc, ButtonID.Cancel);
+
+            Assert.Equal(new[] { "N1" }, new XPCollection<ProductionTool>(Store()).Select(t => t.Code));
+            Assert.Equal(1, tools.DataSourceCollection.Count);
+            Assert.Empty(messages);
+        }
+
+        [Fact]
+        public void EachReportsEntryListsTheVisibleReportsOfItsOwnMenuBySequence()
+        {
+            using (var uow = Store())
+            {
+                var costs = uow.Query<ProductionSysMenu>().Single(m => m.Code == "REPORTS_MANUFACTURE_COSTS");
+                var orders = uow.Query<ProductionSysMenu>().Single(m => m.Code == "REPORTS_MANUFACTURE_ORDERS");
+                new ProductionSysReport(uow) { Menu = costs, ReportName = "Koszt zlecenia", Sequence = 2, Visible = true };
+                new ProductionSysReport(uow) { Menu = costs, ReportName = "Koszt materiałów", Sequence = 1, Visible = true };
+                new ProductionSysReport(uow) { Menu = costs, ReportName = "Ukryty", Sequence = 0, Visible = false };
+                new ProductionSysReport(uow) { Menu = orders, ReportName = "Zlecenia otwarte", Sequence = 1, Visible = true };
+                uow.CommitChanges();
+            }
+
+            var costsList = Open<frmReportsList>("REPORTS_MANUFACTURE_COSTS");
+            Assert.Equal("Lista raportów - Koszty", costsList.Text);
+            Assert.Equal(new[] { "Koszt materiałów", "Koszt zlecenia" }, costsList.xcReports.Select(r => r.ReportName));
+            var ordersList = Open<frmReportsList>("REPORTS_MANUFACTURE_ORDERS");
+            Assert.Equal(new[] { "Zlecenia otwarte" }, ordersList.xcReports.Select(r => r.ReportName));
+            Assert.Equal(2, module.DocumentView.Documents.Count);
+        }
+
+        [Fact]
+        public void PlanningReportWithNoOperationChosenPlansNothing()
+        {
+            // New orders and operation definitions read system settings from SQL Server (mf.ProductionSysSettings),
+            // so the report runs here on a company without orders.
+            var report = Open<frmReportsPlanning>("PLANNING_REPORTSPLAN");
+            Assert.Empty(report.OperationsToPlan);
+
+            report.AddPlannedOperations();
+            System.Windows.Forms.Application.DoEvents();
+            Assert.Equal(new[] { "Nie wybrano operacji." }, messages);
+            Assert.Empty(new XPCollection<ProductionOrderPlannedJob>(Store()));
+        }
+
+        /// <summary>Clicks the menu entry of that code; gives the window it opened.</summary>
+        T Open<T>(string code) where T : Form
+        {
+            NavBarControl navBar = module.NavBarObject;
+            TreeNode node = navBar.Nodes.Cast<TreeNode>().SelectMany(g => g.Nodes.Cast<TreeNode>()).Single(n => ((NavBarItemLink)n.Tag).Item.Name == code);
+            typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(navBar, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
+            System.Windows.Forms.Application.DoEvents();
+            return Assert.IsType<T>(module.DocumentView.Documents.Last().Control);
+        }
+
+        static void Click(RibbonControl ribbon, ButtonID button)
+        {
+            ribbon.Pages.Cast<RibbonPage>().SelectMany(p => p.Groups).SelectMany(g => g.ItemLinks).Select(l => l.Item)
+                .First(i => BarMenuManager.ButtonIDOf(i) == button).PerformClick();
+            System.Windows.Forms.Application.DoEvents();
+        }
+    }
+}
