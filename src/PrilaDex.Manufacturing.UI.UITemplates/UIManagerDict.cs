@@ -47,7 +47,8 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
     /// <summary>
     /// Runs a dictionary window: builds the grid's columns from the described ones, shows the
     /// collection, and does the ribbon's New, Delete, Save, Cancel and Refresh on the window's unit
-    /// of work, asking BeforeMenuButtonClick first and telling AfterMenuButtonClick after.
+    /// of work, asking BeforeMenuButtonClick first and telling AfterMenuButtonClick after (a save
+    /// the objects refuse is shown and cancelled).
     /// </summary>
     public class UIManagerDict
     {
@@ -179,7 +180,16 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
                         break;
                     case Resources.ButtonID.Save:
                         if (GridHasErrors) { cancel = true; break; }
-                        UnitOfWork.CommitChanges();
+                        try
+                        {
+                            UnitOfWork.CommitChanges();
+                        }
+                        catch (Exception ex)
+                        {
+                            new UI.UIErrorMessage("Błąd podczas zapisu.", ex.Message + "\n\n" + ex.StackTrace, "Błąd", System.Windows.Forms.MessageBoxIcon.Error).ShowDialog();
+                            cancel = true;
+                            break;
+                        }
                         ChangeState(ObjectState.Normal, ref cancel);
                         break;
                     case Resources.ButtonID.Cancel:

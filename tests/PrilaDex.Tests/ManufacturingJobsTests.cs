@@ -14,6 +14,7 @@ using PrilaDex.Manufacturing.Resources;
 using PrilaDex.Manufacturing.Start;
 using PrilaDex.Manufacturing.UI;
 using PrilaDex.Manufacturing.UI.Navigation;
+using PrilaDex.Manufacturing.UI.UIDictionaries;
 using Symfonia.Common.Defs;
 using Xunit;
 
@@ -109,6 +110,48 @@ namespace PrilaDex.Tests
             System.Windows.Forms.Application.DoEvents();
             Assert.Equal(new[] { "Nie wybrano operacji." }, messages);
             Assert.Empty(new XPCollection<ProductionOrderPlannedJob>(Store()));
+        }
+
+        [Fact]
+        public void ProductLabelsAreSavedOnlyWithOneDefaultPerGroupAndDistinctCodes()
+        {
+            var labels = Open<UIProductLabels>("CARDS_PRODUCTLABELS");
+            Click(labels.RibbonControlDoc, ButtonID.New);
+            Click(labels.RibbonControlDoc, ButtonID.New);
+            var rows = labels.DataSourceCollection.Cast<ProductionProductLabel>().ToArray();
+            foreach (var row in rows) { row.Code = "E1"; row.Name = "Etykieta wyrobu"; row.IsDefaultForSelectedGroup = true; }
+            Click(labels.RibbonControlDoc, ButtonID.Zapisz);
+            rows[1].IsDefaultForSelectedGroup = false;
+            Click(labels.RibbonControlDoc, ButtonID.Zapisz);
+            Assert.Empty(new XPCollection<ProductionProductLabel>(Store()));
+
+            rows[1].Code = "E2";
+            Click(labels.RibbonControlDoc, ButtonID.Zapisz);
+            Assert.Equal(new[] { "Problem z zapisem danych.\nDla grupy Etykieta wybrano więcej niż jeden domyślny wydruk.", "Problem z zapisem danych.\nKod: E1 nie może się powtarzać." }, messages);
+            // Saved with a layout of the group's standard printout.
+            var saved = new XPCollection<ProductionProductLabel>(Store()).OrderBy(l => l.Code).ToArray();
+            Assert.Equal(new[] { "E1", "E2" }, saved.Select(l => l.Code));
+            Assert.All(saved, l => Assert.NotEmpty(l.File));
+        }
+
+        [Fact]
+        public void WorkersAreSavedWithTheirNameAndAnIdentifierCutToTwentyCharacters()
+        {
+            var workers = Open<UIWorkers>("SETTINGS_WORKERS");
+            Click(workers.RibbonControlDoc, ButtonID.New);
+            var worker = (ProductionWorker)workers.DataSourceCollection.Cast<object>().Last();
+            worker.Code = "P1";
+            Click(workers.RibbonControlDoc, ButtonID.Save);
+            Assert.Empty(new XPCollection<ProductionWorker>(Store()));
+
+            worker.Name = "Jan Nowak";
+            workers.DictView.SetRowCellValue(workers.DictView.LocateByValue("Code", "P1"), "ReportPassword", "1234567890123456789012345");
+            Click(workers.RibbonControlDoc, ButtonID.Save);
+            var saved = Assert.Single(new XPCollection<ProductionWorker>(Store()));
+            Assert.Equal("Jan Nowak", saved.Name);
+            Assert.Equal("12345678901234567890", saved.ReportPassword);
+            Assert.Contains("Pole Imię Nazwisko musi być wypełnione", messages[0]);
+            Assert.Equal("Identyfikator nie może mieć więcej niż 20 znaków.", messages[1]);
         }
 
         /// <summary>Clicks the menu entry of that code; gives the window it opened.</summary>
