@@ -113,7 +113,7 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
-        public void ProductLabelsAreSavedOnlyWithOneDefaultPerGroupAndDistinctCodes()
+        public void ProductLabelsKeepOneDefaultPerGroupAndDistinctCodes()
         {
             var labels = Open<UIProductLabels>("CARDS_PRODUCTLABELS");
             Click(labels.RibbonControlDoc, ButtonID.New);
@@ -132,6 +132,13 @@ namespace PrilaDex.Tests
             var saved = new XPCollection<ProductionProductLabel>(Store()).OrderBy(l => l.Code).ToArray();
             Assert.Equal(new[] { "E1", "E2" }, saved.Select(l => l.Code));
             Assert.All(saved, l => Assert.NotEmpty(l.File));
+
+            // The group's default label is not deleted.
+            labels.DictView.FocusedRowHandle = labels.DictView.LocateByValue("Code", "E1");
+            Click(labels.RibbonControlDoc, ButtonID.UsunWybrane);
+            Click(labels.RibbonControlDoc, ButtonID.Zapisz);
+            Assert.Equal("Wybrana etykieta jest domyślna i nie może być usunięta.", messages.Last());
+            Assert.Equal(2, new XPCollection<ProductionProductLabel>(Store()).Count);
         }
 
         [Fact]
