@@ -75,6 +75,11 @@ namespace PrilaDex.Shell
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
             Single<IDataNotificationsService, DataNotificationsService>(c);
+            Single<PrilaDex.App.Interfaces.BasUpdate.IBasUpdateSubscription, PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription>(c);
+            c.RegisterType<ICardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>();
+            Single<ICardIndexViewSelector, PrilaDex.Handel.Dal.Repositories.CardIndexViewSelectorRepository>(c);
+            c.RegisterType<PrilaDex.Handel.BusinessLayer.Interfaces.Navigators.IContractorsNavigator, PrilaDex.Handel.Dal.Repositories.ContractorRepository>();
+            c.RegisterType<PrilaDex.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository, PrilaDex.Handel.Dal.Repositories.ContractorTypeRepository>();
             foreach (var plugin in new[]
             {
                 typeof(PrilaDex.Handel.ApplicationLayer.Services.WorkParametersNotificationServicePlugin),

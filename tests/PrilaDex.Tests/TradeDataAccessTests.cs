@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using PrilaDex.App.Interfaces.BasUpdate;
+using PrilaDex.App.Interfaces.Lists;
+using PrilaDex.Common.Interfaces;
+using PrilaDex.Common.Interfaces.CardIndex;
+using PrilaDex.Common.SQL.DAL;
+using PrilaDex.Handel.Core.Interfaces.DTO.Contractors;
+using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
+using PrilaDex.Handel.Dal;
+using PrilaDex.Handel.Dal.Repositories;
+using PrilaDex.Shell;
+using PrilaDex.Users.Interfaces.Services;
+using Prism.Ioc;
+using Prism.Unity;
+using Unity;
+using Xunit;
+
+namespace PrilaDex.Tests
+{
+    /// <summary>
+    /// Part 017 (trade data access) as the Shell start joins it. Its EF contexts stop under Mono at
+    /// Entity Framework's type scan of PrilaDex.dll (WPF types), so the jobs below run up to the data.
+    /// </summary>
+    public class TradeDataAccessTests
+    {
+        class HeadlessShell : ShellBootstrapper
+        {
+            public HeadlessShell() : base(new string[0]) { }
+
+            protected override DependencyObject CreateShell() => null;
+
+            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
+
+            protected override void OnInitialized() { }
+        }
+
+        static IUnityContainer ShellContainerOf()
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            return shell.Container.GetContainer();
+        }
+
+        [Fact]
+        public void TradeRepositories_ResolveFromTheShellRegistrations()
+        {
+            var container = ShellContainerOf();
+
+            Assert.IsType<TradeDbContextFactory>(container.Resolve<ITradeDbContextFactory>());
+            Assert.IsType<PrilaDex.Handel.Dal.Repositories.ProductRepository>(container.Resolve<PrilaDex.Handel.Core.Interfaces.Repositories.Products.IProductRepository>());
+            Assert.IsType<ContractorTypeRepository>(container.Resolve<IContractorKindRepository>());
+            Assert.Same(container.Resolve<ICardIndexViewSelector>(), container.Resolve<ICardIndexViewSelector>());
+            Assert.Same(container.Resolve<IBasUpdateSubscription>(), container.Resolve<IBasUpdateSubscription>());
+        }
+
+        /// <summary>The repositories' caches (RepositoryCache, as SellingPriceTypesRepository and RegistryRepository set it up) drop their values on the changes of the tables they track.</summary>
+        [Fact]
+        public void ChangeBroadcast_ClearsTheCachesOfTheTrackedTables()
+        {
+            var container = ShellContainerOf();
+            int reads = 0;
+            var cache = container.Resolve<RepositoryCache<int>>();
+            cache.CachingFunc = () => new List<int> { ++reads };
+            cache.TrackedTables = new[] { new RepositoryCache<int>.TrackedTable("TC"), new RepositoryCache<int>.TrackedTable("ZZ", info => info.RecordId == 5) };
+            var broadcast = container.Resolve<IBasUpdateSubscription>();
+
+            Assert.Equal(new[] { 1 }, cache.Values);
+            cache.Values.Add(7);
+            broadcast.Publish("KH", 1, OperationType.Update);
+            broadcast.Publish("ZZ", 4, OperationType.Update);
+            Assert.Equal(new[] { 1 }, cache.Values);
+
+            broadcast.Publish("ZZ", 5, OperationType.Update);
+            Assert.Equal(new[] { 2 }, cache.Values);
+            broadcast.Publish("tc", new List<int> { 3, 4 }, OperationType.All);
+            Assert.Equal(new[] { 3 }, cache.Values);
+
+            cache.ClearOnUserLogOff = true;
+            var login = (LoginService)container.Resolve<ILoginService>();
+            login.LogOn(new PrilaDex.Users.Interfaces.DTO.User());
+            login.LogOff();
+            Assert.Equal(new[] { 4 }, cache.Values);
+
+            cache.TrackedTables = new RepositoryCache<int>.TrackedTable[0];
+            broadcast.Publish("TC");
+            Assert.Equal(new[] { 4 }, cache.Values);
+        }
+
+        /// <summary>A change of several records comes as one notification with their identifiers (as ContractorCacheService reads it).</summary>
+        [Fact]
+        public void ChangeBroadcast_OfSeveralRecordsCarriesTheirIdentifiers()
+        {
+            var helper = ShellContainerOf().Resolve<IBasUpdateHelper>();
+            var received = new List<BasUpdateInfoEx>();
+            helper.Subscribe(received.Add, "KH");
+
+            helper.Publish("KH", new List<int> { 3, 8 }, OperationType.Delete);
+            helper.UnSubscribe();
+            helper.Publish("KH", 9, OperationType.Delete);
+
+            var change = Assert.Single(received);
+            Assert.Equal(new[] { 3, 8 }, change.ListID.Select(id => id.IntId));
+            Assert.Equal(OperationType.Delete, change.Operation);
+        }
+
+        /// <summary>
+        /// Setting the kind of the contractors a card index selects: no selection changes nothing; a
+        /// selection is read on the company database (SQL Server's own error here, where there is none).
+        /// </summary>
+        [Fact]
+        public void ContractorKinds_ForACardIndexSelection_ReadTheSelectionOnTheCompanyDatabase()
+        {
+            var kinds = (ICardIndexKindRepository<ContractorKind>)ShellContainerOf().Resolve<IContractorKindRepository>();
+            kinds.SetKinds(new CardIndexQueryFilter("", "HM.KH", "id", 0), 3);
+
+            var saved = ConnectionStringSupplier.ConnectionString;
+            ConnectionStringSupplier.ConnectionString = "Server=localhost,1;Database=Firma;User Id=u;Password=p;Connect Timeout=1";
+            try
+            {
+                Assert.Throws<System.Data.SqlClient.SqlException>(() => kinds.SetKinds(new CardIndexQueryFilter("kod LIKE 'A%'", "HM.KH", "id", 2), 3));
+            }
+            finally
+            {
+                ConnectionStringSupplier.ConnectionString = saved;
+            }
+        }
+    }
+}
