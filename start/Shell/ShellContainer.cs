@@ -80,6 +80,18 @@ namespace PrilaDex.Shell
             Single<ICardIndexViewSelector, PrilaDex.Handel.Dal.Repositories.CardIndexViewSelectorRepository>(c);
             c.RegisterType<PrilaDex.Handel.BusinessLayer.Interfaces.Navigators.IContractorsNavigator, PrilaDex.Handel.Dal.Repositories.ContractorRepository>();
             c.RegisterType<PrilaDex.Handel.Core.Interfaces.Repositories.Contractors.IContractorKindRepository, PrilaDex.Handel.Dal.Repositories.ContractorTypeRepository>();
+            // 017's data access classes that serve a contract of another name.
+            Single<PrilaDex.Handel.Core.Interfaces.Repositories.Contractors.ICashRegistryRepository, PrilaDex.Handel.Dal.Repositories.RegistryRepository>(c);
+            c.RegisterType<PrilaDex.Handel.Interfaces.Repositories.Pricing.IProductPricingRepository, PrilaDex.Handel.Dal.Repositories.Pricing.ProductPricingInfoRepository>();
+            c.RegisterType<PrilaDex.Handel.Interfaces.Repositories.Sales.IKsefSaleDocumentRepository, PrilaDex.Handel.Dal.Repositories.SaleDocumentKsefElementsRepository>();
+            c.RegisterType<PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters.IVatRegistersRepository, PrilaDex.Handel.Dal.Repositories.SaleVatRegistersRepository>();
+            c.RegisterType<PrilaDex.Handel.Core.Interfaces.Repositories.Products.IUoMRepository, PrilaDex.Handel.Dal.Repositories.UnitOfMeasurementRepository>();
+            c.RegisterType<PrilaDex.Handel.BusinessLayer.Interfaces.Documents.IDeliveryNumeration, PrilaDex.Handel.Dal.Repositories.DeliveryRepository>();
+            c.RegisterType<ISettingsRepository, PrilaDex.Handel.Dal.Repositories.UserSettingsRepository>();
+            c.RegisterType<ILayoutSettingsRepository, PrilaDex.Handel.Dal.Repositories.UserSettingsRepository>();
+            c.RegisterType<PrilaDex.App.Interfaces.Transactions.IDbTransactionFactory, PrilaDex.Handel.Dal.Transactions.AdoDbContextWrapper>();
+            c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.ITradeDictionaryElementsRepository, PrilaDex.Handel.Dal.Repositories.HMFTradeDictionaryElementsRepository>();
+            c.RegisterType<PrilaDex.Handel.Dal.Repositories.Dispatch.IBasUpdateDispatcher, PrilaDex.Handel.Dal.Repositories.Dispatch.BasUpdateReloadDispatcher>();
             foreach (var plugin in new[]
             {
                 typeof(PrilaDex.Handel.ApplicationLayer.Services.WorkParametersNotificationServicePlugin),

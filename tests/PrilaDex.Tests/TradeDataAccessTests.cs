@@ -127,5 +127,51 @@ namespace PrilaDex.Tests
                 ConnectionStringSupplier.ConnectionString = saved;
             }
         }
+
+        class RecordingLock : PrilaDex.App.Interfaces.Transactions.ILockBase
+        {
+            readonly List<string> taken;
+            readonly string name;
+
+            public RecordingLock(List<string> taken, string name) { this.taken = taken; this.name = name; }
+
+            public void LockBase() => taken.Add(name + (System.Transactions.Transaction.Current != null ? " in transaction" : ""));
+        }
+
+        /// <summary>The data access transactions (006 copies documents in them): the locks are taken in order inside the scope, which commits only when told.</summary>
+        [Fact]
+        public void Transactions_TakeTheLocksInsideTheScopeAndCommitOnlyWhenTold()
+        {
+            var factory = ShellContainerOf().Resolve<PrilaDex.App.Interfaces.Transactions.IDbTransactionFactory>();
+            var taken = new List<string>();
+            var outcomes = new List<string>();
+
+            using (var scope = factory.BeginTransaction(new[] { new RecordingLock(taken, "DK"), new RecordingLock(taken, "MG") }))
+            {
+                System.Transactions.Transaction.Current.TransactionCompleted += (o, e) => outcomes.Add(e.Transaction.TransactionInformation.Status.ToString());
+                scope.Commit();
+            }
+
+            using (var scope = factory.BeginTransaction())
+            {
+                System.Transactions.Transaction.Current.TransactionCompleted += (o, e) => outcomes.Add(e.Transaction.TransactionInformation.Status.ToString());
+            }
+
+            Assert.Equal(new[] { "DK in transaction", "MG in transaction" }, taken);
+            Assert.Equal(new[] { "Committed", "Aborted" }, outcomes);
+            Assert.Null(System.Transactions.Transaction.Current);
+        }
+
+        /// <summary>The user's settings (ISettingsRepository) are the logged-on user's: with nobody logged on none exists and none is read, without the database.</summary>
+        [Fact]
+        public void UserSettings_WithNobodyLoggedOn_AreEmpty()
+        {
+            var settings = ShellContainerOf().Resolve<ISettingsRepository>();
+
+            settings.ReadSettings("CardIndex.Contractors", out var value);
+
+            Assert.False(settings.IsExist("CardIndex.Contractors"));
+            Assert.Equal("", value);
+        }
     }
 }
