@@ -51,9 +51,18 @@ namespace PrilaDex.App.Interfaces.BasUpdate
                     .ToArray();
             }
 
+            // Each subscriber gets the change even where another one fails on it (RegistryRepository's cache reads a
+            // "typ" field that a change of contractors' kinds does not carry).
             foreach (var handler in handlers)
             {
-                handler(info);
+                try
+                {
+                    handler(info);
+                }
+                catch (Exception e)
+                {
+                    System.Diagnostics.Trace.TraceWarning("Change of {0} not handled: {1}", info.TableName, e.Message);
+                }
             }
         }
 

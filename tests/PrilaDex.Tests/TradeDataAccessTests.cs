@@ -89,11 +89,13 @@ namespace PrilaDex.Tests
             Assert.Equal(new[] { 4 }, cache.Values);
         }
 
-        /// <summary>A change of several records comes as one notification with their identifiers (as ContractorCacheService reads it).</summary>
+        /// <summary>A change of several records comes as one notification with their identifiers (as ContractorCacheService reads it), to each subscriber even where the cash registries' cache fails on it.</summary>
         [Fact]
         public void ChangeBroadcast_OfSeveralRecordsCarriesTheirIdentifiers()
         {
-            var helper = ShellContainerOf().Resolve<IBasUpdateHelper>();
+            var container = ShellContainerOf();
+            container.Resolve<PrilaDex.Handel.Core.Interfaces.Repositories.Contractors.ICashRegistryRepository>();
+            var helper = container.Resolve<IBasUpdateHelper>();
             var received = new List<BasUpdateInfoEx>();
             helper.Subscribe(received.Add, "KH");
 
