@@ -75,6 +75,7 @@ namespace PrilaDex.Shell
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
             Single<IDataNotificationsService, DataNotificationsService>(c);
+            c.RegisterType<PrilaDex.Handel.BusinessLayer.Interfaces.Documents.IDeliveryNumeration, PrilaDex.Handel.Dal.Repositories.DeliveryRepository>();
             foreach (var plugin in new[]
             {
                 typeof(PrilaDex.Handel.ApplicationLayer.Services.WorkParametersNotificationServicePlugin),

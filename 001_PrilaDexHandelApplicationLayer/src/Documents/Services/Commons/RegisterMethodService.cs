@@ -52,11 +52,11 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons
             }
 
             var defaultRegisterMethod = workParametersRepository.RegisterMethodCalculating();
-            // Numeric value 1 from the work parameters, or a currency document that is not an
-            // invoice, always gives cash basis.
+            // Numeric value 1 from the work parameters ("Memoriałowo"), or a currency document that
+            // is not an invoice, always gives accrual basis.
             if (defaultRegisterMethod.NumericValue == 1 || document.IsCurrencyDocumentAndNotInvoice())
             {
-                return (short)BookRegisterMethodEnum.CashBasis;
+                return (short)BookRegisterMethodEnum.AccrualBasis;
             }
 
             // The parameter date opens the window; without one the window starts at the issue date
