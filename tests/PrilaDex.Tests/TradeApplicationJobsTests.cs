@@ -19,6 +19,7 @@ using PrilaDex.Handel.Core.Interfaces.Repositories.VatRegisters;
 using PrilaDex.Handel.Interfaces.Metadata.DTO;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services.Documents;
+using PrilaDex.Handel.Interfaces.Services.InventoryDocuments;
 using PrilaDex.Shell;
 using Unity;
 using Xunit;
@@ -89,6 +90,17 @@ namespace PrilaDex.Tests
             var result = service.ExecuteOperation(new ExecuteOperationArgs("/" + nameof(SplitDelivery), "Validation", data));
 
             Assert.Equal(refused, result.HasErrors);
+        }
+
+        [Theory]
+        [InlineData("D#r/#N5", "D24/00042")]               // year and the serial padded to five digits
+        [InlineData("#R-#M-#D ##x#c", "2024-03-07 #xEUR")] // date parts, a literal '#' and the currency
+        [InlineData("X#Z#u", "XZjan")]                     // an unknown marker keeps its letter, not its '#'
+        public void DeliveryNamesFollowTheirTemplate(string template, string expected)
+        {
+            var service = Shell().Resolve<IDeliveryNumerationService>();
+
+            Assert.Equal(expected, service.GenerateDeliveryNameByTemplate(template, 42, "jan", new DateTime(2024, 3, 7), currency: "EUR"));
         }
 
         /// <summary>An interface answering each method by name from the answers given, else with an empty value of its type.</summary>
