@@ -66,6 +66,7 @@ namespace PrilaDex.Shell
             Single<IFkNavigator, FkNavigator>(c);
             Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
             Single<ICompanyDataListService, CompanyDataListService>(c);
+            Single<PrilaDex.Handel.Interfaces.Repositories.WorkParameters.IWorkParameterDefinitionsRepository, PrilaDex.Handel.Dal.Repositories.WorkParameterDefinitionsRepository>(c);
             RegisterNavigation(c);
 
             // The parts' own implementations that keep state or that their callers share.
