@@ -72,6 +72,7 @@ namespace PrilaDex.Shell
             // The parts' own implementations that keep state or that their callers share.
             Single<IAdministrationStateManager, AdministrationStateManager>(c);
             Single<ICompanyService, CompanyListService>(c);
+            c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);

@@ -40,6 +40,16 @@ namespace PrilaDex.Tests
             Assert.Equal("1", parameters.Single(p => p.Id == WorkParametersIds.SaleDocumentVisibilityType).DefaultValue);
         }
 
+        /// <summary>018's contractor contract goes to 001's current ContractorServiceWithUI (its ContractorService is pinned out).</summary>
+        [Fact]
+        public void ShellStart_ServesTheContractorChangesOfDocumentsByTheCurrentService()
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            Assert.Contains(shell.Container.GetContainer().Registrations, r => r.RegisteredType == typeof(PrilaDex.Handel.Interfaces.Services.Documents.IContractorService)
+                && r.MappedToType == typeof(PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI));
+        }
+
         [Fact]
         public void DefinitionsGraph_DefinesEachParameterOnceWithTheReadersDefaults()
         {
