@@ -56,6 +56,8 @@ namespace PrilaDex.Shell
             Single<IJoinedCompaniesManager, JoinedCompaniesManager>(c);
             Single<IHmfViewRegistry, HmfViewRegistry>(c);
             Single<IHmfNavigator, HmfNavigator>(c);
+            foreach (var factory in new[] { typeof(IHmfSaleDocFactory), typeof(IHmfPurchaseDocumentFactory), typeof(IHmfInventoryDocumentFactory), typeof(IHmfOrderFactory) })
+                c.RegisterType(factory, typeof(HmfDocumentFactory));
             Single<IXFactoryResolver, XFactoryResolver>(c);
             Single<PrilaDex.Common.Metadata.API.Interfaces.IXFactoryResolver, PrilaDex.Handel.ApplicationLayer.Adapters.XFactoryResolverAdapter>(c);
             Single<ISessionWithGUI, SessionWithGUI>(c);
