@@ -1,8 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Xml.Linq;
 using PrilaDex.Handel.Dal.Repositories;
 using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
+using PrilaDex.Handel.Interfaces.Services;
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Shell;
 using Prism.Unity;
 using Unity;
@@ -11,10 +15,10 @@ using Xunit;
 namespace PrilaDex.Tests
 {
     /// <summary>
-    /// 018's catalogue of the trade work parameters as the shell registers it: the definitions that 017's
+    /// 018's trade contracts as the shell joins them. The catalogue of the trade work parameters: the definitions that 017's
     /// WorkParametersRepository fills with the company's values (and with their defaults where it holds none).
     /// </summary>
-    public class WorkParameterDefinitionsTests
+    public class TradeContractsTests
     {
         class HeadlessShell : ShellBootstrapper
         {
@@ -48,6 +52,43 @@ namespace PrilaDex.Tests
             shell.Run();
             Assert.Contains(shell.Container.GetContainer().Registrations, r => r.RegisteredType == typeof(PrilaDex.Handel.Interfaces.Services.Documents.IContractorService)
                 && r.MappedToType == typeof(PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI));
+        }
+
+        class Input : IXslTransformDataProvider
+        {
+            public Input(string xml) { InputData = XDocument.Parse(xml); }
+            public string Type => "SaleDocument";
+            public XDocument InputData { get; }
+            public IXslTransformExtension Extension => null;
+            public Dictionary<string, object> Parameters { get; } = new Dictionary<string, object>();
+            public void SetDeliveryCountry() { }
+        }
+
+        const string Transform = "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>"
+            + "<xsl:template match='/doc'><out><xsl:value-of select='@no'/></out></xsl:template></xsl:stylesheet>";
+
+        /// <summary>
+        /// 018's XSLT transform (documents' generation and character change) as the shell serves it: a
+        /// named transform is compiled once and kept until the user logs off; a broken one is refused.
+        /// </summary>
+        [Fact]
+        public void ShellStart_TransformsDocumentDataByANamedTransformKeptUntilLogOff()
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            var container = shell.Container.GetContainer();
+            var login = (LoginService)container.Resolve<ILoginService>();
+            login.LogOn(new PrilaDex.Users.Interfaces.DTO.User());
+            var service = container.Resolve<IXslTransformService>();
+            var asked = 0;
+
+            Assert.Equal("FV 1/2026", service.Execute("invoice", () => { asked++; return Transform; }, new Input("<doc no='FV 1/2026'/>")).Root.Value);
+            Assert.Equal("PA 7", service.Execute("invoice", () => { asked++; return "<broken/>"; }, new Input("<doc no='PA 7'/>")).Root.Value);
+            Assert.Equal(1, asked);
+
+            login.LogOff();
+            Assert.ThrowsAny<System.Exception>(() => service.Execute("invoice", () => { asked++; return "<xsl:stylesheet"; }, new Input("<doc no='1'/>")));
+            Assert.Equal(2, asked);
         }
 
         [Fact]
