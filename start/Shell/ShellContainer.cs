@@ -56,6 +56,8 @@ namespace PrilaDex.Shell
             Single<IJoinedCompaniesManager, JoinedCompaniesManager>(c);
             Single<IHmfViewRegistry, HmfViewRegistry>(c);
             Single<IHmfNavigator, HmfNavigator>(c);
+            foreach (var factory in new[] { typeof(IHmfSaleDocFactory), typeof(IHmfPurchaseDocumentFactory), typeof(IHmfInventoryDocumentFactory), typeof(IHmfOrderFactory) })
+                c.RegisterType(factory, typeof(HmfDocumentFactory));
             Single<IXFactoryResolver, XFactoryResolver>(c);
             Single<PrilaDex.Common.Metadata.API.Interfaces.IXFactoryResolver, PrilaDex.Handel.ApplicationLayer.Adapters.XFactoryResolverAdapter>(c);
             Single<ISessionWithGUI, SessionWithGUI>(c);
@@ -66,11 +68,13 @@ namespace PrilaDex.Shell
             Single<IFkNavigator, FkNavigator>(c);
             Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
             Single<ICompanyDataListService, CompanyDataListService>(c);
+            Single<PrilaDex.Handel.Interfaces.Repositories.WorkParameters.IWorkParameterDefinitionsRepository, PrilaDex.Handel.Dal.Repositories.WorkParameterDefinitionsRepository>(c);
             RegisterNavigation(c);
 
             // The parts' own implementations that keep state or that their callers share.
             Single<IAdministrationStateManager, AdministrationStateManager>(c);
             Single<ICompanyService, CompanyListService>(c);
+            c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);

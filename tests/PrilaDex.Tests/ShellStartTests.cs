@@ -92,8 +92,8 @@ namespace PrilaDex.Tests
 
         /// <summary>
         /// Contracts whose registrations are checked: classes carrying WPF types, which Mono cannot load,
-        /// and classes that need what nothing here implements (the work-parameter definitions repository
-        /// that 001's plug-in asks for).
+        /// and classes that need what nothing here implements (the accounting program's work-parameters
+        /// repository that 006's plug-in asks for).
         /// </summary>
         static readonly (Type Contract, string Class)[] RegisteredOnly =
         {
