@@ -42,6 +42,8 @@ namespace PrilaDex.Tests
             var parameters = definitions.GetDefinitionsGraph().PrametersGroups.SelectMany(g => g.Parameters).ToList();
             Assert.Contains(parameters, p => p.Id == WorkParametersIds.ContractorDataVerificationSource);
             Assert.Equal("1", parameters.Single(p => p.Id == WorkParametersIds.SaleDocumentVisibilityType).DefaultValue);
+            // 017's repository of the company's values stands on them (with the change notifications).
+            Assert.IsType<WorkParametersRepository>(shell.Container.GetContainer().Resolve<IWorkParametersRepository>());
         }
 
         /// <summary>018's contractor contract goes to 001's current ContractorServiceWithUI (its ContractorService is pinned out).</summary>
