@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using PrilaDex.Common.Wpf.Validation.Attributes;
+using PrilaDex.Common.Wpf.Validation.ErrorInformation;
 
 namespace PrilaDex.Common.Wpf.ViewModel
 {
@@ -14,14 +16,19 @@ namespace PrilaDex.Common.Wpf.ViewModel
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>The errors of all the properties, one a line; empty when there are none.</summary>
+        /// <summary>
+        /// The errors of all the properties, one a line; empty when there are none. Both the data
+        /// annotations and the view models' own validation attributes (Validation.Attributes, checks
+        /// of severity Error) are checked.
+        /// </summary>
         public virtual string Error
         {
             get
             {
                 var results = new System.Collections.Generic.List<ValidationResult>();
                 Validator.TryValidateObject(this, new ValidationContext(this), results, true);
-                return string.Join(Environment.NewLine, results.Select(r => r.ErrorMessage));
+                return string.Join(Environment.NewLine, results.Select(r => r.ErrorMessage)
+                    .Concat(ValidationHelper.GetErrors(this).Where(a => a.Severity == ErrorSeverity.Error).Select(a => a.ErrorMessage)));
             }
         }
 

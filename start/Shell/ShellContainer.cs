@@ -66,6 +66,7 @@ namespace PrilaDex.Shell
             Single<IFkNavigator, FkNavigator>(c);
             Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
             Single<ICompanyDataListService, CompanyDataListService>(c);
+            c.RegisterType<global::Accountancies.Interfaces.Services.ITaskServiceERP, AccountanciesWebServiceERP.AccServiceERP>();
             RegisterNavigation(c);
 
             // The parts' own implementations that keep state or that their callers share.

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Runtime.Caching;
+using System.Text;
+using System.Windows;
+using Accountancies.ApplicationServices;
+using Accountancies.ApplicationServices.ApplicationModulesInfo;
+using Accountancies.ApplicationServices.Services;
+using Accountancies.ApplicationServices.ViewModels;
+using Accountancies.BusinessServices.DTO;
+using Accountancies.BusinessServices.Entities;
+using Accountancies.BusinessServices.Enums;
+using Accountancies.DAL;
+using Accountancies.Interfaces.ApplicationModules;
+using Accountancies.Interfaces.Services;
+using AccountanciesWebServiceERP;
+using Companies.ApplicationServices.Services;
+using Microsoft.Practices.Prism.Logging;
+using PrilaDex.Common.SQL.DAL;
+using PrilaDex.Company.Interfaces.DTO;
+using PrilaDex.Navigation.Interfaces;
+using PrilaDex.Shell;
+using Prism.Ioc;
+using Prism.Unity;
+using Unity;
+using UsersAcc.Interfaces.Repositories;
+using Xunit;
+
+namespace PrilaDex.Tests
+{
+    /// <summary>Part 002's jobs as the shell (start/Shell) joins them: resolved from the shell's registrations.</summary>
+    public class AccountanciesShellJobsTests
+    {
+        /// <summary>The shell's registrations without its window and modules (Mono has no WPF: the shell navigator is none).</summary>
+        class HeadlessShell : ShellBootstrapper
+        {
+            public HeadlessShell() : base(new string[0]) { }
+
+            protected override DependencyObject CreateShell() => null;
+
+            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
+
+            protected override void RegisterTypes(IContainerRegistry containerRegistry)
+            {
+                base.RegisterTypes(containerRegistry);
+                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
+            }
+
+            protected override void OnInitialized() { }
+        }
+
+        static readonly Lazy<IUnityContainer> Shell = new Lazy<IUnityContainer>(() =>
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            return shell.Container.GetContainer();
+        });
+
+        /// <summary>
+        /// SQL Server's own error; under Mono EF stops before it, as it lists the types of the
+        /// program's assembly (its WPF types do not load) for the context's configuration.
+        /// </summary>
+        static bool FromTheProgramsDatabase(Exception x) => x.GetBaseException() is SqlException
+            || x is TypeInitializationException t && t.TypeName == typeof(AccountanciesDbContext).FullName;
+
+        [Fact]
+        public void TheAdministrationHelpersAreLookedUpInTheProgramsDatabaseAndAFailingLineGivesNoCompanies()
+        {
+            var c = Shell.Value;
+            Assert.IsType<AccServiceERP>(c.Resolve<ITaskServiceERP>());
+            Assert.IsType<ApplicationModuleService>(c.Resolve<IApplicationModuleService>());
+            // Its ISymmetricCryptographyService (never called) has no implementation in the program.
+            var repository = new AdministrationModuleServicesRepository(c.Resolve<ITaskServiceERP>(),
+                c.Resolve<IApplicationModuleService>(), c.Resolve<ILoggerFacade>(), null);
+            // The company database of the log-on (LaunchFlow sets it), on this machine, where no SQL Server runs.
+            var loggedOn = ConnectionStringSupplier.ConnectionString;
+            ConnectionStringSupplier.ConnectionString = "Data Source=localhost;Initial Catalog=PrilaDexAcc;User ID=sa;Password=;Connect Timeout=3";
+            try
+            {
+                // No line's helper starts: each contributes nothing.
+                repository.GetJoinedCompanies(true, false, out var companies, false);
+                Assert.Empty(companies);
+
+                // A task looks for the line's helper among the modules stored in the program's database first.
+                var kip = repository.GetService(ModuleProductLineEnum.Kip);
+                Assert.Equal(ModuleProductLineEnum.Kip, Assert.IsType<AdministrationModuleService>(kip).ProductLine);
+                var e = Record.Exception(() => kip.ConvertCompany(new AdministrationParameters(null)));
+                Assert.True(FromTheProgramsDatabase(e), e.ToString());
+
+                // A line with no administration service.
+                e = Assert.Throws<Exception>(() => repository.GetService(ModuleProductLineEnum.Podatki));
+                Assert.StartsWith("Serwis administracyjny nie obsługuje ", e.Message);
+            }
+            finally
+            {
+                ConnectionStringSupplier.ConnectionString = loggedOn;
+                repository.Dispose();
+            }
+        }
+
+        [Fact]
+        public void TheCompanyAndLicenceStepKeepsOnlyValidCompanyDataForTheNextStep()
+        {
+            var vm = Shell.Value.Resolve<CompanyAndLicenceDataViewModel>();
+            var saves = 0;
+            vm.OnSaveSucceed += () => saves++;
+
+            vm.CompanyName = "Biuro Rachunkowe";
+            vm.ShortCompanyName = "BR";
+            vm.NIP = "526-000-12-46";
+            Assert.True(vm.TemporarySave());
+            var kept = Assert.IsType<CompanyData>(MemoryCache.Default["TemporaryCompanyData"]);
+            Assert.Equal(("Biuro Rachunkowe", "BR", "526-000-12-46"), (kept.Name, kept.ShortName, kept.Nip));
+
+            vm.CompanyName = "Firma Testowa";
+            vm.ShortCompanyName = "FT";
+            vm.NIP = "";
+            Assert.True(vm.TemporarySave());
+            Assert.Equal("Firma Testowa", ((CompanyData)MemoryCache.Default["TemporaryCompanyData"]).Name);
+
+            // A name of fewer than three letters or digits, a wrong NIP check digit, a missing short name.
+            vm.CompanyName = "A-";
+            vm.NIP = "5260001247";
+            vm.ShortCompanyName = " ";
+            Assert.False(vm.TemporarySave());
+            Assert.Equal(new[] { "Nazwa firmy musi zawierać co najmniej 3 znaki alfanumeryczne.", "Nieprawidłowy NIP.", "Skrót firmy nie może być pusty." }.OrderBy(m => m),
+                vm.Error.Split(new[] { Environment.NewLine }, StringSplitOptions.None).OrderBy(m => m));
+            Assert.Equal("Firma Testowa", ((CompanyData)MemoryCache.Default["TemporaryCompanyData"]).Name);
+            Assert.Equal(2, saves);
+        }
+
+        [Fact]
+        public void TheXmlServiceReadsBackWhatItWroteInTheSameEncodingOnly()
+        {
+            var xml = Shell.Value.Resolve<IXmlService>();
+            var modules = new[]
+            {
+                new ApplicationModuleDto { ShortName = "FKF", FullName = "Finanse i Księgowość", ExeFileName = "amfk.exe", ProductLine = "SymfoniaErp", Path = @"C:\Symfonia\amfk.exe" },
+                new ApplicationModuleDto { ShortName = "KIP", FullName = "Kadry i Płace", ExeFileName = "kip.exe", ProductLine = "KIP", Path = "" },
+            };
+
+            var bytes = xml.ToXml(modules, Encoding.UTF8);
+            var read = xml.FromXml<ApplicationModuleDto>(bytes, Encoding.UTF8);
+
+            Assert.Equal(modules.Select(m => (m.ShortName, m.FullName, m.Path)), read.Select(m => (m.ShortName, m.FullName, m.Path)));
+            Assert.Throws<InvalidOperationException>(() => xml.FromXml<ApplicationModuleDto>(bytes, Encoding.Unicode));
+        }
+
+        class Roles : IUserRolesViewRepository, IOperationsRoleViewRepository, IOperationAccRepository
+        {
+            public List<UserRoleView> UserRoles = new List<UserRoleView>();
+            public List<OperationRoleView> RoleOperations = new List<OperationRoleView>();
+
+            public IEnumerable<UserRoleView> GetRolesPerUser(int userId) => UserRoles.Where(r => r.UserId == userId);
+
+            public IEnumerable<OperationRoleView> GetAllOperationsAccPerRole(int roleId, ModuleProductLineEnum productLine) =>
+                RoleOperations.Where(o => o.RoleId == roleId && productLine == ModuleProductLineEnum.Evnedor);
+
+            public OperationAcc GetOperationBySymbol(string symbol, ModuleProductLineEnum productLine) =>
+                symbol == "ZMIANA_DANYCH" ? new OperationAcc { Id = 7, Symbol = symbol, ProductLine = productLine } : null;
+        }
+
+        [Fact]
+        public void APermissionComesFromAnAccessibleRoleThatGrantsTheOperationInTheLine()
+        {
+            var roles = new Roles();
+            roles.UserRoles.AddRange(new[]
+            {
+                new UserRoleView { UserId = 1, RoleId = 10, Access = false },
+                new UserRoleView { UserId = 1, RoleId = 20, Access = true },
+                new UserRoleView { UserId = 2, RoleId = 20, Access = true },
+                new UserRoleView { UserId = 2, RoleId = 30, Access = true },
+            });
+            roles.RoleOperations.AddRange(new[]
+            {
+                new OperationRoleView { RoleId = 10, OperationId = 7, Access = true },
+                new OperationRoleView { RoleId = 20, OperationId = 8, Access = true },
+                new OperationRoleView { RoleId = 30, OperationId = 7, Access = true },
+            });
+            var service = new PermissionService(roles, roles, roles);
+
+            Assert.True(service.HasPermission(2, "ZMIANA_DANYCH", ModuleProductLineEnum.Evnedor));
+            // The role granting it is not accessible to user 1; another line, an unknown operation.
+            Assert.False(service.HasPermission(1, "ZMIANA_DANYCH", ModuleProductLineEnum.Evnedor));
+            Assert.False(service.HasPermission(2, "ZMIANA_DANYCH", ModuleProductLineEnum.Kip));
+            Assert.False(service.HasPermission(2, "USUN_FIRME", ModuleProductLineEnum.Evnedor));
+        }
+
+        [Fact]
+        public void TheRemindersListTellsOfARemovalBeforeItAndFillsSilently()
+        {
+            var list = new CustomAppointmentBindingList<CustomAppointment>();
+            list.AddRange(new[] { new CustomAppointment { Subject = "VAT-7" }, new CustomAppointment { Subject = "ZUS" } });
+            var removing = new List<string>();
+            list.RemovingItem += (s, e) => removing.Add(list[e.NewIndex].Subject);
+            var changes = 0;
+            list.ListChanged += (s, e) => changes++;
+
+            list.RemoveAt(0);
+            list.Fill(new[] { new CustomAppointment { Subject = "PIT-4" } }, true);
+
+            Assert.Equal(new[] { "VAT-7" }, removing);
+            Assert.Equal(1, changes);
+            Assert.Equal(new[] { "PIT-4" }, list.Select(a => a.Subject));
+            Assert.True(list.RaiseListChangedEvents);
+            Assert.Throws<ArgumentNullException>(() => list.Fill(null));
+        }
+    }
+}
