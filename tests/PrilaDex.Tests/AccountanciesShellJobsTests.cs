@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using System.Runtime.Caching;
 using System.Text;
@@ -186,6 +187,62 @@ namespace PrilaDex.Tests
             Assert.False(service.HasPermission(1, "ZMIANA_DANYCH", ModuleProductLineEnum.Evnedor));
             Assert.False(service.HasPermission(2, "ZMIANA_DANYCH", ModuleProductLineEnum.Kip));
             Assert.False(service.HasPermission(2, "USUN_FIRME", ModuleProductLineEnum.Evnedor));
+        }
+
+        /// <summary>A shell link: its header, an empty target ID list and a LinkInfo holding a volume and the local path.</summary>
+        static string WriteLink(string directory, string name, int flags, string localPath)
+        {
+            var file = Path.Combine(directory, name);
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(0x4C);
+                w.Write(new Guid("00021401-0000-0000-C000-000000000046").ToByteArray());
+                w.Write(flags);
+                w.Write(new byte[0x4C - 24]);
+                w.Write((short)2);
+                w.Write((short)0);
+                var volume = new byte[] { 0x11, 0, 0, 0, 3, 0, 0, 0, 0, 0, 0, 0, 0x10, 0, 0, 0, 0 };
+                var local = Encoding.ASCII.GetBytes(localPath + "\0");
+                var localOffset = 0x24 + volume.Length;
+                foreach (var field in new[] { localOffset + local.Length + 1, 0x24, 1, 0x24, localOffset, 0, localOffset + local.Length, 0, 0 })
+                    w.Write(field);
+                w.Write(volume);
+                w.Write(local);
+                w.Write((byte)0);
+            }
+            return file;
+        }
+
+        [Fact]
+        public void ALinkGivesItsTargetsLocalPathOnlyWhenItCarriesLinkInfo()
+        {
+            var directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "prila-lnk-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                using (var reader = new LnkReader(WriteLink(directory, "fk.lnk", 0x3, @"C:\Symfonia\FK\amfkSQL.exe")))
+                {
+                    reader.ReadData();
+                    Assert.True(reader.IsValid);
+                    Assert.Equal((@"C:\Symfonia\FK\amfkSQL.exe", ""), (reader.LocalPath, reader.CommonPath));
+                }
+                using (var reader = new LnkReader(WriteLink(directory, "forced.lnk", 0x103, @"C:\Symfonia\KP\kip.exe")))
+                {
+                    reader.ReadData();
+                    Assert.False(reader.IsValid);
+                    Assert.Null(reader.LocalPath);
+                }
+
+                // Not a shell link: another header, or too short for one.
+                File.WriteAllText(Path.Combine(directory, "text.lnk"), new string('x', 100));
+                File.WriteAllText(Path.Combine(directory, "short.lnk"), "x");
+                foreach (var (name, message) in new[] { ("text.lnk", "Invalid lnk header size."), ("short.lnk", "The reader cannot be empty.") })
+                    using (var reader = new LnkReader(Path.Combine(directory, name)))
+                        Assert.Equal(message, Assert.Throws<Exception>(() => reader.ReadData()).Message);
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
         }
 
         [Fact]
