@@ -69,6 +69,7 @@ namespace PrilaDex.Shell
             Single<ICheckErrorsUIService, CheckErrorsUIService>(c);
             Single<ICompanyDataListService, CompanyDataListService>(c);
             Single<PrilaDex.Handel.Interfaces.Repositories.WorkParameters.IWorkParameterDefinitionsRepository, PrilaDex.Handel.Dal.Repositories.WorkParameterDefinitionsRepository>(c);
+            c.RegisterType<global::Accountancies.Interfaces.Services.ITaskServiceERP, AccountanciesWebServiceERP.AccServiceERP>();
             RegisterNavigation(c);
 
             // The parts' own implementations that keep state or that their callers share.
