@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using PrilaDex.Documents.Services;
-using Symfonia.Common.DAL;
 using Symfonia.Common.Defs;
-using Symfonia.Common.StructTree.Struct;
 
 namespace PrilaDex.Documents.UI
 {
@@ -103,32 +101,17 @@ namespace PrilaDex.Documents.UI
         }
 
         /// <summary>
-        /// Whether the document's value of the indicator dimension is set, read from the table of the type's
-        /// classification that holds the dimension.
+        /// Whether the document's value of the indicator dimension is set: its feature of that dimension (read from
+        /// the table of the type's classification that holds the dimension).
         /// </summary>
         protected virtual bool IsReadOnly(IDocument doc)
         {
             if (ReadOnlyFeatureIndicator == Guid.Empty || doc == null || doc.Id == null || doc.Id.IsEmpty)
                 return false;
-            IMultiClassifiable classifiable = doc.DocumentsType as IMultiClassifiable;
-            if (classifiable == null)
+            IDocumentFeature feature = doc.Features?.FirstOrDefault(f => f.Id != null && f.Id.GuidId == ReadOnlyFeatureIndicator);
+            if (feature == null || feature.Value == null)
                 return false;
-            var classifications = (classifiable.Classifications ?? new List<IClasification>())
-                .Concat(classifiable.ParentClassifications ?? new List<IClasification>());
-            foreach (IClasification cl in classifications)
-            {
-                IClasificationDimension dim = cl.ClasificationDef?.ClasificationDimensions?
-                    .FirstOrDefault(d => d.Id != null && d.Id.GuidId == ReadOnlyFeatureIndicator);
-                if (dim == null)
-                    continue;
-                object record = doc.Id.GuidId != Guid.Empty ? (object)doc.Id.GuidId : doc.Id.IntId;
-                object value = DALSql.Scalar("SELECT [" + FClasifications.DimColumnName(dim.Symbol).Replace("]", "]]") + "] FROM "
-                    + FClasifications.Schema + "." + cl.TableName + " WHERE " + FClasifications.ClasificationElementIdColumnName + " = @p0", record);
-                if (value == null || value is DBNull)
-                    return false;
-                return !(value is bool b) || b;
-            }
-            return false;
+            return !(feature.Value is bool b) || b;
         }
 
         private IEnumerable<IDocumentControl> Pages()
