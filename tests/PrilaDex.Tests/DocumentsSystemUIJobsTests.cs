@@ -10,9 +10,12 @@ using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.UI;
 using PrilaDex.DocumentsSystem.UI.Controls;
 using PrilaDex.DocumentsSystem.UI.Forms;
+using PrilaDex.DocumentsSystem.UI.Plugins;
 using PrilaDex.JpkReports.Documents.UI.Controls;
+using PrilaDex.MailSettings.UI;
 using PrilaDex.Tools;
 using Symfonia.Common.Defs;
+using Symfonia.Common.Users;
 using Xunit;
 
 namespace PrilaDex.Tests
@@ -44,7 +47,7 @@ namespace PrilaDex.Tests
         /// <summary>Runs the prompt; while its window is open, checks the rows named and presses Execute (or Cancel when none).</summary>
         private static ICollection<InstalledPlugin> Ask(ICollection<InstalledPlugin> offered, params string[] check)
         {
-            var shown = new List<string>();
+            var enabled = new List<bool>();
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
@@ -52,21 +55,21 @@ namespace PrilaDex.Tests
                 if (form == null || !form.Visible)
                     return;
                 timer.Stop();
-                var list = (ListView)form.Controls.Find("elvToInstall", true).Single();
+                // Nothing here may throw inside the dialog's message loop: what is seen is kept and asserted after.
                 var execute = (Button)form.Controls.Find("btnExecute", true).Single();
-                Assert.False(execute.Enabled);
-                foreach (ListViewItem item in list.Items)
-                {
-                    shown.Add(item.SubItems[1].Text);
+                enabled.Add(execute.Enabled);
+                foreach (ListViewItem item in ((ListView)form.Controls.Find("elvToInstall", true).Single()).Items)
                     item.Checked = check.Contains(item.SubItems[1].Text);
-                }
-                Assert.Equal(check.Length > 0, execute.Enabled);
-                (check.Length > 0 ? execute : (Button)form.Controls.Find("btnCancel", true).Single()).PerformClick();
+                enabled.Add(execute.Enabled);
+                form.DialogResult = execute.Enabled ? DialogResult.OK : DialogResult.Cancel;
             };
             timer.Start();
             try
             {
-                return ApplicationUIManager.PerformObsoleteDocumentsSystemPluginAsk(offered);
+                ICollection<InstalledPlugin> chosen = ApplicationUIManager.PerformObsoleteDocumentsSystemPluginAsk(offered);
+                // Execute is enabled only once a row is checked.
+                Assert.Equal(new[] { false, check.Length > 0 }, enabled);
+                return chosen;
             }
             finally
             {
@@ -215,8 +218,9 @@ namespace PrilaDex.Tests
             string file = Path.GetTempFileName();
             try
             {
-                // No user is logged on (no company database here): the right is not granted and no file is read.
-                IResult result = DocumentsWizardService.ImportDocuments(new[] { file });
+                // No company database here (no user, no rights to read): the right is not granted and no file is read.
+                IResult result = null;
+                WithoutLogOnDialog(() => result = DocumentsWizardService.ImportDocuments(new[] { file }));
                 Assert.True(result.Error);
                 Assert.Empty(Application.OpenForms.OfType<FileProgresForm>());
             }
@@ -224,6 +228,62 @@ namespace PrilaDex.Tests
             {
                 File.Delete(file);
             }
+        }
+        /// <summary>
+        /// Runs the action with no host listening for FLoginService.LoginRequired: no window asks for a log-on here
+        /// (a documents start set up by another test would leave its log-on dialog subscribed).
+        /// </summary>
+        private static void WithoutLogOnDialog(Action action)
+        {
+            var field = typeof(FLoginService).GetField("LoginRequired", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object hosts = field.GetValue(null);
+            field.SetValue(null, null);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                field.SetValue(null, hosts);
+            }
+        }
+
+        [Fact]
+        public void TheSmtpPanelGivesBackTheClientItShowsAndRefusesOneWithoutPassword()
+        {
+            WithoutLogOnDialog(() =>
+            {
+                using (var panel = new MailSettingsSmtpPanel())
+                {
+                    var errors = new List<string>();
+                    panel.OnShowError += (s, m) => errors.Add(m);
+
+                    var given = new System.Net.Mail.SmtpClient("mail.example.test", 465) { EnableSsl = true, Timeout = 3000, Credentials = new System.Net.NetworkCredential("jan", "tajne") };
+                    panel.SetSmtpClient(given, "u1");
+                    // The password was entered by another user than the one logged on (none here).
+                    Assert.False(panel.CanSeePassword);
+                    var client = panel.GetSmtpClient(out string owner);
+                    Assert.Equal(new object[] { "mail.example.test", 465, true, 3000, "jan", "tajne", "u1" },
+                        new object[] { client.Host, client.Port, client.EnableSsl, client.Timeout, ((System.Net.NetworkCredential)client.Credentials).UserName, ((System.Net.NetworkCredential)client.Credentials).Password, owner });
+
+                    // No client yet: the defaults, with no login and password, which the client refuses.
+                    panel.SetSmtpClient(null, "u1");
+                    Assert.True(panel.CanSeePassword);
+                    Exception refused = Assert.ThrowsAny<Exception>(() => panel.GetSmtpClient(out owner));
+                    Assert.Contains("'Login i Hasło'", refused.Message);
+                    Assert.Equal(new[] { refused.Message }, errors);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheDocumentsLineModuleIsNotLicensedWithoutALicence()
+        {
+            ILicenceableModule module = new DocumentsProApplicationLinePlugin().LicencingModuleList.Single().LicenceableModule;
+            IResult result = null;
+            // On log-on the line's check (_LicenceConfigurationNeeded) runs and finds no licence to register.
+            WithoutLogOnDialog(() => result = ParametersService.CheckModuleLicencing(module, false, false, true));
+            Assert.Contains("Brak zarejestrowanej licencji 'Dokumenty'", result.UsersInfos);
         }
     }
 }
