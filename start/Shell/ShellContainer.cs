@@ -84,8 +84,29 @@ namespace PrilaDex.Shell
                 typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Classifications.ClasificationDefinitionNotificationServicePlugin),
             })
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
+            RegisterFKApiServices(c);
 
             RegisterByConvention(c);
+        }
+
+        /// <summary>
+        /// 006's declaration forms' operations for the metadata engine (MainDataOperationsService takes
+        /// them all), and the EDP entry rules that EDPEntriesService takes lazily. The forms' services
+        /// on the FK database's repositories (CIT-ST, VAT-UE, declaration parameters, JPK_KR_PD settings,
+        /// FK dictionaries) join them where that layer is registered: the engine is built from all of
+        /// its services at once, and one that cannot be built would stop it for every part.
+        /// </summary>
+        public static void RegisterFKApiServices(IUnityContainer c)
+        {
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.CIT8_Section_E_DeclarationDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.CIT_WZ_DeclarationDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.DeclarationNoteDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Services.DeclarationEventsDataOperationsService),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            c.RegisterType<FluentValidation.IValidator<PrilaDex.FK.Api.BusinessLayer.Entities.EDPEntryDTO>, PrilaDex.FK.Api.ApplicationLayer.Server.Validators.EDPEntryValidator>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
