@@ -187,6 +187,31 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
+        public void AccountMarkers_KRMarkersGoDownEachChosenBranchAndSavingKeepsWhatANullLeaves()
+        {
+            var service = container.Resolve<IAccountsMarkersService>();
+            db.Markers.Add(new AccountMarkersDTO { YearId = 1, AccountId = 10, JpkMarkerKR2 = "B", JpkMarkerPD = "P" });
+            db.Markers.Add(new AccountMarkersDTO { YearId = 1, AccountId = 20, JpkMarkerKR1 = "old" });
+            db.Branches[20] = new List<AccountWithArrangementsDTO>
+            {
+                new AccountWithArrangementsDTO { YearId = 1, AccountId = 20, MarkersExist = true, JpkMarkerPD = "PD-20" },
+                new AccountWithArrangementsDTO { YearId = 1, AccountId = 21 },
+            };
+            AccountMarkersOperationDTO Op(int id, string account, int level, string kr1) => new AccountMarkersOperationDTO { YearId = 1, AccountId = id, Account = account, Level = level, JpkMarkerKR1 = kr1 };
+
+            var copied = service.CopyMarkersKRToAccountsInBranches(new[] { Op(20, "201", 0, "KR-A"), Op(21, "201-01", 1, "KR-B"), Op(30, "202-01", 1, null) }, 3, 4);
+            Assert.Equal(new[] { (20, "KR-A", (string)null, "PD-20"), (21, "KR-A", null, null) }, copied);
+            Assert.Equal(new[] { (10, (string)null), (20, "KR-A"), (21, "KR-A") }, db.Markers.Select(m => (m.AccountId, m.JpkMarkerKR1)));
+            Assert.Equal("Nie wybrano kont.", Assert.Throws<ArgumentException>(() => service.CopyMarkersKRToAccountsInBranches(new AccountMarkersOperationDTO[0], 3, 4)).Message);
+            var mixed = service.CanCopyMarkersKRToAccountsInBranches(new[] { Op(20, "201", 0, null), new AccountMarkersOperationDTO { YearId = 2, AccountId = 5, Account = "5" } });
+            Assert.Equal(new[] { "Wybrano konta z różnych lat obrachunkowych.", "Nie wybrano kont posiadających znacznik KR." }, mixed.Errors);
+
+            var saved = service.SaveAccountsMarkers(new[] { 10, 11 }, 1, "KR1", "", null);
+            Assert.Equal(new[] { (10, "KR1", (string)null, "P"), (11, "KR1", null, null) }, saved);
+            Assert.Throws<ArgumentException>(() => service.SaveAccountsMarkers(new int[0], 1, "KR1", null, null));
+        }
+
+        [Fact]
         public void OSSProcedure_ACurrencyWithoutARateStopsTheCalculationAndTheStoredRowsAreReadBackFromJson()
         {
             // Saving and removing are the class's own (the host's OSS window calls them); VIU-DO reads through the interface.
@@ -216,7 +241,8 @@ namespace PrilaDex.Tests
 
         /// <summary>The FK database, in memory: what the services read and what they write.</summary>
         class FkDatabase : IDeclarationRepository, IDeclarationDataRepository, IEDPEntriesRepository, IPeriodRepository, INonTaxAccountsRepository,
-            IBookingAccountValidatorService, IDeclarationPatternsRepository, IEDPCategoriesRepository, IDocumentRepository, IBasUpdateSubscription, IOSSProcedureRepository
+            IBookingAccountValidatorService, IDeclarationPatternsRepository, IEDPCategoriesRepository, IDocumentRepository, IBasUpdateSubscription, IOSSProcedureRepository,
+            IAccountsPlanRepository, IGenericRepository<AccountMarkersDTO>
         {
             public DeclarationDTO Declaration;
             public List<DeclarationDataFieldDTO> Fields = new List<DeclarationDataFieldDTO>();
@@ -230,6 +256,24 @@ namespace PrilaDex.Tests
             public readonly List<(string, int, OperationType)> Published = new List<(string, int, OperationType)>();
             public readonly List<(Guid, byte, int, int)> OssCalculated = new List<(Guid, byte, int, int)>();
             readonly Dictionary<Guid, string> ossData = new Dictionary<Guid, string>();
+
+            public readonly List<AccountMarkersDTO> Markers = new List<AccountMarkersDTO>();
+            public readonly Dictionary<int, List<AccountWithArrangementsDTO>> Branches = new Dictionary<int, List<AccountWithArrangementsDTO>>();
+
+            public List<AccountWithArrangementsDTO> GetAccountsWithBranches(IList<int> accountsIds, int yearId, int balanceArrangementId, int profitAndLossArrangementId) =>
+                accountsIds.SelectMany(id => Branches.TryGetValue(id, out var branch) ? branch : new List<AccountWithArrangementsDTO>()).ToList();
+            public List<AccountMarkersDTO> Read(System.Linq.Expressions.Expression<Func<AccountMarkersDTO, bool>> filter = null, Func<IQueryable<AccountMarkersDTO>, IOrderedQueryable<AccountMarkersDTO>> orderBy = null)
+            {
+                var rows = Markers.AsQueryable().Where(filter ?? (m => true));
+                return (orderBy != null ? orderBy(rows) : rows).ToList();
+            }
+            public AccountMarkersDTO ReadByPK(params object[] keyValues) => throw new NotSupportedException();
+            public void Create(IList<AccountMarkersDTO> entities) => Markers.AddRange(entities);
+            public void Update(IList<AccountMarkersDTO> entities)
+            {
+                foreach (var row in entities)
+                    Markers[Markers.FindIndex(m => m.YearId == row.YearId && m.AccountId == row.AccountId)] = row;
+            }
 
             public DeclarationDTO GetDeclaration(int declarationId) => Declaration?.Id == declarationId ? Declaration : null;
             public IEnumerable<DeclarationDataFieldDTO> ReadDeclarationFields(int declarationId) => Fields;
