@@ -5,9 +5,9 @@ namespace PrilaDex.FK.Api.Interfaces
 {
     /// <summary>
     /// The posting date the user works on (today until the user sets another) and its financial
-    /// year; the year is known by its number.
+    /// year; the year is known by its number. A posting date in another year tells YearChanged.
     /// </summary>
-    public class DateProvider : IDateProvider
+    public class DateProvider : IDateProvider, IDateChangedProvider
     {
         private DateTime postingDate = DateTime.Today;
 
@@ -17,6 +17,14 @@ namespace PrilaDex.FK.Api.Interfaces
 
         public DateTime GetCurrentPostingDate() => postingDate;
 
-        public void SetCurrentPostingDate(DateTime postingDate) => this.postingDate = postingDate.Date;
+        public void SetCurrentPostingDate(DateTime postingDate)
+        {
+            var year = this.postingDate.Year;
+            this.postingDate = postingDate.Date;
+            if (postingDate.Year != year)
+                YearChanged?.Invoke();
+        }
+
+        public event Action YearChanged;
     }
 }

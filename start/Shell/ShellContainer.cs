@@ -91,7 +91,8 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// 006's declaration forms' operations for the metadata engine (MainDataOperationsService takes
-        /// them all), and the EDP entry rules that EDPEntriesService takes lazily. The forms' services
+        /// them all), the EDP entry rules that EDPEntriesService takes lazily, and the posting date's
+        /// year changes for the FK dictionaries (the one DateProvider). The forms' services
         /// on the FK database's repositories (CIT-ST, VAT-UE, declaration parameters, JPK_KR_PD settings,
         /// FK dictionaries) join them where that layer is registered: the engine is built from all of
         /// its services at once, and one that cannot be built would stop it for every part.
@@ -106,6 +107,7 @@ namespace PrilaDex.Shell
                 typeof(PrilaDex.FK.Api.ApplicationLayer.Services.DeclarationEventsDataOperationsService),
             })
                 c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            c.RegisterType<IDateChangedProvider, DateProvider>();
             c.RegisterType<FluentValidation.IValidator<PrilaDex.FK.Api.BusinessLayer.Entities.EDPEntryDTO>, PrilaDex.FK.Api.ApplicationLayer.Server.Validators.EDPEntryValidator>();
         }
 

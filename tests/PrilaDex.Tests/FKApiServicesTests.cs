@@ -5,6 +5,7 @@ using System.Windows;
 using System.Xml.Linq;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Events;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Exceptions;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
@@ -212,6 +213,40 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
+        public void FKDictionaries_ServeTheFKDatabasesElementsAndTellOfTheirTablesChangesAndOfAnotherYear()
+        {
+            var plugin = container.Resolve<IDataNotificationsServicePlugin>(typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.FKDictionaryDataNotificationsServicePlugin).FullName);
+            var told = new List<(string, DataChangeType)>();
+            plugin.DataChanged += e => told.Add((((PrilaDex.Common.Metadata.API.DTO.Dictionary)e.RelatedData).Shortcut, e.ChangeType));
+            var dictionaries = container.Resolve<IFKDictionaryElementsService>();
+            db.ContractorMarkers = new[] { new MarkerDTO { Id = 0, Name = "(brak)" }, new MarkerDTO { Id = 3, Name = "VIP", Active = true } };
+            db.Arrangements.AddRange(new[] { Arrangement(1, 2025, AccountingArrangementType.RZiS, "RZiS 2025"), Arrangement(2, 2025, AccountingArrangementType.Balance, "Bilans"), Arrangement(3, 2026, AccountingArrangementType.RZiS, "RZiS 2026") });
+            var date = container.Resolve<IDateProvider>();
+            date.SetCurrentPostingDate(new DateTime(2025, 3, 1));
+            told.Clear();
+
+            Assert.Equal(new[] { "VIP" }, dictionaries.GetElements("Znaczniki: kontrahenci").Select(e => e.Shortcut));
+            Assert.Equal(new[] { "(brak)", "VIP" }, dictionaries.GetElements("Znaczniki: kontrahenci (z pustym)").Select(e => e.Shortcut));
+            Assert.Equal(new[] { "RZiS 2025" }, dictionaries.GetElements("Układy RZiS").Select(e => e.Shortcut));
+            Assert.Empty(dictionaries.GetElements("Nieznany"));
+
+            db.Raise(new BasUpdateInfo { TableName = "AMXTFK", Operation = OperationType.Insert }, ("super", "110"));
+            db.Raise(new BasUpdateInfo { TableName = "AMXTFK", Operation = OperationType.Insert }, ("super", "x"));
+            db.Raise(new BasUpdateInfo { TableName = "defRej", Operation = OperationType.Delete }, ("id", "4"));
+            Assert.Equal(new[] { ("Znaczniki: kontrahenci", DataChangeType.Added), ("Znaczniki: kontrahenci (z pustym)", DataChangeType.Added), ("Rejestry", DataChangeType.Deleted) }, told);
+
+            told.Clear();
+            date.SetCurrentPostingDate(new DateTime(2025, 12, 31));
+            Assert.Empty(told);
+            date.SetCurrentPostingDate(new DateTime(2026, 1, 1));
+            Assert.Equal(new[] { ("Układy RZiS", DataChangeType.Updated), ("Układy Bilansów", DataChangeType.Updated) }, told);
+            Assert.Equal(new[] { "RZiS 2026" }, dictionaries.GetElements("Układy RZiS").Select(e => e.Shortcut));
+        }
+
+        static AccountingArrangementDTO Arrangement(int id, int year, AccountingArrangementType type, string name) =>
+            new AccountingArrangementDTO { Id = id, YearId = year, Type = type, Name = name };
+
+        [Fact]
         public void OSSProcedure_ACurrencyWithoutARateStopsTheCalculationAndTheStoredRowsAreReadBackFromJson()
         {
             // Saving and removing are the class's own (the host's OSS window calls them); VIU-DO reads through the interface.
@@ -242,7 +277,7 @@ namespace PrilaDex.Tests
         /// <summary>The FK database, in memory: what the services read and what they write.</summary>
         class FkDatabase : IDeclarationRepository, IDeclarationDataRepository, IEDPEntriesRepository, IPeriodRepository, INonTaxAccountsRepository,
             IBookingAccountValidatorService, IDeclarationPatternsRepository, IEDPCategoriesRepository, IDocumentRepository, IBasUpdateSubscription, IOSSProcedureRepository,
-            IAccountsPlanRepository, IGenericRepository<AccountMarkersDTO>
+            IAccountsPlanRepository, IGenericRepository<AccountMarkersDTO>, IGenericRepository<AccountingArrangementDTO>, IMarkerRepository, IVatRegisterDefinitionRepository
         {
             public DeclarationDTO Declaration;
             public List<DeclarationDataFieldDTO> Fields = new List<DeclarationDataFieldDTO>();
@@ -256,6 +291,31 @@ namespace PrilaDex.Tests
             public readonly List<(string, int, OperationType)> Published = new List<(string, int, OperationType)>();
             public readonly List<(Guid, byte, int, int)> OssCalculated = new List<(Guid, byte, int, int)>();
             readonly Dictionary<Guid, string> ossData = new Dictionary<Guid, string>();
+
+            public MarkerDTO[] ContractorMarkers = new MarkerDTO[0];
+            public readonly List<AccountingArrangementDTO> Arrangements = new List<AccountingArrangementDTO>();
+            readonly List<(Action<BasUpdateInfoEx> Handler, string[] Tables)> subscribers = new List<(Action<BasUpdateInfoEx>, string[])>();
+
+            public void Raise(BasUpdateInfo info, params (string Name, string Value)[] fields)
+            {
+                var change = new BasUpdateInfoEx(info);
+                foreach (var (name, value) in fields)
+                    change[name] = value;
+                foreach (var s in subscribers.Where(s => s.Tables.Contains(info.TableName)).ToList())
+                    s.Handler(change);
+            }
+
+            public IEnumerable<MarkerDTO> ReadAllContractorMarkers() => ContractorMarkers;
+            public IEnumerable<MarkerDTO> ReadAllDocumentMarkers() => new MarkerDTO[0];
+            public IEnumerable<MarkerDTO> ReadAllRegisterMarkers() => new MarkerDTO[0];
+            public IEnumerable<MarkerDTO> ReadAllSettlementMarkers() => new MarkerDTO[0];
+            public IEnumerable<VatRegisterDefinitionDTO> ReadAllNonBlokcingVatRegisterDefinitions() => new VatRegisterDefinitionDTO[0];
+            public List<AccountingArrangementDTO> Read(System.Linq.Expressions.Expression<Func<AccountingArrangementDTO, bool>> filter = null, Func<IQueryable<AccountingArrangementDTO>, IOrderedQueryable<AccountingArrangementDTO>> orderBy = null) =>
+                Arrangements.AsQueryable().Where(filter ?? (a => true)).ToList();
+            AccountingArrangementDTO IGenericRepository<AccountingArrangementDTO>.ReadByPK(params object[] keyValues) =>
+                Arrangements.SingleOrDefault(a => a.YearId == Convert.ToInt32(keyValues[0]) && a.Id == Convert.ToInt32(keyValues[1]));
+            public void Create(IList<AccountingArrangementDTO> entities) => throw new NotSupportedException();
+            public void Update(IList<AccountingArrangementDTO> entities) => throw new NotSupportedException();
 
             public readonly List<AccountMarkersDTO> Markers = new List<AccountMarkersDTO>();
             public readonly Dictionary<int, List<AccountWithArrangementsDTO>> Branches = new Dictionary<int, List<AccountWithArrangementsDTO>>();
@@ -316,8 +376,8 @@ namespace PrilaDex.Tests
             public void Publish(BasUpdateInfo info) => throw new NotSupportedException();
             public void Publish(BasUpdateInfo info, BasUpdateData data) => throw new NotSupportedException();
             public void Publish(BasUpdateInfoEx info) => throw new NotSupportedException();
-            public void Subscribe(Action<BasUpdateInfoEx> handler, params string[] tableNames) { }
-            public void Unsubscribe(Action<BasUpdateInfoEx> handler) { }
+            public void Subscribe(Action<BasUpdateInfoEx> handler, params string[] tableNames) => subscribers.Add((handler, tableNames));
+            public void Unsubscribe(Action<BasUpdateInfoEx> handler) => subscribers.RemoveAll(s => s.Handler == handler);
 
             public IEnumerable<string> ReadCurrenciesInQuarterlyPeriod(int quarter, int year) => new[] { "EUR" };
             public string CalculateOSSDetailedData(byte source, int quarter, int year, Dictionary<string, double> currencies, Guid guid)
