@@ -103,6 +103,9 @@ namespace PrilaDex.Navigation.Interfaces
             }
             if (openViewParams.OpenFullScreen)
                 window.WindowState = WindowState.Maximized;
+            // A view (or its view model) that tells its result closes its dialog with it.
+            if ((view as IDialogResultInform ?? (view as FrameworkElement)?.DataContext as IDialogResultInform) is IDialogResultInform inform)
+                inform.DialogResultSet += result => window.DialogResult = result;
             return window;
         }
     }

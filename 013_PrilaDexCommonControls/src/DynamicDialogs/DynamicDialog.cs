@@ -13,7 +13,7 @@ namespace PrilaDex.Common.Controls.DynamicDialogs
     /// Wraps a view model in a DynamicDialogBox and closes it when an action element reports a
     /// state change that asks to close.
     /// </summary>
-    internal class DynamicDialog : IDynamicDialog
+    internal partial class DynamicDialog : IDynamicDialog
     {
         private readonly DynamicDialogBox dialog;
         private readonly IDialogDefinitionViewModel viewModel;
