@@ -193,6 +193,19 @@ namespace PrilaDex.Tests
             Assert.Contains("Profil Pierwsze wezwanie nie może być usunięty.", Assert.Single(messages.Warnings));
             Assert.Equal(new[] { "Pierwsze wezwanie", "Ostateczne wezwanie" }, vm.Profiles.Select(p => p.Name));
             Assert.Equal("Pierwsze wezwanie", vm.CurrentProfile.Name);
+
+            // The preview saves a template to a file (UTF-8), the settings read one in; a missing file changes nothing.
+            var file = System.IO.Path.GetTempFileName();
+            try
+            {
+                vm.paymentNotificationService.SaveTemplateToFile(file, "<title>Wezwanie do zapłaty @dokument_numer@</title>");
+                vm.ChangeTemplate(file);
+                Assert.Equal("<title>Wezwanie do zapłaty @dokument_numer@</title>", vm.EditedProfile.TemplateHtml);
+                vm.ChangeTemplate(file + ".brak");
+                Assert.Equal("<title>Wezwanie do zapłaty @dokument_numer@</title>", vm.EditedProfile.TemplateHtml);
+                Assert.Equal("<title>@dokument_numer@</title>", vm.CurrentProfile.TemplateHtml);
+            }
+            finally { System.IO.File.Delete(file); }
         }
     }
 }
