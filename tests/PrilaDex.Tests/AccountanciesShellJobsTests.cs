@@ -80,7 +80,9 @@ namespace PrilaDex.Tests
             ConnectionStringSupplier.ConnectionString = "Data Source=localhost;Initial Catalog=PrilaDexAcc;User ID=sa;Password=;Connect Timeout=3";
             try
             {
-                // No line's helper starts: each contributes nothing.
+                // No line's helper starts: each contributes nothing. (Initialized first: the lazy start of the
+                // lines' parallel look-ups fills one list from several threads.)
+                repository.Initialize(false, true);
                 repository.GetJoinedCompanies(true, false, out var companies, false);
                 Assert.Empty(companies);
 
