@@ -80,6 +80,8 @@ namespace PrilaDex.Shell
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
             Single<IDataNotificationsService, DataNotificationsService>(c);
+            Single<PrilaDex.Company.Interfaces.Repositories.ICompanyDataRepository, PrilaDex.Company.Interfaces.Repositories.CompanyDataRepository>(c);
+            c.RegisterType<PrilaDex.Company.Interfaces.Services.IPrintContextDataSource, PrilaDex.Company.ApplicationLayer.PrintContextDataSourceAdapter>();
             Single<PrilaDex.App.Interfaces.BasUpdate.IBasUpdateSubscription, PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription>(c);
             c.RegisterType<ICardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>();
             Single<ICardIndexViewSelector, PrilaDex.Handel.Dal.Repositories.CardIndexViewSelectorRepository>(c);

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using DevExpress.Mvvm.POCO;
+using PrilaDex.Company.ApplicationLayer.Services;
+using PrilaDex.Company.ApplicationLayer.ViewModel;
+using PrilaDex.Company.Interfaces.DTO;
+using PrilaDex.Company.Interfaces.Repositories;
+using PrilaDex.Company.Interfaces.Services;
+using PrilaDex.Navigation.Interfaces;
+using PrilaDex.Shell;
+using Prism.Ioc;
+using Prism.Unity;
+using Symfonia.Authorization.Application.Interfaces;
+using Symfonia.Common.DAL;
+using Unity;
+using Xunit;
+
+namespace PrilaDex.Tests
+{
+    /// <summary>Part 014's jobs (company application layer) as the shell (start/Shell) joins them.</summary>
+    public class CompanyApplicationLayerTests
+    {
+        /// <summary>The shell's registrations without its window and modules (Mono has no WPF: the shell navigator is none).</summary>
+        class HeadlessShell : ShellBootstrapper
+        {
+            public HeadlessShell() : base(new string[0]) { }
+
+            protected override DependencyObject CreateShell() => null;
+
+            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
+
+            protected override void RegisterTypes(IContainerRegistry containerRegistry)
+            {
+                base.RegisterTypes(containerRegistry);
+                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
+            }
+
+            protected override void OnInitialized() { }
+        }
+
+        static readonly Lazy<IUnityContainer> Shell = new Lazy<IUnityContainer>(() =>
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            return shell.Container.GetContainer();
+        });
+
+        /// <summary>SQL Server's own error, somewhere under the exception.</summary>
+        static bool FromTheCompanyDatabase(Exception x)
+        {
+            for (; x != null; x = x.InnerException)
+                if (x is SqlException) return true;
+            return false;
+        }
+
+        /// <summary>Runs the action on the company database of a log-on on this machine, where no SQL Server runs.</summary>
+        static void OnThisMachine(Action action)
+        {
+            var loggedOn = DALFInitialization.ConnectionString;
+            DALFInitialization.ConnectionString = "Data Source=localhost;Initial Catalog=PrilaDexFirma;User ID=sa;Password=;Connect Timeout=3";
+            try { action(); }
+            finally { DALFInitialization.ConnectionString = loggedOn; }
+        }
+
+        [Fact]
+        public void TheCompanyDataAndThePrintHeaderAreReadFromTheCompanyDatabaseAndAChangeTellsNobodyWhenItFails()
+        {
+            var c = Shell.Value;
+            var service = c.Resolve<ICompanyDataService>();
+            Assert.IsType<CompanyDataService>(service);
+            bool told = false;
+            service.CompanyDataChanged += (s, e) => told = true;
+            OnThisMachine(() =>
+            {
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => service.GetCompanyData())));
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => service.GetCompanyData(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31)))));
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => service.ModifyCompanyData(new CompanyData { Id = 1, Name = "Firma" }))));
+                // The print header reads the company's data as it is made.
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => c.Resolve<IPrintContextDataSource>())));
+            });
+            Assert.False(told);
+        }
+
+        [Fact]
+        public void NobodyLoggedOnMayNotModifyTheCompanyDataAndValidatingReadsTheCompanyDatabase()
+        {
+            var permissions = Shell.Value.Resolve<ICompanyPermissionService>();
+            Assert.IsType<CompanyPermissionService>(permissions);
+            Assert.False(permissions.CanModifyCompanyData(out string message));
+            Assert.Equal(new Symfonia.Common.Subjects.Company.CompanyDataNoRightsException().Message, message);
+            OnThisMachine(() => Assert.True(FromTheCompanyDatabase(Record.Exception(() => permissions.IsCompanyValidated(new CompanyData { Id = 1 }, out _)))));
+        }
+
+        /// <summary>The company's bank accounts, as a service of the program would hold them.</summary>
+        class Accounts : ICompanyBankInfoService
+        {
+            public List<BankAccount> Stored = new List<BankAccount>();
+            public IEnumerable<BankAccount> GetCompanyBankAccounts() => Stored;
+            public void AddCompanyBankAccount(BankAccount bankAccount) => throw new NotSupportedException();
+            public void ModifyCompanyBankAccount(BankAccount bankAccount) => throw new NotSupportedException();
+        }
+
+        class Currencies : ICurrencyRepository
+        {
+            public List<Currency> Stored = new List<Currency>();
+            public IEnumerable<Currency> GetAllCurrencies() => Stored;
+            public void AddCurrency(Currency currency) => throw new NotSupportedException();
+            public void UpdateCurrency(Currency currency) => throw new NotSupportedException();
+            public void DeleteCurrency(int currencyId) => throw new NotSupportedException();
+        }
+
+        const string Nrb = "61109010140000071219812874";
+
+        static BankAccountViewModel Edit(Accounts accounts, BankAccount account)
+        {
+            var vm = ViewModelSource.Create(() => new BankAccountViewModel(accounts, new Currencies(), null));
+            vm.BankAccount = account;
+            return vm;
+        }
+
+        /// <summary>Save itself shows its message boxes (WPF) in the same method, so under Mono it does not run.</summary>
+        [Fact]
+        public void ATypedBankAccountNumberIsShownDecoratedAndKeptAsTyped()
+        {
+            var vm = Edit(new Accounts(), new BankAccount { AccountName = "Główny", Currency = "PLN", IsActive = true });
+            vm.AccountNo = Nrb;
+            Assert.Equal(Nrb, vm.BankAccount.AccountNo);
+            Assert.Equal(Nrb, Symfonia.Common.Subjects.BankingInfos.FBankingInfos.UndecorateAccountNo(vm.AccountNo));
+            Assert.NotEqual(Nrb, vm.AccountNo);
+            Assert.True(string.IsNullOrEmpty(((IDataErrorInfo)vm)[nameof(vm.AccountNo)]));
+        }
+
+        [Fact]
+        public void ABankAccountIsRefusedForADuplicateNameOrNumberAWrongNumberAndAVatAccountOutOfPlnOrDefault()
+        {
+            var accounts = new Accounts();
+            accounts.Stored.Add(new BankAccount { Id = 3, AccountName = "Główny", AccountNo = "PL" + Nrb });
+            var vm = Edit(accounts, new BankAccount { Id = 4, AccountName = "Inny", AccountNo = "11" + Nrb.Substring(2), Currency = "PLN" });
+            IDataErrorInfo errors = (IDataErrorInfo)vm;
+
+            Assert.False(vm.IsntAccountNameDuplicated(" Główny "));
+            Assert.True(vm.IsntAccountNameDuplicated("główny"));
+            Assert.False(vm.IsntAccountNoDuplicated(Nrb));
+            Assert.NotNull(vm.GetAccountNoFormatError(vm.AccountNo));
+            Assert.Null(vm.GetAccountNoFormatError(Nrb));
+            Assert.False(string.IsNullOrEmpty(errors[nameof(vm.AccountNo)]));
+
+            vm.IsVatAccount = true;
+            vm.Currency = "EUR";
+            Assert.False(string.IsNullOrEmpty(errors[nameof(vm.Currency)]));
+            Assert.False(string.IsNullOrEmpty(errors[nameof(vm.IsVatAccount)]));
+            vm.Currency = "PLN";
+            Assert.True(string.IsNullOrEmpty(errors[nameof(vm.IsVatAccount)]));
+            vm.BankAccount.IsDefault = true;
+            Assert.False(vm.CanSetVATAccount(true));
+
+            // The edited account is not its own duplicate.
+            var own = Edit(accounts, accounts.Stored[0]);
+            Assert.True(own.IsntAccountNameDuplicated("Główny"));
+            Assert.True(own.IsntAccountNoDuplicated(Nrb));
+        }
+
+        [Fact]
+        public void ASwiftCodeOfAnotherCountryThanTheIbanIsRefused()
+        {
+            var vm = Edit(new Accounts(), new BankAccount { AccountNo = "DE89370400440532013000" });
+            vm.Swift_Bic = "BPKOPLPW";
+            Assert.True(vm.IsSwift_BicValid("BPKOPLPW"));
+            Assert.False(vm.IsSwift_BicCountryCodeValid("BPKOPLPW"));
+            Assert.True(vm.IsSwift_BicCountryCodeValid("COBADEFF"));
+            Assert.False(vm.IsSwift_BicValid("BPK"));
+        }
+
+        /// <summary>Delete and AddOrUpdate show their errors in WPF (message box, grid row), so under Mono they do not run.</summary>
+        [Fact]
+        public void OnlyAStoredActiveCurrencyMayBeUsedAndANewRowStartsActive()
+        {
+            var currencies = new Currencies();
+            currencies.Stored.Add(new Currency { Id = 5, Code = "USD", IsActive = true });
+            currencies.Stored.Add(new Currency { Id = 6, Code = "CHF", IsActive = false });
+            var vm = new CurrencyManagementViewModel(currencies);
+            var args = new AddingNewEventArgs();
+            vm.AddingNew(args);
+            vm.Currencies.Add((Currency)args.NewObject);
+
+            Assert.Equal(new[] { true, false, false }, vm.Currencies.Select(x => { vm.SelectedCurrency = x; return vm.CanUse(); }));
+            Assert.True(((Currency)args.NewObject).IsActive);
+            vm.SelectedCurrency = vm.Currencies[0];
+            vm.Use();
+            Assert.Equal("USD", vm.CurrencyToUse.Code);
+        }
+
+        /// <summary>The company's data periods, as the program's repository hands them.</summary>
+        class Periods : ICompanyDataRepository
+        {
+            public List<CompanyData> Stored = new List<CompanyData>();
+            public event EventHandler<CompanyDataChangedEventArgs> CompanyDataChanged;
+            public CompanyData GetCompanyData() => Stored.Last();
+            public CompanyData GetCompanyData(DateTime date) => Stored.Last(d => d.BeginDate <= date);
+            public IList<CompanyData> GetCompanyData(DateTime dateFrom, DateTime dateTo) => Stored;
+            public IList<CompanyData> GetFullCompanyData() => Stored;
+            public void ModifyCompanyData(CompanyData companyData) => CompanyDataChanged?.Invoke(this, new CompanyDataChangedEventArgs());
+        }
+
+        [Fact]
+        public void ANewRangeBeginsAfterTheLatestPeriodButNotInThePastAndTheServiceTellsOfChanges()
+        {
+            var periods = new Periods();
+            periods.Stored.Add(new CompanyData { Name = "A", BeginDate = new DateTime(2020, 1, 1), Address = new CompanyAddress { PostCode = "00-001", City = "Warszawa", Street = "Prosta", HouseNo = "5" } });
+            var service = new CompanyDataService(periods);
+            object sender = null;
+            service.CompanyDataChanged += (s, e) => sender = s;
+            service.ModifyCompanyData(periods.Stored[0]);
+            Assert.Same(service, sender);
+
+            var header = new PrilaDex.Company.ApplicationLayer.PrintContextDataSourceAdapter(service);
+            Assert.Equal("00-001 Warszawa ul. Prosta 5 ", header.CompanyAdress);
+            Assert.Equal(new string[3], header.GetCompanyData(null));
+            Assert.Equal("A", header.GetCompanyData(new DateTime(2021, 1, 1))[0]);
+
+            var one = new CompanyAddRangeViewModel(service, null, null);
+            Assert.Equal(DateTime.Today, one.BeginDate);
+            Assert.Equal(Symfonia.Common.Defs.SCTDateTime.MinValue.AddDays(1), one.MinDate);
+
+            var future = DateTime.Today.AddDays(30);
+            periods.Stored.Add(new CompanyData { Name = "B", BeginDate = future });
+            var two = new CompanyAddRangeViewModel(service, null, null);
+            Assert.Equal(future.AddDays(1), two.BeginDate);
+            two.Ok();
+            Assert.Equal(future.AddDays(1), periods.Stored[1].BeginDate);
+            two.Cancel();
+            Assert.Null(two.CompanyData);
+
+            periods.Stored[1].BeginDate = new DateTime(2021, 1, 1);
+            Assert.Equal(DateTime.Today, new CompanyAddRangeViewModel(service, null, null).BeginDate);
+        }
+
+        class Wizard : IConnectToCloudWizard
+        {
+            public List<ICompanyInfo> Shown;
+            public bool ShowConnectionWizzard(List<ICompanyInfo> companies) { Shown = companies; return true; }
+            public bool ShowAgentConnectionWizzard() => false;
+        }
+
+        class Database : IConfiguredDatabaseCompanyInfo
+        {
+            public string ServerName => "localhost";
+            public string DatabaseName { get; set; }
+            public string FirmName => "Baza";
+            public Version SystemVersion => new Version(2024, 1, 3);
+            public bool IsDefault => false;
+            public string CompanyName => "Firma";
+            public string CompanyFullName => "Firma Sp. z o.o.";
+            public string CompanyNIP => "5260250995";
+            public string ArchCompanyId => "K1";
+            public DatabaseStatus DataBaseStatus { get; set; }
+        }
+
+        [Fact]
+        public void TheCloudWizardGetsEachDatabaseAsACompanyWithItsStatus()
+        {
+            var wizard = new Wizard();
+            var cmn = new ConnectToCloudWizardCMN(wizard);
+            Assert.True(cmn.ShowConnectionWizzard(new IConfiguredDatabaseInfo[]
+            {
+                new Database { DatabaseName = "A", DataBaseStatus = DatabaseStatus.Archival },
+                new CConfiguredDatabaseInfo("localhost", "B", "Druga") { SystemVersion = new Version(2023, 2) },
+            }));
+            var archival = wizard.Shown[0];
+            Assert.Equal(new object[] { "Firma", "Firma Sp. z o.o.", "A", "2024.1", CompanyStatus.Readonly },
+                new object[] { archival.CompanyName, archival.CompanyFullName, archival.DatabaseName, archival.DatabaseVersion, archival.Status });
+            Assert.Equal("Druga", wizard.Shown[1].CompanyName);
+        }
+
+        class Session : IAuthSessionManager
+        {
+            public string Name;
+            public Task<bool> IsLoggedAsync() => Task.FromResult(Name != null);
+            public Task<string> GetTokenAsync(bool forceReloadFromStore) => Task.FromResult("t");
+            public Task<string> GetCurrentUserNameAsync() => Task.FromResult(Name);
+            public Task LogoutAsync(bool clearStoredSession) => Task.CompletedTask;
+        }
+
+        class Verifier : IArchCompanyIdVerifierService
+        {
+            public bool Verify(string nip, string archCompanyId) => archCompanyId == "K1";
+            public Task<bool> VerifyAsync(string nip, string archCompanyId) =>
+                Verify(nip, archCompanyId) ? Task.FromResult(true) : throw new UnauthorizedAccessException(nip);
+        }
+
+        class StatusStrip : ICurrentUserSymfoniaIdUIController
+        {
+            public List<string> Shown = new List<string>();
+            public void UpdateStatusStrip(string userName) => Shown.Add(userName);
+            public Task ShowChangeUserWindowAsync() => Task.CompletedTask;
+        }
+
+        [Fact]
+        public async Task TheCloudUserIsVerifiedByTheCompanyKeyAndShownAndAFailureClearsIt()
+        {
+            var periods = new Periods();
+            periods.Stored.Add(new CompanyData { Nip = "5260250995", ArchCompanyId = "K2" });
+            var session = new Session { Name = "jan@firma.pl" };
+            var service = new CurrentUserSymfoniaIdService(new Verifier(), new CompanyDataService(periods), new Lazy<IAuthSessionManager>(() => session));
+            var strip = new StatusStrip();
+            var adapter = new CurrentUserSymfoniaIdControllerAdapter(new CurrentUserSymfoniaIdController(service, strip));
+            var told = 0;
+            adapter.UserChanged += (s, e) => told++;
+
+            await Assert.ThrowsAsync<UnauthorizedAccessException>(() => service.ChangeUserAsync(true));
+            Assert.Equal(string.Empty, adapter.UserName);
+            periods.Stored[0].ArchCompanyId = "K1";
+            await service.ChangeUserAsync(true);
+            Assert.Equal("jan@firma.pl", adapter.UserName);
+            // Once a user is set, the key is not verified again.
+            periods.Stored[0].ArchCompanyId = "K2";
+            session.Name = "ewa@firma.pl";
+            await adapter.ChangeUser();
+            Assert.Equal(new[] { "", "jan@firma.pl", "ewa@firma.pl" }, strip.Shown);
+            Assert.Equal(3, told);
+        }
+    }
+}
