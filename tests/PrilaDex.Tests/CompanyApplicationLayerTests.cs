@@ -324,5 +324,33 @@ namespace PrilaDex.Tests
             Assert.Equal(new[] { "", "jan@firma.pl", "ewa@firma.pl" }, strip.Shown);
             Assert.Equal(3, told);
         }
+
+        /// <summary>Save and the verification show WPF message boxes in the same methods, so under Mono they do not run.</summary>
+        [Fact]
+        public void TheEArchiveKeyIsRequiredWhileConnectedAndCancelRestoresTheStoredOne()
+        {
+            var periods = new Periods();
+            periods.Stored.Add(new CompanyData { Nip = "5260250995", ArchCompanyId = "K1" });
+            var service = new CompanyDataService(periods);
+            var user = new CurrentUserSymfoniaIdControllerAdapter(new CurrentUserSymfoniaIdController(
+                new CurrentUserSymfoniaIdService(new Verifier(), service, new Lazy<IAuthSessionManager>(() => new Session())), new StatusStrip()));
+            var vm = new CompanyConfigurationsControlViewModel(service, new Verifier(), user, null, null);
+            IDataErrorInfo errors = vm;
+            vm.OnLoadedCommand.Execute(null);
+            Assert.Equal("K1", vm.ArchCompanyId);
+            Assert.True(vm.HasConnectionToEArchive);
+            Assert.False(vm.SaveChangesCommand.CanExecute(null));
+
+            vm.ArchCompanyId = "";
+            Assert.Equal("Klucz firmy w Administracji chmurowej nie może być pusty. Należy zweryfikować połączenie.", errors[nameof(vm.ArchCompanyId)]);
+            Assert.True(vm.SaveChangesCommand.CanExecute(null));
+            vm.RemoveConnectionToEArchiveCommand.Execute(null);
+            Assert.Null(errors[nameof(vm.ArchCompanyId)]);
+
+            vm.Cancel();
+            Assert.Equal("K1", vm.ArchCompanyId);
+            Assert.True(vm.HasConnectionToEArchive);
+            Assert.False(vm.SaveChangesCommand.CanExecute(null));
+        }
     }
 }
