@@ -47,6 +47,7 @@ namespace PrilaDex.Shell
         protected override void OnInitialized()
         {
             var container = Container.GetContainer();
+            Symfonia.Common.Defs.FServiceLocator.Current = container;
             var mainWindow = (MainWindow)Shell;
             mainWindow.Attach(container);
             Application.Current.MainWindow = mainWindow;

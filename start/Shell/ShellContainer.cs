@@ -121,7 +121,7 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// The shell's modules, in the order their dependencies give (the module manager sorts them):
-        /// the shell's navigation, 007's currency storage, 023's payment notifications and 003's Contact Manager.
+        /// the shell's navigation, 007's currency storage, 023's payment notifications, 022's online licencing and 003's Contact Manager.
         /// </summary>
         public static void ConfigureModules(IModuleCatalog catalog)
         {
@@ -129,12 +129,13 @@ namespace PrilaDex.Shell
             AddContactManagerModules(catalog);
         }
 
-        /// <summary>The shell's navigation and the Prism 7 modules (007, 023).</summary>
+        /// <summary>The shell's navigation and the Prism 7 modules (007, 023, 022).</summary>
         public static void AddShellModules(IModuleCatalog catalog)
         {
             catalog.AddModule(typeof(NavigationModule));
             catalog.AddModule(typeof(PrilaDex.FK.Api.CurrencyStorageModule.Module));
             catalog.AddModule(typeof(PrilaDex.PaymentNotificationSender.Module));
+            catalog.AddModule(typeof(PrilaDex.OnlineLicencing.SQL.Module.OnlineLicencingSQLModule));
         }
 
         /// <summary>003's Contact Manager modules (Prism 4 style).</summary>
