@@ -34,7 +34,7 @@ namespace PrilaDex.OnlineLicencing.Interfaces
 
         private static Licence ToLicence(ILicence l)
         {
-            var licence = new Licence { Module = l.Prefix, Prefix = l.Prefix, LicenceNumber = l.LicenceNumber, Kind = l.Kind.ToString() };
+            var licence = new Licence { Module = l.Prefix, Prefix = l.Prefix, LicenceNumber = l.LicenceNumber, Kind = KindName(l.Kind) };
             var switches = new[] { l.Przelacznik1, l.Przelacznik2, l.Przelacznik3, l.Przelacznik4 };
             for (int i = 0; i < switches.Length; i++)
                 licence.Functionalities.Add(new Entities.Functionality
@@ -44,6 +44,22 @@ namespace PrilaDex.OnlineLicencing.Interfaces
                     ValidTo = l.ValidTo ?? DateTime.MaxValue,
                 });
             return licence;
+        }
+
+        /// <summary>The kind as the online licences name it ("Seryjna", "Proforma" ...: 008 and 022 read these names).</summary>
+        private static string KindName(KindOfLicence kind)
+        {
+            switch (kind)
+            {
+                case KindOfLicence.LicenceDemo: return "Demo";
+                case KindOfLicence.LicenceEducation: return "Edukacyjna";
+                case KindOfLicence.LicenceFinal: case KindOfLicence.LicenceFinalOld: return "Seryjna";
+                case KindOfLicence.LicenceBeta: return "Beta";
+                case KindOfLicence.LicenceDeveloper: return "Developerska";
+                case KindOfLicence.Trial: return "Próbna";
+                case KindOfLicence.Proforma: return "Proforma";
+                default: return null;
+            }
         }
 
         private static void CResultVerify(Symfonia.Common.Defs.IResult result)
