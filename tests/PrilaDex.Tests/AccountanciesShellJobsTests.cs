@@ -82,7 +82,9 @@ namespace PrilaDex.Tests
             {
                 // No line's helper starts: each contributes nothing. (Initialized first: the lazy start of the
                 // lines' parallel look-ups fills one list from several threads.)
-                repository.Initialize(false, true);
+                // Each line's helper is looked for among the modules stored in the program's database first.
+                Assert.All(Assert.Throws<AggregateException>(() => repository.Initialize(false, true)).InnerExceptions,
+                    e => Assert.True(FromTheProgramsDatabase(e), e.ToString()));
                 repository.GetJoinedCompanies(true, false, out var companies, false);
                 Assert.Empty(companies);
 
