@@ -137,11 +137,23 @@ namespace Symfonia.Common.Subjects.BankingInfos
         public static IResult ValidateBankAccount(string accountNo)
             => !HasIBANCountryCode(accountNo) || Clean(accountNo).StartsWith("PL") ? ValidateAccountIsNRB(accountNo) : ValidateAccountIsIBAN(accountNo);
 
+        /// <summary>
+        /// The accounts of one subject: each number a valid NRB or IBAN, and no number twice. The errors are
+        /// <see cref="ObjectValidationException"/>s on AccountNo, the kind its callers show to the user.
+        /// </summary>
         public static IResult ValidateBankingInfo(IBankingInfo bankingInfo)
         {
             var result = new CResult("FBankingInfos.ValidateBankingInfo");
+            var numbers = new HashSet<string>();
             foreach (var a in bankingInfo?.Accounts ?? new IAccount[0])
-                if (!string.IsNullOrWhiteSpace(a.AccountNo)) result.Add(ValidateBankAccount(a.AccountNo));
+            {
+                if (string.IsNullOrWhiteSpace(a.AccountNo)) continue;
+                foreach (var error in ValidateBankAccount(a.AccountNo).GetErrors(true))
+                    result.Add(new ObjectValidationException(nameof(IAccount.AccountNo), error.Message));
+                string number = Clean(a.AccountNo);
+                if (!numbers.Add(number.StartsWith("PL") ? number.Substring(2) : number))
+                    result.Add(new ObjectValidationException(nameof(IAccount.AccountNo), "Rachunek " + a.AccountNo + " występuje więcej niż raz."));
+            }
             return result;
         }
 

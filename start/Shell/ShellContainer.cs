@@ -77,6 +77,7 @@ namespace PrilaDex.Shell
             Single<ICompanyService, CompanyListService>(c);
             c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
+            c.RegisterType<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdUIController, PrilaDex.Company.ViewLayer.Services.CurrentUserLorvomexIdUIController>();
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
             Single<IDataNotificationsService, DataNotificationsService>(c);
