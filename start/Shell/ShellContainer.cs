@@ -77,6 +77,8 @@ namespace PrilaDex.Shell
             Single<ICompanyService, CompanyListService>(c);
             c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
+            c.RegisterType<IDBAdministrator, CompanyDBAdministrator>();
+            c.RegisterType<IOnlineBackupUIProvider, CompanyBackupUIForCMN>();
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
             Single<IDataNotificationsService, DataNotificationsService>(c);
