@@ -95,6 +95,7 @@ namespace PrilaDex.Tests
                 Assert.Equal(CloudCheckFailed, Assert.Throws<Exception>(() => backup.OpenBackupWindow()).Message);
 
                 LogOnTo("PrilaDexFirmaB", true);
+                administrator = c.Resolve<IDBAdministrator>();
                 Assert.Equal(new[] { "PrilaDexFirmaB", "" }, new[] { administrator.DBName, administrator.Login });
                 Assert.Equal(CloudCheckFailed, Assert.Throws<Exception>(() =>
                     backup.OpenBackupWindow("FIRMA B", "localhost", "sa", "haslo", "PrilaDexFirmaB", "ADMIN", "/tmp", null)).Message);
