@@ -78,6 +78,8 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
             c.RegisterType<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdUIController, PrilaDex.Company.ViewLayer.Services.CurrentUserLorvomexIdUIController>();
+            c.RegisterType<IDBAdministrator, CompanyDBAdministrator>();
+            c.RegisterType<IOnlineBackupUIProvider, CompanyBackupUIForCMN>();
             Single<IShowMessage, MessageService>(c);
             Single<IHMFCardIndexFeaturesSwitch, HMFCardIndexFeaturesSwitch>(c);
             Single<IDataNotificationsService, DataNotificationsService>(c);
