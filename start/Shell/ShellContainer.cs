@@ -107,6 +107,7 @@ namespace PrilaDex.Shell
             })
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
             RegisterFKApiServices(c);
+            RegisterCommonBusinessServices(c);
 
             RegisterByConvention(c);
         }
@@ -131,6 +132,25 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
             c.RegisterType<IDateChangedProvider, DateProvider>();
             c.RegisterType<FluentValidation.IValidator<PrilaDex.FK.Api.BusinessLayer.Entities.EDPEntryDTO>, PrilaDex.FK.Api.ApplicationLayer.Server.Validators.EDPEntryValidator>();
+        }
+
+        /// <summary>
+        /// 011's services that the Shell can build: the engine's bank-account lookup (under each form's
+        /// BankAccounts) and the FK dictionary without the FK program, the contractor code's length from the
+        /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor, interest-settings and grid
+        /// layout forms join the engine where their repositories are registered (see RegisterFKApiServices).
+        /// </summary>
+        public static void RegisterCommonBusinessServices(IUnityContainer c)
+        {
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.BankAccounts.Services.BankAccountsDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Dictionaries.FKDictionaryDataOperationsServiceMock),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
+            c.RegisterType<PrilaDex.Common.Business.Interfaces.BusinessDay.Services.IBusinessDaysService, PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services.BusinessDayService>();
+            Single<PrilaDex.Common.Business.Interfaces.ChargingInterest.IChargingInterestChangeService, PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestChangeService>(c);
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

@@ -18,7 +18,7 @@ using NumerationKind = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.Do
 
 namespace PrilaDex.Handel.Dal.Repositories
 {
-	public class WorkParametersRepository : IWorkParametersRepository
+	public class WorkParametersRepository : IWorkParametersRepository, PrilaDex.Common.Metadata.API.Repositories.IParametersRepository
 	{
 		private readonly Lazy<ITradeDbContextFactory> tradeDbContextFactory;
 		private readonly Lazy<IProfileRepository> profileRepository;
