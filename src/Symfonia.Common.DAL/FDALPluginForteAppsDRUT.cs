@@ -85,6 +85,23 @@ namespace Symfonia.Common.DAL
             return result;
         }
 
+        /// <summary>Forgets the kept parameters of the database (the company is unlinked).</summary>
+        public static IResult RemoveMainPluginParameters(IConfiguredDatabaseInfo database)
+        {
+            var result = new CResult("FDALPluginForteAppsDRUT.RemoveMainPluginParameters");
+            try
+            {
+                lock (Sync)
+                {
+                    var store = Read();
+                    if (store.Remove(Key(database)))
+                        File.WriteAllText(StoreFile, JsonConvert.SerializeObject(store, Formatting.Indented));
+                }
+            }
+            catch (Exception e) { result.Add(e); }
+            return result;
+        }
+
         /// <summary>The configured company databases (those whose parameters are kept).</summary>
         public static IResult GetConfiguredDatabases(out List<IConfiguredDatabaseInfo> databases)
         {

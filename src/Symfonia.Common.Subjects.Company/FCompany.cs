@@ -212,7 +212,10 @@ namespace Symfonia.Common.Subjects.Company
             return result;
         }
 
-        /// <summary>Unlinks the configured company database: when it is the one worked on, the company is closed.</summary>
+        /// <summary>
+        /// Unlinks the configured company database: when it is the one worked on, the company is closed;
+        /// its kept parameters go, so it leaves the company list (the database itself stays).
+        /// </summary>
         public static IResult UnlinkCompany(IConfiguredDatabaseInfo database)
         {
             var result = new CResult("FCompany.UnlinkCompany");
@@ -220,6 +223,8 @@ namespace Symfonia.Common.Subjects.Company
             if (current != null && string.Equals(current.GetHoldedStringValue("Database"), database.DatabaseName, StringComparison.OrdinalIgnoreCase)
                                 && string.Equals(current.GetHoldedStringValue("SQLServer"), database.ServerName, StringComparison.OrdinalIgnoreCase))
                 result.Add(CloseCompany());
+            if (result.Success)
+                result.Check(FDALPluginForteAppsDRUT.RemoveMainPluginParameters(database));
             return result;
         }
     }
