@@ -180,6 +180,25 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
+        public void EditDialog_TestsAndJoinsThroughDBAdministratorToTheServer()
+        {
+            var company = new CompanyInfo { ServerName = "127.0.0.1,1", DatabaseName = "FIRMA_EDIT", CompanyName = "Firma", DbUserName = "" };
+            var viewModel = ViewModelSource.Create(() => new ConfigurationEditViewModel(ShellServices(), company));
+            Assert.False(Command(viewModel, "TestCommand").CanExecute(null));
+
+            viewModel.DbUserName = "uzytkownik";
+            Command(viewModel, "TestCommand").Execute(null);
+            Assert.Equal("Nie udało się połączyć z bazą danych.", viewModel.Message);
+
+            viewModel.DbAdminName = "admin";
+            Command(viewModel, "SaveCommand").Execute(null);
+            Assert.NotEqual("Nie udało się połączyć z bazą danych.", viewModel.Message);
+            Assert.NotNull(viewModel.Message);
+            Assert.Null(viewModel.DialogResult);
+            Assert.Equal("", company.DbUserName);
+        }
+
+        [Fact]
         public void IndexesConfirmation_YesRunsTheWorkAndClosesTheDialog()
         {
             var ran = 0;
