@@ -96,5 +96,19 @@ namespace PrilaDex.Tests
             Assert.Equal(new[] { true }, Defaults());
             Assert.Equal(("58 000 00 00", "Sopot"), (person.ContactDetails.Get<ContactDetail>(0).Content.Value, person.Address.Place.Value));
         }
+        [Fact]
+        public void TheContractorsContactTakesTwoPhonesAndTheFirstOfEachOtherTypeFromTheContactDetails()
+        {
+            var person = Factory.Value.Empty<ContactPerson>();
+            foreach (var (type, content) in new[] { (CMType.Phone, "111"), (CMType.PrivatePhone, ""), (CMType.PrivatePhone, "222"), (CMType.Phone, "333"),
+                (CMType.Other, "skype"), (CMType.Email, "a@b.pl"), (CMType.Email, "c@d.pl"), (CMType.Fax, "444"), (CMType.WWW, "firma.pl") })
+                person.AddContactDetail(type, content);
+            var contact = Factory.Value.Create<Contractor>("Contractor", true).ContactPerson;
+            for (int i = 0; i < person.ContactDetails.Count; i++)
+                contact.CopyFrom(person.ContactDetails.Get<ContactDetail>(i));
+
+            Assert.Equal(("111", "222", "a@b.pl", "444", "firma.pl"),
+                (contact.Telephone1.Value, contact.Telephone2.Value, contact.Email.Value, contact.Fax.Value, contact.Website.Value));
+        }
     }
 }
