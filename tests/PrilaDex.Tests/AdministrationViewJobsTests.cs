@@ -24,24 +24,6 @@ namespace PrilaDex.Tests
     /// </summary>
     public class AdministrationViewJobsTests
     {
-        /// <summary>The shell's registrations without its window and modules (Mono has no WPF: the shell navigator is none).</summary>
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
-
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
-            }
-
-            protected override void OnInitialized() { }
-        }
-
         static readonly Lazy<IUnityContainer> Shell = new Lazy<IUnityContainer>(() =>
         {
             var shell = new HeadlessShell();

@@ -19,23 +19,6 @@ namespace PrilaDex.Tests
     /// <summary>Part 012's own jobs (its form DTOs: the address, the contact person's contact details) over the Shell's metadata DTO factory.</summary>
     public class CommonBusinessFormsShellJobsTests
     {
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
-
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
-            }
-
-            protected override void OnInitialized() { }
-        }
-
         static readonly Lazy<IMetadataDTOFactory> Factory = new Lazy<IMetadataDTOFactory>(() =>
         {
             var shell = new HeadlessShell();
