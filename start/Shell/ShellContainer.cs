@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using PrilaDex.Administration.ApplicationLayer;
 using PrilaDex.Administration.ApplicationLayer.Services;
+using PrilaDex.Administration.ApplicationLayer.ViewModels;
 using PrilaDex.Administration.Interfaces;
 using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.Administration.ViewLayer.Services;
@@ -77,6 +78,13 @@ namespace PrilaDex.Shell
             Single<ICompanyService, CompanyListService>(c);
             c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
+            // 009's add-company wizard (AddCompanyWindowViewModel takes every WizardPageViewModel): its pages in the
+            // order of the wizard's page list; the pages of one wizard (one ResolveAll) share one AddCompanyData.
+            c.RegisterType<PrilaDex.Administration.BusinessLayer.Models.AddCompanyData>(new Unity.Lifetime.PerResolveLifetimeManager());
+            c.RegisterType<PrilaDex.Administration.Interfaces.Models.IAddCompanyData, PrilaDex.Administration.BusinessLayer.Models.AddCompanyData>();
+            c.RegisterType<PrilaDex.Common.Styles.Generic.Services.ISageMessageBoxService, PrilaDex.Common.Styles.Generic.Services.SageMessageBoxServiceBase>();
+            foreach (var page in new[] { typeof(AddCompanyStartViewModel), typeof(ServerDataViewModel), typeof(CompanyDataViewModel), typeof(CompanyLicenseRegistrationViewModel), typeof(BackupDataViewModel), typeof(DatabaseNamesViewModel), typeof(DemoDatabaseNameViewModel), typeof(CompanySummaryViewModel) })
+                c.RegisterType(typeof(PrilaDex.Common.Styles.Generic.ViewModels.WizardPageViewModel), page, page.FullName);
             c.RegisterType<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdUIController, PrilaDex.Company.ViewLayer.Services.CurrentUserLorvomexIdUIController>();
             c.RegisterType<IDBAdministrator, CompanyDBAdministrator>();
             c.RegisterType<IOnlineBackupUIProvider, CompanyBackupUIForCMN>();
