@@ -30,20 +30,6 @@ namespace PrilaDex.Tests
     /// </summary>
     public class CommonBusinessShellJobsTests
     {
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-            protected override DependencyObject CreateShell() => null;
-            /// <summary>The shell's Prism 7 modules; 003's Prism 4 ones build WPF menu items, which Mono cannot.</summary>
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) => ShellContainer.AddShellModules(moduleCatalog);
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<PrilaDex.Navigation.Interfaces.ShellNavigator>(c => null);
-            }
-            protected override void OnInitialized() { }
-        }
-
         class Rates : ICurrencyRateRepository
         {
             public readonly List<CurrencyRateDTO> Stored = new List<CurrencyRateDTO>();
@@ -56,7 +42,7 @@ namespace PrilaDex.Tests
 
         public CommonBusinessShellJobsTests()
         {
-            var shell = new HeadlessShell();
+            var shell = new HeadlessShell(withModules: true);
             shell.Run();
             container = shell.Container.GetContainer();
             container.RegisterInstance<ICurrencyRateRepository>(rates);

@@ -30,27 +30,9 @@ namespace PrilaDex.Tests
     /// </summary>
     public class CurrencyStorageJobsTests
     {
-        /// <summary>The shell's bootstrapper without its window (as ShellStartTests): its Prism 7 modules, no WPF navigator.</summary>
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) => ShellContainer.AddShellModules(moduleCatalog);
-
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
-            }
-
-            protected override void OnInitialized() { }
-        }
-
         private static IUnityContainer StartShell()
         {
-            var shell = new HeadlessShell();
+            var shell = new HeadlessShell(withModules: true);
             shell.Run();
             return shell.Container.GetContainer();
         }

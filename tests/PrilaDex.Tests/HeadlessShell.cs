@@ -6,14 +6,23 @@ using Unity;
 
 namespace PrilaDex.Tests
 {
-    /// <summary>The shell's registrations without its window and modules (Mono has no WPF: the shell navigator is none).</summary>
+    /// <summary>
+    /// The shell's registrations without its window (Mono has no WPF: the shell navigator is none), and without
+    /// modules or with the shell's Prism 7 ones (003's Prism 4 ones build WPF menu items, which Mono cannot).
+    /// </summary>
     class HeadlessShell : ShellBootstrapper
     {
-        public HeadlessShell() : base(new string[0]) { }
+        private readonly bool withModules;
+
+        public HeadlessShell(bool withModules = false) : base(new string[0]) { this.withModules = withModules; }
 
         protected override DependencyObject CreateShell() => null;
 
-        protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
+        protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog)
+        {
+            if (withModules)
+                ShellContainer.AddShellModules(moduleCatalog);
+        }
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)
         {

@@ -19,27 +19,9 @@ namespace PrilaDex.Tests
     /// </summary>
     public class OnlineLicencingMoveTests
     {
-        /// <summary>The shell's registrations and Prism 7 modules without its window (Mono has no WPF: the shell navigator is none).</summary>
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) => ShellContainer.AddShellModules(moduleCatalog);
-
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
-            }
-
-            protected override void OnInitialized() { }
-        }
-
         static readonly Lazy<IUnityContainer> Shell = new Lazy<IUnityContainer>(() =>
         {
-            var shell = new HeadlessShell();
+            var shell = new HeadlessShell(withModules: true);
             shell.Run();
             return shell.Container.GetContainer();
         });

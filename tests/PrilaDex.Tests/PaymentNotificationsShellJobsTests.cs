@@ -35,26 +35,9 @@ namespace PrilaDex.Tests
     /// </summary>
     public class PaymentNotificationsShellJobsTests
     {
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) => ShellContainer.AddShellModules(moduleCatalog);
-
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
-            }
-
-            protected override void OnInitialized() { }
-        }
-
         static readonly Lazy<IUnityContainer> Shell = new Lazy<IUnityContainer>(() =>
         {
-            var shell = new HeadlessShell();
+            var shell = new HeadlessShell(withModules: true);
             shell.Run();
             return shell.Container.GetContainer();
         });

@@ -33,29 +33,6 @@ namespace PrilaDex.Tests
     /// <summary>The shell's start (start/Shell) without its window: container set-up and module initialisation.</summary>
     public class ShellStartTests
     {
-        /// <summary>
-        /// The shell's bootstrapper run without the main window and the launch flow. Mono has no WPF, so
-        /// the shell navigator (WPF types in IShellNavigator's signatures) cannot be created here: its
-        /// registration is checked, and the modules get none.
-        /// </summary>
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            /// <summary>The shell's Prism 7 modules; the Prism 4 ones (003's) build WPF menu items, which Mono cannot.</summary>
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) => ShellContainer.AddShellModules(moduleCatalog);
-
-            protected override void RegisterTypes(IContainerRegistry containerRegistry)
-            {
-                base.RegisterTypes(containerRegistry);
-                ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
-            }
-
-            protected override void OnInitialized() { }
-        }
-
         static readonly (Type Contract, Type Class)[] HostContracts =
         {
             (typeof(ILoginService), typeof(LoginService)),
@@ -108,7 +85,7 @@ namespace PrilaDex.Tests
         [Fact]
         public void ShellStart_RegistersTheProgramsClassesAndTheModulesFillTheNavigators()
         {
-            var shell = new HeadlessShell();
+            var shell = new HeadlessShell(withModules: true);
             shell.Run();
             var container = shell.Container.GetContainer();
 
