@@ -121,6 +121,7 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
             RegisterFKApiServices(c);
             RegisterCommonBusinessServices(c);
+            RegisterMetadataServices(c);
 
             RegisterByConvention(c);
         }
@@ -164,6 +165,19 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
             c.RegisterType<PrilaDex.Common.Business.Interfaces.BusinessDay.Services.IBusinessDaysService, PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services.BusinessDayService>();
             Single<PrilaDex.Common.Business.Interfaces.ChargingInterest.IChargingInterestChangeService, PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestChangeService>(c);
+        }
+
+        /// <summary>
+        /// The metadata framework's services that the convention does not cover: the dictionaries that forms
+        /// fill in memory, kept for the run and served among the trade dictionaries. The others of the group
+        /// (popups, permissions, form opener, validation box, custom fields, records read by procedure,
+        /// customization switches) are X : IX classes.
+        /// </summary>
+        public static void RegisterMetadataServices(IUnityContainer c)
+        {
+            Single<PrilaDex.Common.Metadata.API.Repositories.IMemoryElementsRepository, PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories.MemoryElementsRepository>(c);
+            c.RegisterFactory<PrilaDex.Common.Metadata.API.Repositories.ITradeDictionaryElementsRepository>(nameof(PrilaDex.Common.Metadata.API.Repositories.IMemoryElementsRepository),
+                x => x.Resolve<PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories.MemoryElementsRepository>());
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
