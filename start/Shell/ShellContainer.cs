@@ -121,6 +121,7 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
             RegisterFKApiServices(c);
             RegisterCommonBusinessServices(c);
+            RegisterTradeHostServices(c);
 
             RegisterByConvention(c);
         }
@@ -164,6 +165,20 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
             c.RegisterType<PrilaDex.Common.Business.Interfaces.BusinessDay.Services.IBusinessDaysService, PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services.BusinessDayService>();
             Single<PrilaDex.Common.Business.Interfaces.ChargingInterest.IChargingInterestChangeService, PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestChangeService>(c);
+        }
+
+        /// <summary>
+        /// The trade program's side of 001's document handlers: its current department and warehouse (one
+        /// for the shell), and its document calculator, which the sale positions take by the name
+        /// "DocumentCalculatorMetadata" and the VAT calculation as ICalculateVat. Its currency rates and
+        /// internal invoices, the eArchive mappings, quantity discounts, prices and stock settlements are
+        /// X : IX classes (RegisterByConvention).
+        /// </summary>
+        public static void RegisterTradeHostServices(IUnityContainer c)
+        {
+            Single<IHmfContextManager, HmfContextManager>(c);
+            c.RegisterType<IHmfDocumentCalculator, HmfDocumentCalculator>("DocumentCalculatorMetadata");
+            c.RegisterType<ICalculateVat, HmfDocumentCalculator>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
