@@ -122,6 +122,7 @@ namespace PrilaDex.Shell
             RegisterFKApiServices(c);
             RegisterCommonBusinessServices(c);
             RegisterMetadataServices(c);
+            RegisterTradeHostServices(c);
 
             RegisterByConvention(c);
         }
@@ -178,6 +179,20 @@ namespace PrilaDex.Shell
             Single<PrilaDex.Common.Metadata.API.Repositories.IMemoryElementsRepository, PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories.MemoryElementsRepository>(c);
             c.RegisterFactory<PrilaDex.Common.Metadata.API.Repositories.ITradeDictionaryElementsRepository>(nameof(PrilaDex.Common.Metadata.API.Repositories.IMemoryElementsRepository),
                 x => x.Resolve<PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories.MemoryElementsRepository>());
+        }
+
+        /// <summary>
+        /// The trade program's side of 001's document handlers: its current department and warehouse (one
+        /// for the shell), and its document calculator, which the sale positions take by the name
+        /// "DocumentCalculatorMetadata" and the VAT calculation as ICalculateVat. Its currency rates and
+        /// internal invoices, the eArchive mappings, quantity discounts, prices and stock settlements are
+        /// X : IX classes (RegisterByConvention).
+        /// </summary>
+        public static void RegisterTradeHostServices(IUnityContainer c)
+        {
+            Single<IHmfContextManager, HmfContextManager>(c);
+            c.RegisterType<IHmfDocumentCalculator, HmfDocumentCalculator>("DocumentCalculatorMetadata");
+            c.RegisterType<ICalculateVat, HmfDocumentCalculator>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
