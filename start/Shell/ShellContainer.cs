@@ -18,10 +18,12 @@ using PrilaDex.Common.Metadata.ApplicationLayer.Server.Services;
 using PrilaDex.Database.Interfaces;
 using PrilaDex.FK.Api.Interfaces;
 using PrilaDex.FK.Api.ViewLayer.Interfaces.Services;
+using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
 using PrilaDex.Handel.ApplicationLayer.Providers;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Providers;
+using PrilaDex.Handel.Interfaces.Services.Documents;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.OnlineLicencing.Interfaces;
 using PrilaDex.Users.Interfaces.Services;
@@ -121,6 +123,7 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
             RegisterFKApiServices(c);
             RegisterCommonBusinessServices(c);
+            RegisterTradeServices(c);
 
             RegisterByConvention(c);
         }
@@ -164,6 +167,28 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
             c.RegisterType<PrilaDex.Common.Business.Interfaces.BusinessDay.Services.IBusinessDaysService, PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services.BusinessDayService>();
             Single<PrilaDex.Common.Business.Interfaces.ChargingInterest.IChargingInterestChangeService, PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestChangeService>(c);
+        }
+
+        /// <summary>
+        /// 001's trade document services that serve a contract of another name. Cancelling: the trade documents'
+        /// rules by default, the sale and stock documents' own under the names their handlers ask for
+        /// ([Dependency("SaleDocument")], [Dependency("InventoryDocument")]); issuing likewise by the stock and
+        /// purchase names (the sale handlers take IIssueSaleDocumentService). The sale document's fiscalization check,
+        /// the sale positions' product change, the stock document's remaining quantities, the new offer's defaults and
+        /// the e-documents viewer have one implementation each. The host's viewers are stand-ins (src/, by convention).
+        /// </summary>
+        public static void RegisterTradeServices(IUnityContainer c)
+        {
+            c.RegisterType<ICancelDocService, CancelTradeDocumentService>();
+            c.RegisterType<ICancelDocService, CancelSaleDocumentService>(nameof(PrilaDex.Handel.Interfaces.Metadata.DTO.SaleDocument));
+            c.RegisterType<ICancelDocService, CancelInventoryDocumentService>("InventoryDocument");
+            c.RegisterType<IIssueDocumentService, IssueInventoryDocumentService>("InventoryDocument");
+            c.RegisterType<IIssueDocumentService, IssuePurchaseDocumentService>("PurchaseDocument");
+            c.RegisterType<IFiscalizedDocumentHelperService, CancelSaleDocumentService>();
+            c.RegisterType<IPositionProductIdService, SaleBasePositionProductIdService>();
+            c.RegisterType<IInventoryDocumentRemainingQuantityService, InventoryDocumentRemainingQuantityServiceWithGui>();
+            c.RegisterType<INewDocumentDefaultDataService, NewOfferDefaultDataService>();
+            c.RegisterType<ILorvomexEDocumentsShowService, PrilaDex.Handel.ApplicationLayer.Services.SymfoniaEDocumentsShowService>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
