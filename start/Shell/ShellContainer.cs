@@ -121,6 +121,7 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
             RegisterFKApiServices(c);
             RegisterCommonBusinessServices(c);
+            RegisterCommonHostServices(c);
 
             RegisterByConvention(c);
         }
@@ -164,6 +165,23 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
             c.RegisterType<PrilaDex.Common.Business.Interfaces.BusinessDay.Services.IBusinessDaysService, PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services.BusinessDayService>();
             Single<PrilaDex.Common.Business.Interfaces.ChargingInterest.IChargingInterestChangeService, PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestChangeService>(c);
+        }
+
+        /// <summary>
+        /// The common services that the trade handlers take: the loggers (Microsoft.Extensions.Logging's
+        /// NullLogger: the program configures no logging), the company database's locks (one lock
+        /// session for the program, on the supplied connection), the user's settings under the trade
+        /// program's root and the e-archive service's stand-in. The rest are X : IX (by convention).
+        /// </summary>
+        public static void RegisterCommonHostServices(IUnityContainer c)
+        {
+            c.RegisterType(typeof(Microsoft.Extensions.Logging.ILogger<>), typeof(Microsoft.Extensions.Logging.Abstractions.NullLogger<>));
+            c.RegisterType<IConnectionStringProvider, PrilaDex.Common.SQL.DAL.SuppliedConnectionStringProvider>();
+            c.RegisterSingleton<PrilaDex.LockService.Infrastructure.DAL.SqlLockManager>(new Unity.Injection.InjectionConstructor(
+                new Unity.Injection.ResolvedParameter<IConnectionStringProvider>(), new Unity.Injection.InjectionParameter<string>(null)));
+            c.RegisterType<PrilaDex.LockService.Interfaces.ILockService, PrilaDex.LockService.ApplicationLayer.SqlLockService>();
+            c.RegisterType<PrilaDex.Common.Interfaces.UserSettings.IApplicationRootUserSettings, PrilaDex.Handel.ApplicationLayer.UserSettings.HmUserSettings>();
+            c.RegisterType<Symfonia.PL.Common.eArchive.API.Interfaces.IeArchiveOperationService, Symfonia.PL.Common.eArchive.API.Interfaces.EArchiveOperationService>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
