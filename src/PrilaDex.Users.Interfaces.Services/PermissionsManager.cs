@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using PrilaDex.App.Interfaces;
 using PrilaDex.Users.Interfaces.DTO;
+using PrilaDex.Users.Interfaces.Repositories;
 using Symfonia.Common.Defs;
 using Symfonia.Common.Users;
 
@@ -12,9 +14,10 @@ namespace PrilaDex.Users.Interfaces.Services
     /// Checks the permissions of the logged-on user against the rights kept in the company database
     /// (FOPermissions: granted operations or the administrators' role). A JSON map of product to
     /// operation id is read for the running product (IApplicationInfo.ProductName); nobody logged
-    /// on, or an operation the database does not define, has no permission.
+    /// on, or an operation the database does not define, has no permission. It serves the
+    /// permissions repository too; it changes no permission, so PermissionsChanged is not raised.
     /// </summary>
-    public class PermissionsManager : IPermissionsManager
+    public class PermissionsManager : IPermissionsManager, IPermissionsRepository
     {
         private readonly ILoginService loginService;
         private readonly IApplicationInfo applicationInfo;
@@ -30,6 +33,12 @@ namespace PrilaDex.Users.Interfaces.Services
         public bool VerifyAccess(IEnumerable<string> permissions) => permissions.All(VerifyAccess);
 
         public bool VerifyAccess(IEnumerable<OperationId> operations) => operations.All(o => VerifyAccess(o.Id));
+
+        public event EventHandler<PermissionsChangedEventArgs> PermissionsChanged;
+
+        public bool IsAdmin => loginService.CurrentUser != null && IsAdminUser(loginService.CurrentUser);
+
+        public bool VerifyAccess(User user, OperationId operationId) => VerifyAccess(user, operationId.Id);
 
         public bool VerifyAccess(User user, string permission)
         {

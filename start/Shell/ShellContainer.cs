@@ -121,6 +121,7 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataNotificationsServicePlugin), plugin, plugin.FullName);
             RegisterFKApiServices(c);
             RegisterCommonBusinessServices(c);
+            RegisterCommonBusinessRepositories(c);
 
             RegisterByConvention(c);
         }
@@ -164,6 +165,20 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
             c.RegisterType<PrilaDex.Common.Business.Interfaces.BusinessDay.Services.IBusinessDaysService, PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services.BusinessDayService>();
             Single<PrilaDex.Common.Business.Interfaces.ChargingInterest.IChargingInterestChangeService, PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestChangeService>(c);
+        }
+
+        /// <summary>
+        /// The common dictionaries' elements (one repository, which keeps the dictionaries it watches for
+        /// changes) and the permissions repository served by the one permissions manager. The rest of the
+        /// common business, subjects and users contracts that 001's handlers take are served by convention:
+        /// the common dictionaries and contractors, the contact persons (the Contact Manager's contacts),
+        /// the operations, and the stand-ins for the public registries, the dictionary dialogs and the KSeF
+        /// preview.
+        /// </summary>
+        public static void RegisterCommonBusinessRepositories(IUnityContainer c)
+        {
+            Single<PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories.IDictionaryElementsRepository, PrilaDex.Common.Business.Infrastructure.Dictionaries.Repositories.DictionaryElementsRepository>(c);
+            c.RegisterType<PrilaDex.Users.Interfaces.Repositories.IPermissionsRepository, PermissionsManager>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
