@@ -127,6 +127,7 @@ namespace PrilaDex.Shell
             RegisterTradeHostServices(c);
             RegisterTradeServices(c);
             RegisterCommonHostServices(c);
+            RegisterCommonBusinessRepositories(c);
 
             RegisterByConvention(c);
         }
@@ -236,6 +237,20 @@ namespace PrilaDex.Shell
             c.RegisterType<PrilaDex.LockService.Interfaces.ILockService, PrilaDex.LockService.ApplicationLayer.SqlLockService>();
             c.RegisterType<PrilaDex.Common.Interfaces.UserSettings.IApplicationRootUserSettings, PrilaDex.Handel.ApplicationLayer.UserSettings.HmUserSettings>();
             c.RegisterType<Symfonia.PL.Common.eArchive.API.Interfaces.IeArchiveOperationService, Symfonia.PL.Common.eArchive.API.Interfaces.EArchiveOperationService>();
+        }
+
+        /// <summary>
+        /// The common dictionaries' elements (one repository, which keeps the dictionaries it watches for
+        /// changes) and the permissions repository served by the one permissions manager. The rest of the
+        /// common business, subjects and users contracts that 001's handlers take are served by convention:
+        /// the common dictionaries and contractors, the contact persons (the Contact Manager's contacts),
+        /// the operations, and the stand-ins for the public registries, the dictionary dialogs and the KSeF
+        /// preview.
+        /// </summary>
+        public static void RegisterCommonBusinessRepositories(IUnityContainer c)
+        {
+            Single<PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories.IDictionaryElementsRepository, PrilaDex.Common.Business.Infrastructure.Dictionaries.Repositories.DictionaryElementsRepository>(c);
+            c.RegisterType<PrilaDex.Users.Interfaces.Repositories.IPermissionsRepository, PermissionsManager>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
