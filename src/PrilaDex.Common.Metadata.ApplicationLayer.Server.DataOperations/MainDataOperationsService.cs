@@ -25,13 +25,24 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
         public const string AbortOperationName = "Abort";
         public const string AbortedOperationParam = "AbortedOperation";
 
-        private readonly List<KeyValuePair<string, IDataOperationsService>> services = new List<KeyValuePair<string, IDataOperationsService>>();
+        private readonly Lazy<List<KeyValuePair<string, IDataOperationsService>>> table;
         private readonly EventPubSubService pubSub;
 
-        /// <summary>With an event aggregator, each successful Create, Update or Delete is published as a DataChangeInfo.</summary>
-        public MainDataOperationsService(IEnumerable<IDataOperationsService> dataOperationsServices, IEventAggregator eventAggregator = null)
+        /// <summary>
+        /// With an event aggregator, each successful Create, Update or Delete is published as a DataChangeInfo.
+        /// The services are taken on first use: many of them take the engine itself.
+        /// </summary>
+        public MainDataOperationsService(Lazy<IEnumerable<IDataOperationsService>> dataOperationsServices, IEventAggregator eventAggregator = null)
         {
             pubSub = eventAggregator != null ? new EventPubSubService(eventAggregator) : null;
+            table = new Lazy<List<KeyValuePair<string, IDataOperationsService>>>(() => BuildTable(dataOperationsServices?.Value));
+        }
+
+        private List<KeyValuePair<string, IDataOperationsService>> services => table.Value;
+
+        private static List<KeyValuePair<string, IDataOperationsService>> BuildTable(IEnumerable<IDataOperationsService> dataOperationsServices)
+        {
+            var services = new List<KeyValuePair<string, IDataOperationsService>>();
             var all = (dataOperationsServices ?? Enumerable.Empty<IDataOperationsService>()).ToList();
             foreach (var service in all)
                 foreach (var path in DeclaredDataXPaths(service))
@@ -43,6 +54,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
                 foreach (var root in rootPaths)
                     foreach (var path in RelativeDataXPaths(service, root))
                         services.Add(new KeyValuePair<string, IDataOperationsService>(Normalize(path), service));
+            return services;
         }
 
         public OperationResult CanExecuteOperation(ExecuteOperationArgs operationArgs)

@@ -128,6 +128,7 @@ namespace PrilaDex.Shell
             RegisterTradeServices(c);
             RegisterCommonHostServices(c);
             RegisterCommonBusinessRepositories(c);
+            RegisterTradeDataOperations(c);
 
             RegisterByConvention(c);
         }
@@ -299,17 +300,34 @@ namespace PrilaDex.Shell
         /// </summary>
         public static void RegisterByConvention(IUnityContainer c)
         {
-            Type[] types;
-            try { types = typeof(AdministrationStateManager).Assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-
-            var pairs = types
+            var pairs = ProgramTypes()
                 .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && t.IsPublic)
                 .SelectMany(t => InterfacesOf(t).Where(i => i.Name == "I" + t.Name && !i.IsGenericTypeDefinition).Select(i => new { Interface = i, Class = t }))
                 .GroupBy(p => p.Interface)
                 .Where(g => g.Count() == 1 && !c.IsRegistered(g.Key));
             foreach (var pair in pairs.Select(g => g.Single()))
                 c.RegisterType(pair.Interface, pair.Class);
+        }
+
+        /// <summary>
+        /// 001's data operations and UI metadata services (the classes of PrilaDex.Handel.ApplicationLayer that
+        /// serve them), each under its name, for the engine's MainDataOperationsService (one for the shell: many of
+        /// them take it) and MainUIMetadataService.
+        /// </summary>
+        public static void RegisterTradeDataOperations(IUnityContainer c)
+        {
+            Single<IMainDataOperationsService, PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations.MainDataOperationsService>(c);
+            var contracts = new[] { typeof(IDataOperationsService), typeof(IUIMetadataService) };
+            foreach (var type in ProgramTypes().Where(t => t.IsClass && !t.IsAbstract && t.IsPublic && !t.IsGenericTypeDefinition
+                && (t.Namespace ?? "").StartsWith("PrilaDex.Handel.ApplicationLayer")))
+                foreach (var contract in contracts.Intersect(InterfacesOf(type)))
+                    c.RegisterType(contract, type, type.FullName);
+        }
+
+        private static Type[] ProgramTypes()
+        {
+            try { return typeof(AdministrationStateManager).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
         }
 
         private static Type[] InterfacesOf(Type type)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -22,12 +23,12 @@ namespace PrilaDex.Tests
         {
             // One engine holding several services: each operation must reach the service that declares its path.
             factory = new MetadataDTOFactory(new Lazy<IMainDataOperationsService>(() => engine));
-            engine = new MainDataOperationsService(new IDataOperationsService[]
+            engine = new MainDataOperationsService(new Lazy<IEnumerable<IDataOperationsService>>(() => new IDataOperationsService[]
             {
                 new ChangeDiscountDataOperationsService(factory),
                 new AdvanceInvoiceSettlementDataOperationsService(factory),
                 new PositionsRemainingQuantityDataOperations(factory)
-            });
+            }));
         }
 
         [Theory]

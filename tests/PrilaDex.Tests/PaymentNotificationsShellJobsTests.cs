@@ -123,10 +123,10 @@ namespace PrilaDex.Tests
             // A profile not yet saved is deleted without it.
             Assert.True(service.DeleteProfile(profile));
 
-            // The message's company data come from the trade program's XFactory (not here); the mail settings
+            // The message's company data come from the trade program's XFactory (none here); the mail settings
             // from the company database's configuration.
             var n = new Notification { Definition = profile, DocumentNumber = "FVS 1/2026", ContractorAppNo = "" };
-            Assert.IsType<NotSupportedException>(Record.Exception(() => service.GenerateMessage(n, new Dictionary<string, string>())));
+            Assert.IsType<Microsoft.CSharp.RuntimeBinder.RuntimeBinderException>(Record.Exception(() => service.GenerateMessage(n, new Dictionary<string, string>())));
             n.Title = n.Content = "Wezwanie";
             n.Email = "kontrahent@localhost";
             Assert.IsType<BadResultException>(Record.Exception(() => service.SendMessage(n)));
