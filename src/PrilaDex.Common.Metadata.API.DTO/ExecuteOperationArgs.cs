@@ -11,7 +11,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
     {
         public ExecuteOperationArgs()
         {
-            OperationParams = new Dictionary<string, object>();
+            OperationParams = new OperationParamsDictionary();
         }
 
         public ExecuteOperationArgs(string dataPath, string operationName, object operationParam = null, IDictionary<string, object> operationParams = null)
@@ -19,7 +19,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
             DataXPath = dataPath;
             OperationName = operationName;
             Data = operationParam;
-            OperationParams = operationParams != null ? new Dictionary<string, object>(operationParams) : new Dictionary<string, object>();
+            OperationParams = operationParams != null ? new OperationParamsDictionary(operationParams) : new OperationParamsDictionary();
         }
 
         public string DataXPath { get; set; }
@@ -28,7 +28,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
 
         public object Data { get; set; }
 
-        public Dictionary<string, object> OperationParams { get; set; }
+        public OperationParamsDictionary OperationParams { get; set; }
 
         public bool TryGetParam<T>(string name, out T value)
         {
@@ -82,7 +82,7 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public ExecuteOperationArgs AddParam(string name, object value)
         {
             if (OperationParams == null)
-                OperationParams = new Dictionary<string, object>();
+                OperationParams = new OperationParamsDictionary();
             OperationParams[name] = value;
             return this;
         }
@@ -90,8 +90,29 @@ namespace PrilaDex.Common.Metadata.API.DTO
         public virtual ExecuteOperationArgs Clone()
         {
             var clone = (ExecuteOperationArgs)MemberwiseClone();
-            clone.OperationParams = OperationParams != null ? new Dictionary<string, object>(OperationParams) : new Dictionary<string, object>();
+            clone.OperationParams = OperationParams != null ? new OperationParamsDictionary(OperationParams) : new OperationParamsDictionary();
             return clone;
+        }
+    }
+
+    /// <summary>
+    /// The operation's named parameters; one that was not set reads as null (the handlers read their
+    /// optional "IsEdited" and "ExecutionPriority" so).
+    /// </summary>
+    public class OperationParamsDictionary : Dictionary<string, object>
+    {
+        public OperationParamsDictionary()
+        {
+        }
+
+        public OperationParamsDictionary(IDictionary<string, object> parameters) : base(parameters)
+        {
+        }
+
+        public new object this[string name]
+        {
+            get { return TryGetValue(name, out var value) ? value : null; }
+            set { base[name] = value; }
         }
     }
 }

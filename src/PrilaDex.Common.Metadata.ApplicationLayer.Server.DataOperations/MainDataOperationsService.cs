@@ -62,7 +62,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             var handlers = Handlers(operationArgs.DataXPath, operationArgs.OperationName).ToList();
             if (handlers.Count == 0)
                 return new OperationResult(operationArgs, false);
-            var results = handlers.Select(h => h.Value.CanExecuteOperation(operationArgs)).ToList();
+            var results = handlers.Select(h => h.Key.CanExecuteOperation(WithPriority(operationArgs, h.Value))).ToList();
             return Result.Merge(operationArgs, results.Where(r => r != null).ToArray()).WithData(results.All(r => r == null || r.CanExecute));
         }
 
@@ -79,7 +79,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             OperationResult last = null;
             foreach (var handler in handlers)
             {
-                last = handler.Value.ExecuteOperation(operationArgs) ?? new OperationResult(operationArgs);
+                last = handler.Key.ExecuteOperation(WithPriority(operationArgs, handler.Value)) ?? new OperationResult(operationArgs);
                 messages.AddRange(last.Messages);
                 if (last.ResultData is XDocument || last.ResultData is XElement)
                     operationArgs.Data = last.ResultData;
@@ -120,14 +120,14 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
                 abortArgs.Data = operationResult.ResultData;
             foreach (var handler in Handlers(operationArgs.DataXPath, operationArgs.OperationName).Reverse())
             {
-                if (handler.Value.GetOperation(operationArgs.DataXPath, AbortOperationName) != null)
-                    handler.Value.ExecuteOperation(abortArgs);
+                if (handler.Key.GetOperation(operationArgs.DataXPath, AbortOperationName) != null)
+                    handler.Key.ExecuteOperation(WithPriority(abortArgs, handler.Value));
             }
         }
 
         public DataOperation GetOperation(string dataXPath, string operationName)
         {
-            return Handlers(dataXPath, operationName).Select(h => h.Value.GetOperation(dataXPath, operationName)).FirstOrDefault();
+            return Handlers(dataXPath, operationName).Select(h => h.Value).FirstOrDefault();
         }
 
         public IList<DataOperation> GetOperations(string dataXPath)
@@ -140,16 +140,36 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
                 .ToList();
         }
 
-        private IEnumerable<KeyValuePair<string, IDataOperationsService>> Handlers(string dataXPath, string operationName)
+        /// <summary>
+        /// Each service of the path with each of its registrations of the operation (a service may register one
+        /// operation at several priorities), highest ExecutionPriority first.
+        /// </summary>
+        private IEnumerable<KeyValuePair<IDataOperationsService, DataOperation>> Handlers(string dataXPath, string operationName)
         {
             var path = Normalize(dataXPath);
             return services
                 .Where(s => s.Key == path)
-                .Select(s => new { Service = s, Operation = s.Value.GetOperation(dataXPath, operationName) })
-                .Where(x => x.Operation != null)
-                .OrderByDescending(x => x.Operation.ExecutionPriority)
-                .Select(x => x.Service)
+                .Select(s => s.Value)
+                .Distinct()
+                .SelectMany(service => Registrations(service, dataXPath, operationName).Select(o => new KeyValuePair<IDataOperationsService, DataOperation>(service, o)))
+                .OrderByDescending(x => x.Value.ExecutionPriority)
                 .ToList();
+        }
+
+        private static IEnumerable<DataOperation> Registrations(IDataOperationsService service, string dataXPath, string operationName)
+        {
+            var operation = service.GetOperation(dataXPath, operationName);
+            if (operation == null)
+                return Enumerable.Empty<DataOperation>();
+            var all = (service.GetOperations(dataXPath) ?? new List<DataOperation>()).Where(o => o.OperationName == operationName).ToList();
+            return all.Count > 1 ? all : new List<DataOperation> { operation };
+        }
+
+        /// <summary>The handlers read the priority of the registration they run under from "ExecutionPriority".</summary>
+        private static ExecuteOperationArgs WithPriority(ExecuteOperationArgs operationArgs, DataOperation operation)
+        {
+            operationArgs.AddParam("ExecutionPriority", operation.ExecutionPriority);
+            return operationArgs;
         }
 
         /// <summary>The paths a service declares through a static DataXPaths property or field.</summary>
