@@ -10,8 +10,8 @@ namespace PrilaDex.Common.Metadata.API.Services
     /// </summary>
     public abstract class LightDataRow
     {
-        /// <summary>The 0-based position of the row in its collection.</summary>
-        public int _Index { get; set; }
+        /// <summary>The 0-based position of the row in its collection; -1 for a new row (added after the last item).</summary>
+        public int _Index { get; set; } = -1;
 
         /// <summary>Set by the code that changed the row; SetItems writes back only the rows marked so.</summary>
         public bool _Modified { get; set; }

@@ -187,12 +187,21 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
                 SetItem(row, props);
         }
 
-        /// <summary>Appends an item with the row's values; the row gets the item's index.</summary>
+        /// <summary>
+        /// Adds an item with the row's values at the row's _Index (the callers insert a row so), after the last
+        /// item when that index is not in the list (a new row's -1); the row gets the item's index.
+        /// </summary>
         public void AddItem(LightDataRow row, params string[] targetProps)
         {
             var element = new XElement(ItemName);
-            GetElement(true).Add(element);
-            row._Index = Count - 1;
+            var items = ItemElements();
+            if (row._Index >= 0 && row._Index < items.Count)
+                items[row._Index].AddBeforeSelf(element);
+            else
+            {
+                GetElement(true).Add(element);
+                row._Index = items.Count;
+            }
             row.sourceList = this;
             WriteRow(element, row, targetProps);
         }

@@ -5,17 +5,21 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Handel.BusinessLayer.Enums
 {
+    /// <summary>
+    /// The KSeF services name one side by several names (the e-invoice builder by SaleDocument, the XML export by
+    /// SellInvoice and Sale, the QR print by Sales): each names the same value.
+    /// </summary>
     public enum DocumentBaseTypeEnum
     {
         SaleDocument,
         Purchase,
         InventoryDocument,
-        PurchaseInvoice,
-        ForeignOrderDocument,
-        Sale,
-        PurchaseDocument,
-        SellInvoice,
-        WarehouseDeliveryPosition,
+        PurchaseInvoice = Purchase,
+        ForeignOrderDocument = 4,
+        Sale = SaleDocument,
+        PurchaseDocument = Purchase,
+        SellInvoice = SaleDocument,
+        WarehouseDeliveryPosition = 8,
         ForeignOrderPosition,
         ProductionTaskOrderPosition,
         SaleInvoice,
@@ -36,6 +40,6 @@ namespace PrilaDex.Handel.BusinessLayer.Enums
         InternalDocument,
         SettledSale,
         SettledPurchase,
-        Sales
+        Sales = SaleDocument
     }
 }

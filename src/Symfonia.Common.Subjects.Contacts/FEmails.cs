@@ -8,10 +8,13 @@ namespace Symfonia.Common.Subjects.Contacts
     {
         public static bool IsEmailValid(string email) => IsEmailValid(email, false);
 
-        /// <summary>Whether the text is one e-mail address (or, when <paramref name="allowList"/>, a list separated by ';' or ',').</summary>
+        /// <summary>
+        /// Whether the text is one e-mail address (or, when <paramref name="allowList"/>, a list separated by ';' or ',');
+        /// no text passes (the callers check optional fields: a contact's or a KSeF party's address).
+        /// </summary>
         public static bool IsEmailValid(string email, bool allowList)
         {
-            if (string.IsNullOrWhiteSpace(email)) return false;
+            if (string.IsNullOrWhiteSpace(email)) return true;
             var parts = allowList ? email.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries) : new[] { email };
             foreach (var p in parts)
             {

@@ -20,6 +20,7 @@ using PrilaDex.FK.Api.Interfaces;
 using PrilaDex.FK.Api.ViewLayer.Interfaces.Services;
 using PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons;
 using PrilaDex.Handel.ApplicationLayer.Providers;
+using PrilaDex.Handel.ApplicationLayer.Services.EArchive;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Handel.Interfaces.Providers;
@@ -208,6 +209,8 @@ namespace PrilaDex.Shell
         /// purchase names (the sale handlers take IIssueSaleDocumentService). The sale document's fiscalization check,
         /// the sale positions' product change, the stock document's remaining quantities, the new offer's defaults and
         /// the e-documents viewer have one implementation each. The host's viewers are stand-ins (src/, by convention).
+        /// The KSeF invoice builders of the FA(2) and FA(3) structures for their factory (FA(1)'s takes contracts not
+        /// written yet), and the e-archive service's invoice data from them.
         /// </summary>
         public static void RegisterTradeServices(IUnityContainer c)
         {
@@ -221,6 +224,9 @@ namespace PrilaDex.Shell
             c.RegisterType<IInventoryDocumentRemainingQuantityService, InventoryDocumentRemainingQuantityServiceWithGui>();
             c.RegisterType<INewDocumentDefaultDataService, NewOfferDefaultDataService>();
             c.RegisterType<ILorvomexEDocumentsShowService, PrilaDex.Handel.ApplicationLayer.Services.SymfoniaEDocumentsShowService>();
+            foreach (var invoice in new[] { typeof(EArchiveInvoiceV2Service), typeof(EArchiveInvoiceV3Service) })
+                c.RegisterType(typeof(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceService), invoice, invoice.Name);
+            c.RegisterType<Symfonia.PL.Common.eArchive.API.Interfaces.IInvoiceDataService, SaleDocumentToEArchiveInvoiceService>();
         }
 
         /// <summary>

@@ -280,8 +280,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
         {
             var key = $"{CacheKsefDocumentKey}_{documentId}";
 
-            // Reading the value before Contains lets a cached null (document not found) count as a
-            // hit, so missing documents are not re-queried until the entry expires.
             KsefDocumentDTO ksefDocument = _cache[key] as PrilaDex.Handel.Interfaces.DTO.Ksef.KsefDocumentDTO;
 
             if (_cache.Contains(key))
@@ -312,14 +310,15 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
             finally
             {
                 // Runs on success and failure alike, so a failed load caches whatever ksefDocument
-                // held at that point (possibly the first fetch, or null) for 3 seconds instead of
-                // retrying at once.
+                // held at that point (the first fetch) for 3 seconds instead of retrying at once. The
+                // cache takes no null: a document not found or not read is not cached.
                 var policy = new CacheItemPolicy()
                 {
                     SlidingExpiration = TimeSpan.FromSeconds(3)
                 };
 
-                _cache.Set(key, ksefDocument, policy);
+                if (ksefDocument != null)
+                    _cache.Set(key, ksefDocument, policy);
             }
         }
 
