@@ -90,7 +90,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Services
 				entry.EpStatus = item.epStatus;
 				entry.LpWektor = item.lpWektor;
 				entry.Rachunek = item.rachunek;
-				entry.DataKPKW = GetDate(item.termin?.ToString());
+				entry.Termin = GetDate(item.termin?.ToString());
 
 				records.Add(entry);
 			}
