@@ -33,8 +33,11 @@ namespace PrilaDex.Common.Metadata.API.Extensions
             return JoinWithRoot((object[])parts);
         }
 
+        /// <summary>The path from the root through first and the rest; a member path alone ("PurchaseDocument.BankAccountId") is a data path.</summary>
         public static string JoinWithRoot(this string first, params object[] rest)
         {
+            if ((rest == null || rest.Length == 0) && first != null && !first.Contains(Separator))
+                first = first.Replace('.', '/');
             return JoinWithRoot(new object[] { first }.Concat(rest ?? new object[0]).ToArray());
         }
 

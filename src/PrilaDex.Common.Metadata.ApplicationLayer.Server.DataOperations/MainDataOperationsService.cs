@@ -18,12 +18,15 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
     /// The engine's dispatcher. Each registered data-operation service serves the data paths it
     /// declares (its static DataXPaths); an operation on a path runs through every service that
     /// declares that operation for the path, highest ExecutionPriority first, each one seeing the data
-    /// the previous one gave back, until one breaks the sequence or reports an error.
+    /// the previous one gave back, until one breaks the sequence or reports an error. A service that
+    /// declares the operation more than once (at several priorities) runs at each, and each run gets
+    /// its priority as the parameter "ExecutionPriority".
     /// </summary>
     public class MainDataOperationsService : IMainDataOperationsService
     {
         public const string AbortOperationName = "Abort";
         public const string AbortedOperationParam = "AbortedOperation";
+        public const string ExecutionPriorityParam = "ExecutionPriority";
 
         private readonly Lazy<List<KeyValuePair<string, IDataOperationsService>>> table;
         private readonly EventPubSubService pubSub;
@@ -62,7 +65,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             var handlers = Handlers(operationArgs.DataXPath, operationArgs.OperationName).ToList();
             if (handlers.Count == 0)
                 return new OperationResult(operationArgs, false);
-            var results = handlers.Select(h => h.Value.CanExecuteOperation(operationArgs)).ToList();
+            var results = handlers.Select(h => h.Value).Distinct().Select(h => h.CanExecuteOperation(operationArgs)).ToList();
             return Result.Merge(operationArgs, results.Where(r => r != null).ToArray()).WithData(results.All(r => r == null || r.CanExecute));
         }
 
@@ -79,6 +82,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             OperationResult last = null;
             foreach (var handler in handlers)
             {
+                operationArgs.OperationParams[ExecutionPriorityParam] = handler.Key;
                 last = handler.Value.ExecuteOperation(operationArgs) ?? new OperationResult(operationArgs);
                 messages.AddRange(last.Messages);
                 if (last.ResultData is XDocument || last.ResultData is XElement)
@@ -118,10 +122,10 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
             abortArgs.AddParam(AbortedOperationParam, operationArgs.OperationName);
             if (operationResult?.ResultData != null)
                 abortArgs.Data = operationResult.ResultData;
-            foreach (var handler in Handlers(operationArgs.DataXPath, operationArgs.OperationName).Reverse())
+            foreach (var handler in Handlers(operationArgs.DataXPath, operationArgs.OperationName).Select(h => h.Value).Distinct().Reverse())
             {
-                if (handler.Value.GetOperation(operationArgs.DataXPath, AbortOperationName) != null)
-                    handler.Value.ExecuteOperation(abortArgs);
+                if (handler.GetOperation(operationArgs.DataXPath, AbortOperationName) != null)
+                    handler.ExecuteOperation(abortArgs);
             }
         }
 
@@ -140,15 +144,17 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
                 .ToList();
         }
 
-        private IEnumerable<KeyValuePair<string, IDataOperationsService>> Handlers(string dataXPath, string operationName)
+        /// <summary>Each registration of the operation on the path: its priority and its service, highest priority first.</summary>
+        private IEnumerable<KeyValuePair<int, IDataOperationsService>> Handlers(string dataXPath, string operationName)
         {
             var path = Normalize(dataXPath);
             return services
                 .Where(s => s.Key == path)
-                .Select(s => new { Service = s, Operation = s.Value.GetOperation(dataXPath, operationName) })
+                .Select(s => new { Service = s.Value, Operation = s.Value.GetOperation(dataXPath, operationName) })
                 .Where(x => x.Operation != null)
-                .OrderByDescending(x => x.Operation.ExecutionPriority)
-                .Select(x => x.Service)
+                .SelectMany(x => (x.Service.GetOperations(dataXPath) ?? new List<DataOperation>()).Where(o => o.OperationName == operationName)
+                    .DefaultIfEmpty(x.Operation).Select(o => new KeyValuePair<int, IDataOperationsService>(o.ExecutionPriority, x.Service)))
+                .OrderByDescending(x => x.Key)
                 .ToList();
         }
 

@@ -315,8 +315,11 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools
             prop.Parent = this;
             if (prop is ICollectionTypeWrapper collection)
             {
-                collection.ItemName = itemName ?? collection.ItemName ?? itemType?.Name;
-                collection.ItemType = itemType ?? collection.ItemType;
+                // Without an item name given, the property's [XmlArrayItem] names its items.
+                var arrayItem = itemName == null && itemType == null ? GetType().GetProperties().FirstOrDefault(p => p.Name == name)?
+                    .GetCustomAttributes(typeof(System.Xml.Serialization.XmlArrayItemAttribute), true).OfType<System.Xml.Serialization.XmlArrayItemAttribute>().FirstOrDefault() : null;
+                collection.ItemName = itemName ?? collection.ItemName ?? arrayItem?.ElementName ?? itemType?.Name;
+                collection.ItemType = itemType ?? collection.ItemType ?? arrayItem?.Type;
             }
             props[name] = prop;
             return prop;

@@ -162,7 +162,6 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
                 operations.AddRange(new[]
                 {
                     new DataOperation(dataXPath, OperationName.Edit){ExecutionPriority = 99},
-                    new DataOperation(dataXPath, OperationName.ValueChanged),
                     new DataOperation(dataXPath, OperationName.DocCorrection, executionModes),
                 });
             }
