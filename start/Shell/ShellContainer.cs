@@ -209,8 +209,8 @@ namespace PrilaDex.Shell
         /// purchase names (the sale handlers take IIssueSaleDocumentService). The sale document's fiscalization check,
         /// the sale positions' product change, the stock document's remaining quantities, the new offer's defaults and
         /// the e-documents viewer have one implementation each. The host's viewers are stand-ins (src/, by convention).
-        /// The KSeF invoice builders of the FA(2) and FA(3) structures for their factory (FA(1)'s takes contracts not
-        /// written yet), and the e-archive service's invoice data from them.
+        /// The KSeF invoice builders of the FA(2) and FA(3) structures for their factory, and the e-archive service's
+        /// invoice data from them. FA(1)'s builder too, with its related documents (RelatedDocumentService).
         /// </summary>
         public static void RegisterTradeServices(IUnityContainer c)
         {
@@ -227,6 +227,8 @@ namespace PrilaDex.Shell
             foreach (var invoice in new[] { typeof(EArchiveInvoiceV2Service), typeof(EArchiveInvoiceV3Service) })
                 c.RegisterType(typeof(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceService), invoice, invoice.Name);
             c.RegisterType<Symfonia.PL.Common.eArchive.API.Interfaces.IInvoiceDataService, SaleDocumentToEArchiveInvoiceService>();
+            c.RegisterType<PrilaDex.Handel.Core.Interfaces.Services.Documents.IRelatedDocumentsService, PrilaDex.Handel.ApplicationLayer.Services.RelatedDocumentService>();
+            c.RegisterType(typeof(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceService), typeof(EArchiveInvoiceV1Service), nameof(EArchiveInvoiceV1Service));
         }
 
         /// <summary>

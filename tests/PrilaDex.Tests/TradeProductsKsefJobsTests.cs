@@ -723,5 +723,21 @@ namespace PrilaDex.Tests
             // The window's own service (PriceHistory's Read) shows the Shell's wait cursor first.
             AtTheShellsWindow(Record.Exception(() => Engine.ExecuteOperation(new ExecuteOperationArgs("/PriceHistory", "Read", null, Params(("productId", 7))))));
         }
+
+        // ---- 18 KSeF XML, FA(1) ----
+
+        [Fact]
+        public void TheEInvoiceBuilderOfFA1ReadsItsDocumentAndThenTheTradeProgramsDocument()
+        {
+            var fa1 = Company.Value.Resolve<PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceServiceFactory>()
+                .GetInvoiceService(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.EArchiveInvoiceVersions.V1);
+            var invoice = Assert.IsType<Symfonia.PL.Common.eArchive.DTO.Faktura>(fa1.CreateInvoice());
+
+            // The sale document from the company database first, then the trade program's own document object
+            // (BDokumentSp) from its XFactory, which is not here.
+            FromTheCompanyDatabase(Record.Exception(() => Shell.Value.Resolve<PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceServiceFactory>()
+                .GetInvoiceService(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.EArchiveInvoiceVersions.V1).FillInvoice(invoice, 5, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale)));
+            Assert.Throws<Microsoft.CSharp.RuntimeBinder.RuntimeBinderException>(() => fa1.FillInvoice(invoice, 5, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale));
+        }
     }
 }
