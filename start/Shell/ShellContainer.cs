@@ -130,6 +130,7 @@ namespace PrilaDex.Shell
             RegisterCommonHostServices(c);
             RegisterCommonBusinessRepositories(c);
             RegisterTradeDataOperations(c);
+            RegisterTradeInfrastructure(c);
 
             RegisterByConvention(c);
         }
@@ -258,6 +259,16 @@ namespace PrilaDex.Shell
         {
             Single<PrilaDex.Common.Business.Interfaces.Dictionaries.Repositories.IDictionaryElementsRepository, PrilaDex.Common.Business.Infrastructure.Dictionaries.Repositories.DictionaryElementsRepository>(c);
             c.RegisterType<PrilaDex.Users.Interfaces.Repositories.IPermissionsRepository, PermissionsManager>();
+        }
+
+        /// <summary>
+        /// 001's infrastructure: the database access that customization scripts get (the raw SQL of a new context of
+        /// the trade database, kept by the compiled customization). The stores of the customization definitions
+        /// and of the change log that BasUpdateService polls are stand-ins (by convention).
+        /// </summary>
+        public static void RegisterTradeInfrastructure(IUnityContainer c)
+        {
+            c.RegisterFactory<PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService>(x => (PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService)x.Resolve<PrilaDex.Handel.Dal.ITradeDbContextFactory>().Create().Database);
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

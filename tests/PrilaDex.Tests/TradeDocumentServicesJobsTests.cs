@@ -10,13 +10,16 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
 using System.Xml.Linq;
 using Contacts.BusinessLayer.DTOs.NewOffer.Report;
+using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.App.Interfaces.Links;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Repositories;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.SQL.DAL;
+using PrilaDex.Database.Interfaces;
 using PrilaDex.Handel.ApplicationLayer.Documents.Services;
 using PrilaDex.Handel.ApplicationLayer.Metadata;
 using PrilaDex.Handel.ApplicationLayer.Services;
@@ -786,6 +789,54 @@ namespace PrilaDex.Tests
             var validated = numbers.ExecuteOperation(Args("/DocumentNumber", "Validation", number.Replace("FV 1/2026", (string)((XDocument)changed).Root.Element("Number")), true));
 
             Assert.Equal(error, validated.Messages.Select(m => m.Message.Split('\n')[0].TrimEnd('\r')).Distinct().SingleOrDefault());
+        }
+
+        [Fact]
+        public void ACustomizationGetsTheRawSqlOfTheTradeDatabaseFromTheShell()
+        {
+            var definitions = new List<CustomizationDefinition>
+            {
+                new CustomizationDefinition
+                {
+                    Name = "a", UsingsCode = "using PrilaDex.Common.Interfaces.StaticDependenciesWrappers.Entity;",
+                    Functions = { new CustomizationFunction { Code = "return ((IDatabaseWrapper)DatabaseService).ExecuteSqlCommand(\"select @p0\", docId) != 0;" } },
+                },
+            };
+            var c = Shell((typeof(ICustomizationDefinitionsRepository), Fake<ICustomizationDefinitionsRepository>(("GetCustomizationDefinitions", a => definitions))));
+
+            Exception run = null;
+            OnTheCompanyDatabase(() => run = Record.Exception(() => c.Resolve<ICustomizationExecutionService>().Execute(CustomizationType.KSeFXmlGeneration, null, 5, DocumentBaseTypeEnum.SaleDocument)));
+
+            // The customization's database access is a new context of the trade database: SQL Server, or under Mono EF's type scan.
+            Assert.Matches("SqlException|type initializer for 'PrilaDex.Handel.Dal.TradeDbContext'", run?.Message);
+        }
+
+        [Fact]
+        public void WhileTheCompanyDatabaseIsOpenItsChangeLogIsPolledFromItsLastRecordAndThisProgramsChangesAreMarked()
+        {
+            var asked = new List<int>();
+            var changes = new List<BasUpdateInfo>
+            {
+                new BasUpdateInfo { Id = 8, TableName = "DK", TerminalId = TerminalIdSupplier.TerminalId },
+                new BasUpdateInfo { Id = 9, TableName = "KH", TerminalId = TerminalIdSupplier.TerminalId + 1, isLocalChange = true },
+            };
+            var c = Shell((typeof(PrilaDex.Handel.Interfaces.IBasUpdateRepository), Fake<PrilaDex.Handel.Interfaces.IBasUpdateRepository>(
+                ("GetLastId", a => 7), ("GetAllRecordsWithHigherId", a => { lock (asked) asked.Add((int)a[0]); return changes; }))));
+            c.Resolve<BasUpdateService>();
+            var database = (DatabaseManager)c.Resolve<IDatabaseManager>();
+
+            database.Open("FIRMA");
+            try
+            {
+                // Every 5 s: the first poll takes the last record's id, the next ones the records after it.
+                Assert.True(SpinWait.SpinUntil(() => changes[0].isLocalChange && !changes[1].isLocalChange, 15000));
+            }
+            finally
+            {
+                database.Close();
+            }
+
+            Assert.Equal(7, asked[0]);
         }
 
         private sealed class TradeProgram : IXFactoryResolver
