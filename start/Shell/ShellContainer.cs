@@ -227,6 +227,9 @@ namespace PrilaDex.Shell
             foreach (var invoice in new[] { typeof(EArchiveInvoiceV2Service), typeof(EArchiveInvoiceV3Service) })
                 c.RegisterType(typeof(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceService), invoice, invoice.Name);
             c.RegisterType<Symfonia.PL.Common.eArchive.API.Interfaces.IInvoiceDataService, SaleDocumentToEArchiveInvoiceService>();
+            // The KSeF status refresh maps the e-archive service's status to KSeFInvoiceState: AutoMapper's own
+            // conversions do that (an enum by name, else its number; a name as text), no map of the program's.
+            c.RegisterInstance<AutoMapper.IMapper>(new AutoMapper.MapperConfiguration(m => { }).CreateMapper());
         }
 
         /// <summary>

@@ -723,5 +723,42 @@ namespace PrilaDex.Tests
             // The window's own service (PriceHistory's Read) shows the Shell's wait cursor first.
             AtTheShellsWindow(Record.Exception(() => Engine.ExecuteOperation(new ExecuteOperationArgs("/PriceHistory", "Read", null, Params(("productId", 7))))));
         }
+
+        // ---- 19 KSeF status refresh, 21 KSeF QR links ----
+
+        [Fact]
+        public void RefreshingKsefStatusesIsQueuedOnTheWindowsDispatcher()
+        {
+            var refresh = Shell.Value.Resolve<PrilaDex.Handel.Interfaces.Services.KSeF.IRefreshKsefStatusService>();
+
+            // The refresh (the busy message, the documents' KSeF data from the company database, the e-archive service's
+            // statuses kept by InvoiceStatusService) is queued on the calling thread's WPF dispatcher: Mono's WindowsBase
+            // does not serve BeginInvoke.
+            var x = Record.Exception(() => refresh.RefreshKsefStatus(new List<int> { 1, 2 }));
+            Assert.True(x is NotImplementedException && x.StackTrace.Contains("System.Windows.Threading.Dispatcher.BeginInvoke"), x?.ToString());
+        }
+
+        [Theory]
+        [InlineData(41, 1, "UtQp9Gpc51y+u3xApZjIjgkpZ01js+J8KflSPW8WzIE=", "01-02-2026/UtQp9Gpc51y-u3xApZjIjgkpZ01js-J8KflSPW8WzIE", false)] // sent on its issue date
+        [InlineData(42, 3, "lATJzw6X/Ms03WnpGrSbTGVSFTXjRaDZWMYQccW6oZU=", "02-02-2026/lATJzw6X_Ms03WnpGrSbTGVSFTXjRaDZWMYQccW6oZU", true)]  // sent later: offline
+        public void AnInvoicesQrCodeLinksToItsKsefVerification(int id, int ksefDay, string hash, string link, bool offline)
+        {
+            KsefDocuments[id] = new PrilaDex.Handel.Interfaces.DTO.Ksef.KsefDocumentDTO { IsSaleDocument = true, IsKsefDocument = true, KsefNumber = "5260000000-20260201-0100001AF629-AF",
+                IssueDate = new DateTime(2026, 2, id - 40), KsefIssueDate = new DateTime(2026, 2, ksefDay), SellerNip = "5260000000", ContextNip = "5260000000", Hash = hash };
+            var print = Company.Value.Resolve<PrilaDex.Handel.Interfaces.Services.KSeF.IKsefPrintService>();
+
+            Assert.Equal("https://qr.ksef.mf.gov.pl/invoice/5260000000/" + link, print.GetDocumentQRLink(id));
+            var path = print.CreateQrCodesBitmap(id, $"ksef-qr-{id}.bmp", 900, 400);
+            using (var bitmap = new System.Drawing.Bitmap(path))
+            {
+                Assert.True(DarkPixels(bitmap, 0) > 20000);
+                // Offline, the certificate's code needs the issuer's KSeF offline certificate, not here: its message instead.
+                Assert.Equal(offline, DarkPixels(bitmap, 600) > 0);
+                Assert.True(DarkPixels(bitmap, 600) < 20000);
+            }
+            System.IO.File.Delete(path);
+            if (offline)
+                Assert.StartsWith("Kod QR certyfikatu wymaga certyfikatu KSeF typu Offline", Assert.Throws<NotSupportedException>(() => print.GetCertificateQRLink(id)).Message);
+        }
     }
 }
