@@ -230,6 +230,9 @@ namespace PrilaDex.Shell
             c.RegisterType<Symfonia.PL.Common.eArchive.API.Interfaces.IInvoiceDataService, SaleDocumentToEArchiveInvoiceService>();
             c.RegisterType<PrilaDex.Handel.Core.Interfaces.Services.Documents.IRelatedDocumentsService, PrilaDex.Handel.ApplicationLayer.Services.RelatedDocumentService>();
             c.RegisterType(typeof(PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.IEArchiveInvoiceService), typeof(EArchiveInvoiceV1Service), nameof(EArchiveInvoiceV1Service));
+            // The KSeF status refresh maps the e-archive service's status to KSeFInvoiceState: AutoMapper's own
+            // conversions do that (an enum by name, else its number; a name as text), no map of the program's.
+            c.RegisterInstance<AutoMapper.IMapper>(new AutoMapper.MapperConfiguration(m => { }).CreateMapper());
         }
 
         /// <summary>
