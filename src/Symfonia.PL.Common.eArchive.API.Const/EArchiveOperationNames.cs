@@ -8,5 +8,6 @@ namespace Symfonia.PL.Common.eArchive.API.Const
         public const string GetInvoiceStatusAsync = nameof(GetInvoiceStatusAsync);
         public const string SendAttachmentsToFileHub = nameof(SendAttachmentsToFileHub);
         public const string SodCloudProductSend = nameof(SodCloudProductSend);
+        public const string ImportInvoicesFromFiles = nameof(ImportInvoicesFromFiles);
     }
 }

@@ -723,5 +723,70 @@ namespace PrilaDex.Tests
             // The window's own service (PriceHistory's Read) shows the Shell's wait cursor first.
             AtTheShellsWindow(Record.Exception(() => Engine.ExecuteOperation(new ExecuteOperationArgs("/PriceHistory", "Read", null, Params(("productId", 7))))));
         }
+
+        // ---- 20 KSeF export, import: files ----
+
+        [Fact]
+        public void KsefInvoicesAreSavedAsFA3FilesAndReadBackForTheEArchiveImport()
+        {
+            // The job's import asks for its files in the Shell's window.
+            AtTheShellsWindow(Record.Exception(() => Shell.Value.Resolve<PrilaDex.Handel.Interfaces.Services.IKsefInvoiceImportEksportService>().ImportInvoices()));
+
+            var convert = Shell.Value.Resolve<Symfonia.PL.Common.eArchive.API.Interfaces.IKsefInvoiceConvertService>();
+            var sale = convert.ConvertToXML(Invoice("FVS 1/2026", ("Stół", "23", 100m, 23m), ("Noga", "8", 50m, 4m)));
+            var export = convert.ConvertToXML(Invoice("FVS 2/2026", ("Montaż", "NP_I", 200m, 0m)));
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ksef-" + Guid.NewGuid());
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                // One file a document, named by its id and number; XML that is not well-formed is reported.
+                var messages = Shell.Value.Resolve<Symfonia.PL.Common.eArchive.API.Interfaces.IInvoiceFileExportService>()
+                    .ExportInvoicesV3(new List<(string, int)> { (sale, 4), (export, 5), ("<Faktura>", 6) }, folder);
+                Assert.StartsWith("Nie zapisano faktury dokumentu o identyfikatorze '6': ", messages.Single().Message);
+                var files = System.IO.Directory.GetFiles(folder).OrderBy(f => f).ToList();
+                Assert.Equal(new[] { "4_FVS 1_2026.xml", "5_FVS 2_2026.xml" }, files.Select(System.IO.Path.GetFileName));
+
+                // The FA(3) structure: the totals by rate, the rows' rates, the parties (the paths the job's protected areas name).
+                string Fields(string file, params string[] names) => string.Join(" ", XDocument.Load(file).Descendants()
+                    .Where(e => names.Contains(e.Name.LocalName) && !e.HasElements).Select(e => e.Name.LocalName + "=" + e.Value));
+                Assert.Equal("NIP=5260000000 NIP=7770000000 P_2=FVS 1/2026 P_13_1=100.00 P_14_1=23.00 P_13_2=50.00 P_14_2=4.00 P_15=177.00 P_11=100.00 P_12=23 P_11=50.00 P_12=8",
+                    Fields(files[0], "NIP", "NrVatUE", "P_2", "P_13_1", "P_14_1", "P_13_2", "P_14_2", "P_13_8", "P_15", "P_11", "P_12"));
+                Assert.Equal("NIP=5260000000 NrVatUE=123456789 P_2=FVS 2/2026 P_13_8=200.00 P_15=200.00 P_11=200.00 P_12=np I",
+                    Fields(files[1], "NIP", "NrVatUE", "P_2", "P_13_1", "P_14_1", "P_13_8", "P_15", "P_11", "P_12"));
+
+                // Read back: a file that is no KSeF invoice is reported, the invoices go to the e-archive service (not here).
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "notatka.xml"), "<Notatka/>");
+                var imported = Shell.Value.Resolve<Symfonia.PL.Common.eArchive.API.Interfaces.IInvoiceFileImportService>()
+                    .ImportInvoices(System.IO.Directory.GetFiles(folder).OrderBy(f => f).Append(System.IO.Path.Combine(folder, "brak.xml")));
+                Assert.Collection(imported,
+                    m => Assert.Equal("Plik 'notatka.xml' nie zawiera faktury w formacie KSeF.", m.Message),
+                    m => Assert.StartsWith("Nie udało się odczytać pliku 'brak.xml': ", m.Message),
+                    m => Assert.StartsWith("Nie zaimportowano faktur (4_FVS 1_2026.xml, 5_FVS 2_2026.xml): Usługa e-Archiwum (KSeF, FileHub) nie jest tu skonfigurowana", m.Message));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>An FA(3) invoice of 2 March 2026 from the company (NIP 5260000000) with its rows and their VAT summary; a
+        /// non-taxable one to an EU buyer (VAT-EU DE123456789), else to a Polish one (NIP 7770000000).</summary>
+        static Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3 Invoice(string number, params (string name, string rate, decimal net, decimal vat)[] rows)
+        {
+            var eu = rows.All(r => r.rate == "NP_I");
+            return new Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3
+            {
+                Naglowek = new Symfonia.PL.Common.eArchive.DTO.FA3.NaglowekV3 { RodzajFaktury = "VAT", DataWystawienia = new DateTime(2026, 3, 2), KodWaluty = "PLN", Numer = number, KwotaBrutto = rows.Sum(r => r.net + r.vat) },
+                Sprzedawca = Party(new Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneIdentyfikacyjneV3 { NIP = "5260000000", PelnaNazwa = "Firma" }),
+                Nabywca = Party(eu ? new Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneIdentyfikacyjneV3 { KodUe = "DE", NrVatUe = "123456789", PelnaNazwa = "Kunde GmbH" }
+                    : new Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneIdentyfikacyjneV3 { NIP = "7770000000", PelnaNazwa = "Klient" }),
+                Adnotacje = new Symfonia.PL.Common.eArchive.DTO.FA3.AdnotacjeV3(),
+                Wiersze = rows.Select((r, i) => new Symfonia.PL.Common.eArchive.DTO.FA3.WierszV3 { Lp = i + 1, Nazwa = r.name, JM = "szt", Ilosc = 1, CenaNetto = r.net, WartoscNetto = r.net, StawkaPodatku = r.rate }).ToList(),
+                PodsumowanieVat = rows.Select(r => new Symfonia.PL.Common.eArchive.DTO.FA3.PodsumowanieVatV3 { StawkaPodatku = r.rate, WartoscNetto = r.net, KwotaVat = r.vat }).ToList(),
+            };
+        }
+
+        static Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3 Party(Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3Base.TDaneIdentyfikacyjneV3 id) =>
+            new Symfonia.PL.Common.eArchive.DTO.FA3.PodmiotV3 { DaneIdentyfikacyjne = id, Adres = new Symfonia.PL.Common.eArchive.DTO.FA3.AdresV3 { KodKraju = "PL", AdresL1 = "Prosta 1, 00-001 Warszawa" } };
     }
 }
