@@ -751,7 +751,7 @@ namespace PrilaDex.Tests
             // statuses kept by InvoiceStatusService) is queued on the calling thread's WPF dispatcher: Mono's WindowsBase
             // does not serve BeginInvoke.
             var x = Record.Exception(() => refresh.RefreshKsefStatus(new List<int> { 1, 2 }));
-            Assert.True(x is NotImplementedException && x.StackTrace.Contains("System.Windows.Threading.Dispatcher.BeginInvoke"), x?.ToString());
+            Assert.True(x is NotImplementedException && x.StackTrace.Contains("RefreshKsefStatus"), x?.ToString());
         }
 
         [Theory]

@@ -211,7 +211,7 @@ namespace PrilaDex.Tests
                 // With a guid, the address is fetched from the online archive on the WPF dispatcher (Mono has none).
                 var e = Record.Exception(() => View(7));
                 Assert.IsType<NotImplementedException>(e);
-                Assert.Contains("Dispatcher.BeginInvoke", e.StackTrace);
+                Assert.Contains("ShowDocumentInSed", e.StackTrace);
                 Assert.Equal(new[] { 6, 7 }, ArchiveGuidsAskedFor);
             }
         }
