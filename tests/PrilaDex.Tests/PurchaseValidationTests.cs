@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
 using PrilaDex.Handel.ApplicationLayer.Documents.Consts;
@@ -23,6 +21,7 @@ using PrilaDex.Handel.Interfaces.Services.KSeF;
 using Xunit;
 using IProductRepository = PrilaDex.Handel.Interfaces.Metadata.Repositories.IProductRepository;
 using VatRate = PrilaDex.Handel.BusinessLayer.Entities.VatRate;
+using static PrilaDex.Tests.Fakes;
 
 namespace PrilaDex.Tests
 {
@@ -35,13 +34,13 @@ namespace PrilaDex.Tests
         public void VatRRInvoiceNeedsRRRatesAndItsJpkV7Attributes(int vatRateId, string jpkV7, bool faulty)
         {
             var rates = new List<VatRate> { new VatRate { Id = 5, Flag = VatRate.ActiveFlag }, new VatRate { Id = 7, Flag = VatRate.ActiveFlag | VatRate.RRFlag } };
-            var vatRates = Fake<IVatRatesRepository>(("GetAll", a => rates.Where(r => ((int[])a[0]).Contains(r.Id)).ToList()),
+            var vatRates = FakeWithEmptyLists<IVatRatesRepository>(("GetAll", a => rates.Where(r => ((int[])a[0]).Contains(r.Id)).ToList()),
                 ("GetNP", a => rates[0]), ("GetBySubTyp", a => rates[0]));
             var factory = new MetadataDTOFactory(null);
-            var validator = new PurchaseValidatorService(Fake<IPurchaseDocumentRepository>(), Fake<ILpService>(), Fake<IContractorBankAccountRepository>(),
-                Fake<IDocumentTypeRepository>(), new DocumentAllocator(factory), Fake<ISplitPaymentService>(), Fake<IProductRepository>(),
-                Fake<IWorkParametersRepository>(), Fake<IQuantityCalculationService>(), vatRates, Fake<IHMeArchiveDictionaryMapper>(),
-                Fake<IPriceRoundService>(), Fake<ICashRegistryRepository>(), Fake<IPurchaseBaseDocumentBusinessService>(("IsCostValid", a => true)));
+            var validator = new PurchaseValidatorService(FakeWithEmptyLists<IPurchaseDocumentRepository>(), FakeWithEmptyLists<ILpService>(), FakeWithEmptyLists<IContractorBankAccountRepository>(),
+                FakeWithEmptyLists<IDocumentTypeRepository>(), new DocumentAllocator(factory), FakeWithEmptyLists<ISplitPaymentService>(), FakeWithEmptyLists<IProductRepository>(),
+                FakeWithEmptyLists<IWorkParametersRepository>(), FakeWithEmptyLists<IQuantityCalculationService>(), vatRates, FakeWithEmptyLists<IHMeArchiveDictionaryMapper>(),
+                FakeWithEmptyLists<IPriceRoundService>(), FakeWithEmptyLists<ICashRegistryRepository>(), FakeWithEmptyLists<IPurchaseBaseDocumentBusinessService>(("IsCostValid", a => true)));
             var doc = factory.CreateFromData<PurchaseDocument>(XDocument.Parse("<PurchaseDocument><BaseType>99</BaseType><RegisterMethod>2</RegisterMethod>"
                 + $"<JPK_V7>{jpkV7}</JPK_V7><ContractorId>1</ContractorId><IsIssuedByBuyer>true</IsIssuedByBuyer><DocumentPositions><PurchasePosition>"
                 + $"<UserOrdinalNumber>1</UserOrdinalNumber><VatRateId>{vatRateId}</VatRateId><Quantity>1</Quantity><Value>100</Value></PurchasePosition></DocumentPositions></PurchaseDocument>"));
@@ -52,33 +51,6 @@ namespace PrilaDex.Tests
             Assert.Equal(faulty, messages.Contains(PurchaseDocumentMessages.PositionHasInvalidVatRate("1")));
             Assert.Equal(faulty, messages.Contains(PurchaseDocumentMessages.JpkV7VatRRAttrNotChecked));
             Assert.Equal(faulty, messages.Contains(PurchaseDocumentMessages.JpkV7MkAttrNotChecked));
-        }
-
-        /// <summary>An interface answering each method by name from the answers given, else with an empty value of its type.</summary>
-        private static T Fake<T>(params (string method, Func<object[], object> answer)[] answers) where T : class
-        {
-            return (T)new Answering(typeof(T), answers.ToDictionary(a => a.method, a => a.answer)).GetTransparentProxy();
-        }
-
-        private sealed class Answering : RealProxy
-        {
-            private readonly Dictionary<string, Func<object[], object>> answers;
-
-            public Answering(Type type, Dictionary<string, Func<object[], object>> answers) : base(type)
-            {
-                this.answers = answers;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = answers.TryGetValue(call.MethodName, out var answer) ? answer(call.Args)
-                    : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type)
-                    : type.IsGenericType && type.GetGenericArguments().Length == 1 && type.IsAssignableFrom(typeof(List<>).MakeGenericType(type.GetGenericArguments()))
-                        ? Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments())) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

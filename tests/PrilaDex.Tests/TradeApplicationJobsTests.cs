@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
@@ -23,6 +21,7 @@ using PrilaDex.Handel.Interfaces.Services.InventoryDocuments;
 using PrilaDex.Shell;
 using Unity;
 using Xunit;
+using static PrilaDex.Tests.Fakes;
 
 namespace PrilaDex.Tests
 {
@@ -101,31 +100,6 @@ namespace PrilaDex.Tests
             var service = Shell().Resolve<IDeliveryNumerationService>();
 
             Assert.Equal(expected, service.GenerateDeliveryNameByTemplate(template, 42, "jan", new DateTime(2024, 3, 7), currency: "EUR"));
-        }
-
-        /// <summary>An interface answering each method by name from the answers given, else with an empty value of its type.</summary>
-        private static T Fake<T>(params (string method, Func<object[], object> answer)[] answers) where T : class
-        {
-            return (T)new Answering(typeof(T), answers.ToDictionary(a => a.method, a => a.answer)).GetTransparentProxy();
-        }
-
-        private sealed class Answering : RealProxy
-        {
-            private readonly Dictionary<string, Func<object[], object>> answers;
-
-            public Answering(Type type, Dictionary<string, Func<object[], object>> answers) : base(type)
-            {
-                this.answers = answers;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = answers.TryGetValue(call.MethodName, out var answer) ? answer(call.Args)
-                    : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -8,8 +8,6 @@ using System.Dynamic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Xml.Linq;
 using Contacts.BusinessLayer.DTOs.NewOffer.Report;
@@ -57,6 +55,7 @@ using ChangeHistoryDetail = PrilaDex.Handel.BusinessLayer.Entities.History.Chang
 using DocumentType = PrilaDex.Handel.BusinessLayer.Entities.DocumentType;
 using IDocumentTypeRepository = PrilaDex.Handel.Core.Interfaces.Repositories.Orders.IDocumentTypeRepository;
 using WorkParameter = PrilaDex.Handel.BusinessLayer.Entities.WorkParameter;
+using static PrilaDex.Tests.Fakes;
 
 namespace PrilaDex.Tests
 {
@@ -863,31 +862,6 @@ namespace PrilaDex.Tests
             {
                 Trace.Listeners.Remove(this);
                 base.Dispose(disposing);
-            }
-        }
-
-        /// <summary>An interface answering each method by name from the answers given, else with an empty value of its type.</summary>
-        private static T Fake<T>(params (string method, Func<object[], object> answer)[] answers) where T : class
-        {
-            return (T)new Answering(typeof(T), answers.ToDictionary(a => a.method, a => a.answer)).GetTransparentProxy();
-        }
-
-        private sealed class Answering : RealProxy
-        {
-            private readonly Dictionary<string, Func<object[], object>> answers;
-
-            public Answering(Type type, Dictionary<string, Func<object[], object>> answers) : base(type)
-            {
-                this.answers = answers;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = answers.TryGetValue(call.MethodName, out var answer) ? answer(call.Args)
-                    : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
     }

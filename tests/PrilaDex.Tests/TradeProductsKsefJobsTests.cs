@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Xml.Linq;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
@@ -17,6 +15,7 @@ using PrilaDex.Shell;
 using Prism.Unity;
 using Unity;
 using Xunit;
+using static PrilaDex.Tests.Fakes;
 
 namespace PrilaDex.Tests
 {
@@ -631,31 +630,6 @@ namespace PrilaDex.Tests
         {
             for (; x != null; x = x.InnerException)
                 yield return x;
-        }
-
-        /// <summary>An interface answering each method by name from the answers given, else with an empty value of its type.</summary>
-        static T Fake<T>(params (string method, Func<object[], object> answer)[] answers) where T : class
-        {
-            return (T)new Answering(typeof(T), answers.ToDictionary(a => a.method, a => a.answer)).GetTransparentProxy();
-        }
-
-        sealed class Answering : RealProxy
-        {
-            private readonly Dictionary<string, Func<object[], object>> answers;
-
-            public Answering(Type type, Dictionary<string, Func<object[], object>> answers) : base(type)
-            {
-                this.answers = answers;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = answers.TryGetValue(call.MethodName, out var answer) ? answer(call.Args)
-                    : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
 
         [Theory]

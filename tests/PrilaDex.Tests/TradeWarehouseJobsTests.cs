@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Xml.Linq;
 using PrilaDex.Common.Interfaces.CardIndex;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -27,6 +25,7 @@ using IDocumentTypeRepository = PrilaDex.Handel.Core.Interfaces.Repositories.Ord
 using IProductRepository = PrilaDex.Handel.Core.Interfaces.Repositories.Products.IProductRepository;
 using OfferDocumentKind = PrilaDex.Handel.BusinessLayer.Entities.OfferDocumentKind;
 using Product = PrilaDex.Handel.BusinessLayer.Entities.Product;
+using static PrilaDex.Tests.Fakes;
 
 namespace PrilaDex.Tests
 {
@@ -508,31 +507,6 @@ namespace PrilaDex.Tests
 
             Assert.Equal("Podany identyfikator musi być większy od 1.", Assert.Throws<InvalidOperationException>(() => kinds.OpenKindPopup(0)).Message);
             Assert.Equal("Nie odnaleziono rodzaju o podanym identyfikatorze.", Assert.Throws<InvalidOperationException>(() => kinds.OpenKindPopup(5)).Message);
-        }
-
-        /// <summary>An interface answering each method by name from the answers given, else with an empty value of its type.</summary>
-        private static T Fake<T>(params (string method, Func<object[], object> answer)[] answers) where T : class
-        {
-            return (T)new Answering(typeof(T), answers.ToDictionary(a => a.method, a => a.answer)).GetTransparentProxy();
-        }
-
-        private sealed class Answering : RealProxy
-        {
-            private readonly Dictionary<string, Func<object[], object>> answers;
-
-            public Answering(Type type, Dictionary<string, Func<object[], object>> answers) : base(type)
-            {
-                this.answers = answers;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var type = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = answers.TryGetValue(call.MethodName, out var answer) ? answer(call.Args)
-                    : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }
