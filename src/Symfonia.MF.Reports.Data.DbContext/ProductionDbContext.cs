@@ -77,6 +77,9 @@ namespace Symfonia.MF.Reports.Data.DbContext
 
         public DbSet<DW> DWs { get; set; }
 
+        /// <summary>The links of the ERP's document lines with deliveries (HM.PW).</summary>
+        public DbSet<PW> PWs { get; set; }
+
         public DbSet<ProductsView> Products { get; set; }
 
         public DbSet<WorkerNote> Notes { get; set; }
@@ -106,6 +109,9 @@ namespace Symfonia.MF.Reports.Data.DbContext
 
         /// <summary>The ERP's table HM.KH (warehouses, departments ..., told apart by Type).</summary>
         public DbSet<ErpWarehouse> KH { get; set; }
+
+        /// <summary>The same table as <see cref="KH"/>, under the name the BOM service reads.</summary>
+        public IQueryable<ErpWarehouse> KHs => KH;
 
         public DbSet<ProductionInventoryItemGroup> ProductionInventoryItemGroups { get; set; }
 

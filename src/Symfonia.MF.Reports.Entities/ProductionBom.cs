@@ -82,6 +82,28 @@ namespace Symfonia.MF.Reports.Entities
         public int Bufor { get; set; }
     }
 
+    /// <summary>A link of a stock document line with a delivery as the ERP keeps it (HM.PW): the quantity of the
+    /// delivery that the line took or brought, by the kind of the link.</summary>
+    [Table("PW", Schema = "HM")]
+    public class PW
+    {
+        [Key, Column("id"), DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int Id { get; set; }
+
+        /// <summary>The document line (HM.MZ).</summary>
+        [Column("idmg")]
+        public int? InventoryDocumentPositionId { get; set; }
+
+        [Column("iddw")]
+        public int DeliveryId { get; set; }
+
+        [Column("typ")]
+        public int Type { get; set; }
+
+        [Column("ilosc")]
+        public double Quantity { get; set; }
+    }
+
     /// <summary>The stock of a product in a warehouse.</summary>
     [Table("vExtItemsQTY", Schema = "MF")]
     public class VExtItemsQTY

@@ -18,6 +18,9 @@ namespace Symfonia.MF.Reports.Models.Document
         /// <summary>The warehouse.</summary>
         public int? InventoryId { get; set; }
 
+        /// <summary>The warehouse's code.</summary>
+        public string InventoryCode { get; set; }
+
         public decimal? QTY { get; set; }
 
         public decimal? QtyAfterCorrection { get; set; }

@@ -16,6 +16,7 @@ using CommonServiceLocator;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GalaSoft.MvvmLight.Ioc;
 using Microsoft.Practices.Prism.Modularity;
+using Prism.Ioc;
 using PrilaDex.Reports.Services.Interfaces;
 using PrilaDex.Reports.Services.Interfaces.Api.ModuleLoaders;
 using PrilaDex.Reports.Services.Services.Api.ModuleLoader;
@@ -90,7 +91,7 @@ namespace PrilaDex.Terminal.Start
         {
             "PrilaDex.Reports.Services.ProductsRepository", "Api.ModuleLoader.ModuleLoader", "Api.ModuleLoader.ServiceLoader",
             "Api.Navigator.PmfViewRegistry", "BarCodesService", "CleanerService", "ComboBoxServices", "DocumentService", "JobService",
-            "LoginService", "NavigationService", "ReportServices", "WorkerNotesService", "Bom.BomRepository", "Database.DatabaseRepository",
+            "LoginService", "NavigationService", "ReportServices", "WorkerNotesService", "Bom.BomRepository", "Bom.BomService", "Database.DatabaseRepository",
             "Inventory.InventoryService", "LoadingOverlay.LoadingOverlayService", "Machines.MachineCenterRepository",
             "Navigation.NavigationService", "Orders.OrderRepository", "Orders.OrderService", "Printing.ProductLabelPrintingService",
             "Products.ProductsRepository", "Settings.SettingsService", "User.UserPermissionService", "User.UserRepository",
@@ -150,17 +151,24 @@ namespace PrilaDex.Terminal.Start
         }
 
         /// <summary>Registers <paramref name="contract"/> as the instance registered under <paramref name="registeredContract"/>.</summary>
-        private static void RegisterAs(Type contract, Type registeredContract)
+        private static void RegisterAs(Type contract, Type registeredContract) =>
+            RegisterFactory(contract, Expression.Call(Expression.Constant(SimpleIoc.Default),
+                typeof(SimpleIoc).GetMethod(nameof(SimpleIoc.GetInstance), new[] { typeof(Type) }), Expression.Constant(registeredContract)));
+
+        /// <summary>Registers <paramref name="contract"/> as what <paramref name="value"/> gives.</summary>
+        private static void RegisterFactory(Type contract, Expression value)
         {
             var register = typeof(SimpleIoc).GetMethods().First(m => m.Name == "Register" && m.GetGenericArguments().Length == 1
                 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.Name == "Func`1");
-            var factory = Expression.Lambda(typeof(Func<>).MakeGenericType(contract), Expression.Convert(Expression.Call(
-                Expression.Constant(SimpleIoc.Default), typeof(SimpleIoc).GetMethod(nameof(SimpleIoc.GetInstance), new[] { typeof(Type) }),
-                Expression.Constant(registeredContract)), contract)).Compile();
+            var factory = Expression.Lambda(typeof(Func<>).MakeGenericType(contract), Expression.Convert(value, contract)).Compile();
             register.MakeGenericMethod(contract).Invoke(SimpleIoc.Default, new object[] { factory });
         }
 
-        /// <summary>The modules that the part's <see cref="ModuleLoader"/> finds in the folder, registered and initialized.</summary>
+        /// <summary>
+        /// The modules that the part's <see cref="ModuleLoader"/> finds in the folder (relative to the program's folder),
+        /// registered and started: a Prism 4 module is initialized, a Prism 7 one registers its types into the
+        /// terminal's container and is then initialized on it.
+        /// </summary>
         public static void LoadModules(IServiceLoader loader, IModuleLoader modules, string folder, TextWriter log)
         {
             if (!Directory.Exists(folder))
@@ -171,9 +179,43 @@ namespace PrilaDex.Terminal.Start
             foreach (var type in modules.GetExternalModulesType(folder))
             {
                 loader.RegisterType(type);
-                ((IModule)SimpleIoc.Default.GetInstance(type)).Initialize();
+                var module = SimpleIoc.Default.GetInstance(type);
+                if (module is IModule oldModule)
+                    oldModule.Initialize();
+                else
+                {
+                    var container = new ModuleContainer(loader);
+                    ((Prism.Modularity.IModule)module).RegisterTypes(container);
+                    ((Prism.Modularity.IModule)module).OnInitialized(container);
+                }
                 log.WriteLine("Module initialized: " + type.FullName);
             }
+        }
+
+        /// <summary>The terminal's container (SimpleIoc, through the part's service loader) as Prism 7 modules use it.</summary>
+        private sealed class ModuleContainer : IContainerRegistry, IContainerProvider
+        {
+            private readonly IServiceLoader _loader;
+
+            public ModuleContainer(IServiceLoader loader) => _loader = loader;
+
+            public IContainerRegistry RegisterSingleton(Type from, Type to) => Register(from, to);
+
+            public IContainerRegistry Register(Type from, Type to)
+            {
+                _loader.RegisterTypeWithInterface(to, from);
+                return this;
+            }
+
+            public IContainerRegistry RegisterInstance(Type type, object instance)
+            {
+                RegisterFactory(type, Expression.Constant(instance));
+                return this;
+            }
+
+            public object Resolve(Type type) => SimpleIoc.Default.GetInstance(type);
+
+            public object Resolve(Type type, string name) => SimpleIoc.Default.GetInstance(type, name);
         }
 
         private static string Scan(IServiceLoader loader, string code)

@@ -398,53 +398,6 @@ public partial class BomService : IBomService
     }
 
     /// <summary>
-    /// Groups non-correction receipt rows linked to the given material issue line by order,
-    /// delivery and document line data, and sums their quantities per delivery.
-    /// </summary>
-    public ICollection<DeliveryDTO> GetDeliveriesByRwDocumentPosition(int? documentRwPositionId) =>
-        Executor.ExecuteMethod(() =>
-        {
-            IList<DeliveryDTO> deliveries;
-
-            using (var context = new ProductionDbContext())
-            {
-                var production = from od in context.ProductionInventorys
-                    where od.DocumentLines.Id == documentRwPositionId && od.IsCorrection == false &&
-                          od.StockDocKind == (short)StockDocKind.ProductionIncome
-                    group od by new
-                    {
-                        od.OrderID,
-                        od.DeliveryID,
-                        od.DocumentLines.DocInfo.ExternalID,
-                        od.DocumentLines.DocInfo.DocumentType,
-                        od.DocumentLines.DocInfo.DocNumber,
-                        od.DocumentLines.DocLP,
-                        od.DocumentLines.ItemID
-                    };
-
-                // Inner joins drop groups whose delivery or item has no matching view row,
-                // including groups with a null DeliveryID.
-                deliveries = (from p in production
-                    join dv in context.PLDeliveryViews on p.Key.DeliveryID equals dv.DeliveryID
-                    join mh in context.vMasterHMs on p.Key.ItemID equals mh.HMID
-                    select new DeliveryDTO
-                    {
-                        DeliveryID = dv.DeliveryID,
-                        DocumentNumber = dv.DocumentNumber,
-                        OrderType = dv.DocumentTypeID,
-                        OrderExtID = dv.ExternalID,
-                        OrderDocNumber = dv.OrderDocNumber,
-                        IncGroupID = p.Key.DocLP,
-                        ItemCode = mh.FDXSymbol,
-                        QTY = p.Sum(x => x.QTY),
-                        ProdOrders = mh.FDXSymbol
-                    }).ToList();
-            }
-
-            return deliveries;
-        }, BomServiceMethod.GetDeliveriesByRwDocumentPosition, documentRwPositionId);
-
-    /// <summary>
     /// Confirmed scrap receipts for one scrap line of its order.
     /// </summary>
     public ICollection<InventoryDocumentDTO> GetTrashDocuments(Trash item) =>

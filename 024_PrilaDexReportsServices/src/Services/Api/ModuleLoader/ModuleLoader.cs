@@ -18,7 +18,7 @@ namespace PrilaDex.Reports.Services.Services.Api.ModuleLoader
         {
             foreach (var dll in Directory.GetFiles(path.ToLower(), "*.dll"))
             {
-                var assembly = Assembly.LoadFile(dll);
+                var assembly = Assembly.LoadFile(Path.GetFullPath(dll));
                 foreach (var exportedType in assembly.ExportedTypes)
                 {
                     if (exportedType.GetInterface(typeof(IModule).Name) != null)
