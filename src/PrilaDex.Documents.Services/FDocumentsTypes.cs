@@ -15,7 +15,7 @@ namespace PrilaDex.Documents.Services
         private static readonly Dictionary<Guid, IDocumentsType> types = new Dictionary<Guid, IDocumentsType>();
 
         /// <summary>
-        /// The document type with this identifier; null when none is saved.
+        /// The document type with this identifier; an error (and null) when none is saved.
         /// </summary>
         public static IResult GetDocumentsType(IIdentifier id, out IDocumentsType documentsType)
         {
@@ -26,7 +26,8 @@ namespace PrilaDex.Documents.Services
                 if (id == null)
                     throw new ArgumentNullException(nameof(id));
                 lock (sync)
-                    types.TryGetValue(id.GuidId, out documentsType);
+                    if (!types.TryGetValue(id.GuidId, out documentsType))
+                        throw new KeyNotFoundException(string.Format("Nie znaleziono typu dokumentów o identyfikatorze: {0}", id.GuidId));
             }
             catch (Exception ex)
             {

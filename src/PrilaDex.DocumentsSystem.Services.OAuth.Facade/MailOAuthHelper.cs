@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net.Mail;
 using System.Threading;
@@ -14,8 +16,26 @@ namespace PrilaDex.DocumentsSystem.Services.OAuth.Facade
 	/// </summary>
 	public static class MailOAuthHelper
 	{
-		/// <summary>The OAuth provider of each SMTP host name; null while no provider is set up.</summary>
-		public static Dictionary<string, MailApiProviderConfig> Providers { get; set; }
+		/// <summary>
+		/// The OAuth provider of each SMTP host name, from the program's settings: Gmail ("smtp.gmail.com", sent through
+		/// the Gmail API) where "MailOAuth:Gmail:ClientId" and "MailOAuth:Gmail:ClientSecret" give its OAuth client;
+		/// without them no host has a provider and mail goes by SMTP.
+		/// </summary>
+		public static Dictionary<string, MailApiProviderConfig> Providers { get; set; } = _ProvidersFromSettings();
+
+		private static Dictionary<string, MailApiProviderConfig> _ProvidersFromSettings()
+		{
+			var providers = new Dictionary<string, MailApiProviderConfig>(StringComparer.OrdinalIgnoreCase);
+			string clientId = ConfigurationManager.AppSettings["MailOAuth:Gmail:ClientId"];
+			if (!string.IsNullOrWhiteSpace(clientId))
+				providers["smtp.gmail.com"] = new MailApiProviderConfig
+				{
+					ClientId = clientId,
+					ClientSecret = ConfigurationManager.AppSettings["MailOAuth:Gmail:ClientSecret"],
+					Scopes = new[] { "https://www.googleapis.com/auth/gmail.send" }
+				};
+			return providers;
+		}
 
 		public static Task EnsureAuthorizationAsync(string smtpHost, string fromAddress)
 			=> GmailApiMailSender.EnsureAuthorizedAsync(Providers[smtpHost], fromAddress, CancellationToken.None);

@@ -27,8 +27,11 @@ namespace PrilaDex.PdfSigningDllTools
             CResult result = new CResult("PdfToolSigningDll.EmbedXmlInPdfFile");
             try
             {
+                // Saved as it stands, not indented: the section is read back with its whitespace, so
+                // whitespace added here would break the signature of a signed XML.
                 MemoryStream xml = new MemoryStream();
-                documentToEmbed.Save(xml);
+                using (XmlWriter writer = XmlWriter.Create(xml))
+                    documentToEmbed.Save(writer);
                 Stream pdfWithXml;
                 using (MemoryStream pdf = new MemoryStream(File.ReadAllBytes(fileName)))
                     if (result.Check(EmbedXmlInPdfFile(xml, pdf, dataSectionName, out pdfWithXml)).Error)

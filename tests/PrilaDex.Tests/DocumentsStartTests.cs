@@ -31,6 +31,7 @@ namespace PrilaDex.Tests
                     new Guid("264ac84a-2a09-4454-9862-133fd4699390"), // documents
                 }, UIManager.NavigationGroups.Select(g => g.Identifier));
                 Assert.Equal(UIManager.NavigationGroups.Select(g => g.Name ?? string.Empty), window.GroupNames);
+                Assert.Equal("Strona główna", window.GroupNames.First());
                 Assert.Same(UIManager.NavigationGroups.First(), window.ShownGroup);
 
                 Assert.Equal(new[] { "SalesDocHomePageElement", "PurchaseDocHomePageElement", "UnknownDocHomePageElement",

@@ -3,14 +3,20 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Net.Mail;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Xml;
+using Google.Apis.Auth.OAuth2.Responses;
 using PrilaDex.Automation;
 using PrilaDex.Automation.Service;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.BO.Feature;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.Automation;
+using PrilaDex.DocumentsSystem.Services.OAuth.Facade;
+using PrilaDex.DocumentsSystem.Services.OAuth.Persistence;
 using PrilaDex.Start.Documents;
 using PrilaDex.UI;
 using Symfonia.Common.Defs;
@@ -74,6 +80,34 @@ namespace PrilaDex.Tests
 
         public static DocumentsMainWindow Window => started.Value.Item1;
         public static IResult Result => started.Value.Item2;
+    }
+
+    /// <summary>Certificates the tests make: self-signed RSA, with the private key, valid from yesterday for a year.</summary>
+    internal static class TestCertificates
+    {
+        public static X509Certificate2 Make(string subject)
+        {
+            var random = new Org.BouncyCastle.Security.SecureRandom();
+            var keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
+            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(random, 2048));
+            var pair = keys.GenerateKeyPair();
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=" + subject);
+            var generator = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
+            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(DateTime.UtcNow.Ticks));
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            generator.SetPublicKey(pair.Public);
+            var certificate = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random));
+            var store = new Org.BouncyCastle.Pkcs.Pkcs12StoreBuilder().Build();
+            store.SetKeyEntry(subject, new Org.BouncyCastle.Pkcs.AsymmetricKeyEntry(pair.Private), new[] { new Org.BouncyCastle.Pkcs.X509CertificateEntry(certificate) });
+            using (var pfx = new MemoryStream())
+            {
+                store.Save(pfx, "test".ToCharArray(), random);
+                return new X509Certificate2(pfx.ToArray(), "test", X509KeyStorageFlags.Exportable);
+            }
+        }
     }
 
     /// <summary>Part 004's jobs as the documents start joins them, and the rules they rest on.</summary>
@@ -190,7 +224,70 @@ namespace PrilaDex.Tests
         {
             Guid type = Guid.NewGuid();
             Assert.False(DocumentsSystemManager.CheckDocumentTypeAuthorization(type));
-            Assert.True(DocumentsSystemManager.TestDocumentTypeAuthorization(type).Error);
+            IResult refused = DocumentsSystemManager.TestDocumentTypeAuthorization(type);
+            Assert.True(refused.Error);
+            Assert.Contains("Typ dokumentu o identyfikatorze " + type + " nie został autoryzowany do użycia", refused.ToStringShort());
+
+            // A type the repository holds is named in the refusal.
+            var held = new PrilaDex.Documents.DBDocumentsType(Guid.NewGuid(), Guid.NewGuid(), "FZ", "Faktury zakupu", null, null, true);
+            Assert.True(PrilaDex.Documents.Services.FDocumentsTypes.SaveDocumentsType(held).Success);
+            refused = DocumentsSystemManager.TestDocumentTypeAuthorization(held.Id.GuidId);
+            Assert.Contains("Typ dokumentu Faktury zakupu nie został autoryzowany do użycia", refused.ToStringShort());
+        }
+
+        [Fact]
+        public void APdfThatTheProgramSignedPassesItsOwnCheckUntilItIsChanged()
+        {
+            X509Certificate2 certificate = TestCertificates.Make("Jan Podpisujący");
+            string pdf = Path.Combine(Path.GetTempPath(), "h56-" + Guid.NewGuid().ToString("N") + ".pdf");
+            try
+            {
+                using (var document = new PdfSharp.Pdf.PdfDocument())
+                {
+                    document.AddPage();
+                    document.Save(pdf);
+                }
+                // As FDocumentsSymfonia.SignDocument signs a document kept as PDF: its XML signed and embedded, then the PDF signed.
+                Assert.True(SageElectronicDocumentInterchange.CreateXmlSignature(certificate, Xml("<Faktura><Numer>FV 1/2026</Numer></Faktura>"), out XmlDocument signedXml).Success);
+                Assert.True(SageElectronicDocumentInterchange.EmbedXmlInPdfFile(signedXml, pdf, Consts.PdfXmlSectionName_eFaktura).Success);
+                Assert.True(SageElectronicDocumentInterchange.SignPdfFile(certificate, pdf).Success);
+
+                // As the documents wizard verifies a signed PDF.
+                var sections = new List<string> { Consts.PdfXmlSectionName_eFaktura, Consts.PdfXmlSectionName_eZgoda };
+                IResult verified = SageElectronicDocumentInterchange.VerifyPdfFile(pdf, certificate, sections, out X509Certificate signer);
+                Assert.True(verified.Success, verified.ToString());
+                Assert.Equal(certificate.Thumbprint, new X509Certificate2(signer).Thumbprint);
+
+                File.AppendAllText(pdf, "% dopisane po podpisaniu\n");
+                Assert.Contains("Plik PDF został zmieniony po podpisaniu.", SageElectronicDocumentInterchange.VerifyPdfFile(pdf, certificate, sections, out signer).ToStringShort());
+            }
+            finally
+            {
+                File.Delete(pdf);
+            }
+        }
+
+        [Fact]
+        public void MailForAHostWithAnOAuthClientGoesToTheGmailApi()
+        {
+            // The program's settings (here the tests' App.config) give Gmail's OAuth client; other hosts go by SMTP.
+            Assert.True(MailOAuthHelper.Providers.ContainsKey("SMTP.gmail.com"));
+            Assert.False(MailOAuthHelper.Providers.ContainsKey("mail.example.test"));
+
+            // A token the user gave before, in the provider's token store: no browser sign-in is asked for.
+            var tokens = new GoogleOAuthPersistentDataStore("googleoauth:" + MailOAuthHelper.Providers["smtp.gmail.com"].ClientId);
+            tokens.StoreAsync("jan@example.test", new TokenResponse { AccessToken = "test", ExpiresInSeconds = 3600, IssuedUtc = DateTime.UtcNow }).Wait();
+            try
+            {
+                Exception sent = Record.Exception(() => MailOAuthHelper.SendMailWithOAuthAsync("smtp.gmail.com", ConfigEntryScope.Company, "u1", "Jan@example.test", "Jan",
+                    "anna@example.test", new List<Attachment>(), "Faktura", "Treść").GetAwaiter().GetResult());
+                // The Gmail API is an outside host: not reached from here, or it refuses the test's token.
+                Assert.True(sent is HttpRequestException || sent?.Message.StartsWith("Błąd wysyłki Gmail") == true, sent?.ToString());
+            }
+            finally
+            {
+                tokens.ClearAsync().Wait();
+            }
         }
     }
 }

@@ -13,6 +13,7 @@ using PrilaDex.DocumentsSystem.UI.Forms;
 using PrilaDex.DocumentsSystem.UI.Plugins;
 using PrilaDex.JpkReports.Documents.UI.Controls;
 using PrilaDex.MailSettings.UI;
+using PrilaDex.Sign.UI.Controls;
 using PrilaDex.Tools;
 using Symfonia.Common.Defs;
 using Symfonia.Common.Users;
@@ -274,6 +275,63 @@ namespace PrilaDex.Tests
                     Assert.Equal(new[] { refused.Message }, errors);
                 }
             });
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+            => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        [Fact]
+        public void TheForeignSignatureWizardRunsToItsPerformPageWhichTellsThatNothingWasAdded()
+        {
+            Assert.NotNull(DocumentsStartedOnce.Result);
+            var plugin = (ISignDataProviderPlugin)typeof(SignWizardService).GetField("_signDataProvider", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            string file = Path.Combine(Path.GetTempPath(), "h56-" + Guid.NewGuid().ToString("N") + ".cer");
+            File.WriteAllBytes(file, TestCertificates.Make("Kontrahent").Export(System.Security.Cryptography.X509Certificates.X509ContentType.Cert));
+            var seen = new List<string>();
+            Exception failed = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "WizardForm");
+                if (form == null || !form.Visible)
+                    return;
+                timer.Stop();
+                // Nothing here may throw inside the dialog's message loop: what is seen is kept and asserted after.
+                try
+                {
+                    Button next = All(form).OfType<Button>().Single(b => b.Text == ">"), finish = All(form).OfType<Button>().Single(b => b.Text == "Zakończ");
+                    next.PerformClick(); // the first source: a certificate file
+                    SignFromFile fromFile = All(form).OfType<SignFromFile>().Single();
+                    fromFile.SignName = "Kontrahent";
+                    All(fromFile).OfType<TextBox>().Single(t => t.TabIndex == 2).Text = file;
+                    seen.Add(All(form).OfType<GroupBox>().Single().Text);
+                    next.PerformClick();
+                    finish.PerformClick(); // the perform page: adding needs the company database, which is not here
+                    seen.AddRange(All(All(form).OfType<WizPerformSignDetails>().Single()).Select(c => c.Text));
+                }
+                catch (Exception ex)
+                {
+                    failed = ex;
+                }
+                form.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+            try
+            {
+                IResult result = null;
+                using (new TemporaryMessengerPluginScope(new RecordingMessenger()))
+                    WithoutLogOnDialog(() => result = plugin.ProvideAddNewForeignSignature(Guid.NewGuid()));
+                Assert.Null(failed);
+                Assert.True(result.Success, result.ToString());
+                Assert.Equal("e-Podpis z pliku", seen[0]);
+                Assert.Contains("Nie udało się dodać e-Podpisu.", seen);
+                Assert.Contains("Pokaż błąd", seen);
+            }
+            finally
+            {
+                timer.Dispose();
+                File.Delete(file);
+            }
         }
 
         [Fact]
