@@ -8,9 +8,11 @@ namespace PrilaDex.App.Interfaces
     /// <summary>
     /// What the running program is: its main module and version (FApplication.Info), its product
     /// name and line from the program's settings (ProductName, ProductBusinessLine) and the company
-    /// that is open.
+    /// that is open. The administration application is the one whose module is "ADM" (as 015's
+    /// status strip and 016's licence registration tell it); the shell, whose module is the trade
+    /// program's, is not.
     /// </summary>
-    public class ApplicationInfo : IApplicationInfo
+    public class ApplicationInfo : IApplicationInfo, ILicencesAdminApp
     {
         private readonly IDatabaseManager databaseManager;
 
@@ -20,6 +22,8 @@ namespace PrilaDex.App.Interfaces
         }
 
         public string ModuleCode => FApplication.Info.MainModuleCode;
+
+        public bool IsAdministrationApp => ModuleCode == "ADM";
 
         public string ProductName => ConfigurationManager.AppSettings["ProductName"];
 

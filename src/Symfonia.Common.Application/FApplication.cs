@@ -48,6 +48,9 @@ namespace Symfonia.Common.Application
         public static event ResultEventHandler<EventArgs> FirmLoggedOff;
         public static event ResultEventHandler<EventArgs> ExitingInstance;
 
+        /// <summary>The application takes its modules: those that need the instance wait for it (EnteredInstance).</summary>
+        public static void AcceptModules() => _state = ApplicationState.ACCEPT_MODULES;
+
         public static IResult EnterInstance()
         {
             var result = new CResult("FApplication.EnterInstance");

@@ -116,7 +116,8 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// Opens the chosen company: its connection strings for the data access, the company and its
-        /// database, then the user's session (ILoginService.UserLoggedOn, on which the modules act).
+        /// database, the application's instance in it (the modules that waited for it: 003's version
+        /// registration), then the user's session (ILoginService.UserLoggedOn, on which the modules act).
         /// </summary>
         private bool OpenApplication(object sender, LoginRequiredEventArgs e)
         {
@@ -133,6 +134,7 @@ namespace PrilaDex.Shell
                 companies.OpenCompany(companies.GetJoinedCompanies().FirstOrDefault(c =>
                         string.Equals(c.Location, e.Server, StringComparison.OrdinalIgnoreCase) && string.Equals(c.DatabaseName, e.Database, StringComparison.OrdinalIgnoreCase))
                     ?? new JoinedCompanyRecord { Location = e.Server, DatabaseName = e.Database });
+                CResult.Verify(Symfonia.Common.Application.FApplication.EnterInstance());
                 CResult.Verify(FLoginService.GetCurrentUserId(out IIdentifier userId));
                 loginService.LogOn(new User
                 {

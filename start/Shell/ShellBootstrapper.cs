@@ -28,9 +28,14 @@ namespace PrilaDex.Shell
 
         protected override DependencyObject CreateShell() => new MainWindow();
 
-        /// <summary>The modules that registered with the modules container finish once all are initialised.</summary>
+        /// <summary>
+        /// The application takes its modules (FApplication.AcceptModules: what needs the company waits for the instance,
+        /// which the launch flow enters once a company is open); those that registered with the modules container
+        /// finish once all are initialised.
+        /// </summary>
         protected override void InitializeModules()
         {
+            Symfonia.Common.Application.FApplication.AcceptModules();
             base.InitializeModules();
             foreach (var module in Container.Resolve<IModulesContainer>().ResolveAll<IPostInitializableModule>())
                 module.PostInitialize();

@@ -131,6 +131,7 @@ namespace PrilaDex.Shell
             RegisterCommonBusinessRepositories(c);
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
+            RegisterLicencingListsAndLayouts(c);
 
             RegisterByConvention(c);
         }
@@ -274,6 +275,28 @@ namespace PrilaDex.Shell
         public static void RegisterTradeInfrastructure(IUnityContainer c)
         {
             c.RegisterFactory<PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService>(x => (PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService)x.Resolve<PrilaDex.Handel.Dal.ITradeDbContextFactory>().Create().Database);
+        }
+
+        /// <summary>
+        /// What several parts take from the program: the administration-application question (the one ApplicationInfo:
+        /// the shell is not the administration), the licensed functionalities' use and the operations they give (the one
+        /// PermissionsManager, which also reads an operation id for the running product), the grids' descriptions from
+        /// the company database, the tags kept for the program, the users' settings and layouts (011's grid layout form
+        /// on them with the engine), and the trade work parameters' changes for the accounting parts.
+        /// </summary>
+        public static void RegisterLicencingListsAndLayouts(IUnityContainer c)
+        {
+            c.RegisterType<Symfonia.Common.Application.ILicencesAdminApp, PrilaDex.App.Interfaces.ApplicationInfo>();
+            Single<PrilaDex.OnlineLicencing.Interfaces.Entities.IFunctionalitiesUseManager, PrilaDex.OnlineLicencing.Interfaces.Entities.FunctionalitiesUseManager>(c);
+            c.RegisterType<PrilaDex.OnlineLicencing.Interfaces.Entities.IFunctionalityPermissionsProvider, PermissionsManager>();
+            c.RegisterType<PrilaDex.OnlineLicencing.Interfaces.Entities.IOperationIdFromStringDecoder, PermissionsManager>();
+            c.RegisterType<PrilaDex.App.Interfaces.DynamicDataAccess.IColumnDescriptionNavigator, PrilaDex.App.Interfaces.DynamicDataAccess.ColumnDescriptionNavigator>();
+            Single<PrilaDex.Common.Business.Interfaces.Tags.Repositories.ICachedTagsRepository, PrilaDex.Common.Business.Infrastructure.DAL.Repositories.CachedTagsRepository>(c);
+            c.RegisterType<PrilaDex.Common.Interfaces.Entities.ICommonUserSettingsRepository, PrilaDex.Common.Interfaces.Entities.CommonUserSettingsRepository>();
+            c.RegisterType<ICommonLayoutSettingsService, CommonLayoutSettingsService>();
+            var layouts = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.UserSettings.Services.UserSettingsDataOperationsService);
+            c.RegisterType(typeof(IDataOperationsService), layouts, layouts.FullName);
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IWorkParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

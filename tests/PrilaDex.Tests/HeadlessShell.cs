@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.Shell;
@@ -8,7 +9,9 @@ namespace PrilaDex.Tests
 {
     /// <summary>
     /// The shell's registrations without its window (Mono has no WPF: the shell navigator is none), and without
-    /// modules or with the shell's Prism 7 ones (003's Prism 4 ones build WPF menu items, which Mono cannot).
+    /// modules or with the shell's real module list (ShellContainer.ConfigureModules). Under Mono that list stops where
+    /// it names 003's first module that holds a WPF field (ContactsSQLModule's menu item): the shell's modules listed
+    /// before it are initialised, and <see cref="ModuleListStop"/> tells the stop.
     /// </summary>
     class HeadlessShell : ShellBootstrapper
     {
@@ -16,12 +19,22 @@ namespace PrilaDex.Tests
 
         public HeadlessShell(bool withModules = false) : base(new string[0]) { this.withModules = withModules; }
 
+        public TypeLoadException ModuleListStop { get; private set; }
+
         protected override DependencyObject CreateShell() => null;
 
         protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog)
         {
-            if (withModules)
-                ShellContainer.AddShellModules(moduleCatalog);
+            if (!withModules)
+                return;
+            try
+            {
+                base.ConfigureModuleCatalog(moduleCatalog);
+            }
+            catch (TypeLoadException e)
+            {
+                ModuleListStop = e;
+            }
         }
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)

@@ -1,12 +1,16 @@
 using System;
 using System.Linq;
 using System.Windows;
+using Contacts.Module;
+using Contacts.Module.Licencing;
 using PrilaDex.Administration.ApplicationLayer;
 using PrilaDex.Administration.ApplicationLayer.Services;
 using PrilaDex.Administration.Interfaces;
 using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.Administration.ViewLayer.Services;
 using PrilaDex.App.Interfaces;
+using PrilaDex.Common.Business.Infrastructure.DAL.Repositories;
+using PrilaDex.Common.Business.Interfaces.Tags.Repositories;
 using PrilaDex.Common.Controls;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.CardIndex;
@@ -20,11 +24,16 @@ using PrilaDex.Handel.Interfaces;
 using PrilaDex.Handel.Interfaces.HmfInterop;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.OnlineLicencing.Interfaces;
+using PrilaDex.OnlineLicencing.Interfaces.Entities;
 using PrilaDex.PaymentNotificationSender.Interfaces;
 using PrilaDex.Shell;
+using PrilaDex.Users.Interfaces.DTO;
 using PrilaDex.Users.Interfaces.Services;
 using Prism.Ioc;
+using Prism.Modularity;
 using Prism.Unity;
+using Symfonia.Common.Application;
+using Symfonia.Common.Defs;
 using Unity;
 using Xunit;
 
@@ -65,12 +74,17 @@ namespace PrilaDex.Tests
             (typeof(IAdministrationStateManager), typeof(AdministrationStateManager)),
             (typeof(ICompanyService), typeof(CompanyListService)),
             (typeof(IShowMessage), typeof(MessageService)),
+            (typeof(Symfonia.Common.Application.ILicencesAdminApp), typeof(ApplicationInfo)),
+            (typeof(IFunctionalitiesUseManager), typeof(FunctionalitiesUseManager)),
+            (typeof(IFunctionalityPermissionsProvider), typeof(PermissionsManager)),
+            (typeof(IOperationIdFromStringDecoder), typeof(PermissionsManager)),
+            (typeof(ICachedTagsRepository), typeof(CachedTagsRepository)),
         };
 
         /// <summary>
         /// Contracts whose registrations are checked: classes carrying WPF types, which Mono cannot load,
-        /// and classes that need what nothing here implements (the accounting program's work-parameters
-        /// repository that 006's plug-in asks for).
+        /// and classes that need what nothing here implements (the FK dictionaries' repositories that 006's
+        /// dictionary plug-in asks for).
         /// </summary>
         static readonly (Type Contract, string Class)[] RegisteredOnly =
         {
@@ -114,6 +128,59 @@ namespace PrilaDex.Tests
             var handlers = (Delegate)typeof(CardIndexMenuOperationsRegister)
                 .GetField(nameof(register.MenuOperationsNeeded), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(register);
             Assert.Contains(handlers.GetInvocationList(), h => h.Target is PrilaDex.PaymentNotificationSender.Module);
+        }
+
+        /// <summary>
+        /// The shell's real module list. Mono stops it where it names 003's first module with a WPF field (ContactsSQLModule's
+        /// menu item); 003's modules that hold none go through the shell's module manager in the list's order: the licencing
+        /// and version registration modules are initialised (the shell is no administration application), the base module
+        /// stops at its WPF menu separator. The version registration waits for the instance, which the launch flow enters
+        /// once a company is open: there it goes to the company database.
+        /// </summary>
+        [Fact]
+        public void ShellStart_RunsTheRealModuleList_AndTheContactManagerRegistersItsVersionInTheOpenCompany()
+        {
+            var shell = new HeadlessShell(withModules: true);
+            shell.Run();
+            var container = shell.Container.GetContainer();
+            Assert.Contains("Contacts.Module.ContactsSQLModule", shell.ModuleListStop.Message);
+            Assert.Contains("PresentationFramework", shell.ModuleListStop.Message);
+
+            container.Resolve<IModuleCatalog>().AddModule(typeof(ContactManagerLicencingModule))
+                .AddModule(typeof(ContactManagerRegistrationModule)).AddModule(typeof(ContactManagerBaseModule));
+            var stop = Record.Exception(() => container.Resolve<IModuleManager>().Run());
+            Assert.Contains("PresentationFramework", stop.Message);
+            var contactManager = container.Resolve<IModulesContainer>().ResolveAll<IPostInitializableModule>().Where(m => m.GetType().Namespace == "Contacts.Module").ToList();
+            Assert.Equal(new[] { typeof(ContactManagerLicencingModule), typeof(ContactManagerRegistrationModule) }, contactManager.Select(m => m.GetType()));
+            Assert.False(container.Resolve<ILicencesAdminApp>().IsAdministrationApp);
+
+            contactManager.ForEach(m => m.PostInitialize());
+            Assert.Equal(ApplicationState.ACCEPT_MODULES, FApplication.State);
+            var registration = ShellCommonContractsTests.OnAnAbsentCompanyServer(() => CResult.Verify(FApplication.EnterInstance()));
+            Assert.IsType<System.Data.SqlClient.SqlException>(registration.GetBaseException());
+        }
+
+        /// <summary>
+        /// The Contact Manager's licence ("CMF"): no key exists, so its main functionality is not in use, registered or
+        /// not; an operation it ties to that functionality is refused before the user's rights are read, another one
+        /// goes on to them (the company database).
+        /// </summary>
+        [Fact]
+        public void ContactManagerLicence_WithoutAKeyTheModuleIsNotInUse_AndTheOperationsItGivesAreRefused()
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            var container = shell.Container.GetContainer();
+            var use = container.Resolve<IFunctionalitiesUseManager>();
+
+            container.Resolve<OnlineLicencingSetuper>().RegisterLicenceUse();
+            Assert.False(use.IsModuleFunctionalityInUse("CMF", FunctionalityUse.MainFunctionalityCode));
+
+            container.Resolve<IFunctionalityPermissionsProvider>().RegisterRelation(new FunctionalityPermission("CMF", "Main", "CMF1010"));
+            var permissions = container.Resolve<IPermissionsManager>();
+            var user = new User { Id = 3 };
+            Assert.False(permissions.VerifyAccess(user, "cmf1010"));
+            Assert.IsType<System.Data.SqlClient.SqlException>(ShellCommonContractsTests.OnAnAbsentCompanyServer(() => permissions.VerifyAccess(user, "CMF1020")).GetBaseException());
         }
     }
 }

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using System.Xml.Linq;
 using PrilaDex.Handel.Dal.Repositories;
 using PrilaDex.Handel.Interfaces.Consts;
 using PrilaDex.Handel.Interfaces.Repositories.WorkParameters;
 using PrilaDex.Handel.Interfaces.Services;
 using PrilaDex.Users.Interfaces.Services;
-using PrilaDex.Shell;
 using Prism.Unity;
 using Unity;
 using Xunit;
@@ -20,17 +18,6 @@ namespace PrilaDex.Tests
     /// </summary>
     public class TradeContractsTests
     {
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
-
-            protected override void OnInitialized() { }
-        }
-
         [Fact]
         public void ShellStart_GivesTheDefinitionsOfTheParametersTheProgramReads()
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.App.Interfaces.Lists;
 using PrilaDex.Common.Interfaces;
@@ -11,7 +10,6 @@ using PrilaDex.Handel.Core.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
 using PrilaDex.Handel.Dal;
 using PrilaDex.Handel.Dal.Repositories;
-using PrilaDex.Shell;
 using PrilaDex.Users.Interfaces.Services;
 using Prism.Ioc;
 using Prism.Unity;
@@ -26,17 +24,6 @@ namespace PrilaDex.Tests
     /// </summary>
     public class TradeDataAccessTests
     {
-        class HeadlessShell : ShellBootstrapper
-        {
-            public HeadlessShell() : base(new string[0]) { }
-
-            protected override DependencyObject CreateShell() => null;
-
-            protected override void ConfigureModuleCatalog(Prism.Modularity.IModuleCatalog moduleCatalog) { }
-
-            protected override void OnInitialized() { }
-        }
-
         static IUnityContainer ShellContainerOf()
         {
             var shell = new HeadlessShell();
@@ -174,6 +161,24 @@ namespace PrilaDex.Tests
 
             Assert.False(settings.IsExist("CardIndex.Contractors"));
             Assert.Equal("", value);
+        }
+
+        /// <summary>
+        /// The tag pick list of a document kind (017's field lookups on the program's cached tags): the tags of the element
+        /// groups registered for the owner, read from the company database; an owner with no group has none.
+        /// </summary>
+        [Fact]
+        public void TagLookups_ReadTheTagsOfTheGroupsRegisteredForTheirOwner()
+        {
+            var container = ShellContainerOf();
+            var lookups = container.Resolve<PrilaDex.Handel.Interfaces.Repositories.IFieldLookupRepository>();
+
+            Assert.Empty(lookups.GetTagLookupByTagOwner(PrilaDex.Handel.Dal.Repositories.Tags.TagOwnerName.Offer));
+            container.Resolve<PrilaDex.Common.Business.Interfaces.Tags.Repositories.ICachedTagsRepository>()
+                .RegisterTags(PrilaDex.Handel.Dal.Repositories.Tags.TagOwnerName.Offer, new Guid("8D3C2002-08DA-4C43-AE0E-FAAA7B6959BA"));
+
+            var read = ShellCommonContractsTests.OnAnAbsentCompanyServer(() => lookups.GetTagLookupByTagOwner(PrilaDex.Handel.Dal.Repositories.Tags.TagOwnerName.Offer).ToList());
+            Assert.IsType<System.Data.SqlClient.SqlException>(read.GetBaseException());
         }
     }
 }

@@ -15,10 +15,11 @@ using PrilaDex.Common.Metadata.API.DTO;
 using MessageSeverity = PrilaDex.Common.Metadata.API.DTO.MessageSeverity;
 using WorkParameter = PrilaDex.Handel.BusinessLayer.Entities.WorkParameter;
 using NumerationKind = PrilaDex.Handel.Interfaces.Repositories.WorkParameters.DocumentNumerationKind;
+using FkWorkParameters = PrilaDex.FK.Api.Interfaces.Repositories;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {
-	public class WorkParametersRepository : IWorkParametersRepository, PrilaDex.Common.Metadata.API.Repositories.IParametersRepository
+	public class WorkParametersRepository : IWorkParametersRepository, PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, FkWorkParameters.IWorkParametersRepository
 	{
 		private readonly Lazy<ITradeDbContextFactory> tradeDbContextFactory;
 		private readonly Lazy<IProfileRepository> profileRepository;
@@ -31,6 +32,22 @@ namespace PrilaDex.Handel.Dal.Repositories
 		/// Parameter is the identifier of the modified work parameter.
 		/// </summary>
 		public event Action<int> WorkParametersChanged;
+
+		/// <summary>
+		/// The same changes for the accounting parts (006), by the parameter's name in WorkParametersIds
+		/// ("ContractorDataVerificationSource" for 1246); a parameter of no name there goes by its number.
+		/// </summary>
+		event EventHandler<FkWorkParameters.WorkParametersChangedEventArgs> FkWorkParameters.IWorkParametersRepository.WorkParametersChanged
+		{
+			add { namedWorkParametersChanged += value; }
+			remove { namedWorkParametersChanged -= value; }
+		}
+
+		private EventHandler<FkWorkParameters.WorkParametersChangedEventArgs> namedWorkParametersChanged;
+
+		private static readonly Dictionary<int, string> parameterNames = typeof(PrilaDex.Handel.Interfaces.Consts.WorkParametersIds)
+			.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Where(f => f.IsLiteral && f.FieldType == typeof(int))
+			.GroupBy(f => (int)f.GetRawConstantValue()).ToDictionary(g => g.Key, g => g.First().Name);
 		#endregion
 
 		#region constructor
@@ -46,6 +63,8 @@ namespace PrilaDex.Handel.Dal.Repositories
 
 			loginService.UserLoggedOff += LoginService_UserLoggedOff;
 			loginService.UserLoggedOn += LoginService_UserLoggedOn;
+			this.WorkParametersChanged += id => namedWorkParametersChanged?.Invoke(this, new FkWorkParameters.WorkParametersChangedEventArgs(
+				parameterNames.TryGetValue(id, out var name) ? name : id.ToString(CultureInfo.InvariantCulture)));
 		}
 
 		private void LoginService_UserLoggedOff(object sender, EventArgs e)
