@@ -2,10 +2,10 @@ using PrilaDex.Administration.Interfaces.Models;
 
 namespace PrilaDex.Administration.Interfaces
 {
-    /// <summary>Creates the databases of a new company from the data of the add-company wizard (a host service).</summary>
+    /// <summary>Creates the database of a new company from the data of the add-company wizard (CreateCompany).</summary>
     public interface ICreateCompany
     {
-        /// <summary>True when the company was created; <paramref name="isDemo"/> fills it with demonstration data.</summary>
+        /// <summary>True when the company was created; else the summary's log tells why. <paramref name="isDemo"/>: a demonstration company (the wizard's demo route does not come here).</summary>
         bool CompanyCreate(IAddCompanyData data, bool isDemo);
     }
 }

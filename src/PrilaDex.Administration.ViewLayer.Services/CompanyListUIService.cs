@@ -13,7 +13,10 @@ using Unity;
 
 namespace PrilaDex.Administration.ViewLayer.Services
 {
-    /// <summary>The company list window and the test log-on of the launch flow (the other half of the class is in part 010).</summary>
+    /// <summary>
+    /// The company list window (with the licence switch where CanChangeLicenceGroup offers it) and the
+    /// test log-on of the launch flow (the other half of the class is in part 010).
+    /// </summary>
     public partial class CompanyListUIService
     {
         /// <summary>
@@ -23,6 +26,7 @@ namespace PrilaDex.Administration.ViewLayer.Services
         private void ShowCompanyList(ICompanyInfo company)
         {
             var viewModel = ViewModelSource.Create(() => new CompanyListViewModel(companyService, this, container.Resolve<IApplicationInfo>()));
+            viewModel.ChangeLicenceVisible = changeLicencevisible;
             companyList = new CompanyList(viewModel);
             if (company != null)
             {
@@ -30,6 +34,7 @@ namespace PrilaDex.Administration.ViewLayer.Services
             }
 
             var result = shellNavigator.ShowDialog(companyList, FResources.GetModuleNameWithCompanyName(FResources.ModuleName), WindowLayoutType.Normal);
+            DevExpress.Mvvm.Messenger.Default.Unregister(viewModel);
             var chosen = CompanyToOpenCache.Get();
             if (result == true && chosen != null)
                 ShowLogin(chosen);

@@ -102,6 +102,10 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
             Validate();
         }
 
+        /// <summary>Whether a [ValidationByProperty] property of the page holds an error (see ValidateProperties).</summary>
+        public bool HasErrors => GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+            .Any(p => p.IsDefined(typeof(ValidationByPropertyAttribute), true) && !string.IsNullOrEmpty(ValidationByPropertyAttribute.ErrorOf(this, p.Name)));
+
         /// <summary>Prepares the page before it is shown.</summary>
         protected virtual void Initialize()
         {

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using DevExpress.Mvvm;
 using PrilaDex.Common.Styles.Generic.Services;
+using PrilaDex.Common.Styles.Generic.Validations;
 using Unity;
 
 namespace PrilaDex.Common.Styles.Generic.ViewModels
@@ -83,12 +84,15 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
             set => SetProperty(ref confirmCloseText, value, nameof(ConfirmCloseText));
         }
 
-        /// <summary>Takes the pages from the container and shows the first visible one.</summary>
+        /// <summary>
+        /// Takes the pages from a scope of the container of their own (what the container keeps per scope,
+        /// such as the wizard's data, the pages of one wizard share) and shows the first visible one.
+        /// </summary>
         protected void Init()
         {
             if (container != null)
             {
-                foreach (var page in container.ResolveAll<WizardPageViewModel>())
+                foreach (var page in container.CreateChildContainer().ResolveAll<WizardPageViewModel>())
                 {
                     AddPage(page);
                 }
@@ -106,12 +110,20 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
         }
 
         /// <summary>
-        /// Goes to the next visible page when the current page lets it, after the page has saved what was
-        /// entered and its background work answered true.
+        /// Goes to the next visible page when the current page lets it: its checks (ValidateProperties)
+        /// leave no error, then the page has saved what was entered and its background work answered true.
+        /// The errors that the page's background work set last time are dropped first: the work runs again.
         /// </summary>
         public void GoNext()
         {
-            if (CurrentPage == null || !CurrentPage.CanGoNext || !CurrentPage.DoGoNext())
+            if (CurrentPage == null || !CurrentPage.CanGoNext)
+            {
+                return;
+            }
+
+            ValidationByPropertyAttribute.ClearAllErrors(CurrentPage);
+            CurrentPage.ValidateProperties();
+            if (CurrentPage.HasErrors || !CurrentPage.DoGoNext())
             {
                 return;
             }

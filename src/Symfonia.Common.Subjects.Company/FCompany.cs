@@ -182,14 +182,28 @@ namespace Symfonia.Common.Subjects.Company
         }
 
         /// <summary>
-        /// Joins the company database: checks it with the administrator's parameters, then works on it
-        /// with the user's parameters and logs the firm on.
+        /// Joins the company database: checks it with the administrator's parameters (which create it first
+        /// when it is missing and they say CreateMisingDB: a new company), then works on it with the user's
+        /// parameters and logs the firm on.
         /// </summary>
         public static IResult JoinCompany(DALPluginParameterHolderList adminParameters, DALPluginParameterHolderList userParameters, bool firstJoin)
         {
             var result = new CResult("FCompany.JoinCompany");
             try
             {
+                if (adminParameters.GetHoldedBoolValue("CreateMisingDB"))
+                {
+                    var master = new System.Data.SqlClient.SqlConnectionStringBuilder(adminParameters.BuildConnectionString(true)) { InitialCatalog = "master" };
+                    using (var connection = new System.Data.SqlClient.SqlConnection(master.ConnectionString))
+                    using (var command = new System.Data.SqlClient.SqlCommand(
+                        "IF DB_ID(@name) IS NULL BEGIN DECLARE @sql nvarchar(max) = N'CREATE DATABASE ' + QUOTENAME(@name); EXEC (@sql) END", connection))
+                    {
+                        command.Parameters.AddWithValue("@name", adminParameters.GetHoldedStringValue("Database"));
+                        connection.Open();
+                        command.ExecuteNonQuery();
+                    }
+                }
+
                 using (var connection = new System.Data.SqlClient.SqlConnection(adminParameters.BuildConnectionString(true)))
                     connection.Open();
                 if (result.Check(DALFInitialization.InitializeMainDALPlugins(userParameters)).Error) return result;

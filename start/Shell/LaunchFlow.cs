@@ -50,11 +50,6 @@ namespace PrilaDex.Shell
         /// <summary>Runs the launch flow; the command line "SERVER=...;DATABASE=..." opens that company without the list.</summary>
         public void Start(Window mainWindow, string[] args)
         {
-            stateManager.LoginToCmnRequested += LogOnToCompany;
-            stateManager.LoginToApplicationRequested += OpenApplication;
-            stateManager.LogOffFromCmnRequested += (s, e) => LogOff();
-            stateManager.ShowMainFrame += (s, e) => mainWindow.Show();
-            stateManager.HideMainFrame += (s, e) => mainWindow.Hide();
             stateManager.CloseMainFrame += (s, e) => Application.Current.Shutdown();
             mainWindow.Closed += (s, e) =>
             {
@@ -62,11 +57,27 @@ namespace PrilaDex.Shell
                 Application.Current.Shutdown();
             };
 
-            companyListUIService.OpenLaunchWindow(false, false, null, null, args.Length == 0 ? null : string.Join(";", args));
+            Open(mainWindow.Show, mainWindow.Hide, args);
 
             // A log-on given up without a company opened leaves nothing to show.
             if (!mainWindow.IsVisible)
                 Application.Current.Shutdown();
+        }
+
+        /// <summary>
+        /// Answers the administration's requests (the log-on to a company, its opening, the log-off, the main
+        /// frame shown or hidden, the right to drop a company's database), then opens the launch window.
+        /// </summary>
+        public void Open(Action showMainFrame, Action hideMainFrame, string[] args)
+        {
+            stateManager.LoginToCmnRequested += LogOnToCompany;
+            stateManager.LoginToApplicationRequested += OpenApplication;
+            stateManager.LogOffFromCmnRequested += (s, e) => LogOff();
+            stateManager.CheckPermissionsToDropDBRequested += CanDropCompanyDatabase;
+            stateManager.ShowMainFrame += (s, e) => showMainFrame();
+            stateManager.HideMainFrame += (s, e) => hideMainFrame();
+
+            companyListUIService.OpenLaunchWindow(false, false, null, null, args.Length == 0 ? null : string.Join(";", args));
         }
 
         /// <summary>Shows the log-on to the company (009's LogInViewModel), which checks it through <see cref="CheckLogOn"/>.</summary>
@@ -83,10 +94,16 @@ namespace PrilaDex.Shell
                 viewModel.LogIn();
             }
             if (viewModel.DialogResult != true)
-                navigator.ShowDialog(new LogIn(viewModel), applicationInfo.ProductNameWithLine, WindowLayoutType.DialogNonModal);
+                ShowLogOnWindow(viewModel);
 
             return new LoginToCmnResult { Result = viewModel.DialogResult == true, UserName = viewModel.UserName, IntegratedLogin = viewModel.IntegratedLogin };
         }
+
+        private void ShowLogOnWindow(LogInViewModel viewModel) =>
+            navigator.ShowDialog(new LogIn(viewModel), applicationInfo.ProductNameWithLine, WindowLayoutType.DialogNonModal);
+
+        /// <summary>A company's database may be dropped by an administrator of the program in it (the user logged on to it).</summary>
+        private bool CanDropCompanyDatabase(object sender, EventArgs e) => FRoles.HasAdminRole().Success;
 
         /// <summary>
         /// Sets the company database's parameters from the log-on (the administrator's ones kept when

@@ -81,13 +81,7 @@ namespace PrilaDex.Shell
             Single<ICompanyService, CompanyListService>(c);
             c.RegisterType<PrilaDex.Handel.Interfaces.Services.Documents.IContractorService, PrilaDex.Handel.ApplicationLayer.Documents.Services.Commons.ContractorServiceWithUI>();
             Single<ICompanyListUIService, CompanyListUIService>(c);
-            // 009's add-company wizard (AddCompanyWindowViewModel takes every WizardPageViewModel): its pages in the
-            // order of the wizard's page list; the pages of one wizard (one ResolveAll) share one AddCompanyData.
-            c.RegisterType<PrilaDex.Administration.BusinessLayer.Models.AddCompanyData>(new Unity.Lifetime.PerResolveLifetimeManager());
-            c.RegisterType<PrilaDex.Administration.Interfaces.Models.IAddCompanyData, PrilaDex.Administration.BusinessLayer.Models.AddCompanyData>();
-            c.RegisterType<PrilaDex.Common.Styles.Generic.Services.ISageMessageBoxService, PrilaDex.Common.Styles.Generic.Services.SageMessageBoxServiceBase>();
-            foreach (var page in new[] { typeof(AddCompanyStartViewModel), typeof(ServerDataViewModel), typeof(CompanyDataViewModel), typeof(CompanyLicenseRegistrationViewModel), typeof(BackupDataViewModel), typeof(DatabaseNamesViewModel), typeof(DemoDatabaseNameViewModel), typeof(CompanySummaryViewModel) })
-                c.RegisterType(typeof(PrilaDex.Common.Styles.Generic.ViewModels.WizardPageViewModel), page, page.FullName);
+            RegisterAddCompanyWizard(c);
             c.RegisterType<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdUIController, PrilaDex.Company.ViewLayer.Services.CurrentUserLorvomexIdUIController>();
             c.RegisterType<IDBAdministrator, CompanyDBAdministrator>();
             c.RegisterType<IOnlineBackupUIProvider, CompanyBackupUIForCMN>();
@@ -274,6 +268,22 @@ namespace PrilaDex.Shell
         public static void RegisterTradeInfrastructure(IUnityContainer c)
         {
             c.RegisterFactory<PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService>(x => (PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService)x.Resolve<PrilaDex.Handel.Dal.ITradeDbContextFactory>().Create().Database);
+        }
+
+        /// <summary>
+        /// 009's add-company wizard (AddCompanyWindowViewModel takes every WizardPageViewModel): its pages in the
+        /// order of the wizard's page list, each made as the POCO view model it is written for (its checks run as
+        /// its fields change); the pages of one wizard (one scope of the container) share one AddCompanyData.
+        /// The licence page's registration form (RegistrationDataViewModel), which it takes when it is registered.
+        /// </summary>
+        public static void RegisterAddCompanyWizard(IUnityContainer c)
+        {
+            c.RegisterType<PrilaDex.Administration.BusinessLayer.Models.AddCompanyData>(new Unity.Lifetime.HierarchicalLifetimeManager());
+            c.RegisterType<PrilaDex.Administration.Interfaces.Models.IAddCompanyData, PrilaDex.Administration.BusinessLayer.Models.AddCompanyData>();
+            c.RegisterType<PrilaDex.Common.Styles.Generic.Services.ISageMessageBoxService, PrilaDex.Common.Styles.Generic.Services.SageMessageBoxServiceBase>();
+            foreach (var page in new[] { typeof(AddCompanyStartViewModel), typeof(ServerDataViewModel), typeof(CompanyDataViewModel), typeof(CompanyLicenseRegistrationViewModel), typeof(BackupDataViewModel), typeof(DatabaseNamesViewModel), typeof(DemoDatabaseNameViewModel), typeof(CompanySummaryViewModel) })
+                c.RegisterFactory(typeof(PrilaDex.Common.Styles.Generic.ViewModels.WizardPageViewModel), page.FullName, x => x.Resolve(DevExpress.Mvvm.POCO.ViewModelSource.GetPOCOType(page)));
+            c.RegisterType<PrilaDex.OnlineLicencing.SQL.ApplicationLayer.ViewModels.RegistrationDataViewModel>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
@@ -15,11 +14,14 @@ using PrilaDex.Administration.Interfaces.Models;
 using PrilaDex.Administration.Interfaces.Services;
 using PrilaDex.App.Interfaces;
 using PrilaDex.Common.Interfaces;
+using PrilaDex.Database.Interfaces;
 using PrilaDex.Shell;
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Users.Interfaces.Exceptions;
 using Symfonia.Common.DAL;
 using Symfonia.Common.Defs;
 using Unity;
+using Prism.Unity;
 using Xunit;
 
 namespace PrilaDex.Tests
@@ -32,20 +34,24 @@ namespace PrilaDex.Tests
         {
             public readonly List<string> Errors = new List<string>();
             public readonly List<string> Infos = new List<string>();
+            public readonly List<string> Results = new List<string>();
+            public readonly List<string> Launches = new List<string>();
+            public IList<ICompanyInfo> LicenceSwitch;
+            public Func<List<ICompanyInfo>, bool?> Disconnect = c => null;
             public void ShowErrorDialog(string errorMsg) => Errors.Add(errorMsg);
             public void ShowInfoDialog(string info) => Infos.Add(info);
             public void CanChangeLicenceGroup(bool visible) { }
-            public bool? OpenLaunchWindow(bool changeUser, bool bKeepLoggedOn, string userName = null, string userPass = null, string path = null, bool integratedLogin = false) => null;
+            public bool? OpenLaunchWindow(bool changeUser, bool bKeepLoggedOn, string userName = null, string userPass = null, string path = null, bool integratedLogin = false) { Launches.Add(path); return null; }
             public bool? OpenLaunchWindow(bool changeUser) => null;
-            public bool? ShowDisconnectCompanyDialog(List<ICompanyInfo> selectedCompanies) => null;
+            public bool? ShowDisconnectCompanyDialog(List<ICompanyInfo> selectedCompanies) => Disconnect(selectedCompanies);
             public bool? ShowEditDialog(ICompanyInfo selectedCompany) => null;
             public bool? ShowNewCompanyWizard() => null;
-            public bool? ShowDialogForResults(string dialogTitle, string icon, string message, string details = null, string companies = null) => null;
+            public bool? ShowDialogForResults(string dialogTitle, string icon, string message, string details = null, string companies = null) { Results.Add(message + "\n" + companies); return true; }
             public bool? ShowDictionaryDialog() => null;
             public bool? ShowDictionaryAddDialog() => null;
             public bool? ShowLicencesDialog() => null;
             public ILoginParams ShowAuthenticationDialog() => null;
-            public void ShowChangeLicenceWindow(IList<ICompanyInfo> companies) { }
+            public void ShowChangeLicenceWindow(IList<ICompanyInfo> companies) => LicenceSwitch = companies;
         }
 
         private static IUnityContainer ShellServices()
@@ -66,11 +72,6 @@ namespace PrilaDex.Tests
             CResult.Verify(FDALPluginForteAppsDRUT.SaveMainPluginParameters(new CConfiguredDatabaseInfo(server, database, null), parameters, FDALPluginForteAppsDRUT.EncryptSymmetric));
             return new CompanyInfo { ServerName = server, DatabaseName = database, CompanyName = database };
         }
-
-        /// <summary>The Shell's log-on check (LaunchFlow.CheckLogOn), which the launch flow hands to the log-on view model.</summary>
-        private static LoginRequiredEventHandler ShellLogOnCheck() =>
-            (LoginRequiredEventHandler)Delegate.CreateDelegate(typeof(LoginRequiredEventHandler),
-                FormatterServices.GetUninitializedObject(typeof(LaunchFlow)), "CheckLogOn");
 
         private static ICommand Command(object viewModel, string name) => (ICommand)viewModel.GetType().GetProperty(name).GetValue(viewModel);
 
@@ -104,21 +105,80 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
-        public void LogIn_RunsTheShellsCheckAndShowsSqlServersErrorInTheWindow()
+        public void CompanyList_OffersToDropOneCompanysDatabaseAndReadsItselfAgainWithTheOutcome()
         {
+            var container = ShellServices();
+            var server = "h53-" + Guid.NewGuid().ToString("N");
+            foreach (var database in new[] { "FIRMA_A", "FIRMA_B", "FIRMA_C" })
+                Joined(server, database);
             var windows = new CompanyListWindows();
-            var company = new CompanyInfo { ServerName = "127.0.0.1,1", DatabaseName = "FIRMA_LOG", CompanyName = "Firma" };
-            var viewModel = ViewModelSource.Create(() => new LogInViewModel(windows, ShellServices().Resolve<IApplicationInfo>(), null, company, "1.0"));
-            viewModel.LoginRequested += ShellLogOnCheck();
+            var list = ViewModelSource.Create(() => new CompanyListViewModel(container.Resolve<ICompanyService>(), windows, container.Resolve<IApplicationInfo>()));
+            ICompanyInfo Listed(string database) => list.CompanyList.FirstOrDefault(c => c.ServerName == server && c.DatabaseName == database);
+            try
+            {
+                list.LoadCompanies();
+                // One company chosen is being removed: its dialog offers to drop its database too; with several, not.
+                var offered = new List<bool>();
+                windows.Disconnect = companies => { offered.Add(new DisconnectCompanyViewModel(companies, container).CanDeleteCompany); return null; };
+                list.SelectedCompany = Listed("FIRMA_A");
+                list.Disconnect();
+                Assert.Equal(CompanyStatus.Correct, list.SelectedCompany.Status);
+                list.SelectedCompanies.Add(Listed("FIRMA_B"));
+                list.SelectedCompanies.Add(Listed("FIRMA_C"));
+                list.Disconnect();
+                Assert.Equal(new[] { true, false }, offered);
+
+                // The dialog's outcome: the list reads itself again and shows it.
+                windows.Disconnect = companies => { new DisconnectCompanyViewModel(companies, container).DisconnectCompany(); return true; };
+                list.Disconnect();
+                Assert.Null(Listed("FIRMA_B"));
+                Assert.Equal("Odłączono firmy:\nFIRMA_B\nFIRMA_C", windows.Results.Single());
+
+                // A company added by the wizard: the list reads itself again and chooses it.
+                Joined(server, "FIRMA_D");
+                DevExpress.Mvvm.Messenger.Default.Send(new RefreshCompanyList(new AddCompanyData { DServerDataModel = { ServerName = server, DatabaseName = "FIRMA_D" } }));
+                Assert.Same(Listed("FIRMA_D"), list.SelectedCompany);
+
+                // The licence switch, where the program offers it, takes the chosen company.
+                Assert.False(list.CanChangeLicence());
+                list.ChangeLicenceVisible = true;
+                list.ChangeLicence();
+                Assert.Same(list.SelectedCompany, windows.LicenceSwitch.Single());
+            }
+            finally
+            {
+                DevExpress.Mvvm.Messenger.Default.Unregister(list);
+            }
+        }
+
+        [Fact]
+        public void LaunchFlow_LogsOnUpToSqlServerAndOpensOnlyTheCompanyLoggedOnTo()
+        {
+            var shell = new HeadlessShell();
+            shell.Run();
+            var container = shell.Container.GetContainer();
+            var windows = new CompanyListWindows();
+            // The flow as the Shell resolves it, with the test's company list windows and no help or navigator (WPF: Mono has none).
+            var state = container.Resolve<IAdministrationStateManager>();
+            var flow = new LaunchFlow(state, windows, container.Resolve<IApplicationInfo>(), null, container.Resolve<LoginService>(), container.Resolve<JoinedCompaniesManager>(), null);
+            bool? frameShown = null;
+            flow.Open(() => frameShown = true, () => frameShown = false, new[] { "SERVER=localhost", "DATABASE=FIRMA_LAUNCH" });
+            Assert.Equal(new[] { "SERVER=localhost;DATABASE=FIRMA_LAUNCH" }, windows.Launches);
+            state.FireHideMainFrame(this, EventArgs.Empty);
+            Assert.False(frameShown);
+
+            // A log-on with a user name (as the list hands it on) runs the Shell's check: SQL Server's error shows in the
+            // list's error window, and the log-on window is shown again (WPF: Mono stops there).
+            var company = Joined("localhost", "FIRMA_LAUNCH");
+            var stop = Record.Exception(() => state.FireLoginToCmnRequested(this, new LoginToCmnRequiredEventArgs(company) { UserName = "jan", UserPassword = "haslo" }));
+            Assert.Contains("LogIn", stop?.Message);
+            Assert.Single(windows.Errors);
             Assert.Same(company, CompanyToOpenCache.Get());
 
-            viewModel.UserName = "jan";
-            viewModel.Password = "haslo";
-            Command(viewModel, "LogInCommand").Execute(null);
-
-            Assert.Single(windows.Errors);
-            Assert.Null(viewModel.DialogResult);
-            Assert.True(Command(viewModel, "LogInCommand").CanExecute(null));
+            // The company is not opened unless it is the one logged on to; nor may its database be dropped.
+            Assert.False(state.FireLoginToApplicationRequested(this, new LoginRequiredEventArgs { Server = "localhost", Database = "FIRMA_INNA", UserName = "jan" }));
+            Assert.Equal("Nie zalogowano do bazy firmy FIRMA_INNA.", windows.Errors.Last());
+            Assert.False(state.FireCheckPermissionsToDropDB(this, EventArgs.Empty));
         }
 
         [Fact]

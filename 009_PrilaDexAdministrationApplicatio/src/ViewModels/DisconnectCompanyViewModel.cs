@@ -40,6 +40,7 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
             {
                 dialogResult = value;
                 OnPropertyChanged("DialogResult");
+                DialogResultSet?.Invoke(value);
             }
         }
 
