@@ -178,7 +178,12 @@ namespace PrilaDex.Tests
             // The company is not opened unless it is the one logged on to; nor may its database be dropped.
             Assert.False(state.FireLoginToApplicationRequested(this, new LoginRequiredEventArgs { Server = "localhost", Database = "FIRMA_INNA", UserName = "jan" }));
             Assert.Equal("Nie zalogowano do bazy firmy FIRMA_INNA.", windows.Errors.Last());
-            Assert.False(state.FireCheckPermissionsToDropDB(this, EventArgs.Empty));
+            // (The documents window that other tests leave open asks for a log-on when nobody is logged on: not here.)
+            var loginRequired = typeof(Symfonia.Common.Users.FLoginService).GetField("LoginRequired", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var hosts = loginRequired.GetValue(null);
+            loginRequired.SetValue(null, null);
+            try { Assert.False(state.FireCheckPermissionsToDropDB(this, EventArgs.Empty)); }
+            finally { loginRequired.SetValue(null, hosts); }
         }
 
         [Fact]
