@@ -1,14 +1,15 @@
 // The program's data change notifications (IBasUpdateSubscription), which no part of the first commit
 // holds; written from its callers (017's repositories publish and subscribe by table code, "DK", "KH" ...):
 // a change published in the program reaches, at once and on the publishing thread, each handler
-// subscribed to its table.
+// subscribed to its table. As a plug-in of BasUpdateService it publishes the changes of the company's
+// change log too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace PrilaDex.App.Interfaces.BasUpdate
 {
-    public class BasUpdateSubscription : IBasUpdateSubscription
+    public class BasUpdateSubscription : IBasUpdateSubscription, IBasUpdatePlugin
     {
         private readonly List<KeyValuePair<Action<BasUpdateInfoEx>, string[]>> subscriptions = new List<KeyValuePair<Action<BasUpdateInfoEx>, string[]>>();
         private readonly object sync = new object();
@@ -28,6 +29,8 @@ namespace PrilaDex.App.Interfaces.BasUpdate
         }
 
         public void Publish(BasUpdateInfo info) => Publish(new BasUpdateInfoEx(info));
+
+        public void PublishBasUpdateInfo(BasUpdateInfo info) => Publish(info);
 
         public void Publish(BasUpdateInfo info, BasUpdateData data)
         {

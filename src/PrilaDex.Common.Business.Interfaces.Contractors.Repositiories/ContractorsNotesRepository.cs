@@ -1,18 +1,30 @@
-using System;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.Common.Business.Interfaces.Contractors.Repositiories
 {
     /// <summary>
-    /// Stand-in for the common store of contractors' notes, whose tables no file of the first commit gives:
-    /// each request says so.
+    /// The notes of the common contractors of the company database, one a contractor: SSCommon.STContractorNotes, created
+    /// when missing (no file of the first commit names the store). An empty note is no note.
     /// </summary>
     public class ContractorsNotesRepository : IContractorsNotesRepository
     {
-        public bool HasNote(int elementId) => throw NotHere();
-        public string GetElementNote(int elementId) => throw NotHere();
-        public void SaveElementNote(int elementId, string note) => throw NotHere();
+        public bool HasNote(int elementId) => !string.IsNullOrEmpty(GetElementNote(elementId));
 
-        private static NotSupportedException NotHere() =>
-            new NotSupportedException("Notatki kontrahentów bazy firmy nie są tu opisane: nie ma ich w tym programie.");
+        public string GetElementNote(int elementId)
+        {
+            Ensure();
+            return DALSql.Scalar("SELECT Note FROM SSCommon.STContractorNotes WHERE ContractorId = @p0", elementId) as string;
+        }
+
+        public void SaveElementNote(int elementId, string note)
+        {
+            Ensure();
+            DALSql.Execute("DELETE FROM SSCommon.STContractorNotes WHERE ContractorId = @p0;" +
+                "IF LEN(@p1) > 0 INSERT INTO SSCommon.STContractorNotes (ContractorId, Note) VALUES (@p0, @p1)", elementId, note ?? string.Empty);
+        }
+
+        private static void Ensure() => DALSql.Ensure(typeof(ContractorsNotesRepository).FullName,
+            "IF SCHEMA_ID('SSCommon') IS NULL EXEC('CREATE SCHEMA SSCommon');" +
+            "IF OBJECT_ID('SSCommon.STContractorNotes') IS NULL CREATE TABLE SSCommon.STContractorNotes (ContractorId int PRIMARY KEY, Note nvarchar(max) NOT NULL)");
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Handel.Interfaces;
@@ -6,19 +5,17 @@ using PrilaDex.Handel.Interfaces;
 namespace PrilaDex.Handel.Dal.Repositories
 {
     /// <summary>
-    /// A plain stand-in for the change log of the company database that BasUpdateService polls (the data change
-    /// notifications of all the programs working on the company): no file of the first commit names its table or
-    /// procedure, so each request says so.
+    /// A plain stand-in for the trade program's change log, which BasUpdateService polls: the trade program (the host
+    /// that runs these parts, not here) writes it, with the changes of each of its terminals and those the forms hand
+    /// it (their QueryBasUpdate lists); the program only reads it, and no file of the first commit names its table.
+    /// Without the trade program the log holds no change.
     /// </summary>
     public class BasUpdateRepository : IBasUpdateRepository
     {
-        public List<BasUpdateInfo> GetAll() => throw NotHere();
+        public List<BasUpdateInfo> GetAll() => new List<BasUpdateInfo>();
 
-        public List<BasUpdateInfo> GetAllRecordsWithHigherId(int id) => throw NotHere();
+        public List<BasUpdateInfo> GetAllRecordsWithHigherId(int id) => new List<BasUpdateInfo>();
 
-        public int GetLastId() => throw NotHere();
-
-        private static NotSupportedException NotHere() =>
-            new NotSupportedException("Dziennik zmian bazy firmy (BAS) nie jest tu opisany: nie ma go w tym programie.");
+        public int GetLastId() => 0;
     }
 }

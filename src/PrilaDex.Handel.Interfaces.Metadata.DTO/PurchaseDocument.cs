@@ -26,6 +26,11 @@ namespace PrilaDex.Handel.Interfaces.Metadata.DTO
         /// <summary>Purchase documents are ZK (kept in the table of DK), as the purchase document locks are.</summary>
         public override Tables GetDocumentTable() => Tables.ZK;
 
+        /// <summary>The edit lock of a purchase document is that of the table of DK, which its save releases (owner 1, 16).</summary>
+        public override int? LockOwner => 1;
+
+        public override int? LockType => 16;
+
         public override DocumentBaseTypeEnum GetDocumentBaseTypeEnum() => DocumentBaseTypeEnum.PurchaseDocument;
 
         /// <summary>The VAT register of the document is its purchase register.</summary>

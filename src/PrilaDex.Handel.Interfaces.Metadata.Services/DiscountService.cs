@@ -3,12 +3,12 @@ using System;
 namespace PrilaDex.Handel.Interfaces.Metadata.Services
 {
     /// <summary>
-    /// Stand-in for the trade program's quantity discounts (defined and kept by the host program that runs
-    /// these parts inside it, which is not here; no file of the first commit reads them): asking says so.
+    /// A plain stand-in for the trade program's quantity discounts (defined and kept by the host program that runs
+    /// these parts inside it, which is not here; no file of the first commit reads or names them): no product has
+    /// one, so a sale line's quantity change recalculates its ordinary discount.
     /// </summary>
     public class DiscountService : IDiscountService
     {
-        public bool HasProductQuantityDiscount(int productId, DateTime operationDate) =>
-            throw new NotSupportedException("Rabaty ilościowe towarów określa program handlowy, którego tu nie ma.");
+        public bool HasProductQuantityDiscount(int productId, DateTime operationDate) => false;
     }
 }

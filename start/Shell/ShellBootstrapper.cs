@@ -51,6 +51,8 @@ namespace PrilaDex.Shell
             var mainWindow = (MainWindow)Shell;
             mainWindow.Attach(container);
             Application.Current.MainWindow = mainWindow;
+            // The change log is polled from the opening of a company database (the launch flow's) on.
+            container.Resolve<PrilaDex.Handel.ApplicationLayer.Services.BasUpdateService>();
             container.Resolve<LaunchFlow>().Start(mainWindow, args);
         }
     }

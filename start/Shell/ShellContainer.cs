@@ -131,6 +131,8 @@ namespace PrilaDex.Shell
             RegisterCommonBusinessRepositories(c);
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
+            RegisterRecordOperations(c);
+            RegisterChangeLog(c);
 
             RegisterByConvention(c);
         }
@@ -274,6 +276,37 @@ namespace PrilaDex.Shell
         public static void RegisterTradeInfrastructure(IUnityContainer c)
         {
             c.RegisterFactory<PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService>(x => (PrilaDex.Common.Metadata.API.Interfaces.IDatabaseService)x.Resolve<PrilaDex.Handel.Dal.ITradeDbContextFactory>().Create().Database);
+        }
+
+        /// <summary>
+        /// The engine's record operations that no part's namespace of 001 holds: the edit locks of every form's record
+        /// (the lock service), the contractor's record (the common contractors) and 011's contractor form (its checks,
+        /// field events and UI metadata). The trade documents' records are 001's (RegisterTradeDataOperations).
+        /// </summary>
+        public static void RegisterRecordOperations(IUnityContainer c)
+        {
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations.RecordLockDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorRecordDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorEventsDataOperationsService),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            c.RegisterType<IUIMetadataService, PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService>(
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService).FullName);
+        }
+
+        /// <summary>
+        /// The change log of the company database: one BasUpdateService for the program (the start creates it, and it
+        /// polls the log while a company database is open), which hands each change to the program's change
+        /// notifications (the one BasUpdateSubscription, its plug-in).
+        /// </summary>
+        public static void RegisterChangeLog(IUnityContainer c)
+        {
+            c.RegisterSingleton<PrilaDex.Handel.ApplicationLayer.Services.BasUpdateService>();
+            c.RegisterFactory<PrilaDex.App.Interfaces.BasUpdate.IBasUpdatePlugin>(nameof(PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription),
+                x => x.Resolve<PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription>());
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

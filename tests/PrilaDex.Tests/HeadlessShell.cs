@@ -7,7 +7,8 @@ using Unity;
 namespace PrilaDex.Tests
 {
     /// <summary>
-    /// The shell's registrations without its window (Mono has no WPF: the shell navigator is none), and without
+    /// The shell's registrations without its window (Mono has no WPF: the shell navigator is none, a user answers the
+    /// metadata forms' window, FormUser), and without
     /// modules or with the shell's Prism 7 ones (003's Prism 4 ones build WPF menu items, which Mono cannot).
     /// </summary>
     class HeadlessShell : ShellBootstrapper
@@ -28,6 +29,7 @@ namespace PrilaDex.Tests
         {
             base.RegisterTypes(containerRegistry);
             ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
+            ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterType<PrilaDex.Common.Metadata.API.Services.IPopupUIService, FormUser>();
         }
 
         protected override void OnInitialized() { }

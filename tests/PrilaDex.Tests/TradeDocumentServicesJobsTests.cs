@@ -202,7 +202,9 @@ namespace PrilaDex.Tests
                 ["Procedury dokumentu magazynowego::OnTwChanged"] = "1",
             };
             var asked = new List<string>();
-            var c = Shell((typeof(IProfileRepository), Fake<IProfileRepository>(("GetProfileSection", a => { asked.Add(a[0] + "/" + a[1]); return section; }))));
+            // The company's customization switches (none: no design mode).
+            var c = Shell((typeof(IProfileRepository), Fake<IProfileRepository>(("GetProfileSection", a => { asked.Add(a[0] + "/" + a[1]); return section; }))),
+                (typeof(PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories.ICustomizationParamsRepository), Fake<PrilaDex.Common.Metadata.ApplicationLayer.Server.Repositories.ICustomizationParamsRepository>()));
             var service = c.Resolve<IAmBasicDocumentService>();
             var factory = c.Resolve<IMetadataDTOFactory>();
             var sale = factory.CreateFromData<SaleDocument>(Document("SaleDocument"));
@@ -811,7 +813,7 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
-        public void WhileTheCompanyDatabaseIsOpenItsChangeLogIsPolledFromItsLastRecordAndThisProgramsChangesAreMarked()
+        public void WhileTheCompanyDatabaseIsOpenItsChangeLogIsPolledFromItsLastRecordAndItsChangesReachTheProgram()
         {
             var asked = new List<int>();
             var changes = new List<BasUpdateInfo>
@@ -821,14 +823,19 @@ namespace PrilaDex.Tests
             };
             var c = Shell((typeof(PrilaDex.Handel.Interfaces.IBasUpdateRepository), Fake<PrilaDex.Handel.Interfaces.IBasUpdateRepository>(
                 ("GetLastId", a => 7), ("GetAllRecordsWithHigherId", a => { lock (asked) asked.Add((int)a[0]); return changes; }))));
-            c.Resolve<BasUpdateService>();
+            // The one service of the Shell (the start creates it before a company database is opened); the program's change
+            // notifications are its plug-in.
+            Assert.Same(c.Resolve<BasUpdateService>(), c.Resolve<BasUpdateService>());
+            var heard = new List<string>();
+            c.Resolve<IBasUpdateSubscription>().Subscribe(info => { lock (heard) heard.Add(info.TableName); }, "DK", "KH");
             var database = (DatabaseManager)c.Resolve<IDatabaseManager>();
 
             database.Open("FIRMA");
             try
             {
                 // Every 5 s: the first poll takes the last record's id, the next ones the records after it.
-                Assert.True(SpinWait.SpinUntil(() => changes[0].isLocalChange && !changes[1].isLocalChange, 15000));
+                Assert.True(SpinWait.SpinUntil(() => { lock (heard) return heard.Count >= 2; }, 15000));
+                Assert.True(changes[0].isLocalChange && !changes[1].isLocalChange);
             }
             finally
             {

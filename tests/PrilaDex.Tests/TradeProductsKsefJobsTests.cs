@@ -117,21 +117,6 @@ namespace PrilaDex.Tests
 
         static IEnumerable<XElement> Rows(object data) => (data as XDocument ?? XDocument.Parse(data.ToString())).Root.Element("DocumentPositions").Elements("SalePosition");
 
-        /// <summary>The titles of the popups that the Shell's popup service was asked to show.</summary>
-        sealed class Popups : TraceListener
-        {
-            public readonly List<string> Shown = new List<string>();
-            public Popups() { Trace.Listeners.Add(this); }
-            public override void Write(string message) { }
-            public override void WriteLine(string message) { }
-            public override void WriteLine(string message, string category)
-            {
-                if (category == "PopupUIService")
-                    Shown.Add(message.Split('\'')[1]);
-            }
-            protected override void Dispose(bool disposing) { Trace.Listeners.Remove(this); base.Dispose(disposing); }
-        }
-
         // ---- 16 Positions, sets, prices ----
 
         [Theory]
@@ -177,17 +162,20 @@ namespace PrilaDex.Tests
         {
             var doc = Sale(Position(1, "1"), Position(2, "2"), Position(3, "3"));
             var moving = new ExecuteOperationArgs("/SaleDocument/DocumentPositions", "ReplaceDocumentPosition", doc, Params(("IsEdited", true), ("FocusedItem", (int?)1)));
+            Assert.Equal(true, Engine.CanExecuteOperation(moving).ResultData);
 
-            using (var popups = new Popups())
+            // The user gives the second position the number 3 in the dialog and confirms: it goes last.
+            using (FormUser.Answering(form => { form.Fields.Single(f => f.Name == "NewPositionNumber").Value = "3"; return Common.Interfaces.MessageResult.OK; }))
             {
-                Assert.Equal(true, Engine.CanExecuteOperation(moving).ResultData);
                 var result = Engine.ExecuteOperation(moving);
 
-                // The dialog (the form renderer's stand-in) is closed without confirming: nothing moves.
-                Assert.Equal(new[] { "Zmiana numeru pozycji" }, popups.Shown);
+                Assert.Equal(new[] { "Zmiana numeru pozycji" }, FormUser.Shown);
                 Assert.False(result.HasErrors);
-                Assert.Equal(false, result.ResultData);
+                Assert.Equal("1,3,2", string.Join(",", Rows(result.ResultData).Select(r => (string)r.Element("Id"))));
             }
+            // Closed without confirming: nothing moves.
+            using (FormUser.Answering(form => Common.Interfaces.MessageResult.Cancel))
+                Assert.Equal(false, Engine.ExecuteOperation(new ExecuteOperationArgs(moving.DataXPath, moving.OperationName, doc, Params(("IsEdited", true), ("FocusedItem", (int?)1)))).ResultData);
             Assert.Equal("Brak zaznaczonego wiersza.", Engine.ExecuteOperation(new ExecuteOperationArgs(moving.DataXPath, moving.OperationName, doc,
                 Params(("IsEdited", true), ("FocusedItem", (int?)-1)))).Messages.Single().Message);
             Assert.Equal("Przed wykonaniem operacji zaznacz tylko jedną pozycję dokumentu.", Engine.ExecuteOperation(new ExecuteOperationArgs(moving.DataXPath, moving.OperationName, doc,
@@ -238,18 +226,24 @@ namespace PrilaDex.Tests
         public void ChangingTheDiscountOfTheSelectedPositionsOpensTheDiscountDialog()
         {
             var doc = Sale(Position(1, "1"), Position(2, "2"));
-            using (var popups = new Popups())
+            // The user chooses a percentage discount of 10 and confirms.
+            using (FormUser.Answering(form =>
             {
-                foreach (var selected in new[] { new List<int>(), new List<int> { 0, 1 } })
-                {
-                    var result = Engine.ExecuteOperation(new ExecuteOperationArgs("/SaleDocument/DocumentPositions", "ChangeDiscount", doc, Params(("IsEdited", true), ("SelectedItems", selected))));
-
-                    // Closed without confirming: the positions keep their prices.
-                    Assert.False(result.HasErrors);
-                    Assert.Equal(new[] { "10", "10" }, Rows(result.ResultData).Select(r => (string)r.Element("Price")));
-                }
+                form.Fields.Single(f => f.Name == "DiscountKind").Value = "1";
+                form.Fields.Single(f => f.Name == "Discount").Value = "10";
+                return Common.Interfaces.MessageResult.OK;
+            }))
+            {
                 // Only a selection opens it.
-                Assert.Equal(new[] { "Zmiana rabatu" }, popups.Shown);
+                var none = Engine.ExecuteOperation(new ExecuteOperationArgs("/SaleDocument/DocumentPositions", "ChangeDiscount", doc, Params(("IsEdited", true), ("SelectedItems", new List<int>()))));
+                Assert.Equal(new[] { "10", "10" }, Rows(none.ResultData).Select(r => (string)r.Element("Price")));
+                Assert.Empty(FormUser.Shown);
+
+                // Confirmed, the discount goes to the selected position, whose prices are read from the company database.
+                var x = Record.Exception(() => Engine.ExecuteOperation(new ExecuteOperationArgs("/SaleDocument/DocumentPositions", "ChangeDiscount", doc, Params(("IsEdited", true), ("SelectedItems", new List<int> { 1 })))));
+                Assert.Equal(new[] { "Zmiana rabatu" }, FormUser.Shown);
+                FromTheCompanyDatabase(x);
+                Assert.Contains("SetSelectedPositionsDiscount", x.StackTrace);
             }
         }
 
@@ -360,11 +354,11 @@ namespace PrilaDex.Tests
             Assert.IsType<Symfonia.PL.Common.eArchive.DTO.FakturaV2>(fa2.CreateInvoice());
             Assert.IsType<Symfonia.PL.Common.eArchive.DTO.FA3.FakturaV3>(fa3.CreateInvoice());
             Assert.Null(factory.GetInvoiceService((PrilaDex.Handel.ApplicationLayer.Interfaces.EArchive.EArchiveInvoiceVersions)7));
-            // FA(3) reads the sale document through the engine's Read of /SaleDocument, which no service of the Shell
-            // serves (the metadata framework's record reading is not here); FA(2) of a purchase starts with its
-            // classifications in the company database.
-            Assert.StartsWith("Nie udało się odczytać dokumentu o identyfikatorze '5'. Operacja 'Read' dla danych '/SaleDocument'",
-                Assert.Throws<Exception>(() => fa3.FillInvoice(fa3.CreateInvoice(), 5, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale)).Message);
+            // FA(3) reads the sale document through the engine's Read of /SaleDocument (its trade views in the company
+            // database); FA(2) of a purchase starts with its classifications in the company database.
+            var read = Record.Exception(() => fa3.FillInvoice(fa3.CreateInvoice(), 5, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale));
+            FromTheCompanyDatabase(read);
+            Assert.Contains("DocumentRecordDataOperationsService.ReadRecord", read.StackTrace);
             FromTheCompanyDatabase(Record.Exception(() => fa2.FillInvoice(fa2.CreateInvoice(), 5, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Purchase)));
         }
 
@@ -373,21 +367,38 @@ namespace PrilaDex.Tests
         [Fact]
         public void SendingToKsefLocksEachDocumentOnceAndSendsNoneItCannotLock()
         {
-            var locks = Shell.Value.Resolve<PrilaDex.Handel.Interfaces.EArchive.IKsefDocumentLockService>();
+            // The company's lock service, where another user edits the KSeF data of document 2.
+            var taken = new List<string>();
+            var released = new List<string>();
+            var c = ShellWith((typeof(PrilaDex.LockService.Interfaces.ILockService), Fake<PrilaDex.LockService.Interfaces.ILockService>(
+                ("Lock", a => { var id = ((PrilaDex.LockService.Interfaces.DTO.Lock)a[0]).ResourceId; if (id == "1 160 2") return false; taken.Add(id); return true; }),
+                ("Release", a => { released.Add(((PrilaDex.LockService.Interfaces.DTO.Lock)a[0]).ResourceId); return null; }))));
+            var locks = c.Resolve<PrilaDex.Handel.Interfaces.EArchive.IKsefDocumentLockService>();
             var messages = new List<DataFieldMessage>();
             var documents = new[] { 1, 1, 2 }.Select(id => new Symfonia.PL.Common.eArchive.API.DTO.KsefInvoiceSendOperationArgs { id = id, documentCode = "FVS " + id }).ToList();
 
-            // Each lock is the engine's Lock of the document's data (a sale's also of its KSeF additional info and related
-            // parties): no service of the Shell serves Lock, so no document is locked.
+            // Each lock is the engine's Lock of the document's data: a sale's also of its KSeF additional info and related parties.
             var locked = locks.LockDocuments(documents, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale, messages);
 
-            Assert.Empty(locked);
-            Assert.Equal(new[] { "FVS 1", "FVS 2" }.Select(d => $"Nie można wysłać dokumentu {d} do KSeF. Dokument jest edytowany przez innego użytkownika."), messages.Select(m => m.Message));
+            Assert.Equal(1, locked.Single().DocumentArgs.id);
+            Assert.Equal(new[] { "1 16 1", "1 160 1", "1 0 1", "1 16 2" }, taken);
+            Assert.Equal(new[] { "1 16 2" }, released);
+            Assert.Equal(new[] { "Nie można wysłać dokumentu FVS 2 do KSeF. Dokument jest edytowany przez innego użytkownika." }, messages.Select(m => m.Message));
             Assert.Throws<NotSupportedException>(() => locks.LockDocuments(documents, (Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType)7, messages));
+            locks.UnlockDocuments(locked.Single().DocumentLocks);
+            Assert.Equal(new[] { "1 16 2", "1 16 1", "1 160 1", "1 0 1" }, released);
 
-            // The send shows these messages in the Shell's box after it (nothing goes to the e-archive service).
-            AtTheShellsWindow(Record.Exception(() => Shell.Value.Resolve<PrilaDex.Handel.Interfaces.EArchive.IKsefSendOperationService>().SendToKsef(
-                new Symfonia.PL.Common.eArchive.API.DTO.KsefInvoicesSendOperationArgs(documents, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale))));
+            // The Shell's own locks are SQL Server's application locks of the company database.
+            var supplied = PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.ConnectionString;
+            PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.ConnectionString = "Data Source=localhost;Initial Catalog=FIRMA;User ID=jan;Password=haslo;Connect Timeout=1";
+            try
+            {
+                var send = Record.Exception(() => Shell.Value.Resolve<PrilaDex.Handel.Interfaces.EArchive.IKsefSendOperationService>().SendToKsef(
+                    new Symfonia.PL.Common.eArchive.API.DTO.KsefInvoicesSendOperationArgs(documents, Symfonia.PL.Common.eArchive.DTO.InvoiceBoundEnumType.Sale)));
+                Assert.True(send?.GetBaseException() is System.Data.SqlClient.SqlException, send?.ToString());
+                Assert.Contains("SqlLockManager.AcquireLock", send.StackTrace);
+            }
+            finally { PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.ConnectionString = supplied; }
         }
 
         // ---- 20 KSeF export, import ----
@@ -408,7 +419,7 @@ namespace PrilaDex.Tests
         [InlineData(3, null)]       // already sent (it has a KSeF number)
         [InlineData(6, null)]       // not a KSeF document
         [InlineData(4, StoredXml)]  // its stored XML, kept as it is (the work parameter)
-        [InlineData(5, "Nie udało się odczytać dokumentu o identyfikatorze '5'.")] // built anew: the FA(3) builder reads the document
+        [InlineData(5, "The type initializer for 'PrilaDex.Handel.Dal.TradeDbContext'")] // built anew: the FA(3) builder reads the document (the company database)
         public void TheKsefServiceGetsAnInvoicesXmlOnlyForAnUnsentFA3Document(int id, string xml)
         {
             // The e-archive service's side: the invoice's XML for submission, by the document's id.
@@ -686,13 +697,13 @@ namespace PrilaDex.Tests
         [Fact]
         public void APriceHistoryOpensInAWindowThatReadsItWithAWaitCursor()
         {
-            using (var popups = new Popups())
+            using (FormUser.Answering(form => Common.Interfaces.MessageResult.OK))
             {
                 Engine.ExecuteOperation(new ExecuteOperationArgs("/Product", "OpenPriceHistory", Product("<Id>7</Id>"), Params(("Id", 7))));
                 Engine.ExecuteOperation(new ExecuteOperationArgs("/Product", "OpenPriceHistory", Product("<Id>0</Id>"), Params(("IsEdited", true))));
 
                 // A product with no id yet has no history.
-                Assert.Equal(new[] { "Historia cen" }, popups.Shown);
+                Assert.Equal(new[] { "Historia cen" }, FormUser.Shown);
             }
             // The window's own service (PriceHistory's Read) shows the Shell's wait cursor first.
             AtTheShellsWindow(Record.Exception(() => Engine.ExecuteOperation(new ExecuteOperationArgs("/PriceHistory", "Read", null, Params(("productId", 7))))));

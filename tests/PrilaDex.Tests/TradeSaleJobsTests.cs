@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools;
@@ -107,8 +108,10 @@ namespace PrilaDex.Tests
             var x = InTheCompany(() => Execute("/SaleDocument", "Issue",
                 Sale("<Id>12</Id><DocumentTypeShortcut>FVS</DocumentTypeShortcut><DocumentNumber>FVS 1/2026</DocumentNumber>"), edited: true));
 
+            // Saved without the checks first: the document buffer of the company database.
             Assert.True(FromTheCompanyDatabase(x), x?.ToString());
             Assert.Contains("ExecuteClassicIssueDocument", x.StackTrace);
+            Assert.Contains("DocumentToXMLToSQLRepository.SaveDocumentFromXML", x.StackTrace);
         }
 
         [Theory]
@@ -303,25 +306,26 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
-        public void TheSettlementOfASavedInvoiceOpensInTheSettlementWindowWhichIsClosedUnconfirmed()
+        public void TheSettlementOfASavedInvoiceIsChangedInTheSettlementWindow()
         {
-            var trace = new StringWriter();
-            var listener = new TextWriterTraceListener(trace);
-            Trace.Listeners.Add(listener);
-            try
+            var invoice = Sale("<Id>5</Id><DocumentNumber>FVS 1/2026</DocumentNumber><DocumentPositions><SalePosition><Id>1</Id><NodeId>1</NodeId><OrdinalNumber>1</OrdinalNumber>"
+                + "<IsDocumentPosition>true</IsDocumentPosition><ValueGross>1000</ValueGross><AdvanceInvoiceSettlementPositions><AdvanceInvoiceSettlementPosition><Id>11</Id>"
+                + "<ForSettlementAmount>300</ForSettlementAmount><SettlementAmount>0</SettlementAmount></AdvanceInvoiceSettlementPosition></AdvanceInvoiceSettlementPositions>"
+                + "</SalePosition></DocumentPositions>");
+            // The user settles 200 of the advance on the line and confirms.
+            using (FormUser.Answering(form => { form.Lists.Single().Rows[0].Single(f => f.Name == "SettlementAmount").Value = "200"; return MessageResult.OK; }))
             {
-                var saved = Execute("/SaleDocument", "ShowAdvanceInvoiceSettlement", Sale("<Id>5</Id><DocumentNumber>FVS 1/2026</DocumentNumber>"));
-                listener.Flush();
-                var opened = trace.ToString();
-                var unsaved = Execute("/SaleDocument", "ShowAdvanceInvoiceSettlement", Sale("<Id>0</Id>"));
-                listener.Flush();
+                var saved = Execute("/SaleDocument", "ShowAdvanceInvoiceSettlement", invoice, edited: true);
+                var unsaved = Execute("/SaleDocument", "ShowAdvanceInvoiceSettlement", Sale("<Id>0</Id>"), edited: true);
+                var viewed = Execute("/SaleDocument", "ShowAdvanceInvoiceSettlement", invoice);
 
-                Assert.Equal(false, saved.ResultData);
-                Assert.Contains("Rozliczenie zaliczek ze sprzedażą", opened);
+                Assert.Equal(new[] { "Rozliczenie zaliczek ze sprzedażą", "Rozliczenie zaliczek ze sprzedażą" }, FormUser.Shown);
+                Assert.Equal(true, saved["UpdateWithoutValidation"]);
+                Assert.Equal(200m, Dec(Data(saved).Descendants("AdvanceInvoiceSettlementPosition").Single().Element("SettlementAmount")));
+                // A document not saved yet has no settlement; a document not being edited only shows it.
                 Assert.Equal(false, unsaved.ResultData);
-                Assert.Equal(opened, trace.ToString());
+                Assert.Equal(false, viewed.ResultData);
             }
-            finally { Trace.Listeners.Remove(listener); }
         }
 
         const string Parameters = "<AdvanceInvoiceParameters><UnsettledAmount>{0}</UnsettledAmount><DeclaredAmount>{1}</DeclaredAmount>"

@@ -125,10 +125,10 @@ namespace PrilaDex.Tests
             {
                 var e = Record.Exception(() => Run("/PurchaseDocument", "Issue", "<PurchaseDocument><Id>5</Id><DocumentTypeShortcut>FZ</DocumentTypeShortcut></PurchaseDocument>", ("IsEdited", true)));
 
-                // The save without validation (the document's own UpdateWithoutValidation, through the engine) stores its dimensions first.
+                // The save without validation (the document's own UpdateWithoutValidation, through the engine) keeps it in the document buffer.
                 Assert.True(FromTheCompanyDatabase(e), e?.ToString());
                 Assert.Contains("PurchaseDocumentDataOperationsService.ExecuteIssueDocument", e.StackTrace);
-                Assert.Contains("DimensioningDataOperationsService.UpdateDimensions", e.StackTrace);
+                Assert.Contains("DocumentToXMLToSQLRepository.SaveDocumentFromXML", e.StackTrace);
             }
             finally { ConnectionStringSupplier.ConnectionString = loggedOn; }
         }
@@ -318,14 +318,20 @@ namespace PrilaDex.Tests
             {
                 ProductsAskedFor.Clear();
 
-                var (result, args) = Run(Faked.Value, false, "/PositionDeliveryDetail/Deliveries", "SplitSelectedDelivery", detail, ("IsEdited", true), ("FocusedItem", 1));
+                // The user asks for 3 deliveries in the split window and confirms.
+                using (FormUser.Answering(form => { form.Fields.Single(f => f.Name == "NewDeliveryCount").Value = "3"; return Common.Interfaces.MessageResult.OK; }))
+                {
+                    var (result, args) = Run(Faked.Value, false, "/PositionDeliveryDetail/Deliveries", "SplitSelectedDelivery", detail, ("IsEdited", true), ("FocusedItem", 1));
 
-                // The product's delivery template goes to the window (SplitDeliveryDataOperationsService, built by the service
-                // factory); the window stand-in is closed without confirming, and the deliveries stay as they were.
-                Assert.Equal(new[] { 4 }, ProductsAskedFor);
-                Assert.Empty(result.Messages);
-                Assert.Null(result.ResultData);
-                Assert.Equal(2, ((XDocument)args.Data).Root.Element("Deliveries").Elements("Delivery").Count());
+                    // The product's delivery template goes to the window (SplitDeliveryDataOperationsService, built by the service
+                    // factory), which checks the split before it ends.
+                    Assert.Equal(new[] { 4 }, ProductsAskedFor);
+                    Assert.Equal(new[] { "Podział dostawy" }, FormUser.Shown);
+                    Assert.Empty(result.Messages);
+                    // The second delivery (2 pieces) becomes three.
+                    var quantities = ((XDocument)args.Data).Root.Element("Deliveries").Elements("Delivery").Select(d => (decimal)d.Element("DeliveredQuantity")).ToList();
+                    Assert.Equal(new[] { 5m, 0.6667m, 0.6667m, 0.6666m }, quantities);
+                }
             }
         }
 

@@ -471,7 +471,7 @@ namespace PrilaDex.Handel.ApplicationLayer.Documents.Services
 
             // The split is applied only when the popup is confirmed. Any other answer returns an
             // empty result and leaves the detail unchanged.
-            if(popupResult.OperationResult == MessageResult.Yes)
+            if(popupResult.OperationResult == MessageResult.OK)
             {
                 deliverySplitParamenters.Xml = popupResult.ResultData;
                 _splitDeliveryService.SplitSelectedDelivery(positionDeliveryDetail, selectedItemIndex.Value, deliverySplitParamenters);
