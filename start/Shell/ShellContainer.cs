@@ -126,6 +126,8 @@ namespace PrilaDex.Shell
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
             RegisterLicencingListsAndLayouts(c);
+            RegisterRecordOperations(c);
+            RegisterChangeLog(c);
 
             RegisterByConvention(c);
         }
@@ -307,6 +309,37 @@ namespace PrilaDex.Shell
             foreach (var page in new[] { typeof(AddCompanyStartViewModel), typeof(ServerDataViewModel), typeof(CompanyDataViewModel), typeof(CompanyLicenseRegistrationViewModel), typeof(BackupDataViewModel), typeof(DatabaseNamesViewModel), typeof(DemoDatabaseNameViewModel), typeof(CompanySummaryViewModel) })
                 c.RegisterFactory(typeof(PrilaDex.Common.Styles.Generic.ViewModels.WizardPageViewModel), page.FullName, x => x.Resolve(DevExpress.Mvvm.POCO.ViewModelSource.GetPOCOType(page)));
             c.RegisterType<PrilaDex.OnlineLicencing.SQL.ApplicationLayer.ViewModels.RegistrationDataViewModel>();
+        }
+
+        /// <summary>
+        /// The engine's record operations that no part's namespace of 001 holds: the edit locks of every form's record
+        /// (the lock service), the contractor's record (the common contractors) and 011's contractor form (its checks,
+        /// field events and UI metadata). The trade documents' records are 001's (RegisterTradeDataOperations).
+        /// </summary>
+        public static void RegisterRecordOperations(IUnityContainer c)
+        {
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations.RecordLockDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorRecordDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorEventsDataOperationsService),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            c.RegisterType<IUIMetadataService, PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService>(
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService).FullName);
+        }
+
+        /// <summary>
+        /// The change log of the company database: one BasUpdateService for the program (the start creates it, and it
+        /// polls the log while a company database is open), which hands each change to the program's change
+        /// notifications (the one BasUpdateSubscription, its plug-in).
+        /// </summary>
+        public static void RegisterChangeLog(IUnityContainer c)
+        {
+            c.RegisterSingleton<PrilaDex.Handel.ApplicationLayer.Services.BasUpdateService>();
+            c.RegisterFactory<PrilaDex.App.Interfaces.BasUpdate.IBasUpdatePlugin>(nameof(PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription),
+                x => x.Resolve<PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription>());
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

@@ -8,8 +8,9 @@ using Unity;
 namespace PrilaDex.Tests
 {
     /// <summary>
-    /// The shell's registrations without its window (Mono has no WPF: the shell navigator is none), and without
-    /// modules or with the shell's real module list (ShellContainer.ConfigureModules). Under Mono that list stops where
+    /// The shell's registrations without its window (Mono has no WPF: the shell navigator is none, a user answers the
+    /// metadata forms' window, FormUser), and without modules or with the shell's real module list
+    /// (ShellContainer.ConfigureModules). Under Mono that list stops where
     /// it names 003's first module that holds a WPF field (ContactsSQLModule's menu item): the shell's modules listed
     /// before it are initialised, and <see cref="ModuleListStop"/> tells the stop.
     /// </summary>
@@ -41,6 +42,7 @@ namespace PrilaDex.Tests
         {
             base.RegisterTypes(containerRegistry);
             ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterFactory<ShellNavigator>(c => null);
+            ((IContainerExtension<IUnityContainer>)containerRegistry).Instance.RegisterType<PrilaDex.Common.Metadata.API.Services.IPopupUIService, FormUser>();
         }
 
         protected override void OnInitialized() { }
