@@ -10,6 +10,9 @@ namespace PrilaDex.OnlineLicencing.Interfaces
     /// <summary>
     /// The licences of the program: those that FLicencing holds for the modules' prefixes (it holds
     /// one only for a verified licence key). A module without one has no licence and no functionality.
+    /// With the online licencing on, a module's licence is the licence server's, whose functionalities
+    /// go by the codes the modules ask for ("MAG_WAL", "Powiadomienia" ...); an offline licence has
+    /// only its four switches.
     /// </summary>
     public class LicencingManager : ILicencingManager
     {
@@ -24,6 +27,8 @@ namespace PrilaDex.OnlineLicencing.Interfaces
         /// <summary>The module's licence; null when the module has none.</summary>
         public Licence GetModuleLicence(string moduleLicenceCode)
         {
+            if (Symfonia.Common.Application.FTemporaryOnlineLicencing.Settings.Online)
+                return FOnlineLicencing.GetModuleLicence(moduleLicenceCode);
             CResultVerify(FLicencing.GetRegisteredLicenceByPrefix(moduleLicenceCode, out ILicence licence));
             return licence == null ? null : ToLicence(licence);
         }

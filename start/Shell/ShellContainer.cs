@@ -132,6 +132,7 @@ namespace PrilaDex.Shell
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
             RegisterLicencingListsAndLayouts(c);
+            RegisterAccountancyUsersRoles(c);
 
             RegisterByConvention(c);
         }
@@ -297,6 +298,19 @@ namespace PrilaDex.Shell
             var layouts = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.UserSettings.Services.UserSettingsDataOperationsService);
             c.RegisterType(typeof(IDataOperationsService), layouts, layouts.FullName);
             c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IWorkParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
+        }
+
+        /// <summary>
+        /// 002's permission check: the accountancy users' roles, the operations the roles grant and the
+        /// operations of the product lines, from one repository of the program's database. The other
+        /// classes of 002 and 007 that this issue wrote are X : IX (the process check of the modules'
+        /// versions, the e-Audytor log-on kept, the company-module list, the FK document definitions).
+        /// </summary>
+        public static void RegisterAccountancyUsersRoles(IUnityContainer c)
+        {
+            c.RegisterType<UsersAcc.Interfaces.Repositories.IUserRolesViewRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
+            c.RegisterType<UsersAcc.Interfaces.Repositories.IOperationsRoleViewRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
+            c.RegisterType<UsersAcc.Interfaces.Repositories.IOperationAccRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Accountancies.ApplicationServices.ApplicationModulesInfo;
@@ -22,13 +23,32 @@ namespace PrilaDex.Tests
                 "Sage50c_FKF", "Sage50c_STF", "Sage50c_RDF", "Sage50c_HMF", "KIP_KIP", "KIP_RDF"
             };
 
-            var found = service.ScanForExecutables();
+            // The user's desktop holds a shortcut to the ERP line's FK program, in a folder below it, and
+            // one to a program that is not there.
+            var directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "prila-desktop-" + Guid.NewGuid().ToString("N"))).FullName;
+            var desktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+            try
+            {
+                var fk = Path.Combine(Directory.CreateDirectory(Path.Combine(directory, "fk")).FullName, "amfksql.exe");
+                File.WriteAllText(fk, "");
+                AccountanciesShellJobsTests.WriteLink(Path.Combine(directory, "fk"), "FK.lnk", 0x3, fk);
+                AccountanciesShellJobsTests.WriteLink(directory, "KP.lnk", 0x3, Path.Combine(directory, "sagekip.exe"));
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", directory);
 
-            Assert.All(screenKeys, key => Assert.True(found.ContainsKey(key), key));
-            Assert.DoesNotContain(found.Values, m => m.ShortName == "ADM");
-            // Nothing is installed here: no source may yield a path that does not exist.
-            Assert.All(found.Values, m => Assert.True(m.Path == string.Empty || File.Exists(m.Path), m.Path));
-            Assert.Equal(new[] { "KIP_KIP", "KIP_RDF" }, service.ScanForExecutables(ModuleProductLineEnum.Kip).Keys.OrderBy(k => k));
+                var found = service.ScanForExecutables();
+
+                Assert.All(screenKeys, key => Assert.True(found.ContainsKey(key), key));
+                Assert.DoesNotContain(found.Values, m => m.ShortName == "ADM");
+                Assert.Equal(fk, found["SymfoniaErp_FKF"].Path);
+                Assert.Equal("", found["SymfoniaErp_KIP"].Path);
+                Assert.All(found.Values, m => Assert.True(m.Path == string.Empty || m.Path == fk, m.Path));
+                Assert.Equal(new[] { "KIP_KIP", "KIP_RDF" }, service.ScanForExecutables(ModuleProductLineEnum.Kip).Keys.OrderBy(k => k));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+                Directory.Delete(directory, true);
+            }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Runtime.Caching;
 using System.Text;
 using System.Windows;
@@ -13,18 +14,23 @@ using Accountancies.ApplicationServices.ViewModels;
 using Accountancies.BusinessServices.DTO;
 using Accountancies.BusinessServices.Entities;
 using Accountancies.BusinessServices.Enums;
+using Accountancies.Companies.Interfaces.Services;
 using Accountancies.DAL;
 using Accountancies.Interfaces.ApplicationModules;
 using Accountancies.Interfaces.Services;
+using Accountancies.Interfaces.Sources;
 using AccountanciesWebServiceERP;
 using Companies.ApplicationServices.Services;
 using Microsoft.Practices.Prism.Logging;
 using PrilaDex.Common.SQL.DAL;
 using PrilaDex.Company.Interfaces.DTO;
+using PrilaDex.Database.Interfaces;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.Shell;
 using Prism.Ioc;
 using Prism.Unity;
+using Symfonia.Common.DAL;
+using Symfonia.Common.Defs;
 using Unity;
 using UsersAcc.Interfaces.Repositories;
 using Xunit;
@@ -135,6 +141,105 @@ namespace PrilaDex.Tests
             Assert.Throws<InvalidOperationException>(() => xml.FromXml<ApplicationModuleDto>(bytes, Encoding.Unicode));
         }
 
+        [Fact]
+        public void TheModulesVersionCheckRefusesAMissingFileAndAReleaseOlderThanItsLine()
+        {
+            var process = Shell.Value.Resolve<IProcessService>();
+            var module = new ApplicationModuleDto { ShortName = "FKF", ProductLine = "Symfonia Erp", Path = typeof(AccountanciesShellJobsTests).Assembly.Location };
+            var vm = new ModulesValidationViewModel(module, process);
+
+            Assert.False(vm.IsModulesValid(out var message));
+            Assert.Equal("Wersja 1.0 programu FKF nie jest obsługiwana; wymagana jest wersja co najmniej 18.1.", message);
+            // The Symfonia line takes any release.
+            module.ProductLine = "Symfonia";
+            Assert.True(vm.IsModulesValid(out message));
+            vm.Path = Path.Combine(Path.GetTempPath(), "brak-" + Guid.NewGuid().ToString("N") + ".exe");
+            Assert.False(vm.IsModulesValid(out message));
+            Assert.Equal("Nie wskazano istniejącego pliku programu FKF.", message);
+        }
+
+        [Fact]
+        public void TheEAudytorLogOnIsKeptOnThisComputerWithItsPasswordEncrypted()
+        {
+            var c = Shell.Value;
+            var configuration = c.Resolve<ICompaniesConfiguration>();
+            var kept = configuration.AudytorOrganizationSuperUserCredential;
+            try
+            {
+                configuration.AudytorOrganizationSuperUserCredential = null;
+                Assert.False(c.Resolve<AudytorConfigurationViewModel>().IsAudytorConfigurationExist());
+
+                configuration.AudytorOrganizationSuperUserCredential = new NetworkCredential("biuro@example.pl", "Tajne-123");
+                CResult.Verify(FConfig.Reload(ConfigEntryScope.App));
+                var vm = c.Resolve<AudytorConfigurationViewModel>();
+                Assert.Equal(("biuro@example.pl", "Tajne-123"), (vm.Email, vm.Password));
+                Assert.True(vm.IsAudytorConfigurationExist());
+                var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PrilaDex", "Config", "App.xml");
+                Assert.DoesNotContain("Tajne-123", File.ReadAllText(file));
+
+                // A log-on without its password is no configuration.
+                configuration.AudytorOrganizationSuperUserCredential = new NetworkCredential("biuro@example.pl", "");
+                Assert.False(vm.IsAudytorConfigurationExist());
+            }
+            finally
+            {
+                configuration.AudytorOrganizationSuperUserCredential = kept;
+            }
+        }
+
+        [Fact]
+        public void TheCompanyModuleListsAndThePermissionCheckReadTheProgramsDatabase()
+        {
+            var c = Shell.Value;
+            var loggedOn = ConnectionStringSupplier.ConnectionString;
+            ConnectionStringSupplier.ConnectionString = "Data Source=localhost;Initial Catalog=PrilaDexAcc;User ID=sa;Password=;Connect Timeout=3";
+            try
+            {
+                var modules = c.Resolve<CompanyModuleCardIndexViewModel>();
+                var settings = c.Resolve<SettingsCardIndexViewModel>();
+                Assert.IsType<CompanyModuleListQueryableSource>(settings.Source);
+                Assert.Empty(modules.Commands);
+                foreach (var list in new[] { modules.Source, settings.Source })
+                {
+                    var e = Record.Exception(() => list.Query);
+                    Assert.True(FromTheProgramsDatabase(e), e?.ToString());
+                }
+
+                var permissions = c.Resolve<IPermissionService>();
+                var error = Record.Exception(() => permissions.HasPermission(1, "ZMIANA_DANYCH", ModuleProductLineEnum.Evnedor));
+                Assert.True(FromTheProgramsDatabase(error), error?.ToString());
+            }
+            finally
+            {
+                ConnectionStringSupplier.ConnectionString = loggedOn;
+            }
+        }
+
+        [Fact]
+        public void TheDetachListAsksEachCompanysDatabaseForItsModulesAndDetachingUnlinksTheCompany()
+        {
+            var c = Shell.Value;
+            var manager = c.Resolve<IJoinedCompaniesManager>();
+            var database = "ACC_" + Guid.NewGuid().ToString("N");
+            // Joined as joining keeps it, on this machine, where no SQL Server answers.
+            var parameters = new DALPluginParameterHolderList();
+            parameters.HoldOnStringValue("SQLServer", "127.0.0.1,1");
+            parameters.HoldOnStringValue("Database", database);
+            parameters.HoldOnStringValue("UserName", "acc");
+            parameters.HoldOnStringValue("Password", "tajne");
+            CResult.Verify(FDALPluginForteAppsDRUT.SaveMainPluginParameters(new CConfiguredDatabaseInfo("127.0.0.1,1", database, null), parameters, FDALPluginForteAppsDRUT.EncryptSymmetric));
+
+            var company = manager.GetJoinedCompanies().Single(x => x.DatabaseName == database);
+            Assert.IsType<SqlException>(Record.Exception(() => company.SelectedModules));
+            Assert.IsType<SqlException>(Record.Exception(() => c.Resolve<DetachDatabaseViewModel>().Companies.ToList()));
+
+            manager.OpenCompany(company);
+            manager.DetachCompany("127.0.0.1,1", database);
+            Assert.Null(manager.CurrentCompany);
+            Assert.Null(c.Resolve<IDatabaseManager>().CurrentDatabase);
+            Assert.DoesNotContain(manager.GetJoinedCompanies(), x => x.DatabaseName == database);
+        }
+
         class Roles : IUserRolesViewRepository, IOperationsRoleViewRepository, IOperationAccRepository
         {
             public List<UserRoleView> UserRoles = new List<UserRoleView>();
@@ -176,7 +281,7 @@ namespace PrilaDex.Tests
         }
 
         /// <summary>A shell link: its header, an empty target ID list and a LinkInfo holding a volume and the local path.</summary>
-        static string WriteLink(string directory, string name, int flags, string localPath)
+        internal static string WriteLink(string directory, string name, int flags, string localPath)
         {
             var file = Path.Combine(directory, name);
             using (var w = new BinaryWriter(File.Create(file)))

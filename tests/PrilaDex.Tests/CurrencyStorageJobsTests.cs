@@ -8,6 +8,8 @@ using PrilaDex.Common.SQL.DAL;
 using PrilaDex.FK.Api.CurrencyStorageModule.Helpers;
 using PrilaDex.FK.Api.CurrencyStorageModule.Model;
 using PrilaDex.FK.Api.CurrencyStorageModule.Services;
+using PrilaDex.FK.Api.CurrencyStorageModule.ViewModel;
+using PrilaDex.FK.Api.Interfaces.Repositories;
 using PrilaDex.FK.Api.Interfaces;
 using PrilaDex.Handel.Interfaces;
 using PrilaDex.Navigation.Interfaces;
@@ -20,6 +22,7 @@ using Prism.Unity;
 using Symfonia.Common.Defs;
 using Symfonia.Common.StructTree.Struct;
 using Unity;
+using Unity.Resolution;
 using Xunit;
 
 namespace PrilaDex.Tests
@@ -43,18 +46,46 @@ namespace PrilaDex.Tests
             var container = StartShell();
             var licenceCode = container.Resolve<IModuleLicenceCodeProvider>().ModuleLicenceCode;
             Assert.False(container.Resolve<IFunctionalitiesService>().IsModuleFunctionalityAvailable(licenceCode, "MAG_WAL"));
-
-            // Each of the four items runs the module's licence check and shows its refusal; the
-            // message box is WPF's, which Mono lacks, so the request stops there, in ShowView itself
-            // (no dictionary, configuration or view is reached).
-            var items = container.Resolve<InternalNavigationService>().Items;
+            var navigation = container.Resolve<InternalNavigationService>();
             Assert.Equal(new[] { "Magazyn walut - ustawienia", "Magazyn walut - stany walut", "Magazyn walut - historia", "Magazyn walut - korekta różnic kursowych" },
-                items.Select(i => i.Name));
-            foreach (var item in items)
+                navigation.Items.Select(i => i.Name));
+
+            // The module as the shell makes it, showing its messages where they can be read.
+            var shown = new List<string>();
+            var messages = Fakes.Fake<PrilaDex.Common.Interfaces.IShowMessage>(("ShowMessage", args => { shown.Add((string)args[0]); return PrilaDex.Common.Interfaces.MessageResult.OK; }));
+            container.Resolve<PrilaDex.FK.Api.CurrencyStorageModule.Module>(new ParameterOverride("showMessage", messages)).OnInitialized(null);
+
+            // Each item runs the module's licence check and shows its refusal; no dictionary, configuration or
+            // view is reached.
+            foreach (var item in navigation.Items.Skip(4))
+                item.Command.Execute(null);
+            Assert.Equal(Enumerable.Repeat("Brak aktywnej licencji do modułu Magazyn walut", 4), shown);
+        }
+
+        [Fact]
+        public void ViewModels_AreBuiltFromTheShellUpToTheModulesSettingsInTheCompanyDatabase()
+        {
+            var container = StartShell();
+            // Each view's model takes the module's data source, which reads the year's settings (the module's
+            // dictionary in the company database, not here) once every contract it takes is built.
+            foreach (var viewModel in new[] { typeof(BalanceVM), typeof(HistoryVM), typeof(RatesCorrectionVM), typeof(ConfigurationVM) })
             {
-                var e = Assert.IsType<FileNotFoundException>(Record.Exception(() => item.Command.Execute(null)));
-                Assert.StartsWith("PresentationFramework", e.FileName);
-                Assert.Contains("CurrencyStorageModule.Module.ShowView", e.StackTrace.Split('\n')[0]);
+                var e = Assert.IsType<ResolutionFailedException>(Record.Exception(() => container.Resolve(viewModel)));
+                Assert.Contains("ERPHelper.GetWarehouseStorageConfig", e.GetBaseException().StackTrace);
+            }
+
+            // The FK document types come from the logged-on user's connection: SQL Server's own error here.
+            var documentTypes = container.Resolve<IDocumentDefinitionRepository>();
+            var previous = ConnectionStringSupplier.ConnectionString;
+            ConnectionStringSupplier.ConnectionString = "Data Source=localhost;Initial Catalog=FIRMA_A;User ID=sa;Password=x;Connect Timeout=2";
+            try
+            {
+                Assert.ThrowsAny<SqlException>(() => documentTypes.ReadActiveSimpleDocumentDefinitions(1).ToList());
+                Assert.ThrowsAny<SqlException>(() => documentTypes.ReadDocumentDefinitionsForUser(1).ToList());
+            }
+            finally
+            {
+                ConnectionStringSupplier.ConnectionString = previous;
             }
         }
 

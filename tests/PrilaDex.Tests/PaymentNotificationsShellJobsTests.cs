@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Interfaces.CardIndex;
@@ -189,6 +190,41 @@ namespace PrilaDex.Tests
                 Assert.Equal("<title>@dokument_numer@</title>", vm.CurrentProfile.TemplateHtml);
             }
             finally { System.IO.File.Delete(file); }
+        }
+
+        [Fact]
+        public void EachStatementTakesOnlyTheValuesTheServiceGivesAndEachLetterOnlyThePlaceholdersItFills()
+        {
+            string[] document = { "idDok", "numerDok", "rodzajDok", "seria", "waluta", "dzial", "katalog", "wartosc", "dataWystawienia", "rodzaj", "znacznik",
+                "rejestr", "typDk", "nip", "ulica", "nazwaKontrahenta", "miasto", "kodPocztowy", "nrDomu", "nrLokalu" };
+            var statements = new (string Name, string[] Values, string[] Columns)[]
+            {
+                ("Settlements_SelectAll", new[] { "@userId" }, document.Concat(new[] { "termin_platnosci", "guidDok", "kodKontrahenta", "email", "osFiz", "doRozliczenia", "typOdsetek", "procent" }).ToArray()),
+                ("Settlements_SelectAll_AdditionalFieldEmail", new[] { "@userId" }, new[] { "email", "doRozliczenia" }),
+                ("InterestStakes_SelectAll", new string[0], new[] { "napis", "transHandl" }),
+                ("SentNotificationsInfo", new[] { "@operation_info", "@profileName", "@ids" }, new[] { "id" }),
+                ("InvoicePdfData_Select", new[] { "@docId" }, new[] { "pdfTresc", "pdfNazwa" }),
+                ("NotificationHistory_Select", new[] { "@userId", "@attachmentPrefix", "@operationInfo", "@attachmentName", "@startDate", "@endDate" },
+                    document.Concat(new[] { "dataWyslania", "tresc", "opis", "typ", "kontrahentKod" }).ToArray()),
+                ("NotificationHistory_UpdateName", new[] { "@oldName", "@newName", "@oldOperationInfo" }, new string[0]),
+                ("NotificationHistory_UpdateAttachment", new[] { "@oldName", "@newName", "@newDescription", "@operationInfo" }, new string[0]),
+            };
+            foreach (var (name, values, columns) in statements)
+            {
+                // The dimension's name is written into the text (its spaces as '#') before the statement runs.
+                var sql = PrilaDex.PaymentNotificationSender.Resources.Db.Db.ResourceManager.GetString(name).Replace("@dim_name@", "Blokuj");
+                Assert.Subset(new HashSet<string>(values), new HashSet<string>(Regex.Matches(sql, @"(?<![@\w])@\w+").Cast<Match>().Select(m => m.Value)));
+                Assert.All(columns, column => Assert.Matches(@"(\bAS\s+|\.)" + column + @"\b", sql));
+            }
+
+            var filled = new HashSet<string> { "@data_wystawienia@", "@kontrahent@", "@dokument_numer@", "@dokument_termin@", "@dokument_waluta@", "@dokument_do_zapłaty@",
+                "@kwota_odsetek@", "@firma_nazwa@", "@firma_adres@", "@firma_kod_pocztowy@", "@firma_miejscowosc@", "@użytkownik@", "@konto_bankowe@" };
+            foreach (var letter in new[] { "Powiadomienie", "Pierwsze_wezwanie", "Ostateczne_wezwanie" })
+            {
+                var html = PrilaDex.PaymentNotificationSender.Resources.Templates.Templates.ResourceManager.GetString(letter);
+                Assert.Matches("<title>[^<]+</title>", html);
+                Assert.Subset(filled, new HashSet<string>(Regex.Matches(html, "@[^@\\s<>]+@").Cast<Match>().Select(m => m.Value)));
+            }
         }
     }
 }
