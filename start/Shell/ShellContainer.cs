@@ -128,6 +128,7 @@ namespace PrilaDex.Shell
             RegisterLicencingListsAndLayouts(c);
             RegisterRecordOperations(c);
             RegisterChangeLog(c);
+            RegisterAccountancyUsersRoles(c);
 
             RegisterByConvention(c);
         }
@@ -340,6 +341,19 @@ namespace PrilaDex.Shell
             c.RegisterSingleton<PrilaDex.Handel.ApplicationLayer.Services.BasUpdateService>();
             c.RegisterFactory<PrilaDex.App.Interfaces.BasUpdate.IBasUpdatePlugin>(nameof(PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription),
                 x => x.Resolve<PrilaDex.App.Interfaces.BasUpdate.BasUpdateSubscription>());
+        }
+
+        /// <summary>
+        /// 002's permission check: the accountancy users' roles, the operations the roles grant and the
+        /// operations of the product lines, from one repository of the program's database. The other
+        /// classes of 002 and 007 that this issue wrote are X : IX (the process check of the modules'
+        /// versions, the e-Audytor log-on kept, the company-module list, the FK document definitions).
+        /// </summary>
+        public static void RegisterAccountancyUsersRoles(IUnityContainer c)
+        {
+            c.RegisterType<UsersAcc.Interfaces.Repositories.IUserRolesViewRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
+            c.RegisterType<UsersAcc.Interfaces.Repositories.IOperationsRoleViewRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
+            c.RegisterType<UsersAcc.Interfaces.Repositories.IOperationAccRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
