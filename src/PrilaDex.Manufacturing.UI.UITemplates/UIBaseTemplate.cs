@@ -83,23 +83,29 @@ namespace PrilaDex.Manufacturing.UI.UITemplates
         public virtual void AfterLoad() { }
         public virtual void AfterEndLoad() { }
 
+        /// <summary>
+        /// Runs the load sequence, then raises Load: the windows' Load handlers work on the object,
+        /// its bindings (the columns they show) and the menu the steps made.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
+            if (!DesignMode)
+            {
+                try
+                {
+                    BeforeLoad();
+                    DoLoadObject();
+                    SetBindings();
+                    ConfigureMenu();
+                    AfterLoad();
+                    AfterEndLoad();
+                }
+                catch (Exception ex)
+                {
+                    new UI.UIErrorMessage("Błąd podczas ładowania okna.", ex.Message + "\n\n" + ex.StackTrace, "Błąd", MessageBoxIcon.Error).ShowDialog();
+                }
+            }
             base.OnLoad(e);
-            if (DesignMode) return;
-            try
-            {
-                BeforeLoad();
-                DoLoadObject();
-                SetBindings();
-                ConfigureMenu();
-                AfterLoad();
-                AfterEndLoad();
-            }
-            catch (Exception ex)
-            {
-                new UI.UIErrorMessage("Błąd podczas ładowania okna.", ex.Message + "\n\n" + ex.StackTrace, "Błąd", MessageBoxIcon.Error).ShowDialog();
-            }
         }
 
         /// <summary>Saves the window's unit of work; false (and the error shown) when the save fails.</summary>

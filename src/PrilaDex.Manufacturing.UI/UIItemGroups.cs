@@ -4,6 +4,7 @@ using DevExpress.Xpo;
 using DevExpress.XtraBars;
 using Prism.Unity;
 using Unity;
+using PrilaDex.Manufacturing.Common.Services.Permissions;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Scripting;
 using PrilaDex.Manufacturing.Core.Services;
@@ -51,7 +52,9 @@ namespace PrilaDex.Manufacturing.UI
             var ribbon = RibbonControlDoc;
             Navigation.Menu.MenuStandardInit(ribbon, true, true, false, DictionaryMode, false, "Grupy towarowe", true, true);
             var group = Navigation.BarMenuManager.GetGroup(ref ribbon, "ToolbarAD");
-            Navigation.BarMenuManager.MenuRibbonButtonCreate(ref group, "Skrypt", ButtonID.Model);
+            var script = Navigation.BarMenuManager.MenuRibbonButtonCreate(ref group, "Skrypt", ButtonID.Model);
+            if (!Licence.IsScriptingRegistered || !VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, $"{Module.Defs.ModuleCode}API_scripting"))
+                script.Visibility = BarItemVisibility.Never;
             ribbon.Pages[0].Groups.Add(group);
             oManager.RibbonControlDoc = ribbon;
         }
@@ -100,7 +103,13 @@ namespace PrilaDex.Manufacturing.UI
 
         private void MenuItem_Click(object sender, ItemClickEventArgs e)
         {
-            if (Navigation.BarMenuManager.ButtonIDOf(e.Item) != ButtonID.Model) return;
+            if (Navigation.BarMenuManager.ButtonIDOf(e.Item) == ButtonID.Model)
+                ShowScriptingWindow();
+        }
+
+        /// <summary>The script editor; its WPF types are loaded only when it is opened.</summary>
+        private void ShowScriptingWindow()
+        {
             var model = new ScriptingViewModel<IItemGroupsScript>(new ProductionItemGroupsScriptBuilder());
             model.Context = DataSourceCollection;
             new ScriptingView(model).ShowDialog();

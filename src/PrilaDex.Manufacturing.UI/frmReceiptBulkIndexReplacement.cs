@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Xpo;
+using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -13,6 +14,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using Prism.Unity;
 using Unity;
+using PrilaDex.Manufacturing.Common.Services.Permissions;
 using PrilaDex.Manufacturing.Core;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Core.Enums;
@@ -116,7 +118,9 @@ namespace PrilaDex.Manufacturing.UI
             BarMenuManager.MenuRibbonButtonCreate(ref group, "Zamień", ButtonID.Accept, beginGroup: true);
             page.Groups.Add(group);
             group = BarMenuManager.GetGroup(ref ribbon, "ToolbarAD");
-            BarMenuManager.MenuRibbonButtonCreate(ref group, "Skrypt", ButtonID.Model);
+            var script = BarMenuManager.MenuRibbonButtonCreate(ref group, "Skrypt", ButtonID.Model);
+            if (!Licence.IsScriptingRegistered || !VeryfyPermissions.CheckPermissions(PrilaDex.Modules.Forte.Manufacturing.Session.UserId, $"{Module.Defs.ModuleCode}API_scripting"))
+                script.Visibility = BarItemVisibility.Never;
             page.Groups.Add(group);
             ribbon.Pages.Add(page);
         }
@@ -137,13 +141,19 @@ namespace PrilaDex.Manufacturing.UI
                     Replace();
                     break;
                 case ButtonID.Model:
-                    var model = new ScriptingViewModel<IReceiptBulkIndexReplacementScript>(new ProductionReceiptBulkIndexReplacementScriptBuilder());
-                    model.Context = this;
-                    new ScriptingView(model).ShowDialog();
-                    if (model.CompiledScript != null)
-                        Script = model.CompiledScript;
+                    ShowScriptingWindow();
                     break;
             }
+        }
+
+        /// <summary>The script editor; its WPF types are loaded only when it is opened.</summary>
+        private void ShowScriptingWindow()
+        {
+            var model = new ScriptingViewModel<IReceiptBulkIndexReplacementScript>(new ProductionReceiptBulkIndexReplacementScriptBuilder());
+            model.Context = this;
+            new ScriptingView(model).ShowDialog();
+            if (model.CompiledScript != null)
+                Script = model.CompiledScript;
         }
 
         private void FillElementLists()

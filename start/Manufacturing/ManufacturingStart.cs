@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using DevExpress.Xpo;
@@ -72,8 +73,8 @@ namespace PrilaDex.Manufacturing.Start
 
         /// <summary>
         /// The session of a logged-on user: what he may see (his departments, their plan types and
-        /// order types), the company's connections, the system unit of work and parameters, and the
-        /// module's service container.
+        /// order types), the company's connections, the system unit of work and parameters, the
+        /// module's service container and the trade program's link.
         /// </summary>
         public static UISessionData OpenSession(IIdentifier userId, string userName, bool isAdmin, bool forte)
         {
@@ -106,6 +107,8 @@ namespace PrilaDex.Manufacturing.Start
             session.ServiceContainer = container;
             ForteSession.UserId = userId;
             ForteSession.UserLoggedIn = true;
+            // The check of the workstation's lock starts the trade program's link (Globals.RunHMF).
+            Task.Run(() => Globals.SysUserLockCheck(session.DBSAConnection, Module.Defs.ModuleCode, userId.IntId, null, false)).Wait();
             return session;
         }
 

@@ -96,6 +96,49 @@ namespace PrilaDex.Tests
             var ordersList = Open<frmReportsList>("REPORTS_MANUFACTURE_ORDERS");
             Assert.Equal(new[] { "Zlecenia otwarte" }, ordersList.xcReports.Select(r => r.ReportName));
             Assert.Equal(2, module.DocumentView.Documents.Count);
+
+            // Back on the first list's tab, the report focused there is the one whose criteria are asked for.
+            module.DocumentView.ActivateDocument(costsList);
+            System.Windows.Forms.Application.DoEvents();
+            costsList.gvReports.FocusedRowHandle = 1;
+            Assert.Equal("Koszt zlecenia", costsList._report.ReportName);
+        }
+
+        [Fact]
+        public void NewPlanWindowOpensOnANewPlanAndRefusesDemandsBeforeItsType()
+        {
+            // The plan is loaded and bound, and the window's Load handler hides the operation columns
+            // of the structure tree; the materials' binding then reads its work precision from SQL Server.
+            var plan = Open<frmPlanning>("PLANNING_NEW");
+            Assert.True(plan.uow.IsNewObject(Assert.IsType<ProductionPlan>(plan.MainObject)));
+            Assert.Equal(-1, plan.treeListProducts.Columns["Sequence"].VisibleIndex);
+            Assert.Equal("[PositionType] <> 'Operation'", plan.treeListProducts.ActiveFilterString);
+            Assert.Contains("GetSystemParameters", Assert.Single(messages));
+
+            plan.btnAddDemand.PerformClick();
+            System.Windows.Forms.Application.DoEvents();
+            Assert.Equal("Nieokreślony typ planu.", messages.Last());
+        }
+
+        [Fact]
+        public void ScriptButtonsStayHiddenWithoutTheScriptingLicenceAndTheWindowsOtherButtonsWork()
+        {
+            BarItem Script(RibbonControl ribbon) => ribbon.Pages.Cast<RibbonPage>().SelectMany(p => p.Groups).SelectMany(g => g.ItemLinks)
+                .Select(l => l.Item).Single(i => BarMenuManager.ButtonIDOf(i) == ButtonID.Model);
+
+            var groups = Open<UIItemGroups>("CARDS_ITEM_GROUPS");
+            Assert.Equal(BarItemVisibility.Never, Script(groups.RibbonControlDoc).Visibility);
+            Click(groups.RibbonControlDoc, ButtonID.New);
+            var group = (ProductionInventoryItemGroup)groups.DataSourceCollection.Cast<object>().Last();
+            group.Code = "G1";
+            group.Name = "Wyroby";
+            Click(groups.RibbonControlDoc, ButtonID.Save);
+            Assert.Equal(new[] { "G1" }, new XPCollection<ProductionInventoryItemGroup>(Store()).Select(g => g.Code));
+
+            var replacement = Open<frmReceiptBulkIndexReplacement>("RECEIPT_BULK_INDEX_REPLACEMENT");
+            Assert.Equal(BarItemVisibility.Never, Script(replacement.RibbonControlDoc).Visibility);
+            Click(replacement.RibbonControlDoc, ButtonID.Refresh);
+            Assert.Equal(new[] { "Wybierz element zamieniany." }, messages);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using DevExpress.Xpo;
 using DevExpress.XtraNavBar;
+using PrilaDex.Manufacturing.Common;
 using PrilaDex.Manufacturing.Core;
 using PrilaDex.Manufacturing.Core.Business;
 using PrilaDex.Manufacturing.Start;
@@ -34,7 +35,13 @@ namespace PrilaDex.Tests
             new ProductionUserDepartment(uow) { User = 8, Department = other };
             uow.CommitChanges();
 
+            // The session starts the trade program's link, which ends at the missing automation server:
+            // OpenFirm finds no application and marks no process.
+            var integration = GlobalIntegration.IntegrationService;
+            integration.HMIProcessId = null;
             var session = ManufacturingStart.OpenSession(new CIdentifier(7), "jan", false, true);
+            Assert.Equal((int?)0, integration.HMIProcessId);
+            Assert.False(integration.IsIntegrationWorking);
             Assert.Same(session, Globals.BISession);
             Assert.Same(session, UIGlobals.UISession);
             var user = session.UserInfo.CurrentUserData;

@@ -1,9 +1,11 @@
 // Stand-in for the persistent base classes of DevExpress.Xpo (XPBaseObject, XPCustomObject, XPLiteObject,
 // XPObject): an object bound to a Session that records its changes through SetPropertyValue and is kept by
-// the session's in-memory store.
+// the session's in-memory store. Its property descriptors name a reference as XPO's bindings do: "Name!" (the
+// object) and "Name!Key" (its key).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpo.Metadata;
 
@@ -19,6 +21,7 @@ namespace DevExpress.Xpo
         public abstract void Reload();
     }
 
+    [TypeDescriptionProvider(typeof(XPObjectDescriptionProvider))]
     public abstract class XPBaseObject : PersistentBase, IXPObject, INotifyPropertyChanged
     {
         Session session;
@@ -159,5 +162,52 @@ namespace DevExpress.Xpo
         protected XPObject(Session session) : base(session) { }
         [Key(true), Persistent("OID")]
         public int Oid { get => oid; set => SetPropertyValue(nameof(Oid), ref oid, value); }
+    }
+
+    /// <summary>
+    /// An object's properties, and for each reference "Name!" (the referenced object) and "Name!Key" (its
+    /// key; a key set is looked up in the object's session).
+    /// </summary>
+    sealed class XPObjectDescriptionProvider : TypeDescriptionProvider
+    {
+        public XPObjectDescriptionProvider() : base(TypeDescriptor.GetProvider(typeof(object))) { }
+
+        public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance) =>
+            instance is XPBaseObject ? new Descriptor(base.GetTypeDescriptor(objectType, instance)) : base.GetTypeDescriptor(objectType, instance);
+
+        sealed class Descriptor : CustomTypeDescriptor
+        {
+            public Descriptor(ICustomTypeDescriptor parent) : base(parent) { }
+            public override PropertyDescriptorCollection GetProperties() => WithReferences(base.GetProperties());
+            public override PropertyDescriptorCollection GetProperties(Attribute[] attributes) => WithReferences(base.GetProperties(attributes));
+
+            static PropertyDescriptorCollection WithReferences(PropertyDescriptorCollection properties)
+            {
+                var all = properties.Cast<PropertyDescriptor>().ToList();
+                foreach (var p in all.Where(p => typeof(XPBaseObject).IsAssignableFrom(p.PropertyType)).ToList())
+                    all.AddRange(new[] { new Reference(p, false), new Reference(p, true) });
+                return new PropertyDescriptorCollection(all.ToArray(), true);
+            }
+        }
+
+        sealed class Reference : PropertyDescriptor
+        {
+            readonly PropertyDescriptor property;
+            readonly bool key;
+            public Reference(PropertyDescriptor property, bool key) : base(property.Name + (key ? "!Key" : "!"), null) { this.property = property; this.key = key; }
+            public override Type ComponentType => property.ComponentType;
+            public override bool IsReadOnly => property.IsReadOnly;
+            public override Type PropertyType => key ? typeof(object) : property.PropertyType;
+            public override object GetValue(object component)
+            {
+                var value = (XPBaseObject)property.GetValue(component);
+                return key ? value?.Session.GetKeyValue(value) : value;
+            }
+            public override void SetValue(object component, object value) =>
+                property.SetValue(component, key ? ((XPBaseObject)component).Session.GetObjectByKey(property.PropertyType, value) : value);
+            public override bool CanResetValue(object component) => false;
+            public override void ResetValue(object component) { }
+            public override bool ShouldSerializeValue(object component) => false;
+        }
     }
 }
