@@ -8,11 +8,14 @@ namespace PrilaDex.Common.SQL.DAL.Repositories
 {
     /// <summary>
     /// The users' import schemes in the table dbo.CommonImportSchemes of the open company database
-    /// (Id, UserId, SchemeType, SchemeName, Xml), through the connection the program's settings give.
+    /// (Id, UserId, SchemeType, SchemeName, Xml), through the connection the program's settings give; the table is created
+    /// at first use.
     /// </summary>
     public class CommonImportSchemesRepository : ICommonImportSchemesRepository
     {
         private const string Columns = "[Id], [UserId], [SchemeType], [SchemeName], [Xml]";
+        private const string Create = "IF OBJECT_ID('dbo.CommonImportSchemes') IS NULL CREATE TABLE [dbo].[CommonImportSchemes] ([Id] int IDENTITY PRIMARY KEY, " +
+            "[UserId] int NOT NULL, [SchemeType] smallint NOT NULL, [SchemeName] nvarchar(255) NOT NULL, [Xml] nvarchar(max) NULL); ";
 
         public IList<CommonImportSchemes> GetAllImportScheme(int userId, short schemeType)
         {
@@ -80,7 +83,7 @@ namespace PrilaDex.Common.SQL.DAL.Repositories
 
         private static SqlCommand Command(SqlConnection connection, string sql, int userId, short schemeType, string schemeName)
         {
-            var command = new SqlCommand(sql, connection);
+            var command = new SqlCommand(Create + sql, connection);
             command.Parameters.Add("@userId", SqlDbType.Int).Value = userId;
             command.Parameters.Add("@schemeType", SqlDbType.SmallInt).Value = schemeType;
             if (schemeName != null)

@@ -132,6 +132,7 @@ namespace PrilaDex.Shell
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
             RegisterLicencingListsAndLayouts(c);
+            RegisterCommonBusinessForms(c);
 
             RegisterByConvention(c);
         }
@@ -161,8 +162,8 @@ namespace PrilaDex.Shell
         /// <summary>
         /// 011's services that the Shell can build: the engine's bank-account lookup (under each form's
         /// BankAccounts) and the FK dictionary without the FK program, the contractor code's length from the
-        /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor, interest-settings and grid
-        /// layout forms join the engine where their repositories are registered (see RegisterFKApiServices).
+        /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor and interest-settings forms
+        /// are in RegisterCommonBusinessForms, its grid layout form in RegisterLicencingListsAndLayouts.
         /// </summary>
         public static void RegisterCommonBusinessServices(IUnityContainer c)
         {
@@ -297,6 +298,31 @@ namespace PrilaDex.Shell
             var layouts = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.UserSettings.Services.UserSettingsDataOperationsService);
             c.RegisterType(typeof(IDataOperationsService), layouts, layouts.FullName);
             c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IWorkParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
+        }
+
+        /// <summary>
+        /// 011's contractor form (its defaults and checks, its field rules, its fields' visibility) and interest settings form
+        /// for the engine, with the stores they take: the contractors' checks on the company database, the NRB check and the
+        /// statutory interest rates; the daily currency rates from the trade database (017's CurrencyRateRepository);
+        /// 013's message store (one for the program) and the users' import schemes.
+        /// </summary>
+        public static void RegisterCommonBusinessForms(IUnityContainer c)
+        {
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorEventsDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestDataOperationsService),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            var visibility = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService);
+            c.RegisterType(typeof(IUIMetadataService), visibility, visibility.FullName);
+            c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IContractorTradeDataRepository, PrilaDex.Handel.Dal.Repositories.ContractorTradeDataRepository>();
+            c.RegisterType<PrilaDex.App.Interfaces.Services.IBankAccountsService, PrilaDex.App.Interfaces.Services.BankAccountsService>();
+            c.RegisterType<PrilaDex.Common.Business.Interfaces.Metadata.Repositories.IStatutoryInterestRateRepository, PrilaDex.Common.Business.Infrastructure.DAL.Repositories.StatutoryInterestRateRepository>();
+            c.RegisterType<PrilaDex.Common.Business.Interfaces.CurrencyRate.Repositories.ICurrencyRateRepository, PrilaDex.Handel.Dal.Repositories.CurrencyRateRepository>();
+            Single<IMessageStore, MessageStore>(c);
+            c.RegisterType<PrilaDex.Common.Interfaces.Entities.ICommonImportSchemesRepository, PrilaDex.Common.SQL.DAL.Repositories.CommonImportSchemesRepository>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
+using System.Data.SqlClient;
 using System.Xml.Linq;
 using PrilaDex.Common.Business.ApplicationLayer.Server.BankAccounts.Services;
 using PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Exceptions;
@@ -14,9 +14,11 @@ using PrilaDex.Common.Business.Interfaces.CurrencyRate.Enums;
 using PrilaDex.Common.Business.Interfaces.CurrencyRate.Repositories;
 using PrilaDex.Common.Business.Interfaces.CurrencyRate.Services;
 using PrilaDex.Common.Metadata.API.DTO;
+using PrilaDex.Common.Metadata.API.Metadata;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Shell;
-using Prism.Ioc;
+using PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services;
+using PrilaDex.Common.Metadata.API.Extensions;
 using Prism.Unity;
 using Unity;
 using Xunit;
@@ -24,29 +26,23 @@ using Xunit;
 namespace PrilaDex.Tests
 {
     /// <summary>
-    /// 011's services as the shell's container serves them. The store of the daily currency rates
-    /// (012's ICurrencyRateRepository) is not in the first commit: an in-memory one stands beside the
-    /// shell's registrations.
+    /// 011's services and forms as the shell's container and engine serve them; where a job reaches the company database,
+    /// its server is not here.
     /// </summary>
     public class CommonBusinessShellJobsTests
     {
-        class Rates : ICurrencyRateRepository
-        {
-            public readonly List<CurrencyRateDTO> Stored = new List<CurrencyRateDTO>();
-            public IList<CurrencyRateDTO> ReadCurrencyRates(string currencyCode, DateTime beginDate, DateTime endDate, ECurrencyTable table)
-                => Stored.Where(r => r.Date.Date >= beginDate.Date && r.Date.Date <= endDate.Date).ToList();
-        }
-
         readonly IUnityContainer container;
-        readonly Rates rates = new Rates();
 
         public CommonBusinessShellJobsTests()
         {
             var shell = new HeadlessShell(withModules: true);
             shell.Run();
             container = shell.Container.GetContainer();
-            container.RegisterInstance<ICurrencyRateRepository>(rates);
         }
+
+        /// <summary>SQL Server's own error; under Mono EF stops before it, at the trade database context (its WPF types do not load).</summary>
+        static bool FromTheCompanyDatabase(Exception x) => x?.GetBaseException() is SqlException
+            || x is TypeInitializationException t && t.TypeName == typeof(PrilaDex.Handel.Dal.TradeDbContext).FullName;
 
         [Fact]
         public void BusinessDay_TheDayBeforeSkipsWeekendsAndPolishHolidays()
@@ -58,13 +54,25 @@ namespace PrilaDex.Tests
             Assert.Equal(new DateTime(2024, 5, 2), days.GetPrecedingBusinessDay(new DateTime(2024, 5, 6)));
         }
 
+        /// <summary>The daily rates of a currency are read from the trade database's rates (017's CurrencyRateRepository).</summary>
         [Fact]
-        public void CurrencyRates_EachDayTakesThePrecedingBusinessDaysRateOrNone()
+        public void CurrencyRates_ABlankCodeIsRefusedAndACurrencysRatesAreReadFromTheTradeDatabase()
+        {
+            var service = container.Resolve<ICurrencyRateService>();
+
+            Assert.Throws<ArgumentException>(() => service.GetPreviousWorkingDayCurrencyRates(" ", new DateTime(2024, 11, 12), new DateTime(2024, 11, 12), ECurrencyTable.Any));
+            Assert.True(FromTheCompanyDatabase(ShellCommonContractsTests.OnAnAbsentCompanyServer(() =>
+                service.GetPreviousWorkingDayCurrencyRates("EUR", new DateTime(2024, 11, 10), new DateTime(2024, 11, 14), ECurrencyTable.NBP_A))));
+        }
+
+        /// <summary>The service's rules on the rates the database answered (given here).</summary>
+        [Fact]
+        public void CurrencyRates_EachDayTakesThePrecedingBusinessDaysRateOrNone_TwoRatesOfADayAreRefused()
         {
             var friday = new CurrencyRateDTO { Date = new DateTime(2024, 11, 8, 11, 45, 0) };
             var tuesday = new CurrencyRateDTO { Date = new DateTime(2024, 11, 12) };
-            rates.Stored.AddRange(new[] { friday, tuesday });
-            var service = container.Resolve<ICurrencyRateService>();
+            var stored = new List<CurrencyRateDTO> { friday, tuesday };
+            var service = new CurrencyRateService(Fakes.Fake<ICurrencyRateRepository>(("ReadCurrencyRates", a => stored)), container.Resolve<IBusinessDaysService>());
 
             var byDay = service.GetPreviousWorkingDayCurrencyRates("EUR", new DateTime(2024, 11, 10, 15, 0, 0), new DateTime(2024, 11, 14), ECurrencyTable.NBP_A);
 
@@ -73,17 +81,9 @@ namespace PrilaDex.Tests
             Assert.Same(friday, byDay[new DateTime(2024, 11, 12)]);
             Assert.Same(tuesday, byDay[new DateTime(2024, 11, 13)]);
             Assert.Null(byDay[new DateTime(2024, 11, 14)]);
-        }
 
-        [Fact]
-        public void CurrencyRates_RefuseABlankCodeAndTwoRatesOfOneDay()
-        {
-            rates.Stored.Add(new CurrencyRateDTO { Date = new DateTime(2024, 11, 8, 8, 0, 0) });
-            rates.Stored.Add(new CurrencyRateDTO { Date = new DateTime(2024, 11, 8, 12, 0, 0) });
-            var service = container.Resolve<ICurrencyRateService>();
-
-            Assert.Throws<ArgumentException>(() => service.GetPreviousWorkingDayCurrencyRates(" ", new DateTime(2024, 11, 12), new DateTime(2024, 11, 12), ECurrencyTable.Any));
-            var twice = Assert.Throws<MultipleCurrencyRatesException>(() => service.GetPreviousWorkingDayCurrencyRates("USD", new DateTime(2024, 11, 12), new DateTime(2024, 11, 12), ECurrencyTable.Any));
+            stored.Add(new CurrencyRateDTO { Date = new DateTime(2024, 11, 12, 12, 0, 0) });
+            var twice = Assert.Throws<MultipleCurrencyRatesException>(() => service.GetPreviousWorkingDayCurrencyRates("USD", new DateTime(2024, 11, 13), new DateTime(2024, 11, 13), ECurrencyTable.Any));
             Assert.Contains("(2) kurs waluty USD", twice.Message);
         }
 
@@ -115,6 +115,65 @@ namespace PrilaDex.Tests
             Assert.True(service.ExecuteOperation(new ExecuteOperationArgs("/Contractor", "ValueChanged", data)).HasErrors);
         }
 
+        static ExecuteOperationArgs ContractorChanged(XDocument data, string field, object oldValue, object newValue) => new ExecuteOperationArgs("/Contractor", "ValueChanged", data,
+            new Dictionary<string, object> { ["EventParams"] = new ExecuteEventOperationParams { FieldName = field, FieldPath = "/Contractor/" + field, OldValue = oldValue, NewValue = newValue } });
+
+        /// <summary>
+        /// The contractor form's field rules through the engine: a natural person takes the contact person's name; a new
+        /// name becomes the code unless the contractor is on documents, which the company database tells.
+        /// </summary>
+        [Fact]
+        public void ContractorFieldRules_ANaturalPersonTakesTheContactsNameAndTheCodeFollowsTheNameUnlessOnDocuments()
+        {
+            var engine = container.Resolve<IMainDataOperationsService>();
+            var data = XDocument.Parse("<Contractor><Id>5</Id><Name>Nowak</Name><Shortcut>Nowak</Shortcut><Subject>Osoba fizyczna</Subject><ContactPerson><FirstName>Jan</FirstName><SurName>Nowak</SurName></ContactPerson></Contractor>");
+
+            var person = engine.ExecuteOperation(ContractorChanged(data, "Subject", "Firma", "Osoba fizyczna")).ResultData.GetXDocument().Root;
+            Assert.Equal(("Jan", "Nowak", ""), ((string)person.Element("FirstName"), (string)person.Element("SurName"), (string)person.Element("ContactPerson").Element("FirstName")));
+            Assert.IsType<SqlException>(ShellCommonContractsTests.OnAnAbsentCompanyServer(() => engine.ExecuteOperation(ContractorChanged(data, "Name", "Nowak", "Nowak i Syn"))));
+        }
+
+        /// <summary>The contractor form's fields shown by the engine's UI metadata: a natural person's own names, the contact's hidden.</summary>
+        [Fact]
+        public void ContractorFieldVisibility_ANaturalPersonShowsItsOwnNamesAndHidesTheContacts()
+        {
+            string Visible(string subject) => container.Resolve<IMainUIMetadataService>().GetUIMetadata(new ExecuteUIOperationArgs("/Contractor", "GetUIMetadata", "<UIMetadata />",
+                XDocument.Parse("<Contractor><Subject>" + subject + "</Subject></Contractor>"), "Subject", new Dictionary<string, object>())).UIMetadata;
+            bool IsVisible(string metadata, string path) => (bool)XDocument.Parse(metadata).Root.Elements("Field").Single(f => (string)f.Attribute("DataXPath") == path).Attribute("IsVisible");
+
+            var person = Visible("Osoba fizyczna");
+            Assert.True(IsVisible(person, "/Contractor/FirstName"));
+            Assert.False(IsVisible(person, "/Contractor/ContactPerson/SurName"));
+            var company = Visible("Firma");
+            Assert.False(IsVisible(company, "/Contractor/FirstName"));
+            Assert.True(IsVisible(company, "/Contractor/ContactPerson/SurName"));
+        }
+
+        /// <summary>
+        /// The contractor form's checks: they ask the company database first; on the database's answers (given here) a wrong
+        /// NRB is a warning and an account given twice an error.
+        /// </summary>
+        [Fact]
+        public void ContractorValidation_AsksTheCompanyDatabaseAndWarnsOfAWrongNrbAndRefusesAnAccountGivenTwice()
+        {
+            var data = XDocument.Parse("<Contractor><Id>5</Id><Shortcut>Nowak</Shortcut><Name>Nowak</Name><MainAddress><Country>PL</Country></MainAddress>" +
+                "<ContractorsGroupPermissions><ContractorsGroupPermission><HasRight>true</HasRight></ContractorsGroupPermission></ContractorsGroupPermissions><BankAccounts>" +
+                "<BankAccount><Position>1</Position><AccountNo>61109010140000071219812874</AccountNo></BankAccount>" +
+                "<BankAccount><Position>2</Position><AccountNo>PL61109010140000071219812874</AccountNo></BankAccount>" +
+                "<BankAccount><Position>3</Position><AccountNo>61109010140000071219812875</AccountNo></BankAccount></BankAccounts></Contractor>");
+            ExecuteOperationArgs Validation() => new ExecuteOperationArgs("/Contractor", "Validation", new XDocument(data), new Dictionary<string, object> { ["IsEdited"] = true });
+            Assert.True(FromTheCompanyDatabase(ShellCommonContractsTests.OnAnAbsentCompanyServer(() => container.Resolve<IMainDataOperationsService>().ExecuteOperation(Validation()))));
+
+            var answered = container.CreateChildContainer();
+            answered.RegisterInstance(Fakes.Fake<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository>(("MaxContractorShortcutLength", a => 20)));
+            answered.RegisterInstance(Fakes.Fake<PrilaDex.Common.Metadata.API.Repositories.IContractorTradeDataRepository>());
+            answered.RegisterInstance(Fakes.Fake<PrilaDex.Common.Metadata.API.Repositories.IFkIntegrationSettingsRepository>());
+            var messages = answered.Resolve<ContractorDataOperationsService>().ExecuteOperation(Validation()).Messages;
+
+            Assert.Contains(messages, m => m.Severity == MessageSeverity.Warning && m.Message.Contains("'61109010140000071219812875' nie jest prawidłowym numerem NRB"));
+            Assert.Single(messages, m => m.Severity == MessageSeverity.Error && m.Message.EndsWith("Powtórzono rachunek: 61109010140000071219812874"));
+        }
+
         [Fact]
         public void SearchColumnFilter_WarnsWhenNoColumnIsTicked()
         {
@@ -129,16 +188,65 @@ namespace PrilaDex.Tests
             Assert.True(service.ExecuteOperation(Form("Read", true)).HasErrors);
         }
 
+        /// <summary>The other modules' reading of the interest settings runs the form's Read: the rates from the company database.</summary>
         [Fact]
-        public void ChargingInterest_SettingsReadIsRefusedWithoutTheFormsStoreAndOneNotifierReachesItsSubscribers()
+        public void ChargingInterest_TheSettingsAreReadFromTheCompanyDatabaseAndOneNotifierReachesItsSubscribers()
         {
-            var read = Assert.Throws<ChargingInterestSettingsException>(() => container.Resolve<IChargingInterestSettingsService>().GetChargingInterestSettings(ChargingInterestSubject.Company));
-            Assert.StartsWith("Błąd odczytu ustawień naliczania odsetek:", read.Message);
+            var read = ShellCommonContractsTests.OnAnAbsentCompanyServer(() => container.Resolve<IChargingInterestSettingsService>().GetChargingInterestSettings(ChargingInterestSubject.Company));
+            Assert.IsType<SqlException>(read);
 
             var heard = 0;
             container.Resolve<IChargingInterestChangeService>().ChargingInterestChanged += (sender, e) => heard++;
             container.Resolve<IChargingInterestChangeService>().FireChargingInterestChangeEvent();
             Assert.Equal(1, heard);
+        }
+
+        /// <summary>
+        /// The interest settings form saves its suggested defaults and reads them back under the keys and name it saves them
+        /// under; it shows the rates of the subject asked (the database's answers given here).
+        /// </summary>
+        [Fact]
+        public void ChargingInterest_TheFormReadsBackTheDefaultsItSavedAndTheSubjectsRates()
+        {
+            var saved = new List<PrilaDex.Common.Interfaces.Entities.CommonUserSetting>();
+            var answered = container.CreateChildContainer();
+            answered.RegisterInstance(Fakes.Fake<PrilaDex.Common.Interfaces.Entities.ICommonUserSettingsRepository>(
+                ("SaveSettings", a => { saved.AddRange((IList<PrilaDex.Common.Interfaces.Entities.CommonUserSetting>)a[0]); return null; }),
+                ("ReadSetting", a => saved.SingleOrDefault(x => (x.App, x.SettingKey, x.SettingName) == ((string)a[1], (string)a[2], (string)a[3])))));
+            answered.RegisterInstance(Fakes.FakeWithEmptyLists<PrilaDex.Common.Business.Interfaces.Metadata.Repositories.IStatutoryInterestRateRepository>(("GetStatutoryInterestRatetData", a =>
+                new[] { new PrilaDex.Common.Business.Interfaces.ChargingInterest.Entity.StatutoryInterestRateEntity { Id = 3, Yearly = 11.25m, InterestSubject = (short)(ChargingInterestSubject)a[0] } })));
+            var form = answered.Resolve<PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestDataOperationsService>();
+            var subject = new Dictionary<string, object> { ["ChargingInterestSubject"] = ChargingInterestSubject.NaturalPerson };
+
+            form.ExecuteOperation(new ExecuteOperationArgs("/ChargingInterest", "Update", XDocument.Parse(
+                "<ChargingInterest><SuggestedPaymentDate>14</SuggestedPaymentDate><SuggestedChargingInterestMethod>1</SuggestedChargingInterestMethod><SuggestedInterestRate>12</SuggestedInterestRate></ChargingInterest>"), subject));
+            var read = form.ExecuteOperation(new ExecuteOperationArgs("/ChargingInterest", "Read", null, subject)).ResultData.GetXDocument().Root;
+
+            Assert.Equal(("14", "1", "12"), ((string)read.Element("SuggestedPaymentDate"), (string)read.Element("SuggestedChargingInterestMethod"), (string)read.Element("SuggestedInterestRate")));
+            Assert.Equal(("3", "1"), ((string)read.Descendants("Id").Single(), (string)read.Descendants("InterestSubject").Single()));
+        }
+
+        /// <summary>The interest settings form through the engine: a row added, yearly and daily kept in step, too large a rate refused.</summary>
+        [Fact]
+        public void ChargingInterest_TheFormAddsARowKeepsYearlyAndDailyInStepAndRefusesTooLargeARate()
+        {
+            var engine = container.Resolve<IMainDataOperationsService>();
+            var data = engine.ExecuteOperation(new ExecuteOperationArgs("/ChargingInterest", "AddItemToList", XDocument.Parse("<ChargingInterest />"))).ResultData;
+            Assert.Equal("R", (string)data.GetXDocument().Descendants("InterestPeriodType").Single());
+            XDocument Changed(string field, decimal value)
+            {
+                var row = XDocument.Parse(data.ToString());
+                row.Descendants("StatutoryInterestRate").Single().SetElementValue(field, value);
+                return engine.ExecuteOperation(new ExecuteOperationArgs("/ChargingInterest", "ValueChanged", row, new Dictionary<string, object>
+                {
+                    ["EventParams"] = new ExecuteEventOperationParams { FieldName = field, FieldPath = "/ChargingInterest/StatutoryInterestRatesData/StatutoryInterestRate[1]/" + field, NewValue = value },
+                })).ResultData.GetXDocument();
+            }
+
+            Assert.Equal(0.0365m, decimal.Parse(Changed("Yearly", 13.3225m).Descendants("Daily").Single().Value, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(365m, decimal.Parse(Changed("Daily", 1m).Descendants("Yearly").Single().Value, System.Globalization.CultureInfo.InvariantCulture));
+            var tooLarge = engine.ExecuteOperation(new ExecuteOperationArgs("/ChargingInterest", "Validation", Changed("Daily", 30m)));
+            Assert.Equal("Za duża wartość w polu 'Dziennie'.", Assert.Single(tooLarge.Messages).Message);
         }
     }
 }

@@ -103,6 +103,46 @@ namespace PrilaDex.Tests
             Assert.Null(state.GetSelectionFilter());
             Assert.True(state.GetAllRowsSelected(10));
         }
+        /// <summary>
+        /// The texts put in the information area are kept in the one message store (an empty one only clears the area) until
+        /// it is cleared; its list is the message store view's (WPF: the list's column converters do not load under Mono).
+        /// </summary>
+        [Fact]
+        public void TheMessageStoreKeepsTheInformationAreasTextsUntilCleared()
+        {
+            var c = Shell.Value;
+            var store = c.Resolve<IMessageStore>();
+            store.ClearMessagesList();
+            var messages = c.Resolve<IShowMessage>();
+            messages.AddMessage("Zapisano dokument FS 2/2026", MessageType.Information);
+            messages.ClearMessage();
+            messages.AddMessage("Brak kursu waluty USD", MessageType.Warning);
+
+            Assert.Equal(new[] { (1, "Zapisano dokument FS 2/2026"), (2, "Brak kursu waluty USD") }, c.Resolve<IMessageStore>().MessagesList.Select(m => (m.Id, m.Message)));
+            var stop = Record.Exception(() => c.Resolve<PrilaDex.Common.ApplicationLayer.Interfaces.IMessagesListQueryableSource>()).GetBaseException();
+            Assert.IsType<TypeLoadException>(stop);
+            Assert.Contains("PresentationFramework", stop.Message);
+            store.ClearMessagesList();
+            Assert.Empty(store.MessagesList);
+        }
+
+        /// <summary>The import mapping window's schemes (the window is WPF): the user's schemes of a kind, from the company database.</summary>
+        [Fact]
+        public void TheImportSchemesAreReadFromTheCompanyDatabase()
+        {
+            var saved = PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.ConnectionString;
+            PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.ConnectionString = "Server=localhost,1;Database=Firma;User Id=u;Password=p;Connect Timeout=1";
+            try
+            {
+                var schemes = Shell.Value.Resolve<PrilaDex.Common.Interfaces.Entities.ICommonImportSchemesRepository>();
+                Assert.IsType<System.Data.SqlClient.SqlException>(Record.Exception(() => schemes.GetAllImportScheme(1, (short)PrilaDex.Common.Controls.ImportSchemeType.Contractor)));
+            }
+            finally
+            {
+                PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.ConnectionString = saved;
+            }
+        }
+
         [Fact]
         public void TheShellsWebPreviewTakesTheWebBrowserWhereNoWebView2RuntimeIs()
         {

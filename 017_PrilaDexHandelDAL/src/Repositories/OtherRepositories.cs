@@ -1,3 +1,5 @@
+using PrilaDex.Common.Business.Interfaces.CurrencyRate.DTO;
+using PrilaDex.Common.Business.Interfaces.CurrencyRate.Enums;
 using PrilaDex.Common.Business.Interfaces.Metadata.Repositories;
 using PrilaDex.Handel.BusinessLayer.Entities;
 using PrilaDex.Handel.BusinessLayer.Interfaces.Documents;
@@ -25,7 +27,8 @@ namespace PrilaDex.Handel.Dal.Repositories
     /// returned entities are detached and only the Currency reference loaded here can be used
     /// afterwards.
     /// </summary>
-    public class CurrencyRateRepository : PrilaDex.Handel.Core.Interfaces.Repositories.Products.ICurrencyRateRepository
+    public class CurrencyRateRepository : PrilaDex.Handel.Core.Interfaces.Repositories.Products.ICurrencyRateRepository,
+        PrilaDex.Common.Business.Interfaces.CurrencyRate.Repositories.ICurrencyRateRepository
     {
         private readonly ITradeDbContextFactory tradeDbContextFactory;
 
@@ -149,6 +152,18 @@ namespace PrilaDex.Handel.Dal.Repositories
             }
 
             return new List<CurrencyRate> { };
+        }
+
+        /// <summary>
+        /// The rates of the currency of each day from the first to the last (both included), for the common business's
+        /// daily rates. The trade database keeps one table of rates (HM.CurrencyRate has no table column): each table asked gives them.
+        /// </summary>
+        public IList<CurrencyRateDTO> ReadCurrencyRates(string currencyCode, DateTime beginDate, DateTime endDate, ECurrencyTable table)
+        {
+            DateTime from = beginDate.Date, to = endDate.Date.AddDays(1);
+            using (ITradeDbContext db = tradeDbContextFactory.Create())
+                return db.CurrencyRates.Where(cr => cr.Currency.Shortcut == currencyCode && cr.Date >= from && cr.Date < to)
+                    .OrderBy(cr => cr.Date).Select(cr => cr.Date).ToList().ConvertAll(date => new CurrencyRateDTO { Date = date });
         }
 
         /// <summary>

@@ -135,7 +135,8 @@ namespace PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Serv
 
             // All three suggested defaults must exist in the common settings. A missing key aborts
             // the read with an exception, while a value that cannot be parsed quietly becomes 0.
-            var chargingInterestSetting = commonUserSettingsRepository.ReadSettings(null, ChargingInterestAppName, ChargingInterestSettingName);
+            var chargingInterestSetting = Enum.GetValues(typeof(ChargingInterestSettings)).Cast<ChargingInterestSettings>()
+                .Select(s => commonUserSettingsRepository.ReadSetting(null, ChargingInterestAppName, s.GetDescription(), ChargingInterestSettingName)).Where(s => s != null).ToList();
 
             var paymentdate = chargingInterestSetting.Where(y => y.SettingKey == ChargingInterestSettings.PaymentDate.GetDescription()).Select(y => y.Value).FirstOrDefault();
             if (paymentdate != null)
