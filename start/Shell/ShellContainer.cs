@@ -129,6 +129,7 @@ namespace PrilaDex.Shell
             RegisterRecordOperations(c);
             RegisterChangeLog(c);
             RegisterAccountancyUsersRoles(c);
+            RegisterCommonBusinessForms(c);
 
             RegisterByConvention(c);
         }
@@ -158,8 +159,8 @@ namespace PrilaDex.Shell
         /// <summary>
         /// 011's services that the Shell can build: the engine's bank-account lookup (under each form's
         /// BankAccounts) and the FK dictionary without the FK program, the contractor code's length from the
-        /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor, interest-settings and grid
-        /// layout forms join the engine where their repositories are registered (see RegisterFKApiServices).
+        /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor and interest-settings forms
+        /// are in RegisterCommonBusinessForms, its grid layout form in RegisterLicencingListsAndLayouts.
         /// </summary>
         public static void RegisterCommonBusinessServices(IUnityContainer c)
         {
@@ -314,8 +315,8 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// The engine's record operations that no part's namespace of 001 holds: the edit locks of every form's record
-        /// (the lock service), the contractor's record (the common contractors) and 011's contractor form (its checks,
-        /// field events and UI metadata). The trade documents' records are 001's (RegisterTradeDataOperations).
+        /// (the lock service) and the contractor's record (the common contractors; 011's contractor form is
+        /// RegisterCommonBusinessForms'). The trade documents' records are 001's (RegisterTradeDataOperations).
         /// </summary>
         public static void RegisterRecordOperations(IUnityContainer c)
         {
@@ -323,12 +324,8 @@ namespace PrilaDex.Shell
             {
                 typeof(PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations.RecordLockDataOperationsService),
                 typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorRecordDataOperationsService),
-                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorDataOperationsService),
-                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorEventsDataOperationsService),
             })
                 c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
-            c.RegisterType<IUIMetadataService, PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService>(
-                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService).FullName);
         }
 
         /// <summary>
@@ -354,6 +351,31 @@ namespace PrilaDex.Shell
             c.RegisterType<UsersAcc.Interfaces.Repositories.IUserRolesViewRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
             c.RegisterType<UsersAcc.Interfaces.Repositories.IOperationsRoleViewRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
             c.RegisterType<UsersAcc.Interfaces.Repositories.IOperationAccRepository, global::Accountancies.DAL.Repositories.UsersAccRepository>();
+        }
+
+        /// <summary>
+        /// 011's contractor form (its defaults and checks, its field rules, its fields' visibility) and interest settings form
+        /// for the engine, with the stores they take: the contractors' checks on the company database, the NRB check and the
+        /// statutory interest rates; the daily currency rates from the trade database (017's CurrencyRateRepository);
+        /// 013's message store (one for the program) and the users' import schemes.
+        /// </summary>
+        public static void RegisterCommonBusinessForms(IUnityContainer c)
+        {
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorEventsDataOperationsService),
+                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.ChargingInterest.Services.ChargingInterestDataOperationsService),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            var visibility = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService);
+            c.RegisterType(typeof(IUIMetadataService), visibility, visibility.FullName);
+            c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IContractorTradeDataRepository, PrilaDex.Handel.Dal.Repositories.ContractorTradeDataRepository>();
+            c.RegisterType<PrilaDex.App.Interfaces.Services.IBankAccountsService, PrilaDex.App.Interfaces.Services.BankAccountsService>();
+            c.RegisterType<PrilaDex.Common.Business.Interfaces.Metadata.Repositories.IStatutoryInterestRateRepository, PrilaDex.Common.Business.Infrastructure.DAL.Repositories.StatutoryInterestRateRepository>();
+            c.RegisterType<PrilaDex.Common.Business.Interfaces.CurrencyRate.Repositories.ICurrencyRateRepository, PrilaDex.Handel.Dal.Repositories.CurrencyRateRepository>();
+            Single<IMessageStore, MessageStore>(c);
+            c.RegisterType<PrilaDex.Common.Interfaces.Entities.ICommonImportSchemesRepository, PrilaDex.Common.SQL.DAL.Repositories.CommonImportSchemesRepository>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>
