@@ -4,8 +4,8 @@ using PrilaDex.Users.Interfaces.DTO;
 namespace PrilaDex.Administration.Interfaces
 {
     /// <summary>
-    /// Logs a user on to the open company without asking for the password again (a company
-    /// change), and asks for a log-on when one is needed.
+    /// Logs the user of a company change on to the company it opened (through the host's log-on to
+    /// that company), and asks for a log-on when one is needed.
     /// </summary>
     public interface ILoginService2
     {

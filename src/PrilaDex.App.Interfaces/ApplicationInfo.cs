@@ -12,7 +12,7 @@ namespace PrilaDex.App.Interfaces
     /// status strip and 016's licence registration tell it); the shell, whose module is the trade
     /// program's, is not.
     /// </summary>
-    public class ApplicationInfo : IApplicationInfo, ILicencesAdminApp
+    public class ApplicationInfo : IApplicationInfo, ILicencesAdminApp, IProductLineInfo
     {
         private readonly IDatabaseManager databaseManager;
 

@@ -132,6 +132,7 @@ namespace PrilaDex.Shell
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
             RegisterLicencingListsAndLayouts(c);
+            RegisterCompanyChangeAccountsAndCloudUser(c);
 
             RegisterByConvention(c);
         }
@@ -297,6 +298,28 @@ namespace PrilaDex.Shell
             var layouts = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.UserSettings.Services.UserSettingsDataOperationsService);
             c.RegisterType(typeof(IDataOperationsService), layouts, layouts.FullName);
             c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IWorkParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
+        }
+
+        /// <summary>
+        /// 014/015's company services: the company change's log-on (the one LoginService, which logs the user on to the
+        /// company the change opened through the launch flow's log-on) and the program's state, the company's bank
+        /// accounts and currency list, and the cloud user of the e-archive key screen (014's adapter on one cloud-user
+        /// service; the company-key verifier is a cloud service that is not here, optional as on that screen), and the
+        /// product line that the company screens read (the one ApplicationInfo).
+        /// </summary>
+        public static void RegisterCompanyChangeAccountsAndCloudUser(IUnityContainer c)
+        {
+            c.RegisterType<IProductLineInfo, ApplicationInfo>();
+            c.RegisterType<ILoginService2, LoginService>();
+            Single<IAppStateManager, AppStateManager>(c);
+            c.RegisterType<PrilaDex.Company.Interfaces.Services.ICompanyBankInfoService, PrilaDex.Company.Interfaces.Services.CompanyBankInfoService>();
+            c.RegisterType<PrilaDex.Company.Interfaces.Repositories.ICurrencyRepository, PrilaDex.Company.Interfaces.Repositories.CurrencyRepository>();
+            c.RegisterSingleton<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdService, PrilaDex.Company.ApplicationLayer.Services.CurrentUserSymfoniaIdService>(
+                new Unity.Injection.InjectionConstructor(new Unity.Injection.OptionalParameter<PrilaDex.Company.Interfaces.Services.IArchCompanyIdVerifierService>(),
+                    new Unity.Injection.ResolvedParameter<PrilaDex.Company.Interfaces.Services.ICompanyDataService>(),
+                    new Unity.Injection.ResolvedParameter<Lazy<Symfonia.Authorization.Application.Interfaces.IAuthSessionManager>>()));
+            Single<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdController, PrilaDex.Company.ApplicationLayer.Services.CurrentUserSymfoniaIdController>(c);
+            Single<Symfonia.Common.Subjects.Interfaces.ICurrentUserSymfoniaIdControllerCMN, PrilaDex.Company.ApplicationLayer.Services.CurrentUserSymfoniaIdControllerAdapter>(c);
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

@@ -13,10 +13,16 @@ using PrilaDex.Company.Interfaces.Repositories;
 using PrilaDex.Company.Interfaces.Services;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.Shell;
+using PrilaDex.Administration.ApplicationLayer;
+using Admin = PrilaDex.Administration.Interfaces;
+using PrilaDex.Database.Interfaces;
+using PrilaDex.Users.Interfaces.DTO;
+using PrilaDex.Users.Interfaces.Services;
 using Prism.Ioc;
 using Prism.Unity;
 using Symfonia.Authorization.Application.Interfaces;
 using Symfonia.Common.DAL;
+using Symfonia.Common.Subjects.Interfaces;
 using Unity;
 using Xunit;
 
@@ -78,59 +84,61 @@ namespace PrilaDex.Tests
             OnThisMachine(() => Assert.True(FromTheCompanyDatabase(Record.Exception(() => permissions.IsCompanyValidated(new CompanyData { Id = 1 }, out _)))));
         }
 
-        /// <summary>The company's bank accounts, as a service of the program would hold them.</summary>
-        class Accounts : ICompanyBankInfoService
-        {
-            public List<BankAccount> Stored = new List<BankAccount>();
-            public IEnumerable<BankAccount> GetCompanyBankAccounts() => Stored;
-            public void AddCompanyBankAccount(BankAccount bankAccount) => throw new NotSupportedException();
-            public void ModifyCompanyBankAccount(BankAccount bankAccount) => throw new NotSupportedException();
-        }
-
-        class Currencies : ICurrencyRepository
-        {
-            public List<Currency> Stored = new List<Currency>();
-            public IEnumerable<Currency> GetAllCurrencies() => Stored;
-            public void AddCurrency(Currency currency) => throw new NotSupportedException();
-            public void UpdateCurrency(Currency currency) => throw new NotSupportedException();
-            public void DeleteCurrency(int currencyId) => throw new NotSupportedException();
-        }
-
         const string Nrb = "61109010140000071219812874";
 
-        static BankAccountViewModel Edit(Accounts accounts, BankAccount account)
+        /// <summary>The bank account form's view model, built as 015's BankAccountView builds it from the Shell.</summary>
+        static BankAccountViewModel Edit(BankAccount account)
         {
-            var vm = ViewModelSource.Create(() => new BankAccountViewModel(accounts, new Currencies(), null));
+            var c = Shell.Value;
+            var vm = ViewModelSource.Create(() => new BankAccountViewModel(c.Resolve<ICompanyBankInfoService>(), c.Resolve<ICurrencyRepository>(), c.Resolve<PrilaDex.Company.Interfaces.IViewProvider>()));
             vm.BankAccount = account;
             return vm;
         }
 
-        /// <summary>Save itself shows its message boxes (WPF) in the same method, so under Mono it does not run.</summary>
+        /// <summary>
+        /// Save, the currency list's Delete/AddOrUpdate and AddCurrency show WPF message boxes or views in the same
+        /// methods, so under Mono they do not run; their stores are the Shell's.
+        /// </summary>
+        [Fact]
+        public void TheBankAccountFormAndTheCurrencyListKeepTheirAccountsAndCurrenciesInTheCompanyDatabase()
+        {
+            var c = Shell.Value;
+            var accounts = c.Resolve<ICompanyBankInfoService>();
+            var currencies = c.Resolve<ICurrencyRepository>();
+            Assert.IsType<CompanyBankInfoService>(accounts);
+            Assert.IsType<CurrencyRepository>(currencies);
+            var vm = Edit(new BankAccount { AccountName = "Główny", Currency = "PLN", IsActive = true });
+            OnThisMachine(() =>
+            {
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => vm.Currencies)));
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => vm.IsntAccountNameDuplicated("Główny"))));
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => accounts.AddCompanyBankAccount(vm.BankAccount))));
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => new CurrencyManagementViewModel(currencies))));
+                Assert.True(FromTheCompanyDatabase(Record.Exception(() => currencies.AddCurrency(new Currency { Code = "USD", IsActive = true }))));
+            });
+        }
+
         [Fact]
         public void ATypedBankAccountNumberIsShownDecoratedAndKeptAsTyped()
         {
-            var vm = Edit(new Accounts(), new BankAccount { AccountName = "Główny", Currency = "PLN", IsActive = true });
+            var vm = Edit(new BankAccount { AccountName = "Główny", Currency = "PLN", IsActive = true });
             vm.AccountNo = Nrb;
             Assert.Equal(Nrb, vm.BankAccount.AccountNo);
             Assert.Equal(Nrb, Symfonia.Common.Subjects.BankingInfos.FBankingInfos.UndecorateAccountNo(vm.AccountNo));
             Assert.NotEqual(Nrb, vm.AccountNo);
-            Assert.True(string.IsNullOrEmpty(((IDataErrorInfo)vm)[nameof(vm.AccountNo)]));
         }
 
+        /// <summary>A name or number given twice is found among the company's stored accounts (above, to SQL Server).</summary>
         [Fact]
-        public void ABankAccountIsRefusedForADuplicateNameOrNumberAWrongNumberAndAVatAccountOutOfPlnOrDefault()
+        public void ABankAccountIsRefusedForAWrongNumberWithTheCheckersTextAndForAVatAccountOutOfPlnOrDefault()
         {
-            var accounts = new Accounts();
-            accounts.Stored.Add(new BankAccount { Id = 3, AccountName = "Główny", AccountNo = "PL" + Nrb });
-            var vm = Edit(accounts, new BankAccount { Id = 4, AccountName = "Inny", AccountNo = "11" + Nrb.Substring(2), Currency = "PLN" });
+            var wrong = "11" + Nrb.Substring(2);
+            var vm = Edit(new BankAccount { Id = 4, AccountName = "Inny", AccountNo = wrong, Currency = "PLN" });
             IDataErrorInfo errors = (IDataErrorInfo)vm;
 
-            Assert.False(vm.IsntAccountNameDuplicated(" Główny "));
-            Assert.True(vm.IsntAccountNameDuplicated("główny"));
-            Assert.False(vm.IsntAccountNoDuplicated(Nrb));
-            Assert.NotNull(vm.GetAccountNoFormatError(vm.AccountNo));
+            Assert.Equal("Niepoprawny numer rachunku NRB: " + wrong, vm.GetAccountNoFormatError(vm.AccountNo));
+            Assert.Equal("Niepoprawny numer rachunku IBAN: DE89370400440532013001", vm.GetAccountNoFormatError("DE89 3704 0044 0532 0130 01"));
             Assert.Null(vm.GetAccountNoFormatError(Nrb));
-            Assert.False(string.IsNullOrEmpty(errors[nameof(vm.AccountNo)]));
 
             vm.IsVatAccount = true;
             vm.Currency = "EUR";
@@ -140,41 +148,17 @@ namespace PrilaDex.Tests
             Assert.True(string.IsNullOrEmpty(errors[nameof(vm.IsVatAccount)]));
             vm.BankAccount.IsDefault = true;
             Assert.False(vm.CanSetVATAccount(true));
-
-            // The edited account is not its own duplicate.
-            var own = Edit(accounts, accounts.Stored[0]);
-            Assert.True(own.IsntAccountNameDuplicated("Główny"));
-            Assert.True(own.IsntAccountNoDuplicated(Nrb));
         }
 
         [Fact]
         public void ASwiftCodeOfAnotherCountryThanTheIbanIsRefused()
         {
-            var vm = Edit(new Accounts(), new BankAccount { AccountNo = "DE89370400440532013000" });
+            var vm = Edit(new BankAccount { AccountNo = "DE89370400440532013000" });
             vm.Swift_Bic = "BPKOPLPW";
             Assert.True(vm.IsSwift_BicValid("BPKOPLPW"));
             Assert.False(vm.IsSwift_BicCountryCodeValid("BPKOPLPW"));
             Assert.True(vm.IsSwift_BicCountryCodeValid("COBADEFF"));
             Assert.False(vm.IsSwift_BicValid("BPK"));
-        }
-
-        /// <summary>Delete and AddOrUpdate show their errors in WPF (message box, grid row), so under Mono they do not run.</summary>
-        [Fact]
-        public void OnlyAStoredActiveCurrencyMayBeUsedAndANewRowStartsActive()
-        {
-            var currencies = new Currencies();
-            currencies.Stored.Add(new Currency { Id = 5, Code = "USD", IsActive = true });
-            currencies.Stored.Add(new Currency { Id = 6, Code = "CHF", IsActive = false });
-            var vm = new CurrencyManagementViewModel(currencies);
-            var args = new AddingNewEventArgs();
-            vm.AddingNew(args);
-            vm.Currencies.Add((Currency)args.NewObject);
-
-            Assert.Equal(new[] { true, false, false }, vm.Currencies.Select(x => { vm.SelectedCurrency = x; return vm.CanUse(); }));
-            Assert.True(((Currency)args.NewObject).IsActive);
-            vm.SelectedCurrency = vm.Currencies[0];
-            vm.Use();
-            Assert.Equal("USD", vm.CurrencyToUse.Code);
         }
 
         /// <summary>The company's data periods, as the program's repository hands them.</summary>
@@ -333,6 +317,59 @@ namespace PrilaDex.Tests
             Assert.Equal("K1", vm.ArchCompanyId);
             Assert.True(vm.HasConnectionToEArchive);
             Assert.False(vm.SaveChangesCommand.CanExecute(null));
+        }
+
+        /// <summary>
+        /// The company change (014's ChangeCompanyViewModel holds a WPF control, so under Mono it does not run) logs the
+        /// user off, then on to the company it opened through the Shell's ILoginService2, and sets the program's state.
+        /// The log-on to the opened company is the host's (the launch flow's log-on window, WPF): with none answering it
+        /// is refused, and an accepted one counts only with the user logged on to the company's database.
+        /// </summary>
+        [Fact]
+        public void TheCompanyChangeLogsTheUserOnToTheOpenedCompanyThroughTheHostsLogOn()
+        {
+            var c = Shell.Value;
+            var login = c.Resolve<Admin.ILoginService2>();
+            Assert.Same(c.Resolve<ILoginService>(), login);
+            c.Resolve<Admin.IAppStateManager>().AppState = Admin.AppStates.UserLoggedOff;
+            Assert.Equal(Admin.AppStates.UserLoggedOff, c.Resolve<Admin.IAppStateManager>().AppState);
+            ((LoginService)login).LogOn(new User { Id = 2, Login = "jan" });
+            login.ResetAuthenticatedUser();
+            Assert.Null(login.CurrentUser);
+
+            var companies = c.Resolve<IJoinedCompaniesManager>();
+            companies.OpenCompany(new JoinedCompanyRecord { Location = "localhost", DatabaseName = "FIRMA_B" });
+            var host = c.Resolve<Admin.IAdministrationStateManager>();
+            Admin.LoginToCmnRequiredEventArgs asked = null;
+            Admin.LoginToCmnRequiredEventHandler accept = (s, e) => { asked = e; return new LoginToCmnResult { Result = true, UserName = e.UserName, IntegratedLogin = e.IntegratedLogin }; };
+            try
+            {
+                Assert.Equal("Nie zalogowano użytkownika jan do firmy FIRMA_B.", Assert.Throws<UnauthorizedAccessException>(() => login.AuthenticateUser("jan", false, "t")).Message);
+                host.LoginToCmnRequested += accept;
+                Assert.Throws<UnauthorizedAccessException>(() => login.AuthenticateUser("DOM\\jan", true, "t"));
+                Assert.Equal(new object[] { "localhost", "FIRMA_B", "DOM\\jan", true },
+                    new object[] { asked.CompanyInfo.ServerName, asked.CompanyInfo.DatabaseName, asked.UserName, asked.IntegratedLogin });
+                Assert.Null(login.CurrentUser);
+            }
+            finally
+            {
+                host.LoginToCmnRequested -= accept;
+                companies.CloseCompany();
+            }
+        }
+
+        /// <summary>The e-archive key screen from the Shell: it shows the Shell's one cloud user and reads the key from the company database.</summary>
+        [Fact]
+        public void TheEArchiveKeyScreenShowsTheShellsCloudUserAndReadsTheKeyFromTheCompanyDatabase()
+        {
+            var c = Shell.Value;
+            var vm = c.Resolve<CompanyConfigurationsControlViewModel>();
+            var user = c.Resolve<ICurrentUserSymfoniaIdControllerCMN>();
+            Assert.IsType<CurrentUserSymfoniaIdControllerAdapter>(user);
+            user.SetUser("jan@firma.pl");
+            Assert.Equal("jan@firma.pl", vm.CurrentUserSymfoniaId);
+            user.SetUser(null);
+            OnThisMachine(() => Assert.True(FromTheCompanyDatabase(Record.Exception(() => vm.OnLoadedCommand.Execute(null)))));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using PrilaDex.Company.ApplicationLayer.Services;
 using PrilaDex.Company.Interfaces.Services;
 using PrilaDex.Navigation.Interfaces;
 using PrilaDex.Shell;
@@ -10,7 +9,6 @@ using Symfonia.Common.Defs;
 using Symfonia.Common.Subjects.BankingInfos;
 using Symfonia.Common.UI.OGS;
 using Unity;
-using Unity.Resolution;
 using Xunit;
 
 namespace PrilaDex.Tests
@@ -31,15 +29,14 @@ namespace PrilaDex.Tests
 
         /// <summary>
         /// The cloud-ID user's name goes to the status strip of the administration module (014's controller
-        /// hands each user change to 015's UI controller); other modules show nothing. The company-key
-        /// verifier of 014's service is a cloud service that is not here, so the service is handed in.
+        /// hands each user change to 015's UI controller); other modules show nothing.
         /// </summary>
         [Fact]
         public void CloudIdUser_ShownInTheStatusStripOfTheAdministrationModuleOnly()
         {
-            var service = new CurrentUserSymfoniaIdService(null, null, null);
-            var ui = Shell().Resolve<ICurrentUserSymfoniaIdUIController>(new DependencyOverride<ICurrentUserSymfoniaIdService>(service));
-            new CurrentUserSymfoniaIdController(service, ui);
+            var c = Shell();
+            var service = c.Resolve<ICurrentUserSymfoniaIdService>();
+            c.Resolve<ICurrentUserSymfoniaIdController>();
             string moduleCode = FApplication.Info.MainModuleCode;
             var strip = new StatusStrip();
             FOGS.FStatusStrip.StatusStrip = strip;

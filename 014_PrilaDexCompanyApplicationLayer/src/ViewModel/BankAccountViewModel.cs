@@ -244,7 +244,7 @@ namespace PrilaDex.Company.ApplicationLayer.ViewModel
                 : FBankingInfos.ValidateAccountIsNRB(accountNo);
 
             if (operationResult?.Error == true)
-                errorMessage = $"{operationResult.GetUsersInfos()}";
+                errorMessage = string.Join(Environment.NewLine, operationResult.GetUsersInfos());
 
             return errorMessage;
         }
