@@ -31,7 +31,7 @@ namespace PrilaDex.Shell
         /// <summary>
         /// The application takes its modules (FApplication.AcceptModules: what needs the company waits for the instance,
         /// which the launch flow enters once a company is open); those that registered with the modules container
-        /// finish once all are initialised.
+        /// finish once all are initialised. 006's arrangement watch (BasUpdateService) then listens to the changes.
         /// </summary>
         protected override void InitializeModules()
         {
@@ -39,6 +39,7 @@ namespace PrilaDex.Shell
             base.InitializeModules();
             foreach (var module in Container.Resolve<IModulesContainer>().ResolveAll<IPostInitializableModule>())
                 module.PostInitialize();
+            Container.Resolve<PrilaDex.FK.Api.Interfaces.Services.IBasUpdateService>();
         }
 
         /// <summary>The modules that registered with the modules container take their leave as the program ends.</summary>

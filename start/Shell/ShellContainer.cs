@@ -132,6 +132,7 @@ namespace PrilaDex.Shell
             RegisterTradeDataOperations(c);
             RegisterTradeInfrastructure(c);
             RegisterLicencingListsAndLayouts(c);
+            RegisterFKDataLayer(c);
 
             RegisterByConvention(c);
         }
@@ -139,10 +140,8 @@ namespace PrilaDex.Shell
         /// <summary>
         /// 006's declaration forms' operations for the metadata engine (MainDataOperationsService takes
         /// them all), the EDP entry rules that EDPEntriesService takes lazily, and the posting date's
-        /// year changes for the FK dictionaries (the one DateProvider). The forms' services
-        /// on the FK database's repositories (CIT-ST, VAT-UE, declaration parameters, JPK_KR_PD settings,
-        /// FK dictionaries) join them where that layer is registered: the engine is built from all of
-        /// its services at once, and one that cannot be built would stop it for every part.
+        /// year changes for the FK dictionaries (the one DateProvider). The forms' services on the FK
+        /// database's repositories join them in RegisterFKDataLayer.
         /// </summary>
         public static void RegisterFKApiServices(IUnityContainer c)
         {
@@ -160,7 +159,7 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// 011's services that the Shell can build: the engine's bank-account lookup (under each form's
-        /// BankAccounts) and the FK dictionary without the FK program, the contractor code's length from the
+        /// BankAccounts), the contractor code's length from the
         /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor, interest-settings and grid
         /// layout forms join the engine where their repositories are registered (see RegisterFKApiServices).
         /// </summary>
@@ -169,7 +168,6 @@ namespace PrilaDex.Shell
             foreach (var service in new[]
             {
                 typeof(PrilaDex.Common.Business.ApplicationLayer.Server.BankAccounts.Services.BankAccountsDataOperationsService),
-                typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Dictionaries.FKDictionaryDataOperationsServiceMock),
             })
                 c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
             c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
@@ -297,6 +295,67 @@ namespace PrilaDex.Shell
             var layouts = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.UserSettings.Services.UserSettingsDataOperationsService);
             c.RegisterType(typeof(IDataOperationsService), layouts, layouts.FullName);
             c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IWorkParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
+        }
+
+        /// <summary>
+        /// 006's FK data layer (PrilaDex.FK.Api.DAL.Repositories, on the FK tables of the company database) and what
+        /// stands on it: the countries of 017's CountryRepository, the users' operations history, the copy's year and
+        /// document type checks; the e-declarations' models (one provider for the program) and data plug-ins by the key
+        /// of the declaration's type and form variant, as their definitions' files are named (CIT-8E_4, VIU-DO_2); the
+        /// declaration forms' operations for the metadata engine (CIT-ST copy and import, VAT-UE corrections, the
+        /// declaration parameters, the JPK_KR_PD settings) and the FK dictionaries, which serve FKDictionaryElement in
+        /// place of 011's stand-in for a program without FK; 006's arrangement watch (BasUpdateService), one for the program.
+        /// </summary>
+        public static void RegisterFKDataLayer(IUnityContainer c)
+        {
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IPeriodRepository, PrilaDex.FK.Api.DAL.Repositories.PeriodRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IDocumentRepository, PrilaDex.FK.Api.DAL.Repositories.DocumentRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IDocumentFeatureRepository, PrilaDex.FK.Api.DAL.Repositories.DocumentFeatureRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IAccountingRecordsRepository, PrilaDex.FK.Api.DAL.Repositories.AccountingRecordsRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IAccountingDocumentSerializationRepository, PrilaDex.FK.Api.DAL.Repositories.AccountingDocumentSerializationRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IAccountsPlanRepository, PrilaDex.FK.Api.DAL.Repositories.AccountsPlanRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IMarkerRepository, PrilaDex.FK.Api.DAL.Repositories.MarkerRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IGenericRepository<PrilaDex.FK.Api.Interfaces.DTO.AccountMarkersDTO>, PrilaDex.FK.Api.DAL.Repositories.AccountMarkersRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IGenericRepository<PrilaDex.FK.Api.Interfaces.DTO.AccountingArrangementDTO>, PrilaDex.FK.Api.DAL.Repositories.AccountingArrangementsRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.INonTaxAccountsRepository, PrilaDex.FK.Api.DAL.Repositories.NonTaxAccountsRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IOSSProcedureRepository, PrilaDex.FK.Api.DAL.Repositories.OSSProcedureRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationPatternsRepository, PrilaDex.FK.Api.DAL.Repositories.DeclarationPatternsRepository>();
+            c.RegisterType<PrilaDex.JPK_SF.Interfaces.Repositories.IDeclarationParametersRepository, PrilaDex.FK.Api.DAL.Repositories.DeclarationParametersRepository>();
+            foreach (var contract in new[] { typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationsRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationRepository),
+                typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationDataRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IVAT_UEDeclarationRepository) })
+                c.RegisterType(contract, typeof(PrilaDex.FK.Api.DAL.Repositories.DeclarationsRepository));
+            foreach (var contract in new[] { typeof(PrilaDex.FK.Api.Interfaces.Repositories.IEDPEntriesRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IEDPCategoriesRepository) })
+                c.RegisterType(contract, typeof(PrilaDex.FK.Api.DAL.Repositories.EDPEntriesRepository));
+            foreach (var contract in new[] { typeof(PrilaDex.FK.Api.Interfaces.Repositories.IVatRegisterRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IVatRegisterServiceAndExchangeRateRepository),
+                typeof(PrilaDex.FK.Api.Interfaces.Repositories.IVatRegisterDefinitionRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDocumentGroupByRegisterTypeCountRepository) })
+                c.RegisterType(contract, typeof(PrilaDex.FK.Api.DAL.Repositories.VatRegisterRepository));
+            foreach (var contract in new[] { typeof(PrilaDex.FK.Api.Interfaces.Repositories.Contractors.IContractorRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IOneTimeContractorRepository),
+                typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDocumentContractorDataRepository) })
+                c.RegisterType(contract, typeof(PrilaDex.FK.Api.DAL.Repositories.ContractorsRepository));
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.Contractors.ICountryRepository, PrilaDex.Handel.Dal.Repositories.CountryRepository>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Services.IBookingAccountValidatorService, PrilaDex.FK.Api.DAL.Repositories.BookingAccountValidatorService>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Helpers.IAccountToStringHelper, PrilaDex.FK.Api.DAL.Repositories.AccountToStringHelper>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Services.IYearDefinitionValidationService, PrilaDex.FK.Api.ApplicationLayer.Server.Services.YearDefinitionValidationService>();
+            c.RegisterType<PrilaDex.FK.Api.Interfaces.Services.IDocumentDefinitionValidationService, PrilaDex.FK.Api.ApplicationLayer.Server.Services.DocumentDefinitionValidationService>();
+            c.RegisterType<IUserOperationsHistoryService, UserOperationsHistoryService>();
+
+            var models = new PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Services.DeclarationModelProvider();
+            models.RegisterDeclarationModel<PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4.CIT8E_4_Declaration>("CIT-8E_4");
+            models.RegisterDeclarationModel<PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.VIU_DO.VIU_DO_Declaration>("VIU-DO_2");
+            c.RegisterInstance<PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Interfaces.IDeclarationModelProvider>(models);
+            c.RegisterType<PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Interfaces.IDeclarationDataPlugin, PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4.CIT8E_4_DataPlugin>("CIT-8E_4");
+            c.RegisterType<PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Interfaces.IDeclarationDataPlugin, PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.VIU_DO.VIU_DO_DataPlugin>("VIU-DO_2");
+
+            foreach (var service in new[]
+            {
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.CIT_ST_DeclarationDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.DeclarationDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.DeclarationParametersDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.JPK_KR_PD_SettingsDataOperationsService),
+                typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.FKDictionaryDataOperationsService),
+            })
+                c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            c.RegisterSingleton<PrilaDex.FK.Api.Interfaces.Services.IBasUpdateService, PrilaDex.FK.Api.ApplicationLayer.Server.Services.BasUpdateService>();
         }
 
         /// <summary>The shell's navigation: one navigator for the shell, app and navigation-tree contracts.</summary>

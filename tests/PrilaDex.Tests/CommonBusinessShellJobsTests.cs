@@ -88,18 +88,6 @@ namespace PrilaDex.Tests
         }
 
         [Fact]
-        public void FKDictionary_TheEngineGivesAnEmptyListAndANewElementAndRefusesSaving()
-        {
-            var engine = container.Resolve<IMainDataOperationsService>();
-
-            var read = engine.ExecuteOperation(new ExecuteOperationArgs("/FKDictionaryElement", "Read"));
-            Assert.False(read.HasErrors);
-            Assert.Empty((Array)read.ResultData);
-            Assert.Equal("DictionaryElement", engine.ExecuteOperation(new ExecuteOperationArgs("/FKDictionaryElement", "New")).ResultData.GetType().Name);
-            Assert.True(engine.ExecuteOperation(new ExecuteOperationArgs("/FKDictionaryElement", "Create")).HasErrors);
-        }
-
-        [Fact]
         public void BankAccounts_AnAccountNumberWithoutABankCodeLeavesTheContractorAsItIs()
         {
             var service = container.ResolveAll<IDataOperationsService>().OfType<BankAccountsDataOperationsService>().Single();

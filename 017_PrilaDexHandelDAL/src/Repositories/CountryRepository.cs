@@ -4,6 +4,7 @@ using PrilaDex.Common.Application;
 using PrilaDex.Forte.Dictionaries.Interfaces.Repositories;
 using PrilaDex.Handel.Core.Interfaces.DTO.Contractors;
 using PrilaDex.Handel.Core.Interfaces.Repositories.Contractors;
+using FkCountries = PrilaDex.FK.Api.Interfaces.Repositories.Contractors;
 
 namespace PrilaDex.Handel.Dal.Repositories
 {
@@ -11,7 +12,7 @@ namespace PrilaDex.Handel.Dal.Repositories
     /// Countries are read from the shared dictionary repository; each call opens and disposes its
     /// own WorkingContext.
     /// </summary>
-    public class CountryRepository : ICountryRepository
+    public class CountryRepository : ICountryRepository, FkCountries.ICountryRepository
     {
         private readonly ICmnDictionaryRepository cmnDictionaryRepository;
 
@@ -59,6 +60,13 @@ namespace PrilaDex.Handel.Dal.Repositories
                     .Select(e => new Country { Id = e.Id, IsActive = e.IsActive, Name = e.Name, Shortcut = e.Shortcut })
                     .FirstOrDefault();
             }
+        }
+
+        /// <summary>The same country for the accounting parts (006's e-declarations): its name and code.</summary>
+        PrilaDex.FK.Api.BusinessLayer.Entities.Country FkCountries.ICountryRepository.ReadByName(string name)
+        {
+            var country = GetByName(name);
+            return country == null ? null : new PrilaDex.FK.Api.BusinessLayer.Entities.Country { Name = country.Name, Shortcut = country.Shortcut };
         }
 
         public Country GetByShortcut(string shortcut)
