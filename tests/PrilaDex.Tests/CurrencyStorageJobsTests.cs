@@ -70,8 +70,9 @@ namespace PrilaDex.Tests
             // dictionary in the company database, not here) once every contract it takes is built.
             foreach (var viewModel in new[] { typeof(BalanceVM), typeof(HistoryVM), typeof(RatesCorrectionVM), typeof(ConfigurationVM) })
             {
-                var e = Assert.IsType<ResolutionFailedException>(Record.Exception(() => container.Resolve(viewModel)));
-                Assert.Contains("ERPHelper.GetWarehouseStorageConfig", e.GetBaseException().StackTrace);
+                // (Unity wraps the error until it compiles the plan of a type resolved often, then passes it on as it is.)
+                var e = Record.Exception(() => container.Resolve(viewModel));
+                Assert.Contains("ERPHelper.GetWarehouseStorageConfig", e?.GetBaseException().StackTrace);
             }
 
             // The FK document types come from the logged-on user's connection: SQL Server's own error here.
