@@ -291,6 +291,9 @@ namespace PrilaDex.Tests
             AtTheServer(() => oneTime.OneTimeContractorExsistingValidation(new PrilaDex.FK.Api.BusinessLayer.DTO.DocumentDTO { YearId = 1, ContractorId = 1000001, Nip = "1" }, PrilaDex.FK.Api.BusinessLayer.Enums.YearIterator.MoveToNextYear, "2026"));
             Assert.Empty(oneTime.OneTimeContractorExsistingValidation(new PrilaDex.FK.Api.BusinessLayer.DTO.DocumentDTO { YearId = 1, ContractorId = 5 }, PrilaDex.FK.Api.BusinessLayer.Enums.YearIterator.MoveToNextYear, "2026"));
             AtTheServer(() => container.Resolve<ITelemetryStatisticsService>().GetDocumentsTransactionKindsCountFromLast12MonthsFiltered());
+            // The copy itself is refused to a user without the right to enter documents into the buffer (nobody logged on here).
+            var copy = container.Resolve<ICopyDocumentToAnotherYearService>().CopyDocumentToAnotherYear(5, 1, (short)PrilaDex.FK.Api.BusinessLayer.Enums.YearIterator.MoveToNextYear);
+            Assert.StartsWith("Nie masz nadanych praw zezwalających na wprowadzanie do bufora.", Assert.Single(copy).Message);
             var export = container.Resolve<IAccountingDocumentExportImportService>();
             var atTheComServer = Assert.ThrowsAny<Exception>(() => export.SerializeDocumentsToXML(1, new[] { 5 }));
             Assert.Contains("MXDokSage50.PDokument", atTheComServer.ToString());
