@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -33,20 +34,20 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private static AccountingRecordDTO Read(IDataRecord r) => new AccountingRecordDTO
         {
-            Id = r.Value<int>("id"),
-            YearId = r.Value<short>("rokId"),
-            DocumentId = r.Value<int>("dokument"),
-            UniqueDocumentId = r.Value<Guid>("guid"),
-            Synthetic = r.Value<string>("synt"),
-            Position1 = r.Value<string>("poz1"),
-            Position2 = r.Value<string>("poz2"),
-            Position3 = r.Value<string>("poz3"),
-            Position4 = r.Value<string>("poz4"),
-            Position5 = r.Value<string>("poz5"),
-            Amount = r.Value<decimal>("kwota"),
-            Description = r.Value<string>("opis"),
-            PeriodDate = r.Value<DateTime?>("dataokr"),
-            SettlementId = r.Value<int?>("rozrachunek"),
+            Id = r.Get<int>("id"),
+            YearId = r.Get<short>("rokId"),
+            DocumentId = r.Get<int>("dokument"),
+            UniqueDocumentId = r.Get<Guid>("guid"),
+            Synthetic = r.Get<string>("synt"),
+            Position1 = r.Get<string>("poz1"),
+            Position2 = r.Get<string>("poz2"),
+            Position3 = r.Get<string>("poz3"),
+            Position4 = r.Get<string>("poz4"),
+            Position5 = r.Get<string>("poz5"),
+            Amount = r.Get<decimal>("kwota"),
+            Description = r.Get<string>("opis"),
+            PeriodDate = r.Get<DateTime?>("dataokr"),
+            SettlementId = r.Get<int?>("rozrachunek"),
         };
     }
 }

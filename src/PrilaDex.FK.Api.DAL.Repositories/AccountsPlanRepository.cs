@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.FK.Api.Interfaces.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -27,23 +28,23 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 " ORDER BY k.konto",
                 r => new AccountWithArrangementsDTO
                 {
-                    AccountId = r.Value<int>("id"),
-                    YearId = r.Value<int>("rokId"),
-                    Level0 = r.Value<int>("l0"),
-                    Level1 = r.Value<int>("l1"),
-                    Level2 = r.Value<int>("l2"),
-                    Level3 = r.Value<int>("l3"),
-                    Level4 = r.Value<int>("l4"),
-                    Level5 = r.Value<int>("l5"),
-                    RemarksFlags = r.Value<int>("uwagi"),
-                    Position1Description = r.Value<string>("pozycja1"),
-                    Position2Description = r.Value<string>("pozycja2"),
-                    MarkersExist = r.Value<int>("zZnacznikami") == 1,
-                    JpkMarkerKR1 = r.Value<string>("kr1"),
-                    JpkMarkerKR2 = r.Value<string>("kr2"),
-                    JpkMarkerPD = r.Value<string>("pd"),
-                    IsImportantNote = r.Value<bool?>("waznaNotatka"),
-                    Note = r.Value<string>("notatka"),
+                    AccountId = r.Get<int>("id"),
+                    YearId = r.Get<int>("rokId"),
+                    Level0 = r.Get<int>("l0"),
+                    Level1 = r.Get<int>("l1"),
+                    Level2 = r.Get<int>("l2"),
+                    Level3 = r.Get<int>("l3"),
+                    Level4 = r.Get<int>("l4"),
+                    Level5 = r.Get<int>("l5"),
+                    RemarksFlags = r.Get<int>("uwagi"),
+                    Position1Description = r.Get<string>("pozycja1"),
+                    Position2Description = r.Get<string>("pozycja2"),
+                    MarkersExist = r.Get<int>("zZnacznikami") == 1,
+                    JpkMarkerKR1 = r.Get<string>("kr1"),
+                    JpkMarkerKR2 = r.Get<string>("kr2"),
+                    JpkMarkerPD = r.Get<string>("pd"),
+                    IsImportantNote = r.Get<bool?>("waznaNotatka"),
+                    Note = r.Get<string>("notatka"),
                 }, new object[] { yearId, balanceArrangementId, profitAndLossArrangementId }.Concat(accountsIds.Cast<object>()).ToArray());
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
 using PrilaDex.FK.Api.Interfaces.Repositories.Contractors;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -15,21 +16,21 @@ namespace PrilaDex.FK.Api.DAL.Repositories
     public class ContractorsRepository : IContractorRepository, IOneTimeContractorRepository, IDocumentContractorDataRepository
     {
         public ContractorDTO ReadContractorByPosition(int position) => FkSql.Query("SELECT id, pozycja, skrot, nazwa, nip FROM FK.kontrahenci WHERE pozycja = @p0",
-            r => new ContractorDTO { Id = r.Value<int>("id"), Position = r.Value<int>("pozycja"), Shortcut = r.Value<string>("skrot"), Name = r.Value<string>("nazwa"), Nip = r.Value<string>("nip") },
+            r => new ContractorDTO { Id = r.Get<int>("id"), Position = r.Get<int>("pozycja"), Shortcut = r.Get<string>("skrot"), Name = r.Get<string>("nazwa"), Nip = r.Get<string>("nip") },
             position).FirstOrDefault();
 
         public OneTimeContractorDTO ReadOneTimeContractor(string nip, short yearId) => FkSql.Query(
             "SELECT TOP 1 id, nazwa, nip, miejscowosc, ulica, dom, lokal, kod FROM FK.kontrahenciInc WHERE nip = @p0 AND rokId = @p1 ORDER BY id",
             r => new OneTimeContractorDTO
             {
-                Id = r.Value<int>("id"),
-                Name = r.Value<string>("nazwa"),
-                Nip = r.Value<string>("nip"),
-                Place = r.Value<string>("miejscowosc"),
-                Street = r.Value<string>("ulica"),
-                HouseNo = r.Value<string>("dom"),
-                ApartmentNo = r.Value<string>("lokal"),
-                ZipCode = r.Value<string>("kod"),
+                Id = r.Get<int>("id"),
+                Name = r.Get<string>("nazwa"),
+                Nip = r.Get<string>("nip"),
+                Place = r.Get<string>("miejscowosc"),
+                Street = r.Get<string>("ulica"),
+                HouseNo = r.Get<string>("dom"),
+                ApartmentNo = r.Get<string>("lokal"),
+                ZipCode = r.Get<string>("kod"),
             }, nip, yearId).FirstOrDefault();
 
         public bool OneTimeContractorForPeriodExists(string nip, short yearId) => ReadOneTimeContractor(nip, yearId) != null;
@@ -43,17 +44,17 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private static DocumentContractorDataDTO Read(IDataRecord r) => new DocumentContractorDataDTO
         {
-            Id = r.Value<int>("id"),
-            ContractorId = r.Value<int?>("kontrahent"),
-            BaseCode = r.Value<short>("kodBazy"),
-            Name = r.Value<string>("nazwa"),
-            Nip = r.Value<string>("nip"),
-            CoutryCode = r.Value<string>("kraj"),
-            Place = r.Value<string>("miejscowosc"),
-            Street = r.Value<string>("ulica"),
-            HouseNo = r.Value<string>("dom"),
-            ApartamenNo = r.Value<string>("lokal"),
-            PostCode = r.Value<string>("kod"),
+            Id = r.Get<int>("id"),
+            ContractorId = r.Get<int?>("kontrahent"),
+            BaseCode = r.Get<short>("kodBazy"),
+            Name = r.Get<string>("nazwa"),
+            Nip = r.Get<string>("nip"),
+            CoutryCode = r.Get<string>("kraj"),
+            Place = r.Get<string>("miejscowosc"),
+            Street = r.Get<string>("ulica"),
+            HouseNo = r.Get<string>("dom"),
+            ApartamenNo = r.Get<string>("lokal"),
+            PostCode = r.Get<string>("kod"),
         };
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using PrilaDex.FK.Api.Interfaces.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -16,11 +17,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             "SELECT wzor, pole, typ, wlasciwosci, atrybut FROM FK.wzoryDeklaracjiPola WHERE wzor = @p0 AND pole = @p1",
             r => new DeclarationPatternFieldDTO
             {
-                DeclarationId = r.Value<int>("wzor"),
-                FieldNumber = r.Value<int>("pole"),
-                Type = r.Value<int>("typ"),
-                ExtendedProperties = r.Value<string>("wlasciwosci"),
-                Attribute = r.Value<int>("atrybut"),
+                DeclarationId = r.Get<int>("wzor"),
+                FieldNumber = r.Get<int>("pole"),
+                Type = r.Get<int>("typ"),
+                ExtendedProperties = r.Get<string>("wlasciwosci"),
+                Attribute = r.Get<int>("atrybut"),
             }, declarationId, declarationField).FirstOrDefault();
 
         public int ReadDeclarationPatternIdForPeriod(string declarationType, string period) => Convert.ToInt32(FkSql.Scalar(

@@ -7,6 +7,7 @@ using PrilaDex.FK.Api.BusinessLayer.DTO;
 using PrilaDex.FK.Api.BusinessLayer.Entities;
 using PrilaDex.FK.Api.BusinessLayer.Enums;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -31,29 +32,29 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IList<DeclarationAttachmentDTO> ReadDeclarationAttachments(int declarationId) => FkSql.Query(
             "SELECT id, rodzajZal FROM FK.deklaracje WHERE nadrzedna = @p0 ORDER BY id",
-            r => new DeclarationAttachmentDTO { DeclarationId = r.Value<int>("id"), DeclarationType = r.Value<DeclarationType>("rodzajZal") }, declarationId);
+            r => new DeclarationAttachmentDTO { DeclarationId = r.Get<int>("id"), DeclarationType = r.Get<DeclarationType>("rodzajZal") }, declarationId);
 
         public IEnumerable<DeclarationDataFieldDTO> ReadDeclarationFields(int declarationId) => FkSql.Query(Fields, r => new DeclarationDataFieldDTO
         {
-            FieldNumber = r.Value<int>("pole"),
-            StringValue = r.Value<string>("tekst"),
-            AmountValue = r.Value<decimal?>("kwota"),
-            IntegerValue = r.Value<int?>("liczba"),
-            DateValue = r.Value<DateTime?>("data"),
-            CheckValue = r.Value<int>("wybor"),
-            ExtendedFields = r.Value<string>("rozszerzenie"),
-            Description = r.Value<string>("opis"),
+            FieldNumber = r.Get<int>("pole"),
+            StringValue = r.Get<string>("tekst"),
+            AmountValue = r.Get<decimal?>("kwota"),
+            IntegerValue = r.Get<int?>("liczba"),
+            DateValue = r.Get<DateTime?>("data"),
+            CheckValue = r.Get<int>("wybor"),
+            ExtendedFields = r.Get<string>("rozszerzenie"),
+            Description = r.Get<string>("opis"),
         }, declarationId);
 
         /// <summary>The fields' values; a descriptive field's text is its text value.</summary>
         public IEnumerable<DeclarationFieldValueDTO> ReadDeclarationFieldsValues(int declarationId) => FkSql.Query(Fields, r => new DeclarationFieldValueDTO
         {
-            FieldNumber = r.Value<int>("pole"),
-            StringValue = r.Value<string>("tekst") ?? r.Value<string>("opis"),
-            AmountValue = r.Value<decimal?>("kwota"),
-            IntegerValue = r.Value<int?>("liczba"),
-            DateValue = r.Value<DateTime?>("data"),
-            CheckValue = r.Value<int?>("wybor"),
+            FieldNumber = r.Get<int>("pole"),
+            StringValue = r.Get<string>("tekst") ?? r.Get<string>("opis"),
+            AmountValue = r.Get<decimal?>("kwota"),
+            IntegerValue = r.Get<int?>("liczba"),
+            DateValue = r.Get<DateTime?>("data"),
+            CheckValue = r.Get<int?>("wybor"),
         }, declarationId);
 
         /// <summary>The VAT-UE declaration's saved part F: its list fields that hold a VAT_UEK_DeclarationPartF row.</summary>
@@ -63,12 +64,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private static DeclarationDTO Read(IDataRecord r) => new DeclarationDTO
         {
-            Id = r.Value<int>("id"),
-            DeclarationType = r.Value<string>("typ"),
-            Template = r.Value<string>("wzor"),
-            Period = r.Value<DateTime>("okres"),
-            PeriodDate = r.Value<DateTime>("dataOkresu"),
-            IsCorrection = r.Value<bool>("korekta"),
+            Id = r.Get<int>("id"),
+            DeclarationType = r.Get<string>("typ"),
+            Template = r.Get<string>("wzor"),
+            Period = r.Get<DateTime>("okres"),
+            PeriodDate = r.Get<DateTime>("dataOkresu"),
+            IsCorrection = r.Get<bool>("korekta"),
         };
     }
 }

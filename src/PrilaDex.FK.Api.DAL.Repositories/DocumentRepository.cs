@@ -5,6 +5,7 @@ using System.Linq;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
 using PrilaDex.FK.Api.BusinessLayer.Enums;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -35,35 +36,35 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public string ReadFullEvidenceNumber(short yearId, int documentId) =>
             FkSql.Query("SELECT skrot, numer, okres FROM FK.dokumenty WHERE rokId = @p0 AND id = @p1",
-                r => string.Format(CultureInfo.InvariantCulture, "{0} {1}/{2:00}", r.Value<string>("skrot"), r.Value<int>("numer"), r.Value<short?>("okres")), yearId, documentId).FirstOrDefault();
+                r => string.Format(CultureInfo.InvariantCulture, "{0} {1}/{2:00}", r.Get<string>("skrot"), r.Get<int>("numer"), r.Get<short?>("okres")), yearId, documentId).FirstOrDefault();
 
         private static DocumentDTO Read(IDataRecord r) => new DocumentDTO
         {
-            Id = r.Value<int>("id"),
-            YearId = r.Value<short>("rokId"),
-            UniqueDocumentId = r.Value<Guid>("guid"),
-            Source = r.Value<byte>("zrodlo"),
-            Shortcut = r.Value<string>("skrot"),
-            Pattern = r.Value<DocumentPattern>("wzorzec"),
-            Name = r.Value<string>("nazwa"),
-            Number = r.Value<int>("numer"),
-            Period = r.Value<short?>("okres"),
-            PeriodDate = r.Value<DateTime?>("dataokr"),
-            DocumentDate = r.Value<DateTime?>("dataDok"),
-            OperationDate = r.Value<DateTime?>("dataOper"),
-            PayDate = r.Value<DateTime?>("dataPlat"),
-            PaymentTerm = r.Value<int?>("termin"),
-            Flag = r.Value<int>("flaga"),
-            Errors = r.Value<int>("bledy"),
-            Automatical = r.Value<int>("automat"),
-            DocumentRepositoryStatus = r.Value<int>("statusRep"),
-            ContractorId = r.Value<int?>("kontrahent"),
-            ContractorDataId = r.Value<int?>("daneKh"),
-            Nip = r.Value<string>("nip"),
-            KsefStatus = r.Value<int>("ksefStatus"),
-            KsefNumber = r.Value<string>("ksefNumer"),
-            KsefDate = r.Value<DateTime?>("ksefData"),
-            KsefCorrectionNumber = r.Value<string>("ksefKorekta"),
+            Id = r.Get<int>("id"),
+            YearId = r.Get<short>("rokId"),
+            UniqueDocumentId = r.Get<Guid>("guid"),
+            Source = r.Get<byte>("zrodlo"),
+            Shortcut = r.Get<string>("skrot"),
+            Pattern = r.Get<DocumentPattern>("wzorzec"),
+            Name = r.Get<string>("nazwa"),
+            Number = r.Get<int>("numer"),
+            Period = r.Get<short?>("okres"),
+            PeriodDate = r.Get<DateTime?>("dataokr"),
+            DocumentDate = r.Get<DateTime?>("dataDok"),
+            OperationDate = r.Get<DateTime?>("dataOper"),
+            PayDate = r.Get<DateTime?>("dataPlat"),
+            PaymentTerm = r.Get<int?>("termin"),
+            Flag = r.Get<int>("flaga"),
+            Errors = r.Get<int>("bledy"),
+            Automatical = r.Get<int>("automat"),
+            DocumentRepositoryStatus = r.Get<int>("statusRep"),
+            ContractorId = r.Get<int?>("kontrahent"),
+            ContractorDataId = r.Get<int?>("daneKh"),
+            Nip = r.Get<string>("nip"),
+            KsefStatus = r.Get<int>("ksefStatus"),
+            KsefNumber = r.Get<string>("ksefNumer"),
+            KsefDate = r.Get<DateTime?>("ksefData"),
+            KsefCorrectionNumber = r.Get<string>("ksefKorekta"),
         };
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using PrilaDex.FK.Api.BusinessLayer.Entities;
 using PrilaDex.FK.Api.Interfaces.Enums;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -32,18 +33,18 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             "SELECT id, dokument, rokId, kwota, rozlPoRoku FROM FK.TABEXC WHERE kategoria = @p0 AND dataokr BETWEEN @p1 AND @p2 ORDER BY id",
             r => new EDPEntryForDeclaration
             {
-                Id = r.Value<int>("id"),
-                DocumentID = r.Value<int>("dokument"),
-                DocumentYearID = r.Value<int>("rokId"),
-                Amount = (decimal)r.Value<double>("kwota"),
-                SettledAfterAccYear = r.Value<int>("rozlPoRoku"),
+                Id = r.Get<int>("id"),
+                DocumentID = r.Get<int>("dokument"),
+                DocumentYearID = r.Get<int>("rokId"),
+                Amount = (decimal)r.Get<double>("kwota"),
+                SettledAfterAccYear = r.Get<int>("rozlPoRoku"),
             }, (int)category, dateFrom, dateTo);
 
         public EDPCategory ReadEDPCategoryFromValue(int categoryId) =>
-            FkSql.Query("SELECT kategoria FROM FK.kategorieEDP WHERE id = @p0", r => r.Value<EDPCategory>("kategoria"), categoryId).FirstOrDefault();
+            FkSql.Query("SELECT kategoria FROM FK.kategorieEDP WHERE id = @p0", r => r.Get<EDPCategory>("kategoria"), categoryId).FirstOrDefault();
 
         public string ReadDeclarationTypeCategory(int categoryId) =>
-            FkSql.Query("SELECT deklaracja FROM FK.kategorieEDP WHERE id = @p0", r => r.Value<string>("deklaracja"), categoryId).FirstOrDefault();
+            FkSql.Query("SELECT deklaracja FROM FK.kategorieEDP WHERE id = @p0", r => r.Get<string>("deklaracja"), categoryId).FirstOrDefault();
 
         private static object[] Values(EDPEntryDTO e) => new object[]
         {
@@ -54,28 +55,28 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private static EDPEntryDTO Read(IDataRecord r) => new EDPEntryDTO
         {
-            Id = r.Value<int>("id"),
-            YearId = r.Value<int?>("rokId"),
-            DocumentId = r.Value<int?>("dokument"),
-            DocumentNumber = r.Value<string>("numerDok"),
-            DocumentDate = r.Value<DateTime?>("dataDok"),
-            OperationDate = r.Value<DateTime?>("dataOper"),
-            DeclarationId = r.Value<int?>("deklaracja"),
-            DeclarationField = r.Value<int?>("poleDeklaracji"),
-            SettlementId = r.Value<int?>("rozrachunek"),
-            IdForSettlement = r.Value<int?>("idRozrachunku"),
-            CategoryId = r.Value<EDPCategory?>("kategoria"),
-            StatusId = r.Value<EDPStatus>("status"),
-            PeriodDate = r.Value<DateTime?>("dataokr"),
-            CreationDate = r.Value<DateTime>("dataUtw"),
-            Description = r.Value<string>("opis"),
-            Amount = r.Value<double>("kwota"),
-            AutomaticallyCalculatedAmount = r.Value<double?>("kwotaAuto"),
-            Account = r.Value<string>("konto"),
-            ContractorId = r.Value<int?>("kontrahent"),
-            ContractorName = r.Value<string>("nazwaKh"),
-            ContractorNIP = r.Value<string>("nipKh"),
-            UserId = r.Value<int>("uzytkownik"),
+            Id = r.Get<int>("id"),
+            YearId = r.Get<int?>("rokId"),
+            DocumentId = r.Get<int?>("dokument"),
+            DocumentNumber = r.Get<string>("numerDok"),
+            DocumentDate = r.Get<DateTime?>("dataDok"),
+            OperationDate = r.Get<DateTime?>("dataOper"),
+            DeclarationId = r.Get<int?>("deklaracja"),
+            DeclarationField = r.Get<int?>("poleDeklaracji"),
+            SettlementId = r.Get<int?>("rozrachunek"),
+            IdForSettlement = r.Get<int?>("idRozrachunku"),
+            CategoryId = r.Get<EDPCategory?>("kategoria"),
+            StatusId = r.Get<EDPStatus>("status"),
+            PeriodDate = r.Get<DateTime?>("dataokr"),
+            CreationDate = r.Get<DateTime>("dataUtw"),
+            Description = r.Get<string>("opis"),
+            Amount = r.Get<double>("kwota"),
+            AutomaticallyCalculatedAmount = r.Get<double?>("kwotaAuto"),
+            Account = r.Get<string>("konto"),
+            ContractorId = r.Get<int?>("kontrahent"),
+            ContractorName = r.Get<string>("nazwaKh"),
+            ContractorNIP = r.Get<string>("nipKh"),
+            UserId = r.Get<int>("uzytkownik"),
         };
     }
 }

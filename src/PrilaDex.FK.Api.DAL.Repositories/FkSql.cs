@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Globalization;
 using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
@@ -74,16 +73,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             DALSql.Ensure("FK", Schema);
             return DALSql.Scalar(sql, args);
-        }
-
-        /// <summary>The column's value as T (an enum from its number, a nullable from NULL), default where NULL.</summary>
-        public static T Value<T>(this IDataRecord r, string column)
-        {
-            object v = r[column];
-            if (v is DBNull)
-                return default(T);
-            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            return (T)(type.IsEnum ? Enum.ToObject(type, v) : Convert.ChangeType(v, type, CultureInfo.InvariantCulture));
         }
     }
 }

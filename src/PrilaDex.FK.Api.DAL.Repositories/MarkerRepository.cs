@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PrilaDex.FK.Api.Interfaces.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -19,6 +20,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         public IEnumerable<MarkerDTO> ReadAllSettlementMarkers() => Read(200);
 
         private static IEnumerable<MarkerDTO> Read(int family) => FkSql.Query("SELECT id, nazwa, aktywny FROM FK.AMXTFK WHERE super = @p0 ORDER BY id",
-            r => new MarkerDTO { Id = r.Value<int>("id"), Name = r.Value<string>("nazwa"), Active = r.Value<bool>("aktywny") }, family);
+            r => new MarkerDTO { Id = r.Get<int>("id"), Name = r.Get<string>("nazwa"), Active = r.Get<bool>("aktywny") }, family);
     }
 }

@@ -4,6 +4,7 @@ using System.Transactions;
 using PrilaDex.FK.Api.BusinessLayer.Entities;
 using PrilaDex.FK.Api.BusinessLayer.Enums;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -30,10 +31,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 " WHERE n.rokId = @p0 GROUP BY n.konto, n.rodzaj ORDER BY n.konto",
                 r => new NonTaxAccountDTO
                 {
-                    Account = r.Value<string>("konto"),
-                    Kind = r.Value<NonTaxAccountsTypes>("rodzaj"),
-                    DebitBalance = r.Value<decimal>("winien"),
-                    CreditBalance = r.Value<decimal>("ma"),
+                    Account = r.Get<string>("konto"),
+                    Kind = r.Get<NonTaxAccountsTypes>("rodzaj"),
+                    DebitBalance = r.Get<decimal>("winien"),
+                    CreditBalance = r.Get<decimal>("ma"),
                 }, yearId, (byte)DocumentSource.Journal, (byte)DocumentSource.Buffer, includeBuffer, includeFinancialResults, periodStart, periodEnd);
         }
 

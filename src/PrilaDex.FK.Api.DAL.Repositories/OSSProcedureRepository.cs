@@ -6,6 +6,7 @@ using PrilaDex.FK.Api.BusinessLayer.Entities;
 using PrilaDex.FK.Api.BusinessLayer.Enums;
 using PrilaDex.FK.Api.Interfaces.Repositories;
 using Symfonia.Common.Defs;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -24,7 +25,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         /// <summary>EUR and the currencies of the quarter's OSS entries (PLN aside).</summary>
         public IEnumerable<string> ReadCurrenciesInQuarterlyPeriod(int quarter, int year) =>
-            new[] { "EUR" }.Union(FkSql.Query("SELECT DISTINCT ISNULL(r.waluta, 'PLN') AS waluta" + Quarter, r => r.Value<string>("waluta"),
+            new[] { "EUR" }.Union(FkSql.Query("SELECT DISTINCT ISNULL(r.waluta, 'PLN') AS waluta" + Quarter, r => r.Get<string>("waluta"),
                 (byte)DocumentSource.Journal, (byte)DocumentSource.Buffer, true, year, quarter).Where(c => c != "PLN").OrderBy(c => c)).ToList();
 
         public string CalculateOSSDetailedData(byte source, int quarter, int year, Dictionary<string, double> currencies, Guid guid)
@@ -32,19 +33,19 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             var entries = FkSql.Query("SELECT r.netto, r.vat, ISNULL(r.waluta, 'PLN') AS waluta, r.stawka, r.rodzajStawki, r.rodzajDostawy, r.krajDostawy, r.krajWysylki," +
                 " r.idVAT, r.idNIP, r.korektaRok, r.korektaKwartal" + Quarter, r => new Entry
                 {
-                    Net = ToEuro(r.Value<decimal>("netto"), r.Value<string>("waluta"), currencies),
-                    Vat = ToEuro(r.Value<decimal>("vat"), r.Value<string>("waluta"), currencies),
+                    Net = ToEuro(r.Get<decimal>("netto"), r.Get<string>("waluta"), currencies),
+                    Vat = ToEuro(r.Get<decimal>("vat"), r.Get<string>("waluta"), currencies),
                     Row = new OSSDetailedDataDTO
                     {
-                        stawka = r.Value<double?>("stawka"),
-                        rodzajStawki = r.Value<string>("rodzajStawki"),
-                        rodzajDostawy = r.Value<string>("rodzajDostawy"),
-                        skrotDostawy = r.Value<string>("krajDostawy"),
-                        skrotWysylki = r.Value<string>("krajWysylki"),
-                        identyfikatorVAT = r.Value<string>("idVAT"),
-                        identyfikatorNIP = r.Value<string>("idNIP"),
-                        korektaRok = r.Value<int?>("korektaRok"),
-                        korektaKwartal = r.Value<int?>("korektaKwartal"),
+                        stawka = r.Get<double?>("stawka"),
+                        rodzajStawki = r.Get<string>("rodzajStawki"),
+                        rodzajDostawy = r.Get<string>("rodzajDostawy"),
+                        skrotDostawy = r.Get<string>("krajDostawy"),
+                        skrotWysylki = r.Get<string>("krajWysylki"),
+                        identyfikatorVAT = r.Get<string>("idVAT"),
+                        identyfikatorNIP = r.Get<string>("idNIP"),
+                        korektaRok = r.Get<int?>("korektaRok"),
+                        korektaKwartal = r.Get<int?>("korektaKwartal"),
                     },
                 }, (byte)DocumentSource.Journal, (byte)DocumentSource.Buffer, source == 1, year, quarter);
 
@@ -84,7 +85,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         }
 
         public string ReadOSSDetailedData(Guid guid) =>
-            FkSql.Query("SELECT dane FROM FK.ossDane WHERE guid = @p0", r => r.Value<string>("dane"), guid).FirstOrDefault();
+            FkSql.Query("SELECT dane FROM FK.ossDane WHERE guid = @p0", r => r.Get<string>("dane"), guid).FirstOrDefault();
 
         public void DeleteOSSDetailData(Guid guid) => FkSql.Execute("DELETE FROM FK.ossDane WHERE guid = @p0", guid);
 

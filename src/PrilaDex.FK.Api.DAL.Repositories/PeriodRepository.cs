@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using PrilaDex.FK.Api.Interfaces.Models;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -26,15 +27,15 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         /// <summary>The calendar years the financial years cover, in order.</summary>
         public IEnumerable<int> ReadAllCalendarYears() =>
-            FkSql.Query("SELECT YEAR(poczatek) AS rok FROM FK.FROK UNION SELECT YEAR(koniec) FROM FK.FROK ORDER BY rok", r => r.Value<int>("rok"));
+            FkSql.Query("SELECT YEAR(poczatek) AS rok FROM FK.FROK UNION SELECT YEAR(koniec) FROM FK.FROK ORDER BY rok", r => r.Get<int>("rok"));
 
         private static FinancialYear Read(IDataRecord r) => new FinancialYear
         {
-            Id = r.Value<int>("rokId"),
-            Name = r.Value<string>("katalog"),
-            BeginDate = r.Value<DateTime>("poczatek"),
-            EndDate = r.Value<DateTime>("koniec"),
-            ClosedPeriod = r.Value<int>("zamknietyOkres"),
+            Id = r.Get<int>("rokId"),
+            Name = r.Get<string>("katalog"),
+            BeginDate = r.Get<DateTime>("poczatek"),
+            EndDate = r.Get<DateTime>("koniec"),
+            ClosedPeriod = r.Get<int>("zamknietyOkres"),
         };
     }
 }

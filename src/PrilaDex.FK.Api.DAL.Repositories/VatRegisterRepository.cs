@@ -5,6 +5,7 @@ using PrilaDex.FK.Api.BusinessLayer.DTO;
 using PrilaDex.FK.Api.BusinessLayer.Enums;
 using PrilaDex.FK.Api.Interfaces.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -19,12 +20,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             "SELECT id, rokId, dokument, kontrahent, daneKh, nadrzedny FROM FK.rejestry WHERE rokId = @p0 AND dokument = @p1 ORDER BY id",
             r => new VatRegisterDTO
             {
-                Id = r.Value<int>("id"),
-                DocumentYearId = r.Value<short>("rokId"),
-                DocumentId = r.Value<int>("dokument"),
-                ContractorId = r.Value<int?>("kontrahent"),
-                ContractorDataId = r.Value<int?>("daneKh"),
-                VatRegisterBreakdownParentId = r.Value<int?>("nadrzedny"),
+                Id = r.Get<int>("id"),
+                DocumentYearId = r.Get<short>("rokId"),
+                DocumentId = r.Get<int>("dokument"),
+                ContractorId = r.Get<int?>("kontrahent"),
+                ContractorDataId = r.Get<int?>("daneKh"),
+                VatRegisterBreakdownParentId = r.Get<int?>("nadrzedny"),
             }, document.YearId, document.Id);
 
         public int CreateVatRegister(VatRegisterDTO v) => Convert.ToInt32(FkSql.Scalar(
@@ -36,7 +37,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IList<VatRegisterServiceAndExchangeRateDTO> ReadVatRegisterServicesAndExchangeRates(DocumentDTO document) => FkSql.Query(
             "SELECT id, rokId, dokument FROM FK.rejestryKursy WHERE rokId = @p0 AND dokument = @p1 ORDER BY id",
-            r => new VatRegisterServiceAndExchangeRateDTO { Id = r.Value<int>("id"), YearId = r.Value<short>("rokId"), DocumentId = r.Value<int>("dokument") },
+            r => new VatRegisterServiceAndExchangeRateDTO { Id = r.Get<int>("id"), YearId = r.Get<short>("rokId"), DocumentId = r.Get<int>("dokument") },
             document.YearId, document.Id);
 
         public void CreateVatRegisterServiceAndExchangeRate(VatRegisterServiceAndExchangeRateDTO v) => FkSql.Execute(
@@ -45,14 +46,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             v.Id, v.YearId, v.DocumentId);
 
         public IEnumerable<VatRegisterDefinitionDTO> ReadAllNonBlokcingVatRegisterDefinitions() => FkSql.Query(
-            "SELECT id, nazwa FROM FK.defRej WHERE blokada = 0 ORDER BY id", r => new VatRegisterDefinitionDTO { Id = r.Value<int>("id"), Name = r.Value<string>("nazwa") });
+            "SELECT id, nazwa FROM FK.defRej WHERE blokada = 0 ORDER BY id", r => new VatRegisterDefinitionDTO { Id = r.Get<int>("id"), Name = r.Get<string>("nazwa") });
 
         /// <summary>Documents with entries in a sales or purchase register, by month of their period date between the two dates.</summary>
         public List<DocumentGroupByRegisterTypeCountDTO> ReadDocumentsTypesCount(DateTime from, DateTime to) => FkSql.Query(
             "SELECT DATEFROMPARTS(YEAR(d.dataokr), MONTH(d.dataokr), 1) AS miesiac, dr.typ, COUNT(DISTINCT d.id) AS ile FROM FK.dokumenty d" +
             " JOIN FK.rejestry r ON r.rokId = d.rokId AND r.dokument = d.id JOIN FK.defRej dr ON dr.id = r.defRej" +
             " WHERE d.zrodlo <> @p2 AND d.dataokr BETWEEN @p0 AND @p1 GROUP BY DATEFROMPARTS(YEAR(d.dataokr), MONTH(d.dataokr), 1), dr.typ",
-            r => new DocumentGroupByRegisterTypeCountDTO { ReportingPeriod = r.Value<DateTime>("miesiac"), RegisterType = r.Value<RegisterType>("typ"), Count = r.Value<int>("ile") },
+            r => new DocumentGroupByRegisterTypeCountDTO { ReportingPeriod = r.Get<DateTime>("miesiac"), RegisterType = r.Get<RegisterType>("typ"), Count = r.Get<int>("ile") },
             from.Date, to.Date, (byte)DocumentSource.Definitions);
     }
 }

@@ -57,10 +57,16 @@ namespace Symfonia.Common.DAL
             return list;
         }
 
+        /// <summary>The column's value as T (an enum from its number, a nullable from NULL, a number of another width), default where NULL.</summary>
         public static T Get<T>(this IDataRecord r, string column)
         {
             object v = r[column];
-            return v is DBNull ? default(T) : (T)v;
+            if (v is DBNull)
+                return default(T);
+            if (v is T same)
+                return same;
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            return (T)(type.IsEnum ? Enum.ToObject(type, v) : Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }
