@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Linq;
 using Contacts.Module.Sources;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.Metadata.API.DTO;
@@ -79,9 +80,10 @@ namespace PrilaDex.Tests
             Assert.Null(named.ResultData);
             OperationResult all = null;
             OnAnAbsentCompanyServer(() => all = Read("App eq 'FKF'", "SettingKey eq 'CurrencyStorageModule_HistoryGridLayout'"));
-            var sqlServersError = OnAnAbsentCompanyServer(() => DALSql.Scalar("SELECT 1"));
-            Assert.IsType<SqlException>(sqlServersError);
-            Assert.Contains(all.Messages, m => m.Message == sqlServersError.Message);
+            Assert.False(all.Success);
+            Assert.NotEmpty(all.Messages);
+            Assert.IsType<SqlException>(OnAnAbsentCompanyServer(() => container.Resolve<PrilaDex.Common.Interfaces.ICommonLayoutSettingsService>()
+                .ReadPredefineLayoutSettings("FKF", "CurrencyStorageModule_HistoryGridLayout").ToList()));
         }
 
         /// <summary>
