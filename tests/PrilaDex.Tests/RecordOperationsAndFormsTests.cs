@@ -205,6 +205,7 @@ namespace PrilaDex.Tests
                 () => c.Resolve<PrilaDex.Handel.Interfaces.Repositories.INotesRepository>().GetElementTextNote(3, PrilaDex.Handel.Interfaces.Enums.Tables.KH),
                 () => c.Resolve<PrilaDex.Handel.Interfaces.Services.IFileHubSettingsService>().GetEmailsFromSentAttachments("DK", 5),
                 () => c.Resolve<PrilaDex.Handel.Interfaces.Services.KSeF.IHMeArchiveDictionaryMapper>().IsKsefDocumentType(79),
+                () => c.Resolve<PrilaDex.Handel.Interfaces.Services.KSeF.IHMeArchiveDictionaryMapper>().IsMargin(79),
                 () => c.Resolve<PrilaDex.Common.Metadata.API.Repositories.ICustomizationDefinitionsRepository>().GetCustomizationDefinitions("/SaleDocument", true),
                 () => c.Resolve<ICustomizationParamsRepository>().GetCustomizationParams(),
             };
