@@ -161,9 +161,6 @@ namespace PrilaDex.Shell
         /// BankAccounts) and the FK dictionary without the FK program, the contractor code's length from the
         /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor and interest-settings forms
         /// are in RegisterCommonBusinessForms, its grid layout form in RegisterLicencingListsAndLayouts.
-        /// BankAccounts), the contractor code's length from the
-        /// trade work parameters, the preceding business day, and one interest-settings change notifier. Its contractor, interest-settings and grid
-        /// layout forms join the engine where their repositories are registered (see RegisterFKApiServices).
         /// </summary>
         public static void RegisterCommonBusinessServices(IUnityContainer c)
         {
@@ -269,8 +266,8 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// 001's infrastructure: the database access that customization scripts get (the raw SQL of a new context of
-        /// the trade database, kept by the compiled customization). The stores of the customization definitions
-        /// and of the change log that BasUpdateService polls are stand-ins (by convention).
+        /// the trade database, kept by the compiled customization). The customization definitions' store (the company
+        /// database) and the change log's stand-in that BasUpdateService polls are X : IX (by convention).
         /// </summary>
         public static void RegisterTradeInfrastructure(IUnityContainer c)
         {

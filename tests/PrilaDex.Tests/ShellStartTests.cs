@@ -79,12 +79,11 @@ namespace PrilaDex.Tests
             (typeof(IFunctionalityPermissionsProvider), typeof(PermissionsManager)),
             (typeof(IOperationIdFromStringDecoder), typeof(PermissionsManager)),
             (typeof(ICachedTagsRepository), typeof(CachedTagsRepository)),
+            (typeof(IDataNotificationsService), typeof(DataNotificationsService)),
         };
 
         /// <summary>
-        /// Contracts whose registrations are checked: classes carrying WPF types, which Mono cannot load,
-        /// and classes that need what nothing here implements (the FK dictionaries' repositories that 006's
-        /// dictionary plug-in asks for).
+        /// Contracts whose registrations are checked: classes carrying WPF types, which Mono cannot load.
         /// </summary>
         static readonly (Type Contract, string Class)[] RegisteredOnly =
         {
@@ -93,7 +92,6 @@ namespace PrilaDex.Tests
             (typeof(IAppNavigator), "PrilaDex.Navigation.Interfaces.ShellNavigator"),
             (typeof(IHelpOnline), "PrilaDex.Administration.Interfaces.Services.HelpOnline"),
             (typeof(ICompanyListUIService), "PrilaDex.Administration.ViewLayer.Services.CompanyListUIService"),
-            (typeof(IDataNotificationsService), "PrilaDex.Common.Metadata.ApplicationLayer.Server.Filtering.DataNotificationsService"),
         };
 
         [Fact]
@@ -143,13 +141,14 @@ namespace PrilaDex.Tests
             var shell = new HeadlessShell(withModules: true);
             shell.Run();
             var container = shell.Container.GetContainer();
+            Assert.IsType<TypeLoadException>(shell.ModuleListStop);
             Assert.Contains("Contacts.Module.ContactsSQLModule", shell.ModuleListStop.Message);
             Assert.Contains("PresentationFramework", shell.ModuleListStop.Message);
 
             container.Resolve<IModuleCatalog>().AddModule(typeof(ContactManagerLicencingModule))
                 .AddModule(typeof(ContactManagerRegistrationModule)).AddModule(typeof(ContactManagerBaseModule));
-            var stop = Record.Exception(() => container.Resolve<IModuleManager>().Run());
-            Assert.Contains("PresentationFramework", stop.Message);
+            var stop = Assert.IsType<System.IO.FileNotFoundException>(Record.Exception(() => container.Resolve<IModuleManager>().Run()));
+            Assert.StartsWith("PresentationFramework,", stop.FileName);
             var contactManager = container.Resolve<IModulesContainer>().ResolveAll<IPostInitializableModule>().Where(m => m.GetType().Namespace == "Contacts.Module").ToList();
             Assert.Equal(new[] { typeof(ContactManagerLicencingModule), typeof(ContactManagerRegistrationModule) }, contactManager.Select(m => m.GetType()));
             Assert.False(container.Resolve<ILicencesAdminApp>().IsAdministrationApp);
@@ -162,8 +161,8 @@ namespace PrilaDex.Tests
 
         /// <summary>
         /// The Contact Manager's licence ("CMF"): no key exists, so its main functionality is not in use, registered or
-        /// not; an operation it ties to that functionality is refused before the user's rights are read, another one
-        /// goes on to them (the company database).
+        /// not, and 003's module permission is refused; an operation it ties to that functionality is refused before the
+        /// user's rights are read, another one goes on to them (the company database).
         /// </summary>
         [Fact]
         public void ContactManagerLicence_WithoutAKeyTheModuleIsNotInUse_AndTheOperationsItGivesAreRefused()
@@ -175,6 +174,7 @@ namespace PrilaDex.Tests
 
             container.Resolve<OnlineLicencingSetuper>().RegisterLicenceUse();
             Assert.False(use.IsModuleFunctionalityInUse("CMF", FunctionalityUse.MainFunctionalityCode));
+            Assert.False(container.Resolve<ModulePermissionManager>().HasModulePermission());
 
             container.Resolve<IFunctionalityPermissionsProvider>().RegisterRelation(new FunctionalityPermission("CMF", "Main", "CMF1010"));
             var permissions = container.Resolve<IPermissionsManager>();
