@@ -408,7 +408,7 @@ namespace PrilaDex.Shell
         /// document type checks; the e-declarations' models (one provider for the program) and data plug-ins by the key
         /// of the declaration's type and form variant, as their definitions' files are named (CIT-8E_4, VIU-DO_2); the
         /// declaration forms' operations for the metadata engine (CIT-ST copy and import, VAT-UE corrections, the
-        /// declaration parameters, the JPK_KR_PD settings) and the FK dictionaries, which serve FKDictionaryElement in
+        /// declaration parameters, the JPK_KR_PD settings), the VAT-UE form's part F grid and the FK dictionaries, which serve FKDictionaryElement in
         /// place of 011's stand-in for a program without FK; 006's arrangement watch (BasUpdateService), one for the program.
         /// </summary>
         public static void RegisterFKDataLayer(IUnityContainer c)
@@ -460,6 +460,8 @@ namespace PrilaDex.Shell
                 typeof(PrilaDex.FK.Api.ApplicationLayer.Server.Services.FKDictionaryDataOperationsService),
             })
                 c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
+            var partF = typeof(PrilaDex.FK.Api.ApplicationLayer.Services.DeclarationUIMetadataService);
+            c.RegisterType(typeof(IUIMetadataService), partF, partF.FullName);
             c.RegisterSingleton<PrilaDex.FK.Api.Interfaces.Services.IBasUpdateService, PrilaDex.FK.Api.ApplicationLayer.Server.Services.BasUpdateService>();
         }
 

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.Configuration.Internal;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using PrilaDex.Common.SQL.DAL;
 using PrilaDex.FK.Api.CurrencyStorageModule.Helpers;
@@ -60,6 +64,50 @@ namespace PrilaDex.Tests
             foreach (var item in navigation.Items.Skip(4))
                 item.Command.Execute(null);
             Assert.Equal(Enumerable.Repeat("Brak aktywnej licencji do modułu Magazyn walut", 4), shown);
+        }
+
+        /// <summary>
+        /// The functionalities of 007 ("MAG_WAL") and 023 ("Powiadomienia"), asked through the program's FunctionalitiesService:
+        /// offline a module without a verified licence has none; with the "OnlineLicencing" setting on they are asked of the
+        /// licence server's licence, which the server (not here) does not give. Refused both ways.
+        /// </summary>
+        [Fact]
+        public void Functionalities_WithoutAVerifiedOrAnOnlineLicence_AreRefused()
+        {
+            var container = StartShell();
+            var code = container.Resolve<IModuleLicenceCodeProvider>().ModuleLicenceCode;
+            void Refused()
+            {
+                Assert.Null(container.Resolve<ILicencingManager>().GetModuleLicence(code));
+                Assert.False(container.Resolve<IFunctionalitiesService>().IsModuleFunctionalityAvailable(code, "MAG_WAL"));
+                Assert.False(container.Resolve<IFunctionalitiesService>().IsModuleFunctionalityAvailable(code, "Powiadomienia"));
+            }
+            Refused();
+
+            // The program's settings as read, with "OnlineLicencing" on (Mono's configuration system, swapped back after).
+            var change = typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            var settings = (IInternalConfigSystem)typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            change.Invoke(null, new object[] { new OnlineLicencingOn(settings) });
+            try
+            {
+                Assert.True(Symfonia.Common.Application.FTemporaryOnlineLicencing.Settings.Online);
+                Refused();
+            }
+            finally
+            {
+                change.Invoke(null, new object[] { settings });
+            }
+            Assert.False(Symfonia.Common.Application.FTemporaryOnlineLicencing.Settings.Online);
+        }
+
+        class OnlineLicencingOn : IInternalConfigSystem
+        {
+            readonly IInternalConfigSystem settings;
+            public OnlineLicencingOn(IInternalConfigSystem settings) { this.settings = settings; }
+            public object GetSection(string key) => key == "appSettings"
+                ? new NameValueCollection((NameValueCollection)settings.GetSection(key)) { ["OnlineLicencing"] = "true" } : settings.GetSection(key);
+            public void RefreshConfig(string sectionName) => settings.RefreshConfig(sectionName);
+            public bool SupportsUserConfig => settings.SupportsUserConfig;
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using PrilaDex.App.Interfaces.BasUpdate;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Events;
+using PrilaDex.Common.Metadata.API.Metadata;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.Common.Metadata.ApplicationLayer.Server.Filtering;
 using PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4;
@@ -95,6 +96,7 @@ namespace PrilaDex.Tests
         /// <summary>
         /// Job 2: the engine hands the CIT-ST import from the last confirmed declaration, the VAT-UE part F restored as saved and the
         /// declaration parameters to their services, which read the FK database; a VAT-UE form without part F is refused before.
+        /// While the form is edited, its part F grid moves by cell and shows only the corrected rows when asked.
         /// </summary>
         [Fact]
         public void DeclarationForms_CITSTImportVATUEPartFAndTheParametersReadTheFKDatabase()
@@ -109,6 +111,11 @@ namespace PrilaDex.Tests
 
             var noPartF = Run("/VAT_UEK_Declaration", "Validation", "<VAT_UEK_Declaration/>");
             Assert.Equal(new[] { "Brak danych sekcji F deklaracji" }, noPartF.Messages.Select(m => m.Message));
+
+            var form = container.Resolve<IMainUIMetadataService>().GetUIMetadata(new ExecuteUIOperationArgs("/VAT_UEK_Declaration", "Edit", "<UIMetadata><Grid Name=\"PartFGrid\" /></UIMetadata>",
+                XDocument.Parse("<VAT_UEK_Declaration/>"), null, new Dictionary<string, object> { { "IsEdited", true }, { "ShowOnlyCorrected", true } })).UIMetadata;
+            var partF = XDocument.Parse(form).Root.Element("Grid");
+            Assert.Equal(("Cell", "[Corrected] = true"), ((string)partF.Attribute("NavigationStyle"), (string)partF.Attribute("FilterString")));
         }
 
         /// <summary>Job 5: the CIT-WZ sums read the declaration; the non-tax accounts are read with their turnovers and summed by kind.</summary>
