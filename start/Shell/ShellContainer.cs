@@ -359,7 +359,8 @@ namespace PrilaDex.Shell
         /// 011's contractor form (its defaults and checks, its field rules, its fields' visibility) and interest settings form
         /// for the engine, with the stores they take: the contractors' checks on the company database, the NRB check and the
         /// statutory interest rates; the daily currency rates from the trade database (017's CurrencyRateRepository);
-        /// 013's message store (one for the program) and the users' import schemes.
+        /// 013's message store (one for the program) and the users' import schemes. (013's search-column filter, SearchColumnFilter,
+        /// with 011's check of its form, is X : IX.)
         /// </summary>
         public static void RegisterCommonBusinessForms(IUnityContainer c)
         {

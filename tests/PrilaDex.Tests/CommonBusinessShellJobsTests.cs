@@ -16,7 +16,13 @@ using PrilaDex.Common.Business.Interfaces.CurrencyRate.Services;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Metadata;
 using PrilaDex.Common.Metadata.API.Services;
+using PrilaDex.Common.Application.ViewModels.CardIndex;
+using PrilaDex.Common.Interfaces;
+using PrilaDex.Common.Interfaces.CardIndex;
+using PrilaDex.Common.Metadata.API.Client.Controls;
 using PrilaDex.Shell;
+using PrilaDex.Users.Interfaces.DTO;
+using PrilaDex.Users.Interfaces.Services;
 using PrilaDex.Common.Business.ApplicationLayer.Server.BusinessDay.Services;
 using PrilaDex.Common.Metadata.API.Extensions;
 using Prism.Unity;
@@ -162,26 +168,48 @@ namespace PrilaDex.Tests
             Assert.Single(messages, m => m.Severity == MessageSeverity.Error && m.Message.EndsWith("Powtórzono rachunek: 61109010140000071219812874"));
         }
 
+        /// <summary>
+        /// A card index's search-column filter from the Shell: its form (011's check) refuses OK with no column ticked; the
+        /// ticked set is read from the logged-on user's layouts in the company database. (A grid's columns hold WPF
+        /// converters, which Mono does not load: the test's card index has none; the modules, which take the log-on, are left out.)
+        /// </summary>
         [Fact]
-        public void SearchColumnFilter_WarnsWhenNoColumnIsTicked()
+        public void SearchColumnFilter_TheFormRefusesNoColumn_TheTickedSetIsTheUsers()
         {
-            var service = container.Resolve<SearchColumnFilterDataOperationsService>();
-            ExecuteOperationArgs Form(string operation, bool active) => new ExecuteOperationArgs("/SearchFilterForm", operation,
-                XDocument.Parse("<SearchFilterForm><SearchFilters><SearchFilter><IsActive>" + (active ? "true" : "false") + "</IsActive></SearchFilter></SearchFilters></SearchFilterForm>"));
+            var shell = new HeadlessShell();
+            shell.Run();
+            var container = shell.Container.GetContainer();
+            var filter = container.Resolve<ISearchColumnFilter>();
+            var viewModel = new CardIndexViewModel(Fakes.Fake<ICardIndexQueryableSource>(("get_DescriptionName", a => "Kontrahenci")),
+                container.Resolve<PrilaDex.App.Interfaces.IApplicationInfo>(), container.Resolve<Prism.Events.IEventAggregator>(), null);
+            MetadataForm shown = null;
 
-            var none = service.ExecuteOperation(Form("Validation", false));
-            Assert.False(none.HasErrors);
-            Assert.Equal("Przynajmniej jedna kolumna powinna być zaznaczona.", Assert.Single(none.Messages).Message);
-            Assert.Empty(service.ExecuteOperation(Form("Validation", true)).Messages);
-            Assert.True(service.ExecuteOperation(Form("Read", true)).HasErrors);
+            Assert.True(filter.CanExecuteSearchColumnFilter(viewModel.Source.DescriptionName));
+            using (FormUser.Answering(form => { shown = form; return MessageResult.OK; }))
+                Assert.False(filter.ExecuteSearchColumnFilter(viewModel));
+            Assert.Equal("Przynajmniej jedna kolumna powinna być zaznaczona.", shown.Messages);
+            Assert.False(filter.ApplySearchColumnSettings(viewModel));
+            var login = (LoginService)container.Resolve<ILoginService>();
+            login.LogOn(new User { Id = 7 });
+            try
+            {
+                Assert.IsType<SqlException>(ShellCommonContractsTests.OnAnAbsentCompanyServer(() => filter.ApplySearchColumnSettings(viewModel))?.GetBaseException());
+            }
+            finally
+            {
+                login.LogOff();
+            }
         }
 
-        /// <summary>The other modules' reading of the interest settings runs the form's Read: the rates from the company database.</summary>
+        /// <summary>The other modules' reading of the interest settings runs the form's Read: the rates from the company database; a failed Read is told with its messages.</summary>
         [Fact]
         public void ChargingInterest_TheSettingsAreReadFromTheCompanyDatabaseAndOneNotifierReachesItsSubscribers()
         {
             var read = ShellCommonContractsTests.OnAnAbsentCompanyServer(() => container.Resolve<IChargingInterestSettingsService>().GetChargingInterestSettings(ChargingInterestSubject.Company));
             Assert.IsType<SqlException>(read);
+            var noEngine = new ChargingInterestSettingsService(new PrilaDex.Common.Metadata.ApplicationLayer.Server.Tools.MetadataDTOFactory(new Lazy<IMainDataOperationsService>(() => null)));
+            Assert.Equal("Błąd odczytu ustawień naliczania odsetek:" + Environment.NewLine + "Brak usługi wykonującej operację 'Read'.",
+                Assert.Throws<ChargingInterestSettingsException>(() => noEngine.GetChargingInterestSettings(ChargingInterestSubject.Company)).Message);
 
             var heard = 0;
             container.Resolve<IChargingInterestChangeService>().ChargingInterestChanged += (sender, e) => heard++;

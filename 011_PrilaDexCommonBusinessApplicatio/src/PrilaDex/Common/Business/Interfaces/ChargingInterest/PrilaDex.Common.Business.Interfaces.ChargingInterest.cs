@@ -32,7 +32,7 @@ namespace PrilaDex.Common.Business.Interfaces.ChargingInterest
             {
                 var exceptionMessage = string.Join(Environment.NewLine, new string[] {
                             "Błąd odczytu ustawień naliczania odsetek:",
-                            result.Messages.ToString()
+                            string.Join(Environment.NewLine, result.Messages.Select(m => m.Message))
                         });
                 // The message joins a fixed header and the result messages with
                 // Environment.NewLine, one per line.
