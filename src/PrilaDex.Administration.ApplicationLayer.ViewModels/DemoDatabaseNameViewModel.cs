@@ -1,24 +1,28 @@
 using System;
 using System.Text.RegularExpressions;
 using PrilaDex.Administration.BusinessLayer.Models;
+using PrilaDex.Administration.Interfaces;
 using PrilaDex.Common.Styles.Generic.Services;
 using PrilaDex.Common.Styles.Generic.ViewModels;
 
 namespace PrilaDex.Administration.ApplicationLayer.ViewModels
 {
     /// <summary>
-    /// Page of the add-company wizard that names the database of a demo company; Next records the
-    /// demo company in the summary.
+    /// Page of the add-company wizard that names the database of a demo company; Next creates it
+    /// (ICreateCompany, as the licence page does for a new company; it refuses a database that exists) and records it
+    /// in the summary.
     /// </summary>
     public class DemoDatabaseNameViewModel : WizardPageViewModel
     {
         private string databaseName;
         private string databaseNameError;
+        private readonly ICreateCompany createCompany;
 
-        public DemoDatabaseNameViewModel(ISageMessageBoxService sageMessageBoxService, AddCompanyData data)
+        public DemoDatabaseNameViewModel(ISageMessageBoxService sageMessageBoxService, AddCompanyData data, ICreateCompany createCompany)
             : base(sageMessageBoxService, false)
         {
             Model = data;
+            this.createCompany = createCompany;
             NextButtonText = Properties.Resources.SetCompany;
         }
 
@@ -68,17 +72,12 @@ namespace PrilaDex.Administration.ApplicationLayer.ViewModels
         protected override void NextBackgroundOperation(ref Func<bool> func, Action<string> setProgress)
         {
             Save();
-            if (DBAdministrator.CheckIfDatabaseExists(DatabaseName, Model.DServerDataModel.ServerName, Model.DServerDataModel.UserName,
-                    Model.DServerDataModel.UserPassword, Model.DServerDataModel.LoggingChecked))
-            {
-                DatabaseNameError = Properties.Resources.DatabaseNameExists;
-                func = () => false;
-                return;
-            }
-
             func = () =>
             {
-                Model.DCompanySummaryModel.IsOK = CompanyCreatorService.CreateDemo(Model);
+                Model.DCompanySummaryModel.IsOK = createCompany.CompanyCreate(Model, true);
+                CompanyCreatorService.SetSummary(Model);
+                if (Model.DCompanySummaryModel.IsOK)
+                    DevExpress.Mvvm.Messenger.Default.Send(new PrilaDex.Administration.Interfaces.Messages.RefreshCompanyList(Model));
                 return true;
             };
         }

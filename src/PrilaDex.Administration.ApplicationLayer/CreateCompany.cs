@@ -16,7 +16,8 @@ namespace PrilaDex.Administration.ApplicationLayer
     /// Creates a new company from the add-company wizard's data: its database on the chosen server (named
     /// as entered, else after the company's short name; one that exists already is refused), joined to the
     /// company list as the server page's log-on; the company's data (name, short name, NIP) as its first period; and its administrator, a
-    /// user of the administrators' role with the password given. Each step reports its progress
+    /// user of the administrators' role with the password given. A demo company (the wizard's demo way, named on its
+    /// own page) gets its database alone: that way has no company page. Each step reports its progress
     /// (OperationProgressScope); a failure goes to the summary's log. The tables are made by the core as
     /// they are first used.
     /// </summary>
@@ -39,7 +40,7 @@ namespace PrilaDex.Administration.ApplicationLayer
             }
 
             var result = new CResult("Tworzenie firmy");
-            using (var progress = new OperationProgressScope(3))
+            using (var progress = new OperationProgressScope(isDemo ? 1 : 3))
             {
                 try
                 {
@@ -60,13 +61,16 @@ namespace PrilaDex.Administration.ApplicationLayer
                         DBAdministrator.SetMSSQLServerDALPluginParameters(server.ServerName, server.DatabaseName, false, server.LoggingChecked, server.UserName, server.UserPassword, server.LoggingChecked, server.UserName, server.UserPassword),
                         true));
                     progress.Step();
-                    companyDataRepository.ModifyCompanyData(new CompanyData { BeginDate = SCTDateTime.MinValue, Name = company.CompanyName, ShortName = company.ShortCompanyName, Nip = company.NIP });
-                    progress.Step();
-                    FUsers.NewUser(out IUser admin);
-                    admin.LoginName = company.AdminName;
-                    admin.Password = company.AdminPassword ?? string.Empty;
-                    result.CheckAndVerify(FUsers.SaveUser(admin));
-                    result.CheckAndVerify(FRoles.AddUserToAdminRole(admin.Id));
+                    if (!isDemo)
+                    {
+                        companyDataRepository.ModifyCompanyData(new CompanyData { BeginDate = SCTDateTime.MinValue, Name = company.CompanyName, ShortName = company.ShortCompanyName, Nip = company.NIP });
+                        progress.Step();
+                        FUsers.NewUser(out IUser admin);
+                        admin.LoginName = company.AdminName;
+                        admin.Password = company.AdminPassword ?? string.Empty;
+                        result.CheckAndVerify(FUsers.SaveUser(admin));
+                        result.CheckAndVerify(FRoles.AddUserToAdminRole(admin.Id));
+                    }
                 }
                 catch (BadResultException)
                 {

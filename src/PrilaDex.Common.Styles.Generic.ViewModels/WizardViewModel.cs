@@ -131,7 +131,7 @@ namespace PrilaDex.Common.Styles.Generic.ViewModels
             var page = CurrentPage;
             page.OnNext(() =>
             {
-                var next = VisiblePages.SkipWhile(p => p != page).Skip(1).FirstOrDefault();
+                var next = Pages.SkipWhile(p => p != page).Skip(1).FirstOrDefault(p => p.IsVisible);
                 if (next != null)
                 {
                     CurrentPage = next;

@@ -132,7 +132,8 @@ namespace PrilaDex.Shell
         }
 
         /// <summary>
-        /// Opens the chosen company: its connection strings for the data access, the company and its
+        /// Opens the chosen company, one joined to the program (010 logs on directly only to a company of the list;
+        /// another is refused): its connection strings for the data access, the company and its
         /// database, the application's instance in it (the modules that waited for it: 003's version
         /// registration), then the user's session (ILoginService.UserLoggedOn, on which the modules act).
         /// </summary>
@@ -150,7 +151,7 @@ namespace PrilaDex.Shell
 
                 companies.OpenCompany(companies.GetJoinedCompanies().FirstOrDefault(c =>
                         string.Equals(c.Location, e.Server, StringComparison.OrdinalIgnoreCase) && string.Equals(c.DatabaseName, e.Database, StringComparison.OrdinalIgnoreCase))
-                    ?? new JoinedCompanyRecord { Location = e.Server, DatabaseName = e.Database });
+                    ?? throw new InvalidOperationException("Firma " + e.Database + " nie jest dołączona do programu."));
                 CResult.Verify(Symfonia.Common.Application.FApplication.EnterInstance());
                 CResult.Verify(FLoginService.GetCurrentUserId(out IIdentifier userId));
                 loginService.LogOn(new User

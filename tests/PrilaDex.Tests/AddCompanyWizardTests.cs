@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using PrilaDex.Administration;
@@ -17,8 +18,8 @@ namespace PrilaDex.Tests
     /// <summary>
     /// Part 009's add-company wizard through its Next (WizardViewModel.GoNext) on the pages as the Shell makes them.
     /// AddCompanyWindowViewModel and its start and server pages hold WPF types, which do not load under Mono: the
-    /// wizard here is the same base with the page list of the Shell, and its start page picks the new-company route
-    /// as AddCompanyStartViewModel does (the server page's data set as it saves them).
+    /// wizard here is the same base with the page list of the Shell, and its start page picks a way (new company,
+    /// demo) as AddCompanyStartViewModel does (the server page's data set as it saves them).
     /// </summary>
     public class AddCompanyWizardTests
     {
@@ -27,20 +28,34 @@ namespace PrilaDex.Tests
             public Wizard(IUnityContainer container) : base(null, container) { Init(); }
             public override string ProductName => "";
             public override string ProductVersion => "";
-            protected override void UpdatePagesVisibility(object data, Action<Type, bool> show) => ((List<Type>)data).ForEach(t => show(t, true));
+            // As AddCompanyWindowViewModel: each page shown or hidden by the way's list (the start page too).
+            protected override void UpdatePagesVisibility(object data, Action<Type, bool> show) =>
+                Pages.ToList().ForEach(p => p.IsVisible = ((List<Type>)data).Exists(t => t.IsInstanceOfType(p)));
         }
 
-        private class NewCompanyRoute : WizardPageViewModel
+        private class Route : WizardPageViewModel
         {
             public readonly AddCompanyData Data;
-            public NewCompanyRoute(AddCompanyData data) : base(null, true) { Data = data; }
+            private readonly ServerDataType type;
+            private readonly Type[] pages;
+            public Route(AddCompanyData data, ServerDataType type, params Type[] pages) : base(null, true) { (Data, this.type, this.pages) = (data, type, pages); }
             public override bool DoGoNext()
             {
                 var server = Data.DServerDataModel;
-                (server.ServerDataType, server.ServerName, server.UserName, server.UserPassword) = (ServerDataType.New, "localhost", "sa", "haslo");
-                UpdatePagesVisibility(new List<Type> { typeof(CompanyDataViewModel), typeof(CompanySummaryViewModel) });
+                (server.ServerDataType, server.ServerName, server.UserName, server.UserPassword) = (type, "localhost", "sa", "haslo");
+                UpdatePagesVisibility(new List<Type>(pages));
                 return true;
             }
+        }
+
+        /// <summary>The wizard on the Shell's pages, its start page taking the given way; Next pressed on it.</summary>
+        private static Wizard Begin(IUnityContainer container, Func<AddCompanyData, Route> route)
+        {
+            container.RegisterFactory<WizardPageViewModel>(typeof(AddCompanyStartViewModel).FullName, c => route(c.Resolve<AddCompanyData>()));
+            container.RegisterFactory<WizardPageViewModel>("PrilaDex.Administration.ApplicationLayer.ViewModels.ServerDataViewModel", c => new WizardPageViewModel(null, false));
+            var wizard = new Wizard(container);
+            wizard.GoNext();
+            return wizard;
         }
 
         private static WizardPageViewModel WaitFor<T>(Wizard wizard) where T : WizardPageViewModel
@@ -59,11 +74,8 @@ namespace PrilaDex.Tests
             Assert.All(new[] { OperationType.CreateNewCompany, OperationType.NewCompanyFromDataBase, OperationType.NewCompanyFromBackup, OperationType.DemoCompany },
                 o => Assert.Contains(o, offered));
 
-            NewCompanyRoute start = null;
-            container.RegisterFactory<WizardPageViewModel>(typeof(AddCompanyStartViewModel).FullName, c => start = new NewCompanyRoute(c.Resolve<AddCompanyData>()));
-            container.RegisterFactory<WizardPageViewModel>("PrilaDex.Administration.ApplicationLayer.ViewModels.ServerDataViewModel", c => new WizardPageViewModel(null, false));
-            var wizard = new Wizard(container);
-            wizard.GoNext();
+            Route start = null;
+            var wizard = Begin(container, data => start = new Route(data, ServerDataType.New, typeof(CompanyDataViewModel), typeof(CompanyLicenseRegistrationViewModel), typeof(CompanySummaryViewModel)));
 
             // The company page, as its POCO view model: an empty name and a NIP too short keep Next on it.
             var page = (CompanyDataViewModel)WaitFor<CompanyDataViewModel>(wizard);
@@ -91,6 +103,25 @@ namespace PrilaDex.Tests
             Assert.Equal("Firma_T", start.Data.DServerDataModel.DatabaseName);
             Assert.NotSame(start.Data, container.Resolve<AddCompanyData>());
             Assert.Same(start.Data, typeof(CompanyDataViewModel).GetProperty("Model", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page));
+        }
+
+        [Fact]
+        public void DemoCompany_NextCreatesTheNamedDatabaseUpToSqlServer()
+        {
+            var container = new UnityContainer();
+            ShellContainer.RegisterTypes(container);
+            Route start = null;
+            var wizard = Begin(container, data => start = new Route(data, ServerDataType.Demo, typeof(DemoDatabaseNameViewModel), typeof(CompanySummaryViewModel)));
+
+            // The demo's own page names its database; Next creates it through the Shell's ICreateCompany, which stops
+            // at SQL Server: the summary shows its error.
+            var page = (DemoDatabaseNameViewModel)WaitFor<DemoDatabaseNameViewModel>(wizard);
+            page.DatabaseName = "FIRMA_DEMO";
+            wizard.GoNext();
+            var summary = (CompanySummaryViewModel)WaitFor<CompanySummaryViewModel>(wizard);
+            Assert.False(summary.IsOK);
+            Assert.False(string.IsNullOrEmpty(summary.LogText));
+            Assert.Equal("FIRMA_DEMO", start.Data.DServerDataModel.DatabaseName);
         }
     }
 }

@@ -160,7 +160,8 @@ namespace PrilaDex.Tests
             var windows = new CompanyListWindows();
             // The flow as the Shell resolves it, with the test's company list windows and no help or navigator (WPF: Mono has none).
             var state = container.Resolve<IAdministrationStateManager>();
-            var flow = new LaunchFlow(state, windows, container.Resolve<IApplicationInfo>(), null, container.Resolve<LoginService>(), container.Resolve<JoinedCompaniesManager>(), null);
+            var companies = container.Resolve<JoinedCompaniesManager>();
+            var flow = new LaunchFlow(state, windows, container.Resolve<IApplicationInfo>(), null, container.Resolve<LoginService>(), companies, null);
             bool? frameShown = null;
             flow.Open(() => frameShown = true, () => frameShown = false, new[] { "SERVER=localhost", "DATABASE=FIRMA_LAUNCH" });
             Assert.Equal(new[] { "SERVER=localhost;DATABASE=FIRMA_LAUNCH" }, windows.Launches);
@@ -178,6 +179,12 @@ namespace PrilaDex.Tests
             // The company is not opened unless it is the one logged on to; nor may its database be dropped.
             Assert.False(state.FireLoginToApplicationRequested(this, new LoginRequiredEventArgs { Server = "localhost", Database = "FIRMA_INNA", UserName = "jan" }));
             Assert.Equal("Nie zalogowano do bazy firmy FIRMA_INNA.", windows.Errors.Last());
+            // Nor is a company that is not joined to the program, though logged on to (no kept log-on: the user's own, up to SQL Server).
+            Record.Exception(() => state.FireLoginToCmnRequested(this, new LoginToCmnRequiredEventArgs(new CompanyInfo { ServerName = "localhost", DatabaseName = "FIRMA_OBCA" }) { UserName = "jan", UserPassword = "haslo" }));
+            Assert.Equal(3, windows.Errors.Count);
+            Assert.False(state.FireLoginToApplicationRequested(this, new LoginRequiredEventArgs { Server = "localhost", Database = "FIRMA_OBCA", UserName = "jan" }));
+            Assert.Equal("Firma FIRMA_OBCA nie jest dołączona do programu.", windows.Errors.Last());
+            Assert.Null(companies.CurrentCompany);
             // (The documents window that other tests leave open asks for a log-on when nobody is logged on: not here.)
             var loginRequired = typeof(Symfonia.Common.Users.FLoginService).GetField("LoginRequired", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             var hosts = loginRequired.GetValue(null);
