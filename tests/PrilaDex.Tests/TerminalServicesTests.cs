@@ -30,27 +30,6 @@ namespace PrilaDex.Tests
     public class TerminalServicesTests
     {
         [Fact]
-        public void ModuleLoaderFindsTheModulesOfTheDllsInAFolder()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "priladex-terminal-modules-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                File.Copy(typeof(TerminalServicesTests).Assembly.Location, Path.Combine(folder, "modules.dll"));
-                File.Copy(typeof(CommonServiceLocator.ServiceLocator).Assembly.Location, Path.Combine(folder, "other.dll"));
-
-                var found = new ModuleLoader().GetExternalModulesType(folder).Select(t => t.Name).OrderBy(n => n);
-
-                // The modules of this assembly (ModulesAndViewModelsTests), of Prism 7 and of Prism 4; none in the other DLL.
-                Assert.Equal(new[] { "NewModule", "OldModule" }, found);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
         public void EachContractOfBothGenerationsResolvesToThePartsClass()
         {
             var loader = Program.RegisterServices(TextWriter.Null);
@@ -89,7 +68,7 @@ namespace PrilaDex.Tests
             try
             {
                 // A Prism 4 module built from the terminal's services, and a Prism 7 one that registers a value into the
-                // terminal's container and reads it back when it is initialised.
+                // terminal's container and reads it back when it is initialised; beside them a DLL without modules.
                 var compiled = new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters(new[]
                 {
                     typeof(IOrderRepository).Assembly.Location, typeof(Microsoft.Practices.Prism.Modularity.IModule).Assembly.Location,
@@ -112,6 +91,7 @@ namespace PrilaDex.Tests
                         }
                     }");
                 Assert.Empty(compiled.Errors);
+                File.Copy(typeof(CommonServiceLocator.ServiceLocator).Assembly.Location, Path.Combine(folder, "modules", "other.dll"));
                 Environment.CurrentDirectory = folder;
                 var loader = Program.RegisterServices(TextWriter.Null);
                 var log = new StringWriter();
