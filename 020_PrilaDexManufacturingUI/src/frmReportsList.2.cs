@@ -35,6 +35,8 @@ namespace PrilaDex.Manufacturing.UI
             int controlTopPosition = 10;
             int controlHeight = 0;
 
+            // With no row focused (a negative handle) no report is read and no parameters are shown.
+            if (gvReports.FocusedRowHandle < 0) return;
             // The focused row handle follows the grid's sorting and filtering, so it is mapped to
             // the data source index before reading the report collection.
             _report = (ProductionSysReport)xcReports[gvReports.GetDataSourceRowIndex(gvReports.FocusedRowHandle)];

@@ -17,6 +17,7 @@ using DevExpress.XtraBars.Docking2010.Views.Tabbed;
 using DevExpress.XtraEditors;
 using DevExpress.XtraNavBar;
 using PrilaDex.Common.SQL.DAL;
+using PrilaDex.Manufacturing.Common;
 using PrilaDex.Manufacturing.Core;
 using PrilaDex.Manufacturing.Core.Application;
 using PrilaDex.Manufacturing.Core.Business;
@@ -107,7 +108,10 @@ namespace PrilaDex.Manufacturing.Start
             session.ServiceContainer = container;
             ForteSession.UserId = userId;
             ForteSession.UserLoggedIn = true;
-            // The check of the workstation's lock starts the trade program's link (Globals.RunHMF).
+            // The workstation's lock: this host's rows of closed programs are cleared, the user's row is
+            // taken (IntegrationService.AppSysLockId), and its check starts the trade program's link (Globals.RunHMF).
+            _ = Globals.KillAllUnUseProcess();
+            Globals.SysUserLock(session.DBSAConnection, Module.Defs.ModuleCode, userId.IntId, GlobalIntegration.IntegrationService.AppProcess.Id);
             Task.Run(() => Globals.SysUserLockCheck(session.DBSAConnection, Module.Defs.ModuleCode, userId.IntId, null, false)).Wait();
             return session;
         }
@@ -123,6 +127,8 @@ namespace PrilaDex.Manufacturing.Start
             form.Controls.Add(navBar);
             new DocumentManager { ContainerControl = documents, View = view }.EndInit();
             session.UIMain = form;
+            // Closing the program gives the workstation's lock back.
+            form.FormClosed += (s, e) => Globals.SysUserUnLock(session.DBSAConnection, GlobalIntegration.IntegrationService.AppSysLockId);
             module = new Main { DocumentView = view };
             module.InitializeMenu(ref navBar);
             navBar.EndInit();

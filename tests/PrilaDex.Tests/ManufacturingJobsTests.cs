@@ -86,7 +86,8 @@ namespace PrilaDex.Tests
                 new ProductionSysReport(uow) { Menu = costs, ReportName = "Koszt zlecenia", Sequence = 2, Visible = true };
                 new ProductionSysReport(uow) { Menu = costs, ReportName = "Koszt materiałów", Sequence = 1, Visible = true };
                 new ProductionSysReport(uow) { Menu = costs, ReportName = "Ukryty", Sequence = 0, Visible = false };
-                new ProductionSysReport(uow) { Menu = orders, ReportName = "Zlecenia otwarte", Sequence = 1, Visible = true };
+                var open = new ProductionSysReport(uow) { Menu = orders, ReportName = "Zlecenia otwarte", Sequence = 1, Visible = true };
+                new ProductionSysReportCriteria(uow) { Report = open, Field = "Numer", Caption = "Numer", FieldType = 'T', Sequence = 1 };
                 uow.CommitChanges();
             }
 
@@ -95,6 +96,7 @@ namespace PrilaDex.Tests
             Assert.Equal(new[] { "Koszt materiałów", "Koszt zlecenia" }, costsList.xcReports.Select(r => r.ReportName));
             var ordersList = Open<frmReportsList>("REPORTS_MANUFACTURE_ORDERS");
             Assert.Equal(new[] { "Zlecenia otwarte" }, ordersList.xcReports.Select(r => r.ReportName));
+            Assert.Equal(2, ordersList.ParametersDisplayArea.Controls.Count);
             Assert.Equal(2, module.DocumentView.Documents.Count);
 
             // Back on the first list's tab, the report focused there is the one whose criteria are asked for.
@@ -102,6 +104,15 @@ namespace PrilaDex.Tests
             System.Windows.Forms.Application.DoEvents();
             costsList.gvReports.FocusedRowHandle = 1;
             Assert.Equal("Koszt zlecenia", costsList._report.ReportName);
+
+            // The only report of the other list hidden (as Remove does) and the list loaded again: no row
+            // is left to focus, so no report is read and no parameters are shown.
+            ordersList.xcReports[0].Visible = false;
+            ordersList.uow.CommitChanges();
+            ordersList.DoLoadObject();
+            Assert.Equal(0, ordersList.gvReports.RowCount);
+            Assert.Empty(ordersList.ParametersDisplayArea.Controls);
+            Assert.Empty(messages);
         }
 
         [Fact]

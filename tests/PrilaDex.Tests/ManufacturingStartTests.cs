@@ -35,11 +35,14 @@ namespace PrilaDex.Tests
             new ProductionUserDepartment(uow) { User = 8, Department = other };
             uow.CommitChanges();
 
-            // The session starts the trade program's link, which ends at the missing automation server:
-            // OpenFirm finds no application and marks no process.
+            // The session takes the workstation's lock, whose row SQL Server (not here) does not give: no
+            // lock id is kept; its check starts the trade program's link, which ends at the missing
+            // automation server: OpenFirm finds no application and marks no process.
             var integration = GlobalIntegration.IntegrationService;
             integration.HMIProcessId = null;
+            integration.AppSysLockId = 12;
             var session = ManufacturingStart.OpenSession(new CIdentifier(7), "jan", false, true);
+            Assert.Equal(0, integration.AppSysLockId);
             Assert.Equal((int?)0, integration.HMIProcessId);
             Assert.False(integration.IsIntegrationWorking);
             Assert.Same(session, Globals.BISession);
