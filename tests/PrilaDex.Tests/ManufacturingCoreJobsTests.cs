@@ -34,6 +34,7 @@ namespace PrilaDex.Tests
         {
             var settings = new NameValueCollection { { "SQLServer", "localhost" }, { "Database", "MF_" + Guid.NewGuid().ToString("N") }, { "UserName", "sa" }, { "SAUser", "sa" } };
             Assert.True(ManufacturingStart.Connect(settings).Success);
+            PrilaDex.Common.SQL.DAL.ConnectionStringSupplier.SAConnectionString += ";Connect Timeout=1";
             session = ManufacturingStart.OpenSession(new CIdentifier(7), "jan", true, true);
         }
 
