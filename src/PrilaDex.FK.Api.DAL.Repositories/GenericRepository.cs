@@ -6,6 +6,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using PrilaDex.FK.Api.Interfaces.DTO;
 using PrilaDex.FK.Api.Interfaces.Repositories;
+using Symfonia.Common.DAL;
 
 namespace PrilaDex.FK.Api.DAL.Repositories
 {
@@ -59,11 +60,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             var row = new T();
             foreach (var (column, property) in columns)
-            {
-                object v = r[column];
-                var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                property.SetValue(row, v is DBNull ? null : type.IsEnum ? Enum.ToObject(type, v) : Convert.ChangeType(v, type));
-            }
+                property.SetValue(row, r.Get(column, property.PropertyType));
             return row;
         }
     }

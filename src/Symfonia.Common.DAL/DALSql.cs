@@ -58,15 +58,16 @@ namespace Symfonia.Common.DAL
         }
 
         /// <summary>The column's value as T (an enum from its number, a nullable from NULL, a number of another width), default where NULL.</summary>
-        public static T Get<T>(this IDataRecord r, string column)
+        public static T Get<T>(this IDataRecord r, string column) => r.Get(column, typeof(T)) is T v ? v : default(T);
+
+        /// <summary>The column's value as the type, as <see cref="Get{T}"/> reads it; null where NULL.</summary>
+        public static object Get(this IDataRecord r, string column, Type type)
         {
             object v = r[column];
             if (v is DBNull)
-                return default(T);
-            if (v is T same)
-                return same;
-            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            return (T)(type.IsEnum ? Enum.ToObject(type, v) : Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture));
+                return null;
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            return type.IsInstanceOfType(v) ? v : type.IsEnum ? Enum.ToObject(type, v) : Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
