@@ -15,7 +15,7 @@ using System.Windows.Input;
 using CommonServiceLocator;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.Prism.Modularity;
+using Prism.Modularity;
 using Prism.Ioc;
 using PrilaDex.Reports.Services.Interfaces;
 using PrilaDex.Reports.Services.Interfaces.Api.ModuleLoaders;
@@ -166,8 +166,8 @@ namespace PrilaDex.Terminal.Start
 
         /// <summary>
         /// The modules that the part's <see cref="ModuleLoader"/> finds in the folder (relative to the program's folder),
-        /// registered and started: a Prism 4 module is initialized, a Prism 7 one registers its types into the
-        /// terminal's container and is then initialized on it.
+        /// registered and started by Prism's module manager on the terminal's container: a Prism 4 module is initialized,
+        /// a Prism 7 one registers its types into the container and is then initialized on it.
         /// </summary>
         public static void LoadModules(IServiceLoader loader, IModuleLoader modules, string folder, TextWriter log)
         {
@@ -176,24 +176,19 @@ namespace PrilaDex.Terminal.Start
                 log.WriteLine($"Modules: no folder '{folder}'");
                 return;
             }
+            var catalog = new ModuleCatalog();
             foreach (var type in modules.GetExternalModulesType(folder))
             {
                 loader.RegisterType(type);
-                var module = SimpleIoc.Default.GetInstance(type);
-                if (module is IModule oldModule)
-                    oldModule.Initialize();
-                else
-                {
-                    var container = new ModuleContainer(loader);
-                    ((Prism.Modularity.IModule)module).RegisterTypes(container);
-                    ((Prism.Modularity.IModule)module).OnInitialized(container);
-                }
-                log.WriteLine("Module initialized: " + type.FullName);
+                catalog.AddModule(type);
             }
+            new ModuleManager(new ModuleContainer(loader), catalog).Run();
+            foreach (var type in catalog.Modules)
+                log.WriteLine("Module initialized: " + type.FullName);
         }
 
         /// <summary>The terminal's container (SimpleIoc, through the part's service loader) as Prism 7 modules use it.</summary>
-        private sealed class ModuleContainer : IContainerRegistry, IContainerProvider
+        private sealed class ModuleContainer : IContainerExtension
         {
             private readonly IServiceLoader _loader;
 
