@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Linq;
-using System.Xml.XPath;
 using PrilaDex.Common.Interfaces;
 using PrilaDex.Common.Metadata.API.DTO;
 using PrilaDex.Common.Metadata.API.Extensions;
@@ -86,17 +85,6 @@ namespace PrilaDex.Common.Metadata.API.Client.Controls
             return Result ?? (Result = new PopupServiceResult { OperationResult = MessageResult.Cancel, ResultData = Data.ToString() });
         }
 
-        internal XElement Element(string path, bool create)
-        {
-            var element = Data.XPathSelectElement(path);
-            if (element == null && create)
-            {
-                var parent = Element(path.Substring(0, path.LastIndexOf('/')), true);
-                parent.Add(element = new XElement(path.Substring(path.LastIndexOf('/') + 1)));
-            }
-            return element;
-        }
-
         internal void Changed(MetadataFormField field, object oldValue, object newValue)
         {
             var eventParams = new ExecuteEventOperationParams { FieldName = field.Name, FieldPath = field.Path, OldValue = oldValue, NewValue = newValue };
@@ -115,8 +103,7 @@ namespace PrilaDex.Common.Metadata.API.Client.Controls
             if (can == null || !can.CanExecute || can.Messages.Any())
                 return true;
             var result = dataOperationsService.ExecuteOperation(args);
-            if (result?.ResultData is XDocument || result?.ResultData is XElement || result?.ResultData is string text && text.TrimStart().StartsWith("<"))
-                Data = result.ResultData.GetXDocument();
+            Data = result?.ResultData.GetXDocument() ?? Data;
             Messages = string.Join(Environment.NewLine, (result?.Messages ?? new List<DataFieldMessage>()).Select(m => m.Message));
             foreach (var list in Lists)
                 list.Refresh();
@@ -181,7 +168,7 @@ namespace PrilaDex.Common.Metadata.API.Client.Controls
         /// <summary>The field's text in the form's data; a text that is no value of the field's type changes nothing.</summary>
         public string Value
         {
-            get { return form.Element(Path, false)?.Value ?? string.Empty; }
+            get { return form.Data.GetElement(Path)?.Value ?? string.Empty; }
             set
             {
                 var old = Value;
@@ -198,7 +185,7 @@ namespace PrilaDex.Common.Metadata.API.Client.Controls
                     Refresh();
                     return;
                 }
-                form.Element(Path, true).Value = XmlConverter.Format(newValue) ?? string.Empty;
+                form.Data.CreateNodeFromXPath(Path).Value = XmlConverter.Format(newValue) ?? string.Empty;
                 form.Changed(this, oldValue, newValue);
             }
         }
@@ -240,7 +227,7 @@ namespace PrilaDex.Common.Metadata.API.Client.Controls
 
         internal void Refresh()
         {
-            var count = form.Element(Path, false)?.Elements(itemName).Count() ?? 0;
+            var count = form.Data.GetElement(Path)?.Elements(itemName).Count() ?? 0;
             while (Rows.Count > count)
                 Rows.RemoveAt(Rows.Count - 1);
             for (var i = Rows.Count; i < count; i++)

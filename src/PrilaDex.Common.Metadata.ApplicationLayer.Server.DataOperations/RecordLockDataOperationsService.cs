@@ -58,7 +58,7 @@ namespace PrilaDex.Common.Metadata.ApplicationLayer.Server.DataOperations
 
         public DataOperation GetOperation(string dataXPath, string operationName)
         {
-            return GetOperations(dataXPath).FirstOrDefault(o => o.OperationName == operationName);
+            return GetOperations(dataXPath).GetOperationByName(operationName);
         }
 
         public IList<DataOperation> GetOperations(string dataXPath)
