@@ -277,9 +277,9 @@ namespace PrilaDex.Shell
         /// <summary>
         /// What several parts take from the program: the administration-application question (the one ApplicationInfo:
         /// the shell is not the administration), the licensed functionalities' use and the operations they give (the one
-        /// PermissionsManager, which also reads an operation id for the running product), the grids' descriptions from
-        /// the company database, the tags kept for the program, the users' settings and layouts (011's grid layout form
-        /// on them with the engine), and the trade work parameters' changes for the accounting parts.
+        /// PermissionsManager, which also reads an operation id for the running product), the tags kept for the program and
+        /// 011's grid layout form for the engine. (The grids' descriptions from the company database, the users' settings and
+        /// layouts, and the trade work parameters for the accounting parts are X : IX.)
         /// </summary>
         public static void RegisterLicencingListsAndLayouts(IUnityContainer c)
         {
@@ -287,13 +287,9 @@ namespace PrilaDex.Shell
             Single<PrilaDex.OnlineLicencing.Interfaces.Entities.IFunctionalitiesUseManager, PrilaDex.OnlineLicencing.Interfaces.Entities.FunctionalitiesUseManager>(c);
             c.RegisterType<PrilaDex.OnlineLicencing.Interfaces.Entities.IFunctionalityPermissionsProvider, PermissionsManager>();
             c.RegisterType<PrilaDex.OnlineLicencing.Interfaces.Entities.IOperationIdFromStringDecoder, PermissionsManager>();
-            c.RegisterType<PrilaDex.App.Interfaces.DynamicDataAccess.IColumnDescriptionNavigator, PrilaDex.App.Interfaces.DynamicDataAccess.ColumnDescriptionNavigator>();
             Single<PrilaDex.Common.Business.Interfaces.Tags.Repositories.ICachedTagsRepository, PrilaDex.Common.Business.Infrastructure.DAL.Repositories.CachedTagsRepository>(c);
-            c.RegisterType<PrilaDex.Common.Interfaces.Entities.ICommonUserSettingsRepository, PrilaDex.Common.Interfaces.Entities.CommonUserSettingsRepository>();
-            c.RegisterType<ICommonLayoutSettingsService, CommonLayoutSettingsService>();
             var layouts = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.UserSettings.Services.UserSettingsDataOperationsService);
             c.RegisterType(typeof(IDataOperationsService), layouts, layouts.FullName);
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IWorkParametersRepository, PrilaDex.Handel.Dal.Repositories.WorkParametersRepository>();
         }
 
         /// <summary>
@@ -354,10 +350,9 @@ namespace PrilaDex.Shell
 
         /// <summary>
         /// 011's contractor form (its defaults and checks, its field rules, its fields' visibility) and interest settings form
-        /// for the engine, with the stores they take: the contractors' checks on the company database, the NRB check and the
-        /// statutory interest rates; the daily currency rates from the trade database (017's CurrencyRateRepository);
-        /// 013's message store (one for the program) and the users' import schemes. (013's search-column filter, SearchColumnFilter,
-        /// with 011's check of its form, is X : IX.)
+        /// for the engine, and 013's message store (one for the program). (The stores the forms take, the contractors' checks on
+        /// the company database, the NRB check, the statutory interest rates, 017's daily currency rates, the users' import schemes,
+        /// and 013's search-column filter, SearchColumnFilter, with 011's check of its form, are X : IX.)
         /// </summary>
         public static void RegisterCommonBusinessForms(IUnityContainer c)
         {
@@ -370,18 +365,13 @@ namespace PrilaDex.Shell
                 c.RegisterType(typeof(IDataOperationsService), service, service.FullName);
             var visibility = typeof(PrilaDex.Common.Business.ApplicationLayer.Server.Contractors.Services.ContractorUIMetadataService);
             c.RegisterType(typeof(IUIMetadataService), visibility, visibility.FullName);
-            c.RegisterType<PrilaDex.Common.Metadata.API.Repositories.IContractorTradeDataRepository, PrilaDex.Handel.Dal.Repositories.ContractorTradeDataRepository>();
-            c.RegisterType<PrilaDex.App.Interfaces.Services.IBankAccountsService, PrilaDex.App.Interfaces.Services.BankAccountsService>();
-            c.RegisterType<PrilaDex.Common.Business.Interfaces.Metadata.Repositories.IStatutoryInterestRateRepository, PrilaDex.Common.Business.Infrastructure.DAL.Repositories.StatutoryInterestRateRepository>();
-            c.RegisterType<PrilaDex.Common.Business.Interfaces.CurrencyRate.Repositories.ICurrencyRateRepository, PrilaDex.Handel.Dal.Repositories.CurrencyRateRepository>();
             Single<IMessageStore, MessageStore>(c);
-            c.RegisterType<PrilaDex.Common.Interfaces.Entities.ICommonImportSchemesRepository, PrilaDex.Common.SQL.DAL.Repositories.CommonImportSchemesRepository>();
         }
 
         /// <summary>
         /// 014/015's company services: the company change's log-on (the one LoginService, which logs the user on to the
-        /// company the change opened through the launch flow's log-on) and the program's state, the company's bank
-        /// accounts and currency list, and the cloud user of the e-archive key screen (014's adapter on one cloud-user
+        /// company the change opened through the launch flow's log-on) and the program's state (the company's bank
+        /// accounts and currency list are X : IX), and the cloud user of the e-archive key screen (014's adapter on one cloud-user
         /// service; the company-key verifier is a cloud service that is not here, optional as on that screen), and the
         /// product line that the company screens read (the one ApplicationInfo).
         /// </summary>
@@ -390,8 +380,6 @@ namespace PrilaDex.Shell
             c.RegisterType<IProductLineInfo, ApplicationInfo>();
             c.RegisterType<ILoginService2, LoginService>();
             Single<IAppStateManager, AppStateManager>(c);
-            c.RegisterType<PrilaDex.Company.Interfaces.Services.ICompanyBankInfoService, PrilaDex.Company.Interfaces.Services.CompanyBankInfoService>();
-            c.RegisterType<PrilaDex.Company.Interfaces.Repositories.ICurrencyRepository, PrilaDex.Company.Interfaces.Repositories.CurrencyRepository>();
             c.RegisterSingleton<PrilaDex.Company.Interfaces.Services.ICurrentUserSymfoniaIdService, PrilaDex.Company.ApplicationLayer.Services.CurrentUserSymfoniaIdService>(
                 new Unity.Injection.InjectionConstructor(new Unity.Injection.OptionalParameter<PrilaDex.Company.Interfaces.Services.IArchCompanyIdVerifierService>(),
                     new Unity.Injection.ResolvedParameter<PrilaDex.Company.Interfaces.Services.ICompanyDataService>(),
@@ -401,29 +389,18 @@ namespace PrilaDex.Shell
         }
 
         /// <summary>
-        /// 006's FK data layer (PrilaDex.FK.Api.DAL.Repositories, on the FK tables of the company database) and what
-        /// stands on it: the countries of 017's CountryRepository, the users' operations history, the copy's year and
-        /// document type checks; the e-declarations' models (one provider for the program) and data plug-ins by the key
-        /// of the declaration's type and form variant, as their definitions' files are named (CIT-8E_4, VIU-DO_2); the
+        /// 006's FK data layer (PrilaDex.FK.Api.DAL.Repositories, on the FK tables of the company database: here the classes that
+        /// serve contracts of other names; the X : IX ones, with 017's CountryRepository, the users' operations history and the
+        /// copy's year and document type checks, by convention) and what stands on it: the e-declarations' models (one
+        /// provider for the program) and data plug-ins by the key of the declaration's type and form variant, as their definitions' files are named (CIT-8E_4, VIU-DO_2); the
         /// declaration forms' operations for the metadata engine (CIT-ST copy and import, VAT-UE corrections, the
         /// declaration parameters, the JPK_KR_PD settings), the VAT-UE form's part F grid and the FK dictionaries, which serve FKDictionaryElement in
         /// place of 011's stand-in for a program without FK; 006's arrangement watch (BasUpdateService), one for the program.
         /// </summary>
         public static void RegisterFKDataLayer(IUnityContainer c)
         {
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IPeriodRepository, PrilaDex.FK.Api.DAL.Repositories.PeriodRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IDocumentRepository, PrilaDex.FK.Api.DAL.Repositories.DocumentRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IDocumentFeatureRepository, PrilaDex.FK.Api.DAL.Repositories.DocumentFeatureRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IAccountingRecordsRepository, PrilaDex.FK.Api.DAL.Repositories.AccountingRecordsRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IAccountingDocumentSerializationRepository, PrilaDex.FK.Api.DAL.Repositories.AccountingDocumentSerializationRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IAccountsPlanRepository, PrilaDex.FK.Api.DAL.Repositories.AccountsPlanRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IMarkerRepository, PrilaDex.FK.Api.DAL.Repositories.MarkerRepository>();
             c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IGenericRepository<PrilaDex.FK.Api.Interfaces.DTO.AccountMarkersDTO>, PrilaDex.FK.Api.DAL.Repositories.AccountMarkersRepository>();
             c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IGenericRepository<PrilaDex.FK.Api.Interfaces.DTO.AccountingArrangementDTO>, PrilaDex.FK.Api.DAL.Repositories.AccountingArrangementsRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.INonTaxAccountsRepository, PrilaDex.FK.Api.DAL.Repositories.NonTaxAccountsRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IOSSProcedureRepository, PrilaDex.FK.Api.DAL.Repositories.OSSProcedureRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationPatternsRepository, PrilaDex.FK.Api.DAL.Repositories.DeclarationPatternsRepository>();
-            c.RegisterType<PrilaDex.JPK_SF.Interfaces.Repositories.IDeclarationParametersRepository, PrilaDex.FK.Api.DAL.Repositories.DeclarationParametersRepository>();
             foreach (var contract in new[] { typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationsRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationRepository),
                 typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDeclarationDataRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IVAT_UEDeclarationRepository) })
                 c.RegisterType(contract, typeof(PrilaDex.FK.Api.DAL.Repositories.DeclarationsRepository));
@@ -435,12 +412,6 @@ namespace PrilaDex.Shell
             foreach (var contract in new[] { typeof(PrilaDex.FK.Api.Interfaces.Repositories.Contractors.IContractorRepository), typeof(PrilaDex.FK.Api.Interfaces.Repositories.IOneTimeContractorRepository),
                 typeof(PrilaDex.FK.Api.Interfaces.Repositories.IDocumentContractorDataRepository) })
                 c.RegisterType(contract, typeof(PrilaDex.FK.Api.DAL.Repositories.ContractorsRepository));
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Repositories.Contractors.ICountryRepository, PrilaDex.Handel.Dal.Repositories.CountryRepository>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Services.IBookingAccountValidatorService, PrilaDex.FK.Api.DAL.Repositories.BookingAccountValidatorService>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Helpers.IAccountToStringHelper, PrilaDex.FK.Api.DAL.Repositories.AccountToStringHelper>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Services.IYearDefinitionValidationService, PrilaDex.FK.Api.ApplicationLayer.Server.Services.YearDefinitionValidationService>();
-            c.RegisterType<PrilaDex.FK.Api.Interfaces.Services.IDocumentDefinitionValidationService, PrilaDex.FK.Api.ApplicationLayer.Server.Services.DocumentDefinitionValidationService>();
-            c.RegisterType<IUserOperationsHistoryService, UserOperationsHistoryService>();
 
             var models = new PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.Services.DeclarationModelProvider();
             models.RegisterDeclarationModel<PrilaDex.FK.Api.ApplicationLayer.Server.Declarations.CIT8E.v4.CIT8E_4_Declaration>("CIT-8E_4");
